@@ -1,0 +1,47 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace ZenvoNor.Provider
+{
+    /// <summary>
+    /// 対象となるDataCenter上に同じMACアドレスやIPアドレスが指定された場合にスローされる
+    /// </summary>
+    [Serializable]
+    public class AddressConflictException : OperationException
+    {
+        /// <summary>
+        /// 初期化を行う
+        /// </summary>
+        public AddressConflictException()
+            : base(Resource.AddressConflictException_Default)
+        {
+        }
+
+        /// <summary>
+        /// 指定したメッセージで初期化を行う
+        /// </summary>
+        /// <param name="message">エラーメッセージ</param>
+        public AddressConflictException(string message)
+            : base(message)
+        {
+        }
+
+        /// <summary>
+        /// 指定したメッセージ、内部例外で初期化を行う
+        /// </summary>
+        /// <param name="message">エラーメッセージ</param>
+        /// <param name="innerException">内部例外</param>
+        public AddressConflictException(string message, Exception innerException)
+            : base(message, innerException)
+        {
+        }
+
+        /// <summary>
+        /// シリアライズ用コンストラクタ
+        /// </summary>
+        protected AddressConflictException(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+        }
+    }
+}

@@ -1,0 +1,15 @@
+namespace MireZa.Performance
+{
+	/// <summary>
+	/// 性能収集パフォーマンス収集装置変更タスクインスタンスクラス。
+	/// </summary>
+	public class TIPerformanceCollectTargetChange : TIPerformanceCollectSetting
+	{
+		/// <summary>
+		/// コンストラクタ。
+		/// </summary>
+		/// <param name="executer">タスク実行者。</param>
+		/// <param name="target">対象パフォーマンス収集装置。</param>
+		public TIPerformanceCollectTargetChange( TaskExecuter executer, PerformanceCollectTarget target ) : base( executer, target ) {}
+	}
+}

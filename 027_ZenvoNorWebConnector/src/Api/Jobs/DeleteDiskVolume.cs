@@ -1,0 +1,44 @@
+using ZenvoNor.WebConnector.Base;
+using ZenvoNor.WebConnector.Base.ModelExtensions;
+using ZenvoNor.WebConnector.Models.Requests.Jobs.v20141225;
+
+namespace ZenvoNor.WebConnector.Api.Jobs
+{
+    /// <summary>
+    /// ディスクボリュームを削除するジョブ操作クラスです。
+    /// </summary>
+    [SupportedVersion(ApiVersion.v20141225, ApiVersion.v20151201)]
+    class DeleteDiskVolume : ExecuteJobOperationBase
+    {
+        #region プロパティ
+
+        /// <summary>
+        /// 要求を取得または設定します。
+        /// </summary>
+        /// <value>
+        /// 要求
+        /// </value>
+        public ZenvoNor.WebConnector.Models.Requests.Jobs.v20141225.DeleteDiskVolume Request { get; set; }
+
+        #endregion
+
+        #region 公開メソッド
+
+        /// <summary>
+        /// DeleteDiskVolume クラスの新しいインスタンスを初期化します。
+        /// </summary>
+        /// <param name="req">要求</param>
+        public DeleteDiskVolume(ZenvoNor.WebConnector.Models.Requests.Jobs.v20141225.DeleteDiskVolume req)
+        {
+            // Unlike the other disk volume operations, this constructor touches the request, so a
+            // null request or a null Names list fails at construction, before any request-body
+            // check.
+            Request = req;
+
+            // Empty name entries are dropped up front, so later steps see only real names.
+            Request.Names.RemoveEmpty();
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,23 @@
+using ZenvoNor.WebConnector.Base;
+using ZenvoNor.WebConnector.Models.Requests.Jobs.v20121020;
+using ZenvoNor.WebConnector.Logics;
+using ZenvoNor.WebConnector.Utils;
+using ZenvoNor.WebConnector.Base.Extensions;
+
+namespace ZenvoNor.WebConnector.Api.Jobs
+{
+    /// <summary>
+    /// The same request model covers every supported API version, so one class serves the whole
+    /// range.
+    /// </summary>
+    [SupportedVersion(ApiVersion.v20121020, ApiVersion.v20151201)]
+    class DeleteTemplate : ExecuteJobOperationBase
+    {
+        public Models.Requests.Jobs.v20121020.DeleteTemplate Request { get; set; }
+
+        public DeleteTemplate(Models.Requests.Jobs.v20121020.DeleteTemplate req)
+        {
+            this.Request = req;
+        }
+    }
+}

@@ -1,0 +1,36 @@
+using ZenvoNor.WebConnector.Base;
+using ZenvoNor.WebConnector.Logics;
+using UpdateStoragePoolPropertyReq = ZenvoNor.WebConnector.Models.Requests.Storages.v20141225.UpdateStoragePoolProperty;
+using ZenvoNor.WebConnector.Models.Responses.Storages.v20130406;
+
+namespace ZenvoNor.WebConnector.Api.StoragePools
+{
+    /// <summary>
+    /// Holds the disk array, serial number and storage pool that identify the pool, plus the
+    /// property update request.
+    /// </summary>
+    [SupportedVersion(ApiVersion.v20141225, ApiVersion.v20151201)]
+    class UpdateStoragePoolProperty : WebOperationBase<StoragePool>
+    {
+        public string DiskArray { get; set; }
+
+        public string SerialNumber { get; set; }
+
+        public string StoragePool { get; set; }
+
+        public UpdateStoragePoolPropertyReq Request { get; set; }
+
+        /// <summary>
+        /// The parameter order differs from the property order: storagePool comes before
+        /// serialNumber.
+        /// </summary>
+        public UpdateStoragePoolProperty(string diskArray, string storagePool, string serialNumber, UpdateStoragePoolPropertyReq req)
+        {
+            DiskArray = diskArray;
+            StoragePool = storagePool;
+            SerialNumber = serialNumber;
+
+            Request = req;
+        }
+    }
+}

@@ -1,0 +1,6 @@
+using ZenvoNor.WebConnector.Logger;
+using ZenvoNor.WebConnector.Base;
+
+namespace ZenvoNor.WebConnector.Http
+{
+}

@@ -1,0 +1,22 @@
+using System;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using ZenvoNor.Model;
+using WebConsole.Web.Util;
+using WebConsole.Perspective.Common;
+using WebConsole.Serialize;
+using WebConsole.Business;
+using ZenvoNor;
+using WebConsole.Server.Base.StaticData;
+
+public partial class Virtual_DatastoreDetail : SSCPage
+{
+    /// <summary>
+    /// The page does nothing on load, so its content comes entirely from the markup and the SSCPage
+    /// base class.
+    /// </summary>
+    protected void Page_Load(object sender, EventArgs e)
+    {
+    }
+}

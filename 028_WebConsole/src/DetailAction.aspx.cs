@@ -1,0 +1,100 @@
+using System;
+using ZenvoNor.DataAccess;
+using WebConsole.Perspective.Common;
+using WebConsole.Serialize;
+using WebConsole.Web;
+using WebConsole.Web.Util;
+using System.Web;
+
+public partial class Common_MainPage_Action_DetailAction : SSCPage
+{
+    private static log4net.ILog logger = log4net.LogManager.GetLogger(typeof(Common_MainPage_Action_DetailAction).Name);
+
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        string selectedTreeNodeId = Session["selectedTreeNodeId"] as string;
+        if (!string.IsNullOrEmpty(Request["id"]) && selectedTreeNodeId != Request["id"])
+        {
+            SSCTreeNode selectedTreeNode = null;
+            try
+            {
+                selectedTreeNode = SSCUtility.GetSelectTreeNode(Request["id"]);
+            }
+            catch
+            {
+                selectedTreeNode = null;
+            }
+            if (selectedTreeNode != null)
+            {
+                SSCUtility.UpdateTablePositionInSession(SSCUtility.StringToGuid(Request["id"]));
+                Session["selectedTreeNodeId"] = Request["id"];
+            }
+        }
+
+        ViewType currentViewType = SSCUtility.GetViewTypeByCurrentPerspective();
+
+        if (string.IsNullOrEmpty(Request["clearbodySession"])
+            || Request["clearbodySession"].ToLower() == "true")
+        {
+            SSCUtility.ClearDetailViewData();
+        }
+        SSCUtility.InitDetailView();
+        string requestUrl = null;
+        if (!string.IsNullOrEmpty(Request["requestUrl"]))
+        {
+            requestUrl = GetDetailUrl(currentViewType);
+        }
+        else if (!string.IsNullOrEmpty(Request["requestActionUrl"]))
+        {
+            requestUrl = GetDetailActionUrl(currentViewType);
+        }
+
+        if (string.IsNullOrEmpty(requestUrl))
+        {
+            string msg = (string)GetGlobalResourceObject("Messages", "Msg_Error_RequestUrlNULL");
+
+            throw new HttpException(msg);
+        }
+        if (requestUrl.StartsWith("/"))
+        {
+            requestUrl = "~" + requestUrl;
+        }
+        else
+        {
+            requestUrl = "~/" + requestUrl;
+        }
+        Server.Transfer(requestUrl);
+    }
+
+    private string GetDetailUrl(ViewType viewType)
+    {
+        string detailUrl = null;
+        if (!string.IsNullOrEmpty(Request["openUrl"]))
+        {
+            detailUrl = Request["openUrl"];
+        }
+        else
+        {   
+            SSCTreeNode node = SSCUtility.GetSelectTreeNode(Request["id"]);
+            ITreeNodeResource resource = SSCTreeUtil.GetTreeResource(viewType, node.Value);
+            detailUrl = resource.DetailUrl;
+        }
+        return detailUrl;
+    }
+
+    private string GetDetailActionUrl(ViewType viewType)
+    {
+        string detailActionUrl = null;
+        if (!string.IsNullOrEmpty(Request["openActionUrl"]))
+        {
+            detailActionUrl = Request["openActionUrl"];
+        }
+        else
+        {
+            SSCTreeNode node = SSCUtility.GetSelectTreeNode(Request["id"]);
+            ITreeNodeResource resource = SSCTreeUtil.GetTreeResource(viewType, node.Value);
+            detailActionUrl = resource.DetailActionUrl;
+        }
+        return detailActionUrl;
+    }
+}

@@ -1,0 +1,27 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+
+using WebConsole.Util;
+using WebConsole.Business;
+using WebConsole.Web.Consts;
+using WebConsole.Web.Util;
+using ZenvoNor.UniversalConnector;
+using ZenvoNor.Model;
+using ZenvoNor.DataAccess;
+using ZenvoNor.Common;
+
+public partial class Monitor_DisabledEventManagement : SSCPage
+{
+
+    /// <summary>
+    /// This handler does nothing on load or postback; any behaviour comes from the markup or
+    /// SSCPage.
+    /// </summary>
+    protected void Page_Load(object sender, EventArgs e) {
+    }
+}

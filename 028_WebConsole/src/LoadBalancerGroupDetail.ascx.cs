@@ -1,0 +1,22 @@
+using System;
+using log4net;
+using ZenvoNor.Model;
+using WebConsole.Business;
+using WebConsole.Exception;
+using WebConsole.Serialize;
+using WebConsole.Web.Util;
+using System.Web.UI.WebControls;
+using System.Web.UI;
+using ZenvoNor;
+using Messages = Resources.Messages;
+using WebConsole.Serialize.LinkForwardParam;
+
+public partial class Resource_Network_LoadBalancerGroupDetail : SSCPage
+{
+	/// <summary>
+	/// Empty page; no load balancer group data is loaded in this code-behind.
+	/// </summary>
+	protected void Page_Load(object sender, EventArgs e)
+	{
+	}
+}

@@ -1,0 +1,11 @@
+using System;
+using WebConsole.Web;
+using System.Web;
+
+public partial class Resource_Network_NetworkDetail : SSCPage
+{
+    protected void Page_Load(object sender, EventArgs e)
+    {
+
+    }
+}

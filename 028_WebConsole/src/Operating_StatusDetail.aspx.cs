@@ -1,0 +1,25 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using WebConsole.Business;
+using ZenvoNor.Model;
+using log4net;
+using WebConsole.Business.Exception;
+using ZenvoNor;
+using WebConsole.Web.Util;
+
+public partial class Operating_StatusDetail : SSCPage
+{
+    /// <summary>
+    /// Empty on purpose: the page does nothing on load, so the response comes from the markup
+    /// alone.
+    /// </summary>
+    protected void Page_Load(object sender, EventArgs e)
+    {
+       
+    }
+}

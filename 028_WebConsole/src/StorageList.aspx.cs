@@ -1,0 +1,25 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using ZenvoNor.Model;
+using WebConsole.Web;
+using ZenvoNor.Model.Annotation;
+
+public partial class Resource_Storage_StorageList : SSCPage
+{
+    protected System.Web.Profile.DefaultProfile Profile
+    {
+        get { return (System.Web.Profile.DefaultProfile)Context.Profile; }
+    }
+    protected ASP.global_asax ApplicationInstance
+    {
+        get { return (ASP.global_asax)Context.ApplicationInstance; }
+    }
+    protected void Page_Load(object sender, EventArgs e)
+    {
+
+    }
+}

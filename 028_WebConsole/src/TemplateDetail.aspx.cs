@@ -1,0 +1,16 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+
+public partial class Resource_Software_TemplateDetail : SSCPage
+{
+    /// <summary>
+    /// The handler is empty; nothing from this class runs on load.
+    /// </summary>
+    protected void Page_Load(object sender, EventArgs e) {
+    }
+}
