@@ -111,7 +111,7 @@ namespace ZenvoNor.Tools
                 if (Authentication == true)
                 {
                     // Windows mode example: Host "(local)", Instance "SQLEXPRESS" gives
-                    // "DataSource=(local)\SQLEXPRESS;Connect Timeout=15;Initial Catalog=pvminf
+                    // "Data Source=(local)\SQLEXPRESS;Connect Timeout=15;Initial Catalog=pvminf;
                     // Integrated Security=SSPI", with the two parts joined by a space.
                     return String.Format("{0} {1}",
                         String.Format(Resource.IDM_CONNECTIONSTRING_COMMON,

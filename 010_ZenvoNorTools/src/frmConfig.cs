@@ -308,7 +308,7 @@ namespace ZenvoNor.Tools
             try
             {
                 // A failure here is logged and the form stays open with its designer defaults.
-                DbSettings = ZenvoNor.DBSettings.Load();
+                DbSettings = DBSettings.Load();
                 ShowValues();
             }
             catch (Exception ex)
