@@ -32,31 +32,37 @@ namespace MireZa.Performance
 
 				// Up to five attempts to bring the instance's service (named MSSQL$ plus the
 				// instance name) to Running, each waiting up to one minute.
-				for (int i = 0; i < 5; i++)
+				try
 				{
-					ServiceController SqlService = new ServiceController("MSSQL$" + ToolResource.DbSetting.InstanceName);
-					if (SqlService.Status == ServiceControllerStatus.Running)
-						break;
-
-					if (SqlService.Status == ServiceControllerStatus.Stopped)
+					for (int i = 0; i < 5; i++)
 					{
+						ServiceController SqlService = new ServiceController("MSSQL$" + ToolResource.DbSetting.InstanceName);
+						if (SqlService.Status == ServiceControllerStatus.Running)
+							break;
+
+						if (SqlService.Status == ServiceControllerStatus.Stopped)
+						{
+							try
+							{
+								// A failed start is ignored; the connection attempts below report the
+								// error.
+								SqlService.Start();
+							}
+							catch {}	// 起動できなくても継続、次のループでエラーを出させる
+						}
+						SqlService.Dispose();
 						try
 						{
-							// A failed start is ignored; the connection attempts below report the
-							// error.
-							SqlService.Start();
+							SqlService.WaitForStatus(
+								ServiceControllerStatus.Running, 
+								new TimeSpan(0,1,0));
 						}
-						catch {}	// 起動できなくても継続、次のループでエラーを出させる
+						catch {}	// status待ちが失敗しても継続、次のループでエラーを出させる
 					}
-					SqlService.Dispose();
-					try
-					{
-						SqlService.WaitForStatus(
-							ServiceControllerStatus.Running, 
-							new TimeSpan(0,1,0));
-					}
-					catch {}	// status待ちが失敗しても継続、次のループでエラーを出させる
 				}
+				// The status cannot be read when the instance is not a service of this machine (or
+				// under Mono); the connection attempts below then report any error.
+				catch {}
 				// Up to five connection attempts one second apart; only the last failure is
 				// rethrown.
 				for (int i = 0; i < 5; i++)

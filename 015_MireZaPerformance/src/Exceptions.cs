@@ -36,4 +36,16 @@ namespace MireZa.Performance
 		}
 	}
 
+	/// <summary>
+	/// Signals that the log file could not be set up or written.
+	/// </summary>
+	public class LoggerException : Exception
+	{
+		public LoggerException(string message)
+			: base(message)
+		{
+
+		}
+	}
+
 }

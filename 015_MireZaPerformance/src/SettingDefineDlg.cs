@@ -103,7 +103,7 @@ namespace MireZa.Performance {
 		#region イベントハンドラ
 
 		private void button2_Click(object sender, System.EventArgs e) {
-			this.DialogResult = DialogResult.OK;
+			this.DialogResult = DialogResult.Cancel;
 		}
 
 		private void OK_Click(object sender, System.EventArgs e) {
