@@ -1,0 +1,97 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+
+namespace ZenvoNor.Model
+{
+    /// <summary>
+    /// CustomObject model: the members its callers read and write; setters record the change for GetUpdateString.
+    /// </summary>
+    [DataContract]
+    public class CustomObject : ModelBase
+    {
+        private Guid m_Identifier;
+        private string m_Name;
+        private string m_Type;
+        private string m_DeviceId;
+        private string m_IPAddress;
+        private ManagedStatus m_ManagedStatus;
+        private List<Policy> m_Policies = new List<Policy>();
+
+        [DataMember]
+        public override Guid ElementId
+        {
+            get { return Identifier; }
+            set { Identifier = value; }
+        }
+
+        [DataMember]
+        public Guid Identifier
+        {
+            get { return m_Identifier; }
+            set { m_Identifier = value; }
+        }
+
+        [DataMember]
+        public string Name
+        {
+            get { return m_Name; }
+            set
+            {
+                m_Name = value;
+                if (this.IgnoreDiffFlag == false) AddDiff("Name", "System.String", this.m_Name);
+            }
+        }
+
+        [DataMember]
+        public string Type
+        {
+            get { return m_Type; }
+            set
+            {
+                m_Type = value;
+                if (this.IgnoreDiffFlag == false) AddDiff("Type", "System.String", this.m_Type);
+            }
+        }
+
+        [DataMember]
+        public string DeviceId
+        {
+            get { return m_DeviceId; }
+            set
+            {
+                m_DeviceId = value;
+                if (this.IgnoreDiffFlag == false) AddDiff("DeviceId", "System.String", this.m_DeviceId);
+            }
+        }
+
+        [DataMember]
+        public string IPAddress
+        {
+            get { return m_IPAddress; }
+            set
+            {
+                m_IPAddress = value;
+                if (this.IgnoreDiffFlag == false) AddDiff("IPAddress", "System.String", this.m_IPAddress);
+            }
+        }
+
+        [DataMember]
+        public ManagedStatus ManagedStatus
+        {
+            get { return m_ManagedStatus; }
+            set
+            {
+                m_ManagedStatus = value;
+                if (this.IgnoreDiffFlag == false) AddDiff("ManagedStatus", "ManagedStatus", this.m_ManagedStatus);
+            }
+        }
+
+        [DataMember]
+        public List<Policy> Policies
+        {
+            get { if (m_Policies == null) m_Policies = new List<Policy>(); return m_Policies; }
+            set { m_Policies = value; }
+        }
+    }
+}

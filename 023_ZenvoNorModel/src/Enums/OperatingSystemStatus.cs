@@ -1,0 +1,25 @@
+namespace ZenvoNor
+{
+    /// <summary>
+    /// OperatingSystemStatus of the model. Names that stand for another member are the spellings callers use for that same value.
+    /// </summary>
+    public enum OperatingSystemStatus
+    {
+        Unknown = 0,
+        UNKNOWN = Unknown,
+        NA = Unknown,
+        Off = 1,
+        Down = Off,
+        Inactive = Off,
+        On = 2,
+        Running = On,
+        RUNNING = On,
+        Active = On,
+        Up = On,
+        Normal = On,
+        Nomal = On,
+        Starting = 3,
+        Startup = Starting,
+        LOST = 4
+    }
+}

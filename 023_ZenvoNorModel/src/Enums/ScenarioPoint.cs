@@ -1,0 +1,13 @@
+namespace ZenvoNor
+{
+    /// <summary>
+    /// ScenarioPoint of the model. Names that stand for another member are the spellings callers use for that same value.
+    /// </summary>
+    public enum ScenarioPoint
+    {
+        None = 0,
+        DefaultOnlineServerDef = 1,
+        OnBackupImage = 2,
+        OnRestoreImage = 3
+    }
+}

@@ -1,0 +1,10 @@
+namespace ZenvoNor
+{
+    /// <summary>
+    /// ScenarioPolicy of the model. Names that stand for another member are the spellings callers use for that same value.
+    /// </summary>
+    public enum ScenarioPolicy
+    {
+        None = 0
+    }
+}

@@ -1,0 +1,26 @@
+namespace ZenvoNor
+{
+    /// <summary>
+    /// ServerGroupType of the model. Names that stand for another member are the spellings callers use for that same value.
+    /// </summary>
+    public enum ServerGroupType
+    {
+        Unknown = 0,
+        None = Unknown,
+        Category = 1,
+        General = 2,
+        Group = General,
+        VM = 3,
+        VMGroup = VM,
+        VMServer = 4,
+        VMServerGroup = VMServer,
+        Physical = 5,
+        PMGroup = Physical,
+        Tenant = 6,
+        Root = 7,
+        DataCenter = 8,
+        Bottom = 9,
+        Disappearance = 10,
+        Uncategorized = 11
+    }
+}

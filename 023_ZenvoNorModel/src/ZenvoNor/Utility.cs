@@ -1,0 +1,75 @@
+using System;
+using System.Diagnostics;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+
+namespace ZenvoNor
+{
+    /// <summary>
+    /// Helpers the model classes call: caller names for logs, argument checks and the date
+    /// rounding that keeps a written date equal to the one the configuration database stores.
+    /// </summary>
+    public static class Utility
+    {
+        /// <summary>
+        /// Rounds a date the way a SQL Server datetime column stores it (steps of 1/300 second:
+        /// the last millisecond digit becomes 0, 3 or 7), so a value compared after a round trip
+        /// matches. Ticks below one millisecond are dropped.
+        /// </summary>
+        public static DateTime ConvertDate(DateTime value)
+        {
+            int millisecond = value.Millisecond;
+            int lastDigit = millisecond % 10;
+            int rounded = lastDigit <= 1 ? 0 : (lastDigit <= 4 ? 3 : (lastDigit <= 8 ? 7 : 10));
+            DateTime seconds = new DateTime(value.Year, value.Month, value.Day, value.Hour, value.Minute, value.Second, value.Kind);
+            return seconds.AddMilliseconds(millisecond - lastDigit + rounded);
+        }
+
+        /// <summary>
+        /// "Class.Method" of the method that calls this one.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static string GetMethodName()
+        {
+            return GetFrameName(2);
+        }
+
+        /// <summary>
+        /// "Class.Method" of the caller of the method that calls this one.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static string GetCallerMethodName()
+        {
+            return GetFrameName(3);
+        }
+
+        /// <summary>
+        /// Throws ArgumentNullException naming <paramref name="parameterName"/> when any of the
+        /// values is null.
+        /// </summary>
+        public static void ThrowNullException(string methodName, string parameterName, params object[] values)
+        {
+            if (values == null)
+            {
+                throw new ArgumentNullException(parameterName, methodName);
+            }
+            foreach (object value in values)
+            {
+                if (value == null)
+                {
+                    throw new ArgumentNullException(parameterName, methodName);
+                }
+            }
+        }
+
+        private static string GetFrameName(int level)
+        {
+            MethodBase mb = new StackFrame(level).GetMethod();
+            if (mb == null)
+            {
+                return string.Empty;
+            }
+            return mb.DeclaringType == null ? mb.Name : string.Format("{0}.{1}", mb.DeclaringType.Name, mb.Name);
+        }
+    }
+}
