@@ -22,6 +22,16 @@ namespace ZenvoNor.Net.Ports
 		void Open ();
 		void Connect ();
 		void Close ();
+
+		/// <summary>
+		/// Waits for bytes from the network and appends them to <see cref="ReceiveBuffer"/>;
+		/// returns how many came, 0 when the peer closed the connection.
+		/// </summary>
+		int Receive ();
+		/// <summary>
+		/// Sends every byte waiting in <see cref="SendBuffer"/>.
+		/// </summary>
+		void Send ();
 	}
 
 	/// <summary>

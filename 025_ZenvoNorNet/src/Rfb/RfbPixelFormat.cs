@@ -23,12 +23,15 @@ namespace ZenvoNor.Net.Rfb {
 		/// <summary>
 		/// WPF の PixelFormatへ変換する。
 		/// </summary>
-		static Dictionary<RfbPixelFormats, System.Windows.Media.PixelFormat> RfbToWpfPixelFormats = new Dictionary<RfbPixelFormats, System.Windows.Media.PixelFormat> {
+		/// (Held by a nested class, so only the WPF calls load PresentationCore.)
+		static class Wpf {
+		internal static Dictionary<RfbPixelFormats, System.Windows.Media.PixelFormat> RfbToWpfPixelFormats = new Dictionary<RfbPixelFormats, System.Windows.Media.PixelFormat> {
 			{ RfbPixelFormats.Indexed8, PixelFormats.Indexed8 },
 			{ RfbPixelFormats.Rgb16_555, PixelFormats.Bgr555 },
 			{ RfbPixelFormats.Rgb16_565, PixelFormats.Bgr565 },
 			{ RfbPixelFormats.Rgb32, PixelFormats.Bgr32 },
 		};
+		}
 
 		public void SetGdiPixelFormat(PixelFormat format) {
 			SetForeingPixelFormat(format, RfbToGdiPixelFormats);
@@ -40,11 +43,11 @@ namespace ZenvoNor.Net.Rfb {
 
 
 		public void SetWpfPixelFormat(System.Windows.Media.PixelFormat format) {
-			SetForeingPixelFormat(format, RfbToWpfPixelFormats);
+			SetForeingPixelFormat(format, Wpf.RfbToWpfPixelFormats);
 		}
 
 		public System.Windows.Media.PixelFormat ToWpfPixelFormat() {
-			return ToForeingPixelFormat(RfbToWpfPixelFormats);
+			return ToForeingPixelFormat(Wpf.RfbToWpfPixelFormats);
 		}
 
 		//

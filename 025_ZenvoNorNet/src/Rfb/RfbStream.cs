@@ -58,7 +58,7 @@ namespace ZenvoNor.Net.Rfb
 
             // ProtocolVersion is 12 characters
             this.Reserve(12, "ClientProtocolVersion");
-            this.WriteStringUtf8(v.ToRfbString(), "version");
+            this.WriteStringUtf8(ProtocolVersion.ToRfbString(), "version");
             this.Flush();
         }
         /// <summary>

@@ -201,8 +201,8 @@ namespace ZenvoNor.Net.Vnc
         {
             try
             {
-                // The client answers with the version the server offered, so it never negotiates
-                // down.
+                // The client answers with the version the server offered, capped at the newest one
+                // it supports.
                 Rfb.ReadProtocolVersion();
                 Rfb.WriteProtocolVersion(Rfb.ServerProtocolVersion);
                 var serverTypes = Rfb.ReadSecurityTypes();

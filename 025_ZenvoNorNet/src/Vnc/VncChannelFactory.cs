@@ -72,10 +72,12 @@ namespace ZenvoNor.Net.Vnc
             else {
                 port = new TcpSocketPort(EndPoint);
             }
-            return new VncChannel(port, callback) {
-                Initiators = { Initiator },
-                Authenticators = { Authenticator }
+            var channel = new VncChannel(port, callback) {
+                Initiators = { Initiator }
             };
+            // Xen consoles log in through the initiator and bring no authenticator.
+            if (Authenticator != null) channel.Authenticators.Add(Authenticator);
+            return channel;
         }
         public override string ToString() {
             return string.Format("<VncChannel: {0}>", EndPoint.ToConnectString());

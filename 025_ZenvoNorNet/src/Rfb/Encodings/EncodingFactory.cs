@@ -20,7 +20,8 @@ namespace ZenvoNor.Net.Rfb.Encodings {
 			//
 			// 使用できるエンコーディングのクラスをアセンブリから列挙する
 			//
-			Type[] types = Assembly.GetExecutingAssembly().GetTypes();
+			// (Only this namespace is searched, so types that need WPF are not loaded where it is missing.)
+			Type[] types = Assembly.GetExecutingAssembly().GetTypes().Where(t => t.Namespace == typeof(EncodingFactory).Namespace).ToArray();
 			var encodings = new List<EncodingAttribute>();
 			foreach (Type type in types) {
 				// インタフェースを実装したクラスかを確認する。
