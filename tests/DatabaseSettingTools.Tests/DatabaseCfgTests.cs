@@ -49,6 +49,7 @@ namespace DatabaseSettingTools.Tests
         [Fact]
         public void ConfirmConnectsToTheServer()
         {
+            FormDriver.CreateDatabase("rmpfm");
             using (frmDatabaseCfg form = new frmDatabaseCfg())
             {
                 FormDriver.Fill(form, "127.0.0.1", "RM", false, "sa", "secret");
@@ -70,6 +71,7 @@ namespace DatabaseSettingTools.Tests
         [Fact]
         public void ApplySavesTheSettingThatLoadShows()
         {
+            FormDriver.CreateDatabase("rmpfm");
             using (frmDatabaseCfg form = new frmDatabaseCfg())
             {
                 FormDriver.Fill(form, "localhost", "RM", false, "sa", "secret");

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data.SqlClient;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -43,6 +44,19 @@ namespace DatabaseSettingTools.Tests
     /// </summary>
     internal static class FormDriver
     {
+
+        /// <summary>
+        /// Makes sure the stand-in holds the database the tool connects to.
+        /// </summary>
+        public static void CreateDatabase(string name)
+        {
+            using (SqlConnection connection = new SqlConnection("Data Source=127.0.0.1;Initial Catalog=master;User ID=sa;Password=sa"))
+            using (SqlCommand command = new SqlCommand(string.Format("IF DB_ID('{0}') IS NULL CREATE DATABASE {0}", name), connection))
+            {
+                connection.Open();
+                command.ExecuteNonQuery();
+            }
+        }
 
         public static T Get<T>(object form, string field)
         {

@@ -69,6 +69,7 @@ namespace DatabaseSettingTools.Tests
         [Fact]
         public void ConfirmConnectsWithTheStoredSetting()
         {
+            FormDriver.CreateDatabase("pvminf");
             using (frmConfig form = LoadedForm())
             {
                 Assert.Equal(new[] { Text.GetString("IDM_DBCONNECT_OK") }, FormDriver.Click(form, "btnConfirm_Click"));
@@ -88,6 +89,7 @@ namespace DatabaseSettingTools.Tests
         [Fact]
         public void ApplySavesTheSettingThatLoadShows()
         {
+            FormDriver.CreateDatabase("pvminf");
             using (frmConfig form = LoadedForm())
             {
                 Assert.Equal("(local)", FormDriver.Get<TextBox>(form, "txtHostName").Text);
