@@ -544,6 +544,7 @@ namespace SqlServerStub
             {
                 bool based = !string.IsNullOrEmpty(c.BaseTable);
                 Out.Int(0);
+                // Every column is flagged nullable: SqlClient reads a non-nullable column's values in the fixed-length form.
                 Out.UShort(0x01 | (based ? 0x08 : 0) | (c.Identity ? 0x10 : 0));
                 c.Type.WriteInfo(Out);
                 Out.BVarChar(c.Name);

@@ -314,7 +314,8 @@ namespace SqlServerStub
         // Rewrites one statement's tokens in place to SQLite's dialect.
         public static List<Tok> Rewrite(List<Tok> src, Func<string, object> variable)
         {
-            var t = new List<Tok>(src);
+            // words that SQLite reserves and T-SQL does not are column names here
+            var t = src.Select(x => x.IsAny("LIMIT", "GLOB", "REGEXP", "NOTNULL", "INDEXED", "RETURNING", "OFFSET") ? new Tok(K.Quoted, "\"" + x.T + "\"") : x).ToList();
             // catalog views: sys.objects is sys_objects, INFORMATION_SCHEMA.TABLES is INFORMATION_SCHEMA_TABLES
             for (int i = 0; i + 2 < t.Count; i++)
                 if (t[i].IsName && (t[i].Name.Equals("sys", StringComparison.OrdinalIgnoreCase) || t[i].Name.Equals("INFORMATION_SCHEMA", StringComparison.OrdinalIgnoreCase))
@@ -423,6 +424,8 @@ namespace SqlServerStub
                 else if (x.Is("CURRENT_TIMESTAMP")) { t[i] = W("getdate"); t.InsertRange(i + 1, new[] { Pn("("), Pn(")") }); }
             }
             Concat(t, variable);
+            for (int i = t.Count - 1; i >= 0; i--)
+                if (t[i].Is("FROM")) NestedJoins(t, i + 1);
             Top(t);
             Output(t);
             // table hints WITH (NOLOCK) and storage options WITH (PAD_INDEX = OFF, ...)
@@ -494,6 +497,105 @@ namespace SqlServerStub
             }
             while (i - 2 >= 0 && t[i - 1].P(".")) i -= 2;
             return i - 1;
+        }
+
+        // SQL Server's nested joins (A JOIN B JOIN C ON c1 ON c2) get SQLite's parentheses:
+        // A JOIN (B JOIN C ON c1) ON c2.
+        static readonly string[] FromEnd = { "WHERE", "GROUP", "ORDER", "HAVING", "UNION", "EXCEPT", "INTERSECT", "OPTION", "FOR", "LIMIT", "RETURNING", "WINDOW" };
+
+        static void NestedJoins(List<Tok> t, int start)
+        {
+            int end = start, d = 0;
+            for (; end < t.Count; end++)
+            {
+                if (t[end].P("(")) d++;
+                else if (t[end].P(")") && --d < 0) break;
+                else if (d == 0 && (t[end].IsAny(FromEnd) || t[end].P(";") || IsStart(t[end]) && !t[end].Is("SELECT"))) break;
+            }
+            var src = t.GetRange(start, end - start);
+            int i = 0;
+            var outp = new List<Tok>();
+            if (!JoinChain(src, ref i, outp) || i != src.Count) return;
+            t.RemoveRange(start, end - start);
+            t.InsertRange(start, outp);
+        }
+
+        static int JoinOp(List<Tok> t, int i)
+        {
+            if (i >= t.Count) return 0;
+            if (t[i].P(",") || t[i].Is("JOIN")) return 1;
+            if (t[i].IsAny("INNER", "CROSS") && i + 1 < t.Count && t[i + 1].Is("JOIN")) return 2;
+            if (t[i].IsAny("LEFT", "RIGHT", "FULL"))
+                return i + 1 < t.Count && t[i + 1].Is("JOIN") ? 2 : i + 2 < t.Count && t[i + 1].Is("OUTER") && t[i + 2].Is("JOIN") ? 3 : 0;
+            return 0;
+        }
+
+        // One table source with its joins.
+        static bool JoinChain(List<Tok> t, ref int i, List<Tok> o)
+        {
+            if (!Primary(t, ref i, o)) return false;
+            while (true)
+            {
+                int n = JoinOp(t, i);
+                if (n == 0) return true;
+                bool cross = t[i].P(",") || t[i].Is("CROSS");
+                o.AddRange(t.GetRange(i, n));
+                i += n;
+                var right = new List<Tok>();
+                if (!Primary(t, ref i, right)) return false;
+                if (!cross && JoinOp(t, i) > 0 && !t[i].P(",") && !NestedRight(t, ref i, right)) return false;
+                o.AddRange(right);
+                if (!cross && !On(t, ref i, o)) return false;
+            }
+        }
+
+        // After a right operand that is followed by another join: parse that join (and its ON) into sub.
+        static bool NestedRight(List<Tok> t, ref int i, List<Tok> sub)
+        {
+            var inner = new List<Tok>(sub);
+            while (JoinOp(t, i) > 0 && !t[i].P(","))
+            {
+                int m = JoinOp(t, i);
+                bool cross = t[i].Is("CROSS");
+                inner.AddRange(t.GetRange(i, m));
+                i += m;
+                var r = new List<Tok>();
+                if (!Primary(t, ref i, r)) return false;
+                if (!cross && JoinOp(t, i) > 0 && !NestedRight(t, ref i, r)) return false;
+                inner.AddRange(r);
+                if (!cross && !On(t, ref i, inner)) return false;
+            }
+            sub.Clear();
+            sub.Add(Pn("(")); sub.AddRange(inner); sub.Add(Pn(")"));
+            return true;
+        }
+
+        static bool Primary(List<Tok> t, ref int i, List<Tok> o)
+        {
+            int st = i, d = 0;
+            for (; i < t.Count; i++)
+            {
+                if (t[i].P("(")) d++;
+                else if (t[i].P(")")) d--;
+                else if (d == 0 && (t[i].Is("ON") || JoinOp(t, i) > 0)) break;
+            }
+            if (i == st) return false;
+            o.AddRange(t.GetRange(st, i - st));
+            return true;
+        }
+
+        static bool On(List<Tok> t, ref int i, List<Tok> o)
+        {
+            if (i >= t.Count || !t[i].Is("ON")) return false;
+            int st = i++, d = 0;
+            for (; i < t.Count; i++)
+            {
+                if (t[i].P("(")) d++;
+                else if (t[i].P(")")) d--;
+                else if (d == 0 && (t[i].Is("ON") || JoinOp(t, i) > 0)) break;
+            }
+            o.AddRange(t.GetRange(st, i - st));
+            return true;
         }
 
         // SELECT TOP (n) ... becomes SELECT ... LIMIT n at the end of that SELECT.
