@@ -23,7 +23,7 @@ namespace SqlServerStub
         public readonly Dictionary<string, object> Vars = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
         public readonly Dictionary<string, string> Types = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         public bool InProc, Returned, Break, Continue;
-        public int ReturnValue;
+        public object ReturnValue;
         public void Set(string name, object v)
         {
             Types.TryGetValue(name, out var type);
@@ -93,6 +93,10 @@ namespace SqlServerStub
             Exec(c, "PRAGMA journal_mode=WAL; CREATE TABLE IF NOT EXISTS sqlstub_procs (name TEXT PRIMARY KEY COLLATE NOCASE, definition TEXT)");
             Functions.Register(c, this);
             Exec(c, Functions.SystemViews);
+            using var cmd = c.CreateCommand();
+            cmd.CommandText = "SELECT definition FROM sqlstub_procs";
+            using (var r = cmd.ExecuteReader())
+                while (r.Read()) Register(c, r.GetString(0));
             return c;
         }
 
@@ -230,7 +234,7 @@ namespace SqlServerStub
                 case "DECLARE": Declare(t, c); break;
                 case "SET": Set(t, c); break;
                 case "RETURN":
-                    if (t.Count > 1) c.ReturnValue = (int)Values.ToLong(Eval(t.Skip(1).ToList(), c));
+                    if (t.Count > 1) c.ReturnValue = Eval(t.Skip(1).ToList(), c);
                     c.Returned = true;
                     break;
                 case "BREAK": c.Break = true; break;
@@ -284,7 +288,7 @@ namespace SqlServerStub
 
         SqliteCommand Command(List<Tok> tokens, Ctx c, bool rewrite = true)
         {
-            var t = rewrite ? TSql.Rewrite(tokens, n => Variable(n, c)) : tokens;
+            var t = rewrite ? TSql.Rewrite(InlineFunctions(tokens), n => Variable(n, c)) : tokens;
             var cmd = db.CreateCommand();
             cmd.CommandText = TSql.Join(t);
             foreach (var v in t.Where(x => x.K == K.Var).Select(x => x.T).Distinct())
@@ -671,6 +675,29 @@ namespace SqlServerStub
                         ins.ExecuteNonQuery();
                     }
                     return;
+                case "FUNCTION":
+                    if (verb == "DROP")
+                    {
+                        var p = t.Where(x => x.IsName && !x.IsAny("DROP", "FUNCTION", "IF", "EXISTS")).ToList();
+                        using var del = db.CreateCommand();
+                        del.CommandText = "DELETE FROM sqlstub_procs WHERE name = $n";
+                        del.Parameters.AddWithValue("$n", p[p.Count - 1].Name);
+                        del.ExecuteNonQuery();
+                    }
+                    else
+                    {
+                        var f = ParseFunction(t);
+                        if (verb == "CREATE" && !orAlter && ProcText(f.Name) != null)
+                            throw new SqlError(2714, "There is already an object named '" + f.Name + "' in the database.");
+                        string text = TSql.Join(t, false);
+                        using var ins = db.CreateCommand();
+                        ins.CommandText = "INSERT OR REPLACE INTO sqlstub_procs (name, definition) VALUES ($n, $d)";
+                        ins.Parameters.AddWithValue("$n", f.Name);
+                        ins.Parameters.AddWithValue("$d", text);
+                        ins.ExecuteNonQuery();
+                        Register(db, text);
+                    }
+                    return;
                 case "VIEW":
                     {
                         if (verb == "DROP") { RunSql(t, c); return; }
@@ -785,6 +812,91 @@ namespace SqlServerStub
             return def;
         }
 
+        // ---- user-defined functions ----
+
+        sealed class FuncDef
+        {
+            public string Name;
+            public List<(string Name, string Type)> Params = new();
+            public List<Tok> Select;   // inline table-valued: the query
+            public List<Node> Body;    // scalar: the statements
+        }
+
+        static readonly ConcurrentDictionary<string, FuncDef> Funcs = new ConcurrentDictionary<string, FuncDef>();
+
+        static FuncDef ParseFunction(List<Tok> t)
+        {
+            int i = t.FindIndex(x => x.Is("FUNCTION")) + 1;
+            var f = new FuncDef { Name = t[i].Name };
+            while (i + 1 < t.Count && t[i + 1].P(".")) { i += 2; f.Name = t[i].Name; }
+            i++;
+            int close = i, d = 0;
+            for (; close < t.Count; close++) { if (t[close].P("(")) d++; else if (t[close].P(")") && --d == 0) break; }
+            foreach (var p in Split(t.GetRange(i + 1, close - i - 1), 0).Where(p => p.Count > 1 && p[0].K == K.Var))
+                f.Params.Add((p[0].T, p[p[1].Is("AS") && p.Count > 2 ? 2 : 1].Name.ToLowerInvariant()));
+            int ret = t.FindIndex(close, x => x.Is("RETURNS"));
+            int asAt = t.FindIndex(ret, x => x.Is("AS"));
+            if (t[ret + 1].Is("TABLE"))
+            {
+                var q = t.Skip(asAt + 1).ToList();
+                if (q.Count > 0 && q[0].Is("RETURN")) q.RemoveAt(0);
+                while (q.Count > 1 && q[0].P("(") && q[q.Count - 1].P(")")) q = q.GetRange(1, q.Count - 2);
+                f.Select = q;
+            }
+            else if (t[ret + 1].K != K.Var) f.Body = TSql.Parse(t.Skip(asAt + 1).ToList());
+            return f;
+        }
+
+        // Scalar functions become SQLite functions that run their body in this session.
+        void Register(SqliteConnection c, string text)
+        {
+            if (!TSql.Lex(text.Length > 200 ? text.Substring(0, 200) : text).Take(4).Any(x => x.Is("FUNCTION"))) return;
+            var f = Funcs.GetOrAdd(text, s => ParseFunction(TSql.Lex(s)));
+            if (f.Body == null) return;
+            c.CreateFunction(f.Name, (object[] args) =>
+            {
+                var ctx = new Ctx { InProc = true };
+                for (int i = 0; i < f.Params.Count; i++)
+                {
+                    ctx.Types[f.Params[i].Name] = f.Params[i].Type;
+                    ctx.Set(f.Params[i].Name, i < args.Length && !(args[i] is DBNull) ? args[i] : null);
+                }
+                Run(f.Body, ctx);
+                return Values.ToSqlite(ctx.ReturnValue);
+            });
+        }
+
+        // FROM dbo.F(args): an inline table-valued function becomes its query with the arguments in place.
+        List<Tok> InlineFunctions(List<Tok> t)
+        {
+            for (int i = 1; i + 1 < t.Count; i++)
+            {
+                if (!t[i].IsName || !t[i + 1].P("(")) continue;
+                int st = i;
+                if (i >= 2 && t[i - 1].P(".") && t[i - 2].IsName) st = i - 2;
+                if (st < 1 || !(t[st - 1].IsAny("FROM", "JOIN", "APPLY") || t[st - 1].P(","))) continue;
+                var text = ProcText(t[i].Name);
+                if (text == null) continue;
+                var f = Funcs.GetOrAdd(text, s => ParseFunction(TSql.Lex(s)));
+                if (f.Select == null) continue;
+                int close = i + 1, d = 0;
+                for (; close < t.Count; close++) { if (t[close].P("(")) d++; else if (t[close].P(")") && --d == 0) break; }
+                var args = Split(t.GetRange(i + 2, close - i - 2), 0);
+                var q = new List<Tok> { new Tok(K.Punct, "(") };
+                foreach (var x in f.Select)
+                {
+                    int k = x.K == K.Var ? f.Params.FindIndex(p => string.Equals(p.Name, x.T, StringComparison.OrdinalIgnoreCase)) : -1;
+                    if (k < 0) { q.Add(x); continue; }
+                    q.Add(new Tok(K.Punct, "("));
+                    q.AddRange(k < args.Count ? args[k] : new List<Tok> { new Tok(K.Word, "NULL") });
+                    q.Add(new Tok(K.Punct, ")"));
+                }
+                q.Add(new Tok(K.Punct, ")"));
+                t = t.Take(st).Concat(q).Concat(t.Skip(close + 1)).ToList();
+            }
+            return t;
+        }
+
         // EXEC [@ret =] name [@p =] value [OUTPUT], ... and EXEC (@sql)
         void Execute(List<Tok> t, int i, Ctx c)
         {
@@ -823,6 +935,7 @@ namespace SqlServerStub
         (int, Dictionary<string, object>) Call(string name, List<Arg> args, bool nested = false)
         {
             var outs = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+            name = TSql.Lex(name).Last(x => x.IsName).Name;
             switch (name.ToLowerInvariant())
             {
                 case "sp_executesql":
@@ -859,7 +972,7 @@ namespace SqlServerStub
             try { Run(def.Body, ctx); }
             finally { nocount = saved; }
             foreach (var p in def.Params.Where(p => p.Output)) outs[p.Name] = ctx.Vars[p.Name];
-            return (ctx.ReturnValue, outs);
+            return ((int)Values.ToLong(ctx.ReturnValue ?? 0L), outs);
         }
 
         void HelpDb(string name)

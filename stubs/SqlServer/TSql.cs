@@ -436,7 +436,9 @@ namespace SqlServerStub
                     t.RemoveRange(i, c - i + 1);
                     i--;
                 }
-            if (t.Count > 0 && t[0].Is("WITH") && t.Count > 1 && !t[1].Is("RECURSIVE")) t.Insert(1, W("RECURSIVE"));
+            for (int i = 0; i + 2 < t.Count; i++)
+                if (t[i].Is("WITH") && t[i + 1].IsName && !t[i + 1].Is("RECURSIVE") && (t[i + 2].Is("AS") || t[i + 2].P("(")))
+                    t.Insert(i + 1, W("RECURSIVE"));
             if (t.Count > 1 && t[0].Is("INSERT") && !t[1].Is("INTO")) t.Insert(1, W("INTO"));
             if (t.Count > 1 && t[0].Is("DELETE") && !t[1].Is("FROM"))
             {
