@@ -330,20 +330,35 @@ namespace SqlServerStub
             Done(c, curCmd, count);
         }
 
+        // Index of the first select-list item, past DISTINCT and TOP n / TOP (n).
+        static int SelectList(List<Tok> t)
+        {
+            int i = 1;
+            if (i < t.Count && t[i].IsAny("DISTINCT", "ALL")) i++;
+            if (i + 1 < t.Count && t[i].Is("TOP"))
+            {
+                i++;
+                if (t[i].P("(")) { int d = 0; for (; i < t.Count; i++) { if (t[i].P("(")) d++; else if (t[i].P(")") && --d == 0) break; } }
+                i++;
+            }
+            return i;
+        }
+
         static bool IsAssignment(List<Tok> t)
         {
-            int i = t.Count > 1 && t[1].IsAny("DISTINCT", "TOP") ? 2 : 1;
+            int i = SelectList(t);
             return i + 1 < t.Count && t[i].K == K.Var && !t[i].T.StartsWith("@@") && t[i + 1].P("=");
         }
 
         // SELECT @a = x, @b = y FROM ...: the last row's values go to the variables.
         void Assign(List<Tok> t, Ctx c)
         {
-            var q = new List<Tok> { t[0] };
+            int start = SelectList(t);
+            var q = t.Take(start).ToList();
             var names = new List<string>();
             int d = 0;
             bool item = true;
-            for (int i = 1; i < t.Count; i++)
+            for (int i = start; i < t.Count; i++)
             {
                 var x = t[i];
                 if (x.P("(")) d++; else if (x.P(")")) d--;
@@ -583,7 +598,7 @@ namespace SqlServerStub
         {
             if (tranCount++ == 0)
             {
-                Exec(db, "BEGIN");
+                Exec(db, "BEGIN IMMEDIATE");
                 Out.EnvChangeBytes(8, BitConverter.GetBytes(++tranId), new byte[0]);
             }
             return null;
