@@ -763,7 +763,7 @@ namespace SqlServerStub
         {
             var table = t.GetRange(2, 1);
             int i = 3;
-            while (i + 1 < t.Count && t[i + 1].P(".")) { table = t.GetRange(i + 1, 1); i += 2; }
+            while (i + 1 < t.Count && t[i].P(".")) { table = t.GetRange(i + 1, 1); i += 2; }
             if (i < t.Count && t[i].Is("WITH")) i += 2;
             if (i >= t.Count) return;
             if (t[i].Is("ADD") && i + 1 < t.Count && !t[i + 1].IsAny("CONSTRAINT", "PRIMARY", "UNIQUE", "FOREIGN", "CHECK", "DEFAULT"))
@@ -780,8 +780,55 @@ namespace SqlServerStub
             {
                 foreach (var col in Split(t, i + 2))
                     RunSql(TSql.Lex("ALTER TABLE").Concat(table).Concat(TSql.Lex("DROP COLUMN")).Concat(col).ToList(), c);
+                return;
             }
-            // Constraints added or dropped after the table exists (keys, checks, defaults) are not kept.
+            if (!t[i].Is("ADD")) return;
+            int j = i + 1;
+            string name = "";
+            if (j + 1 < t.Count && t[j].Is("CONSTRAINT")) { name = t[j + 1].Name; j += 2; }
+            if (j < t.Count && t[j].Is("DEFAULT"))
+            {
+                int f = t.FindIndex(j, x => x.Is("FOR"));
+                if (f > 0) AddDefault(table[0].Name, t[f + 1].Name, t.GetRange(j, f - j));
+            }
+            else if (j + 1 < t.Count && (t[j].Is("UNIQUE") || t[j].Is("PRIMARY")))
+            {
+                int open = t.FindIndex(j, x => x.P("("));
+                var cols = TSql.Clean(t.Skip(open).ToList());
+                Exec(db, "CREATE UNIQUE INDEX IF NOT EXISTS \"" + table[0].Name + "$" + name + "\" ON " + table[0].T + " " + TSql.Join(cols));
+            }
+            // Foreign keys and checks added after the table exists are not kept.
+        }
+
+        // ALTER TABLE t ADD DEFAULT x FOR c: the default goes into the table's stored definition.
+        void AddDefault(string table, string column, List<Tok> dflt)
+        {
+            using var q = db.CreateCommand();
+            q.CommandText = "SELECT name, sql FROM sqlite_master WHERE type = 'table' AND name = $t COLLATE NOCASE";
+            q.Parameters.AddWithValue("$t", table);
+            string name, sql;
+            using (var r = q.ExecuteReader())
+            {
+                if (!r.Read()) throw new SqlError(4902, "Cannot find the object \"" + table + "\".");
+                name = r.GetString(0); sql = r.GetString(1);
+            }
+            var t = TSql.Lex(sql);
+            int open = t.FindIndex(x => x.P("("));
+            var defs = TSql.Args(t, open, t.Count - 1);
+            var def = defs.FirstOrDefault(d => d.Count > 0 && d[0].IsName && string.Equals(d[0].Name, column, StringComparison.OrdinalIgnoreCase));
+            if (def == null || def.Any(x => x.Is("DEFAULT"))) return;
+            int at = def.FindIndex(x => x.Is("COLLATE"));
+            def.InsertRange(at < 0 ? def.Count : at, TSql.Rewrite(dflt, n => null));
+            string newSql = TSql.Join(t.Take(open + 1)) + " " + string.Join(" , ", defs.Select(d => TSql.Join(d))) + " )";
+            using var u = db.CreateCommand();
+            u.CommandText = "PRAGMA writable_schema = ON; UPDATE sqlite_master SET sql = $s WHERE type = 'table' AND name = $n; PRAGMA writable_schema = OFF;";
+            u.Parameters.AddWithValue("$s", newSql);
+            u.Parameters.AddWithValue("$n", name);
+            u.ExecuteNonQuery();
+            using var v = db.CreateCommand();
+            v.CommandText = "PRAGMA schema_version";
+            long version = (long)v.ExecuteScalar();
+            Exec(db, "PRAGMA schema_version = " + (version + 1));
         }
 
         // ---- stored procedures ----

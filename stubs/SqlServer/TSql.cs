@@ -288,7 +288,7 @@ namespace SqlServerStub
             return t.Count - 1;
         }
 
-        static List<List<Tok>> Args(List<Tok> t, int open, int close)
+        public static List<List<Tok>> Args(List<Tok> t, int open, int close)
         {
             var r = new List<List<Tok>> { new List<Tok>() };
             int d = 0;
