@@ -50,7 +50,7 @@ namespace DatabaseSettingTools.Tests
         /// </summary>
         public static void CreateDatabase(string name)
         {
-            using (SqlConnection connection = new SqlConnection("Data Source=127.0.0.1;Initial Catalog=master;User ID=sa;Password=sa"))
+            using (SqlConnection connection = new SqlConnection("Data Source=127.0.0.1;Initial Catalog=master;User ID=sa;Password=sa;Pooling=false"))
             using (SqlCommand command = new SqlCommand(string.Format("IF DB_ID('{0}') IS NULL CREATE DATABASE {0}", name), connection))
             {
                 connection.Open();
