@@ -228,6 +228,9 @@ namespace SqlServerStub
                 case "SELECT":
                     if (IsAssignment(t)) Assign(t, c); else Query(t, c);
                     break;
+                case "INSERT" when t.Count > 2 && t[1].Is("BULK"):
+                    if (!fmtOnly) InsertBulk(t);
+                    break;
                 case "INSERT": case "UPDATE": case "DELETE": case "WITH": case "MERGE":
                     Query(t, c);
                     break;
@@ -971,8 +974,8 @@ namespace SqlServerStub
                 Run(TSql.Parse(TSql.Lex(sql)), inner);
                 return;
             }
+            while (i + 1 < t.Count && (t[i].P(".") || t[i].IsName && t[i + 1].P("."))) i++;
             string name = t[i].Name;
-            while (i + 1 < t.Count && t[i + 1].P(".")) { i += 2; name = t[i].Name; }
             var args = new List<Arg>();
             var targets = new List<string>();
             foreach (var part in i + 1 < t.Count ? Split(t, i + 1) : new List<List<Tok>>())
@@ -1011,6 +1014,9 @@ namespace SqlServerStub
                         foreach (var a in args.Skip(2).Where(a => a.Output)) outs[a.Name] = inner.Vars[a.Name];
                         return (0, outs);
                     }
+                case "sp_tablecollations_100": case "sp_tablecollations_90": case "sp_tablecollations":
+                    TableCollations(Values.ToText(args[0].Value));
+                    return (0, outs);
                 case "sp_helpdb": HelpDb(args.Count > 0 ? Values.ToText(args[0].Value) : null); return (0, outs);
                 case "sp_reset_connection": return (0, outs);
             }
@@ -1035,6 +1041,83 @@ namespace SqlServerStub
             finally { nocount = saved; }
             foreach (var p in def.Params.Where(p => p.Output)) outs[p.Name] = ctx.Vars[p.Name];
             return ((int)Values.ToLong(ctx.ReturnValue ?? 0L), outs);
+        }
+
+        // ---- bulk copy (SqlBulkCopy): insert bulk, then the rows in a BULK LOAD message ----
+
+        string bulkTable;
+
+        void InsertBulk(List<Tok> t)
+        {
+            int open = t.FindIndex(x => x.P("("));
+            var name = t.GetRange(2, (open < 0 ? t.Count : open) - 2).Where(x => x.IsName).Last();
+            bulkTable = name.Name;
+        }
+
+        // One row per column of the table: colid, name, tds_collation, collation_name.
+        void TableCollations(string table)
+        {
+            table = TSql.Lex(table ?? "").LastOrDefault(x => x.IsName)?.Name ?? "";
+            using var cmd = db.CreateCommand();
+            cmd.CommandText = "SELECT cid + 1, name, type FROM pragma_table_info($t)";
+            cmd.Parameters.AddWithValue("$t", table);
+            var res = new Result();
+            res.Cols.Add(new Column { Name = "colid", Type = TdsType.Of(TdsType.IntN, 2) });
+            res.Cols.Add(new Column { Name = "name", Type = TdsType.Of(TdsType.NVarChar, 256) });
+            res.Cols.Add(new Column { Name = "tds_collation_100", Type = TdsType.Of(TdsType.VarBinary, 5) });
+            res.Cols.Add(new Column { Name = "collation_name", Type = TdsType.Of(TdsType.NVarChar, 256) });
+            using (var r = cmd.ExecuteReader())
+                while (r.Read())
+                {
+                    bool text = Regex.IsMatch(r.GetString(2), "char|text|sysname|xml", RegexOptions.IgnoreCase);
+                    res.Rows.Add(new object[] { r.GetInt64(0), r.GetString(1), text ? TdsType.Collation : null, text ? "SQL_Latin1_General_CP1_CI_AS" : null });
+                }
+            Write(res);
+            Out.Done(0xFF, 1 | 0x10, Select, res.Rows.Count);
+        }
+
+        public void BulkLoad(byte[] data)
+        {
+            var r = new TdsReader(data);
+            long rows = 0;
+            try
+            {
+                if (bulkTable == null || r.Byte() != 0x81) throw new SqlError(4804, "The bulk load has no INSERT BULK statement before it.");
+                int n = r.UShort();
+                var types = new List<TdsType>();
+                var names = new List<string>();
+                for (int i = 0; i < n; i++)
+                {
+                    r.UInt(); r.UShort();
+                    var type = TdsType.Read(r);
+                    if (type.Id == TdsType.Text || type.Id == TdsType.NText || type.Id == TdsType.Image)
+                        for (int parts = r.Byte(); parts > 0; parts--) r.UsVarChar();
+                    types.Add(type);
+                    names.Add(r.BVarChar());
+                }
+                using var cmd = db.CreateCommand();
+                cmd.CommandText = "INSERT INTO \"" + bulkTable + "\" (" + string.Join(", ", names.Select(x => "\"" + x + "\"")) + ") VALUES ("
+                    + string.Join(", ", names.Select((x, i) => "$p" + i)) + ")";
+                Exec(db, "SAVEPOINT bulk");
+                while (r.More)
+                {
+                    int token = r.Byte();
+                    if (token != 0xD1) break;
+                    cmd.Parameters.Clear();
+                    for (int i = 0; i < n; i++) cmd.Parameters.AddWithValue("$p" + i, Values.ToSqlite(types[i].ReadValue(r)));
+                    cmd.ExecuteNonQuery();
+                    rows++;
+                }
+                Exec(db, "RELEASE bulk");
+                Out.Done(0xFD, 0x10, 0, rows);
+            }
+            catch (Exception e)
+            {
+                try { Exec(db, "ROLLBACK TO bulk; RELEASE bulk"); } catch (SqliteException) { }
+                Error(e as SqlError ?? (e is SqliteException le ? Map(le, "insert bulk " + bulkTable) : new SqlError(4815, e.Message)));
+                Out.Done(0xFD, 2, 0, 0);
+            }
+            finally { bulkTable = null; }
         }
 
         void HelpDb(string name)

@@ -78,6 +78,7 @@ namespace SqlServerStub
     {
         public static readonly byte[] Collation = { 0x09, 0x04, 0xD0, 0x00, 0x34 };
         public byte Id; public int Len; public byte Prec, Scale; public byte[] Coll;
+        public bool Fixed; // a fixed-length type: values come without a length
 
         public const byte IntN = 0x26, BitN = 0x68, FltN = 0x6D, MoneyN = 0x6E, DateTimeN = 0x6F, Guid = 0x24,
             DecimalN = 0x6A, NumericN = 0x6C, VarChar = 0xA7, Char = 0xAF, NVarChar = 0xE7, NChar = 0xEF,
@@ -106,29 +107,29 @@ namespace SqlServerStub
                 case DateN: t.Len = 3; break;
                 case TimeN: case DateTime2N: case DateTimeOffsetN: t.Scale = r.Byte(); break;
                 case Xml: if (r.Byte() != 0) { r.BVarChar(); r.BVarChar(); r.UsVarChar(); } break;
-                case 0x30: t.Id = IntN; t.Len = 1; break;
-                case 0x34: t.Id = IntN; t.Len = 2; break;
-                case 0x38: t.Id = IntN; t.Len = 4; break;
-                case 0x7F: t.Id = IntN; t.Len = 8; break;
-                case 0x32: t.Id = BitN; t.Len = 1; break;
-                case 0x3B: t.Id = FltN; t.Len = 4; break;
-                case 0x3E: t.Id = FltN; t.Len = 8; break;
-                case 0x3D: t.Id = DateTimeN; t.Len = 8; break;
-                case 0x3A: t.Id = DateTimeN; t.Len = 4; break;
-                case 0x3C: t.Id = MoneyN; t.Len = 8; break;
-                case 0x7A: t.Id = MoneyN; t.Len = 4; break;
+                case 0x30: t.Id = IntN; t.Len = 1; t.Fixed = true; break;
+                case 0x34: t.Id = IntN; t.Len = 2; t.Fixed = true; break;
+                case 0x38: t.Id = IntN; t.Len = 4; t.Fixed = true; break;
+                case 0x7F: t.Id = IntN; t.Len = 8; t.Fixed = true; break;
+                case 0x32: t.Id = BitN; t.Len = 1; t.Fixed = true; break;
+                case 0x3B: t.Id = FltN; t.Len = 4; t.Fixed = true; break;
+                case 0x3E: t.Id = FltN; t.Len = 8; t.Fixed = true; break;
+                case 0x3D: t.Id = DateTimeN; t.Len = 8; t.Fixed = true; break;
+                case 0x3A: t.Id = DateTimeN; t.Len = 4; t.Fixed = true; break;
+                case 0x3C: t.Id = MoneyN; t.Len = 8; t.Fixed = true; break;
+                case 0x7A: t.Id = MoneyN; t.Len = 4; t.Fixed = true; break;
                 default: throw new NotSupportedException("TDS type 0x" + t.Id.ToString("X2"));
             }
             return t;
         }
 
         // Fixed-length types were folded into their nullable forms by Read, so values read the same way.
-        public object ReadValue(TdsReader r, bool fixedLen = false)
+        public object ReadValue(TdsReader r)
         {
             if (Plp) { var p = r.Plp(); return p == null ? null : Decode(p); }
             if (Long) { int n = r.Int(); return n < 0 ? null : Decode(r.Bytes(n)); }
             if (IsString || Id == VarBinary || Id == Binary) { int n = r.UShort(); return n == 0xFFFF ? null : Decode(r.Bytes(n)); }
-            int len = r.Byte();
+            int len = Fixed ? Len : r.Byte();
             if (len == 0) return null;
             var v = new TdsReader(r.Bytes(len));
             switch (Id)

@@ -42,6 +42,7 @@ namespace SqlServerStub
                         case 0x01: Batch(data); break;
                         case 0x03: Rpc(data); break;
                         case 0x0E: TransactionManager(data); break;
+                        case 0x07: Engine.BulkLoad(data); break;
                         case 0x06: Out.Done(0xFD, 0x20, 0, 0); break;
                         default: Out.Message(true, 4002, 16, "The incoming tabular data stream (TDS) protocol stream is incorrect."); Out.Done(0xFD, 2, 0, 0); break;
                     }
@@ -58,17 +59,17 @@ namespace SqlServerStub
         {
             var ms = new MemoryStream();
             var head = new byte[8];
-            int type, status;
+            int type, status, all = 0;
             do
             {
                 if (!ReadFull(head, 8)) return (0, 0, null);
-                type = head[0]; status = head[1];
+                type = head[0]; status = head[1]; all |= status;
                 int len = (head[2] << 8) | head[3];
                 var body = new byte[len - 8];
                 if (!ReadFull(body, body.Length)) return (0, 0, null);
                 ms.Write(body, 0, body.Length);
             } while ((status & 1) == 0);
-            return (type, status, ms.ToArray());
+            return (type, all, ms.ToArray());
         }
 
         bool ReadFull(byte[] buf, int n)
