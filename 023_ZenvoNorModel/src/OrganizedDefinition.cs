@@ -17,6 +17,7 @@ namespace ZenvoNor.Model
         private int m_TimezoneCustomCode;
         private LicenseMode m_LicenseMode;
         private int m_MaxConnection;
+        private ProfileSource m_Source;
 
         [DataMember]
         public override Guid ElementId
@@ -95,6 +96,17 @@ namespace ZenvoNor.Model
             {
                 m_MaxConnection = value;
                 if (this.IgnoreDiffFlag == false) AddDiff("MaxConnection", this.m_MaxConnection.GetType().FullName, this.m_MaxConnection);
+            }
+        }
+
+        [DataMember]
+        public ProfileSource Source
+        {
+            get { return m_Source; }
+            set
+            {
+                m_Source = value;
+                if (this.IgnoreDiffFlag == false) AddDiff("Source", "ProfileSource", this.m_Source);
             }
         }
     }

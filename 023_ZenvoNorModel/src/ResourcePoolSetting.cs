@@ -11,7 +11,7 @@ namespace ZenvoNor.Model
     public class ResourcePoolSetting : ModelBase
     {
         private Guid m_Identifier;
-        private ResourcePoolType m_Type;
+        private VcpuAllocationType m_Type;
         private int m_VcpuAllocationValue;
 
         [DataMember]
@@ -29,13 +29,13 @@ namespace ZenvoNor.Model
         }
 
         [DataMember]
-        public ResourcePoolType Type
+        public VcpuAllocationType Type
         {
             get { return m_Type; }
             set
             {
                 m_Type = value;
-                if (this.IgnoreDiffFlag == false) AddDiff("Type", "ResourcePoolType", this.m_Type);
+                if (this.IgnoreDiffFlag == false) AddDiff("Type", "VcpuAllocationType", this.m_Type);
             }
         }
 

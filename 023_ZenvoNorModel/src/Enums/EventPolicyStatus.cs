@@ -1,4 +1,4 @@
-namespace ZenvoNor
+namespace ZenvoNor.Model
 {
     /// <summary>
     /// EventPolicyStatus of the model. Names that stand for another member are the spellings callers use for that same value.

@@ -9,12 +9,12 @@ namespace ZenvoNor
         None = 0,
         UNKNOWN = None,
         NotAvailable = None,
-        WindowsServer = 0x1,
-        WindowsClient = 0x2,
-        Linux = 0x4,
+        WindowsServer = 1,
+        Linux = 2,
         LINUX = Linux,
-        WindowsIpf = 0x8,
-        LinuxIpf = 0x10,
-        Hpux = 0x20
+        Hpux = 4,
+        WindowsClient = 8,
+        WindowsIpf = 16,
+        LinuxIpf = 32
     }
 }

@@ -1,4 +1,4 @@
-namespace ZenvoNor
+namespace ZenvoNor.Model
 {
     /// <summary>
     /// ProfileRequest of the model. Names that stand for another member are the spellings callers use for that same value.
@@ -9,14 +9,14 @@ namespace ZenvoNor
         Add = 1,
         ADD = Add,
         NEW = Add,
-        Modify = 2,
-        Update = Modify,
-        ADD_OR_MODIFY = 3,
-        Remove = 4,
+        Remove = 2,
         REMOVE = Remove,
         Delete = Remove,
         DELETE = Remove,
+        Modify = 3,
+        Update = Modify,
+        Disconnect = 4,
         Connect = 5,
-        Disconnect = 6
+        ADD_OR_MODIFY = 6
     }
 }

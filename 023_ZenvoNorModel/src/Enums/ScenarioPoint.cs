@@ -6,8 +6,8 @@ namespace ZenvoNor
     public enum ScenarioPoint
     {
         None = 0,
-        DefaultOnlineServerDef = 1,
-        OnBackupImage = 2,
-        OnRestoreImage = 3
+        DefaultOnlineServerDef = 2,
+        OnBackupImage = 14,
+        OnRestoreImage = 15
     }
 }

@@ -1,0 +1,13 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+
+namespace ZenvoNor.Model
+{
+    /// <summary>
+    /// GroupMachineSummary: the values its callers read and write.
+    /// </summary>
+    [DataContract]
+    public class GroupMachineSummary
+    {    }
+}

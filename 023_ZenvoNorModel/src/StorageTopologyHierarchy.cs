@@ -1,0 +1,25 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+
+namespace ZenvoNor.Model
+{
+    /// <summary>
+    /// StorageTopologyHierarchy: the values its callers read and write.
+    /// </summary>
+    [DataContract]
+    public class StorageTopologyHierarchy
+    {
+        [DataMember]
+        public List<StorageTopologyHierarchy> NestedNodeList { get; set; }
+
+        [DataMember]
+        public StorageTopology NodeData { get; set; }
+
+        [DataMember]
+        public int NodeStatus { get; set; }
+
+        [DataMember]
+        public int NodeType { get; set; }
+    }
+}
