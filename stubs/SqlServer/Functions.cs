@@ -29,7 +29,7 @@ CREATE TEMP VIEW IF NOT EXISTS INFORMATION_SCHEMA_ROUTINES AS
   SELECT db_name() AS ROUTINE_CATALOG, 'dbo' AS ROUTINE_SCHEMA, name AS ROUTINE_NAME, 'PROCEDURE' AS ROUTINE_TYPE FROM main.sqlstub_procs;";
 
         static bool Null(object o) => o == null || o is DBNull;
-        static string Now(DateTime d) => d.ToString(Values.DateFormat, CultureInfo.InvariantCulture);
+        static string Now(DateTime d) => Values.ToText(d);
 
         public static void Register(SqliteConnection c, Engine e)
         {

@@ -345,7 +345,7 @@ namespace SqlServerStub
                 var x = t[i];
                 bool call = i + 1 < t.Count && t[i + 1].P("(");
                 if (x.K == K.Str && DateLiteral.IsMatch(x.StrValue) && Values.TryDate(x.StrValue, out var d))
-                    t[i] = S(d.ToString(Values.DateFormat, CultureInfo.InvariantCulture));
+                    t[i] = S(Values.ToText(d));
                 else if (x.K == K.Var && x.T.StartsWith("@@"))
                 {
                     string v = x.T.ToUpperInvariant();

@@ -310,7 +310,7 @@ namespace SqlServerStub
         {
             null => null,
             string s => s,
-            DateTime d => d.ToString(DateFormat, CultureInfo.InvariantCulture),
+            DateTime d => ToDatetimePrecision(d).ToString(DateFormat, CultureInfo.InvariantCulture),
             Guid g => g.ToString("D").ToUpperInvariant(),
             bool b => b ? "1" : "0",
             double d => d.ToString("R", CultureInfo.InvariantCulture),
@@ -318,6 +318,13 @@ namespace SqlServerStub
             IFormattable f => f.ToString(null, CultureInfo.InvariantCulture),
             _ => v.ToString()
         };
+
+        // SQL Server's datetime keeps time in 1/300 seconds; values are stored as that type would keep them.
+        public static DateTime ToDatetimePrecision(DateTime d)
+        {
+            double ticks = Math.Round(d.TimeOfDay.Ticks * 300.0 / TimeSpan.TicksPerSecond);
+            return d.Date.AddMilliseconds(Math.Round(ticks * 10 / 3.0));
+        }
 
         // A parameter value as SQLite stores it: dates as sortable text, GUIDs as upper-case text.
         public static object ToSqlite(object v) => v switch
