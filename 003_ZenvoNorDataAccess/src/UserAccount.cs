@@ -70,13 +70,13 @@ namespace ZenvoNor.DataAccess
                                 userAccount.ExtendedParameters[columnName] = "";
                             }
 
-                            // Role GUIDs are written in the enumeration order of the dictionary
+                            // Role GUIDs are written from UsersRole01 in the enumeration order of the dictionary
                             // keys, one column for each role. Only the keys are stored, and the
                             // inner Guid to UserAccountType map is not used here.
-                            int num = 0;
+                            int num = 1;
                             foreach (string roleGuid in roles.Keys)
                             {
-                                string columnName = "UsersRole" + num.ToString("d2"); ;
+                                string columnName = "UsersRole" + num.ToString("d2");
                                 userAccount.ExtendedParameters[columnName] = roleGuid;
                                 num++;
                             }
