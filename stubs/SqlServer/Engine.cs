@@ -457,7 +457,8 @@ namespace SqlServerStub
         void Raise(List<Tok> t, Ctx c)
         {
             if (t.Count == 1) throw lastError ?? new SqlError(50000, "THROW without an error.");
-            var args = t.Count > 1 && t[1].P("(") ? Split(t.GetRange(2, t.Count - 3), 0) : Split(t, 1);
+            int close = t.FindLastIndex(x => x.P(")"));
+            var args = t.Count > 1 && t[1].P("(") ? Split(t.GetRange(2, close - 2), 0) : Split(t, 1);
             var vals = args.Select(a => Eval(a, c)).ToList();
             if (t[0].Is("THROW")) throw new SqlError((int)Values.ToLong(vals[0]), Values.ToText(vals[1]));
             string msg = vals[0] is long num ? "Error " + num : Values.ToText(vals[0]) ?? "";
