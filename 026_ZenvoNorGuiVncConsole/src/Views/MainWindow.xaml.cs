@@ -1061,7 +1061,8 @@ namespace ZenvoNor.Gui.VncConsole.Views
                         return;
                     }
 
-                    Surface.Fill(0, 0, (int)_BitmapScreen.Source.Width, (int)_BitmapScreen.Source.Height, new byte[] { 0x69, 0x4A });
+                    // One 32-bit pixel (the surface's Format24BPP) of dark grey.
+                    Surface.Fill(0, 0, (int)_BitmapScreen.Source.Width, (int)_BitmapScreen.Source.Height, new byte[] { 0x4A, 0x4D, 0x4A, 0x00 });
                 }
             }));
         }

@@ -532,5 +532,12 @@ namespace ZenvoNor.Net.Vnc.Commands
         /// member here and cannot be cast directly.
         /// </summary>
         XK_ydiaeresis				= 0x0ff,  /* U+00FF LATIN SMALL LETTER Y WITH DIAERESIS */
+
+        // Names the VNC console uses.
+        Invalid = XK_VoidSymbol,
+        LeftShift = XK_Shift_L,
+        LeftControl = XK_Control_L,
+        LeftAlt = XK_Alt_L,
+        Delete = XK_Delete,
     }
 }
