@@ -62,9 +62,9 @@ namespace ZenvoNor.Net.Vnc.Tests
 
         /// <summary>
         /// RFB 3.8 with security type None, then ServerInit of a w x h desktop, 32 bpp
-        /// little-endian with shifts 16/8/0, named "fake".
+        /// little-endian with shifts 16/8/0, named "fake" unless given.
         /// </summary>
-        public static void Handshake(Stream s, int w, int h)
+        public static void Handshake(Stream s, int w, int h, string name = "fake")
         {
             WriteText(s, "RFB 003.008\n");
             if (ReadText(s, 12) != "RFB 003.008\n") throw new InvalidDataException("version");
@@ -72,14 +72,14 @@ namespace ZenvoNor.Net.Vnc.Tests
             if (Read(s, 1)[0] != 1) throw new InvalidDataException("security type");
             Write(s, U32(0));
             Read(s, 1); // ClientInit
-            ServerInit(s, w, h);
+            ServerInit(s, w, h, name);
         }
 
-        public static void ServerInit(Stream s, int w, int h)
+        public static void ServerInit(Stream s, int w, int h, string name = "fake")
         {
             Write(s, U16(w)); Write(s, U16(h));
             Write(s, 32, 24, 0, 1, 0, 255, 0, 255, 0, 255, 16, 8, 0, 0, 0, 0);
-            Write(s, U32(4)); WriteText(s, "fake");
+            Write(s, U32(name.Length)); WriteText(s, name);
         }
     }
 }
