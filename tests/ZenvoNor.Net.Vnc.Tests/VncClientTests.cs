@@ -153,6 +153,34 @@ namespace ZenvoNor.Net.Vnc.Tests
         }
 
         [Fact]
+        public void ColorMapAndCutTextAreReceived()
+        {
+            RfbColorMap colorMap = null;
+            string text = null;
+            var done = new CountdownEvent(2);
+            using (var server = new FakeRfbServer(s =>
+            {
+                Handshake(s, 8, 8);
+                Write(s, 1, 0); Write(s, U16(2)); Write(s, U16(1));
+                Write(s, U16(0xff00)); Write(s, U16(0x8000)); Write(s, U16(0x00ff));
+                Write(s, 3, 0, 0, 0); Write(s, U32(2)); WriteText(s, "hi");
+                Read(s, 1);
+            }))
+            using (var vnc = new VncClient(Local(server), 0))
+            {
+                vnc.ColorMapEntriesReceived += (s, e) => { colorMap = e.ColorMap; done.Signal(); };
+                vnc.ServerCutTextReceived += (s, e) => { text = e.Text; done.Signal(); };
+                vnc.Start();
+                Assert.True(done.Wait(10000));
+            }
+            var palette = colorMap.ToGdiColorPalette();
+            Assert.Equal(256, palette.Length);
+            Assert.Equal(Color.FromArgb(255, 128, 0).ToArgb(), palette[2].ToArgb());
+            Assert.Equal(Color.Black.ToArgb(), palette[1].ToArgb());
+            Assert.Equal("hi", text);
+        }
+
+        [Fact]
         public void UnknownEncodingIsReportedAsUnsupported()
         {
             using (var server = new FakeRfbServer(s =>

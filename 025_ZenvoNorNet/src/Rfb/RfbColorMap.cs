@@ -11,7 +11,15 @@ namespace ZenvoNor.Net.Rfb {
 		private byte[,] colors;
 
 		public Color[] ToGdiColorPalette() {
-			return null;
+			// 256 entries, as an 8-bit indexed bitmap has; those the map does not set stay black.
+			var palette = new Color[256];
+			for (int i = 0; i < palette.Length; i++) {
+				palette[i] = Color.Black;
+			}
+			for (int i = 0; i < nColor && firstColor + i < palette.Length; i++) {
+				palette[firstColor + i] = Color.FromArgb(colors[i, 0], colors[i, 1], colors[i, 2]);
+			}
+			return palette;
 		}
 
 		public BitmapPalette ToWpfColorPalette() {
@@ -25,9 +33,10 @@ namespace ZenvoNor.Net.Rfb {
 		}
 
 		public void Add(int index, int r, int g, int b) {
-			colors[index, 0] = (byte)r;
-			colors[index, 1] = (byte)g;
-			colors[index, 2] = (byte)b;
+			// RFB colours are 16-bit; the high byte is the 8-bit colour.
+			colors[index, 0] = (byte)(r >> 8);
+			colors[index, 1] = (byte)(g >> 8);
+			colors[index, 2] = (byte)(b >> 8);
 		}
 	}
 }

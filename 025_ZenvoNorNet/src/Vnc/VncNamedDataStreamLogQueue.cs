@@ -29,7 +29,7 @@ namespace ZenvoNor.Net.Vnc
             {
                 // Oldest lines are dropped so at most Size are kept; with a Size of zero or less,
                 // each line evicts everything before it and only the newest remains.
-                while (QueuedLog.Count >= Size)
+                while (QueuedLog.Count > 0 && QueuedLog.Count >= Size)
                 {
                     QueuedLog.Dequeue();
                 }
