@@ -12,7 +12,7 @@ namespace ZenvoNor.Model
     {
         private Guid m_Identifier;
         private string m_MachineName;
-        private string m_NotSupportValue;
+        private SSCSupportFeatures m_NotSupportValue;
 
         [DataMember]
         public override Guid ElementId
@@ -40,13 +40,13 @@ namespace ZenvoNor.Model
         }
 
         [DataMember]
-        public string NotSupportValue
+        public SSCSupportFeatures NotSupportValue
         {
             get { return m_NotSupportValue; }
             set
             {
                 m_NotSupportValue = value;
-                if (this.IgnoreDiffFlag == false) AddDiff("NotSupportValue", "System.String", this.m_NotSupportValue);
+                if (this.IgnoreDiffFlag == false) AddDiff("NotSupportValue", "SSCSupportFeatures", this.m_NotSupportValue);
             }
         }
     }

@@ -12,7 +12,10 @@ namespace ZenvoNor.Model
     {
         private Guid m_Identifier;
         private int m_ActionIndex;
+        private string m_Action;
+        private string m_Description;
         private string m_Condition;
+        private string m_ConditionLabel;
 
         [DataMember]
         public override Guid ElementId
@@ -40,6 +43,28 @@ namespace ZenvoNor.Model
         }
 
         [DataMember]
+        public string Action
+        {
+            get { return m_Action; }
+            set
+            {
+                m_Action = value;
+                if (this.IgnoreDiffFlag == false) AddDiff("Action", "System.String", this.m_Action);
+            }
+        }
+
+        [DataMember]
+        public string Description
+        {
+            get { return m_Description; }
+            set
+            {
+                m_Description = value;
+                if (this.IgnoreDiffFlag == false) AddDiff("Description", "System.String", this.m_Description);
+            }
+        }
+
+        [DataMember]
         public string Condition
         {
             get { return m_Condition; }
@@ -47,6 +72,17 @@ namespace ZenvoNor.Model
             {
                 m_Condition = value;
                 if (this.IgnoreDiffFlag == false) AddDiff("Condition", "System.String", this.m_Condition);
+            }
+        }
+
+        [DataMember]
+        public string ConditionLabel
+        {
+            get { return m_ConditionLabel; }
+            set
+            {
+                m_ConditionLabel = value;
+                if (this.IgnoreDiffFlag == false) AddDiff("ConditionLabel", "System.String", this.m_ConditionLabel);
             }
         }
     }

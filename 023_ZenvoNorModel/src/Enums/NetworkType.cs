@@ -1,4 +1,4 @@
-namespace ZenvoNor.Model
+namespace ZenvoNor
 {
     /// <summary>
     /// NetworkType of the model. Names that stand for another member are the spellings callers use for that same value.
