@@ -8,7 +8,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.DiskArrayPathTableAdapters {
     [global::System.ComponentModel.DesignerAttribute("Microsoft.VSDesigner.DataSource.Design.TableAdapterDesigner, Microsoft.VSDesigner" +
         ", Version=10.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
     [global::System.ComponentModel.Design.HelpKeywordAttribute("vs.data.TableAdapter")]
-    internal partial class TBL_DiskArrayPathTableAdapter : global::Patoolib.Framework.Data.TableAdapterBase {
+    internal partial class TBL_DiskArrayPathTableAdapter : TableAdapterBase {
         private global::System.Data.SqlClient.SqlDataAdapter _adapter;
 
         private global::System.Data.SqlClient.SqlConnection _connection;
@@ -606,7 +606,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.DiskArrayPathTableAdapters {
             return dataTable;
         }
         
-        internal TBL_DiskArrayPathTableAdapter(global::Patoolib.Framework.Data.Transaction session) : 
+        internal TBL_DiskArrayPathTableAdapter(Transaction session) : 
                 this() {
             this.m_Session = session;
             this.SetSessionToCommand(session, this.Adapter, this.CommandCollection);

@@ -1,9 +1,10 @@
 using System.Collections.Generic;
 using ZenvoNor.Model;
-using Patoolib.Framework.Data;
 
 namespace ZenvoNor.ConfigurationManagement.Adapter.DiskArrayPathTableAdapters
 {
+    using Machine = ZenvoNor.Model.Machine;
+
     // Note: This file is merged with the partial class generated in Designer.
     internal partial class TBL_DiskArrayPathTableAdapter
     {

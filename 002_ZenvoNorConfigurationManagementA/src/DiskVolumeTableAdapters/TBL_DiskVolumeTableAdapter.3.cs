@@ -8,6 +8,7 @@ using ZenvoNor.ConfigurationManagement.Dao;
 
 
 namespace ZenvoNor.ConfigurationManagement.Adapter.DiskVolumeTableAdapters {
+    using Machine = ZenvoNor.Model.Machine;
     /// <summary>
     ///Represents the connection and commands used to retrieve and save data.
     ///</summary>

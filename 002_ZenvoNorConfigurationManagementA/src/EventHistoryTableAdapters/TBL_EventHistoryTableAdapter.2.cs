@@ -6,7 +6,6 @@ using System.Text;
 using System.Xml.Serialization;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
-using ZenvoNor.Wrapper;
 namespace ZenvoNor.ConfigurationManagement.Adapter.EventHistoryTableAdapters
 {
     internal partial class TBL_EventHistoryTableAdapter : ElementTableAdapterBase<Model.EventHistory>, IElementTableAdapter<Model.EventHistory>

@@ -4,7 +4,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.MachineTableAdapters {
     /// <summary>
     ///Machine に一致する ZenvoNor.Model.Machine の表すデータのアダプター。
     ///</summary>
-    internal partial class TBL_MachineTableAdapter : global::ZenvoNor.Framework.Data.ElementTableAdapterBase<ZenvoNor.Model.Machine>, ZenvoNor.Framework.Data.IElementTableAdapter<ZenvoNor.Model.Machine> {
+    internal partial class TBL_MachineTableAdapter : ElementTableAdapterBase<ZenvoNor.Model.Machine>, IElementTableAdapter<ZenvoNor.Model.Machine> {
 
         /// <summary>
         /// Fill variant for the pool query. It points the shared adapter at the prepared command,

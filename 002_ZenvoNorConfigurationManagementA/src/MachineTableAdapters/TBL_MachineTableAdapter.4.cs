@@ -9,6 +9,7 @@ using ZenvoNor.ConfigurationManagement.Dao;
 
 namespace ZenvoNor.ConfigurationManagement.Adapter.MachineTableAdapters
 {
+    using Machine = ZenvoNor.Model.Machine;
 #pragma warning disable 1591
 
     internal partial class TBL_MachineTableAdapter : ElementTableAdapterBase<Machine>, IElementTableAdapter<Machine>, ITableAdapter<Machine>

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using ZenvoNor.ConfigurationManagement.Dao;
-using ZenvoNor.ConfigurationManagement.TransientData;
 using ZenvoNor.Model;
 
 namespace ZenvoNor.ConfigurationManagement.Adapter.PartsTableAdapters

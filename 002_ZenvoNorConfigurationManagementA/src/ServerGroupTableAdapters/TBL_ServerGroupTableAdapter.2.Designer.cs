@@ -2,7 +2,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.ServerGroupTableAdapters {
     /// <summary>
     ///Represents the connection and commands used to retrieve and save data.
     ///</summary>
-    internal partial class TBL_ServerGroupTableAdapter : ZenvoNor.ConfigurationManagement.Base.ElementTableAdapterBase<ZenvoNor.Model.ServerGroup>, ZenvoNor.ConfigurationManagement.Base.IElementTableAdapter<ZenvoNor.Model.ServerGroup> {
+    internal partial class TBL_ServerGroupTableAdapter : ElementTableAdapterBase<ZenvoNor.Model.ServerGroup>, IElementTableAdapter<ZenvoNor.Model.ServerGroup> {
 
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "4.0.0.0")]

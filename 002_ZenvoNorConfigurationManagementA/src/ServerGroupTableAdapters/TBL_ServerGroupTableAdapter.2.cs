@@ -8,7 +8,7 @@ using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
 using System.Text;
 using Scenario = ZenvoNor.Model.Scenario;
-using ScenarioPoint = ZenvoNor.Model.ScenarioPoint;
+using ScenarioPoint = ZenvoNor.ScenarioPoint;
 
 namespace ZenvoNor.ConfigurationManagement.Adapter.ServerGroupTableAdapters {
     internal partial class TBL_ServerGroupTableAdapter : ElementTableAdapterBase<ZenvoNor.Model.ServerGroup>, IElementTableAdapter<ZenvoNor.Model.ServerGroup> {
@@ -98,7 +98,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.ServerGroupTableAdapters {
         /// The enum is passed as its int value, so the stored Type column must use the same
         /// numbering.
         /// </summary>
-        internal IEnumerable<ZenvoNor.Model.ServerGroup> Enumerate(ZenvoNor.Model.ServerGroupType eType) {
+        internal IEnumerable<ZenvoNor.Model.ServerGroup> Enumerate(ZenvoNor.ServerGroupType eType) {
             System.Data.SqlClient.SqlCommand command = Utility.GetCommand(CommandCollection[QueryIndex_GetDataByType], (int)eType);
             return Utility.EnumerateModel<ZenvoNor.Model.ServerGroup>(new Utility.ReadByReader<ZenvoNor.Model.ServerGroup>((reader, epDao) => ReadAll(ModelReader.ServerGroup(reader, epDao))), command, ExtendedParameterDao);
         }

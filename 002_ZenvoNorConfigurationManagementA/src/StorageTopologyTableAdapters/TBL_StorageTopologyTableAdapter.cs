@@ -8,16 +8,13 @@ using System.Diagnostics;
 using System.CodeDom.Compiler;
 using ZenvoNor;
 using ZenvoNor.Model;
-using ZenvoNor.Model.Storage;
-using ZenvoNor.Model.Resource;
-using ZenvoNor.Model.Database;
-using ZenvoNor.Configuration;
 using ZenvoNor.ConfigurationManagement.Adapter.StorageTopologyTableAdapters;
-using ZenvoNor.DataLayer;
 using System.Collections.Generic;
 
 namespace ZenvoNor.ConfigurationManagement.Adapter.StorageTopologyTableAdapters
 {
+    using Machine = ZenvoNor.Model.Machine;
+
     [DesignerCategory("code")]
     [Designer("Microsoft.VSDesigner.DataSource.Design.TableAdapterDesigner, Microsoft.VSDesigner, Version=10.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
     [DataObject(true)]
