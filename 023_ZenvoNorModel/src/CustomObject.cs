@@ -14,9 +14,11 @@ namespace ZenvoNor.Model
         private string m_Name;
         private string m_Type;
         private string m_DeviceId;
-        private string m_IPAddress;
+        private System.Net.IPAddress m_IPAddress;
         private ManagedStatus m_ManagedStatus;
         private List<Policy> m_Policies = new List<Policy>();
+        private string m_ProductName;
+        private SummaryStatus m_SummaryStatus;
 
         [DataMember]
         public override Guid ElementId
@@ -66,13 +68,13 @@ namespace ZenvoNor.Model
         }
 
         [DataMember]
-        public string IPAddress
+        public System.Net.IPAddress IPAddress
         {
             get { return m_IPAddress; }
             set
             {
                 m_IPAddress = value;
-                if (this.IgnoreDiffFlag == false) AddDiff("IPAddress", "System.String", this.m_IPAddress);
+                if (this.IgnoreDiffFlag == false) AddDiff("IPAddress", "System.Net.IPAddress", this.m_IPAddress);
             }
         }
 
@@ -92,6 +94,28 @@ namespace ZenvoNor.Model
         {
             get { if (m_Policies == null) m_Policies = new List<Policy>(); return m_Policies; }
             set { m_Policies = value; }
+        }
+
+        [DataMember]
+        public string ProductName
+        {
+            get { return m_ProductName; }
+            set
+            {
+                m_ProductName = value;
+                if (this.IgnoreDiffFlag == false) AddDiff("ProductName", "System.String", this.m_ProductName);
+            }
+        }
+
+        [DataMember]
+        public SummaryStatus SummaryStatus
+        {
+            get { return m_SummaryStatus; }
+            set
+            {
+                m_SummaryStatus = value;
+                if (this.IgnoreDiffFlag == false) AddDiff("SummaryStatus", "SummaryStatus", this.m_SummaryStatus);
+            }
         }
     }
 }

@@ -1,14 +1,13 @@
 using System;
-using System.Collections.Generic;
 using System.Runtime.Serialization;
 
 namespace ZenvoNor.Model
 {
     /// <summary>
-    /// DiskPartition Collection (its callers sort, search and slice it as a list)
+    /// DiskPartition Collection
     /// </summary>
     [CollectionDataContract]
-    public class DiskPartitionCollection : List<DiskPartition>
+    public class DiskPartitionCollection : ModelCollection<DiskPartition>
     {
     }
 }

@@ -15,7 +15,7 @@ namespace ZenvoNor.Model
         private string m_Description;
         private int m_Number;
         private bool m_DirectFlag;
-        private List<Guid> m_PacketFilteringProfiles = new List<Guid>();
+        private PacketFilteringProfile[] m_PacketFilteringProfiles;
 
         [DataMember]
         public override Guid ElementId
@@ -76,9 +76,9 @@ namespace ZenvoNor.Model
         }
 
         [DataMember]
-        public List<Guid> PacketFilteringProfiles
+        public PacketFilteringProfile[] PacketFilteringProfiles
         {
-            get { if (m_PacketFilteringProfiles == null) m_PacketFilteringProfiles = new List<Guid>(); return m_PacketFilteringProfiles; }
+            get { return m_PacketFilteringProfiles; }
             set { m_PacketFilteringProfiles = value; }
         }
     }

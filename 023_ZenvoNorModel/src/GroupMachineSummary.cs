@@ -9,5 +9,26 @@ namespace ZenvoNor.Model
     /// </summary>
     [DataContract]
     public class GroupMachineSummary
-    {    }
+    {
+        [DataMember]
+        public int Total { get; set; }
+
+        [DataMember]
+        public int Normal { get; set; }
+
+        [DataMember]
+        public int Warning { get; set; }
+
+        [DataMember]
+        public int Error { get; set; }
+
+        [DataMember]
+        public int Unknown { get; set; }
+
+        [DataMember]
+        public int Maintenance { get; set; }
+
+        [DataMember]
+        public int Execute { get; set; }
+    }
 }

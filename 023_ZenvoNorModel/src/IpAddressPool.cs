@@ -17,7 +17,7 @@ namespace ZenvoNor.Model
         private string m_SubnetMask;
         private int m_SubnetPrefixLength;
         private string m_Gateway;
-        private IpAddressRangeCollection m_IpAddressRanges = new IpAddressRangeCollection();
+        private IpAddressRange[] m_IpAddressRanges;
 
         [DataMember]
         public override Guid ElementId
@@ -100,9 +100,9 @@ namespace ZenvoNor.Model
         }
 
         [DataMember]
-        public IpAddressRangeCollection IpAddressRanges
+        public IpAddressRange[] IpAddressRanges
         {
-            get { if (m_IpAddressRanges == null) m_IpAddressRanges = new IpAddressRangeCollection(); return m_IpAddressRanges; }
+            get { return m_IpAddressRanges; }
             set { m_IpAddressRanges = value; }
         }
     }

@@ -15,6 +15,8 @@ namespace ZenvoNor.Model
         private Guid m_DiskPartitionId;
         private string m_HbaNumber;
         private Guid m_ParentId;
+        private int m_Lun;
+        private bool m_BootDevice;
 
         [DataMember]
         public override Guid ElementId
@@ -71,6 +73,28 @@ namespace ZenvoNor.Model
             {
                 m_ParentId = value;
                 if (this.IgnoreDiffFlag == false) AddDiff("ParentId", this.m_ParentId.GetType().FullName, this.m_ParentId);
+            }
+        }
+
+        [DataMember]
+        public int Lun
+        {
+            get { return m_Lun; }
+            set
+            {
+                m_Lun = value;
+                if (this.IgnoreDiffFlag == false) AddDiff("Lun", this.m_Lun.GetType().FullName, this.m_Lun);
+            }
+        }
+
+        [DataMember]
+        public bool BootDevice
+        {
+            get { return m_BootDevice; }
+            set
+            {
+                m_BootDevice = value;
+                if (this.IgnoreDiffFlag == false) AddDiff("BootDevice", this.m_BootDevice.GetType().FullName, this.m_BootDevice);
             }
         }
     }

@@ -24,15 +24,15 @@ namespace ZenvoNor.Model
         private DateTime m_RevisionEnd;
         private DateTime m_ServiceStart;
         private DateTime m_ServiceEnd;
-        private int m_Entry;
-        private int m_Pool;
-        private int m_Running;
-        private int m_PowerOn;
-        private int m_PowerOff;
-        private int m_Suspend;
-        private int m_Reconstruct;
-        private int m_CollectSoftware;
-        private int m_DeleteMachine;
+        private DateTime? m_Entry;
+        private DateTime? m_Pool;
+        private DateTime? m_Running;
+        private DateTime? m_PowerOn;
+        private DateTime? m_PowerOff;
+        private DateTime? m_Suspend;
+        private DateTime? m_Reconstruct;
+        private DateTime? m_CollectSoftware;
+        private DateTime? m_DeleteMachine;
         private int m_RevisionPowerOnMinutes;
         private int m_RevisionRunningMinutes;
         private int m_TotalPowerOnMinutes;
@@ -198,101 +198,101 @@ namespace ZenvoNor.Model
         }
 
         [DataMember]
-        public int Entry
+        public DateTime? Entry
         {
             get { return m_Entry; }
             set
             {
                 m_Entry = value;
-                if (this.IgnoreDiffFlag == false) AddDiff("Entry", this.m_Entry.GetType().FullName, this.m_Entry);
+                if (this.IgnoreDiffFlag == false) AddDiff("Entry", "System.DateTime?", this.m_Entry);
             }
         }
 
         [DataMember]
-        public int Pool
+        public DateTime? Pool
         {
             get { return m_Pool; }
             set
             {
                 m_Pool = value;
-                if (this.IgnoreDiffFlag == false) AddDiff("Pool", this.m_Pool.GetType().FullName, this.m_Pool);
+                if (this.IgnoreDiffFlag == false) AddDiff("Pool", "System.DateTime?", this.m_Pool);
             }
         }
 
         [DataMember]
-        public int Running
+        public DateTime? Running
         {
             get { return m_Running; }
             set
             {
                 m_Running = value;
-                if (this.IgnoreDiffFlag == false) AddDiff("Running", this.m_Running.GetType().FullName, this.m_Running);
+                if (this.IgnoreDiffFlag == false) AddDiff("Running", "System.DateTime?", this.m_Running);
             }
         }
 
         [DataMember]
-        public int PowerOn
+        public DateTime? PowerOn
         {
             get { return m_PowerOn; }
             set
             {
                 m_PowerOn = value;
-                if (this.IgnoreDiffFlag == false) AddDiff("PowerOn", this.m_PowerOn.GetType().FullName, this.m_PowerOn);
+                if (this.IgnoreDiffFlag == false) AddDiff("PowerOn", "System.DateTime?", this.m_PowerOn);
             }
         }
 
         [DataMember]
-        public int PowerOff
+        public DateTime? PowerOff
         {
             get { return m_PowerOff; }
             set
             {
                 m_PowerOff = value;
-                if (this.IgnoreDiffFlag == false) AddDiff("PowerOff", this.m_PowerOff.GetType().FullName, this.m_PowerOff);
+                if (this.IgnoreDiffFlag == false) AddDiff("PowerOff", "System.DateTime?", this.m_PowerOff);
             }
         }
 
         [DataMember]
-        public int Suspend
+        public DateTime? Suspend
         {
             get { return m_Suspend; }
             set
             {
                 m_Suspend = value;
-                if (this.IgnoreDiffFlag == false) AddDiff("Suspend", this.m_Suspend.GetType().FullName, this.m_Suspend);
+                if (this.IgnoreDiffFlag == false) AddDiff("Suspend", "System.DateTime?", this.m_Suspend);
             }
         }
 
         [DataMember]
-        public int Reconstruct
+        public DateTime? Reconstruct
         {
             get { return m_Reconstruct; }
             set
             {
                 m_Reconstruct = value;
-                if (this.IgnoreDiffFlag == false) AddDiff("Reconstruct", this.m_Reconstruct.GetType().FullName, this.m_Reconstruct);
+                if (this.IgnoreDiffFlag == false) AddDiff("Reconstruct", "System.DateTime?", this.m_Reconstruct);
             }
         }
 
         [DataMember]
-        public int CollectSoftware
+        public DateTime? CollectSoftware
         {
             get { return m_CollectSoftware; }
             set
             {
                 m_CollectSoftware = value;
-                if (this.IgnoreDiffFlag == false) AddDiff("CollectSoftware", this.m_CollectSoftware.GetType().FullName, this.m_CollectSoftware);
+                if (this.IgnoreDiffFlag == false) AddDiff("CollectSoftware", "System.DateTime?", this.m_CollectSoftware);
             }
         }
 
         [DataMember]
-        public int DeleteMachine
+        public DateTime? DeleteMachine
         {
             get { return m_DeleteMachine; }
             set
             {
                 m_DeleteMachine = value;
-                if (this.IgnoreDiffFlag == false) AddDiff("DeleteMachine", this.m_DeleteMachine.GetType().FullName, this.m_DeleteMachine);
+                if (this.IgnoreDiffFlag == false) AddDiff("DeleteMachine", "System.DateTime?", this.m_DeleteMachine);
             }
         }
 

@@ -17,7 +17,7 @@ namespace ZenvoNor.Model
         private bool m_TakeOverFlag;
         private string m_TenantId;
         private ResourcePoolType m_ResourcePoolType;
-        private MonitoringSettingCollection m_MonitoringSettings = new MonitoringSettingCollection();
+        private MonitoringSetting[] m_MonitoringSettings;
 
         [DataMember]
         public override Guid ElementId
@@ -100,9 +100,9 @@ namespace ZenvoNor.Model
         }
 
         [DataMember]
-        public MonitoringSettingCollection MonitoringSettings
+        public MonitoringSetting[] MonitoringSettings
         {
-            get { if (m_MonitoringSettings == null) m_MonitoringSettings = new MonitoringSettingCollection(); return m_MonitoringSettings; }
+            get { return m_MonitoringSettings; }
             set { m_MonitoringSettings = value; }
         }
     }

@@ -14,9 +14,9 @@ namespace ZenvoNor.Model
         private int m_NicNumber;
         private IpVersionType m_IpVersion;
         private NameServerType m_NameServerType;
-        private string m_PrimaryIpAddress;
-        private string m_SecondaryIpAddress;
-        private string m_TertiaryIpAddress;
+        private System.Net.IPAddress m_PrimaryIpAddress;
+        private System.Net.IPAddress m_SecondaryIpAddress;
+        private System.Net.IPAddress m_TertiaryIpAddress;
         private ProfileSource m_Source;
 
         [DataMember]
@@ -67,35 +67,35 @@ namespace ZenvoNor.Model
         }
 
         [DataMember]
-        public string PrimaryIpAddress
+        public System.Net.IPAddress PrimaryIpAddress
         {
             get { return m_PrimaryIpAddress; }
             set
             {
                 m_PrimaryIpAddress = value;
-                if (this.IgnoreDiffFlag == false) AddDiff("PrimaryIpAddress", "System.String", this.m_PrimaryIpAddress);
+                if (this.IgnoreDiffFlag == false) AddDiff("PrimaryIpAddress", "System.Net.IPAddress", this.m_PrimaryIpAddress);
             }
         }
 
         [DataMember]
-        public string SecondaryIpAddress
+        public System.Net.IPAddress SecondaryIpAddress
         {
             get { return m_SecondaryIpAddress; }
             set
             {
                 m_SecondaryIpAddress = value;
-                if (this.IgnoreDiffFlag == false) AddDiff("SecondaryIpAddress", "System.String", this.m_SecondaryIpAddress);
+                if (this.IgnoreDiffFlag == false) AddDiff("SecondaryIpAddress", "System.Net.IPAddress", this.m_SecondaryIpAddress);
             }
         }
 
         [DataMember]
-        public string TertiaryIpAddress
+        public System.Net.IPAddress TertiaryIpAddress
         {
             get { return m_TertiaryIpAddress; }
             set
             {
                 m_TertiaryIpAddress = value;
-                if (this.IgnoreDiffFlag == false) AddDiff("TertiaryIpAddress", "System.String", this.m_TertiaryIpAddress);
+                if (this.IgnoreDiffFlag == false) AddDiff("TertiaryIpAddress", "System.Net.IPAddress", this.m_TertiaryIpAddress);
             }
         }
 

@@ -16,8 +16,8 @@ namespace ZenvoNor.Model
         private NetworkType m_Type;
         private string m_ConnectedDevice;
         private string m_Address;
-        private string m_IpAddress;
-        private string m_Netmask;
+        private System.Net.IPAddress m_IpAddress;
+        private System.Net.IPAddress m_Netmask;
         private bool m_ActiveState;
         private ProfileRequest m_Request;
         private ResourceType m_ResourceType;
@@ -94,24 +94,24 @@ namespace ZenvoNor.Model
         }
 
         [DataMember]
-        public string IpAddress
+        public System.Net.IPAddress IpAddress
         {
             get { return m_IpAddress; }
             set
             {
                 m_IpAddress = value;
-                if (this.IgnoreDiffFlag == false) AddDiff("IpAddress", "System.String", this.m_IpAddress);
+                if (this.IgnoreDiffFlag == false) AddDiff("IpAddress", "System.Net.IPAddress", this.m_IpAddress);
             }
         }
 
         [DataMember]
-        public string Netmask
+        public System.Net.IPAddress Netmask
         {
             get { return m_Netmask; }
             set
             {
                 m_Netmask = value;
-                if (this.IgnoreDiffFlag == false) AddDiff("Netmask", "System.String", this.m_Netmask);
+                if (this.IgnoreDiffFlag == false) AddDiff("Netmask", "System.Net.IPAddress", this.m_Netmask);
             }
         }
 

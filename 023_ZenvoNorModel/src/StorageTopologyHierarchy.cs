@@ -11,7 +11,7 @@ namespace ZenvoNor.Model
     public class StorageTopologyHierarchy
     {
         [DataMember]
-        public List<StorageTopologyHierarchy> NestedNodeList { get; set; }
+        public StorageTopologyHierarchy[] NestedNodeList { get; set; }
 
         [DataMember]
         public StorageTopology NodeData { get; set; }

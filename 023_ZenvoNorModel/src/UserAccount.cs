@@ -10,7 +10,7 @@ namespace ZenvoNor.Model
     [DataContract]
     public class UserAccount : ModelBase
     {
-        private int m_Authority;
+        private UserAccountType m_Authority;
         private DateTime m_CertificatedDate;
         private CertificationType m_CertificationType;
         private string m_Description;
@@ -33,13 +33,13 @@ namespace ZenvoNor.Model
         }
 
         [DataMember]
-        public int Authority
+        public UserAccountType Authority
         {
             get { return m_Authority; }
             set
             {
                 m_Authority = value;
-                if (this.IgnoreDiffFlag == false) AddDiff("Authority", this.m_Authority.GetType().FullName, this.m_Authority);
+                if (this.IgnoreDiffFlag == false) AddDiff("Authority", "UserAccountType", this.m_Authority);
             }
         }
 

@@ -1,3 +1,4 @@
+using Caltetix.UniversalConnectorService;
 using System;
 using System.Collections.Generic;
 using System.Net.Sockets;

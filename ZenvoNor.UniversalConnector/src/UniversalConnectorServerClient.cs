@@ -1,3 +1,4 @@
+using Caltetix.UniversalConnectorService;
 #pragma warning disable 1591
 
 public partial class UniversalConnectorServerClient : System.ServiceModel.ClientBase<IUniversalConnectorServer>, IUniversalConnectorServer

@@ -101,18 +101,26 @@ namespace ZenvoNor.Model.Tests
         public void DataContract_RoundTripKeepsValuesAndCollections()
         {
             var profile = new MonitoringProfile { Name = "p", ResourcePoolType = ResourcePoolType.Shared };
-            profile.MonitoringSettings.Add(new MonitoringSetting { Name = "cpu", Interval = 5 });
-            var serializer = new DataContractSerializer(typeof(MonitoringProfile));
+            profile.MonitoringSettings = new[] { new MonitoringSetting { Name = "cpu", Interval = 5 } };
+            var partitions = new DiskPartitionCollection { new DiskPartition { Name = "ds1", Type = DiskType.DataStore | DiskType.Thin } };
+
+            var profileCopy = RoundTrip(profile);
+            var partitionsCopy = RoundTrip(partitions);
+
+            Assert.Equal("p", profileCopy.Name);
+            Assert.Equal(ResourcePoolType.Shared, profileCopy.ResourcePoolType);
+            Assert.Equal("cpu", Assert.Single(profileCopy.MonitoringSettings).Name);
+            Assert.Equal(5, profileCopy.MonitoringSettings[0].Interval);
+            Assert.Equal(DiskType.DataStore | DiskType.Thin, Assert.Single(partitionsCopy).Type);
+        }
+
+        private static T RoundTrip<T>(T value)
+        {
+            var serializer = new DataContractSerializer(typeof(T));
             var stream = new MemoryStream();
-
-            serializer.WriteObject(stream, profile);
+            serializer.WriteObject(stream, value);
             stream.Position = 0;
-            var copy = (MonitoringProfile)serializer.ReadObject(stream);
-
-            Assert.Equal("p", copy.Name);
-            Assert.Equal(ResourcePoolType.Shared, copy.ResourcePoolType);
-            Assert.Equal("cpu", Assert.Single(copy.MonitoringSettings).Name);
-            Assert.Equal(5, copy.MonitoringSettings[0].Interval);
+            return (T)serializer.ReadObject(stream);
         }
     }
 }

@@ -1,4 +1,5 @@
-namespace ZenvoNor {
+using Caltetix.UniversalConnectorService;
+using ZenvoNor;
     using System;
     using System.Collections.Generic;
     using System.ServiceModel;
@@ -808,4 +809,3 @@ namespace ZenvoNor {
             base.Channel.CreateUserAccountSetting(user, groupIds, roleIds);
         }
     }
-}

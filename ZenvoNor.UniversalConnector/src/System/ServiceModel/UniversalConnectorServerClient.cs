@@ -1,5 +1,3 @@
-namespace System.ServiceModel
-{
     using System;
     using System.ServiceModel;
     using System.CodeDom.Compiler;
@@ -1036,4 +1034,3 @@ namespace System.ServiceModel
             return base.Channel.GetRestrictionGroupById(restGroupId);
         }
     }
-}

@@ -1,11 +1,9 @@
-namespace ZenvoNor.UniversalConnector {
+using Caltetix.UniversalConnectorService;
     using ZenvoNor.UniversalConnector;
     using ZenvoNor;
     using ZenvoNor.Model;
     
     
-    [System.Diagnostics.DebuggerStepThroughAttribute()]
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     public partial class UniversalConnectorServerClient : System.ServiceModel.ClientBase<IUniversalConnectorServer>, IUniversalConnectorServer {
         
         public UniversalConnectorServerClient() {
@@ -515,4 +513,3 @@ namespace ZenvoNor.UniversalConnector {
             base.Channel.DeleteServiceProfile(model);
         }
     }
-}

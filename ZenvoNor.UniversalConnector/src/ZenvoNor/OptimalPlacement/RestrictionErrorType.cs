@@ -1,0 +1,10 @@
+namespace ZenvoNor.OptimalPlacement
+{
+    /// <summary>
+    /// Why a placement restriction could not be applied.
+    /// </summary>
+    public enum RestrictionErrorType
+    {
+        None = 0
+    }
+}

@@ -1,0 +1,23 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+using ZenvoNor.Model;
+
+namespace ZenvoNor.UniversalConnector
+{
+    /// <summary>
+    /// EventInfo of the management server's contract: the values its callers read and write.
+    /// </summary>
+    [DataContract]
+    public class EventInfo
+    {
+        [DataMember]
+        public string EventId { get; set; }
+
+        [DataMember]
+        public string EventSource { get; set; }
+
+        [DataMember]
+        public string ProviderId { get; set; }
+    }
+}

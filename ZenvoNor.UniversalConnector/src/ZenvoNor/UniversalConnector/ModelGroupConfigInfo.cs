@@ -1,0 +1,20 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+using ZenvoNor.Model;
+
+namespace ZenvoNor.UniversalConnector
+{
+    /// <summary>
+    /// ModelGroupConfigInfo of the management server's contract: the values its callers read and write.
+    /// </summary>
+    [DataContract]
+    public class ModelGroupConfigInfo
+    {
+        [DataMember]
+        public Guid Identifier { get; set; }
+
+        [DataMember]
+        public string Name { get; set; }
+    }
+}
