@@ -17,20 +17,20 @@ namespace ZenvoNor.Model
         private string m_ExtendedUniqueId;
         private HardwareStatus m_HardwareStatus;
         private Guid m_Identifier;
-        private int m_Limit;
-        private int m_LimitReport;
+        private long m_Limit;
+        private bool m_LimitReport;
         private ManagedStatus m_ManagedStatus;
         private ManagedSubStatus m_ManagedSubStatus;
         private string m_Name;
         private int m_Number;
-        private int m_Reservation;
+        private long m_Reservation;
         private bool m_SharedFlag;
         private int m_Size;
         private Guid m_StoragePoolId;
         private string m_Tag;
         private DiskVolumeType m_Type;
         private string m_UniqueId;
-        private long m_Usage;
+        private int m_Usage;
 
         [DataMember]
         public override Guid ElementId
@@ -113,7 +113,7 @@ namespace ZenvoNor.Model
         }
 
         [DataMember]
-        public int Limit
+        public long Limit
         {
             get { return m_Limit; }
             set
@@ -124,7 +124,7 @@ namespace ZenvoNor.Model
         }
 
         [DataMember]
-        public int LimitReport
+        public bool LimitReport
         {
             get { return m_LimitReport; }
             set
@@ -179,7 +179,7 @@ namespace ZenvoNor.Model
         }
 
         [DataMember]
-        public int Reservation
+        public long Reservation
         {
             get { return m_Reservation; }
             set
@@ -256,7 +256,7 @@ namespace ZenvoNor.Model
         }
 
         [DataMember]
-        public long Usage
+        public int Usage
         {
             get { return m_Usage; }
             set

@@ -37,8 +37,8 @@ namespace ZenvoNor.Model
         private int m_RevisionRunningMinutes;
         private int m_TotalPowerOnMinutes;
         private int m_TotalRunningMinutes;
-        private bool m_Charged;
-        private bool m_Gathered;
+        private DateTime? m_Charged;
+        private DateTime? m_Gathered;
 
         [DataMember]
         public override Guid ElementId
@@ -341,24 +341,24 @@ namespace ZenvoNor.Model
         }
 
         [DataMember]
-        public bool Charged
+        public DateTime? Charged
         {
             get { return m_Charged; }
             set
             {
                 m_Charged = value;
-                if (this.IgnoreDiffFlag == false) AddDiff("Charged", this.m_Charged.GetType().FullName, this.m_Charged);
+                if (this.IgnoreDiffFlag == false) AddDiff("Charged", "System.DateTime?", this.m_Charged);
             }
         }
 
         [DataMember]
-        public bool Gathered
+        public DateTime? Gathered
         {
             get { return m_Gathered; }
             set
             {
                 m_Gathered = value;
-                if (this.IgnoreDiffFlag == false) AddDiff("Gathered", this.m_Gathered.GetType().FullName, this.m_Gathered);
+                if (this.IgnoreDiffFlag == false) AddDiff("Gathered", "System.DateTime?", this.m_Gathered);
             }
         }
     }

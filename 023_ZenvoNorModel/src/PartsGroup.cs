@@ -21,7 +21,7 @@ namespace ZenvoNor.Model
         private string m_Name;
         private int m_Number;
         private PowerStatus m_PowerStatus;
-        private int m_Size;
+        private string m_Size;
         private bool m_SubstanceFlag;
         private PartsGroupType m_Type;
         private Guid m_Uuid;
@@ -151,13 +151,13 @@ namespace ZenvoNor.Model
         }
 
         [DataMember]
-        public int Size
+        public string Size
         {
             get { return m_Size; }
             set
             {
                 m_Size = value;
-                if (this.IgnoreDiffFlag == false) AddDiff("Size", this.m_Size.GetType().FullName, this.m_Size);
+                if (this.IgnoreDiffFlag == false) AddDiff("Size", "System.String", this.m_Size);
             }
         }
 

@@ -10,28 +10,28 @@ namespace ZenvoNor.Model
     [DataContract]
     public class Sensor : ModelBase
     {
-        private string m_BaseUnit;
-        private string m_EventReading;
-        private int m_ExclusionStatus;
+        private int m_BaseUnit;
+        private int m_EventReading;
+        private bool m_ExclusionStatus;
         private string m_IDStrings;
         private Guid m_Identifier;
         private DateTime m_LastReadingDate;
-        private string m_Linearization;
+        private int m_Linearization;
         private string m_LowCritical;
         private string m_LowerCriticalRearm;
         private string m_LowerNonrecoverable;
         private string m_LowerNonrecoverableRearm;
         private string m_LowerWarningRearm;
-        private string m_ModifierUnit;
+        private int m_ModifierUnit;
         private string m_NonLowCritical;
         private string m_NonUpperCritical;
         private string m_ReadingState;
         private string m_ReadingValue;
-        private string m_RecordID;
+        private int m_RecordID;
         private string m_SDRBytes;
         private Guid m_SensorGroupId;
         private int m_SensorNumber;
-        private string m_SensorTypeValue;
+        private int m_SensorTypeValue;
         private int m_SensorUnit;
         private int m_Status;
         private string m_UpperCritical;
@@ -48,29 +48,29 @@ namespace ZenvoNor.Model
         }
 
         [DataMember]
-        public string BaseUnit
+        public int BaseUnit
         {
             get { return m_BaseUnit; }
             set
             {
                 m_BaseUnit = value;
-                if (this.IgnoreDiffFlag == false) AddDiff("BaseUnit", "System.String", this.m_BaseUnit);
+                if (this.IgnoreDiffFlag == false) AddDiff("BaseUnit", this.m_BaseUnit.GetType().FullName, this.m_BaseUnit);
             }
         }
 
         [DataMember]
-        public string EventReading
+        public int EventReading
         {
             get { return m_EventReading; }
             set
             {
                 m_EventReading = value;
-                if (this.IgnoreDiffFlag == false) AddDiff("EventReading", "System.String", this.m_EventReading);
+                if (this.IgnoreDiffFlag == false) AddDiff("EventReading", this.m_EventReading.GetType().FullName, this.m_EventReading);
             }
         }
 
         [DataMember]
-        public int ExclusionStatus
+        public bool ExclusionStatus
         {
             get { return m_ExclusionStatus; }
             set
@@ -110,13 +110,13 @@ namespace ZenvoNor.Model
         }
 
         [DataMember]
-        public string Linearization
+        public int Linearization
         {
             get { return m_Linearization; }
             set
             {
                 m_Linearization = value;
-                if (this.IgnoreDiffFlag == false) AddDiff("Linearization", "System.String", this.m_Linearization);
+                if (this.IgnoreDiffFlag == false) AddDiff("Linearization", this.m_Linearization.GetType().FullName, this.m_Linearization);
             }
         }
 
@@ -176,13 +176,13 @@ namespace ZenvoNor.Model
         }
 
         [DataMember]
-        public string ModifierUnit
+        public int ModifierUnit
         {
             get { return m_ModifierUnit; }
             set
             {
                 m_ModifierUnit = value;
-                if (this.IgnoreDiffFlag == false) AddDiff("ModifierUnit", "System.String", this.m_ModifierUnit);
+                if (this.IgnoreDiffFlag == false) AddDiff("ModifierUnit", this.m_ModifierUnit.GetType().FullName, this.m_ModifierUnit);
             }
         }
 
@@ -231,13 +231,13 @@ namespace ZenvoNor.Model
         }
 
         [DataMember]
-        public string RecordID
+        public int RecordID
         {
             get { return m_RecordID; }
             set
             {
                 m_RecordID = value;
-                if (this.IgnoreDiffFlag == false) AddDiff("RecordID", "System.String", this.m_RecordID);
+                if (this.IgnoreDiffFlag == false) AddDiff("RecordID", this.m_RecordID.GetType().FullName, this.m_RecordID);
             }
         }
 
@@ -275,13 +275,13 @@ namespace ZenvoNor.Model
         }
 
         [DataMember]
-        public string SensorTypeValue
+        public int SensorTypeValue
         {
             get { return m_SensorTypeValue; }
             set
             {
                 m_SensorTypeValue = value;
-                if (this.IgnoreDiffFlag == false) AddDiff("SensorTypeValue", "System.String", this.m_SensorTypeValue);
+                if (this.IgnoreDiffFlag == false) AddDiff("SensorTypeValue", this.m_SensorTypeValue.GetType().FullName, this.m_SensorTypeValue);
             }
         }
 

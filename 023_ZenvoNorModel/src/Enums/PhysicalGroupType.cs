@@ -13,6 +13,7 @@ namespace ZenvoNor
         DataCenter = Datacenter,
         Rack = 3,
         UserSetting = 4,
+        ParentKeyValuePath = UserSetting,
         ManagerGroup = 5,
         SmartGroup = 6,
         Mark = 7
