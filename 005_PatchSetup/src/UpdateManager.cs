@@ -669,7 +669,7 @@ namespace PatchSetup
                 // SQL authentication requires both an account and a password to have been read.
                 if (OldWindowsAuthentication == "0")
                 {
-                    if (OldAccount == "" || OldPassword == "")
+                    if (string.IsNullOrEmpty(OldAccount) || string.IsNullOrEmpty(OldPassword))
                     {
                         Common.WriteLog("BackupReg: Failed to backup: Account and Password value");
                         return -1;
