@@ -29,6 +29,8 @@ namespace ZenvoNor.DataAccess
         /// <summary>
         /// ポータルウィンドウ
         /// </summary>
-        PortalView = 5
+        PortalView = 5,
+        // No view (020 CreateDatastore starts from it).
+        NONE = -1
     }
 }

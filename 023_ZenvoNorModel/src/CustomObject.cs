@@ -19,6 +19,7 @@ namespace ZenvoNor.Model
         private List<Policy> m_Policies = new List<Policy>();
         private string m_ProductName;
         private SummaryStatus m_SummaryStatus;
+        private HardwareStatus m_HardwareStatus;
 
         [DataMember]
         public override Guid ElementId
@@ -115,6 +116,17 @@ namespace ZenvoNor.Model
             {
                 m_SummaryStatus = value;
                 if (this.IgnoreDiffFlag == false) AddDiff("SummaryStatus", "SummaryStatus", this.m_SummaryStatus);
+            }
+        }
+
+        [DataMember]
+        public HardwareStatus HardwareStatus
+        {
+            get { return m_HardwareStatus; }
+            set
+            {
+                m_HardwareStatus = value;
+                if (this.IgnoreDiffFlag == false) AddDiff("HardwareStatus", "HardwareStatus", this.m_HardwareStatus);
             }
         }
     }

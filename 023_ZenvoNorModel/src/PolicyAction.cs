@@ -16,6 +16,7 @@ namespace ZenvoNor.Model
         private string m_Description;
         private string m_Condition;
         private string m_ConditionLabel;
+        private PolicyActionType m_Type;
 
         [DataMember]
         public override Guid ElementId
@@ -83,6 +84,17 @@ namespace ZenvoNor.Model
             {
                 m_ConditionLabel = value;
                 if (this.IgnoreDiffFlag == false) AddDiff("ConditionLabel", "System.String", this.m_ConditionLabel);
+            }
+        }
+
+        [DataMember]
+        public PolicyActionType Type
+        {
+            get { return m_Type; }
+            set
+            {
+                m_Type = value;
+                if (this.IgnoreDiffFlag == false) AddDiff("Type", "PolicyActionType", this.m_Type);
             }
         }
     }
