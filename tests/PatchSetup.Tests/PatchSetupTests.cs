@@ -40,6 +40,9 @@ namespace PatchSetup.Tests
             app = Path.Combine(dir, "app");
             Directory.CreateDirectory(install);
             Directory.CreateDirectory(app);
+            Registry.LocalMachine.CreateSubKey("SOFTWARE").Close();
+            // never empty any registry but the tests' own
+            Assert.True(Directory.Exists(Path.Combine(Root, "registry/LocalMachine/software")));
             Registry.LocalMachine.DeleteSubKeyTree("SOFTWARE", false);
         }
 
@@ -278,19 +281,44 @@ namespace PatchSetup.Tests
         }
 
         [Fact]
-        public void UpdateConfFiles_CopiesConfToAConfPathOutsideTheInstall()
+        public void SharedData_CopiesConfAndReportFilesToFoldersOutsideTheInstall()
         {
             string conf = Path.Combine(dir, "shared");
-            Directory.CreateDirectory(Path.Combine(install, "conf"));
+            string reports = Path.Combine(dir, "reports");
+            Directory.CreateDirectory(Path.Combine(install, "conf/reportdocument"));
             File.WriteAllText(Path.Combine(install, "conf/Trap.xml"), "new");
+            File.WriteAllText(Path.Combine(install, "conf/reportdocument/Server.xml"), "new");
             File.WriteAllText(Path.Combine(install, "readme.txt"), "new");
             Set(R, "InstallDir", install);
             Set(R, "ConfPath", conf + "\\");
-            Inf("filelist.inf", "conf\\Trap.xml", "readme.txt");
+            Set(R + @"\ReportDocument", "DefinitionDir", reports);
             Setting("UpdateShareDiskData", true);
             Directory.CreateDirectory(conf);
-            Assert.Equal(0, Call(NewManager(), "UpdateConfFiles"));
+            Directory.CreateDirectory(reports);
+            object manager = NewManager();
+            // one list each: on Linux a conf sub-folder entry does not copy (see README)
+            Inf("filelist.inf", "conf\\Trap.xml", "readme.txt");
+            Assert.Equal(0, Call(manager, "UpdateConfFiles"));
+            Inf("filelist.inf", "conf\\reportdocument\\Server.xml", "readme.txt");
+            Assert.Equal(0, Call(manager, "UpdateReportdocumentFiles"));
             Assert.Equal(new[] { "Trap.xml" }, Array.ConvertAll(Directory.GetFiles(conf), Path.GetFileName));
+            Assert.Equal(new[] { "Server.xml" }, Array.ConvertAll(Directory.GetFiles(reports), Path.GetFileName));
+        }
+
+        [Fact]
+        public void UrlFile_ComesBackIntoTheNewInstall()
+        {
+            Directory.CreateDirectory(Path.Combine(install, "bin"));
+            File.WriteAllText(Path.Combine(install, "bin/SystemProvisioning.url"), "[InternetShortcut]");
+            Setting("OldPVMInstallDir", install);
+            object manager = NewManager();
+            Assert.Equal(0, Call(manager, "BackupUrlFile"));
+
+            string newInstall = Path.Combine(dir, "new");
+            Set(R, "InstallDir", newInstall);
+            Assert.Equal(0, Call(manager, "RestoreUrlFile"));
+            Assert.Equal("[InternetShortcut]", File.ReadAllText(Path.Combine(newInstall, "bin/SystemProvisioning.url")));
+            Assert.False(Directory.Exists(Path.Combine(Path.GetTempPath(), "PVM3")));
         }
 
         [Fact]
