@@ -16,10 +16,10 @@ namespace ZenvoNor
         RUNNING = On,
         Active = On,
         Up = On,
-        Normal = On,
-        Nomal = On,
         Starting = 3,
         Startup = Starting,
-        LOST = 4
+        LOST = 4,
+        Normal = 5,
+        Nomal = Normal
     }
 }
