@@ -35,7 +35,7 @@ namespace SqlServerStub
     {
         public string Name, BaseTable, BaseColumn;
         public TdsType Type;
-        public bool Key, Identity;
+        public bool Key, Identity, NotNull;
     }
 
     sealed class Result
@@ -69,7 +69,12 @@ namespace SqlServerStub
         public Engine(TdsSession session, string folder) { this.session = session; this.folder = folder; }
         TdsWriter Out => session.Out;
 
-        public void Dispose() { db?.Dispose(); db = null; }
+        public void Dispose()
+        {
+            try { if (tranCount > 0) Abort(); }
+            catch (SqliteException e) { Console.WriteLine("rollback on close: " + e.Message); }
+            finally { db?.Dispose(); db = null; }
+        }
 
         string PathOf(string name) => Path.Combine(folder, name.Trim('[', ']', '"').ToLowerInvariant() + ".db");
 
@@ -113,7 +118,7 @@ namespace SqlServerStub
 
         public void Reset(string loginDatabase)
         {
-            if (tranCount > 0) { Exec(db, "ROLLBACK"); tranCount = 0; }
+            if (tranCount > 0) Abort();
             nocount = fmtOnly = browse = false;
             if (!string.Equals(Database, loginDatabase, StringComparison.OrdinalIgnoreCase)) Use(loginDatabase);
         }
@@ -496,10 +501,12 @@ namespace SqlServerStub
                     col.BaseColumn = s["BaseColumnName"] as string;
                     col.Key = s["IsKey"] is bool k && k;
                     col.Identity = s["IsAutoIncrement"] is bool a && a;
+                    col.NotNull = !string.IsNullOrEmpty(col.BaseTable) && (col.Key || s["AllowDBNull"] is bool n && !n) && res.Rows.All(x => x[i] != null);
                     if (!string.IsNullOrEmpty(col.BaseTable)) decl = DeclaredType(col.BaseTable, col.BaseColumn) ?? s["DataTypeName"] as string ?? "";
                     if (col.BaseTable == "sqlstub_procs" || col.BaseTable == "sqlite_master") col.BaseTable = null;
                 }
                 col.Type = TypeFor(decl, res.Rows.Select(x => x[i]).ToList());
+                col.Type.Fixed = col.NotNull && col.Type.FixedId != 0;
                 res.Cols.Add(col);
             }
             return res;
@@ -567,8 +574,8 @@ namespace SqlServerStub
             {
                 bool based = !string.IsNullOrEmpty(c.BaseTable);
                 Out.Int(0);
-                // Every column is flagged nullable: SqlClient reads a non-nullable column's values in the fixed-length form.
-                Out.UShort(0x01 | (based ? 0x08 : 0) | (c.Identity ? 0x10 : 0));
+                // As SQL Server does, a NOT NULL column goes without the nullable flag and in its fixed-length type (INT4, not INTN).
+                Out.UShort((c.NotNull ? 0 : 0x01) | (based ? 0x08 : 0) | (c.Identity ? 0x10 : 0));
                 c.Type.WriteInfo(Out);
                 Out.BVarChar(c.Name);
             }
@@ -597,12 +604,18 @@ namespace SqlServerStub
         }
 
         // ---- transactions ----
+        // SQL Server locks rows, so transactions on several connections to one database write side by side
+        // (015's RmDatabaseTransaction holds two or three from one thread). SQLite lets one connection write
+        // a file at a time, so a transaction's statements are kept as they run, and temporary triggers on this
+        // connection write an undo log that ROLLBACK plays backwards. Other connections see uncommitted rows.
+
+        readonly Dictionary<string, long> savepoints = new Dictionary<string, long>(StringComparer.OrdinalIgnoreCase);
 
         public string Begin()
         {
             if (tranCount++ == 0)
             {
-                Exec(db, "BEGIN IMMEDIATE");
+                Journal(true);
                 Out.EnvChangeBytes(8, BitConverter.GetBytes(++tranId), new byte[0]);
             }
             return null;
@@ -613,21 +626,17 @@ namespace SqlServerStub
             if (tranCount == 0) return "The COMMIT TRANSACTION request has no corresponding BEGIN TRANSACTION.";
             if (--tranCount == 0)
             {
-                Exec(db, "COMMIT");
+                Journal(false);
                 Out.EnvChangeBytes(9, new byte[0], BitConverter.GetBytes(tranId));
             }
             return null;
         }
 
-        readonly HashSet<string> savepoints = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
-
         public string Rollback(string name)
         {
             if (tranCount == 0) return "The ROLLBACK TRANSACTION request has no corresponding BEGIN TRANSACTION.";
-            if (!string.IsNullOrEmpty(name) && savepoints.Contains(name)) { Exec(db, "ROLLBACK TO \"" + name + "\""); return null; }
-            Exec(db, "ROLLBACK");
-            tranCount = 0;
-            savepoints.Clear();
+            if (!string.IsNullOrEmpty(name) && savepoints.TryGetValue(name, out var mark)) { Undo(mark); return null; }
+            Abort();
             Out.EnvChangeBytes(10, new byte[0], BitConverter.GetBytes(tranId));
             return null;
         }
@@ -635,9 +644,78 @@ namespace SqlServerStub
         public string Save(string name)
         {
             if (tranCount == 0) return "Cannot save a transaction that has not begun.";
-            savepoints.Add(name);
-            Exec(db, "SAVEPOINT \"" + name + "\"");
+            using var cmd = db.CreateCommand();
+            cmd.CommandText = "SELECT ifnull(max(seq), 0) FROM temp.sqlstub_undo";
+            savepoints[name] = (long)cmd.ExecuteScalar();
             return null;
+        }
+
+        // Undoes the whole transaction and ends it.
+        void Abort()
+        {
+            try { Undo(0); }
+            finally { tranCount = 0; Journal(false); }
+        }
+
+        // Plays the undo log back from its end down to the entry after mark, in one SQLite transaction.
+        void Undo(long mark)
+        {
+            var steps = new List<string>();
+            using (var cmd = db.CreateCommand())
+            {
+                cmd.CommandText = "SELECT stmt FROM temp.sqlstub_undo WHERE seq > $m ORDER BY seq DESC";
+                cmd.Parameters.AddWithValue("$m", mark);
+                using var r = cmd.ExecuteReader();
+                while (r.Read()) steps.Add(r.GetString(0));
+            }
+            Exec(db, "BEGIN IMMEDIATE");
+            try
+            {
+                foreach (var step in steps) Exec(db, step);
+                using var del = db.CreateCommand();
+                del.CommandText = "DELETE FROM temp.sqlstub_undo WHERE seq > $m";
+                del.Parameters.AddWithValue("$m", mark);
+                del.ExecuteNonQuery();
+                Exec(db, "COMMIT");
+            }
+            catch { Exec(db, "ROLLBACK"); throw; }
+        }
+
+        // Starts the undo log (a trigger per table and change) or drops it.
+        void Journal(bool on)
+        {
+            var sql = new System.Text.StringBuilder("CREATE TEMP TABLE IF NOT EXISTS sqlstub_undo (seq INTEGER PRIMARY KEY, stmt TEXT); DELETE FROM temp.sqlstub_undo;");
+            savepoints.Clear();
+            using (var cmd = db.CreateCommand())
+            {
+                cmd.CommandText = on
+                    ? "SELECT m.name, p.name FROM main.sqlite_master m JOIN pragma_table_info(m.name) p WHERE m.type = 'table' AND m.name NOT LIKE 'sqlite%' AND m.name <> 'sqlstub_procs' ORDER BY m.name, p.cid"
+                    : "SELECT name, NULL FROM temp.sqlite_master WHERE type = 'trigger' AND name LIKE 'sqlstub_undo_%'";
+                var tables = new List<(string Name, List<string> Cols)>();
+                using (var r = cmd.ExecuteReader())
+                    while (r.Read())
+                    {
+                        if (tables.Count == 0 || tables[^1].Name != r.GetString(0)) tables.Add((r.GetString(0), new List<string>()));
+                        if (!r.IsDBNull(1)) tables[^1].Cols.Add(r.GetString(1));
+                    }
+                foreach (var (name, cols) in tables)
+                {
+                    if (!on) { sql.Append("DROP TRIGGER IF EXISTS temp.\"").Append(name).Append("\";"); continue; }
+                    // The SQL that undoes a change, as a string expression over the trigger's OLD/NEW row.
+                    string q(string x) => "'" + x.Replace("'", "''") + "'";
+                    string t = "\"" + name.Replace("\"", "\"\"") + "\"";
+                    var c = cols.Select(x => "\"" + x.Replace("\"", "\"\"") + "\"").ToList();
+                    string Trigger(string kind, string undo) =>
+                        "CREATE TEMP TRIGGER \"sqlstub_undo_" + kind + "_" + name.Replace("\"", "") + "\" AFTER " + kind + " ON main." + t
+                        + " BEGIN INSERT INTO temp.sqlstub_undo (stmt) VALUES (" + undo + "); END;";
+                    sql.Append(Trigger("INSERT", q("DELETE FROM " + t + " WHERE rowid = ") + " || NEW.rowid"));
+                    sql.Append(Trigger("DELETE", q("INSERT INTO " + t + " (rowid, " + string.Join(", ", c) + ") VALUES (") + " || OLD.rowid"
+                        + string.Concat(c.Select(x => " || ', ' || quote(OLD." + x + ")")) + " || ')'"));
+                    sql.Append(Trigger("UPDATE", q("UPDATE " + t + " SET rowid = ") + " || OLD.rowid"
+                        + string.Concat(c.Select(x => " || " + q(", " + x + " = ") + " || quote(OLD." + x + ")")) + " || " + q(" WHERE rowid = ") + " || NEW.rowid"));
+                }
+            }
+            Exec(db, sql.ToString());
         }
 
         // ---- DDL ----

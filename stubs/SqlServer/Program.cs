@@ -28,7 +28,10 @@ namespace SqlServerStub
             int spid = 50;
             while (true)
             {
-                var client = listener.AcceptTcpClient();
+                TcpClient client;
+                // A failed accept (e.g. out of file handles) costs that client, not the server.
+                try { client = listener.AcceptTcpClient(); }
+                catch (SocketException e) { Console.WriteLine("accept: " + e.Message); Thread.Sleep(100); continue; }
                 var session = new TdsSession(client, data, Interlocked.Increment(ref spid));
                 new Thread(session.Run) { IsBackground = true }.Start();
             }

@@ -78,7 +78,7 @@ namespace SqlServerStub
     {
         public static readonly byte[] Collation = { 0x09, 0x04, 0xD0, 0x00, 0x34 };
         public byte Id; public int Len; public byte Prec, Scale; public byte[] Coll;
-        public bool Fixed; // a fixed-length type: values come without a length
+        public bool Fixed; // a fixed-length type: values come and go without a length
 
         public const byte IntN = 0x26, BitN = 0x68, FltN = 0x6D, MoneyN = 0x6E, DateTimeN = 0x6F, Guid = 0x24,
             DecimalN = 0x6A, NumericN = 0x6C, VarChar = 0xA7, Char = 0xAF, NVarChar = 0xE7, NChar = 0xEF,
@@ -169,8 +169,20 @@ namespace SqlServerStub
 
         object Decode(byte[] b) => !IsString ? b : Unicode ? Encoding.Unicode.GetString(b) : Encoding.Latin1.GetString(b);
 
+        // The fixed-length form that SQL Server sends for a NOT NULL column, 0 where the type has none.
+        public byte FixedId => Id switch
+        {
+            IntN => (byte)(Len == 1 ? 0x30 : Len == 2 ? 0x34 : Len == 4 ? 0x38 : 0x7F),
+            BitN => 0x32,
+            FltN => (byte)(Len == 4 ? 0x3B : 0x3E),
+            DateTimeN => (byte)(Len == 4 ? 0x3A : 0x3D),
+            MoneyN => (byte)(Len == 4 ? 0x7A : 0x3C),
+            _ => 0
+        };
+
         public void WriteInfo(TdsWriter w)
         {
+            if (Fixed) { w.Byte(FixedId); return; }
             w.Byte(Id);
             switch (Id)
             {
@@ -207,38 +219,39 @@ namespace SqlServerStub
                 return;
             }
             if (v == null) { w.Byte(0); return; }
+            void Length(int n) { if (!Fixed) w.Byte(n); }
             switch (Id)
             {
                 case IntN:
                     {
                         long x = Values.ToLong(v);
-                        w.Byte(Len);
+                        Length(Len);
                         for (int i = 0; i < Len; i++) w.Byte((int)(x >> (8 * i)));
                         break;
                     }
-                case BitN: w.Byte(1); w.Byte(Values.ToLong(v) != 0 ? 1 : 0); break;
+                case BitN: Length(1); w.Byte(Values.ToLong(v) != 0 ? 1 : 0); break;
                 case FltN:
                     {
                         double d = Convert.ToDouble(v, CultureInfo.InvariantCulture);
-                        w.Byte(Len);
+                        Length(Len);
                         w.Bytes(Len == 4 ? BitConverter.GetBytes((float)d) : BitConverter.GetBytes(d));
                         break;
                     }
                 case MoneyN:
                     {
                         long x = (long)Math.Round(Convert.ToDecimal(v, CultureInfo.InvariantCulture) * 10000m);
-                        if (Len == 4) { w.Byte(4); w.Int(x); } else { w.Byte(8); w.Int(x >> 32); w.Int(x); }
+                        if (Len == 4) { Length(4); w.Int(x); } else { Length(8); w.Int(x >> 32); w.Int(x); }
                         break;
                     }
                 case DateTimeN:
                     {
                         DateTime dt = Values.ToDateTime(v);
                         var b = new DateTime(1900, 1, 1);
-                        if (Len == 4) { w.Byte(4); w.UShort((int)(dt.Date - b).TotalDays); w.UShort((int)dt.TimeOfDay.TotalMinutes); break; }
+                        if (Len == 4) { Length(4); w.UShort((int)(dt.Date - b).TotalDays); w.UShort((int)dt.TimeOfDay.TotalMinutes); break; }
                         long ticks = (long)Math.Round(dt.TimeOfDay.Ticks * 300.0 / TimeSpan.TicksPerSecond);
                         int days = (int)(dt.Date - b).TotalDays;
                         if (ticks >= 300L * 86400) { ticks = 0; days++; }
-                        w.Byte(8); w.Int(days); w.Int(ticks);
+                        Length(8); w.Int(days); w.Int(ticks);
                         break;
                     }
                 case Guid: w.Byte(16); w.Bytes(Values.ToGuid(v).ToByteArray()); break;

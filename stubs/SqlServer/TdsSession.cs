@@ -191,15 +191,17 @@ namespace SqlServerStub
             var r = new TdsReader(data);
             r.SkipAllHeaders();
             int req = r.UShort();
+            // Transaction names here are counted in bytes, not characters.
+            string Name() => r.More ? r.Chars(r.Byte() / 2) : "";
             string error = req switch
             {
                 5 => Engine.Begin(),
                 7 => Engine.Commit(),
-                8 => Engine.Rollback(r.More ? r.BVarChar() : ""),
-                9 => Engine.Save(r.BVarChar()),
+                8 => Engine.Rollback(Name()),
+                9 => Engine.Save(Name()),
                 _ => null
             };
-            if (req == 7 && r.More && r.BVarChar() is var _ && r.More && (r.Byte() & 1) != 0 && error == null)
+            if (req == 7 && r.More && Name() is var _ && r.More && (r.Byte() & 1) != 0 && error == null)
                 error = Engine.Begin();
             if (error != null) Out.Message(true, 3902, 16, error);
             Out.Done(0xFD, error != null ? 2 : 0, 0, 0);
