@@ -5,12 +5,11 @@ using System.Runtime.Serialization;
 namespace ZenvoNor.Model
 {
     /// <summary>
-    /// LogicalDiskRelation model: the members its callers read and write; setters record the change for GetUpdateString.
+    /// The relation of a disk partition to the server definition or machine that uses it (TBL_LogicalDiskRelation); setters record the change for GetUpdateString.
     /// </summary>
     [DataContract]
     public class LogicalDiskRelation : ModelBase
     {
-        private Guid m_Identifier;
         private int m_DiskIndex;
         private Guid m_DiskPartitionId;
         private string m_HbaNumber;
@@ -18,19 +17,34 @@ namespace ZenvoNor.Model
         private int m_Lun;
         private bool m_BootDevice;
 
+        public LogicalDiskRelation()
+        {
+        }
+
+        /// <summary>
+        /// A relation of the disk partition to its parent (a server definition or machine) at
+        /// a disk index, through an HBA, as boot device or not, at a LUN.
+        /// </summary>
+        public LogicalDiskRelation(Guid parentId, Guid diskPartitionId, int diskIndex, string hbaNumber, bool bootDevice, int lun)
+        {
+            this.m_ParentId = parentId;
+            this.m_DiskPartitionId = diskPartitionId;
+            this.m_DiskIndex = diskIndex;
+            this.m_HbaNumber = hbaNumber;
+            this.m_BootDevice = bootDevice;
+            this.m_Lun = lun;
+        }
+
+        /// <summary>
+        /// The relation is keyed by its parent: ElementId is the ParentId.
+        /// </summary>
         [DataMember]
         public override Guid ElementId
         {
-            get { return Identifier; }
-            set { Identifier = value; }
+            get { return ParentId; }
+            set { ParentId = value; }
         }
 
-        [DataMember]
-        public Guid Identifier
-        {
-            get { return m_Identifier; }
-            set { m_Identifier = value; }
-        }
 
         [DataMember]
         public int DiskIndex
