@@ -1,5 +1,6 @@
 namespace ZenvoNor.ConfigurationManagement.Adapter.InstalledSoftwareTableAdapters
 {
+    using Machine = ZenvoNor.Model.Machine;
 	using System;
     using System.CodeDom.Compiler;
     using System.ComponentModel;

@@ -9,6 +9,7 @@ using ZenvoNor.ConfigurationManagement.Dao;
 
 namespace ZenvoNor.ConfigurationManagement.Adapter.MachineTableAdapters
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     using Machine = ZenvoNor.Model.Machine;
 #pragma warning disable 1591
 

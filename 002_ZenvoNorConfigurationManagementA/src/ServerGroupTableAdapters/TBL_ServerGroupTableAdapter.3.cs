@@ -8,6 +8,7 @@ using ZenvoNor.ConfigurationManagement.Adapter.ServerGroupTableAdapters;
 
 namespace ZenvoNor.ConfigurationManagement.Adapter.ServerGroupTableAdapters
 {
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     #region Table Adapter
 
     /// <summary>

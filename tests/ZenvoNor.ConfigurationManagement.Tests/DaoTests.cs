@@ -1,0 +1,96 @@
+using System;
+using System.Linq;
+using Xunit;
+
+namespace ZenvoNor.ConfigurationManagement.Tests
+{
+    [Collection("pvminf")]
+    public class DaoTests
+    {
+        private static Model.Machine NewMachine(string name)
+        {
+            return new Model.Machine { Name = name, Uuid = Guid.NewGuid(), Location = "rack-1", Capacity = 4 };
+        }
+
+        [Fact]
+        public void MachineIsCreatedReadUpdatedAndDeleted()
+        {
+            string name = "machine-" + Guid.NewGuid().ToString("N");
+            Guid id;
+            using (Transaction tr = Cmdb.Default.GetTransaction())
+            {
+                Model.Machine machine = NewMachine(name);
+                tr.GetDao<Dao.Machine>().Create(machine);
+                id = machine.Identifier;
+                tr.Commit();
+            }
+            Assert.NotEqual(Guid.Empty, id);
+            using (Transaction tr = Cmdb.Default.GetTransaction())
+            {
+                Dao.Machine dao = tr.GetDao<Dao.Machine>();
+                Model.Machine read = dao.Read(id);
+                Assert.Equal(name, read.Name);
+                Assert.Equal("rack-1", read.Location);
+                read.Location = "rack-2";
+                Assert.Equal(1, dao.Update(read));
+                Assert.Equal("rack-2", dao.Read(id).Location);
+                Assert.Equal(1, dao.Delete(read));
+                Assert.Null(dao.Read(id));
+                tr.Commit();
+            }
+        }
+
+        [Fact]
+        public void TransactionThatIsNotCommittedLeavesNothing()
+        {
+            Guid id;
+            using (Transaction tr = Cmdb.Default.GetTransaction())
+            {
+                Model.Machine machine = NewMachine("rolled-back");
+                tr.GetDao<Dao.Machine>().Create(machine);
+                id = machine.Identifier;
+                Assert.NotNull(tr.GetDao<Dao.Machine>().Read(id));
+            }
+            using (Transaction tr = Cmdb.Default.GetTransaction())
+            {
+                Assert.Null(tr.GetDao<Dao.Machine>().Read(id));
+            }
+        }
+
+        [Fact]
+        public void ExtendedParametersComeWithTheModelUnlessTheDaoTurnsThemOff()
+        {
+            using (Transaction tr = Cmdb.Default.GetTransaction())
+            {
+                Model.Machine machine = NewMachine("extended");
+                Dao.Machine dao = tr.GetDao<Dao.Machine>();
+                dao.Create(machine);
+                machine.ExtendedParameters["Owner"] = "ops";
+                tr.GetDao<Dao.ExtendedParameter>().Save(machine);
+                Assert.Equal("ops", dao.Read(machine.Identifier).ExtendedParameters["Owner"]);
+                dao.ExtendedParameterFlag = false;
+                Assert.Empty(dao.Read(machine.Identifier).ExtendedParameters);
+            }
+        }
+
+        [Fact]
+        public void GroupTreeIsReadThroughTheRecursiveQueries()
+        {
+            using (Transaction tr = Cmdb.Default.GetTransaction())
+            {
+                Dao.ServerGroup dao = tr.GetDao<Dao.ServerGroup>();
+                Model.ServerGroup top = new Model.ServerGroup { Name = "top", Type = ServerGroupType.Category };
+                dao.Create(top);
+                Model.ServerGroup middle = new Model.ServerGroup { Name = "middle", ParentGroupId = top.Identifier, Type = ServerGroupType.Category };
+                dao.Create(middle);
+                Model.ServerGroup model = new Model.ServerGroup { Name = "model", ParentGroupId = middle.Identifier, Type = ServerGroupType.Group };
+                dao.Create(model);
+
+                Assert.Equal(new[] { "middle" }, dao.Enumerate(top).Select(g => g.Name).ToArray());
+                Assert.Equal(new[] { "middle", "model", "top" }, dao.EnumerateAll(top).Select(g => g.Name).OrderBy(n => n).ToArray());
+                Assert.Equal(new[] { "model" }, dao.EnumerateSubGroupAll(top).Select(g => g.Name).ToArray());
+                Assert.Equal(new[] { "model" }, dao.EnumerateAll(model).Select(g => g.Name).ToArray());
+            }
+        }
+    }
+}
