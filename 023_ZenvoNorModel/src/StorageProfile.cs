@@ -47,6 +47,7 @@ namespace ZenvoNor.Model
         private string m_UniqueId;
         private int m_Usage;
         private int m_Weight;
+        private Guid m_ParentId;
 
         [DataMember]
         public override Guid ElementId
@@ -455,6 +456,17 @@ namespace ZenvoNor.Model
             {
                 m_Weight = value;
                 if (this.IgnoreDiffFlag == false) AddDiff("Weight", this.m_Weight.GetType().FullName, this.m_Weight);
+            }
+        }
+
+        [DataMember]
+        public Guid ParentId
+        {
+            get { return m_ParentId; }
+            set
+            {
+                m_ParentId = value;
+                if (this.IgnoreDiffFlag == false) AddDiff("ParentId", this.m_ParentId.GetType().FullName, this.m_ParentId);
             }
         }
     }
