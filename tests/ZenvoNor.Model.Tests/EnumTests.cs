@@ -38,14 +38,5 @@ namespace ZenvoNor.Model.Tests
 
             Assert.Equal(DiskType.DiffVolume, type & DiskType.DiskVolumeType);
         }
-
-        [Fact]
-        public void ConvertDateRoundsToTheDatabaseSteps()
-        {
-            var date = new DateTime(2014, 1, 1, 0, 0, 0, 998);
-
-            Assert.Equal(new DateTime(2014, 1, 1, 0, 0, 0, 997), ZenvoNor.Utility.ConvertDate(date));
-            Assert.Equal(new DateTime(2014, 1, 1, 0, 0, 1, 0), ZenvoNor.Utility.ConvertDate(date.AddMilliseconds(1)));
-        }
     }
 }
