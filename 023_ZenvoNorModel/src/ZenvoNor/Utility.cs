@@ -8,9 +8,8 @@ namespace ZenvoNor
     /// <summary>
     /// Helpers the model classes call: caller names for logs, argument checks and the date
     /// rounding that keeps a written date equal to the one the configuration database stores.
-    /// Internal to the model: each part that needs such helpers has its own Utility.
     /// </summary>
-    internal static class Utility
+    public static class Utility
     {
         /// <summary>
         /// Rounds a date the way a SQL Server datetime column stores it (steps of 1/300 second:
