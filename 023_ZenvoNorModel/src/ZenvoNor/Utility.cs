@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using Microsoft.Win32;
 
 namespace ZenvoNor
 {
@@ -23,6 +24,29 @@ namespace ZenvoNor
             int rounded = lastDigit <= 1 ? 0 : (lastDigit <= 4 ? 3 : (lastDigit <= 8 ? 7 : 10));
             DateTime seconds = new DateTime(value.Year, value.Month, value.Day, value.Hour, value.Minute, value.Second, value.Kind);
             return seconds.AddMilliseconds(millisecond - lastDigit + rounded);
+        }
+
+        /// <summary>
+        /// The product's configuration directory: the ConfPath value under
+        /// HKLM\SOFTWARE\CALTETIX\PVM, or the installed default when the value is missing.
+        /// </summary>
+        public static string GetConfDirectoryPath()
+        {
+            try
+            {
+                using (RegistryKey key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\CALTETIX\PVM"))
+                {
+                    string path = key == null ? null : key.GetValue("ConfPath") as string;
+                    if (!string.IsNullOrEmpty(path))
+                    {
+                        return path;
+                    }
+                }
+            }
+            catch (System.Security.SecurityException)
+            {
+            }
+            return @"C:\Program Files (x86)\CALTETIX\PVM\conf";
         }
 
         /// <summary>
