@@ -276,7 +276,7 @@ namespace MireZa.Performance
         /// <summary>
         /// 计算server平均
         /// </summary>
-        private float CalServerAve(List<MireZa.Common.ServerData> rawServerData)
+        private float CalServerAve(List<ServerData> rawServerData)
         {
             float total = 0;
             long num = 0;
