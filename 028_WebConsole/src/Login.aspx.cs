@@ -89,6 +89,7 @@ public partial class Common_MainPage_Action_Login : SSCPage
             IApplicationContext ctx = Application["AppContext"] as IApplicationContext;
 
             IPerspectiveManager perspectiveManager = ctx.GetObject("PerspectiveManager") as IPerspectiveManager;
+            Session["PerspectiveManager"] = perspectiveManager;
 
             string initPerspectiveName = perspectiveManager.DefaultPerspectiveName;
 

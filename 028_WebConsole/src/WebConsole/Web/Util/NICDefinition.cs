@@ -37,7 +37,7 @@ namespace WebConsole.Web.Util
             // from several calls.
             if (networkDef.NameServerType == NameServerType.Dns)
             {
-                if (networkDef.IpVersion == IpVersion.IPv4)
+                if (networkDef.IpVersion == IpVersionType.IPv4)
                 {
                     nicDefinition.PrimaryDNS = networkDef.PrimaryIpAddress;
                     nicDefinition.SecondDNS = networkDef.SecondaryIpAddress;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Resources = global::Resources;
 using ZenvoNor.Model;
+using WebConsole.Serialize;
 
 namespace WebConsole.Web.Util
 {
