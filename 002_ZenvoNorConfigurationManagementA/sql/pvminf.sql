@@ -8,7 +8,21 @@ GO
 IF OBJECT_ID('dbo.TBL_ComputerSystemProfile') IS NULL
 CREATE TABLE [dbo].[TBL_ComputerSystemProfile] (
     [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
+    [Cost] int NULL,
+    [CostSource] int NULL,
+    [Description] nvarchar(max) NULL,
+    [ModelName] nvarchar(max) NULL,
+    [Name] nvarchar(max) NULL,
+    [NamedFlag] bit NULL,
+    [OperatingSystem] nvarchar(max) NULL,
+    [OsType] int NULL,
+    [ProfileName] nvarchar(max) NULL,
+    [Request] int NULL,
     [ResourcePoolType] int NULL,
+    [Source] int NULL,
+    [SourceName] nvarchar(max) NULL,
+    [TenantId] nvarchar(max) NULL,
+    [Uuid] uniqueidentifier NULL,
     [ThreadId] nvarchar(max) NULL,
     [LastUpdateDate] datetime NULL,
     CONSTRAINT [PK_TBL_ComputerSystemProfile] PRIMARY KEY CLUSTERED ([Identifier])
@@ -35,6 +49,31 @@ CREATE TABLE [dbo].[TBL_CustomObjectRelation] (
     CONSTRAINT [PK_TBL_CustomObjectRelation] PRIMARY KEY CLUSTERED ([Identifier])
 )
 GO
+IF OBJECT_ID('dbo.TBL_CustomProfile') IS NULL
+CREATE TABLE [dbo].[TBL_CustomProfile] (
+    [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
+    [ProfileName] nvarchar(max) NULL,
+    [ResourcePoolType] int NULL,
+    [TargetId] uniqueidentifier NULL,
+    [TenantId] nvarchar(max) NULL,
+    [ThreadId] nvarchar(max) NULL,
+    [LastUpdateDate] datetime NULL,
+    CONSTRAINT [PK_TBL_CustomProfile] PRIMARY KEY CLUSTERED ([Identifier])
+)
+GO
+IF OBJECT_ID('dbo.TBL_DatastoreSetting') IS NULL
+CREATE TABLE [dbo].[TBL_DatastoreSetting] (
+    [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
+    [CandidateFlag] bit NULL,
+    [Name] nvarchar(max) NULL,
+    [Priority] int NULL,
+    [Source] int NULL,
+    [TargetId] uniqueidentifier NULL,
+    [ThreadId] nvarchar(max) NULL,
+    [LastUpdateDate] datetime NULL,
+    CONSTRAINT [PK_TBL_DatastoreSetting] PRIMARY KEY CLUSTERED ([Identifier])
+)
+GO
 IF OBJECT_ID('dbo.TBL_DeployHistory') IS NULL
 CREATE TABLE [dbo].[TBL_DeployHistory] (
     [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
@@ -48,7 +87,22 @@ GO
 IF OBJECT_ID('dbo.TBL_DevicePort') IS NULL
 CREATE TABLE [dbo].[TBL_DevicePort] (
     [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
+    [BitRate] int NULL,
+    [ConnectionStatus] int NULL,
+    [Description] nvarchar(max) NULL,
+    [HardwareStatus] int NULL,
+    [IpAddress] nvarchar(max) NULL,
+    [MacAddress] nvarchar(max) NULL,
+    [ManagedStatus] int NULL,
+    [ManagedSubStatus] int NULL,
+    [Name] nvarchar(max) NULL,
+    [Netmask] nvarchar(max) NULL,
+    [NetworkDeviceId] uniqueidentifier NULL,
     [ParentId] uniqueidentifier NULL,
+    [PermanentAddress] nvarchar(max) NULL,
+    [ProtectFlag] bit NULL,
+    [TagType] bit NULL,
+    [Type] int NULL,
     [ThreadId] nvarchar(max) NULL,
     [LastUpdateDate] datetime NULL,
     CONSTRAINT [PK_TBL_DevicePort] PRIMARY KEY CLUSTERED ([Identifier])
@@ -75,9 +129,22 @@ GO
 IF OBJECT_ID('dbo.TBL_DiskArray') IS NULL
 CREATE TABLE [dbo].[TBL_DiskArray] (
     [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
+    [Description] nvarchar(max) NULL,
+    [HardwareStatus] int NULL,
+    [IpAddress] nvarchar(max) NULL,
     [ManagedStatus] int NULL,
+    [ManagedSubStatus] int NULL,
+    [Manufacturer] nvarchar(max) NULL,
     [Name] nvarchar(max) NULL,
-    [SerialNumber] int NULL,
+    [Number] nvarchar(max) NULL,
+    [OperationalStatus] int NULL,
+    [Password] nvarchar(max) NULL,
+    [Scope] int NULL,
+    [SerialNumber] nvarchar(max) NULL,
+    [SummaryStatus] int NULL,
+    [Type] nvarchar(max) NULL,
+    [UserId] nvarchar(max) NULL,
+    [UsesCapability] int NULL,
     [ThreadId] nvarchar(max) NULL,
     [LastUpdateDate] datetime NULL,
     CONSTRAINT [PK_TBL_DiskArray] PRIMARY KEY CLUSTERED ([Identifier])
@@ -88,6 +155,7 @@ CREATE TABLE [dbo].[TBL_DiskController] (
     [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
     [DiskArrayId] uniqueidentifier NULL,
     [Name] nvarchar(max) NULL,
+    [Number] int NULL,
     [ThreadId] nvarchar(max) NULL,
     [LastUpdateDate] datetime NULL,
     CONSTRAINT [PK_TBL_DiskController] PRIMARY KEY CLUSTERED ([Identifier])
@@ -106,12 +174,19 @@ GO
 IF OBJECT_ID('dbo.TBL_DiskPartition') IS NULL
 CREATE TABLE [dbo].[TBL_DiskPartition] (
     [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
+    [Capacity] bigint NULL,
+    [DefaultDirectory] nvarchar(max) NULL,
+    [DesiredMax] bigint NULL,
+    [DeviceFilePath] nvarchar(max) NULL,
     [DiskVolumeId] uniqueidentifier NULL,
-    [MountPoint] int NULL,
+    [FileSystem] nvarchar(max) NULL,
+    [LunStatus] int NULL,
+    [MountPoint] nvarchar(max) NULL,
     [Name] nvarchar(max) NULL,
     [Number] int NULL,
-    [Size] int NULL,
+    [Size] bigint NULL,
     [Type] int NULL,
+    [Usage] bigint NULL,
     [ThreadId] nvarchar(max) NULL,
     [LastUpdateDate] datetime NULL,
     CONSTRAINT [PK_TBL_DiskPartition] PRIMARY KEY CLUSTERED ([Identifier])
@@ -146,6 +221,7 @@ CREATE TABLE [dbo].[TBL_DiskVolume] (
     [SharedFlag] bit NULL,
     [Size] int NULL,
     [StoragePoolId] uniqueidentifier NULL,
+    [Tag] nvarchar(max) NULL,
     [Type] int NULL,
     [UniqueId] nvarchar(max) NULL,
     [Usage] int NULL,
@@ -171,6 +247,21 @@ CREATE TABLE [dbo].[TBL_Duplicate] (
     [ThreadId] nvarchar(max) NULL,
     [LastUpdateDate] datetime NULL,
     CONSTRAINT [PK_TBL_Duplicate] PRIMARY KEY CLUSTERED ([Identifier])
+)
+GO
+IF OBJECT_ID('dbo.TBL_EventAction') IS NULL
+CREATE TABLE [dbo].[TBL_EventAction] (
+    [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
+    [ActionStatus] int NULL,
+    [EndDate] datetime NULL,
+    [EventNumber] nvarchar(max) NULL,
+    [JobNumber] nvarchar(max) NULL,
+    [RoleKey] nvarchar(max) NULL,
+    [StartDate] datetime NULL,
+    [Summary] nvarchar(max) NULL,
+    [ThreadId] nvarchar(max) NULL,
+    [LastUpdateDate] datetime NULL,
+    CONSTRAINT [PK_TBL_EventAction] PRIMARY KEY CLUSTERED ([Identifier])
 )
 GO
 IF OBJECT_ID('dbo.TBL_EventHistory') IS NULL
@@ -223,7 +314,7 @@ GO
 IF OBJECT_ID('dbo.TBL_GeneralParameter') IS NULL
 CREATE TABLE [dbo].[TBL_GeneralParameter] (
     [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
-    [Name] nvarchar(max) NULL,
+    [ParameterKey] nvarchar(max) NULL,
     [Value] nvarchar(max) NULL,
     [ThreadId] nvarchar(max) NULL,
     [LastUpdateDate] datetime NULL,
@@ -256,8 +347,15 @@ GO
 IF OBJECT_ID('dbo.TBL_IpAddressDefinition') IS NULL
 CREATE TABLE [dbo].[TBL_IpAddressDefinition] (
     [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
+    [Gateway] nvarchar(max) NULL,
     [IpAddress] nvarchar(max) NULL,
+    [IpVersion] int NULL,
+    [Monitoring] bit NULL,
+    [NetMask] nvarchar(max) NULL,
+    [NicIndex] int NULL,
+    [NicNumber] int NULL,
     [ServerDefinitionId] uniqueidentifier NULL,
+    [SubnetPrefixLength] int NULL,
     [ThreadId] nvarchar(max) NULL,
     [LastUpdateDate] datetime NULL,
     CONSTRAINT [PK_TBL_IpAddressDefinition] PRIMARY KEY CLUSTERED ([Identifier])
@@ -285,8 +383,11 @@ GO
 IF OBJECT_ID('dbo.TBL_LogicalDiskRelation') IS NULL
 CREATE TABLE [dbo].[TBL_LogicalDiskRelation] (
     [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
+    [BootDevice] bit NULL,
     [DiskIndex] int NULL,
     [DiskPartitionId] uniqueidentifier NULL,
+    [HbaNumber] nvarchar(max) NULL,
+    [Lun] int NULL,
     [ParentId] uniqueidentifier NULL,
     [ThreadId] nvarchar(max) NULL,
     [LastUpdateDate] datetime NULL,
@@ -388,6 +489,30 @@ CREATE TABLE [dbo].[TBL_MachineAccount] (
     CONSTRAINT [PK_TBL_MachineAccount] PRIMARY KEY CLUSTERED ([Identifier])
 )
 GO
+IF OBJECT_ID('dbo.TBL_MachineConfiguration') IS NULL
+CREATE TABLE [dbo].[TBL_MachineConfiguration] (
+    [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
+    [Data] nvarchar(max) NULL,
+    [MachineId] uniqueidentifier NULL,
+    [Name] nvarchar(max) NULL,
+    [Type] int NULL,
+    [ThreadId] nvarchar(max) NULL,
+    [LastUpdateDate] datetime NULL,
+    CONSTRAINT [PK_TBL_MachineConfiguration] PRIMARY KEY CLUSTERED ([Identifier])
+)
+GO
+IF OBJECT_ID('dbo.TBL_MachineProfile') IS NULL
+CREATE TABLE [dbo].[TBL_MachineProfile] (
+    [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
+    [ProfileName] nvarchar(max) NULL,
+    [ResourcePoolType] int NULL,
+    [TargetId] uniqueidentifier NULL,
+    [TenantId] nvarchar(max) NULL,
+    [ThreadId] nvarchar(max) NULL,
+    [LastUpdateDate] datetime NULL,
+    CONSTRAINT [PK_TBL_MachineProfile] PRIMARY KEY CLUSTERED ([Identifier])
+)
+GO
 IF OBJECT_ID('dbo.TBL_MachineRelation') IS NULL
 CREATE TABLE [dbo].[TBL_MachineRelation] (
     [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
@@ -398,11 +523,39 @@ CREATE TABLE [dbo].[TBL_MachineRelation] (
     CONSTRAINT [PK_TBL_MachineRelation] PRIMARY KEY CLUSTERED ([Identifier])
 )
 GO
+IF OBJECT_ID('dbo.TBL_ManagementLogHistory') IS NULL
+CREATE TABLE [dbo].[TBL_ManagementLogHistory] (
+    [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
+    [EntryDate] datetime NULL,
+    [EventIndividualNumber] nvarchar(max) NULL,
+    [EventType] int NULL,
+    [JobNumber] nvarchar(max) NULL,
+    [LogLevel] nvarchar(max) NULL,
+    [Message] nvarchar(max) NULL,
+    [TargetIPAddress] nvarchar(max) NULL,
+    [TargetId] uniqueidentifier NULL,
+    [TargetInformation] nvarchar(max) NULL,
+    [ThreadId] nvarchar(max) NULL,
+    [LastUpdateDate] datetime NULL,
+    CONSTRAINT [PK_TBL_ManagementLogHistory] PRIMARY KEY CLUSTERED ([Identifier])
+)
+GO
 IF OBJECT_ID('dbo.TBL_Manager') IS NULL
 CREATE TABLE [dbo].[TBL_Manager] (
     [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
+    [ConnectionStatus] int NULL,
+    [Description] nvarchar(max) NULL,
+    [HostName] nvarchar(max) NULL,
     [InstalledMachineId] uniqueidentifier NULL,
+    [IpAddress] nvarchar(max) NULL,
+    [ManagedStatus] int NULL,
+    [Password] nvarchar(max) NULL,
+    [PortNo] int NULL,
+    [ProductName] nvarchar(max) NULL,
+    [RefreshAllTarget] bit NULL,
     [Type] int NULL,
+    [UserId] nvarchar(max) NULL,
+    [Version] nvarchar(max) NULL,
     [ThreadId] nvarchar(max) NULL,
     [LastUpdateDate] datetime NULL,
     CONSTRAINT [PK_TBL_Manager] PRIMARY KEY CLUSTERED ([Identifier])
@@ -421,9 +574,13 @@ GO
 IF OBJECT_ID('dbo.TBL_MonitoringProfile') IS NULL
 CREATE TABLE [dbo].[TBL_MonitoringProfile] (
     [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
+    [Description] nvarchar(max) NULL,
     [Enabled] bit NULL,
+    [Name] nvarchar(max) NULL,
+    [ResourcePoolType] int NULL,
     [TakeOverFlag] bit NULL,
     [TargetId] uniqueidentifier NULL,
+    [TenantId] nvarchar(max) NULL,
     [ThreadId] nvarchar(max) NULL,
     [LastUpdateDate] datetime NULL,
     CONSTRAINT [PK_TBL_MonitoringProfile] PRIMARY KEY CLUSTERED ([Identifier])
@@ -442,6 +599,19 @@ GO
 IF OBJECT_ID('dbo.TBL_NetworkDevice') IS NULL
 CREATE TABLE [dbo].[TBL_NetworkDevice] (
     [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
+    [Account] nvarchar(max) NULL,
+    [ConnectedAddress] nvarchar(max) NULL,
+    [Description] nvarchar(max) NULL,
+    [FunctionType] int NULL,
+    [HardwareStatus] int NULL,
+    [IpAddress] nvarchar(max) NULL,
+    [LogOnPassword] nvarchar(max) NULL,
+    [ManagedStatus] int NULL,
+    [ManagedSubStatus] int NULL,
+    [ModelName] nvarchar(max) NULL,
+    [Name] nvarchar(max) NULL,
+    [SummaryStatus] int NULL,
+    [Type] int NULL,
     [ThreadId] nvarchar(max) NULL,
     [LastUpdateDate] datetime NULL,
     CONSTRAINT [PK_TBL_NetworkDevice] PRIMARY KEY CLUSTERED ([Identifier])
@@ -477,6 +647,22 @@ CREATE TABLE [dbo].[TBL_NicTeamingRelation] (
     CONSTRAINT [PK_TBL_NicTeamingRelation] PRIMARY KEY CLUSTERED ([Identifier])
 )
 GO
+IF OBJECT_ID('dbo.TBL_OperationTarget') IS NULL
+CREATE TABLE [dbo].[TBL_OperationTarget] (
+    [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
+    [ChangedStatusType] int NULL,
+    [EventNumber] nvarchar(max) NULL,
+    [ExecuteStatus] int NULL,
+    [HardwareStatus] int NULL,
+    [JobNumber] nvarchar(max) NULL,
+    [TargetId] uniqueidentifier NULL,
+    [TargetInformation] nvarchar(max) NULL,
+    [TargetType] int NULL,
+    [ThreadId] nvarchar(max) NULL,
+    [LastUpdateDate] datetime NULL,
+    CONSTRAINT [PK_TBL_OperationTarget] PRIMARY KEY CLUSTERED ([Identifier])
+)
+GO
 IF OBJECT_ID('dbo.TBL_OsCustomSetting') IS NULL
 CREATE TABLE [dbo].[TBL_OsCustomSetting] (
     [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
@@ -492,17 +678,24 @@ CREATE TABLE [dbo].[TBL_Parts] (
     [Address] nvarchar(max) NULL,
     [ConnectedDevice] nvarchar(max) NULL,
     [Description] nvarchar(max) NULL,
+    [Disabled] bit NULL,
     [ExpandedAddress] nvarchar(max) NULL,
     [HardwareStatus] int NULL,
+    [Limit] int NULL,
     [Location] nvarchar(max) NULL,
     [ManagedStatus] int NULL,
+    [ManagedSubStatus] int NULL,
     [Name] nvarchar(max) NULL,
     [Number] int NULL,
     [Product] nvarchar(max) NULL,
-    [ShareValue] int NULL,
+    [Quantity] int NULL,
+    [Reservation] int NULL,
+    [ShareValue] nvarchar(max) NULL,
+    [Spec] int NULL,
     [Type] int NULL,
     [Uuid] uniqueidentifier NULL,
     [Version] nvarchar(max) NULL,
+    [VirtualFlag] bit NULL,
     [ThreadId] nvarchar(max) NULL,
     [LastUpdateDate] datetime NULL,
     CONSTRAINT [PK_TBL_Parts] PRIMARY KEY CLUSTERED ([Identifier])
@@ -540,6 +733,16 @@ CREATE TABLE [dbo].[TBL_PartsGroupRelation] (
     CONSTRAINT [PK_TBL_PartsGroupRelation] PRIMARY KEY CLUSTERED ([Identifier])
 )
 GO
+IF OBJECT_ID('dbo.TBL_PartsRelation') IS NULL
+CREATE TABLE [dbo].[TBL_PartsRelation] (
+    [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
+    [PartsId] uniqueidentifier NULL,
+    [TargetId] uniqueidentifier NULL,
+    [ThreadId] nvarchar(max) NULL,
+    [LastUpdateDate] datetime NULL,
+    CONSTRAINT [PK_TBL_PartsRelation] PRIMARY KEY CLUSTERED ([Identifier])
+)
+GO
 IF OBJECT_ID('dbo.TBL_PhysicalGroup') IS NULL
 CREATE TABLE [dbo].[TBL_PhysicalGroup] (
     [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
@@ -547,7 +750,7 @@ CREATE TABLE [dbo].[TBL_PhysicalGroup] (
     [Description] nvarchar(max) NULL,
     [ManagedStatus] int NULL,
     [Name] nvarchar(max) NULL,
-    [NodeCapability] nvarchar(max) NULL,
+    [NodeCapability] int NULL,
     [NodeType] int NULL,
     [SerialNo] nvarchar(max) NULL,
     [SubstanceFlag] bit NULL,
@@ -635,8 +838,12 @@ GO
 IF OBJECT_ID('dbo.TBL_ResourcePoolCompound') IS NULL
 CREATE TABLE [dbo].[TBL_ResourcePoolCompound] (
     [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
+    [Description] nvarchar(max) NULL,
+    [Name] nvarchar(max) NULL,
+    [OverCommit] bit NULL,
     [OwnerId] uniqueidentifier NULL,
     [ParentId] uniqueidentifier NULL,
+    [ResourcePoolType] int NULL,
     [ThreadId] nvarchar(max) NULL,
     [LastUpdateDate] datetime NULL,
     CONSTRAINT [PK_TBL_ResourcePoolCompound] PRIMARY KEY CLUSTERED ([Identifier])
@@ -655,12 +862,48 @@ GO
 IF OBJECT_ID('dbo.TBL_Scenario') IS NULL
 CREATE TABLE [dbo].[TBL_Scenario] (
     [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
+    [Cost] int NULL,
+    [Description] nvarchar(max) NULL,
     [DuplicateId] uniqueidentifier NULL,
+    [Location] nvarchar(max) NULL,
     [MachineId] uniqueidentifier NULL,
+    [ManagedName] nvarchar(max) NULL,
+    [ManagedStatus] int NULL,
+    [ManagedSubStatus] int NULL,
+    [Name] nvarchar(max) NULL,
+    [Path] nvarchar(max) NULL,
     [ResourcePoolType] int NULL,
+    [ScenarioImageId] uniqueidentifier NULL,
+    [ScenarioPolicy] int NULL,
+    [TargetScope] int NULL,
+    [TenantId] nvarchar(max) NULL,
+    [Type] int NULL,
+    [UniversalIdentifier] uniqueidentifier NULL,
+    [Uuid] uniqueidentifier NULL,
     [ThreadId] nvarchar(max) NULL,
     [LastUpdateDate] datetime NULL,
     CONSTRAINT [PK_TBL_Scenario] PRIMARY KEY CLUSTERED ([Identifier])
+)
+GO
+IF OBJECT_ID('dbo.TBL_ScenarioImage') IS NULL
+CREATE TABLE [dbo].[TBL_ScenarioImage] (
+    [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
+    [BackupImageType] int NULL,
+    [CreateTime] datetime NULL,
+    [Description] nvarchar(max) NULL,
+    [FixedReplicaFlag] bit NULL,
+    [GenerationNumber] int NULL,
+    [HostName] nvarchar(max) NULL,
+    [Location] nvarchar(max) NULL,
+    [MasterMachinePassword] nvarchar(max) NULL,
+    [Name] nvarchar(max) NULL,
+    [Path] nvarchar(max) NULL,
+    [ScenarioId] uniqueidentifier NULL,
+    [SnapshotName] nvarchar(max) NULL,
+    [VmMode] bit NULL,
+    [ThreadId] nvarchar(max) NULL,
+    [LastUpdateDate] datetime NULL,
+    CONSTRAINT [PK_TBL_ScenarioImage] PRIMARY KEY CLUSTERED ([Identifier])
 )
 GO
 IF OBJECT_ID('dbo.TBL_ScenarioImageRelation') IS NULL
@@ -791,17 +1034,136 @@ CREATE TABLE [dbo].[TBL_ServerGroup] (
     CONSTRAINT [PK_TBL_ServerGroup] PRIMARY KEY CLUSTERED ([Identifier])
 )
 GO
+IF OBJECT_ID('dbo.TBL_ServiceProfile') IS NULL
+CREATE TABLE [dbo].[TBL_ServiceProfile] (
+    [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
+    [Actor] nvarchar(max) NULL,
+    [DemandDate] datetime NULL,
+    [DemandUserId] uniqueidentifier NULL,
+    [Owner] nvarchar(max) NULL,
+    [ParentId] uniqueidentifier NULL,
+    [ServiceEndDate] datetime NULL,
+    [ServiceStartDate] datetime NULL,
+    [ThreadId] nvarchar(max) NULL,
+    [LastUpdateDate] datetime NULL,
+    CONSTRAINT [PK_TBL_ServiceProfile] PRIMARY KEY CLUSTERED ([Identifier])
+)
+GO
 IF OBJECT_ID('dbo.TBL_StoragePool') IS NULL
 CREATE TABLE [dbo].[TBL_StoragePool] (
     [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
+    [AllDiskVolumeCount] int NULL,
+    [ConsumedSize] bigint NULL,
     [DiskArrayId] uniqueidentifier NULL,
+    [DiskArrayName] nvarchar(max) NULL,
+    [DiskStandardType] nvarchar(max) NULL,
+    [DiskVolumeCount] int NULL,
+    [ExclusionStatus] bit NULL,
+    [IOPSGuide] bigint NULL,
+    [LimitDefault] bigint NULL,
+    [LimitEnable] bit NULL,
     [ManagedStatus] int NULL,
     [Name] nvarchar(max) NULL,
+    [PhysicalSize] bigint NULL,
     [PoolId] nvarchar(max) NULL,
+    [RaidType] nvarchar(max) NULL,
+    [ReservationControlThreshold] int NULL,
+    [ReservationDefault] bigint NULL,
+    [ReservationEnable] bit NULL,
+    [Size] bigint NULL,
+    [Tag] nvarchar(max) NULL,
+    [TotalLimit] bigint NULL,
+    [TotalReservation] bigint NULL,
     [Type] int NULL,
+    [Usage] bigint NULL,
     [ThreadId] nvarchar(max) NULL,
     [LastUpdateDate] datetime NULL,
     CONSTRAINT [PK_TBL_StoragePool] PRIMARY KEY CLUSTERED ([Identifier])
+)
+GO
+IF OBJECT_ID('dbo.TBL_StorageProfile') IS NULL
+CREATE TABLE [dbo].[TBL_StorageProfile] (
+    [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
+    [Address] nvarchar(max) NULL,
+    [BusNumber] int NULL,
+    [Condition] nvarchar(max) NULL,
+    [ConsumedSize] bigint NULL,
+    [ControllerId] uniqueidentifier NULL,
+    [ControllerType] int NULL,
+    [DeviceName] nvarchar(max) NULL,
+    [DevicePath] nvarchar(max) NULL,
+    [DiskPartitionId] uniqueidentifier NULL,
+    [DiskStandardType] nvarchar(max) NULL,
+    [DiskType] int NULL,
+    [ExtendedAddress] nvarchar(max) NULL,
+    [FileSystemType] nvarchar(max) NULL,
+    [IndexId] int NULL,
+    [Limit] int NULL,
+    [Location] nvarchar(max) NULL,
+    [MountPoint] nvarchar(max) NULL,
+    [Name] nvarchar(max) NULL,
+    [Number] int NULL,
+    [ParentId] uniqueidentifier NULL,
+    [PhysicalSize] bigint NULL,
+    [PoolId] nvarchar(max) NULL,
+    [PoolType] int NULL,
+    [Position] int NULL,
+    [RaidType] nvarchar(max) NULL,
+    [RemoteHostName] nvarchar(max) NULL,
+    [Request] int NULL,
+    [Reservation] int NULL,
+    [ResourceType] int NULL,
+    [Size] int NULL,
+    [Source] int NULL,
+    [Tag] nvarchar(max) NULL,
+    [TargetGuid] uniqueidentifier NULL,
+    [Type] nvarchar(max) NULL,
+    [UniqueId] nvarchar(max) NULL,
+    [Usage] int NULL,
+    [Weight] int NULL,
+    [ThreadId] nvarchar(max) NULL,
+    [LastUpdateDate] datetime NULL,
+    CONSTRAINT [PK_TBL_StorageProfile] PRIMARY KEY CLUSTERED ([Identifier])
+)
+GO
+IF OBJECT_ID('dbo.TBL_Tag') IS NULL
+CREATE TABLE [dbo].[TBL_Tag] (
+    [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
+    [Keyword] nvarchar(max) NULL,
+    [TargetId] uniqueidentifier NULL,
+    [TargetType] int NULL,
+    [ThreadId] nvarchar(max) NULL,
+    [LastUpdateDate] datetime NULL,
+    CONSTRAINT [PK_TBL_Tag] PRIMARY KEY CLUSTERED ([Identifier])
+)
+GO
+IF OBJECT_ID('dbo.TBL_UserAccount') IS NULL
+CREATE TABLE [dbo].[TBL_UserAccount] (
+    [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
+    [Authority] int NULL,
+    [CertificatedDate] datetime NULL,
+    [CertificationType] int NULL,
+    [Description] nvarchar(max) NULL,
+    [Disabled] bit NULL,
+    [DisabledType] int NULL,
+    [DomainName] nvarchar(max) NULL,
+    [EmailAddress] nvarchar(max) NULL,
+    [LoginDate] datetime NULL,
+    [LoginIPAddress] nvarchar(max) NULL,
+    [Name] nvarchar(max) NULL,
+    [Password] nvarchar(max) NULL,
+    [Type] int NULL,
+    [ThreadId] nvarchar(max) NULL,
+    [LastUpdateDate] datetime NULL,
+    CONSTRAINT [PK_TBL_UserAccount] PRIMARY KEY CLUSTERED ([Identifier])
+)
+GO
+IF OBJECT_ID('dbo.TBL_VirtualNetworkDefinition') IS NULL
+CREATE TABLE [dbo].[TBL_VirtualNetworkDefinition] (
+    [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
+    [ThreadId] nvarchar(max) NULL,
+    [LastUpdateDate] datetime NULL,
+    CONSTRAINT [PK_TBL_VirtualNetworkDefinition] PRIMARY KEY CLUSTERED ([Identifier])
 )
 GO
 IF OBJECT_ID('dbo.TBL_VirtualNetworkScope') IS NULL

@@ -1,6 +1,7 @@
 namespace ZenvoNor.ConfigurationManagement.Adapter.InstalledSoftwareTableAdapters
 {
     using Machine = ZenvoNor.Model.Machine;
+    using InstalledSoftware = ZenvoNor.Model.InstalledSoftware;
 	using System;
     using System.CodeDom.Compiler;
     using System.ComponentModel;

@@ -10,6 +10,8 @@ using ZenvoNor.ConfigurationManagement.Dao;
 namespace ZenvoNor.ConfigurationManagement.Adapter.MachineTableAdapters
 {
     using ServerGroup = ZenvoNor.Model.ServerGroup;
+    using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
+    using ResourcePoolCompound = ZenvoNor.Model.ResourcePoolCompound;
     using Machine = ZenvoNor.Model.Machine;
 #pragma warning disable 1591
 

@@ -22,6 +22,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         public IEnumerable<Model.Machine> Enumerate(Model.Manager model) { return MachineAdapter.Enumerate(model); }
         public IEnumerable<Model.Machine> Enumerate(Model.DiskVolume model) { return MachineAdapter.Enumerate(model); }
         public IEnumerable<Model.Machine> Enumerate(Model.DiskArray model) { return MachineAdapter.Enumerate(model); }
+        public IEnumerable<Model.Machine> Enumerate(Model.DiskPartition partition, DiskType type) { return MachineAdapter.Enumerate(partition, type); }
         public IEnumerable<Model.Machine> EnumerateRunning() { return MachineAdapter.EnumerateRunning(); }
         public IEnumerable<Model.Machine> EnumerateRunning(Model.ServerGroup model) { return MachineAdapter.EnumerateRunning(model); }
         public IEnumerable<Model.Machine> FindByHostName(string hostName) { return MachineAdapter.FindByHostName(hostName); }

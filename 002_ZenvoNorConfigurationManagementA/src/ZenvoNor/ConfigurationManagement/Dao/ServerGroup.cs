@@ -27,5 +27,20 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         public IEnumerable<Model.ServerGroup> EnumerateSubGroupAll(Model.ServerGroup category) { return GroupAdapter.EnumerateSubGroupAll(category); }
         public IEnumerable<Model.ServerGroup> EnumerateAssigned(Guid resourceId) { return GroupAdapter.EnumerateAssigned(resourceId); }
         public Model.ServerGroup ReadTop(Guid groupId) { return GroupAdapter.ReadTop(groupId); }
+        /// <summary>The model groups of the type in the category and below it.</summary>
+        public IEnumerable<Model.ServerGroup> EnumerateSubGroupAll(Model.ServerGroup category, ServerGroupType type) { return GroupAdapter.EnumerateSubGroupAllByModelType(category, type); }
+        /// <summary>The groups that the resource pool is assigned to.</summary>
+        public IEnumerable<Model.ServerGroup> EnumerateAssigned(Model.ResourcePoolCompound pool) { return GroupAdapter.EnumerateAssigned(pool.Identifier); }
+
+        /// <summary>The group's path from the top group, its names joined by "\".</summary>
+        public string GetFullPath(Model.ServerGroup group)
+        {
+            List<string> names = new List<string>();
+            for (Model.ServerGroup current = group; current != null; current = current.ParentGroupId == Guid.Empty ? null : Read(current.ParentGroupId))
+            {
+                names.Insert(0, current.Name);
+            }
+            return string.Join("\\", names.ToArray());
+        }
     }
 }

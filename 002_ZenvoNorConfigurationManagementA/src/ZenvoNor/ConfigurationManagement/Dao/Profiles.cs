@@ -1,0 +1,91 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace ZenvoNor.ConfigurationManagement.Dao
+{
+    /// <summary>
+    /// The profiles that a group, server definition or machine (the target) is given: a profile
+    /// row names its target in TargetId, else TBL_&lt;profile&gt;Relation (&lt;profile&gt;Id, TargetId)
+    /// relates them.
+    /// </summary>
+    public abstract class ProfileDaoBase<T> : TableDaoBase<T> where T : Model.ModelBase, new()
+    {
+        /// <summary>The profile of the target, or null.</summary>
+        public T ReadByTargetId(Guid targetId)
+        {
+            if (ColumnsOf(TableName).Contains("TargetId"))
+            {
+                return Query("TargetId = @p0", targetId).FirstOrDefault();
+            }
+            return Query(string.Format("Identifier IN (SELECT {0}Id FROM TBL_{0}Relation WHERE TargetId = @p0)", ModelName), targetId).FirstOrDefault();
+        }
+
+        /// <summary>The profiles of the tenant of the group, of the resource pool type.</summary>
+        public IEnumerable<T> EnumerateInTenant(Model.ServerGroup group, ResourcePoolType type)
+        {
+            return Query("TenantId = @p0 AND ResourcePoolType = @p1", group.TenantId, type);
+        }
+
+        /// <summary>The profiles that belong to no tenant.</summary>
+        public IEnumerable<T> EnumeratePublicResource()
+        {
+            return Query("TenantId IS NULL OR TenantId = ''");
+        }
+
+        public T GetMachineProfile(Model.ModelBase target)
+        {
+            return ReadByTargetId(target.ElementId);
+        }
+
+        public T GetCustomProfile(Model.ModelBase target)
+        {
+            return ReadByTargetId(target.ElementId);
+        }
+    }
+
+    /// <summary>TBL_MachineProfile.</summary>
+    public class MachineProfile : ProfileDaoBase<Model.MachineProfile> { }
+
+    /// <summary>TBL_MonitoringProfile.</summary>
+    public class MonitoringProfile : ProfileDaoBase<Model.MonitoringProfile> { }
+
+    /// <summary>TBL_CustomProfile.</summary>
+    public class CustomProfile : ProfileDaoBase<Model.CustomProfile> { }
+
+    /// <summary>TBL_ResourcePoolCompound: the resource pools, a tree by ParentId, owned by groups (OwnerId).</summary>
+    public class ResourcePoolCompound : TableDaoBase<Model.ResourcePoolCompound>
+    {
+        /// <summary>The pools directly below the pool.</summary>
+        public IEnumerable<Model.ResourcePoolCompound> Enumerate(Model.ResourcePoolCompound parent)
+        {
+            return Query("ParentId = @p0", parent.Identifier);
+        }
+
+        /// <summary>The pools assigned to the group.</summary>
+        public IEnumerable<Model.ResourcePoolCompound> EnumerateAssigned(Model.ServerGroup group)
+        {
+            return Query("OwnerId = @p0", group.Identifier);
+        }
+
+        /// <summary>The pool that holds the group's resources (its ResourceGroupId), or null.</summary>
+        public Model.ResourcePoolCompound GetResourceCapacity(Model.ServerGroup group)
+        {
+            return Read(group.ResourceGroupId);
+        }
+    }
+
+    /// <summary>The software installed on the machines (TBL_InstalledSoftware), through its table adapter.</summary>
+    public class InstalledSoftware : ElementDaoBase<Model.InstalledSoftware>
+    {
+        internal override Adapter.ElementTableAdapterBase<Model.InstalledSoftware> CreateAdapter()
+        {
+            return new Adapter.InstalledSoftwareTableAdapters.TBL_InstalledSoftwareTableAdapter(Session);
+        }
+
+        public IEnumerable<Model.InstalledSoftware> Enumerate(Model.Machine machine)
+        {
+            return ((Adapter.InstalledSoftwareTableAdapters.TBL_InstalledSoftwareTableAdapter)TableAdapter).EnumerateByTargetId(machine);
+        }
+    }
+}

@@ -1,0 +1,139 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace ZenvoNor.ConfigurationManagement.Dao
+{
+    // The Dao classes of the tables that no table adapter serves, each over TBL_<its name>
+    // (TableDaoBase: read, create, update, delete, enumerate, relations). The members below are
+    // those the other parts call beyond that.
+
+    /// <summary>TBL_DevicePort.</summary>
+    public class DevicePort : TableDaoBase<Model.DevicePort> { }
+
+    /// <summary>TBL_DiskController.</summary>
+    public class DiskController : TableDaoBase<Model.DiskController> { }
+
+    /// <summary>TBL_EventAction.</summary>
+    public class EventAction : TableDaoBase<Model.EventAction>
+    {
+        /// <summary>The actions of the event history entry's event and job.</summary>
+        public IEnumerable<Model.EventAction> Enumerate(Model.EventHistory eventHistory)
+        {
+            return Query("EventNumber = @p0 AND JobNumber = @p1", eventHistory.EventNumber, eventHistory.JobNumber);
+        }
+    }
+
+    /// <summary>TBL_OperationTarget.</summary>
+    public class OperationTarget : TableDaoBase<Model.OperationTarget>
+    {
+        public IEnumerable<Model.OperationTarget> Enumerate(string eventNumber, string jobNumber)
+        {
+            return Query("EventNumber = @p0 AND JobNumber = @p1", eventNumber, jobNumber);
+        }
+    }
+
+    /// <summary>TBL_MachineConfiguration.</summary>
+    public class MachineConfiguration : TableDaoBase<Model.MachineConfiguration> { }
+
+    /// <summary>TBL_NetworkDevice.</summary>
+    public class NetworkDevice : TableDaoBase<Model.NetworkDevice> { }
+
+    /// <summary>TBL_Scenario.</summary>
+    public class Scenario : TableDaoBase<Model.Scenario> { }
+
+    /// <summary>TBL_ScenarioImage.</summary>
+    public class ScenarioImage : TableDaoBase<Model.ScenarioImage> { }
+
+    /// <summary>TBL_DatastoreSetting: the datastores a group or server definition may use (TargetId).</summary>
+    public class DatastoreSetting : TableDaoBase<Model.DatastoreSetting>
+    {
+        public override IEnumerable<Model.DatastoreSetting> Enumerate(Model.ModelBase target)
+        {
+            return Query("TargetId = @p0", target.ElementId);
+        }
+    }
+
+    /// <summary>TBL_VirtualNetworkDefinition.</summary>
+    public class VirtualNetworkDefinition : TableDaoBase<Model.VirtualNetworkDefinition> { }
+
+    /// <summary>TBL_ServiceProfile: a service profile belongs to its server definition (ParentId).</summary>
+    public class ServiceProfile : TableDaoBase<Model.ServiceProfile>
+    {
+        public Model.ServiceProfile Read(Model.ServerDefinition serverDefinition)
+        {
+            return Query("ParentId = @p0", serverDefinition.Identifier).FirstOrDefault();
+        }
+    }
+
+    /// <summary>TBL_UserAccount.</summary>
+    public class UserAccount : TableDaoBase<Model.UserAccount> { }
+
+    /// <summary>TBL_ComputerSystemProfile.</summary>
+    public class ComputerSystemProfile : TableDaoBase<Model.ComputerSystemProfile>
+    {
+        /// <summary>Whether the profile is related to a target (TBL_ComputerSystemProfileRelation).</summary>
+        public bool IsRelatedTarget(Guid computerSystemProfileId)
+        {
+            return Convert.ToInt32(Command("SELECT COUNT(*) FROM TBL_ComputerSystemProfileRelation WHERE ComputerSystemProfileId = @p0", computerSystemProfileId).ExecuteScalar()) > 0;
+        }
+    }
+
+    /// <summary>TBL_StorageProfile.</summary>
+    public class StorageProfile : TableDaoBase<Model.StorageProfile>
+    {
+        public IEnumerable<Model.StorageProfile> FindByName(string name)
+        {
+            return Query("DeviceName = @p0", name);
+        }
+    }
+
+    /// <summary>TBL_IpAddressDefinition: the addresses of a server definition (ServerDefinitionId).</summary>
+    public class IpAddressDefinition : TableDaoBase<Model.IpAddressDefinition>
+    {
+        public IEnumerable<Model.IpAddressDefinition> Enumerate(Model.ServerDefinition serverDefinition)
+        {
+            return Query("ServerDefinitionId = @p0 ORDER BY NicNumber, NicIndex", serverDefinition.Identifier);
+        }
+
+        /// <summary>The address of the server definition that is monitored, or null.</summary>
+        public Model.IpAddressDefinition GetMonitoring(Model.ServerDefinition serverDefinition)
+        {
+            return Query("ServerDefinitionId = @p0 AND Monitoring = 1", serverDefinition.Identifier).FirstOrDefault();
+        }
+    }
+
+    /// <summary>TBL_LogicalDiskRelation: which disk partition a machine or definition sees at which disk index.</summary>
+    public class LogicalDiskRelation : TableDaoBase<Model.LogicalDiskRelation>
+    {
+        public Model.LogicalDiskRelation Read(Guid parentId, Guid diskPartitionId)
+        {
+            return Query("ParentId = @p0 AND DiskPartitionId = @p1", parentId, diskPartitionId).FirstOrDefault();
+        }
+    }
+
+    /// <summary>TBL_DiskVolumeRelation: the controllers a disk volume is bound to, with its LUN.</summary>
+    public class DiskVolumeRelation : DaoBase
+    {
+        /// <summary>The LUN of the volume on the controller, or null when it is not bound there.</summary>
+        public int? Read(Guid diskVolumeId, Guid targetId)
+        {
+            object lun = Adapter.Utility.CreateCommand(Session, "SELECT Lun FROM TBL_DiskVolumeRelation WHERE DiskVolumeId = @DiskVolumeId AND TargetId = @TargetId").WithValues(diskVolumeId, targetId).ExecuteScalar();
+            return lun == null || lun == DBNull.Value ? (int?)null : Convert.ToInt32(lun);
+        }
+    }
+
+    internal static class CommandExtension
+    {
+        /// <summary>Adds the values as the command's parameters in the order its text names them.</summary>
+        internal static System.Data.SqlClient.SqlCommand WithValues(this System.Data.SqlClient.SqlCommand command, params object[] values)
+        {
+            System.Text.RegularExpressions.MatchCollection names = System.Text.RegularExpressions.Regex.Matches(command.CommandText, @"@\w+");
+            for (int index = 0; index < values.Length; index++)
+            {
+                command.Parameters.AddWithValue(names[index].Value, values[index] ?? DBNull.Value);
+            }
+            return command;
+        }
+    }
+}
