@@ -8,6 +8,10 @@ using ZenvoNor.ConfigurationManagement.Dao;
 
 
 namespace ZenvoNor.ConfigurationManagement.Adapter.DiskVolumeTableAdapters {
+    using DiskArray = ZenvoNor.Model.DiskArray;
+    using DiskController = ZenvoNor.Model.DiskController;
+    using DiskPartition = ZenvoNor.Model.DiskPartition;
+    using DiskVolume = ZenvoNor.Model.DiskVolume;
     using Machine = ZenvoNor.Model.Machine;
     /// <summary>
     ///Represents the connection and commands used to retrieve and save data.

@@ -9,6 +9,7 @@ using ZenvoNor.ConfigurationManagement.Adapter;
 using ZenvoNor.Model;
 
 namespace ZenvoNor.ConfigurationManagement.Adapter.MachineAccessHistoryTableAdapters {
+    using MachineAccessHistory = ZenvoNor.Model.MachineAccessHistory;
     using Machine = ZenvoNor.Model.Machine;
     /// <summary>
     ///Represents the connection and commands used to retrieve and save data.

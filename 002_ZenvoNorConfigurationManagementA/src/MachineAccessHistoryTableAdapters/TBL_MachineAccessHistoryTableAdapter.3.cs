@@ -9,6 +9,7 @@ using ZenvoNor.Model;
 
 namespace ZenvoNor.ConfigurationManagement.Adapter.MachineAccessHistoryTableAdapters
 {
+    using MachineAccessHistory = ZenvoNor.Model.MachineAccessHistory;
     internal partial class TBL_MachineAccessHistoryTableAdapter : ElementTableAdapterBase<MachineAccessHistory>, IElementTableAdapter<MachineAccessHistory>
     {
 

@@ -6,6 +6,11 @@ using ZenvoNor.Model;
 
 namespace ZenvoNor.ConfigurationManagement.Adapter.PartsTableAdapters
 {
+    using DevicePort = ZenvoNor.Model.DevicePort;
+    using DiskController = ZenvoNor.Model.DiskController;
+    using Machine = ZenvoNor.Model.Machine;
+    using Parts = ZenvoNor.Model.Parts;
+    using PartsGroup = ZenvoNor.Model.PartsGroup;
     /// <summary>
     /// パーツ情報を取り扱う TableAdapter 定義
     /// </summary>

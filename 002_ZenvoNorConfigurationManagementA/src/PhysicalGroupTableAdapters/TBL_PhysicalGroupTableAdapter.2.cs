@@ -9,6 +9,9 @@ using ZenvoNor.ConfigurationManagement.Properties;
 
 namespace ZenvoNor.ConfigurationManagement.Adapter.PhysicalGroupTableAdapters
 {
+    using Manager = ZenvoNor.Model.Manager;
+    using PhysicalGroup = ZenvoNor.Model.PhysicalGroup;
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     #region TableAdapter
 
     /// <summary>

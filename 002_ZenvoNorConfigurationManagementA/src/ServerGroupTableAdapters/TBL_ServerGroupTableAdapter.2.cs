@@ -11,6 +11,8 @@ using Scenario = ZenvoNor.Model.Scenario;
 using ScenarioPoint = ZenvoNor.ScenarioPoint;
 
 namespace ZenvoNor.ConfigurationManagement.Adapter.ServerGroupTableAdapters {
+    using Machine = ZenvoNor.Model.Machine;
+    using ServerGroup = ZenvoNor.Model.ServerGroup;
     internal partial class TBL_ServerGroupTableAdapter : ElementTableAdapterBase<ZenvoNor.Model.ServerGroup>, IElementTableAdapter<ZenvoNor.Model.ServerGroup> {
         
         /// <summary>
