@@ -7,7 +7,6 @@ using System.Net.Sockets;
 using System.Reflection;
 
 using MireZa.Performance.Collect;
-using MireZa.Performance.Threshold;
 using MireZa.Performance.NormalNotice;
 using ZenvoNor;
 using ZenvoNor.Model;

@@ -1,7 +1,5 @@
 namespace MireZa.Performance {
     using System;
-    using MireZa.Performance.Data;
-    using MireZa.Performance.DataAnalyzer;
     using MireZa.Performance.DataProvider;
     
 

@@ -5,9 +5,10 @@ namespace MireZa.Performance
 	/// <summary>
 	/// One value of a performance indicator at one time, as collected (RM_PerformanceData's
 	/// Datetime and Data columns) and handed between the service, its console and the data tool.
+	/// A value type: the service's threshold checks keep samples as Nullable<Data>.
 	/// </summary>
 	[Serializable]
-	public class Data
+	public struct Data
 	{
 		public DateTime Time;
 		public float Value;
