@@ -95,6 +95,20 @@ namespace ZenvoNor.ConfigurationManagement.Adapter
             return adapter;
         }
 
+        /// <summary>A command on the connection whose parameters are the @names of its text, in order.</summary>
+        protected static SqlCommand CreateParameterizedCommand(string commandText, SqlConnection connection)
+        {
+            SqlCommand command = new SqlCommand(commandText, connection);
+            foreach (System.Text.RegularExpressions.Match name in System.Text.RegularExpressions.Regex.Matches(commandText, @"@\w+"))
+            {
+                if (!command.Parameters.Contains(name.Value))
+                {
+                    command.Parameters.Add(new SqlParameter(name.Value, null));
+                }
+            }
+            return command;
+        }
+
         /// <summary>
         /// Sets each parameter @X of the command to the model's property X (enums as numbers);
         /// @ThreadId and @LastUpdateDate get the current thread and time.
