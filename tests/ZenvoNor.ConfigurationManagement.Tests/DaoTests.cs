@@ -92,5 +92,33 @@ namespace ZenvoNor.ConfigurationManagement.Tests
                 Assert.Equal(new[] { "model" }, dao.EnumerateAll(model).Select(g => g.Name).ToArray());
             }
         }
+
+        [Fact]
+        public void ServerDefinitionIsFoundByItsMachineAndGroupAndKeepsItsPasswordUnlessAsked()
+        {
+            using (Transaction tr = Cmdb.Default.GetTransaction())
+            {
+                Model.Machine machine = NewMachine("defined");
+                tr.GetDao<Dao.Machine>().Create(machine);
+                Model.ServerGroup group = new Model.ServerGroup { Name = "owner", Type = ServerGroupType.Group };
+                tr.GetDao<Dao.ServerGroup>().Create(group);
+                Dao.ServerDefinition dao = tr.GetDao<Dao.ServerDefinition>();
+                Model.ServerDefinition definition = new Model.ServerDefinition { HostName = "host01", MachineId = machine.Identifier, OwnerGroupId = group.Identifier, UsedFlag = true, Password = "secret" };
+                dao.Create(definition);
+
+                Assert.Equal(definition.Identifier, dao.Read(machine).Identifier);
+                Assert.Equal(new[] { "host01" }, dao.Enumerate(group).Select(d => d.HostName).ToArray());
+                Assert.Contains(dao.EnumerateRunning(), d => d.Identifier == definition.Identifier);
+
+                definition.HostName = "host02";
+                definition.Password = "changed";
+                dao.Update(definition, false);
+                Model.ServerDefinition read = dao.Read(definition.Identifier);
+                Assert.Equal("host02", read.HostName);
+                Assert.Equal("secret", read.Password);
+                dao.Delete(read);
+                Assert.Null(dao.Read(machine));
+            }
+        }
     }
 }

@@ -16,8 +16,8 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.ServerDefinitionTableAdapters
             // Each row becomes a ServerDefinition via ModelReader, with ExtendedParameterDao
             // supplying extended parameters; the same mapping is shared by every method in this
             // class.
-            return Adapter.Utility.EnumerateModel(delegate(System.Data.SqlClient.SqlDataReader reader, ConfigurationManagement.Dao.ExtendedParameter epDao) {
-                        return Adapter.ModelReader.ServerDefinition(reader, epDao);
+            return Utility.EnumerateModel(delegate(System.Data.SqlClient.SqlDataReader reader, ConfigurationManagement.Dao.ExtendedParameter epDao) {
+                        return ModelReader.ServerDefinition(reader, epDao);
                     }, Command, this.ExtendedParameterDao);
         }
         
@@ -29,8 +29,8 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.ServerDefinitionTableAdapters
             // step with how CommandCollection is filled.
             System.Data.SqlClient.SqlCommand Command = ZenvoNor.ConfigurationManagement.Adapter.Utility.GetCommandById(this.CommandCollection[8], model.Identifier
                         );
-            return Adapter.Utility.EnumerateModel(delegate(System.Data.SqlClient.SqlDataReader reader, ConfigurationManagement.Dao.ExtendedParameter epDao) {
-                        return Adapter.ModelReader.ServerDefinition(reader, epDao);
+            return Utility.EnumerateModel(delegate(System.Data.SqlClient.SqlDataReader reader, ConfigurationManagement.Dao.ExtendedParameter epDao) {
+                        return ModelReader.ServerDefinition(reader, epDao);
                     }, Command, this.ExtendedParameterDao);
         }
         
@@ -42,8 +42,8 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.ServerDefinitionTableAdapters
             // EnumerateByDiskVolume for the same model type.
             System.Data.SqlClient.SqlCommand Command = ZenvoNor.ConfigurationManagement.Adapter.Utility.GetCommandById(this.CommandCollection[4], model.Identifier
                         );
-            return Adapter.Utility.EnumerateModel(delegate(System.Data.SqlClient.SqlDataReader reader, ConfigurationManagement.Dao.ExtendedParameter epDao) {
-                        return Adapter.ModelReader.ServerDefinition(reader, epDao);
+            return Utility.EnumerateModel(delegate(System.Data.SqlClient.SqlDataReader reader, ConfigurationManagement.Dao.ExtendedParameter epDao) {
+                        return ModelReader.ServerDefinition(reader, epDao);
                     }, Command, this.ExtendedParameterDao);
         }
         
@@ -53,8 +53,8 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.ServerDefinitionTableAdapters
         internal System.Collections.Generic.IEnumerable<ZenvoNor.Model.ServerDefinition> EnumerateRunning() {
             // The flag value true selects only records whose used flag is set.
             System.Data.SqlClient.SqlCommand Command = ZenvoNor.ConfigurationManagement.Adapter.Utility.GetCommand(this.CommandCollection[QueryIndex_GetDataByUsedFlag], true);
-            return Adapter.Utility.EnumerateModel(delegate(System.Data.SqlClient.SqlDataReader reader, ConfigurationManagement.Dao.ExtendedParameter epDao) {
-                        return Adapter.ModelReader.ServerDefinition(reader, epDao);
+            return Utility.EnumerateModel(delegate(System.Data.SqlClient.SqlDataReader reader, ConfigurationManagement.Dao.ExtendedParameter epDao) {
+                        return ModelReader.ServerDefinition(reader, epDao);
                     }, Command, this.ExtendedParameterDao);
         }
         
@@ -65,8 +65,8 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.ServerDefinitionTableAdapters
             // The query is built from the table name, the ids and the adapter's sort key, so
             // results follow m_SortKey.
             System.Data.SqlClient.SqlCommand Command = ZenvoNor.ConfigurationManagement.Adapter.Utility.EnumerateModelCommand(this.Session, "TBL_ServerDefinition", ids, this.m_SortKey);
-            return Adapter.Utility.EnumerateModel(delegate(System.Data.SqlClient.SqlDataReader reader, ConfigurationManagement.Dao.ExtendedParameter epDao) {
-                        return Adapter.ModelReader.ServerDefinition(reader, epDao);
+            return Utility.EnumerateModel(delegate(System.Data.SqlClient.SqlDataReader reader, ConfigurationManagement.Dao.ExtendedParameter epDao) {
+                        return ModelReader.ServerDefinition(reader, epDao);
                     }, Command, this.ExtendedParameterDao);
         }
         
@@ -76,8 +76,8 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.ServerDefinitionTableAdapters
         internal System.Collections.Generic.IEnumerable<ZenvoNor.Model.ServerDefinition> EnumerateAllByScenarioId(ZenvoNor.Model.Scenario model) {
             System.Data.SqlClient.SqlCommand Command = ZenvoNor.ConfigurationManagement.Adapter.Utility.GetCommandById(this.CommandCollection[QueryIndex_GetDataByScenarioIdAll], model.Identifier
                         );
-            return Adapter.Utility.EnumerateModel(delegate(System.Data.SqlClient.SqlDataReader reader, ConfigurationManagement.Dao.ExtendedParameter epDao) {
-                        return Adapter.ModelReader.ServerDefinition(reader, epDao);
+            return Utility.EnumerateModel(delegate(System.Data.SqlClient.SqlDataReader reader, ConfigurationManagement.Dao.ExtendedParameter epDao) {
+                        return ModelReader.ServerDefinition(reader, epDao);
                     }, Command, this.ExtendedParameterDao);
         }
         
@@ -89,8 +89,8 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.ServerDefinitionTableAdapters
             // returns only used definitions.
             System.Data.SqlClient.SqlCommand Command = ZenvoNor.ConfigurationManagement.Adapter.Utility.GetCommandById(this.CommandCollection[2], model.Identifier
                         );
-            return Adapter.Utility.EnumerateModel(delegate(System.Data.SqlClient.SqlDataReader reader, ConfigurationManagement.Dao.ExtendedParameter epDao) {
-                        return Adapter.ModelReader.ServerDefinition(reader, epDao);
+            return Utility.EnumerateModel(delegate(System.Data.SqlClient.SqlDataReader reader, ConfigurationManagement.Dao.ExtendedParameter epDao) {
+                        return ModelReader.ServerDefinition(reader, epDao);
                     }, Command, this.ExtendedParameterDao);
         }
         
@@ -100,7 +100,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.ServerDefinitionTableAdapters
         internal System.Collections.Generic.IEnumerable<ZenvoNor.Model.ServerDefinition> EnumerateRunningDefinition(System.Collections.Generic.List<System.Guid> ids) {
             // Null ids throws before any SQL is built, with "list" as the reported argument name;
             // an empty list is answered without touching the database.
-            Adapter.Utility.ThrowNullException(Adapter.Utility.GetMethodName(), ids, "list");
+            Utility.ThrowNullException(Utility.GetMethodName(), ids, "list");
             if ((ids.Count == 0)) {
                 // It is clear that the list is empty with no query execution.
                 return new System.Collections.Generic.List<ZenvoNor.Model.ServerDefinition>();
@@ -120,7 +120,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.ServerDefinitionTableAdapters
             string arguments = string.Format("({0})", string.Join(",", values));
             // The command comes from the current Session, so the query runs on the session's
             // connection.
-            System.Data.SqlClient.SqlCommand command = Adapter.Utility.CreateQuery(Session);
+            System.Data.SqlClient.SqlCommand command = Utility.CreateQuery(Session);
             System.Text.StringBuilder sb = new System.Text.StringBuilder();
             // DISTINCT collapses any rows repeated by the machine join. Both conditions below must
             // hold: the definition must point at an existing machine and belong to one of the
@@ -139,9 +139,9 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.ServerDefinitionTableAdapters
             // without separators; dropping one fuses two SQL keywords.
             sb.AppendFormat("AND TBL_ServerDefinition.RunningGroupId IN {0}", arguments);
             command.CommandText = sb.ToString();
-            return Adapter.Utility.EnumerateModel(
+            return Utility.EnumerateModel(
                         delegate(System.Data.SqlClient.SqlDataReader reader, ZenvoNor.ConfigurationManagement.Dao.ExtendedParameter epDao) {
-                            return Adapter.ModelReader.ServerDefinition(reader, epDao);
+                            return ModelReader.ServerDefinition(reader, epDao);
                         }, command, this.ExtendedParameterDao);
         }
         
@@ -152,8 +152,8 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.ServerDefinitionTableAdapters
             // This calls GetCommand rather than GetCommandById, unlike the other single-identifier
             // lookups here.
             System.Data.SqlClient.SqlCommand Command = ZenvoNor.ConfigurationManagement.Adapter.Utility.GetCommand(this.CommandCollection[7], model.Identifier);
-            return Adapter.Utility.EnumerateModel(delegate(System.Data.SqlClient.SqlDataReader reader, ConfigurationManagement.Dao.ExtendedParameter epDao) {
-                        return Adapter.ModelReader.ServerDefinition(reader, epDao);
+            return Utility.EnumerateModel(delegate(System.Data.SqlClient.SqlDataReader reader, ConfigurationManagement.Dao.ExtendedParameter epDao) {
+                        return ModelReader.ServerDefinition(reader, epDao);
                     }, Command, this.ExtendedParameterDao);
         }
         
@@ -163,8 +163,8 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.ServerDefinitionTableAdapters
         internal System.Collections.Generic.IEnumerable<ZenvoNor.Model.ServerDefinition> EnumerateByDiskVolume(ZenvoNor.Model.DiskVolume model) {
             System.Data.SqlClient.SqlCommand Command = ZenvoNor.ConfigurationManagement.Adapter.Utility.GetCommandById(this.CommandCollection[3], model.Identifier
                         );
-            return Adapter.Utility.EnumerateModel(delegate(System.Data.SqlClient.SqlDataReader reader, ConfigurationManagement.Dao.ExtendedParameter epDao) {
-                        return Adapter.ModelReader.ServerDefinition(reader, epDao);
+            return Utility.EnumerateModel(delegate(System.Data.SqlClient.SqlDataReader reader, ConfigurationManagement.Dao.ExtendedParameter epDao) {
+                        return ModelReader.ServerDefinition(reader, epDao);
                     }, Command, this.ExtendedParameterDao);
         }
         
@@ -174,8 +174,8 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.ServerDefinitionTableAdapters
         internal System.Collections.Generic.IEnumerable<ZenvoNor.Model.ServerDefinition> Enumerate(ZenvoNor.Model.RestrictionGroup rg) {
             System.Data.SqlClient.SqlCommand Command = ZenvoNor.ConfigurationManagement.Adapter.Utility.GetCommandById(this.CommandCollection[QueryIndex_GetDataByRestrictionGroupId], rg.Identifier
                         );
-            return Adapter.Utility.EnumerateModel(delegate(System.Data.SqlClient.SqlDataReader reader, ConfigurationManagement.Dao.ExtendedParameter epDao) {
-                        return Adapter.ModelReader.ServerDefinition(reader, epDao);
+            return Utility.EnumerateModel(delegate(System.Data.SqlClient.SqlDataReader reader, ConfigurationManagement.Dao.ExtendedParameter epDao) {
+                        return ModelReader.ServerDefinition(reader, epDao);
                     }, Command, this.ExtendedParameterDao);
         }
     }

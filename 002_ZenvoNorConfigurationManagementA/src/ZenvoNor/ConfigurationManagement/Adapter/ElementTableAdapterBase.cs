@@ -95,6 +95,43 @@ namespace ZenvoNor.ConfigurationManagement.Adapter
             return adapter;
         }
 
+        /// <summary>
+        /// Runs the data adapter's UpdateCommand (see CreateDataAdapter) with the current values of
+        /// the columns, then the original identifier, then the original values of the compared
+        /// columns, as the designer's Update overloads pass them.
+        /// </summary>
+        protected static int ExecuteOptimisticUpdate(SqlCommand update, string[] columns, string[] originalColumns, object[] values)
+        {
+            int index = 0;
+            foreach (string column in columns)
+            {
+                update.Parameters["@" + column].Value = values[index++] ?? DBNull.Value;
+            }
+            update.Parameters["@Original_Identifier"].Value = values[index++];
+            foreach (string column in originalColumns)
+            {
+                object original = values[index++];
+                update.Parameters["@IsNull_" + column].Value = original == null ? 1 : 0;
+                update.Parameters["@Original_" + column].Value = original ?? DBNull.Value;
+            }
+            bool opened = update.Connection.State == System.Data.ConnectionState.Closed;
+            if (opened)
+            {
+                update.Connection.Open();
+            }
+            try
+            {
+                return update.ExecuteNonQuery();
+            }
+            finally
+            {
+                if (opened)
+                {
+                    update.Connection.Close();
+                }
+            }
+        }
+
         /// <summary>A command on the connection whose parameters are the @names of its text, in order.</summary>
         protected static SqlCommand CreateParameterizedCommand(string commandText, SqlConnection connection)
         {

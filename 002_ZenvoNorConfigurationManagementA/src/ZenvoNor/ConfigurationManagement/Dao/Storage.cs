@@ -179,20 +179,4 @@ namespace ZenvoNor.ConfigurationManagement.Dao
 
     /// <summary>TBL_PhysicalGroup.</summary>
     public class PhysicalGroup : TableDaoBase<Model.PhysicalGroup> { }
-
-    /// <summary>TBL_ServerDefinition: the definitions of the servers that run in the groups.</summary>
-    public class ServerDefinition : TableDaoBase<Model.ServerDefinition>
-    {
-        /// <summary>The definitions of the group: owned by it or running in it.</summary>
-        public IEnumerable<Model.ServerDefinition> Enumerate(Model.ServerGroup group)
-        {
-            return Query("OwnerGroupId = @p0 OR RunningGroupId = @p0", group.Identifier);
-        }
-
-        /// <summary>The definitions in use (with a machine assigned).</summary>
-        public IEnumerable<Model.ServerDefinition> EnumerateRunning()
-        {
-            return Query("UsedFlag = 1 AND MachineId IS NOT NULL");
-        }
-    }
 }
