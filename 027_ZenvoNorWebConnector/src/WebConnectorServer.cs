@@ -890,7 +890,7 @@ namespace ZenvoNor.WebConnector
         /// </summary>
         /// <param name="path">The path.</param>
         /// <returns>ResourcePool.</returns>
-        public ResourcePoolCompound GetResourcePool(string path)
+        public Models.Responses.ResourcePools.ResourcePoolCompound GetResourcePool(string path)
         {
             return WebOperationFactory.Create<Api.ResourcePools.GetResourcePool>(new[] { typeof(string) },
                 new object[] { path }).Invoke();

@@ -9,6 +9,7 @@ namespace ZenvoNor
     public enum ProcID
     {
         PROCID_COM,
+        WebConnector,
     }
 
     public enum LogLevel
@@ -22,7 +23,7 @@ namespace ZenvoNor
     /// the file's number (1), under the log folder beside the program and its sub-folder if one
     /// is named. Each line: time, level, module, message.
     /// </summary>
-    public class DebugLog
+    public class DebugLog : SystemProvisioning.pvmLogger
     {
         private readonly string filePath;
         private readonly object lockObject = new object();
@@ -36,6 +37,27 @@ namespace ZenvoNor
             }
             Directory.CreateDirectory(folder);
             this.filePath = Path.Combine(folder, fileNameFormat.Replace("%d", "1"));
+        }
+
+        /// <summary>
+        /// The most detailed level written by the DLevel overload; INFO unless set.
+        /// </summary>
+        public SystemProvisioning.DLevel DebugLogLevel { get; set; } = SystemProvisioning.DLevel.INFO;
+
+        /// <summary>
+        /// Appends one formatted line when output is true and level is at or below DebugLogLevel.
+        /// </summary>
+        public void PutDebugLog(string module, SystemProvisioning.DLevel level, bool output, string format, params object[] args)
+        {
+            if (!output || level > DebugLogLevel)
+            {
+                return;
+            }
+            lock (lockObject)
+            {
+                File.AppendAllText(this.filePath, string.Format("{0:yyyy/MM/dd HH:mm:ss.fff} [{1}] [{2}] {3}{4}",
+                    DateTime.Now, level, module, args.Length == 0 ? format : string.Format(format, args), Environment.NewLine));
+            }
         }
 
         /// <summary>

@@ -1,3 +1,4 @@
+using SystemProvisioning;
 using System;
 using System.Diagnostics;
 using System.Net;
@@ -134,7 +135,7 @@ namespace ZenvoNor.WebConnector.Base
 				Logger.Info("---- Start {0} by {1} (API Version: request='{2}', default='{3}', impl={4}-{5}) ----",
 					GetType().Name,
 					UserName, WcfUtils.GetHttpHeader(Constants.SscApiVersionHeader), Config.Default.DefaultApiVersion, MinSupportedApiVersion, MaxSupportedApiVersion);
-				DumpRequest(DLevel.Debug);
+				DumpRequest(DLevel.DEBUG);
 			}
 			try
 			{
@@ -146,7 +147,7 @@ namespace ZenvoNor.WebConnector.Base
 			{
 				// On failure the request is dumped at the Always level, even when debug dumps are
 				// off.
-				DumpRequest(DLevel.Always);
+				DumpRequest(DLevel.ERROR);
 				throw;
 			}
 			finally
@@ -178,7 +179,7 @@ namespace ZenvoNor.WebConnector.Base
 
 		private void DumpResponse(object response, string message = "Response body:")
 		{
-			if (!Logger.Enabled(DLevel.Debug))
+			if (!Logger.Enabled(DLevel.DEBUG))
 				return;
 
 			// Errors while dumping are swallowed so logging can never change the result of the
@@ -205,7 +206,7 @@ namespace ZenvoNor.WebConnector.Base
 				if (request == null)
 					return;
 
-				if (level == DLevel.Debug)
+				if (level == DLevel.DEBUG)
 					Logger.DebugDump(request, message);
 				else
 					Logger.Dump(request, level, message);

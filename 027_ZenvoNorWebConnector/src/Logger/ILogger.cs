@@ -1,3 +1,4 @@
+using SystemProvisioning;
 using System.Diagnostics;
 
 namespace ZenvoNor.WebConnector.Logger

@@ -1,3 +1,4 @@
+using SystemProvisioning;
 using System;
 using System.Diagnostics;
 using System.Reflection;

@@ -6,7 +6,7 @@ namespace ZenvoNor.WebConnector.Logics
     using System.Text;
     using System.Text.RegularExpressions;
 
-    public class AuthorizeLogic : LogicBase, IAuthorizeLogic, ILogic
+    public partial class AuthorizeLogic : LogicBase, IAuthorizeLogic, ILogic
     {
         private static readonly Regex AuthorizationHeaderRegex = new Regex(@"\A(\S+)\s+([^:]+):(.+)\z");
         private const string AccessKeyId = "AccessKeyId";                   // アクセスID

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
+using MachineProfile = ZenvoNor.Model.MachineProfile;
 using ZenvoNor.WebConnector.Base;
 using ZenvoNor.WebConnector.Base.Logging;
 using ZenvoNor.WebConnector.Base.Extensions;

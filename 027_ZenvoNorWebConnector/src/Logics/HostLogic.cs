@@ -2,6 +2,7 @@ using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Condition.ConditionUtility;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
+using MachineProfile = ZenvoNor.Model.MachineProfile;
 using ZenvoNor.WebConnector.Base;
 using ZenvoNor.WebConnector.Base.Extensions;
 using ZenvoNor.WebConnector.Base.ModelExtensions;

@@ -22,6 +22,13 @@ namespace ZenvoNor.WebConnector.Logics
         string GetDatastoreName(Machine vms, string datastorePath);
 
         /// <summary>
+        /// The datastore with that name, on any server, or on the given VM server.
+        /// </summary>
+        DiskPartition GetDatastore(string datastore);
+
+        DiskPartition GetDatastore(Machine vms, string datastore);
+
+        /// <summary>
         /// 仮想化基盤から見たデータストアのフルパスを取得します。
         /// </summary>
         /// <param name="vms">仮想化基盤の情報</param>

@@ -6,6 +6,7 @@ using Machine = ZenvoNor.Model.Machine;
 using MachineProfile = ZenvoNor.Model.MachineProfile;
 using CustomProfile = ZenvoNor.Model.CustomProfile;
 using IpAddressDefinition = ZenvoNor.Model.IpAddressDefinition;
+using HostDesignators = ZenvoNor.WebConnector.Models.Base.v20131013.HostDesignators;
 using ModelMachine = ZenvoNor.Model.Machine;
 using ModelMachineAbstract = ZenvoNor.Model.MachineAbstract;
 using ModelServerDefinition = ZenvoNor.Model.ServerDefinition;

@@ -1,7 +1,6 @@
 using LoadBalancerGroupsInfo = ZenvoNor.WebConnector.Models.Responses.LoadBalancers.v20120304.LoadBalancerGroups;
 using LoadBalancerGroupInfo = ZenvoNor.WebConnector.Models.Responses.LoadBalancers.v20120304.LoadBalancerGroup;
 using LoadBalancerListInfo = ZenvoNor.WebConnector.Models.Responses.LoadBalancers.v20120304.LoadBalancers;
-using ModelLoadBalancer = ZenvoNor.Model.LoadBalancer;
 using ModelLoadBalancerGroup = ZenvoNor.Model.LoadBalancerGroup;
 using ModelServerGroup = ZenvoNor.Model.ServerGroup;
 using ZenvoNor.WebConnector.Models.Responses.LoadBalancers.v20120304;

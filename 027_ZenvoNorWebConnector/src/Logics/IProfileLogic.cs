@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using mod = ZenvoNor.Model;
+using CaltetixLib = ZenvoNor;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.WebConnector.Models;
 using ZenvoNor.WebConnector.Base;

@@ -83,6 +83,11 @@ namespace ZenvoNor.WebConnector.Logics
         v20140410.Software GetSoftware(SoftwareDesignator softwareDesignator);
 
         /// <summary>
+        /// The software as the configuration database holds it.
+        /// </summary>
+        mod.Scenario GetSoftwareInternal(SoftwareDesignator softwareDesignator);
+
+        /// <summary>
         /// ソフトウェアの一覧を返す
         /// </summary>
         v20140410.Softwares EnumerateSoftwareList();

@@ -27,6 +27,16 @@ namespace ZenvoNor.WebConnector.Logics
     public interface IVmsLogic : ILogic
     {
         mod.Machine GetVMServer(string hostSystem);
+
+        /// <summary>
+        /// The VM server that runs the virtual machine.
+        /// </summary>
+        mod.Machine GetVMServer(mod.Machine vm);
+
+        /// <summary>
+        /// The VM server that runs the virtual machine, with its server definition.
+        /// </summary>
+        HostModels GetVMServerModels(mod.Machine vm);
         
         v20121020.HostSystemDetail GetHostSystem(string hostSystem);
 

@@ -8,7 +8,7 @@ namespace ZenvoNor.WebConnector.Logics
     /// Common dependencies for logic classes; each set property has to be assigned before a member
     /// that uses it is called.
     /// </summary>
-    public abstract class LogicBase
+    public abstract class LogicBase : ILogic
     {
         #region プロパティ
 

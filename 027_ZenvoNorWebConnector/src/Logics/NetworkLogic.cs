@@ -18,6 +18,7 @@ using ZenvoNor.WebConnector.Models.Base.v20140410;
 using ZenvoNor.WebConnector.Models.Requests.LogicalNetworks.v20140410;
 using ZenvoNor.WebConnector.Models.Responses.LogicalNetworks.v20120304;
 using ZenvoNor.WebConnector.Models.Responses.LogicalNetworks.v20121020;
+using LogicalNetworkBase = ZenvoNor.WebConnector.Models.Responses.LogicalNetworks.v20120304.LogicalNetworkBase;
 using ZenvoNor.WebConnector.Models.Responses.LogicalNetworks.v20130406;
 using ZenvoNor.WebConnector.Models.Responses.LogicalNetworks.v20131013;
 using ZenvoNor.WebConnector.Models.Responses.LogicalNetworks.v20140410;

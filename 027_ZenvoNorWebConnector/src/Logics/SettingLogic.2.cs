@@ -2,8 +2,6 @@ using System;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.WebConnector.Base.Extensions;
-using Anchor = ZenvoNor.Model.Anchor;
-using AnchorDao = ZenvoNor.ConfigurationManagement.Dao.Anchor;
 
 namespace ZenvoNor.WebConnector.Logics
 {

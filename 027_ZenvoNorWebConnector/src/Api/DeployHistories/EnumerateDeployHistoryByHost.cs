@@ -31,7 +31,7 @@ namespace ZenvoNor.WebConnector.Api.DeployHistories
 			return new DeployHistoryList() { DeployHistories = EnumerateDeployHistory() };
 		}
 
-		internal DeployHistories EnumerateDeployHistory()
+		internal Models.Responses.Softwares.v20140410.DeployHistories EnumerateDeployHistory()
 		{
 			ISoftwareLogic softwareLogic = LogicFactory.Get<ISoftwareLogic>();
 			// The designator is built before the host branch so both paths filter by the same

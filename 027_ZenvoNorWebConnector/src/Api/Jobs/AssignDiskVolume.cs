@@ -7,7 +7,7 @@ namespace ZenvoNor.WebConnector.Api.Jobs
     /// 仮想マシンにディスクボリュームを割当てるジョブ操作クラスです。
     /// </summary>
     [SupportedVersion(ApiVersion.v20141225, ApiVersion.v20151201)]
-    class AssignDiskVolume : ExecuteJobOperationBase
+    partial class AssignDiskVolume : ExecuteJobOperationBase
     {
         #region プロパティ
 

@@ -10,7 +10,7 @@ namespace ZenvoNor.WebConnector.Api.Jobs
     /// 既存の仮想マシンからゲストＯＳと全てのアプリケーションをクローンして新しい仮想マシンを作成するジョブ操作クラスです。
     /// </summary>
     [SupportedVersion(ApiVersion.v20141225, ApiVersion.v20151201)]
-    class CloneHost : ExecuteJobOperationBase
+    partial class CloneHost : ExecuteJobOperationBase
     {
         #region プロパティ
 

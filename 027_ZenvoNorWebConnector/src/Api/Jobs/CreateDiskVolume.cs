@@ -9,7 +9,7 @@ namespace ZenvoNor.WebConnector.Api.Jobs
     /// ディスクボリュームを作成するジョブ操作クラスです。
     /// </summary>
     [SupportedVersion(ApiVersion.v20141225, ApiVersion.v20151201)]
-    class CreateDiskVolume : ExecuteJobOperationBase
+    partial class CreateDiskVolume : ExecuteJobOperationBase
     {
         #region プロパティ
 

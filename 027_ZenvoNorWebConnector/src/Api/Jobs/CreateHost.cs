@@ -6,6 +6,7 @@ using ZenvoNor.Command;
 using ZenvoNor.Common;
 using ZenvoNor.Model;
 using ZenvoNor.WebConnector.Base;
+using ZenvoNor.WebConnector.Base.Extensions;
 using ZenvoNor.WebConnector.Base.ModelExtensions;
 using ZenvoNor.WebConnector.Logics;
 using ZenvoNor.WebConnector.Models;

@@ -14,7 +14,7 @@ namespace ZenvoNor.WebConnector.Api.Jobs
     /// attaches a profile carrying the request's custom properties.
     /// </summary>
     [SupportedVersion(ApiVersion.v20121020, ApiVersion.v20131013)]
-    class CreateTemplate : ExecuteJobOperationBase
+    partial class CreateTemplate : ExecuteJobOperationBase
     {
         private const ScenarioType FullCloneTemplateType = ScenarioType.Template;
         private const ScenarioType DiffCloneTemplateType = ScenarioType.Template | ScenarioType.VMScenario | ScenarioType.LinkedClone;

@@ -8,7 +8,7 @@ namespace ZenvoNor.WebConnector.Api.Jobs
     /// ディスクボリュームを削除するジョブ操作クラスです。
     /// </summary>
     [SupportedVersion(ApiVersion.v20141225, ApiVersion.v20151201)]
-    class DeleteDiskVolume : ExecuteJobOperationBase
+    partial class DeleteDiskVolume : ExecuteJobOperationBase
     {
         #region プロパティ
 

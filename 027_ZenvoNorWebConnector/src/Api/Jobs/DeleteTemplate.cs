@@ -11,7 +11,7 @@ namespace ZenvoNor.WebConnector.Api.Jobs
     /// range.
     /// </summary>
     [SupportedVersion(ApiVersion.v20121020, ApiVersion.v20151201)]
-    class DeleteTemplate : ExecuteJobOperationBase
+    partial class DeleteTemplate : ExecuteJobOperationBase
     {
         public Models.Requests.Jobs.v20121020.DeleteTemplate Request { get; set; }
 

@@ -107,7 +107,7 @@ namespace ZenvoNor.WebConnector.Api.Jobs
         /// Logs a header line for each software entry, so three softwares give three "Softwares:"
         /// blocks.
         /// </summary>
-        private void LogSoftwares(Softwares softwares)
+        private void LogSoftwares(Models.Requests.Jobs.v20140410.Softwares softwares)
         {
             if (softwares.IsEmpty())
             {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ZenvoNor.Model;
+using MachineProfile = ZenvoNor.Model.MachineProfile;
 using ZenvoNor.WebConnector.Base;
 using ZenvoNor.WebConnector.Base.Extensions;
 using ZenvoNor.WebConnector.Base.ModelExtensions;
@@ -158,7 +159,7 @@ namespace ZenvoNor.WebConnector.Api.Jobs
                 resourcePoolId,
                 files,
                 null,
-                format.Type,
+                (FileExtensionType)format.Type,
                 null);
 
             return jobId;

@@ -11,7 +11,7 @@ namespace ZenvoNor.WebConnector.Api.Jobs
     /// PUT /v20140410/jobs/Movements/hostSystem
     /// </summary>
     [SupportedVersion(ApiVersion.v20140410, ApiVersion.v20151201)]
-    internal class MoveHost
+    internal partial class MoveHost
         : ExecuteJobOperationBase {
 
         /// <summary>

@@ -46,7 +46,7 @@ namespace ZenvoNor.WebConnector.Api.Jobs
 
             // The type set here is the same one DeletePortGroup checks for, so port groups created
             // here can later be deleted.
-            var vlan = new Model.DeviceVlan() { PortGroupType = Model.NetworkType.VirtualPortGroup | Model.NetworkType.VirtualMachine, Name = this.Request.Name };
+            var vlan = new Model.DeviceVlan() { PortGroupType = NetworkType.VirtualPortGroup | NetworkType.VirtualMachine, Name = this.Request.Name };
             networkLogic.SetVlanId(switchDevice, vlan, this.Request.VLANID);
 
             return this.Client.CreateVLAN(vlan, null, switchDevice.Identifier);
@@ -91,7 +91,7 @@ namespace ZenvoNor.WebConnector.Api.Jobs
             var portGroup = networkLogic.GetPortGroup(switchDevice, this.Request.Name);
             // Any type flag other than VirtualPortGroup and VirtualMachine marks the port group as
             // read-only, so deletion is refused.
-            if ((portGroup.PortGroupType & ~(Model.NetworkType.VirtualPortGroup | Model.NetworkType.VirtualMachine)) > 0)
+            if ((portGroup.PortGroupType & ~(NetworkType.VirtualPortGroup | NetworkType.VirtualMachine)) > 0)
             {
                 throw new HttpPortGroupReadOnlyException("delete", switchDevice.Name, switchDevice.Type, this.Request.Name);
             }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using ZenvoNor.Model;
+using MachineProfile = ZenvoNor.Model.MachineProfile;
 using ZenvoNor.WebConnector.Base;
 using ZenvoNor.WebConnector.Base.Extensions;
 using ZenvoNor.WebConnector.Logics;

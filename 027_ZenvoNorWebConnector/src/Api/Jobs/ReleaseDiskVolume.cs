@@ -7,7 +7,7 @@ namespace ZenvoNor.WebConnector.Api.Jobs
     /// 仮想マシンからディスクボリュームを切り離すジョブ操作クラスです。
     /// </summary>
     [SupportedVersion(ApiVersion.v20141225, ApiVersion.v20151201)]
-    class ReleaseDiskVolume : ExecuteJobOperationBase
+    partial class ReleaseDiskVolume : ExecuteJobOperationBase
     {
         #region プロパティ
 

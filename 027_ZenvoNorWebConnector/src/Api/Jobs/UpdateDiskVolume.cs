@@ -7,7 +7,7 @@ namespace ZenvoNor.WebConnector.Api.Jobs
     /// ディスクボリュームの割当として、値を更新するジョブ操作クラスです。
     /// </summary>
     [SupportedVersion(ApiVersion.v20141225, ApiVersion.v20151201)]
-    class UpdateDiskVolume : ExecuteJobOperationBase
+    partial class UpdateDiskVolume : ExecuteJobOperationBase
     {
         #region プロパティ
 

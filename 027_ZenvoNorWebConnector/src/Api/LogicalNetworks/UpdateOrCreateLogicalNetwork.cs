@@ -60,7 +60,7 @@ namespace ZenvoNor.WebConnector.Api.LogicalNetworks
             if (current != null)
             {
                 Logger.Info("Update LogicalNetwork = {0}", LogicalNetwork);
-                LogicalNetworkValidator.Validate(Request, isPut: true);
+                LogicalNetworkValidator.Validate(Request, update: true);
                 Logic.UpdateLogicalNetwork(current, Request, MinSupportedApiVersion);
                 status = HttpStatusCode.OK;
                 // After an update, the name stored on the found setting replaces the one from the
@@ -70,7 +70,7 @@ namespace ZenvoNor.WebConnector.Api.LogicalNetworks
             else
             {
                 Logger.Info("Create LogicalNetwork = {0}", LogicalNetwork);
-                LogicalNetworkValidator.Validate(Request, isPut: false);
+                LogicalNetworkValidator.Validate(Request, update: false);
                 Logic.CreateLogicalNetwork(LogicalNetwork, Request, MinSupportedApiVersion);
                 status = HttpStatusCode.Created;
             }
@@ -156,7 +156,7 @@ namespace ZenvoNor.WebConnector.Api.LogicalNetworks
         internal override void ApplyNetworkSetting()
         {
             var firewallAction = FirewallAction.SafeToEnum<TriBool>("firewall");
-            if (firewallAction == TriBool.Default)
+            if (firewallAction == TriBool.None)
             {
                 return;
             }

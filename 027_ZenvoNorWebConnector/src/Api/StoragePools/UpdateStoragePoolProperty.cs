@@ -10,7 +10,7 @@ namespace ZenvoNor.WebConnector.Api.StoragePools
     /// property update request.
     /// </summary>
     [SupportedVersion(ApiVersion.v20141225, ApiVersion.v20151201)]
-    class UpdateStoragePoolProperty : WebOperationBase<StoragePool>
+    partial class UpdateStoragePoolProperty : WebOperationBase<StoragePool>
     {
         public string DiskArray { get; set; }
 

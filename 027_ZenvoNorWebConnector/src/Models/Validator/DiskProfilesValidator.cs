@@ -3,6 +3,8 @@ using ZenvoNor.WebConnector.Base.Extensions;
 using ZenvoNor.WebConnector.Base.ModelExtensions;
 using ZenvoNor.WebConnector.Models.Base;
 using ZenvoNor.WebConnector.Models.Base.v20131013;
+using DiskProfile = ZenvoNor.WebConnector.Models.Base.v20131013.DiskProfile;
+using DiskProfiles = ZenvoNor.WebConnector.Models.Base.v20131013.DiskProfiles;
 
 namespace ZenvoNor.WebConnector.Models.Validator
 {

@@ -3,6 +3,7 @@ using ZenvoNor.WebConnector.Base;
 using ZenvoNor.WebConnector.Base.Extensions;
 using ZenvoNor.WebConnector.Models.Base;
 using ZenvoNor.WebConnector.Models.Base.v20131013;
+using IPAddressDefinition = ZenvoNor.WebConnector.Models.Base.v20131013.IPAddressDefinition;
 
 namespace ZenvoNor.WebConnector.Models.Validator
 {

@@ -4,6 +4,7 @@ using ZenvoNor.WebConnector.Models.Responses.LogicalNetworks.v20120304;
 using ZenvoNor.WebConnector.Models.Responses.LogicalNetworks.v20121020;
 using ZenvoNor.WebConnector.Base.Extensions;
 using ZenvoNor.Model;
+using LogicalNetworkBase = ZenvoNor.WebConnector.Models.Responses.LogicalNetworks.v20120304.LogicalNetworkBase;
 using ZenvoNor.WebConnector.Base.Exceptions;
 
 namespace ZenvoNor.WebConnector.Logics.Impl.v20121020

@@ -1,0 +1,40 @@
+using ZenvoNor.WebConnector.Base;
+
+namespace ZenvoNor.WebConnector.Api.Jobs
+{
+    // The jobs whose classes the first commit holds without their ExecuteJob: the request is
+    // answered 501 Not Implemented.
+    partial class AssignDiskVolume { protected override string ExecuteJob() { throw NotRebuilt.Job(this); } }
+    partial class CloneHost { protected override string ExecuteJob() { throw NotRebuilt.Job(this); } }
+    partial class CreateDiskVolume { protected override string ExecuteJob() { throw NotRebuilt.Job(this); } }
+    partial class CreateTemplate { protected override string ExecuteJob() { throw NotRebuilt.Job(this); } }
+    partial class DeleteDiskVolume { protected override string ExecuteJob() { throw NotRebuilt.Job(this); } }
+    partial class DeleteTemplate { protected override string ExecuteJob() { throw NotRebuilt.Job(this); } }
+    partial class ReleaseDiskVolume { protected override string ExecuteJob() { throw NotRebuilt.Job(this); } }
+    partial class UpdateDiskVolume { protected override string ExecuteJob() { throw NotRebuilt.Job(this); } }
+    internal partial class MoveHost { protected override string ExecuteJob() { throw NotRebuilt.Job(this); } }
+
+    internal static class NotRebuilt
+    {
+        public static HttpNotImplementedException Job(object operation)
+        {
+            return new HttpNotImplementedException(string.Format("Not implemented: {0}", operation.GetType().Name));
+        }
+    }
+}
+
+namespace ZenvoNor.WebConnector.Api.StoragePools
+{
+    partial class UpdateStoragePoolProperty
+    {
+        internal override Models.Responses.Storages.v20130406.StoragePool InvokeImpl() { throw Jobs.NotRebuilt.Job(this); }
+    }
+}
+
+namespace ZenvoNor.WebConnector.Api.DiskVolumes
+{
+    partial class UpdateDiskVolumeProperty
+    {
+        internal override Models.Responses.Storages.v20141225.DiskVolume InvokeImpl() { throw Jobs.NotRebuilt.Job(this); }
+    }
+}

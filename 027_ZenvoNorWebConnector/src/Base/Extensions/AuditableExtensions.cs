@@ -1,0 +1,6 @@
+namespace ZenvoNor.WebConnector.Base.AuditableExtensions
+{
+    public static class AuditableExtensions
+    {
+    }
+}

@@ -1,0 +1,126 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using ZenvoNor.Model;
+using ZenvoNor.WebConnector.Base.Extensions;
+
+namespace ZenvoNor.WebConnector.Base.ModelExtensions
+{
+    /// <summary>
+    /// Conversions between the web API's values and the models of the configuration database and
+    /// the management server. Both sides use the one ZenvoNor.Model, so a model converts to
+    /// itself.
+    /// </summary>
+    internal static class ModelExtensions
+    {
+        public static T ToCmdbModel<T>(this T model) where T : class { return model; }
+
+        public static T ToUcModel<T>(this T model) where T : class { return model; }
+
+        // machines
+
+        public static bool IsVM(this Machine machine) { return machine.Type.IsSet(MachineType.VirtualMachine); }
+
+        public static bool IsVMServer(this Machine machine) { return machine.Type.IsSet(MachineType.VMServer); }
+
+        public static bool IsKvm(this Machine machine) { return machine.Type.IsSet(MachineType.Kvm); }
+
+        /// <summary>
+        /// The web API's name of the machine type: VMServer, VM or Physical.
+        /// </summary>
+        public static string ToName(this MachineType type)
+        {
+            if (type.IsSet(MachineType.VMServer)) return WebMachineType.VMServer.ToString();
+            if (type.IsSet(MachineType.VirtualMachine)) return WebMachineType.VM.ToString();
+            return WebMachineType.Physical.ToString();
+        }
+
+        /// <summary>
+        /// The group type's name, with its sub type when it has one ("Category/Container").
+        /// </summary>
+        public static string ToName(this ServerGroupType type, ServerGroupSubType subType)
+        {
+            return subType == ServerGroupSubType.None ? type.ToString() : type + "/" + subType;
+        }
+
+        // operating systems
+
+        public static bool IsWindowsFamily(this OperatingSystemType type)
+        {
+            return type == OperatingSystemType.WindowsServer || type == OperatingSystemType.WindowsClient || type == OperatingSystemType.WindowsIpf;
+        }
+
+        public static bool IsWindowsServer(this OperatingSystemType type)
+        {
+            return type == OperatingSystemType.WindowsServer || type == OperatingSystemType.WindowsIpf;
+        }
+
+        public static bool IsLinuxFamily(this OperatingSystemType type)
+        {
+            return type == OperatingSystemType.Linux || type == OperatingSystemType.LinuxIpf;
+        }
+
+        // disks
+
+        public static bool IsRaw(this DiskType type)
+        {
+            return (type & (DiskType.Raw | DiskType.Raw_Physical | DiskType.Raw_Virtual)) != 0;
+        }
+
+        public static bool IsRaw(this WebDiskType type) { return ((DiskType)type).IsRaw(); }
+
+        public static string ToJsonString(this DiskType type) { return type.ToString(); }
+
+        /// <summary>
+        /// "ControllerType:BusNumber:Position" (e.g. "SCSI:0:1"); blank when the disk has no
+        /// controller.
+        /// </summary>
+        public static string GetDeviceSlot(this StorageProfile profile)
+        {
+            if (profile.ControllerType == default(ControllerType)) return "";
+            return string.Format("{0}:{1}:{2}", profile.ControllerType, profile.BusNumber, profile.Position);
+        }
+
+        public static void SetDeviceSlot(this StorageProfile profile, string slot)
+        {
+            if (slot.IsBlank()) return;
+            var parts = slot.Split(':');
+            ControllerType controllerType;
+            int bus, position;
+            if (parts.Length != 3 || !Enum.TryParse(parts[0], true, out controllerType)
+                || !int.TryParse(parts[1], out bus) || !int.TryParse(parts[2], out position))
+            {
+                throw new HttpInvalidArgumentException(string.Format("Invalid DeviceSlot: {0}", slot));
+            }
+            profile.ControllerType = controllerType;
+            profile.BusNumber = bus;
+            profile.Position = position;
+        }
+
+        // software
+
+        public static WebSoftwareType ToWebSoftwareType(this ScenarioType type)
+        {
+            if (type.IsSet(ScenarioType.Template)) return WebSoftwareType.Template;
+            if (type.IsSet(ScenarioType.IncludeOSImage)) return WebSoftwareType.OsImage;
+            if (type.IsSet(ScenarioType.Application)) return WebSoftwareType.Application;
+            if (type.IsSet(ScenarioType.Update)) return WebSoftwareType.Update;
+            if (type.IsSet(ScenarioType.Backup)) return WebSoftwareType.Backup;
+            if (type.IsSet(ScenarioType.Restore)) return WebSoftwareType.Restore;
+            if (type.IsSet(ScenarioType.LocalScript)) return WebSoftwareType.LocalScript;
+            if (type.IsSet(ScenarioType.Script)) return WebSoftwareType.Script;
+            if (type.IsSet(ScenarioType.DeployFile)) return WebSoftwareType.DeployFile;
+            return WebSoftwareType.Unknown;
+        }
+
+        // request lists
+
+        /// <summary>
+        /// Drops the blank entries of the list in place.
+        /// </summary>
+        public static void RemoveEmpty(this List<string> items)
+        {
+            if (items != null) items.RemoveAll(e => e.IsBlank());
+        }
+    }
+}

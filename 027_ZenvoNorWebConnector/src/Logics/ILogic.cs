@@ -1,0 +1,9 @@
+namespace ZenvoNor.WebConnector.Logics
+{
+    /// <summary>
+    /// A logic that LogicFactory hands out.
+    /// </summary>
+    public interface ILogic
+    {
+    }
+}

@@ -1,0 +1,17 @@
+// Data contracts of the web API that the connector's files use and no file of it declared;
+// members are those the files read and write.
+namespace ZenvoNor.WebConnector.Models.Requests.Jobs.v20151201
+{
+    using System.Collections.Generic;
+    using System.Runtime.Serialization;
+
+    [DataContract(Namespace = "ZenvoNor.WebConnector.Models.Requests.Jobs.v20151201")]
+    public partial class ApplyPlacementRestriction
+    {
+        [DataMember(EmitDefaultValue = false)]
+        public string Group { get; set; }
+        [DataMember(EmitDefaultValue = false)]
+        public string Host { get; set; }
+    }
+
+}

@@ -1,0 +1,19 @@
+// Data contracts of the web API that the connector's files use and no file of it declared;
+// members are those the files read and write.
+namespace ZenvoNor.WebConnector.Models.Requests.ResourcePools.v20141225
+{
+    using System.Collections.Generic;
+    using System.Runtime.Serialization;
+
+    [DataContract(Namespace = "ZenvoNor.WebConnector.Models.Requests.ResourcePools.v20141225")]
+    public partial class Resource
+    {
+        [DataMember(EmitDefaultValue = false)]
+        public string Name { get; set; }
+        [DataMember(EmitDefaultValue = false)]
+        public long Capacity { get; set; }
+        [DataMember(EmitDefaultValue = false)]
+        public string Unit { get; set; }
+    }
+
+}

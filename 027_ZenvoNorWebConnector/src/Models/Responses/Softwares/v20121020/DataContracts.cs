@@ -1,0 +1,20 @@
+// Data contracts of the web API that the connector's files use and no file of it declared;
+// members are those the files read and write.
+namespace ZenvoNor.WebConnector.Models.Responses.Softwares.v20121020
+{
+    using System.Collections.Generic;
+    using System.Runtime.Serialization;
+
+    [DataContract(Namespace = "ZenvoNor.WebConnector.Models.Responses.Softwares.v20121020")]
+    public partial class TemplateDetail : TemplateDetailBase
+    {
+    }
+
+    [DataContract(Namespace = "ZenvoNor.WebConnector.Models.Responses.Softwares.v20121020")]
+    public partial class TemplateList
+    {
+        [DataMember(EmitDefaultValue = false)]
+        public Templates Templates { get; set; }
+    }
+
+}
