@@ -8,6 +8,8 @@ using System.Text;
 
 namespace ZenvoNor.ConfigurationManagement.Condition.Core
 {
+    using Encoding = System.Text.Encoding;
+
     /// <summary>
     /// 条件設定のデータ読み込み関係クラス
     /// </summary>
