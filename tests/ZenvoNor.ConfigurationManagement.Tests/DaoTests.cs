@@ -63,10 +63,9 @@ namespace ZenvoNor.ConfigurationManagement.Tests
             using (Transaction tr = Cmdb.Default.GetTransaction())
             {
                 Model.Machine machine = NewMachine("extended");
+                machine.ExtendedParameters["Owner"] = "ops";
                 Dao.Machine dao = tr.GetDao<Dao.Machine>();
                 dao.Create(machine);
-                machine.ExtendedParameters["Owner"] = "ops";
-                tr.GetDao<Dao.ExtendedParameter>().Save(machine);
                 Assert.Equal("ops", dao.Read(machine.Identifier).ExtendedParameters["Owner"]);
                 dao.ExtendedParameterFlag = false;
                 Assert.Empty(dao.Read(machine.Identifier).ExtendedParameters);

@@ -23,6 +23,15 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         public virtual void Dispose()
         {
         }
+
+        /// <summary>Stores the model's extended parameters with it (unless this Dao reads models without them).</summary>
+        protected void SaveExtendedParameters(Model.ModelBase model)
+        {
+            if (ExtendedParameterFlag)
+            {
+                Session.GetDao<ExtendedParameter>().Save(model);
+            }
+        }
     }
 
     /// <summary>
@@ -60,16 +69,21 @@ namespace ZenvoNor.ConfigurationManagement.Dao
 
         public virtual int Create(T model)
         {
-            return ElementAdapter.Create(model);
+            int count = ElementAdapter.Create(model);
+            SaveExtendedParameters(model);
+            return count;
         }
 
         public virtual int Update(T model)
         {
-            return ElementAdapter.Update(model);
+            int count = ElementAdapter.Update(model);
+            SaveExtendedParameters(model);
+            return count;
         }
 
         public virtual int Delete(T model)
         {
+            Session.GetDao<ExtendedParameter>().Delete(model.ElementId);
             return ElementAdapter.Delete(model);
         }
 

@@ -192,6 +192,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                 string.Join(", ", values.Select(v => "[" + v.Key + "]").ToArray()),
                 string.Join(", ", values.Select((v, i) => "@p" + i).ToArray()));
             int count = Command(text, values.Select(v => v.Value).ToArray()).ExecuteNonQuery();
+            SaveExtendedParameters(model);
             model.ResetDiff();
             return count;
         }
@@ -211,6 +212,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
             List<object> parameters = values.Select(v => v.Value).ToList();
             parameters.Add(model.ElementId);
             int count = Command(text.ToString(), parameters.ToArray()).ExecuteNonQuery();
+            SaveExtendedParameters(model);
             model.ResetDiff();
             return count;
         }
