@@ -9,7 +9,7 @@ namespace ZenvoNor.WebConnector.Base
     /// An error the web connector answers with an HTTP status code and its message. The host's
     /// error handler writes both to the response.
     /// </summary>
-    internal class HttpWebConnectorException : Exception
+    public class HttpWebConnectorException : Exception
     {
         public HttpStatusCode StatusCode { get; private set; }
 

@@ -6,12 +6,12 @@ namespace ZenvoNor.WebConnector.Logics
 {
     /// <summary>
     /// The management-server client of one request: made on first use from the endpoint
-    /// "NetTcpBinding_IUniversalConnectorServer" of the host's configuration, signed in with the
+    /// "UniversalConnectorServer" of the host's configuration, signed in with the
     /// request's credential, closed by ReleaseClient.
     /// </summary>
     public class UcClientFactory
     {
-        public const string EndpointName = "NetTcpBinding_IUniversalConnectorServer";
+        public const string EndpointName = "UniversalConnectorServer";
 
         private global::UniversalConnectorServerClient client;
 
