@@ -78,5 +78,23 @@ namespace ZenvoNor.ConfigurationManagement.Tests
                 Assert.Equal("30", dao.Read(key).Value);
             }
         }
+
+        [Fact]
+        public void AccessHistoryWithDatesNeverSetIsStoredAndSummarised()
+        {
+            using (Transaction tr = Cmdb.Default.GetTransaction())
+            {
+                Dao.MachineAccessHistory dao = tr.GetDao<Dao.MachineAccessHistory>();
+                int before = dao.EnumerateSummary().Single(s => s.Type == "History").Available;
+                Model.MachineAccessHistory history = new Model.MachineAccessHistory { MachineId = Guid.NewGuid(), MachineName = "m", Revision = 1, Entry = DateTime.Now };
+                dao.Create(history);
+
+                Model.MachineAccessHistory read = dao.Read(history.Identifier);
+                Assert.Equal("m", read.MachineName);
+                Assert.Equal(DateTime.MinValue, read.RevisionStart);
+                Assert.Null(read.DeleteMachine);
+                Assert.Equal(before + 1, dao.EnumerateSummary().Single(s => s.Type == "History").Available);
+            }
+        }
     }
 }

@@ -175,16 +175,16 @@ namespace ZenvoNor.ConfigurationManagement.Adapter
             return builder;
         }
 
-        /// <summary>The date as the database's datetime column keeps it.</summary>
-        internal static DateTime ConvertDate(DateTime value)
+        /// <summary>The date as the database's datetime column keeps it; a date never set (DateTime.MinValue) is no date (null).</summary>
+        internal static DateTime? ConvertDate(DateTime value)
         {
-            return ZenvoNor.Utility.ConvertDate(value);
+            return value == DateTime.MinValue ? (DateTime?)null : ZenvoNor.Utility.ConvertDate(value);
         }
 
         /// <summary>The date as the database's datetime column keeps it; null stays null.</summary>
         internal static DateTime? ConvertDate(DateTime? value)
         {
-            return value.HasValue ? (DateTime?)ZenvoNor.Utility.ConvertDate(value.Value) : null;
+            return value.HasValue ? ConvertDate(value.Value) : null;
         }
 
         /// <summary>The id of the current thread, written to every row's ThreadId.</summary>

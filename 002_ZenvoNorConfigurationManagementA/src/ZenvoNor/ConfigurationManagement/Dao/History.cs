@@ -106,6 +106,11 @@ namespace ZenvoNor.ConfigurationManagement.Dao
     /// <summary>TBL_MachineAccessHistory: the revisions of each machine's use, kept for charging.</summary>
     public class MachineAccessHistory : TableDaoBase<Model.MachineAccessHistory>
     {
+        internal override Adapter.ElementTableAdapterBase<Model.MachineAccessHistory> CreateAdapter()
+        {
+            return new Adapter.MachineAccessHistoryTableAdapters.TBL_MachineAccessHistoryTableAdapter(Session);
+        }
+
         /// <summary>The revisions of the machine.</summary>
         public IEnumerable<Model.MachineAccessHistory> EnumerateAll(Guid machineId)
         {

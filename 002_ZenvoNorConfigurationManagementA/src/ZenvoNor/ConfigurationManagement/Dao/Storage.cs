@@ -22,6 +22,11 @@ namespace ZenvoNor.ConfigurationManagement.Dao
     /// <summary>TBL_DiskVolume: the volumes of the arrays; TBL_DiskVolumeRelation binds a volume to controllers with its LUN.</summary>
     public class DiskVolume : TableDaoBase<Model.DiskVolume>
     {
+        internal override Adapter.ElementTableAdapterBase<Model.DiskVolume> CreateAdapter()
+        {
+            return new Adapter.DiskVolumeTableAdapters.TBL_DiskVolumeTableAdapter(Session);
+        }
+
         /// <summary>Binds the volume to the controller at the LUN.</summary>
         public void Connect(Model.ModelBase controller, Model.DiskVolume volume, int lun)
         {
@@ -174,9 +179,21 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         }
     }
 
-    /// <summary>TBL_PartsGroup.</summary>
-    public class PartsGroup : TableDaoBase<Model.PartsGroup> { }
+    /// <summary>TBL_PartsGroup, through its table adapter.</summary>
+    public class PartsGroup : TableDaoBase<Model.PartsGroup>
+    {
+        internal override Adapter.ElementTableAdapterBase<Model.PartsGroup> CreateAdapter()
+        {
+            return new Adapter.PartsGroupTableAdapters.TBL_PartsGroupTableAdapter(Session);
+        }
+    }
 
-    /// <summary>TBL_PhysicalGroup.</summary>
-    public class PhysicalGroup : TableDaoBase<Model.PhysicalGroup> { }
+    /// <summary>TBL_PhysicalGroup, through its table adapter.</summary>
+    public class PhysicalGroup : TableDaoBase<Model.PhysicalGroup>
+    {
+        internal override Adapter.ElementTableAdapterBase<Model.PhysicalGroup> CreateAdapter()
+        {
+            return new Adapter.PhysicalGroupTableAdapters.TBL_PhysicalGroupTableAdapter(Session);
+        }
+    }
 }

@@ -9,7 +9,8 @@ using System.Text;
 namespace ZenvoNor.ConfigurationManagement.Dao
 {
     /// <summary>
-    /// A Dao over the table TBL_&lt;model name&gt; for the models that no table adapter serves. Each
+    /// A Dao over the table TBL_&lt;model name&gt;: read, create, update and delete go through the
+    /// table's adapter where it has one (CreateAdapter), else through new SQL in which each
     /// column of the table is written from, and read into, the model's property of the same name;
     /// values always go as parameters. Relations follow the schema's naming:
     /// a column &lt;Model&gt;Id on the owner, a column &lt;Owner&gt;Id on this table, a relation table
@@ -18,6 +19,39 @@ namespace ZenvoNor.ConfigurationManagement.Dao
     public abstract class TableDaoBase<T> : DaoBase where T : Model.ModelBase, new()
     {
         private static readonly Dictionary<string, List<string>> s_Columns = new Dictionary<string, List<string>>(StringComparer.OrdinalIgnoreCase);
+
+        private Adapter.ElementTableAdapterBase<T> m_Adapter;
+
+        /// <summary>The table adapter of the model, when the table has one: the element jobs then go through it.</summary>
+        internal virtual Adapter.ElementTableAdapterBase<T> CreateAdapter()
+        {
+            return null;
+        }
+
+        private Adapter.IElementTableAdapter<T> ElementAdapter
+        {
+            get
+            {
+                if (m_Adapter == null)
+                {
+                    m_Adapter = CreateAdapter();
+                }
+                if (m_Adapter != null)
+                {
+                    m_Adapter.ExtendedParameterFlag = ExtendedParameterFlag;
+                }
+                return m_Adapter as Adapter.IElementTableAdapter<T>;
+            }
+        }
+
+        public override void Dispose()
+        {
+            if (m_Adapter != null)
+            {
+                m_Adapter.Dispose();
+                m_Adapter = null;
+            }
+        }
 
         protected static string ModelName
         {
@@ -132,6 +166,10 @@ namespace ZenvoNor.ConfigurationManagement.Dao
 
         public virtual T Read(Guid id)
         {
+            if (ElementAdapter != null)
+            {
+                return ElementAdapter.Read(id);
+            }
             return Query("Identifier = @p0", id).FirstOrDefault();
         }
 
@@ -143,6 +181,11 @@ namespace ZenvoNor.ConfigurationManagement.Dao
 
         public virtual IEnumerable<T> Enumerate()
         {
+            Adapter.ITableAdapter<T> table = ElementAdapter as Adapter.ITableAdapter<T>;
+            if (table != null)
+            {
+                return table.Enumerate();
+            }
             return Query(null);
         }
 
@@ -182,6 +225,12 @@ namespace ZenvoNor.ConfigurationManagement.Dao
 
         public virtual int Create(T model)
         {
+            if (ElementAdapter != null)
+            {
+                int created = ElementAdapter.Create(model);
+                SaveExtendedParameters(model);
+                return created;
+            }
             if (model.ElementId == Guid.Empty)
             {
                 model.ElementId = Guid.NewGuid();
@@ -205,6 +254,12 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// <summary>Writes every column of the model; the password columns only when updatePassword is true.</summary>
         public virtual int Update(T model, bool updatePassword)
         {
+            if (ElementAdapter != null && updatePassword)
+            {
+                int updated = ElementAdapter.Update(model);
+                SaveExtendedParameters(model);
+                return updated;
+            }
             List<KeyValuePair<string, object>> values = Values(model, updatePassword).ToList();
             StringBuilder text = new StringBuilder();
             text.AppendFormat("UPDATE {0} SET {1} WHERE Identifier = @p{2}", TableName,
@@ -229,6 +284,11 @@ namespace ZenvoNor.ConfigurationManagement.Dao
             if (ColumnsOf("TBL_" + ModelName + "Relation").Count > 0)
             {
                 Command(string.Format("DELETE FROM TBL_{0}Relation WHERE {0}Id = @p0", ModelName), id).ExecuteNonQuery();
+            }
+            if (ElementAdapter != null)
+            {
+                T model = ElementAdapter.Read(id);
+                return model == null ? 0 : ElementAdapter.Delete(model);
             }
             return Command("DELETE FROM " + TableName + " WHERE Identifier = @p0", id).ExecuteNonQuery();
         }
