@@ -25,12 +25,25 @@ namespace ZenvoNor.DataAccess.Tests
                 key.SetValue("WindowsAuthentication", 0);
             }
             string script = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "pvminf.sql"));
-            using (var connection = new SqlConnection(@"Data Source=127.0.0.1\SQLEXPRESS;User ID=sa;Password=sa"))
+            // Other test projects create pvminf at the same time; the script's guards make a
+            // second run succeed once theirs has finished.
+            for (int attempt = 1; ; attempt++)
             {
-                connection.Open();
-                using (var command = new SqlCommand(script, connection))
+                try
                 {
-                    command.ExecuteNonQuery();
+                    using (var connection = new SqlConnection(@"Data Source=127.0.0.1\SQLEXPRESS;User ID=sa;Password=sa"))
+                    {
+                        connection.Open();
+                        using (var command = new SqlCommand(script, connection))
+                        {
+                            command.ExecuteNonQuery();
+                        }
+                    }
+                    return;
+                }
+                catch (SqlException) when (attempt < 5)
+                {
+                    System.Threading.Thread.Sleep(1000);
                 }
             }
         }
