@@ -16,6 +16,8 @@ using Spring.Context;
 using Spring.Objects.Factory;
 using System.Collections.Generic;
 using System.Web;
+// The account the management server answers with, not the data-access facade of the same name.
+using UserAccount = ZenvoNor.Model.UserAccount;
 
 public partial class Common_MainPage_Action_Login : SSCPage
 {

@@ -1,12 +1,12 @@
 namespace Resources {
-    /// <summary>Image URLs of the pages (App_GlobalResources/Images.resx).</summary>
+    /// <summary>Image URLs of the pages (Resources/Images.resx).</summary>
     public class Images {
 
         private static global::System.Resources.ResourceManager resourceMan;
 
         private static global::System.Globalization.CultureInfo resourceCulture;
 
-        /// <summary>The strings of App_GlobalResources/Images.resx, built into this assembly as Resources.Images.</summary>
+        /// <summary>The strings of Resources/Images.resx, built into this assembly as Resources.Images.</summary>
         public static global::System.Resources.ResourceManager ResourceManager {
             get {
                 if (resourceMan == null) {

@@ -6,7 +6,7 @@ namespace Resources {
 
         private static global::System.Globalization.CultureInfo resourceCulture;
 
-        /// <summary>The strings of App_GlobalResources/Messages.resx, built into this assembly as Resources.Messages.</summary>
+        /// <summary>The strings of Resources/Messages.resx, built into this assembly as Resources.Messages.</summary>
         public static global::System.Resources.ResourceManager ResourceManager {
             get {
                 if (resourceMan == null) {

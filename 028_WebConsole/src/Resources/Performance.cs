@@ -1,12 +1,12 @@
 namespace Resources {
-    /// <summary>Texts of the performance graphs (App_GlobalResources/Performance.resx).</summary>
+    /// <summary>Texts of the performance graphs (Resources/Performance.resx).</summary>
     public class Performance {
 
         private static global::System.Resources.ResourceManager resourceMan;
 
         private static global::System.Globalization.CultureInfo resourceCulture;
 
-        /// <summary>The strings of App_GlobalResources/Performance.resx, built into this assembly as Resources.Performance.</summary>
+        /// <summary>The strings of Resources/Performance.resx, built into this assembly as Resources.Performance.</summary>
         public static global::System.Resources.ResourceManager ResourceManager {
             get {
                 if (resourceMan == null) {

@@ -8,7 +8,7 @@ namespace WebConsole.Business
     public interface IUserManager
     {
         UserAccountType LogOn(string userName, string password, string clientInformation);
-        UserAccount QueryUserAccountByName(string userName);
+        ZenvoNor.Model.UserAccount QueryUserAccountByName(string userName);
         ViewType[] GetViewAccessAuthority();
     }
 }

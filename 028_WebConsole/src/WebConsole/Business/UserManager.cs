@@ -24,7 +24,7 @@ namespace WebConsole.Business
             }
         }
 
-        public UserAccount QueryUserAccountByName(string userName)
+        public ZenvoNor.Model.UserAccount QueryUserAccountByName(string userName)
         {
             try
             {

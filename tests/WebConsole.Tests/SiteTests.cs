@@ -1,0 +1,105 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Web.Script.Serialization;
+using Xunit;
+
+namespace WebConsole.Tests
+{
+    /// <summary>Starts the site (028_WebConsole/site) on 127.0.0.1 through the xsp4 stand-in.</summary>
+    public sealed class SiteFixture : IDisposable
+    {
+        private readonly Process host;
+        public readonly string BaseUrl;
+
+        public SiteFixture()
+        {
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            while (!Directory.Exists(Path.Combine(dir, "028_WebConsole", "site")))
+            {
+                dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
+            }
+            string site = Path.Combine(dir, "028_WebConsole", "site");
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            string webHost = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "WebHost.exe");
+            host = Process.Start(new ProcessStartInfo("mono", "\"" + webHost + "\" " + port + " \"" + site + "\"")
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true
+            });
+            host.StandardOutput.ReadLine();
+            BaseUrl = "http://127.0.0.1:" + port + "/";
+        }
+
+        public HttpWebResponse Get(string path, CookieContainer cookies)
+        {
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(BaseUrl + path);
+            request.CookieContainer = cookies;
+            request.Timeout = 120000;
+            try
+            {
+                return (HttpWebResponse)request.GetResponse();
+            }
+            catch (WebException e) when (e.Response != null)
+            {
+                return (HttpWebResponse)e.Response;
+            }
+        }
+
+        public void Dispose()
+        {
+            try { host.Kill(); } catch (InvalidOperationException) { }
+        }
+    }
+
+    public class SiteTests : IClassFixture<SiteFixture>
+    {
+        private readonly SiteFixture site;
+
+        public SiteTests(SiteFixture site)
+        {
+            this.site = site;
+        }
+
+        private static string Body(HttpWebResponse response)
+        {
+            using (StreamReader reader = new StreamReader(response.GetResponseStream()))
+            {
+                return reader.ReadToEnd();
+            }
+        }
+
+        [Fact]
+        public void Login_WithTheManagementServerDown_AnswersTheErrorAndItsCauseAsJson()
+        {
+            // No management server listens at the address web.config names, so the log-on call fails.
+            HttpWebResponse response = site.Get("Login.aspx?action=login&userName=admin&password=secret", new CookieContainer());
+            Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
+            object[] errors = (object[])new JavaScriptSerializer().DeserializeObject(Body(response));
+            Assert.Equal(2, errors.Length);
+            Assert.False(string.IsNullOrEmpty((string)((IDictionary<string, object>)errors[0])["Message"]));
+        }
+
+        [Fact]
+        public void PagesBehindTheLogin_RefuseASessionWithoutCredential_ButTheLoginPageAnswers()
+        {
+            CookieContainer cookies = new CookieContainer();
+            HttpWebResponse login = site.Get("Login.aspx", cookies);
+            Assert.Equal(HttpStatusCode.OK, login.StatusCode);
+            Assert.Equal("", Body(login));
+
+            HttpWebResponse top = site.Get("Common/MainPage/Action/TopAction.aspx?PerspectiveName=Virtual", cookies);
+            Assert.Equal(HttpStatusCode.InternalServerError, top.StatusCode);
+            object[] errors = (object[])new JavaScriptSerializer().DeserializeObject(Body(top));
+            Assert.Contains("unauthorized", (string)((IDictionary<string, object>)errors[0])["Message"]);
+        }
+    }
+}
