@@ -77,8 +77,11 @@ GO
 IF OBJECT_ID('dbo.TBL_DeployHistory') IS NULL
 CREATE TABLE [dbo].[TBL_DeployHistory] (
     [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
+    [CurrentNumber] int NULL,
     [MachineId] uniqueidentifier NULL,
     [ScenarioId] uniqueidentifier NULL,
+    [ScenarioImageId] uniqueidentifier NULL,
+    [ScenarioPoint] int NULL,
     [ThreadId] nvarchar(max) NULL,
     [LastUpdateDate] datetime NULL,
     CONSTRAINT [PK_TBL_DeployHistory] PRIMARY KEY CLUSTERED ([Identifier])
@@ -349,6 +352,7 @@ CREATE TABLE [dbo].[TBL_IpAddressDefinition] (
     [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
     [Gateway] nvarchar(max) NULL,
     [IpAddress] nvarchar(max) NULL,
+    [IpAddressPoolId] uniqueidentifier NULL,
     [IpVersion] int NULL,
     [Monitoring] bit NULL,
     [NetMask] nvarchar(max) NULL,

@@ -56,15 +56,17 @@ namespace ZenvoNor.ConfigurationManagement.Dao
     }
 
     /// <summary>The volumes with their array's and pool's names (TBL_DiskVolume joined).</summary>
-    public class DiskVolumeDetail : TableDaoBase<Model.DiskVolumeDetail>
+    public class DiskVolumeDetail : DaoBase
     {
         /// <summary>The volumes that the server definition's partitions lie on.</summary>
         public IEnumerable<Model.DiskVolumeDetail> EnumerateAll(Model.ServerDefinition serverDefinition)
         {
-            return Query<Model.DiskVolumeDetail>(
-                "(SELECT v.*, a.Name AS DiskArrayName, p.Name AS StoragePoolName FROM TBL_DiskVolume AS v LEFT JOIN TBL_DiskArray AS a ON v.DiskArrayId = a.Identifier LEFT JOIN TBL_StoragePool AS p ON v.StoragePoolId = p.Identifier) AS detail",
-                "Identifier IN (SELECT dp.DiskVolumeId FROM TBL_DiskPartition AS dp INNER JOIN TBL_LogicalDiskRelation AS ldr ON dp.Identifier = ldr.DiskPartitionId WHERE ldr.ParentId = @p0)",
-                serverDefinition.Identifier);
+            System.Data.SqlClient.SqlCommand command = Adapter.Utility.CreateCommand(Session,
+                "SELECT v.*, a.Name AS DiskArrayName, p.Name AS StoragePoolName FROM TBL_DiskVolume AS v LEFT JOIN TBL_DiskArray AS a ON v.DiskArrayId = a.Identifier LEFT JOIN TBL_StoragePool AS p ON v.StoragePoolId = p.Identifier " +
+                "WHERE v.Identifier IN (SELECT dp.DiskVolumeId FROM TBL_DiskPartition AS dp INNER JOIN TBL_LogicalDiskRelation AS ldr ON dp.Identifier = ldr.DiskPartitionId WHERE ldr.ParentId = @ParentId)");
+            command.Parameters.AddWithValue("@ParentId", serverDefinition.Identifier);
+            return Adapter.Utility.EnumerateModel<Model.DiskVolumeDetail>((reader, epDao) => Adapter.ModelReader.Read<Model.DiskVolumeDetail>(reader), command,
+                ExtendedParameterFlag ? Session.GetDao<ExtendedParameter>() : null);
         }
     }
 
