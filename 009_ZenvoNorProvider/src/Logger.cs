@@ -1,6 +1,7 @@
 using System;
 using Caltetix.PVM.AppMsg.Exchange;
 using PvmLogWrapper;
+using SystemProvisioning;
 using ZenvoNor.Model;
 using System.Diagnostics;
 

@@ -10,6 +10,7 @@ namespace ZenvoNor
     {
         PROCID_COM,
         WebConnector,
+        PROC_ID_Provider_Common,
     }
 
     public enum LogLevel

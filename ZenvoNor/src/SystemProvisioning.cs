@@ -1,16 +1,18 @@
 namespace SystemProvisioning
 {
     /// <summary>
-    /// Levels of the debug log (022, 027); lower values are more severe, and a line is written
+    /// Levels of the debug log (009, 022, 027); lower values are more severe, and a line is written
     /// when its level is at or below the log's threshold.
     /// </summary>
     public enum DLevel
     {
         ERROR,
         WARN,
+        WARNING = WARN,
         INFO,
         TRACE,
         DEBUG,
+        VERBOSE,
     }
 
     /// <summary>

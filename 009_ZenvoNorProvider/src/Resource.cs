@@ -1,0 +1,26 @@
+namespace ZenvoNor.Provider
+{
+    /// <summary>
+    /// The provider base's texts: the default messages of its exceptions and the form in which
+    /// the debug log names a model ({0} kind, {1} name, {2} identifier).
+    /// </summary>
+    internal static class Resource
+    {
+        internal static string ModelStringFormat { get { return "{0}[{1}({2})]"; } }
+        internal static string OperationException_Default { get { return "The operation failed."; } }
+        internal static string InvalidStateException_Default { get { return "The target is not in a state that allows the operation."; } }
+        internal static string InvalidVMException_Default { get { return "The virtual machine is not in a state that allows the operation."; } }
+        internal static string InvalidVMServerException_Default { get { return "The virtual machine server is not in a state that allows the operation."; } }
+        internal static string InvalidTemplateException_Default { get { return "The template is not in a state that allows the operation."; } }
+        internal static string ConnectionException_Default { get { return "Could not connect to the target."; } }
+        internal static string TargetNotRespondingException_Default { get { return "The target does not respond."; } }
+        internal static string CertificationException_Default { get { return "The target refused the account or password."; } }
+        internal static string CmdbOperationException_Default { get { return "The configuration database operation failed."; } }
+        internal static string CmdbOperationException_WithDetail { get { return "The configuration database operation failed: {0}"; } }
+        internal static string CmdbReservationException_Default { get { return "The resources could not be reserved in the configuration database."; } }
+        internal static string AddressConflictException_Default { get { return "The MAC address or IP address is already used in the datacenter."; } }
+        internal static string DuplicateNameException_Default { get { return "The name is already used."; } }
+        internal static string OperationRequestException_Default { get { return "The operation request is not valid."; } }
+        internal static string OperationInternalException_Default { get { return "An internal error occurred in the operation."; } }
+    }
+}
