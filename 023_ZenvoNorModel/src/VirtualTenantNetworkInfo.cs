@@ -11,15 +11,15 @@ namespace ZenvoNor.Model
     public class VirtualTenantNetworkInfo
     {
         [DataMember]
-        public List<VirtualBridgeDefinition> VirtualBridgeList { get; set; }
-
-        [DataMember]
-        public List<string> VirtualNodeList { get; set; }
-
-        [DataMember]
-        public List<string> VirtualRouterList { get; set; }
-
-        [DataMember]
         public VirtualTenantNetwork VirtualTenantNetwork { get; set; }
+
+        [DataMember]
+        public VirtualBridgeInfo[] VirtualBridgeList { get; set; }
+
+        [DataMember]
+        public VirtualRouterInfo[] VirtualRouterList { get; set; }
+
+        [DataMember]
+        public VirtualExternalInfo[] VirtualNodeList { get; set; }
     }
 }
