@@ -16,7 +16,7 @@ namespace ZenvoNor.Model
         private string m_DeviceId;
         private System.Net.IPAddress m_IPAddress;
         private ManagedStatus m_ManagedStatus;
-        private List<Policy> m_Policies = new List<Policy>();
+        private Policy[] m_Policies;
         private string m_ProductName;
         private SummaryStatus m_SummaryStatus;
         private HardwareStatus m_HardwareStatus;
@@ -91,9 +91,9 @@ namespace ZenvoNor.Model
         }
 
         [DataMember]
-        public List<Policy> Policies
+        public Policy[] Policies
         {
-            get { if (m_Policies == null) m_Policies = new List<Policy>(); return m_Policies; }
+            get { return m_Policies; }
             set { m_Policies = value; }
         }
 
