@@ -119,5 +119,32 @@ namespace ZenvoNor.ConfigurationManagement.Tests
                 Assert.Null(dao.Read(machine));
             }
         }
+
+        [Fact]
+        public void MaintenanceDiagnosesTheDatabaseFilesAndCleansRelationsOfDeletedOwners()
+        {
+            DiagnoseResult result = Cmdb.Maintenance.Diagnose(new DiagnoseResult { LogAllocatedSize = 1.5 });
+            Assert.Equal("pvminf", result.DatabaseName);
+            Assert.False(string.IsNullOrEmpty(result.DataName));
+            Assert.False(string.IsNullOrEmpty(result.LogName));
+            Assert.Equal(1.5, result.PreviousLogAllocatedSize);
+            Assert.True(result.IsNormal);
+
+            Model.Manager gone = new Model.Manager { Identifier = Guid.NewGuid() };
+            Model.DiskArray array = new Model.DiskArray { Name = "related" };
+            using (Transaction tr = Cmdb.Maintenance.GetTransaction())
+            {
+                tr.GetDao<Dao.DiskArray>().Create(array);
+                tr.GetDao<Dao.DiskArray>().Connect(gone, new[] { array });
+                Assert.Single(tr.GetDao<Dao.DiskArray>().Enumerate(gone));
+                tr.Commit();
+            }
+            Assert.True(Cmdb.Maintenance.CleanRelations() >= 1);
+            using (Transaction tr = Cmdb.Maintenance.GetTransaction())
+            {
+                Assert.Empty(tr.GetDao<Dao.DiskArray>().Enumerate(gone));
+                Assert.NotNull(tr.GetDao<Dao.DiskArray>().Read(array.Identifier));
+            }
+        }
     }
 }
