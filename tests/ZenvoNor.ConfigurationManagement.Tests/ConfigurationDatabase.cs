@@ -12,6 +12,12 @@ namespace ZenvoNor.ConfigurationManagement.Tests
     /// </summary>
     public class ConfigurationDatabase
     {
+        static ConfigurationDatabase()
+        {
+            // Mono's registry in a folder of this test run, so the setting written here is this run's.
+            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Path.GetTempPath(), "cmdb-tests-registry-" + System.Diagnostics.Process.GetCurrentProcess().Id));
+        }
+
         public ConfigurationDatabase()
         {
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\CALTETIX\PVM\Information\SQLServer"))
@@ -23,12 +29,25 @@ namespace ZenvoNor.ConfigurationManagement.Tests
                 key.SetValue("WindowsAuthentication", 0);
             }
             string script = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "pvminf.sql"));
-            using (SqlConnection connection = new SqlConnection(@"Data Source=127.0.0.1\SQLEXPRESS;User ID=sa;Password=sa"))
+            // Other test projects may create pvminf at the same time; the script's guards let a
+            // second run succeed once theirs has finished.
+            for (int attempt = 1; ; attempt++)
             {
-                connection.Open();
-                using (SqlCommand command = new SqlCommand(script, connection))
+                try
                 {
-                    command.ExecuteNonQuery();
+                    using (SqlConnection connection = new SqlConnection(@"Data Source=127.0.0.1\SQLEXPRESS;User ID=sa;Password=sa"))
+                    {
+                        connection.Open();
+                        using (SqlCommand command = new SqlCommand(script, connection))
+                        {
+                            command.ExecuteNonQuery();
+                        }
+                    }
+                    return;
+                }
+                catch (SqlException) when (attempt < 5)
+                {
+                    System.Threading.Thread.Sleep(1000);
                 }
             }
         }
