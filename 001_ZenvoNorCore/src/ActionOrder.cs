@@ -55,7 +55,7 @@ namespace ZenvoNor.Core
         /// This constructor derives the description from the action's localized attribute; the
         /// other constructor takes description and conditionLabel as given and performs no lookup.
         /// </summary>
-        public ActionOrder(System.Guid resource, int index, string action, ZenvoNor.PolicyActionType type, string condition, ActionParameter[] parameters)
+        public ActionOrder(System.Guid resource, int index, string action, ZenvoNor.PolicyActionType type, string condition, params ActionParameter[] parameters)
         {
             this.resourceId = resource;
             this.index = index;

@@ -1,18 +1,24 @@
 namespace SystemProvisioning
 {
     /// <summary>
-    /// Levels of the debug log (009, 022, 027); lower values are more severe, and a line is written
+    /// Levels of the debug log (009, 022, 027, core); lower values are more severe, and a line is written
     /// when its level is at or below the log's threshold.
     /// </summary>
     public enum DLevel
     {
         ERROR,
+        FATAL = ERROR,
+        CRITICAL = ERROR,
+        FAULT = ERROR,
         WARN,
         WARNING = WARN,
         INFO,
+        INFORMATION = INFO,
         TRACE,
         DEBUG,
         VERBOSE,
+        DEVELOP,
+        TEST,
     }
 
     /// <summary>
