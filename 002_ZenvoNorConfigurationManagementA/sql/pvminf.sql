@@ -395,7 +395,8 @@ CREATE TABLE [dbo].[TBL_LogicalDiskRelation] (
     [ParentId] uniqueidentifier NULL,
     [ThreadId] nvarchar(max) NULL,
     [LastUpdateDate] datetime NULL,
-    CONSTRAINT [PK_TBL_LogicalDiskRelation] PRIMARY KEY CLUSTERED ([Identifier])
+    CONSTRAINT [PK_TBL_LogicalDiskRelation] PRIMARY KEY CLUSTERED ([Identifier]),
+    CONSTRAINT [UQ_TBL_LogicalDiskRelation] UNIQUE ([ParentId], [DiskPartitionId])
 )
 GO
 IF OBJECT_ID('dbo.TBL_LogicalMachineRelation') IS NULL

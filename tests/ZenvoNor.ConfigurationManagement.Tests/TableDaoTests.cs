@@ -96,5 +96,27 @@ namespace ZenvoNor.ConfigurationManagement.Tests
                 Assert.Equal(before + 1, dao.EnumerateSummary().Single(s => s.Type == "History").Available);
             }
         }
+
+        [Fact]
+        public void RefusedWriteIsADataAccessExceptionNamingTheErrorNumber()
+        {
+            using (Transaction tr = Cmdb.Default.GetTransaction())
+            {
+                Model.DiskArray array = new Model.DiskArray { Name = "first" };
+                tr.GetDao<Dao.DiskArray>().Create(array);
+                DataAccessException e = Assert.Throws<DataAccessException>(() => tr.GetDao<Dao.DiskArray>().Create(new Model.DiskArray { Identifier = array.Identifier, Name = "second" }));
+                Assert.StartsWith("2627", e.Message);
+
+                // A partition is shown to a server definition once: the second relation is refused the same way.
+                Guid definition = Guid.NewGuid();
+                Model.DiskPartition partition = new Model.DiskPartition { Name = "p0" };
+                tr.GetDao<Dao.DiskPartition>().Create(partition);
+                tr.GetDao<Dao.LogicalDiskRelation>().Create(new Model.LogicalDiskRelation(definition, partition.Identifier, 0, "0", false, -1));
+                tr.GetDao<Dao.LogicalDiskRelation>().Create(new Model.LogicalDiskRelation(definition, Guid.NewGuid(), 1, "0", false, -1));
+                e = Assert.Throws<DataAccessException>(() => tr.GetDao<Dao.LogicalDiskRelation>().Create(new Model.LogicalDiskRelation(definition, partition.Identifier, 2, "0", false, -1)));
+                Assert.StartsWith("2627", e.Message);
+                Assert.Equal(0, tr.GetDao<Dao.LogicalDiskRelation>().Read(definition, partition.Identifier).DiskIndex);
+            }
+        }
     }
 }

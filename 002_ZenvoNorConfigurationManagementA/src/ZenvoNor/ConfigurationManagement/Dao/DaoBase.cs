@@ -24,6 +24,19 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         {
         }
 
+        /// <summary>Runs a write; a refusal of the database becomes a DataAccessException.</summary>
+        protected static TResult Write<TResult>(Func<TResult> write)
+        {
+            try
+            {
+                return write();
+            }
+            catch (System.Data.SqlClient.SqlException e)
+            {
+                throw new DataAccessException(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}: {1}", e.Number, e.Message), e);
+            }
+        }
+
         /// <summary>Stores the model's extended parameters with it (unless this Dao reads models without them).</summary>
         protected void SaveExtendedParameters(Model.ModelBase model)
         {
@@ -69,22 +82,31 @@ namespace ZenvoNor.ConfigurationManagement.Dao
 
         public virtual int Create(T model)
         {
-            int count = ElementAdapter.Create(model);
-            SaveExtendedParameters(model);
-            return count;
+            return Write(() =>
+            {
+                int count = ElementAdapter.Create(model);
+                SaveExtendedParameters(model);
+                return count;
+            });
         }
 
         public virtual int Update(T model)
         {
-            int count = ElementAdapter.Update(model);
-            SaveExtendedParameters(model);
-            return count;
+            return Write(() =>
+            {
+                int count = ElementAdapter.Update(model);
+                SaveExtendedParameters(model);
+                return count;
+            });
         }
 
         public virtual int Delete(T model)
         {
-            Session.GetDao<ExtendedParameter>().Delete(model.ElementId);
-            return ElementAdapter.Delete(model);
+            return Write(() =>
+            {
+                Session.GetDao<ExtendedParameter>().Delete(model.ElementId);
+                return ElementAdapter.Delete(model);
+            });
         }
 
         public virtual IEnumerable<T> Enumerate()

@@ -103,12 +103,30 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         }
     }
 
-    /// <summary>TBL_LogicalDiskRelation: which disk partition a machine or definition sees at which disk index.</summary>
+    /// <summary>TBL_LogicalDiskRelation: which disk partition a machine or definition sees at which disk index.
+    /// A relation is keyed by its parent and disk partition (its ElementId is the parent).</summary>
     public class LogicalDiskRelation : TableDaoBase<Model.LogicalDiskRelation>
     {
         public Model.LogicalDiskRelation Read(Guid parentId, Guid diskPartitionId)
         {
             return Query("ParentId = @p0 AND DiskPartitionId = @p1", parentId, diskPartitionId).FirstOrDefault();
+        }
+
+        /// <summary>The relations of the parent.</summary>
+        public override IEnumerable<Model.LogicalDiskRelation> Enumerate(Model.ModelBase parent)
+        {
+            return Query("ParentId = @p0 ORDER BY DiskIndex", parent.ElementId);
+        }
+
+        public override int Update(Model.LogicalDiskRelation model, bool updatePassword)
+        {
+            return Write(() => Command("UPDATE TBL_LogicalDiskRelation SET DiskIndex = @p0, HbaNumber = @p1, Lun = @p2, BootDevice = @p3, ThreadId = @p4, LastUpdateDate = @p5 WHERE ParentId = @p6 AND DiskPartitionId = @p7",
+                model.DiskIndex, model.HbaNumber, model.Lun, model.BootDevice, Adapter.Utility.GetThreadID(), Adapter.Utility.ConvertDate(DateTime.Now), model.ParentId, model.DiskPartitionId).ExecuteNonQuery());
+        }
+
+        public override int Delete(Model.LogicalDiskRelation model)
+        {
+            return Write(() => Command("DELETE FROM TBL_LogicalDiskRelation WHERE ParentId = @p0 AND DiskPartitionId = @p1", model.ParentId, model.DiskPartitionId).ExecuteNonQuery());
         }
     }
 

@@ -225,18 +225,25 @@ namespace ZenvoNor.ConfigurationManagement.Dao
 
         public virtual int Create(T model)
         {
+            return Write(() => CreateCore(model));
+        }
+
+        private int CreateCore(T model)
+        {
             if (ElementAdapter != null)
             {
                 int created = ElementAdapter.Create(model);
                 SaveExtendedParameters(model);
                 return created;
             }
-            if (model.ElementId == Guid.Empty)
+            // A model without an Identifier of its own (its ElementId names another row) gets a new one.
+            bool ownKey = typeof(T).GetProperty("Identifier") != null;
+            if (ownKey && model.ElementId == Guid.Empty)
             {
                 model.ElementId = Guid.NewGuid();
             }
             List<KeyValuePair<string, object>> values = Values(model, true).ToList();
-            values.Insert(0, new KeyValuePair<string, object>("Identifier", model.ElementId));
+            values.Insert(0, new KeyValuePair<string, object>("Identifier", ownKey ? model.ElementId : Guid.NewGuid()));
             string text = string.Format("INSERT INTO {0} ({1}) VALUES ({2})", TableName,
                 string.Join(", ", values.Select(v => "[" + v.Key + "]").ToArray()),
                 string.Join(", ", values.Select((v, i) => "@p" + i).ToArray()));
@@ -253,6 +260,11 @@ namespace ZenvoNor.ConfigurationManagement.Dao
 
         /// <summary>Writes every column of the model; the password columns only when updatePassword is true.</summary>
         public virtual int Update(T model, bool updatePassword)
+        {
+            return Write(() => UpdateCore(model, updatePassword));
+        }
+
+        private int UpdateCore(T model, bool updatePassword)
         {
             if (ElementAdapter != null && updatePassword)
             {
@@ -279,6 +291,11 @@ namespace ZenvoNor.ConfigurationManagement.Dao
 
         /// <summary>Deletes the row, its extended parameters and the relations that name it.</summary>
         public virtual int Delete(Guid id)
+        {
+            return Write(() => DeleteCore(id));
+        }
+
+        private int DeleteCore(Guid id)
         {
             Session.GetDao<ExtendedParameter>().Delete(id);
             if (ColumnsOf("TBL_" + ModelName + "Relation").Count > 0)
@@ -320,10 +337,15 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         /// <summary>Inserts the relation row (relationId, targetId) into TBL_&lt;relation&gt;Relation unless it is there.</summary>
         protected void Relate(string relation, Guid relationId, Guid targetId, IDictionary<string, object> extra)
         {
+            Write(() => RelateCore(relation, relationId, targetId, extra));
+        }
+
+        private int RelateCore(string relation, Guid relationId, Guid targetId, IDictionary<string, object> extra)
+        {
             object found = Command(string.Format("SELECT COUNT(*) FROM TBL_{0}Relation WHERE {0}Id = @p0 AND TargetId = @p1", relation), relationId, targetId).ExecuteScalar();
             if (Convert.ToInt32(found) > 0)
             {
-                return;
+                return 0;
             }
             List<KeyValuePair<string, object>> values = new List<KeyValuePair<string, object>>
             {
@@ -340,7 +362,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
             string text = string.Format("INSERT INTO TBL_{0}Relation ({1}) VALUES ({2})", relation,
                 string.Join(", ", values.Select(v => "[" + v.Key + "]").ToArray()),
                 string.Join(", ", values.Select((v, i) => "@p" + i).ToArray()));
-            Command(text, values.Select(v => v.Value).ToArray()).ExecuteNonQuery();
+            return Command(text, values.Select(v => v.Value).ToArray()).ExecuteNonQuery();
         }
     }
 }
