@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using SystemProvisioning;
 
 namespace ZenvoNor.ReportDocument
 {

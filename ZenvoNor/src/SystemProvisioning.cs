@@ -1,7 +1,7 @@
 namespace SystemProvisioning
 {
     /// <summary>
-    /// Levels of the debug log (009, 022, 027, core); lower values are more severe, and a line is written
+    /// Levels of the debug log (009, 011, 022, 027, core); lower values are more severe, and a line is written
     /// when its level is at or below the log's threshold.
     /// </summary>
     public enum DLevel
@@ -19,6 +19,12 @@ namespace SystemProvisioning
         VERBOSE,
         DEVELOP,
         TEST,
+        // The report document's levels (011).
+        Error = ERROR,
+        Warning = WARN,
+        CustomerInfo = INFO,
+        Trace = TRACE,
+        Verbose = VERBOSE,
     }
 
     /// <summary>
