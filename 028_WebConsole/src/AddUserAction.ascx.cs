@@ -18,7 +18,6 @@ using WebConsole.Web.WcfClientProxy;
 using System.ServiceModel;
 using WebConsole.Serialize.Json;
 using System.ServiceModel.Channels;
-using WebConsole.Web.Util.Convert;
 using ZenvoNor.Localization;
 
 public partial class Control_User_Action_AddUserAction : SSCPage, IRequiresSessionState

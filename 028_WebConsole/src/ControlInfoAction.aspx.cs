@@ -10,7 +10,6 @@ using System.Web.UI.WebControls.WebParts;
 using WebConsole.Business;
 using WebConsole.Serialize;
 using WebConsole.Web.Util;
-using WebConsole.Messages;
 using System.Web.UI.DataVisualization.Charting;
 using WebConsole.Serialize.Chart;
 using WebConsole.Perspective.Resource;

@@ -14,6 +14,7 @@ using ZenvoNor.UniversalConnector;
 using log4net;
 using WebConsole.Business;
 using WebConsole.Web.Util;
+using WebConsole.Serialize;
 
 public partial class Operating_Action_DashboardAction : SSCPage
 {

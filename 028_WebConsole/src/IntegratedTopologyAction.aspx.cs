@@ -17,7 +17,6 @@ using WebConsole.Web.AccessControl;
 using WebConsole.Business;
 using ZenvoNor.Model;
 using WebConsole.Web.EntityData;
-using WebConsole.Web.Enum;
 using System.Drawing.Imaging;
 
 

@@ -3,7 +3,6 @@ using log4net;
 using ZenvoNor.Model;
 using WebConsole.Business;
 using WebConsole.Serialize;
-using WebConsole.Web.Resources;
 using WebConsole.Web.Util;
 
 public partial class Resource_Machine_MachineAccountSetting : SSCPage

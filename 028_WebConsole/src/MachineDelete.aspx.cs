@@ -2,7 +2,6 @@ using System;
 using WebConsole.Business;
 using WebConsole.Serialize;
 using WebConsole.Web.Util;
-using WebConsole.Web.Resources;
 using log4net;
 using ZenvoNor.Model;
 using ZenvoNor.Task;

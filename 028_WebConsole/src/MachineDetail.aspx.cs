@@ -7,7 +7,6 @@ using ZenvoNor.UniversalConnector;
 using WebConsole.Business;
 using WebConsole.Serialize;
 using WebConsole.Serialize.BarChart;
-using WebConsole.Web.Resources;
 using WebConsole.Web.Util;
 
 public partial class Resource_Machine_MachineDetail : SSCPage

@@ -16,7 +16,6 @@ using Spring.Context;
 using System.Collections.Generic;
 using WebConsole.Web.Common.ControlUtility;
 using WebConsole.Serialize.Fc;
-using WebConsole.Web.Enum;
 using WebConsole.Web.AccessControl;
 using WebConsole.Web.Common.Util;
 using WebConsole.Web.EntityData;

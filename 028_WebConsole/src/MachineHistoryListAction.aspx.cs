@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Web;
 using WebConsole.Business;
-using WebConsole.Web.Resources;
 using WebConsole.Web.Util;
 using WebConsole.Serialize;
 using log4net;

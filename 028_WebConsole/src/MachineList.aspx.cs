@@ -5,7 +5,6 @@ using ZenvoNor.Task;
 using System.ServiceModel.Web;
 using WebConsole.Business;
 using WebConsole.Web.Util;
-using WebConsole.Web.Resources;
 
 
 public partial class Resource_MachineList : SSCPage

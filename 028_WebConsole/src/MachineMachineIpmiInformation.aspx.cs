@@ -3,7 +3,6 @@ using ZenvoNor.Model;
 using WebConsole.Business;
 using WebConsole.Serialize;
 using WebConsole.Web.Util;
-using WebConsole.Web.Resources;
 
 public partial class Resource_Machine_MachineMachineIpmiInformation : SSCPage
 {

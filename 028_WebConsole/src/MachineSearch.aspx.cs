@@ -6,7 +6,6 @@ using ZenvoNor.Model;
 using ZenvoNor.Task;
 using WebConsole.Serialize.BarChart;
 using Resources;
-using WebConsole.Web.Resources;
 using WebConsole.Web.Util;
 
 

@@ -9,7 +9,6 @@ using ZenvoNor;
 using ZenvoNor.Model;
 
 using WebConsole.Business;
-using WebConsole.Web.Resources;
 using WebConsole.Web.Util;
 using WebConsole.Web.Validators;
 using WebConsole.Serialize;

@@ -6,7 +6,7 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using ZenvoNor.Model;
-using System.Web.DataVisualization.Charting;
+using System.Web.UI.DataVisualization.Charting;
 using System.Drawing.Imaging;
 using WebConsole.Web.Util;
 

@@ -9,7 +9,6 @@ using System.Web.UI.WebControls.WebParts;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using WebConsole.Perspective.Resource;
-using WebConsole.Perspective.Resource.Software;
 using WebConsole.Web.Util;
 using WebConsole.Serialize;
 

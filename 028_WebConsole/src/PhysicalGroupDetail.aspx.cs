@@ -4,7 +4,6 @@ using ZenvoNor;
 using ZenvoNor.Model;
 using WebConsole.Business;
 using WebConsole.Serialize;
-using WebConsole.Web.Resources;
 using WebConsole.Web.Util;
 using ZenvoNor.Task;
 using System.ServiceModel.Web;

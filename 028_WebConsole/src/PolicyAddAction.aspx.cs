@@ -12,7 +12,6 @@ using WebConsole.Serialize;
 using WebConsole.Web.Util;
 using ZenvoNor;
 using ZenvoNor.Model;
-using WebConsole.Messages;
 using System.Web.UI.DataVisualization.Charting;
 using WebConsole.Serialize.Chart;
 

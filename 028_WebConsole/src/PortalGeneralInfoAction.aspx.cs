@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using WebConsole.Business;
-using WebConsole.Manager;
 using WebConsole.Serialize;
 using WebConsole.Web.Util;
 using ZenvoNor;

@@ -2,7 +2,6 @@ using System;
 using WebConsole.Business;
 using WebConsole.Serialize;
 using ZenvoNor.Model;
-using WebConsole.Web.Resources;
 using WebConsole.Web.Util;
 
 public partial class Resource_Machine_ResourceGroupSetting : SSCPage

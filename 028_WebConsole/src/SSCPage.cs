@@ -74,7 +74,7 @@ public class SSCPage : System.Web.UI.Page
     /// <summary>
     /// Turns unhandled page exceptions into a JSON error response with status 500.
     /// </summary>
-    public void Page_Error(object sender, EventArgs e)
+    protected virtual void Page_Error(object sender, EventArgs e)
     {
         Exception ex = Server.GetLastError();
         if (ex == null)

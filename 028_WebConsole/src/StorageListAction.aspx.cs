@@ -20,7 +20,7 @@ using log4net;
 
 // Page for StorageList 
 
-public partial class Resource_Storage_Action_StorageListAction : WebConsole.Web.SSCPage
+public partial class Resource_Storage_Action_StorageListAction : SSCPage
 {
     #region Class
 

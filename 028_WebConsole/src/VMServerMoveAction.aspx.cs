@@ -14,7 +14,6 @@ using WebConsole.Business;
 using WebConsole.Serialize;
 using WebConsole.Web.Util;
 using System.ServiceModel;
-using WebConsole.Spring;
 using WebConsole.Perspective.Common;
 using log4net;
 using log4net.Core;

@@ -14,7 +14,6 @@ using WebConsole.Web.Util;
 using ZenvoNor;
 using WebConsole.Perspective.Common;
 using ZenvoNor.DataAccess;
-using WebConsole.Spring;
 using log4net;
 using log4net.Core;
 

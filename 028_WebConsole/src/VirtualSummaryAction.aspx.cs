@@ -12,7 +12,6 @@ using WebConsole.Web.Util;
 using WebConsole.Serialize;
 using ZenvoNor;
 using WebConsole.Perspective.Common;
-using WebConsole.Spring;
 using ZenvoNor.DataAccess;
 using log4net;
 

@@ -10,10 +10,14 @@ using Xunit;
 
 namespace WebConsole.Tests
 {
-    /// <summary>Starts the site (028_WebConsole/site) on 127.0.0.1 through the xsp4 stand-in.</summary>
+    /// <summary>
+    /// Starts a copy of the site (028_WebConsole/site) on 127.0.0.1 through the xsp4 stand-in, its
+    /// management-server address moved to a port where nothing listens.
+    /// </summary>
     public sealed class SiteFixture : IDisposable
     {
         private readonly Process host;
+        private readonly string site;
         public readonly string BaseUrl;
 
         public SiteFixture()
@@ -23,11 +27,11 @@ namespace WebConsole.Tests
             {
                 dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
             }
-            string site = Path.Combine(dir, "028_WebConsole", "site");
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            site = Path.Combine(Path.GetTempPath(), "webconsole-site-" + Guid.NewGuid().ToString("N"));
+            Copy(Path.Combine(dir, "028_WebConsole", "site"), site);
+            string config = Path.Combine(site, "web.config");
+            File.WriteAllText(config, File.ReadAllText(config).Replace("127.0.0.1:8732", "127.0.0.1:" + FreePort()));
+            int port = FreePort();
             string webHost = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "WebHost.exe");
             host = Process.Start(new ProcessStartInfo("mono", "\"" + webHost + "\" " + port + " \"" + site + "\"")
             {
@@ -37,6 +41,31 @@ namespace WebConsole.Tests
             });
             host.StandardOutput.ReadLine();
             BaseUrl = "http://127.0.0.1:" + port + "/";
+        }
+
+        private static int FreePort()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
+        }
+
+        private static void Copy(string from, string to)
+        {
+            Directory.CreateDirectory(to);
+            foreach (string file in Directory.GetFiles(from))
+            {
+                File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
+            }
+            foreach (string sub in Directory.GetDirectories(from))
+            {
+                if (Path.GetFileName(sub) != "App_Data")
+                {
+                    Copy(sub, Path.Combine(to, Path.GetFileName(sub)));
+                }
+            }
         }
 
         public HttpWebResponse Get(string path, CookieContainer cookies)
@@ -56,7 +85,8 @@ namespace WebConsole.Tests
 
         public void Dispose()
         {
-            try { host.Kill(); } catch (InvalidOperationException) { }
+            try { host.Kill(); host.WaitForExit(); } catch (InvalidOperationException) { }
+            try { Directory.Delete(site, true); } catch (IOException) { }
         }
     }
 
@@ -80,7 +110,7 @@ namespace WebConsole.Tests
         [Fact]
         public void Login_WithTheManagementServerDown_AnswersTheErrorAndItsCauseAsJson()
         {
-            // No management server listens at the address web.config names, so the log-on call fails.
+            // No management server listens at the address the site's web.config names, so the log-on call fails.
             HttpWebResponse response = site.Get("Login.aspx?action=login&userName=admin&password=secret", new CookieContainer());
             Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
             object[] errors = (object[])new JavaScriptSerializer().DeserializeObject(Body(response));

@@ -1,0 +1,50 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.IO;
+using ZenvoNor;
+using ZenvoNor.DataAccess;
+using ZenvoNor.Model;
+using ZenvoNor.UniversalConnector;
+namespace WebConsole.Business
+{
+    /// <summary>The group, host and pool operations the pages call, through SSCUtility.GetManagerByType.</summary>
+    public interface IGroupManager
+    {
+        string AssignResource(System.Guid serverGroupIdentifier, System.Guid machineIdentifier, System.Guid serverDefinitionIdentifier, bool isSoftwareInstall, System.Guid resourcePoolId, bool operationFlag);
+        string ChangeResourceGroup(System.Guid sourceServerGroupIdentifier, System.Guid destinationServerGroupIdentifier, System.Guid machineIdentifier);
+        bool CheckOperationAuthority(ZenvoNor.UniversalConnector.PrivilegeKeyword[] keywordList);
+        void CreateHost(System.Guid groupId, ZenvoNor.Model.ServerDefinition host, int hostCount, ZenvoNor.Model.IpAddressDefinition ipAddressDefinition, string tag);
+        void DeleteGroup(System.Guid serverGroupIdentifier);
+        string DeleteResourceFromPool(System.Guid serverGroupIdentifier, System.Collections.Generic.KeyValuePair<System.Guid, System.Guid>[] targetList);
+        void DeleteServerDefinition(System.Guid serverDefinitionIdentifier);
+        System.Collections.Generic.Dictionary<ZenvoNor.Model.ServerDefinition, ZenvoNor.Model.MachineDetail> EnumerateHostDetailByGroupId(System.Guid groupIdentifier);
+        ZenvoNor.UniversalConnector.HostDiskInformation[] EnumerateHostDiskSetting(System.Guid hostIdentifier, System.Guid modelIdentifier);
+        ZenvoNor.Model.LunSetting[] EnumerateLunSetting(System.Guid targetId);
+        ZenvoNor.UniversalConnector.VlanDetail[] EnumerateNetworkPool(System.Guid groupId);
+        ZenvoNor.Model.PolicyCollection EnumeratePolicyOfGroup(System.Guid groupIdentifier);
+        ZenvoNor.Model.MachineDetailCollection EnumeratePoolMachineDetailByServerGroupId(System.Guid serverGroupIdentifier, System.Guid resourcePoolId);
+        ZenvoNor.Model.ServerDefinitionCollection EnumerateServerDefinitionOfGroup(System.Guid serverGroupIdentifier);
+        ZenvoNor.UniversalConnector.HostDiskInformation[] EnumerateServerGroupDiskSetting(System.Guid serverGroupId);
+        ZenvoNor.Model.MachineDetailCollection EnumerateUnusedMachineDetail(System.Guid serverGroupIdentifier);
+        ServerGroup GetCategoryOrModelByPath(string fullPath);
+        ZenvoNor.UniversalConnector.HostDiskInformation GetHostDiskSettingByDiskVolumeId(System.Guid diskvolumeId, System.Guid hostId);
+        ZenvoNor.Model.MonitoringProfile GetMonitoringProfile(ZenvoNor.ElementType type, System.Guid targetId);
+        ZenvoNor.UniversalConnector.HostDiskInformation GetServerGroupDiskSettingByDiskVolumeId(System.Guid diskvolumeId, System.Guid targetId);
+        string GetTagByHostId(System.Guid hostIdentifier);
+        string ModifyRunningMachine(System.Guid[] machineIds, ModifyMachineType modifyType, System.Collections.Generic.Dictionary<string, int> info);
+        void MoveTreeNode(ZenvoNor.DataAccess.ViewType viewType, System.Guid targetIdentifier, System.Guid destinationIdentifier);
+        void MoveTreeNodes(ZenvoNor.DataAccess.ViewType viewType, System.Guid[] targetIdentifierList, System.Guid destinationIdentifier);
+        ZenvoNor.Model.ServerDefinition[] QueryHosts(System.Guid[] hostIds);
+        string ResetExecuteStatus(System.Guid[] machineIdentifierList);
+        string ResetHardwareStatus(System.Guid[] machineIdentifierList);
+        string ResourceToGroupPool(System.Guid serverGroupIdentifier, System.Guid[] machineIdentifierList);
+        System.Guid[] SetMaintenanceMode(System.Guid[] machineIdentifierList, MaintenanceStatus maintenanceStatus);
+        void SetTagByHostId(System.Guid hostIdentifier, string tag);
+        void UpdateHostDiskSetting(System.Guid hostIdentifier, ZenvoNor.UniversalConnector.HostDiskInformation[] hostDiskInformationList);
+        ZenvoNor.Model.LunSetting UpdateLunSetting(ZenvoNor.Model.LunSetting lunSetting);
+        void UpdateRunningMachineToPool(System.Guid serverGroupIdentifier, System.Guid machineIdentifier, bool sharedPool);
+        void UpdateServerDefinition(ZenvoNor.Model.ServerDefinition serverDefinition, bool updatePassword);
+        void UpdateServerGroupDiskSetting(System.Guid serverGroupId, ZenvoNor.UniversalConnector.HostDiskInformation[] hostDiskInformationList);
+    }
+}

@@ -1,0 +1,41 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.IO;
+using ZenvoNor;
+using ZenvoNor.DataAccess;
+using ZenvoNor.Model;
+using ZenvoNor.UniversalConnector;
+namespace WebConsole.Business
+{
+    /// <summary>The network device, VLAN and firewall operations the pages call, through SSCUtility.GetManagerByType.</summary>
+    public interface INetworkDeviceManager
+    {
+        string CollectFirewall();
+        object CreateFirewallProfile(ZenvoNor.Model.FirewallProfile firewallProfile);
+        ZenvoNor.Model.NetworkSetting CreateNetworkSetting(ZenvoNor.Model.NetworkSetting networkSetting, string tag);
+        string CreateVLAN(ZenvoNor.Model.DeviceVlan deviceVlan, ZenvoNor.Model.DevicePort[] portList, System.Guid switchIdentifier);
+        void DeleteLoadBalancerGroup(System.Guid[] loadBalancerGroupIdentifierList, System.Guid loadBalancerIdentifier);
+        string DeleteVLAN(System.Guid[] deviceVlanIdentifierList, System.Guid switchIdentifier);
+        ZenvoNor.UniversalConnector.LBRealServer[] EnumerateLBRealServer(System.Guid targetLbGroupId);
+        ZenvoNor.UniversalConnector.NetworkDetail[] EnumerateNetworkDetail(System.Guid groupId, bool isSync);
+        ZenvoNor.Model.NetworkDeviceCollection EnumerateNetworkDevice();
+        ZenvoNor.Model.DeviceVlanCollection EnumerateVLANBySwitchId(System.Guid switchIdentifier);
+        System.Collections.Generic.Dictionary<ZenvoNor.NetworkType, string[]> EnumerateVirtualNetworkNameByGroupInfo(System.Guid groupId, System.Guid hostId);
+        ZenvoNor.Model.NetworkDevice[] EnumerateVirtualSwitchByVMServerId(System.Guid vmsMachineId);
+        ZenvoNor.Model.VirtualTenantNetwork[] EnumerateVirtualTenantNetworkByControllerId(System.Guid controllerId);
+        ZenvoNor.Model.DeviceVlan[] EnumerateVlan();
+        string GetTagByNetworkId(System.Guid networkId);
+        ZenvoNor.Model.VirtualTenantNetworkInfo GetVirtualTenantNetworkInfo(System.Guid vtnId);
+        ZenvoNor.Model.FirewallProfile QueryFirewallProfile(System.Guid firewallProfileId);
+        ZenvoNor.Model.NetworkDeviceCollection QueryNetworkDevice(System.Guid[] networkDeviceIdentifierList);
+        ZenvoNor.Model.NetworkSetting QueryNetworkSetting(System.Guid networkId);
+        ZenvoNor.Model.DeviceVlan QueryVLAN(System.Guid vLANIdentifier);
+        void ReleaseFirewall(System.Guid[] networkDeviceIds);
+        string ReleaseLBRealServer(System.Guid lbGroupId, System.Guid[] targetIdList);
+        object UpdateFirewallProfile(ZenvoNor.Model.FirewallProfile firewallProfile);
+        void UpdateNetworkDevice(ZenvoNor.Model.NetworkDevice[] networkDevice, bool updatePassword);
+        ZenvoNor.Model.NetworkSetting UpdateNetworkSetting(ZenvoNor.Model.NetworkSetting networkSetting, string tag);
+        string UpdateVLAN(ZenvoNor.Model.DeviceVlan deviceVlan, ZenvoNor.Model.DevicePort[] portList, System.Guid switchIdentifier, ZenvoNor.Model.TrafficShapingPolicy trafficshappingPolicy);
+    }
+}
