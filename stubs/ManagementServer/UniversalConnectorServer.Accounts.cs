@@ -1,0 +1,209 @@
+// Part of the management-server stand-in: sign-in, user accounts (API keys included), roles and the licence.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.ServiceModel;
+using ZenvoNor;
+using ZenvoNor.Model;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
+
+namespace ManagementServer
+{
+    public partial class UniversalConnectorServer
+    {
+        /// <summary>The initial roles every installation starts with; an account names its roles in UsersRole01.. (as ZenvoNor.DataAccess.UserAccount writes them).</summary>
+        private static readonly Role[] InitRoles =
+        {
+            new Role { Identifier = new Guid("00000000-0000-0000-0000-000000000003"), Name = "Administrator", RoleType = RoleType.Administrator },
+            new Role { Identifier = new Guid("00000000-0000-0000-0000-000000000004"), Name = "Operator", RoleType = RoleType.Operator },
+            new Role { Identifier = new Guid("00000000-0000-0000-0000-000000000005"), Name = "Observer", RoleType = RoleType.Observer },
+        };
+
+        /// <summary>Signs in: the account's authority when the name and password match an enabled account, else Unknown. Records the sign-in.</summary>
+        public UserAccountType LogOn(string userName, string password, string clientInformation)
+        {
+            UserAccountType authority = UserAccountType.Unknown;
+            Change(t =>
+            {
+                Dao.UserAccount dao = t.GetDao<Dao.UserAccount>();
+                UserAccount account = dao.Enumerate().FirstOrDefault(a => a.Name == userName);
+                if (account == null || account.Disabled || ZenvoNor.Encoding.Decode(account.Password ?? string.Empty) != (password ?? string.Empty))
+                {
+                    return;
+                }
+                account.LoginDate = DateTime.Now;
+                account.LoginIPAddress = clientInformation;
+                dao.Update(account, false);
+                authority = account.Authority;
+            });
+            return authority;
+        }
+
+        public void LogOff()
+        {
+        }
+
+        public UserAccountCollection EnumerateUserAccount()
+        {
+            UserAccountCollection accounts = new UserAccountCollection();
+            accounts.AddRange(Read(t => t.GetDao<Dao.UserAccount>().Enumerate().ToList()));
+            return accounts;
+        }
+
+        public UserAccount QueryUserAccount(Guid userAccountIdentifier)
+        {
+            UserAccount account = Read(t => t.GetDao<Dao.UserAccount>().Read(userAccountIdentifier));
+            if (account == null)
+            {
+                throw NotFound("User account", userAccountIdentifier);
+            }
+            return account;
+        }
+
+        public UserAccount QueryUserAccountByName(string userName)
+        {
+            UserAccount account = Read(t => t.GetDao<Dao.UserAccount>().Enumerate().FirstOrDefault(a => a.Name == userName));
+            if (account == null)
+            {
+                throw NotFound("User account", userName);
+            }
+            return account;
+        }
+
+        /// <summary>Creates the account with the role (none for Guid.Empty); the authority follows the role, the password is stored encoded.</summary>
+        public void CreateUserAccount(UserAccount user, Guid roleId)
+        {
+            if (Read(t => t.GetDao<Dao.UserAccount>().Enumerate().Any(a => string.Equals(a.Name, user.Name, StringComparison.OrdinalIgnoreCase))))
+            {
+                throw new FaultException<ArgumentException>(new ArgumentException("The user account already exists: " + user.Name), "The user account already exists: " + user.Name);
+            }
+            Dictionary<string, Dictionary<Guid, UserAccountType>> roles = null;
+            if (roleId != Guid.Empty)
+            {
+                Role role = InitRoles.FirstOrDefault(r => r.Identifier == roleId);
+                if (role == null)
+                {
+                    throw NotFound("Role", roleId);
+                }
+                user.Authority = role.RoleType == RoleType.Administrator ? UserAccountType.Administrators
+                    : role.RoleType == RoleType.Operator ? UserAccountType.Operators : UserAccountType.Users;
+                roles = new Dictionary<string, Dictionary<Guid, UserAccountType>> { { roleId.ToString(), new Dictionary<Guid, UserAccountType>() } };
+            }
+            user.Password = ZenvoNor.Encoding.Encode(user.Password ?? string.Empty);
+            ZenvoNor.DataAccess.UserAccount.CreateUserAccount(user, roles);
+        }
+
+        /// <summary>Writes the account (its password only when updatePassword); the roles replace the account's roles when given.</summary>
+        public void UpdateUserAccount(UserAccount userAccount, Dictionary<string, Dictionary<Guid, UserAccountType>> roles, bool updatePassword)
+        {
+            Change(t =>
+            {
+                Dao.UserAccount dao = t.GetDao<Dao.UserAccount>();
+                UserAccount stored = dao.Read(userAccount.Identifier);
+                if (stored == null)
+                {
+                    throw NotFound("User account", userAccount.Identifier);
+                }
+                if (roles != null)
+                {
+                    int column = 1;
+                    for (; column <= 30; column++)
+                    {
+                        userAccount.ExtendedParameters["UsersRole" + column.ToString("d2")] = "";
+                    }
+                    column = 1;
+                    foreach (string role in roles.Keys)
+                    {
+                        userAccount.ExtendedParameters["UsersRole" + (column++).ToString("d2")] = role;
+                    }
+                }
+                if (updatePassword)
+                {
+                    userAccount.Password = ZenvoNor.Encoding.Encode(userAccount.Password ?? string.Empty);
+                }
+                dao.Update(userAccount, updatePassword);
+            });
+        }
+
+        public void DeleteUserAccount(Guid userId)
+        {
+            Change(t =>
+            {
+                if (t.GetDao<Dao.UserAccount>().Delete(userId) == 0)
+                {
+                    throw NotFound("User account", userId);
+                }
+            });
+        }
+
+        /// <summary>Changes the password when the old one matches.</summary>
+        public void ChangeUserPassword(string userName, string oldPass, string newPass)
+        {
+            Change(t =>
+            {
+                Dao.UserAccount dao = t.GetDao<Dao.UserAccount>();
+                UserAccount account = dao.Enumerate().FirstOrDefault(a => a.Name == userName);
+                if (account == null || ZenvoNor.Encoding.Decode(account.Password ?? string.Empty) != (oldPass ?? string.Empty))
+                {
+                    throw NotFound("User account with that password", userName);
+                }
+                account.Password = ZenvoNor.Encoding.Encode(newPass ?? string.Empty);
+                dao.Update(account, true);
+            });
+        }
+
+        public Role[] EnumerateInitRole(string culture)
+        {
+            return InitRoles;
+        }
+
+        public Role[] EnumerateRole(string culture)
+        {
+            return InitRoles;
+        }
+
+        /// <summary>The roles the account names in its UsersRole columns.</summary>
+        public Role[] EnumerateAllRoleByUserId(Guid userId, string culture)
+        {
+            UserAccount account = QueryUserAccount(userId);
+            return InitRoles.Where(r => account.ExtendedParameters.Values.Contains(r.Identifier.ToString())).ToArray();
+        }
+
+        /// <summary>No licence is registered here and no key is accepted: the summary is the unlicensed one.</summary>
+        public License GetLicenseSummary()
+        {
+            return new License
+            {
+                IsValid = false,
+                HWInfo = new Dictionary<HardwareLicense, LicenseHW>(),
+                OSInfo = new Dictionary<OperatingSystemType, LicenseOS>(),
+            };
+        }
+
+        public License[] EnumerateLicense()
+        {
+            return new License[0];
+        }
+
+        public void AddLicense(string licenseKey)
+        {
+            throw LicenceRefused();
+        }
+
+        public void AddLicenseKeys(string[] licenseKeys)
+        {
+            throw LicenceRefused();
+        }
+
+        public void DeleteLicense(string licenseKey)
+        {
+            throw NotFound("Licence", licenseKey);
+        }
+
+        private static Exception LicenceRefused()
+        {
+            ArgumentException argument = new ArgumentException("The licence key is not valid.");
+            return new FaultException<ArgumentException>(argument, argument.Message);
+        }
+    }
+}

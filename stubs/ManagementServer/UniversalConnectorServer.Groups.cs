@@ -1,0 +1,198 @@
+// Part of the management-server stand-in: the operation groups (TBL_ServerGroup) and their tree.
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.ServiceModel;
+using ZenvoNor;
+using ZenvoNor.DataAccess;
+using ZenvoNor.Model;
+using ZenvoNor.UniversalConnector;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
+using Transaction = ZenvoNor.ConfigurationManagement.Transaction;
+
+namespace ManagementServer
+{
+    public partial class UniversalConnectorServer
+    {
+        private static ServerGroup ReadGroup(Transaction t, Guid id)
+        {
+            ServerGroup group = t.GetDao<Dao.ServerGroup>().Read(id);
+            if (group == null)
+            {
+                throw NotFound("Group", id);
+            }
+            return group;
+        }
+
+        private static void CheckName(Transaction t, ServerGroup group)
+        {
+            if (string.IsNullOrEmpty(group.Name))
+            {
+                throw new FaultException<ArgumentException>(new ArgumentException("A group needs a name."), "A group needs a name.");
+            }
+            if (t.GetDao<Dao.ServerGroup>().Enumerate().Any(g => g.ParentGroupId == group.ParentGroupId && g.Identifier != group.Identifier && string.Equals(g.Name, group.Name, StringComparison.OrdinalIgnoreCase)))
+            {
+                string message = "A group of that name already exists there: " + group.Name;
+                throw new FaultException<ArgumentException>(new ArgumentException(message), message);
+            }
+        }
+
+        /// <summary>Creates the group under its parent (a top group when ParentGroupId is empty); the name is unique among its siblings.</summary>
+        public void CreateGroup(ServerGroup serverGroup)
+        {
+            Change(t =>
+            {
+                if (serverGroup.ParentGroupId != Guid.Empty)
+                {
+                    ReadGroup(t, serverGroup.ParentGroupId);
+                }
+                CheckName(t, serverGroup);
+                t.GetDao<Dao.ServerGroup>().Create(serverGroup);
+            });
+        }
+
+        /// <summary>Creates the group and, below it, its default model.</summary>
+        public void CreateGroupAndModel(ServerGroup group, ServerGroup defaultModel)
+        {
+            Change(t =>
+            {
+                CheckName(t, group);
+                t.GetDao<Dao.ServerGroup>().Create(group);
+                if (defaultModel != null)
+                {
+                    defaultModel.ParentGroupId = group.Identifier;
+                    t.GetDao<Dao.ServerGroup>().Create(defaultModel);
+                }
+            });
+        }
+
+        /// <summary>Writes the group; its default password stays unless updatePassword.</summary>
+        public void UpdateGroup(ServerGroup serverGroup, bool updatePassword)
+        {
+            Change(t =>
+            {
+                ServerGroup stored = ReadGroup(t, serverGroup.Identifier);
+                if (!updatePassword)
+                {
+                    serverGroup.DefaultPassword = stored.DefaultPassword;
+                }
+                CheckName(t, serverGroup);
+                t.GetDao<Dao.ServerGroup>().Update(serverGroup);
+            });
+        }
+
+        /// <summary>Deletes the group; one that still holds groups or hosts is in use and stays.</summary>
+        public void DeleteGroup(Guid serverGroupIdentifier)
+        {
+            Change(t =>
+            {
+                Dao.ServerGroup dao = t.GetDao<Dao.ServerGroup>();
+                ServerGroup group = ReadGroup(t, serverGroupIdentifier);
+                if (dao.Enumerate(group).Any() || t.GetDao<Dao.ServerDefinition>().Enumerate(group).Any())
+                {
+                    throw new FaultException(string.Format("The group {0} still holds groups or hosts.", group.Name));
+                }
+                dao.Delete(group);
+            });
+        }
+
+        public ServerGroup QueryGroup(Guid serverGroupIdentifier)
+        {
+            return Read(t => ReadGroup(t, serverGroupIdentifier));
+        }
+
+        /// <summary>The group at the path ("Top\Sub\...", "/" also separates) of the group view.</summary>
+        public ServerGroup QueryGroupByPath(ViewType viewType, string groupPath)
+        {
+            if (viewType != ViewType.GroupView)
+            {
+                throw Unserved("QueryGroupByPath outside the group view");
+            }
+            return Read(t =>
+            {
+                List<ServerGroup> groups = t.GetDao<Dao.ServerGroup>().Enumerate().ToList();
+                ServerGroup current = null;
+                foreach (string name in (groupPath ?? string.Empty).Split(new[] { '\\', '/' }, StringSplitOptions.RemoveEmptyEntries))
+                {
+                    Guid parent = current == null ? Guid.Empty : current.Identifier;
+                    current = groups.FirstOrDefault(g => g.ParentGroupId == parent && string.Equals(g.Name, name, StringComparison.OrdinalIgnoreCase));
+                    if (current == null)
+                    {
+                        break;
+                    }
+                }
+                if (current == null)
+                {
+                    throw NotFound("Group", groupPath);
+                }
+                return current;
+            });
+        }
+
+        public ServerGroupCollection EnumerateSubgroup(Guid serverGroupIdentifier)
+        {
+            return Read(t =>
+            {
+                ServerGroupCollection groups = new ServerGroupCollection();
+                groups.AddRange(t.GetDao<Dao.ServerGroup>().Enumerate(ReadGroup(t, serverGroupIdentifier)));
+                return groups;
+            });
+        }
+
+        public ServerGroupCollection EnumerateGroupTop()
+        {
+            ServerGroupCollection groups = new ServerGroupCollection();
+            groups.AddRange(Read(t => t.GetDao<Dao.ServerGroup>().Enumerate().Where(g => g.ParentGroupId == Guid.Empty).ToList()));
+            return groups;
+        }
+
+        public string GetGroupFullPath(Guid serverGroupIdentifier)
+        {
+            return Read(t => t.GetDao<Dao.ServerGroup>().GetFullPath(ReadGroup(t, serverGroupIdentifier)));
+        }
+
+        /// <summary>The parent group, or null for a top group.</summary>
+        public ServerGroup GetParentGroup(Guid serverGroupIdentifier)
+        {
+            return Read(t =>
+            {
+                ServerGroup group = ReadGroup(t, serverGroupIdentifier);
+                return group.ParentGroupId == Guid.Empty ? null : ReadGroup(t, group.ParentGroupId);
+            });
+        }
+
+        public ReadOnlyCollection<GroupInfo> GetGroupList()
+        {
+            return Read(t => t.GetDao<Dao.ServerGroup>().Enumerate()
+                .Select(g => new GroupInfo { Identifier = g.Identifier, Name = t.GetDao<Dao.ServerGroup>().GetFullPath(g) }).ToList().AsReadOnly());
+        }
+
+        /// <summary>The group view's tree: every group under its parent, every host under its group.</summary>
+        public TreeNodeItem[] EnumerateTreeNodeItemAll(ViewType viewType)
+        {
+            if (viewType != ViewType.GroupView)
+            {
+                throw Unserved("EnumerateTreeNodeItemAll outside the group view");
+            }
+            return Read(t =>
+            {
+                List<TreeNodeItem> items = t.GetDao<Dao.ServerGroup>().Enumerate()
+                    .Select(g => new TreeNodeItem(g.ParentGroupId, g.Name, g.Identifier, g.Description, g.Type, g.SubType, null)).ToList();
+                items.AddRange(t.GetDao<Dao.ServerDefinition>().Enumerate()
+                    .Select(d => new TreeNodeItem(d.OwnerGroupId, d.HostName, d.Identifier, d.Description, MachineType.None, MachineSubType.None, SummaryStatus.Normal)));
+                return items.ToArray();
+            });
+        }
+
+        public TreeNodeItem[] EnumerateTreeNodeItemTop(ViewType viewType)
+        {
+            return EnumerateTreeNodeItemAll(viewType).Where(i => i.ParentId == Guid.Empty).ToArray();
+        }
+
+        public TreeNodeItem[] EnumerateChildTreeNodeItem(ViewType viewType, Guid targetIdentifier)
+        {
+            return EnumerateTreeNodeItemAll(viewType).Where(i => i.ParentId == targetIdentifier).ToArray();
+        }
+    }
+}

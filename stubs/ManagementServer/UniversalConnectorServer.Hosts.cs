@@ -1,0 +1,164 @@
+// Part of the management-server stand-in: the hosts of the groups (TBL_ServerDefinition) and the machines (TBL_Machine).
+using System;
+using System.Linq;
+using System.ServiceModel;
+using ZenvoNor;
+using ZenvoNor.Model;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
+using Transaction = ZenvoNor.ConfigurationManagement.Transaction;
+
+namespace ManagementServer
+{
+    public partial class UniversalConnectorServer
+    {
+        private static ServerDefinition ReadHost(Transaction t, Guid id)
+        {
+            ServerDefinition host = t.GetDao<Dao.ServerDefinition>().Read(id);
+            if (host == null)
+            {
+                throw NotFound("Host", id);
+            }
+            return host;
+        }
+
+        private static Machine ReadMachine(Transaction t, Guid id)
+        {
+            Machine machine = t.GetDao<Dao.Machine>().Read(id);
+            if (machine == null)
+            {
+                throw NotFound("Machine", id);
+            }
+            return machine;
+        }
+
+        public ServerDefinitionCollection EnumerateServerDefinition()
+        {
+            ServerDefinitionCollection hosts = new ServerDefinitionCollection();
+            hosts.AddRange(Read(t => t.GetDao<Dao.ServerDefinition>().Enumerate().ToList()));
+            return hosts;
+        }
+
+        public ServerDefinitionCollection EnumerateServerDefinitionOfGroup(Guid serverGroupIdentifier)
+        {
+            return Read(t =>
+            {
+                ServerDefinitionCollection hosts = new ServerDefinitionCollection();
+                hosts.AddRange(t.GetDao<Dao.ServerDefinition>().Enumerate(ReadGroup(t, serverGroupIdentifier)));
+                return hosts;
+            });
+        }
+
+        public ServerDefinition QueryServerDefinition(Guid serverDefinitionIdentifier)
+        {
+            return Read(t => ReadHost(t, serverDefinitionIdentifier));
+        }
+
+        /// <summary>
+        /// Defines hostCount hosts in the group from the model (the host name numbered from 1 when
+        /// more than one); a host name is unique in its group.
+        /// </summary>
+        public void CreateHost(Guid groupId, ServerDefinition host, int hostCount, IpAddressDefinition ipAddressDefinition, string tag)
+        {
+            Change(t =>
+            {
+                Dao.ServerDefinition dao = t.GetDao<Dao.ServerDefinition>();
+                ServerGroup group = ReadGroup(t, groupId);
+                int count = Math.Max(hostCount, 1);
+                for (int index = 1; index <= count; index++)
+                {
+                    ServerDefinition created = new ServerDefinition();
+                    created.Copy(host);
+                    created.Identifier = Guid.Empty;
+                    created.OwnerGroupId = group.Identifier;
+                    created.HostName = count == 1 ? host.HostName : host.HostName + index;
+                    if (dao.Find(group, created.HostName).Any())
+                    {
+                        string message = "A host of that name already exists in the group: " + created.HostName;
+                        throw new FaultException<ArgumentException>(new ArgumentException(message), message);
+                    }
+                    dao.Create(created);
+                }
+            });
+        }
+
+        public void UpdateServerDefinition(ServerDefinition serverDefinition, bool updatePassword)
+        {
+            Change(t =>
+            {
+                ReadHost(t, serverDefinition.Identifier);
+                t.GetDao<Dao.ServerDefinition>().Update(serverDefinition, updatePassword);
+            });
+        }
+
+        /// <summary>Deletes the host; one a machine runs as is in use and stays.</summary>
+        public void DeleteServerDefinition(Guid serverDefinitionIdentifier)
+        {
+            Change(t =>
+            {
+                ServerDefinition host = ReadHost(t, serverDefinitionIdentifier);
+                if (host.MachineId != Guid.Empty)
+                {
+                    throw new FaultException(string.Format("A machine still runs as the host {0}.", host.HostName));
+                }
+                t.GetDao<Dao.ServerDefinition>().Delete(host);
+            });
+        }
+
+        /// <summary>The host the machine runs as, or null.</summary>
+        public ServerDefinition GetServerDefinitionByMachineId(Guid machineIdentifier)
+        {
+            return Read(t => t.GetDao<Dao.ServerDefinition>().Read(ReadMachine(t, machineIdentifier)));
+        }
+
+        /// <summary>The machine that runs as the host, or null.</summary>
+        public Machine GetMachineByServerDefinitionId(Guid serverDefinitionIdentifier)
+        {
+            return Read(t =>
+            {
+                ServerDefinition host = ReadHost(t, serverDefinitionIdentifier);
+                return host.MachineId == Guid.Empty ? null : t.GetDao<Dao.Machine>().Read(host.MachineId);
+            });
+        }
+
+        public ServerGroup GetGroupByServerDefinitionId(Guid serverDefinitionIdentifier)
+        {
+            return Read(t => ReadGroup(t, ReadHost(t, serverDefinitionIdentifier).OwnerGroupId));
+        }
+
+        public Machine QueryMachine(Guid machineIdentifier)
+        {
+            return Read(t => ReadMachine(t, machineIdentifier));
+        }
+
+        public MachineCollection EnumerateMachine()
+        {
+            MachineCollection machines = new MachineCollection();
+            machines.AddRange(Read(t => t.GetDao<Dao.Machine>().Enumerate().ToList()));
+            return machines;
+        }
+
+        public MachineCollection EnumerateRunningMachineByServerGroupId(Guid serverGroupIdentifier)
+        {
+            return Read(t =>
+            {
+                MachineCollection machines = new MachineCollection();
+                machines.AddRange(t.GetDao<Dao.Machine>().EnumerateRunning(ReadGroup(t, serverGroupIdentifier)));
+                return machines;
+            });
+        }
+
+        /// <summary>Sets the machines' managed status.</summary>
+        public void ChangeMachinesManagedStatus(Guid[] machineIds, Guid physicalGroupId, ManagedStatus managedStatus)
+        {
+            Change(t =>
+            {
+                foreach (Guid id in machineIds ?? new Guid[0])
+                {
+                    Machine machine = ReadMachine(t, id);
+                    machine.ManagedStatus = managedStatus;
+                    t.GetDao<Dao.Machine>().Update(machine);
+                }
+            });
+        }
+    }
+}

@@ -1,0 +1,48 @@
+// Part of the management-server stand-in: the operations it serves, on the configuration database
+// pvminf through the Dao layer of ZenvoNor.ConfigurationManagement (the files UniversalConnectorServer.*.cs).
+using System;
+using System.ServiceModel;
+using ZenvoNor.ConfigurationManagement;
+
+namespace ManagementServer
+{
+    /// <summary>
+    /// The served operations of IUniversalConnectorServer: each public method stands for the
+    /// operation of the same name and signature (ServiceType joins them), reads and writes the
+    /// configuration database in one unit of work and commits what it changed.
+    /// </summary>
+    public partial class UniversalConnectorServer
+    {
+        /// <summary>The fault of an operation the stand-in does not serve.</summary>
+        protected static Exception Unserved(string operation)
+        {
+            return new FaultException(string.Format("The management-server stand-in does not serve {0}.", operation));
+        }
+
+        /// <summary>The fault of an argument that names nothing (callers catch it as FaultException&lt;ArgumentException&gt;).</summary>
+        protected static Exception NotFound(string what, object name)
+        {
+            ArgumentException argument = new ArgumentException(string.Format("{0} was not found: {1}", what, name));
+            return new FaultException<ArgumentException>(argument, argument.Message);
+        }
+
+        /// <summary>Runs a read in its own unit of work.</summary>
+        protected static T Read<T>(Func<Transaction, T> read)
+        {
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                return read(transaction);
+            }
+        }
+
+        /// <summary>Runs a change in its own unit of work and commits it.</summary>
+        protected static void Change(Action<Transaction> change)
+        {
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                change(transaction);
+                transaction.Commit();
+            }
+        }
+    }
+}
