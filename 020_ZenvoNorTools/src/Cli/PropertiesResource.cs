@@ -1,10 +1,21 @@
 namespace ZenvoNor.Tools.Properties
 {
     /// <summary>
-    /// The messages of ZenvoNor.Tools.Util.Resource under the name Properties.Resource, which
-    /// some commands use.
+    /// The messages of ZenvoNor.Tools.Resource under the name Properties.Resource, which some
+    /// commands use.
     /// </summary>
-    internal class Resource : ZenvoNor.Tools.Util.Resource
+    internal class Resource : ZenvoNor.Tools.Resource
+    {
+    }
+}
+
+namespace ZenvoNor.Tools.Util
+{
+    /// <summary>
+    /// The messages of ZenvoNor.Tools.Resource under the name Util.Resource, which some commands
+    /// use.
+    /// </summary>
+    internal class Resource : ZenvoNor.Tools.Resource
     {
     }
 }

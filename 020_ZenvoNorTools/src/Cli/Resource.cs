@@ -1,7 +1,7 @@
 using System.Globalization;
 using System.Resources;
 
-namespace ZenvoNor.Tools.Util
+namespace ZenvoNor.Tools
 {
     /// <summary>
     /// The command line's messages, command help (COMMAND*) and descriptions (Target*), from
@@ -21,7 +21,7 @@ namespace ZenvoNor.Tools.Util
             {
                 if (resourceManager == null)
                 {
-                    resourceManager = new ResourceManager("ZenvoNor.Tools.Util.Resource", typeof(Resource).Assembly);
+                    resourceManager = new ResourceManager("ZenvoNor.Tools.Resource", typeof(Resource).Assembly);
                 }
                 return resourceManager;
             }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ZenvoNor.Common.Utility;
 
 namespace ZenvoNor.Tools.Control
 {

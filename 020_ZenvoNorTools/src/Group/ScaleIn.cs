@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using ZenvoNor.Common;
-using ZenvoNor.Control.Manager;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using ZenvoNor.Tools;

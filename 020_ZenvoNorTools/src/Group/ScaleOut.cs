@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using ZenvoNor.Control.Manager;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using ZenvoNor.Tools;

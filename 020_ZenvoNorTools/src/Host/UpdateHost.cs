@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using ZenvoNor.Controller;
 using ZenvoNor.Model;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Tools.Util;

@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Security;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
-using ZenvoNor.Model.ServerGroup;
 using ZenvoNor.Tools.Util;
 using ZenvoNor.UniversalConnector;
 

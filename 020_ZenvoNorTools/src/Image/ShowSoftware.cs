@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ZenvoNor.Controller;
 using ZenvoNor.Model;
 using ZenvoNor.Tools.Util;
 

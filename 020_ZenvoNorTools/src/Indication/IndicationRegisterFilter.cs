@@ -1,5 +1,3 @@
-using ZenvoNor.Event;
-using ZenvoNor.Mgr.NotificationClient;
 
 namespace ZenvoNor.Tools.Indication
 {

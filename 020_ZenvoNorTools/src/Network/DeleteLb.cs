@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
-using ZenvoNor.Tools.CommandDefinition;
 using ZenvoNor.Tools.Util;
 using System.Collections.Generic;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using System.IO;
-using ZenvoNor.Proxy.UniversalConnector;
 using ZenvoNor.Tools.Util;
 using ZenvoNor.UniversalConnector;
 using ZenvoNor.Model;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using ZenvoNor;
 using ZenvoNor.Model;
-using ZenvoNor.Tools.Resources;
 using Proxy = global::UniversalConnectorServerClient;
 
 namespace ZenvoNor.Tools.Storage

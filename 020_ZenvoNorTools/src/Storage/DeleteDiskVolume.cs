@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using ZenvoNor;
 using ZenvoNor.Model;
-using ZenvoNor.Tools.Resources;
 using Proxy = global::UniversalConnectorServerClient;
 
 namespace ZenvoNor.Tools.Storage

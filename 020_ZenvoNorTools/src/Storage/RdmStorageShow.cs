@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using ZenvoNor.DataAccess;
 using System.Globalization;
 using ZenvoNor;
-using ZenvoNor.Tools.Resources;
 using ZenvoNor.Tools.Util;
 using ZenvoNor.Model;
 using ZenvoNor.Tools;

@@ -2,11 +2,8 @@ using System;
 
 
 using System.Globalization;
-using Caltetix.Hpc.Bss.Provisioning.Tools.Util;
 using ZenvoNor.Tools.Util;
 using ZenvoNor.Model;
-using ZenvoNor.Tools.Monitoring;
-using ZenvoNor.Tools.Dumping;
 namespace ZenvoNor.Tools.Storage
 {
     /// <summary>

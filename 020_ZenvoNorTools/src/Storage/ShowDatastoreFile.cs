@@ -3,7 +3,6 @@ using System.Linq;
 
 using System.Globalization;
 using System.ServiceModel.Security;
-using Caltetix.Hpc.Bss.Provisioning.Tools.Util;
 using ZenvoNor.Tools.Util;
 using ZenvoNor.Model;
 using ZenvoNor.UniversalConnector;

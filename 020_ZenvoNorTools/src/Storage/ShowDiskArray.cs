@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using System.Globalization;
-using Caltetix.Hpc.Bss.Provisioning.Tools.Util;
 using ZenvoNor.Tools.Util;
 using ZenvoNor.Model;
 

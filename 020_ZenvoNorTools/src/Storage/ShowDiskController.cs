@@ -5,10 +5,6 @@ using System.Linq;
 using ZenvoNor.Model;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Tools.Util;
-using ZenvoNor.ServiceModel;
-using ZenvoNor.Model.Notifications;
-using ZenvoNor.Model.Extensions;
-using ZenvoNor.Model.Storage;
 using ZenvoNor.Model.Operation.SolutionProcessing.Session;
 
 namespace ZenvoNor.Tools.Storage

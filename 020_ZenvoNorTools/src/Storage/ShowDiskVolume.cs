@@ -4,9 +4,6 @@ using System.Linq;
 using ZenvoNor.Tools.Util;
 using ZenvoNor.Model;
 using ZenvoNor.DataAccess;
-using ZenvoNor.ComponentPackManager;
-using ZenvoNor.Tools.ConfigurationReportTools;
-using ZenvoNor.Model.Logicals;
 
 namespace ZenvoNor.Tools.Storage
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using ZenvoNor.Model;
 using ZenvoNor.Common;
-using ZenvoNor.Common.Resources;
 using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.Storage

@@ -3,11 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 
 using ZenvoNor.DataAccess;
-using ZenvoNor.Events;
-using ZenvoNor.EventSubscribers;
 using ZenvoNor.Model;
-using ZenvoNor.Tools.Command;
-using ZenvoNor.Tools.Resources;
 using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.VM {

@@ -2,18 +2,15 @@ using System;
 using System.Collections.Generic;
 using ZenvoNor.Tools.Properties;
 using System.Xml.Serialization;
-using ZenvoNor.Logging;
 using ZenvoNor.Tools.Util;
 using ZenvoNor.Model;
 using System.ComponentModel;
 using System.Net;
 using System.Text.RegularExpressions;
 using System.Globalization;
-using ZenvoNor.Model.Discovery;
 using ZenvoNor.DataAccess;
 using ZenvoNor.UniversalConnector;
 using ZenvoNor.Common;
-using ZenvoNor.Tools.VM.Management;
 using System.Linq;
 
 namespace ZenvoNor.Tools.VM

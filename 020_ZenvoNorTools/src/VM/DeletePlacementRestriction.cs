@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using System.Globalization;
-using eForkW;
 using ZenvoNor.Model;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Tools.Util;

@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using eForkW;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Tools.Util;
 using ZenvoNor.Model;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ZenvoNor.DataAccess;
-using eForkW;
 using System.Globalization;
 using System.IO;
 using ZenvoNor.Tools.Util;

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using eForkW;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
-using ZenvoNor.DataAccess.Migration;
 using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.VM

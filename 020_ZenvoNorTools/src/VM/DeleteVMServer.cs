@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using ZenvoNor.DataAccess;
 using System.Globalization;
-using eForkW;
 using ZenvoNor.Model;
 
 namespace ZenvoNor.Tools.VM

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using ZenvoNor.Tools.Util;
 using System.Globalization;
-using eForkW;
 using ZenvoNor.DataAccess;
 
 namespace ZenvoNor.Tools.VM

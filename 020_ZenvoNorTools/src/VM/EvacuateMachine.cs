@@ -1,8 +1,6 @@
 using System;
 using System.Globalization;
 using System.Collections.Generic;
-using ZenvoNor.Controller;
-using ZenvoNor.Server.AccessLayer;
 using ZenvoNor.Model;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Tools.Util;

@@ -5,7 +5,6 @@ using ZenvoNor.Common;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Tools.Properties;
 using ZenvoNor.Tools.Util;
-using ZenvoNor.Tools.VM.Management;
 
 namespace ZenvoNor.Tools.VM
 {

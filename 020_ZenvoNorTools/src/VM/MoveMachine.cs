@@ -2,7 +2,6 @@ using System;
 using ZenvoNor.Model;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Tools.Util;
-using ZenvoNor.Tools.PerformanceManager;
 using System.ComponentModel;
 using System.Collections.ObjectModel;
 using System.Management;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
-using ZenvoNor.Model.Misc;
 using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.VM

@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
-using ZenvoNor.Model.Misc;
 using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.VM
