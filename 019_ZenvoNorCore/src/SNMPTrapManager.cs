@@ -1,4 +1,5 @@
 using System;
+using SystemProvisioning;
 using System.Collections.Generic;
 using System.Linq;
 using ZenvoNor;

@@ -1,4 +1,5 @@
 using System;
+using SystemProvisioning;
 using System.Collections.Generic;
 using System.Text;
 using PlugInBase;
@@ -214,7 +215,7 @@ namespace ZenvoNor.Core
         /// The OID and Index from the source pick a single value out of the bind list. A null value
         /// becomes an empty string and is not run through the regex.
         /// </summary>
-        private static object getVariableBindings(SNMPTrap args, REVendorSpecificDataSourceParameter source, Encoding enc)
+        private static object getVariableBindings(SNMPTrap args, REVendorSpecificDataSourceParameter source, System.Text.Encoding enc)
         {
             if (args.SnmpVarBindList[source.Oid][source.Index] == null)
             {

@@ -1,4 +1,5 @@
 using System;
+using SystemProvisioning;
 using System.Text;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,10 +7,11 @@ using System.Net;
 using ZenvoNor.Core;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement;
-using DataAccess = ZenvoNor.ConfigurationManagement.Dao;
 
 namespace ZenvoNor.Core
 {
+    using DataAccess = ZenvoNor.ConfigurationManagement.Dao;
+
     // ベンダ固有ルール
     class VendorSpecificRule
     {
@@ -21,7 +23,7 @@ namespace ZenvoNor.Core
         private Dictionary<string, REVendorSpecificDataSource> sources;
         private string enterprise;
         private int oidTrimNumber;
-        private Encoding encoding;
+        private System.Text.Encoding encoding;
         private string matchCmdbData;
         private string matchFormatString;
         private List<REVendorSpecificDataSourceParameter> matchParamList;
@@ -34,7 +36,7 @@ namespace ZenvoNor.Core
         /// <param name="enterprise">エンタープライズ</param>
         /// <param name="oidTrimNumber">OID切り上げ数</param>
         /// <param name="encoding">文字コード</param>
-        internal VendorSpecificRule(Dictionary<string, REVendorSpecificDataSource> sources, string enterprise, int oidTrimNumber, Encoding encoding, Dictionary<string, TrapEventDefinition> eventList,
+        internal VendorSpecificRule(Dictionary<string, REVendorSpecificDataSource> sources, string enterprise, int oidTrimNumber, System.Text.Encoding encoding, Dictionary<string, TrapEventDefinition> eventList,
                                     string matchCmdbData, string matchFormatString, List<REVendorSpecificDataSourceParameter> matchParamList)
         {
             // Each argument is stored as given, with no copy and no null check; sources must hold

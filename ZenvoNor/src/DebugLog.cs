@@ -11,6 +11,7 @@ namespace ZenvoNor
         PROCID_COM,
         WebConnector,
         PROC_ID_Provider_Common,
+        PROC_ID_EventManager,
         ReportDocument,
     }
 

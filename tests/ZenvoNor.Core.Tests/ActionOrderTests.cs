@@ -11,7 +11,7 @@ namespace ZenvoNor.Core.Tests
     /// The action catalogue as the server uses it: an action run as a job hands its parameters
     /// to the action, which reads them back; descriptions by culture.
     /// </summary>
-    [Collection("Job")]
+    [Collection("core")]
     public class ActionOrderTests
     {
         [Fact]

@@ -27,6 +27,27 @@ namespace ZenvoNor
         }
 
         /// <summary>
+        /// The four byte orders in which a machine's UUID may have been stored (as given; with its
+        /// first three fields byte-swapped, as a big-endian reading gives them; and both of these
+        /// for the bytes reversed), for the configuration DB's UUID lookups (the core's SNMP rules).
+        /// </summary>
+        public static System.Collections.Generic.List<Guid> CreateUuidList(byte[] uuid)
+        {
+            byte[] reversed = (byte[])uuid.Clone();
+            Array.Reverse(reversed);
+            return new System.Collections.Generic.List<Guid> { new Guid(uuid), new Guid(SwapUuidFields(uuid)), new Guid(reversed), new Guid(SwapUuidFields(reversed)) };
+        }
+
+        private static byte[] SwapUuidFields(byte[] uuid)
+        {
+            byte[] swapped = (byte[])uuid.Clone();
+            Array.Reverse(swapped, 0, 4);
+            Array.Reverse(swapped, 4, 2);
+            Array.Reverse(swapped, 6, 2);
+            return swapped;
+        }
+
+        /// <summary>
         /// The product's configuration directory: the ConfPath value under
         /// HKLM\SOFTWARE\CALTETIX\PVM, or the installed default when the value is missing.
         /// </summary>
