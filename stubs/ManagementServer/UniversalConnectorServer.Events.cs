@@ -1,0 +1,95 @@
+// Part of the management-server stand-in: the events it receives and their history (TBL_EventHistory).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using ZenvoNor;
+using ZenvoNor.Model;
+using ZenvoNor.UniversalConnector;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
+
+namespace ManagementServer
+{
+    public partial class UniversalConnectorServer
+    {
+        /// <summary>
+        /// Records each event in the history: accepted now, numbered in turn, its target the
+        /// group or host the sender names, its report id kept as the extended parameter DetailId.
+        /// </summary>
+        public void SendEvent(ResourceEventInformation[] resourceEventInformationList)
+        {
+            Change(t =>
+            {
+                Dao.EventHistory dao = t.GetDao<Dao.EventHistory>();
+                int number = dao.GetCount();
+                foreach (ResourceEventInformation information in resourceEventInformationList ?? new ResourceEventInformation[0])
+                {
+                    ResourceEventDetailInformation detail = information.Detail ?? new ResourceEventDetailInformation();
+                    EventHistory history = new EventHistory
+                    {
+                        AcceptDate = DateTime.Now,
+                        OccurredDate = detail.Time == DateTime.MinValue ? DateTime.Now : detail.Time,
+                        EventNumber = (++number).ToString("D8", CultureInfo.InvariantCulture),
+                        Message = string.Join(Environment.NewLine, detail.Messages ?? new string[0]),
+                        ProviderId = information.ProviderId,
+                        ProviderName = information.ManagerType.ToString(),
+                        ProviderType = (int)information.ManagerType,
+                        TargetId = information.MangerGuidOfPvm,
+                        TargetInformation = information.HostName ?? information.ServerGroupName,
+                    };
+                    if (detail.Id != null)
+                    {
+                        history.ExtendedParameters["DetailId"] = detail.Id;
+                    }
+                    dao.Create(history);
+                }
+            });
+        }
+
+        /// <summary>The events accepted up to baseDate, newest first, from the index on; only those of the targets when identifiers are given.</summary>
+        public EventHistory[] EnumerateEventHistory(DateTime baseDate, int index, EventFilter[] filterList, Guid[] identifierList)
+        {
+            if (filterList != null && filterList.Length > 0)
+            {
+                throw Unserved("EnumerateEventHistory with filters");
+            }
+            return Read(t => t.GetDao<Dao.EventHistory>().EnumerateByAcceptDate(baseDate, System.Data.SqlTypes.SqlDateTime.MinValue.Value, SortOrder.Descending)
+                .Where(e => identifierList == null || identifierList.Length == 0 || identifierList.Contains(e.TargetId))
+                .Skip(Math.Max(index, 0)).ToArray());
+        }
+
+        public EventHistory[] EnumerateEventHistoryOfTarget(Guid targetId, ElementType type)
+        {
+            return Read(t => t.GetDao<Dao.EventHistory>().Enumerate(targetId, type, Guid.Empty, SortOrder.Descending, int.MaxValue).ToArray());
+        }
+
+        public EventHistory GetEventHistoryByEventNumber(string eventNumber)
+        {
+            EventHistory history = Read(t => t.GetDao<Dao.EventHistory>().Enumerate().FirstOrDefault(e => e.EventNumber == eventNumber));
+            if (history == null)
+            {
+                throw NotFound("Event", eventNumber);
+            }
+            return history;
+        }
+
+        /// <summary>Marks each event confirmed or not.</summary>
+        public void UpdateEventConfirmed(KeyValuePair<Guid, bool>[] confirmed)
+        {
+            Change(t =>
+            {
+                Dao.EventHistory dao = t.GetDao<Dao.EventHistory>();
+                foreach (KeyValuePair<Guid, bool> entry in confirmed ?? new KeyValuePair<Guid, bool>[0])
+                {
+                    EventHistory history = dao.Read(entry.Key);
+                    if (history == null)
+                    {
+                        throw NotFound("Event", entry.Key);
+                    }
+                    history.Confirmed = entry.Value;
+                    dao.Update(history);
+                }
+            });
+        }
+    }
+}
