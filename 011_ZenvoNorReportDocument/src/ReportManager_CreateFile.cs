@@ -2120,7 +2120,7 @@ namespace ZenvoNor.ReportDocument
             Dao.DiskVolume diskVolumeDao = session.GetDao<Dao.DiskVolume>();
             Dao.DiskPartition diskPartitionDao = session.GetDao<Dao.DiskPartition>();
             int diskCount = 0;
-            int diskSizeMB = 0;
+            long diskSizeMB = 0;
             foreach (DiskVolume dv in diskVolumeDao.Enumerate(md.Machine))
             {
                 // Volumes on a disk array and RDM volumes are excluded. Each remaining volume
@@ -2424,7 +2424,7 @@ namespace ZenvoNor.ReportDocument
             // 最終ログ日時・最終ログメッセージ
             Dao.ManagementLogHistory managementLogHistoryDao = session.GetDao<Dao.ManagementLogHistory>();
             // The single newest management log entry supplies the last-log cells.
-            foreach (ManagementLogHistory ml in managementLogHistoryDao.Enumerate(md.Machine.Identifier, Model.ElementType.ServerInfo, Guid.Empty, Model.SortOrder.Descending, 1))
+            foreach (ManagementLogHistory ml in managementLogHistoryDao.Enumerate(md.Machine.Identifier, ElementType.ServerInfo, Guid.Empty, Model.SortOrder.Descending, 1))
             {
                 rowData.Add(CellData.New(this.ColumnKey.LastLogTime, ml.EntryDate));
                 rowData.Add(CellData.New(this.ColumnKey.LastLogMessage, ml.Message));

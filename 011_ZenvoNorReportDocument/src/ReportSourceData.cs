@@ -14,6 +14,7 @@ using DaoDiskPartition = ZenvoNor.ConfigurationManagement.Dao.DiskPartition;
 using DaoDatastoreSetting = ZenvoNor.ConfigurationManagement.Dao.DatastoreSetting;
 using DaoResourcePoolCompound = ZenvoNor.ConfigurationManagement.Dao.ResourcePoolCompound;
 using DaoMachineProfile = ZenvoNor.ConfigurationManagement.Dao.MachineProfile;
+using DiskPartitionType = ZenvoNor.DiskType;
 
 namespace ZenvoNor.ReportDocument
 {

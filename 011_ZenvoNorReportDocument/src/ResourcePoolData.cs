@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using MireZa.Performance;
 using ZenvoNor.Model;
@@ -13,6 +14,11 @@ namespace ZenvoNor.ReportDocument
     internal class ResourcePoolData : ISysmonTargetData
     {
         public ResourcePoolSummary Summary { get; private set; }
+
+        public Guid Id
+        {
+            get { return Summary.Id; }
+        }
 
         public string Name
         {

@@ -47,6 +47,9 @@ namespace ZenvoNor
         WG = WgStorage,
         IbStorage = 0x8000000,
         SxStorage = 0x10000000,
-        MxStorage = 0x20000000
+        MxStorage = 0x20000000,
+        // A partition's type as the report document (011) and the pool accounting (009) name it.
+        Datastore = DataStore,
+        Border = 0x40000000
     }
 }

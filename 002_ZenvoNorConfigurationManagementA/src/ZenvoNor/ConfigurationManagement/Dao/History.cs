@@ -111,10 +111,16 @@ namespace ZenvoNor.ConfigurationManagement.Dao
             return new Adapter.MachineAccessHistoryTableAdapters.TBL_MachineAccessHistoryTableAdapter(Session);
         }
 
-        /// <summary>The revisions of the machine.</summary>
-        public IEnumerable<Model.MachineAccessHistory> EnumerateAll(Guid machineId)
+        /// <summary>The revisions of the machine, newest first, under its identifier (011 reads the
+        /// newest).</summary>
+        public Dictionary<Guid, List<Model.MachineAccessHistoryDetail>> EnumerateAll(Guid machineId)
         {
-            return Query("MachineId = @p0 ORDER BY Revision", machineId);
+            var details = new List<Model.MachineAccessHistoryDetail>();
+            foreach (Model.MachineAccessHistory history in Query("MachineId = @p0 ORDER BY Revision DESC", machineId))
+            {
+                details.Add(new Model.MachineAccessHistoryDetail { MachineAccessHistory = history });
+            }
+            return new Dictionary<Guid, List<Model.MachineAccessHistoryDetail>> { { machineId, details } };
         }
 
         /// <summary>Deletes the revisions that ended more than the number of days ago.</summary>

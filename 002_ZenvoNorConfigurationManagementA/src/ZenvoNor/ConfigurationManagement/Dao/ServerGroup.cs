@@ -27,6 +27,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         public IEnumerable<Model.ServerGroup> EnumerateSubGroupAll(Model.ServerGroup category) { return GroupAdapter.EnumerateSubGroupAll(category); }
         public IEnumerable<Model.ServerGroup> EnumerateAssigned(Guid resourceId) { return GroupAdapter.EnumerateAssigned(resourceId); }
         public Model.ServerGroup ReadTop(Guid groupId) { return GroupAdapter.ReadTop(groupId); }
+        public Model.ServerGroup ReadTop(Model.ServerGroup group) { return GroupAdapter.ReadTop(group.Identifier); }
         /// <summary>The model groups of the type in the category and below it.</summary>
         public IEnumerable<Model.ServerGroup> EnumerateSubGroupAll(Model.ServerGroup category, ServerGroupType type) { return GroupAdapter.EnumerateSubGroupAllByModelType(category, type); }
         /// <summary>The groups that the resource pool is assigned to.</summary>
