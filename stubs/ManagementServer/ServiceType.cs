@@ -12,7 +12,7 @@ namespace ManagementServer
     /// UniversalConnectorServer serves (a public method of the same name and signature) calls it,
     /// every other one throws UniversalConnectorServer.Unserved(name).
     /// </summary>
-    internal static class ServiceType
+    public static class ServiceType
     {
         public static Type Build()
         {
