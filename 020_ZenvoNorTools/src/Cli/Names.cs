@@ -19,3 +19,14 @@ namespace ZenvoNor.Tools.Util
     {
     }
 }
+
+namespace ZenvoNor.Tools
+{
+    /// <summary>
+    /// ZenvoNor.Tools.Util.Utility under the name that the commands' namespaces reach first
+    /// (before the model's ZenvoNor.Utility).
+    /// </summary>
+    internal class Utility : ZenvoNor.Tools.Util.Utility
+    {
+    }
+}

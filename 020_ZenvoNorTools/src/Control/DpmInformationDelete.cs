@@ -82,7 +82,7 @@ namespace ZenvoNor.Tools.Control
                 List<Guid> targets = new List<Guid>();
                 foreach (object t in this.OptionConversionParamTable[keyMachine])
                 {
-                    Machine target = (Machine)t;
+                    ZenvoNor.Model.Machine target = (ZenvoNor.Model.Machine)t;
 
                     // With -force, the virtual-machine check and the running-machine count are
                     // both skipped.

@@ -57,7 +57,7 @@ namespace ZenvoNor.Tools.Conversion
             return results.ToArray();
         }
 
-        private bool IsTargetGroupType(Model.ServerGroupType targetType, string[] searchType)
+        private bool IsTargetGroupType(ServerGroupType targetType, string[] searchType)
         {
             // A null or empty filter accepts every type. Matching compares the enum name
             // case-insensitively.

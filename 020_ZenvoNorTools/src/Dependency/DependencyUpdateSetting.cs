@@ -131,7 +131,7 @@ namespace ZenvoNor.Tools.Dependency {
                 current.WeakDependency = GetNewFlagValue(weak, current.WeakDependency);
             }
             
-            this.Context.Instance.Proxy.UpdateDependencySetting(current);
+            Context.Instance.Proxy.UpdateDependencySetting(current);
  
             this.Logger.CompleteMessage();
 

@@ -53,7 +53,7 @@ namespace ZenvoNor.Tools.Group
             {
                 // Forward slashes are turned into backslashes so that either separator can be used
                 // in the group path.
-                sourceSG = this.Context.Instance.Proxy.QueryGroupByPath(ViewType.GroupView, this.sourceName.Replace("/","\\"));
+                sourceSG = Context.Instance.Proxy.QueryGroupByPath(ViewType.GroupView, this.sourceName.Replace("/","\\"));
             }
             catch
             {
@@ -74,11 +74,11 @@ namespace ZenvoNor.Tools.Group
             // service picks the name.
             if (!string.IsNullOrEmpty(this.destinationName))
             {
-                this.Context.Instance.Proxy.CopyGroupWithName(sourceSG.Identifier, this.destinationName);
+                Context.Instance.Proxy.CopyGroupWithName(sourceSG.Identifier, this.destinationName);
             }
             else
             {
-                this.Context.Instance.Proxy.CopyGroup(sourceSG.Identifier);
+                Context.Instance.Proxy.CopyGroup(sourceSG.Identifier);
             }
             return null;
         }

@@ -129,7 +129,7 @@ namespace ZenvoNor.Tools.Machine
         /// </summary>
         /// <param name="machine">Target machine information.</param>
         /// <returns>True if the machine is a virtual machine; False otherwise.</returns>
-        private bool IsVirtualMachine(Machine machine)
+        private bool IsVirtualMachine(ZenvoNor.Model.Machine machine)
         {
             // Type is a flag set, so the test masks the VirtualMachine bit instead of comparing
             // for equality.
@@ -140,7 +140,7 @@ namespace ZenvoNor.Tools.Machine
         /// Checks the option is invalid or not.
         /// </summary>
         /// <param name="machine">Machine information.</param>
-        private void CheckInvalidOption(Machine machine)
+        private void CheckInvalidOption(ZenvoNor.Model.Machine machine)
         {
             // Physical machines accept every option, so only virtual machines are checked.
             if (!IsVirtualMachine(machine))
@@ -186,7 +186,7 @@ namespace ZenvoNor.Tools.Machine
         /// </summary>
         /// <param name="machine">The machine for exchange targets.</param>
         /// <returns>Modified results.</returns>
-        private ModifyMachineType ExchangeModifyType(Machine machine)
+        private ModifyMachineType ExchangeModifyType(ZenvoNor.Model.Machine machine)
         {
             // When no option is given, the targets depend on the machine type; explicit options
             // otherwise pass through unchanged.
@@ -223,7 +223,7 @@ namespace ZenvoNor.Tools.Machine
         /// Gets the target machine.
         /// </summary>
         /// <returns>Machine information.</returns>
-        private Machine GetTargetMachine()
+        private ZenvoNor.Model.Machine GetTargetMachine()
         {
             // group path node item
             TreeNodeItem pathNodeItem = this.GetGroupNode();

@@ -741,7 +741,7 @@ namespace ZenvoNor.Tools.Machine
         /// </summary>
         /// <param name="nameList">The name list.</param>
         /// <returns></returns>
-        private Dictionary<string, Machine> GetMachineListFromName(List<string> nameList)
+        private Dictionary<string, ZenvoNor.Model.Machine> GetMachineListFromName(List<string> nameList)
         {
             Logger.StartMessage();
 
@@ -779,7 +779,7 @@ namespace ZenvoNor.Tools.Machine
         /// </summary>
         /// <param name="pathList">The path list.</param>
         /// <returns></returns>
-        private Dictionary<string, Machine> GetMachineListFromPath(List<string> pathList)
+        private Dictionary<string, ZenvoNor.Model.Machine> GetMachineListFromPath(List<string> pathList)
         {
             Logger.StartMessage();
 
@@ -879,7 +879,7 @@ namespace ZenvoNor.Tools.Machine
         /// </summary>
         /// <param name="uuidList">The UUID list.</param>
         /// <returns></returns>
-        private Dictionary<string, Machine> GetMachineListFromUuid(List<string> uuidList)
+        private Dictionary<string, ZenvoNor.Model.Machine> GetMachineListFromUuid(List<string> uuidList)
         {
             Logger.StartMessage();
 
@@ -931,7 +931,7 @@ namespace ZenvoNor.Tools.Machine
         /// </summary>
         /// <param name="macList">The mac list.</param>
         /// <returns></returns>
-        private Dictionary<string, Machine> GetMachineListFromMac(List<string> macList)
+        private Dictionary<string, ZenvoNor.Model.Machine> GetMachineListFromMac(List<string> macList)
         {
             Logger.StartMessage();
 

@@ -126,7 +126,7 @@ namespace ZenvoNor.Tools.OsService
             return null;
         }
 
-        protected Machine GetTargetMachine()
+        protected ZenvoNor.Model.Machine GetTargetMachine()
         {
             if (this.Uuid != Guid.Empty)
             {

@@ -269,7 +269,7 @@ namespace ZenvoNor.Tools.VM
 		// First scans every datacenter holding the template's host and returns the first VM server
 		// whose name matches case-insensitively. If none matches, it falls back to a VM server
 		// manager with that name whose installed machine was seen in the scan.
-		private Machine GetVMServerMachine(Guid machineId)
+		private ZenvoNor.Model.Machine GetVMServerMachine(Guid machineId)
 		{
 			UniversalConnectorServerClient server = Context.Instance.Proxy;
 			Dictionary<Guid, Machine> vmServerMap = new Dictionary<Guid, Machine>();

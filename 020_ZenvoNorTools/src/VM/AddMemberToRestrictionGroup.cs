@@ -44,7 +44,7 @@ namespace ZenvoNor.Tools.VM
         protected override string Invoke()
         {
             // Get group node
-            TreeNodeItem[] allTreeItems = this.Context.Instance.Proxy.EnumerateTreeNodeItemAll(ViewType.GroupView);
+            TreeNodeItem[] allTreeItems = Context.Instance.Proxy.EnumerateTreeNodeItemAll(ViewType.GroupView);
             TreeNodeItem groupNode = VmOperationUtility.GetGroupForRestrictionGroup(allTreeItems, groupName);
 
             // Get restriction group

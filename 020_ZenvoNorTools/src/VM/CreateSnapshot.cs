@@ -114,7 +114,7 @@ namespace ZenvoNor.Tools.VM
 						}
 
 						bool isNameFound = false;
-						foreach (Machine vm in vmList)
+						foreach (ZenvoNor.Model.Machine vm in vmList)
 						{
 							if (machineName.Equals(vm.Name, StringComparison.CurrentCultureIgnoreCase))
 							{
@@ -145,7 +145,7 @@ namespace ZenvoNor.Tools.VM
 				}
 				else
 				{
-					foreach (Machine vm in vmList)
+					foreach (ZenvoNor.Model.Machine vm in vmList)
 					{
 						Logger.DebugLogging(Utility.EditErrorMessage("Target VM : {0} , {1}", new string[] { vm.Name, vm.Identifier.ToString() }));
 						machineList.Add(vm.Identifier);

@@ -57,7 +57,7 @@ namespace ZenvoNor.Tools.VM
         private string snapshotName = String.Empty;
         private string scenarioImageName = String.Empty;
         private CustomProfile customProfile;
-        private Machine vm;
+        private ZenvoNor.Model.Machine vm;
         private Guid managerIdentifier;
         private Guid diskPartitionIdentifier;
         private string masterVMPassword;

@@ -51,7 +51,7 @@ namespace ZenvoNor.Tools.VM
             string virtualManagerName = this.CommandParams[PARAM_VIRTUALMANAGER];
 
             // Get Virtual Manager
-            ManagerCollection managers = this.Context.Instance.Proxy.EnumerateVirtualTop();
+            ManagerCollection managers = Context.Instance.Proxy.EnumerateVirtualTop();
             Manager selectedVirtualManager = managers.Find(
                 delegate(Manager manager)
                 { return String.Equals(manager.HostName, virtualManagerName) || Object.Equals(manager.IpAddress, virtualManagerName); });
@@ -72,7 +72,7 @@ namespace ZenvoNor.Tools.VM
             }
 			Logger.CompleteMessage();
             // Create Datacenter
-            this.Context.Instance.Proxy.CreateDataCenter(dataCenter, selectedVirtualManager.Identifier);
+            Context.Instance.Proxy.CreateDataCenter(dataCenter, selectedVirtualManager.Identifier);
             return null;
         }
 		#endregion

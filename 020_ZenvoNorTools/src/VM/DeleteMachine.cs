@@ -574,7 +574,7 @@ namespace ZenvoNor.Tools.VM
                 }
 
                 // カテゴリの場合
-                if (group.Type == ZenvoNor.Model.ServerGroupType.Category)
+                if (group.Type == ZenvoNor.ServerGroupType.Category)
                 {
                     // A Category group cannot take -host or -index, because host lookup needs the
                     // group that owns the hosts.

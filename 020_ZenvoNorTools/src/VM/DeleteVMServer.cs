@@ -40,7 +40,7 @@ namespace ZenvoNor.Tools.VM
                 throw new ArgumentException(string.Format((IFormatProvider)CultureInfo.CurrentCulture, Resource.TypeError, CommandParams[0], datacenterNode.PhysicalGroupType));
             }
 
-            List<Machine> vmServerTmp = new List<Machine>(Context.Instance.Proxy.EnumerateVMServerByDataCenterId(datacenterNode.Guid));
+            List<ZenvoNor.Model.Machine> vmServerTmp = new List<ZenvoNor.Model.Machine>(Context.Instance.Proxy.EnumerateVMServerByDataCenterId(datacenterNode.Guid));
 
             // Index 0 is the datacenter, so server names start at 1; one unknown name aborts the
             // whole command.
@@ -48,7 +48,7 @@ namespace ZenvoNor.Tools.VM
             {
                 // Find returns the first case-insensitive match, so duplicate names are not
                 // reported here.
-                Machine result = vmServerTmp.Find((Machine m) =>
+                ZenvoNor.Model.Machine result = vmServerTmp.Find((ZenvoNor.Model.Machine m) =>
                     {
                         return CommandParams[i].Equals(m.Name, StringComparison.OrdinalIgnoreCase);
                     });

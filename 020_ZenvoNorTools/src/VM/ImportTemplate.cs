@@ -63,7 +63,7 @@ namespace ZenvoNor.Tools.VM
         // Stays true unless "-notdefault" is given, so the default image is used when the option
         // is absent.
         private bool isDefault = true;
-        private Machine masterVm;
+        private ZenvoNor.Model.Machine masterVm;
         // Null when "-vnet" is absent. Invoke then sends no machine profile at all rather than an
         // empty one.
         private string[] VirtualNetworks;

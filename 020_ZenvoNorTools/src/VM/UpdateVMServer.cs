@@ -68,7 +68,7 @@ namespace ZenvoNor.Tools.VM
         /// <returns>return null.</returns>
         protected override string Invoke()
         {
-            Machine machine = new Machine();
+            ZenvoNor.Model.Machine machine = new ZenvoNor.Model.Machine();
             int hitNum = 0;
             ZenvoNor.DataAccess.TreeNodeItem treeNodeItem = Utility.GetTargetTreeNodeItem(ZenvoNor.DataAccess.ViewType.VirtualView, strVMServer, out hitNum);
             if (treeNodeItem == null)
