@@ -75,7 +75,14 @@ namespace ZenvoNor.ReportDocument
             }
             if (names.Count > 1)
             {
+                int count = table.ColumnCount();
                 table.Column(first).InsertColumnsAfter(names.Count - 1);
+                if (table.ColumnCount() == count)
+                {
+                    // Columns put after the table's last column are outside it: the table takes them in.
+                    IXLRangeAddress a = table.RangeAddress;
+                    table.Resize(table.Worksheet.Cell(a.FirstAddress), table.Worksheet.Cell(a.LastAddress.RowNumber, a.LastAddress.ColumnNumber + names.Count - 1));
+                }
             }
             IXLRangeColumn template = table.Column(first);
             for (int i = 0; i < names.Count; i++)

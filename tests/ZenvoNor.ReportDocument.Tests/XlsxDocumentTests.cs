@@ -108,6 +108,37 @@ namespace ZenvoNor.ReportDocument.Tests
         }
 
         [Fact]
+        public void PerformanceColumnsAreOnePerMachine()
+        {
+            string path = Path.Combine(dir, "perf.xlsx");
+            using (var wb = new XLWorkbook())
+            {
+                AddTable(wb.AddWorksheet("CPU"), "VMCpuUsagePercent", "DateTime", "Value");
+                wb.SaveAs(path);
+            }
+            DateTime t = new DateTime(2026, 1, 1);
+            using (var doc = new XlsxDocument(path, Definition()))
+            {
+                XlsxTable table = doc.GetTable("VMCpuUsagePercent");
+                table.AddColumns(new List<string> { "vm1", "vm2" }, new HashSet<string> { "Value" });
+                table.InsertData(new List<List<CellData>>
+                {
+                    new List<CellData> { CellData.New("vm1", 10.0), CellData.New("vm2", 20.0), CellData.New("DateTime", t) },
+                    new List<CellData> { CellData.New("vm2", 40.0), CellData.New("DateTime", t.AddMinutes(15)) },
+                });
+            }
+
+            using (var wb = new XLWorkbook(path))
+            {
+                IXLTable table = wb.Worksheet("CPU").Tables.Single();
+                Assert.Equal(new[] { "DateTime", "vm1", "vm2" }, table.Fields.Select(f => f.Name));
+                Assert.Equal(t.AddMinutes(15), wb.Worksheet("CPU").Cell(3, 1).GetDateTime());
+                Assert.Equal(new[] { "10", "20" }, Rows(wb, "VMCpuUsagePercent")[0].Skip(1));
+                Assert.Equal(new[] { "", "40" }, Rows(wb, "VMCpuUsagePercent")[1].Skip(1));
+            }
+        }
+
+        [Fact]
         public void NoRowsLeaveTheTemplateRowEmpty()
         {
             string path = Template();
