@@ -20,5 +20,9 @@ namespace MireZa.Performance
 		void ReflectPvmResources();
 		void GetPvmInformation(string uri);
 		IDictionary GetPvmToPfmPathMapping(bool reverse);
+		string RootName { get; }
+		ServerNode[] RemovedServersForClient { get; }
+		ServerGroupNode ServerGroupNode(int serverGroupID);
+		ServerNode ServerNode(int serverID);
 	}
 }

@@ -16,6 +16,7 @@ namespace MireZa.Performance
 		public RmGathering GatheringFlag = RmGathering.ON;
 		public RmGathering GatheringStatus = RmGathering.None;
 		public RmServerStatus Status = RmServerStatus.Gathering;
+		public RmThresholdStatus ThreStatus = RmThresholdStatus.Normal;
 		public int OSID;
 		public OSType OSType = OSType.Unknown;
 		public string IPAddress = "";
@@ -43,6 +44,7 @@ namespace MireZa.Performance
 			this.GatheringFlag = node.GatheringFlag;
 			this.GatheringStatus = node.GatheringStatus;
 			this.Status = node.Status;
+			this.ThreStatus = node.ThreStatus;
 			this.OSID = node.OSID;
 			this.OSType = node.OSType;
 			this.IPAddress = node.IPAddress;
