@@ -957,6 +957,7 @@ namespace Caltetix.UniversalConnectorService
         ZenvoNor.Model.ServerGroup GetGroupByServerDefinitionId(System.Guid serverDefinitionIdentifier);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
         string GetGroupFullPath(System.Guid serverGroupIdentifier);
 
         [OperationContract]
@@ -1443,6 +1444,7 @@ namespace Caltetix.UniversalConnectorService
         ZenvoNor.Model.ServerGroup QueryGroup(System.Guid serverGroupIdentifier);
 
         [OperationContract]
+        [FaultContract(typeof(ArgumentException))]
         ZenvoNor.Model.ServerGroup QueryGroupByPath(ZenvoNor.DataAccess.ViewType viewType, string groupPath);
 
         [OperationContract]

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.ServiceModel;
+using System.Transactions;
 using Caltetix.UniversalConnectorService;
 using Microsoft.Win32;
 using Xunit;
@@ -62,21 +63,17 @@ namespace ZenvoNor.UniversalConnector.Tests
         public void GroupCreatedInTheDatabaseIsListedByTheClient()
         {
             string name = "join-" + Guid.NewGuid().ToString("N");
-            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            // Mono's net.tcp channels leave an ambient System.Transactions transaction on the thread that
+            // opens them (an earlier test's thread too), which the unit of work would enlist in.
+            using (new TransactionScope(TransactionScopeOption.Suppress))
+            using (ZenvoNor.ConfigurationManagement.Transaction transaction = Cmdb.Default.GetTransaction())
             {
                 transaction.GetDao<Dao.ServerGroup>().Create(new Model.ServerGroup { Name = name, Type = ServerGroupType.Category, Description = "made by the Dao" });
                 transaction.Commit();
             }
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            string address = "net.tcp://127.0.0.1:" + port + "/UniversalConnectorServer";
-            using (var host = new ServiceHost(ManagementServer.ServiceType.Build()))
+            using (ServiceHost host = OpenServer())
             {
-                host.AddServiceEndpoint(typeof(IUniversalConnectorServer), new NetTcpBinding(SecurityMode.None), address);
-                host.Open();
-                var client = new UniversalConnectorServerClient(new NetTcpBinding(SecurityMode.None), new EndpointAddress(address));
+                var client = new UniversalConnectorServerClient(new NetTcpBinding(SecurityMode.None), host.Description.Endpoints[0].Address);
 
                 Model.ServerGroup listed = client.EnumerateGroupTop().Single(g => g.Name == name);
                 Model.ServerGroup byPath = client.QueryGroupByPath(DataAccess.ViewType.GroupView, name);
@@ -85,6 +82,31 @@ namespace ZenvoNor.UniversalConnector.Tests
                 Assert.Equal(listed.Identifier, byPath.Identifier);
                 client.Close();
             }
+        }
+
+        [Fact]
+        public void UnknownGroupPathArrivesAsTheArgumentFaultItsCallersCatch()
+        {
+            using (ServiceHost host = OpenServer())
+            {
+                var client = new UniversalConnectorServerClient(new NetTcpBinding(SecurityMode.None), host.Description.Endpoints[0].Address);
+
+                Assert.Throws<FaultException<ArgumentException>>(() => client.QueryGroupByPath(DataAccess.ViewType.GroupView, "no-such-" + Guid.NewGuid().ToString("N")));
+                client.Close();
+            }
+        }
+
+        /// <summary>The stand-in on a free port of this machine.</summary>
+        private static ServiceHost OpenServer()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            var host = new ServiceHost(ManagementServer.ServiceType.Build());
+            host.AddServiceEndpoint(typeof(IUniversalConnectorServer), new NetTcpBinding(SecurityMode.None), "net.tcp://127.0.0.1:" + port + "/UniversalConnectorServer");
+            host.Open();
+            return host;
         }
     }
 }
