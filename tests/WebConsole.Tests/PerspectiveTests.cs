@@ -1,4 +1,7 @@
+using System;
+using WebConsole.Perspective.Common;
 using WebConsole.Plugins;
+using WebConsole.Serialize;
 using Xunit;
 
 namespace WebConsole.Tests
@@ -43,6 +46,25 @@ namespace WebConsole.Tests
             view.Show();
             view.Hide();
             Assert.Equal(PerspectiveStatus.Hide, view.Status);
+        }
+    
+        [Fact]
+        public void MonitorTree_ListsItsNodesInOrder_AndItsFilterHidesNodes()
+        {
+            DefaultTreeView view = new DefaultTreeView { TreeNodeProvider = new MonitorTreeNodeProvider() };
+            view.Init();
+            SSCTree tree = (SSCTree)view[DefaultTreeView.TreeModel];
+            Assert.Equal(MonitorTreeNodeProvider.RootNode_Id.ToString("N"), tree.rootnode.id);
+            Assert.Equal(6, tree.rootnode.children.Count);
+            Assert.Equal(MonitorTreeNodeProvider.JobNode_Id.ToString("N"), ((SSCTreeNode)tree.rootnode.children[2]).id);
+
+            // The filter hides a node equal to the one it was given (same id and text).
+            SSCTreeNodeFilter filter = new SSCTreeNodeFilter();
+            filter.SetTreeNodeInvisable(new SSCTreeNode { id = MonitorTreeNodeProvider.JobNode_Id.ToString("N"), text = Resources.Messages.TreeNode_Monitor_JobHistory });
+            SSCTree filtered = new MonitorTreeNodeProvider { TreeNodeFilter = filter }.CreateTree();
+            Assert.Equal(5, filtered.rootnode.children.Count);
+            Assert.Null(filtered.GetTreeNodeById(MonitorTreeNodeProvider.JobNode_Id.ToString("N")));
+            Assert.NotNull(filtered.GetTreeNodeById(MonitorTreeNodeProvider.SSCManagerNode_Id.ToString("N")));
         }
     }
 }

@@ -68,6 +68,17 @@ namespace WebConsole.Tests
             }
         }
 
+        /// <summary>The site's pages, as paths relative to its root.</summary>
+        public string[] Pages()
+        {
+            string[] pages = Directory.GetFiles(site, "*.aspx", SearchOption.AllDirectories);
+            for (int i = 0; i < pages.Length; i++)
+            {
+                pages[i] = pages[i].Substring(site.Length + 1).Replace(Path.DirectorySeparatorChar, '/');
+            }
+            return pages;
+        }
+
         public HttpWebResponse Get(string path, CookieContainer cookies)
         {
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(BaseUrl + path);
@@ -130,6 +141,19 @@ namespace WebConsole.Tests
             Assert.Equal(HttpStatusCode.InternalServerError, top.StatusCode);
             object[] errors = (object[])new JavaScriptSerializer().DeserializeObject(Body(top));
             Assert.Contains("unauthorized", (string)((IDictionary<string, object>)errors[0])["Message"]);
+        }
+    
+        [Fact]
+        public void EveryPageOfTheSite_ReachesItsCodeBehind()
+        {
+            // Each .aspx names its class in WebConsole.dll; behind the login a page answers the
+            // login check's JSON error, the others (login page, plain pages) answer 200.
+            foreach (string page in site.Pages())
+            {
+                HttpWebResponse response = site.Get(page, new CookieContainer());
+                string body = Body(response);
+                Assert.True(response.StatusCode == HttpStatusCode.OK || body.StartsWith("[{\"Message\":"), page + ": " + (int)response.StatusCode + " " + body.Substring(0, Math.Min(200, body.Length)));
+            }
         }
     }
 }

@@ -286,5 +286,20 @@ namespace WebConsole.Web.Util
             }
             return null;
         }
+    
+        /// <summary>The tree view of the current perspective (the first of its views that is one).</summary>
+        public static DefaultTreeView GetDefaultTreeView()
+        {
+            IPerspectiveManager manager = HttpContext.Current.Session["PerspectiveManager"] as IPerspectiveManager;
+            foreach (IView view in manager.CurrentPerspective.Views.Values)
+            {
+                DefaultTreeView treeView = view as DefaultTreeView;
+                if (treeView != null)
+                {
+                    return treeView;
+                }
+            }
+            return null;
+        }
     }
 }
