@@ -1,0 +1,140 @@
+// Part of the management-server stand-in: the profiles of groups and hosts (TBL_MachineProfile,
+// TBL_CustomProfile, TBL_MonitoringProfile), a group's optimized-placement options, machines'
+// maintenance mode, and the job list (the stand-in runs no jobs).
+using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using System.Linq;
+using ZenvoNor;
+using ZenvoNor.Model;
+using ZenvoNor.UniversalConnector;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
+using Transaction = ZenvoNor.ConfigurationManagement.Transaction;
+
+namespace ManagementServer
+{
+    public partial class UniversalConnectorServer
+    {
+        /// <summary>Writes the target's profile: over the one it has, else as a new one related to it by TargetId.</summary>
+        private static T SetProfile<T, TDao>(Transaction t, Guid targetId, T profile)
+            where T : ModelBase, new()
+            where TDao : Dao.ProfileDaoBase<T>, new()
+        {
+            TDao dao = t.GetDao<TDao>();
+            T stored = dao.ReadByTargetId(targetId);
+            if (stored != null)
+            {
+                profile.ElementId = stored.ElementId;
+                dao.Update(profile);
+                return profile;
+            }
+            profile.ElementId = Guid.Empty;
+            dao.Create(profile);
+            // The models carry no TargetId; the column relates the profile to its target.
+            using (SqlCommand command = new SqlCommand("UPDATE TBL_" + typeof(T).Name + " SET TargetId = @TargetId WHERE Identifier = @Identifier", t.Connection, t.DbTransaction))
+            {
+                command.Parameters.AddWithValue("@TargetId", targetId);
+                command.Parameters.AddWithValue("@Identifier", profile.ElementId);
+                command.ExecuteNonQuery();
+            }
+            return profile;
+        }
+
+        /// <summary>The machine profile of the group or host, or null.</summary>
+        public MachineProfile GetMachineProfile(ElementType type, Guid targetId, Guid modelId)
+        {
+            return Read(t => t.GetDao<Dao.MachineProfile>().ReadByTargetId(targetId));
+        }
+
+        public void SetMachineProfile(ElementType type, Guid targetId, MachineProfile machineProfile)
+        {
+            Change(t => SetProfile<MachineProfile, Dao.MachineProfile>(t, targetId, machineProfile));
+        }
+
+        /// <summary>The host profile of the group or host, or null.</summary>
+        public CustomProfile GetHostProfile(ElementType type, Guid targetId)
+        {
+            return Read(t => t.GetDao<Dao.CustomProfile>().ReadByTargetId(targetId));
+        }
+
+        public CustomProfile SetHostProfile(ElementType type, Guid targetId, CustomProfile hostProfile, Dictionary<string, bool> updatePasswords)
+        {
+            CustomProfile written = null;
+            Change(t => written = SetProfile<CustomProfile, Dao.CustomProfile>(t, targetId, hostProfile));
+            return written;
+        }
+
+        /// <summary>The monitoring profile of the group or host, or null.</summary>
+        public MonitoringProfile GetMonitoringProfile(ElementType type, Guid targetId)
+        {
+            return Read(t => t.GetDao<Dao.MonitoringProfile>().ReadByTargetId(targetId));
+        }
+
+        public MonitoringProfile SetMonitoringProfile(ElementType type, Guid targetId, MonitoringProfile monitorProfile)
+        {
+            MonitoringProfile written = null;
+            Change(t => written = SetProfile<MonitoringProfile, Dao.MonitoringProfile>(t, targetId, monitorProfile));
+            return written;
+        }
+
+        public MonitoringProfile CreateMonitoringProfile(MonitoringProfile monitorProfile)
+        {
+            Change(t => t.GetDao<Dao.MonitoringProfile>().Create(monitorProfile));
+            return monitorProfile;
+        }
+
+        public MonitoringProfile[] EnumerateReferenceMonitoringProfile()
+        {
+            return Read(t => t.GetDao<Dao.MonitoringProfile>().Enumerate().ToArray());
+        }
+
+        public void DeleteMonitoringProfile(Guid[] monitorProfileIdList)
+        {
+            Change(t =>
+            {
+                foreach (Guid id in monitorProfileIdList ?? new Guid[0])
+                {
+                    if (t.GetDao<Dao.MonitoringProfile>().Delete(id) == 0)
+                    {
+                        throw NotFound("Monitoring profile", id);
+                    }
+                }
+            });
+        }
+
+        /// <summary>Keeps the options among the group's extended parameters, where the group's readers look for them.</summary>
+        public void SetOptimizedPlacement(Guid groupIdentifier, Dictionary<string, string> optimizedOption)
+        {
+            Change(t =>
+            {
+                ServerGroup group = ReadGroup(t, groupIdentifier);
+                foreach (KeyValuePair<string, string> option in optimizedOption ?? new Dictionary<string, string>())
+                {
+                    group.ExtendedParameters[option.Key] = option.Value;
+                }
+                t.GetDao<Dao.ServerGroup>().Update(group);
+            });
+        }
+
+        /// <summary>Sets the machines' maintenance mode; answers the machines set.</summary>
+        public Guid[] SetMaintenanceMode(Guid[] machineIdentifierList, MaintenanceStatus maintenanceStatus)
+        {
+            Change(t =>
+            {
+                foreach (Guid id in machineIdentifierList ?? new Guid[0])
+                {
+                    Machine machine = ReadMachine(t, id);
+                    machine.MaintenanceStatus = maintenanceStatus;
+                    t.GetDao<Dao.Machine>().Update(machine);
+                }
+            });
+            return machineIdentifierList ?? new Guid[0];
+        }
+
+        /// <summary>The running jobs of the number: the stand-in starts no jobs, so there are none.</summary>
+        public Dictionary<string, JobInfo[]> GetJobList(string jobId)
+        {
+            return new Dictionary<string, JobInfo[]>();
+        }
+    }
+}
