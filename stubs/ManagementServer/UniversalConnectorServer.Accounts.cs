@@ -70,7 +70,7 @@ namespace ManagementServer
             return account;
         }
 
-        /// <summary>Creates the account with the role (none for Guid.Empty); the authority follows the role, the password is stored encoded.</summary>
+        /// <summary>Creates a local account with the role (none for Guid.Empty); the authority follows the role, the password is stored encoded.</summary>
         public void CreateUserAccount(UserAccount user, Guid roleId)
         {
             if (Read(t => t.GetDao<Dao.UserAccount>().Enumerate().Any(a => string.Equals(a.Name, user.Name, StringComparison.OrdinalIgnoreCase))))
@@ -88,6 +88,11 @@ namespace ManagementServer
                 user.Authority = role.RoleType == RoleType.Administrator ? UserAccountType.Administrators
                     : role.RoleType == RoleType.Operator ? UserAccountType.Operators : UserAccountType.Users;
                 roles = new Dictionary<string, Dictionary<Guid, UserAccountType>> { { roleId.ToString(), new Dictionary<Guid, UserAccountType>() } };
+            }
+            if (user.Type == UserAccountType.Unknown)
+            {
+                // An account made here is a local account (the kind that ssc lists).
+                user.Type = UserAccountType.Local;
             }
             user.Password = ZenvoNor.Encoding.Encode(user.Password ?? string.Empty);
             ZenvoNor.DataAccess.UserAccount.CreateUserAccount(user, roles);
