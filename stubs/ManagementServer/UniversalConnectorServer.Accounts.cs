@@ -174,6 +174,15 @@ namespace ManagementServer
             return InitRoles.Where(r => account.ExtendedParameters.Values.Contains(r.Identifier.ToString())).ToArray();
         }
 
+        /// <summary>
+        /// The views the signed-in user may open: the stand-in keeps no sign-in session (the web
+        /// console's binding carries no credential), and each initial role opens every view.
+        /// </summary>
+        public ZenvoNor.DataAccess.ViewType[] GetViewAccessAuthority()
+        {
+            return ((ZenvoNor.DataAccess.ViewType[])Enum.GetValues(typeof(ZenvoNor.DataAccess.ViewType))).Where(v => v != ZenvoNor.DataAccess.ViewType.NONE).ToArray();
+        }
+
         /// <summary>No licence is registered here and no key is accepted: the summary is the unlicensed one.</summary>
         public License GetLicenseSummary()
         {
