@@ -7,7 +7,6 @@ namespace ZenvoNor
     {
         None = 0,
         ComputerSystem = 2,
-        Server = ComputerSystem,
         VM = ComputerSystem,
         Processor = 3,
         Cpu = Processor,
@@ -27,6 +26,8 @@ namespace ZenvoNor
         OpticalDiskHyperV = 39,
         OpticalDriveHyperV = 40,
         StorageExtentHyperV = 41,
-        VirtualDiskHyperV = 42
+        VirtualDiskHyperV = 42,
+        // Physical servers of a pool, counted apart from its VMs (ResourceUtility switches on both).
+        Server = 43
     }
 }
