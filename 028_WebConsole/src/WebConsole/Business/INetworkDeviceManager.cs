@@ -37,5 +37,7 @@ namespace WebConsole.Business
         void UpdateNetworkDevice(ZenvoNor.Model.NetworkDevice[] networkDevice, bool updatePassword);
         ZenvoNor.Model.NetworkSetting UpdateNetworkSetting(ZenvoNor.Model.NetworkSetting networkSetting, string tag);
         string UpdateVLAN(ZenvoNor.Model.DeviceVlan deviceVlan, ZenvoNor.Model.DevicePort[] portList, System.Guid switchIdentifier, ZenvoNor.Model.TrafficShapingPolicy trafficshappingPolicy);
+        void UpdateNetworkDevice(ZenvoNor.Model.NetworkDevice[] networkDevice);
+        void CreateFireWall(ZenvoNor.Model.NetworkDevice networkDevice);
     }
 }

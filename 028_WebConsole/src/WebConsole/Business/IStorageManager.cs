@@ -23,9 +23,9 @@ namespace WebConsole.Business
         ZenvoNor.Model.DevicePort[] EnumerateDevicePortByDiskArrayId(System.Guid diskArrayId);
         ZenvoNor.Model.DiskArrayCollection EnumerateDiskArray();
         ZenvoNor.Model.DiskVolumeCollection EnumerateDiskVolumeByDiskArrayIdAndManaged(System.Guid diskArrayIdentifier, ZenvoNor.ManagedStatus managedStatus);
-        ZenvoNor.Model.DiskVolumeDetail[] EnumerateDiskVolumeDetailByDiskArrayId(System.Guid diskArryId, ZenvoNor.ManagedStatus status);
+        List<ZenvoNor.Model.DiskVolumeDetail> EnumerateDiskVolumeDetailByDiskArrayId(System.Guid diskArryId, ZenvoNor.ManagedStatus status);
         ZenvoNor.Model.MachineDetail[] EnumerateMachineDetailByDiskVolumeId(System.Guid diskvolumeId);
-        ZenvoNor.Model.StoragePool[] EnumerateStoragePoolForResourceByDiskArrayId(System.Nullable<System.Guid> diskArryId);
+        List<ZenvoNor.Model.StoragePool> EnumerateStoragePoolForResourceByDiskArrayId(System.Nullable<System.Guid> diskArryId);
         string[] EnumerateStoragePoolTag(ZenvoNor.Model.DiskArray array);
         ZenvoNor.Model.StoragePoolTagSummary[] EnumerateStoragePoolTagSummary(ZenvoNor.Model.DiskArray array);
         ZenvoNor.Model.StorageTopologyHierarchy EnumerateStorageTopologyHierarchyByDiskArray(ZenvoNor.Model.DiskArray array);
@@ -39,5 +39,7 @@ namespace WebConsole.Business
         string UpdateDiskArray(ZenvoNor.Model.DiskArray diskArray, bool updatePassword);
         string UpdateDiskVolume(ZenvoNor.Model.StorageProfile storageProfile);
         string UpdateStoragePool(ZenvoNor.Model.StorageProfile storageProfile);
+        List<DiskArray> EnumerateDiskArrayByManageStatus(ManagedStatus status);
+        List<DiskArrayDetail> EnumerateDiskArrayDetailByManageStatus(ManagedStatus status);
     }
 }

@@ -76,5 +76,7 @@ namespace WebConsole.Business
         void UpdateDatastoreSetting(ZenvoNor.ElementType type, System.Guid targetId, ZenvoNor.Model.DatastoreSetting[] datastoreSettingList);
         void UpdateImage(ZenvoNor.Model.ScenarioImage scenarioImage, bool isUpdateRootPassword);
         string UpdateSnapshot(System.Guid machineId, string oldSnapshotName, ZenvoNor.Model.Snapshot newSnapshot);
+        string CollectVirtualManager();
+        string CollectVirtualManagerById(Guid managerIdentifier);
     }
 }

@@ -328,5 +328,30 @@ namespace WebConsole.Business
                 throw new SSCException(e);
             }
         }
+
+        /// <summary>Saves the devices; their passwords stay as they are.</summary>
+        public void UpdateNetworkDevice(ZenvoNor.Model.NetworkDevice[] networkDevice)
+        {
+            try
+            {
+                WcfClient.UpdateNetworkDevice(networkDevice, false);
+            }
+            catch (FaultException e)
+            {
+                throw new SSCException(e);
+            }
+        }
+
+        public void CreateFireWall(ZenvoNor.Model.NetworkDevice networkDevice)
+        {
+            try
+            {
+                WcfClient.CreateFirewall(networkDevice);
+            }
+            catch (FaultException e)
+            {
+                throw new SSCException(e);
+            }
+        }
     }
 }

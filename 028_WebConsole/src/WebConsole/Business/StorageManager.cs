@@ -161,11 +161,11 @@ namespace WebConsole.Business
             }
         }
 
-        public ZenvoNor.Model.DiskVolumeDetail[] EnumerateDiskVolumeDetailByDiskArrayId(System.Guid diskArryId, ZenvoNor.ManagedStatus status)
+        public List<ZenvoNor.Model.DiskVolumeDetail> EnumerateDiskVolumeDetailByDiskArrayId(System.Guid diskArryId, ZenvoNor.ManagedStatus status)
         {
             try
             {
-                return WcfClient.EnumerateDiskVolumeDetailByDiskArrayId(diskArryId, status);
+                return new List<ZenvoNor.Model.DiskVolumeDetail>(WcfClient.EnumerateDiskVolumeDetailByDiskArrayId(diskArryId, status));
             }
             catch (FaultException e)
             {
@@ -185,11 +185,11 @@ namespace WebConsole.Business
             }
         }
 
-        public ZenvoNor.Model.StoragePool[] EnumerateStoragePoolForResourceByDiskArrayId(System.Nullable<System.Guid> diskArryId)
+        public List<ZenvoNor.Model.StoragePool> EnumerateStoragePoolForResourceByDiskArrayId(System.Nullable<System.Guid> diskArryId)
         {
             try
             {
-                return WcfClient.EnumerateStoragePoolForResourceByDiskArrayId(diskArryId);
+                return new List<ZenvoNor.Model.StoragePool>(WcfClient.EnumerateStoragePoolForResourceByDiskArrayId(diskArryId));
             }
             catch (FaultException e)
             {
@@ -346,6 +346,48 @@ namespace WebConsole.Business
             try
             {
                 return WcfClient.UpdateStoragePool(storageProfile);
+            }
+            catch (FaultException e)
+            {
+                throw new SSCException(e);
+            }
+        }
+
+        /// <summary>The disk arrays in the given managed status.</summary>
+        public List<DiskArray> EnumerateDiskArrayByManageStatus(ManagedStatus status)
+        {
+            try
+            {
+                List<DiskArray> result = new List<DiskArray>();
+                foreach (DiskArray diskArray in WcfClient.EnumerateDiskArray())
+                {
+                    if (diskArray.ManagedStatus == status)
+                    {
+                        result.Add(diskArray);
+                    }
+                }
+                return result;
+            }
+            catch (FaultException e)
+            {
+                throw new SSCException(e);
+            }
+        }
+
+        /// <summary>The disk arrays, with their details, in the given managed status.</summary>
+        public List<DiskArrayDetail> EnumerateDiskArrayDetailByManageStatus(ManagedStatus status)
+        {
+            try
+            {
+                List<DiskArrayDetail> result = new List<DiskArrayDetail>();
+                foreach (DiskArrayDetail diskArray in WcfClient.EnumerateDiskArrayDetail())
+                {
+                    if (diskArray.ManagedStatus == status)
+                    {
+                        result.Add(diskArray);
+                    }
+                }
+                return result;
             }
             catch (FaultException e)
             {

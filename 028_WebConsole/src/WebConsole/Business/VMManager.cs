@@ -796,5 +796,35 @@ namespace WebConsole.Business
                 throw new SSCException(e);
             }
         }
+
+        /// <summary>Collects from every hypervisor manager the service knows.</summary>
+        public string CollectVirtualManager()
+        {
+            try
+            {
+                List<Guid> ids = new List<Guid>();
+                foreach (Manager manager in WcfClient.EnumerateManager())
+                {
+                    ids.Add(manager.Identifier);
+                }
+                return WcfClient.CollectManager(ids.ToArray());
+            }
+            catch (FaultException e)
+            {
+                throw new SSCException(e);
+            }
+        }
+
+        public string CollectVirtualManagerById(Guid managerIdentifier)
+        {
+            try
+            {
+                return WcfClient.CollectManager(new Guid[] { managerIdentifier });
+            }
+            catch (FaultException e)
+            {
+                throw new SSCException(e);
+            }
+        }
     }
 }
