@@ -24,6 +24,11 @@ namespace ZenvoNor.Tools
         protected const string DefaultGateway = "DefaultGateway";
         protected const int MAXPASSWDLENGTH = 128;
         protected const string MASTERVMPASSWD = "-mastervmpasswd";
+        protected const string OPT_TAG = "-tag";
+        protected const string OPT_NETWORK = "-network";
+        protected const string OPT_ALL_DELETE = "-all";
+        protected const string OPT_CONFIRM = "-i";
+        protected const string OPT_NIC = "-nic";
 
         private const int DefaultPollingInterval = 3000;
 
