@@ -55,7 +55,8 @@ namespace ManagementServer
 
         /// <summary>
         /// Defines hostCount hosts in the group from the model (the host name numbered from 1 when
-        /// more than one); a host name is unique in its group.
+        /// more than one); a host name is unique in its group. A single host keeps the address
+        /// definition given (several would share one address).
         /// </summary>
         public void CreateHost(Guid groupId, ServerDefinition host, int hostCount, IpAddressDefinition ipAddressDefinition, string tag)
         {
@@ -77,6 +78,12 @@ namespace ManagementServer
                         throw new FaultException<ArgumentException>(new ArgumentException(message), message);
                     }
                     dao.Create(created);
+                    if (ipAddressDefinition != null && count == 1)
+                    {
+                        ipAddressDefinition.Identifier = Guid.Empty;
+                        t.GetDao<Dao.IpAddressDefinition>().Create(ipAddressDefinition);
+                        Relate(t, "IpAddressDefinition", "ServerDefinitionId", created.Identifier, ipAddressDefinition.Identifier);
+                    }
                 }
             });
         }

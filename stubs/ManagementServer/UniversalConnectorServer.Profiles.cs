@@ -3,7 +3,6 @@
 // maintenance mode, and the job list (the stand-in runs no jobs).
 using System;
 using System.Collections.Generic;
-using System.Data.SqlClient;
 using System.Linq;
 using ZenvoNor;
 using ZenvoNor.Model;
@@ -30,13 +29,7 @@ namespace ManagementServer
             }
             profile.ElementId = Guid.Empty;
             dao.Create(profile);
-            // The models carry no TargetId; the column relates the profile to its target.
-            using (SqlCommand command = new SqlCommand("UPDATE TBL_" + typeof(T).Name + " SET TargetId = @TargetId WHERE Identifier = @Identifier", t.Connection, t.DbTransaction))
-            {
-                command.Parameters.AddWithValue("@TargetId", targetId);
-                command.Parameters.AddWithValue("@Identifier", profile.ElementId);
-                command.ExecuteNonQuery();
-            }
+            Relate(t, typeof(T).Name, "TargetId", targetId, profile.ElementId);
             return profile;
         }
 

@@ -1,6 +1,7 @@
 // Part of the management-server stand-in: the operations it serves, on the configuration database
 // pvminf through the Dao layer of ZenvoNor.ConfigurationManagement (the files UniversalConnectorServer.*.cs).
 using System;
+using System.Data.SqlClient;
 using System.ServiceModel;
 using ZenvoNor.ConfigurationManagement;
 
@@ -24,6 +25,21 @@ namespace ManagementServer
         {
             ArgumentException argument = new ArgumentException(string.Format("{0} was not found: {1}", what, name));
             return new FaultException<ArgumentException>(argument, argument.Message);
+        }
+
+        /// <summary>
+        /// Relates the row of TBL_&lt;table&gt; to its owner through the column that names it, which
+        /// the Dao does not write because the model carries no such member (a profile's TargetId,
+        /// an address definition's ServerDefinitionId).
+        /// </summary>
+        protected static void Relate(Transaction t, string table, string column, Guid ownerId, Guid id)
+        {
+            using (SqlCommand command = new SqlCommand(string.Format("UPDATE TBL_{0} SET [{1}] = @OwnerId WHERE Identifier = @Identifier", table, column), t.Connection, t.DbTransaction))
+            {
+                command.Parameters.AddWithValue("@OwnerId", ownerId);
+                command.Parameters.AddWithValue("@Identifier", id);
+                command.ExecuteNonQuery();
+            }
         }
 
         /// <summary>Runs a read in its own unit of work.</summary>
