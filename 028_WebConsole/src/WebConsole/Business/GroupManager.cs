@@ -436,5 +436,41 @@ namespace WebConsole.Business
                 throw new SSCException(e);
             }
         }
+
+        public ServerGroup QueryGroupById(Guid serverGroupIdentifier)
+        {
+            try
+            {
+                return WcfClient.QueryGroup(serverGroupIdentifier);
+            }
+            catch (FaultException e)
+            {
+                throw new SSCException(e);
+            }
+        }
+
+        public ServerDefinition QueryServerDefinitionById(Guid serverDefinitionIdentifier)
+        {
+            try
+            {
+                return WcfClient.QueryServerDefinition(serverDefinitionIdentifier);
+            }
+            catch (FaultException e)
+            {
+                throw new SSCException(e);
+            }
+        }
+
+        public Machine GetMachineOfServerDefinition(Guid serverDefinitionIdentifier)
+        {
+            try
+            {
+                return WcfClient.GetMachineByServerDefinitionId(serverDefinitionIdentifier);
+            }
+            catch (FaultException e)
+            {
+                throw new SSCException(e);
+            }
+        }
     }
 }

@@ -46,5 +46,8 @@ namespace WebConsole.Business
         void UpdateRunningMachineToPool(System.Guid serverGroupIdentifier, System.Guid machineIdentifier, bool sharedPool);
         void UpdateServerDefinition(ZenvoNor.Model.ServerDefinition serverDefinition, bool updatePassword);
         void UpdateServerGroupDiskSetting(System.Guid serverGroupId, ZenvoNor.UniversalConnector.HostDiskInformation[] hostDiskInformationList);
+        ServerGroup QueryGroupById(Guid serverGroupIdentifier);
+        ServerDefinition QueryServerDefinitionById(Guid serverDefinitionIdentifier);
+        Machine GetMachineOfServerDefinition(Guid serverDefinitionIdentifier);
     }
 }

@@ -142,5 +142,26 @@ namespace WebConsole.Web.Util
             PropertyInfo property = item.GetType().GetProperty(propertyName);
             return property == null ? null : property.GetValue(item, null);
         }
+    
+        /// <summary>A running time as days, hours and minutes (leading zero units left out).</summary>
+        public static string GetBootTime(TimeSpan time)
+        {
+            List<string> parts = new List<string>();
+            if (time.Days > 0)
+            {
+                parts.Add(string.Format(Resources.Messages.Text_BootTimeFormat_Day, time.Days));
+            }
+            if (time.Days > 0 || time.Hours > 0)
+            {
+                parts.Add(string.Format(Resources.Messages.Text_BootTimeFormat_Hours, time.Hours));
+            }
+            parts.Add(string.Format(Resources.Messages.Text_BootTimeFormat_Minutes, time.Minutes));
+            return string.Join(" ", parts.ToArray());
+        }
+
+        public static string GetBootTimeFromMinute(long minutes)
+        {
+            return GetBootTime(TimeSpan.FromMinutes(minutes));
+        }
     }
 }
