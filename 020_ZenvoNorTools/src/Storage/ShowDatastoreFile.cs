@@ -317,7 +317,7 @@ namespace ZenvoNor.Tools.Storage
         // managers, returning the machine they are installed on.
         private Guid GetVMServer(string vmsName)
         {
-            foreach (Machine each in Context.Instance.Proxy.EnumerateMachine())
+            foreach (ZenvoNor.Model.Machine each in Context.Instance.Proxy.EnumerateMachine())
             {
                 if (((each.Type & MachineType.VMServer) == MachineType.VMServer) && (each.Name.ToLower() == this.OptionParamTable[vmsKey][0].ToLower()))
                 {

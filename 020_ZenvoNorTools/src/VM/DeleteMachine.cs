@@ -790,14 +790,14 @@ namespace ZenvoNor.Tools.VM
                     // 物理検索
                     if (ids != null)
                     {
-                        Dictionary<Guid, Machine> machineList = new Dictionary<Guid, Machine>();
+                        Dictionary<Guid, ZenvoNor.Model.Machine> machineList = new Dictionary<Guid, ZenvoNor.Model.Machine>();
                         foreach (MachineDetail detail in Context.Instance.Proxy.EnumerateMachineDetailByMachineIds(ids))
                         {
                             // A VM server node stands for every VM it hosts, so it is expanded
                             // into those machines and is not itself a target.
                             if ((detail.Machine.Type & MachineType.VMServer) == MachineType.VMServer)
                             {
-                                foreach (Machine workMachine in Context.Instance.Proxy.EnumerateMachineByVMServerMachineId(detail.Machine.Identifier))
+                                foreach (ZenvoNor.Model.Machine workMachine in Context.Instance.Proxy.EnumerateMachineByVMServerMachineId(detail.Machine.Identifier))
                                 {
                                     if (!machineList.ContainsKey(workMachine.Identifier))
                                     {
@@ -813,7 +813,7 @@ namespace ZenvoNor.Tools.VM
                             }
                         }
 
-                        foreach (Machine workMachine2 in machineList.Values)
+                        foreach (ZenvoNor.Model.Machine workMachine2 in machineList.Values)
                         {
                             // Machines reached through more than one path are added only once.
                             if (deleteIdList.Contains(workMachine2.Identifier))

@@ -148,7 +148,7 @@ namespace ZenvoNor.Tools.VM
             }
             // Confirms the resolved id still refers to an existing machine before any further
             // server calls.
-            Machine sourceMachine = Context.Instance.Proxy.QueryMachine(vmid);
+            ZenvoNor.Model.Machine sourceMachine = Context.Instance.Proxy.QueryMachine(vmid);
             if (sourceMachine == null)
             {
                 throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.InvalidValueError, "SourceName", this.sourceGroupPath));
@@ -174,7 +174,7 @@ namespace ZenvoNor.Tools.VM
             {
                 throw new ArgumentException(Utility.EditErrorMessage(Resource.SameMachineNameExist, this.destGroupPath));
             }
-            Machine destMachine = Context.Instance.Proxy.QueryMachine(machineId);
+            ZenvoNor.Model.Machine destMachine = Context.Instance.Proxy.QueryMachine(machineId);
             if (destMachine == null)
             {
                 throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.InvalidValueError, "DestinationName", this.destGroupPath));

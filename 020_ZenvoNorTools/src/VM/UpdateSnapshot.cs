@@ -110,7 +110,7 @@ namespace ZenvoNor.Tools.VM
                 throw new System.ArgumentException(string.Format(Properties.Resource.NotVMSorVM, "VM", strVM));
             }
 
-            Machine machine = new Machine();
+            ZenvoNor.Model.Machine machine = new ZenvoNor.Model.Machine();
             machine = proxy.QueryMachine(treeNodeItem.Guid);
             if (machine == null)
             {
