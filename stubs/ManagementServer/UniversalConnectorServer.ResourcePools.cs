@@ -1,0 +1,146 @@
+// Part of the management-server stand-in: resource pools (TBL_ResourcePoolCompound). A root pool
+// hangs below its VM server group and a sub pool below its root (ParentId); the group a pool is
+// assigned to owns it (OwnerId). The stand-in keeps the pools; it measures no capacity.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.ServiceModel;
+using ZenvoNor.Model;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
+using Transaction = ZenvoNor.ConfigurationManagement.Transaction;
+
+namespace ManagementServer
+{
+    public partial class UniversalConnectorServer
+    {
+        private static ResourcePoolCompound ReadPool(Transaction t, Guid id)
+        {
+            ResourcePoolCompound pool = t.GetDao<Dao.ResourcePoolCompound>().Read(id);
+            if (pool == null)
+            {
+                throw NotFound("Resource pool", id);
+            }
+            return pool;
+        }
+
+        /// <summary>Each pool with the group it is assigned to (null when none).</summary>
+        private static Dictionary<ResourcePoolCompound, ServerGroup> WithOwners(Transaction t, IEnumerable<ResourcePoolCompound> pools)
+        {
+            return pools.ToList().ToDictionary(p => p, p => p.OwnerId == Guid.Empty ? null : t.GetDao<Dao.ServerGroup>().Read(p.OwnerId));
+        }
+
+        private static Dictionary<ResourcePoolCompound, ServerGroup> WritePool(Guid parentId, ResourcePoolCompound pool, Guid ownerId, bool create)
+        {
+            Dictionary<ResourcePoolCompound, ServerGroup> written = null;
+            Change(t =>
+            {
+                Dao.ResourcePoolCompound dao = t.GetDao<Dao.ResourcePoolCompound>();
+                if (!create)
+                {
+                    parentId = ReadPool(t, pool.Identifier).ParentId;
+                }
+                if (dao.Enumerate().Any(p => p.ParentId == parentId && p.Identifier != pool.Identifier && string.Equals(p.Name, pool.Name, StringComparison.OrdinalIgnoreCase)))
+                {
+                    string message = "A resource pool of that name already exists there: " + pool.Name;
+                    throw new FaultException<ArgumentException>(new ArgumentException(message), message);
+                }
+                pool.ParentId = parentId;
+                pool.OwnerId = ownerId;
+                if (create)
+                {
+                    pool.Identifier = Guid.Empty;
+                    dao.Create(pool);
+                }
+                else
+                {
+                    dao.Update(pool);
+                }
+                written = WithOwners(t, new[] { pool });
+            });
+            return written;
+        }
+
+        /// <summary>Creates a root pool below the VM server group, assigned to the group given (none for Guid.Empty).</summary>
+        public Dictionary<ResourcePoolCompound, ServerGroup> CreateResourcePool(Guid groupId, ResourcePoolCompound resourcePoolCompound, Guid resourceGroupId)
+        {
+            Read(t => ReadGroup(t, groupId));
+            return WritePool(groupId, resourcePoolCompound, resourceGroupId, true);
+        }
+
+        public Dictionary<ResourcePoolCompound, ServerGroup> CreateSubResourcePool(Guid parentId, ResourcePoolCompound subResourcePoolCompound, Guid targetGroupId)
+        {
+            Read(t => ReadPool(t, parentId));
+            return WritePool(parentId, subResourcePoolCompound, targetGroupId, true);
+        }
+
+        public Dictionary<ResourcePoolCompound, ServerGroup> UpdateResourcePool(ResourcePoolCompound resourcePoolCompound, Guid resourceGroupId)
+        {
+            return WritePool(Guid.Empty, resourcePoolCompound, resourceGroupId, false);
+        }
+
+        public Dictionary<ResourcePoolCompound, ServerGroup> UpdateSubResourcePool(ResourcePoolCompound subResourcePoolCompound, Guid targetGroupId)
+        {
+            return WritePool(Guid.Empty, subResourcePoolCompound, targetGroupId, false);
+        }
+
+        public Dictionary<ResourcePoolCompound, ServerGroup> GetResourcePool(Guid id)
+        {
+            return Read(t => WithOwners(t, new[] { ReadPool(t, id) }));
+        }
+
+        public Dictionary<ResourcePoolCompound, ServerGroup> GetSubResourcePool(Guid subResourcePoolCompound)
+        {
+            return GetResourcePool(subResourcePoolCompound);
+        }
+
+        /// <summary>The root pools of the name.</summary>
+        public Dictionary<ResourcePoolCompound, ServerGroup> GetResourcePoolByName(string resourcePoolName)
+        {
+            return Read(t =>
+            {
+                List<ResourcePoolCompound> pools = t.GetDao<Dao.ResourcePoolCompound>().Enumerate().ToList();
+                List<ResourcePoolCompound> found = pools.Where(p => p.Name == resourcePoolName && !pools.Any(parent => parent.Identifier == p.ParentId)).ToList();
+                if (found.Count == 0)
+                {
+                    throw NotFound("Resource pool", resourcePoolName);
+                }
+                return WithOwners(t, found);
+            });
+        }
+
+        public Dictionary<ResourcePoolCompound, ServerGroup> EnumerateSubResourcePool(Guid parentId)
+        {
+            return Read(t => WithOwners(t, t.GetDao<Dao.ResourcePoolCompound>().Enumerate(ReadPool(t, parentId))));
+        }
+
+        public ResourcePoolCompoundCollection EnumerateResourcePoolCompound()
+        {
+            ResourcePoolCompoundCollection pools = new ResourcePoolCompoundCollection();
+            pools.AddRange(Read(t => t.GetDao<Dao.ResourcePoolCompound>().Enumerate().ToList()));
+            return pools;
+        }
+
+        public ResourcePoolCompound GetResourcePoolCompound(Guid resourcePoolCompoundId)
+        {
+            return Read(t => ReadPool(t, resourcePoolCompoundId));
+        }
+
+        /// <summary>Deletes the pools; one that still holds sub pools stays.</summary>
+        public void DeleteResourcePool(Guid[] resourcePoolCompoundIdList)
+        {
+            Change(t =>
+            {
+                Dao.ResourcePoolCompound dao = t.GetDao<Dao.ResourcePoolCompound>();
+                foreach (Guid id in resourcePoolCompoundIdList ?? new Guid[0])
+                {
+                    ResourcePoolCompound pool = ReadPool(t, id);
+                    if (dao.Enumerate(pool).Any())
+                    {
+                        throw new FaultException(string.Format("The resource pool {0} still holds sub pools.", pool.Name));
+                    }
+                    dao.Delete(pool);
+                }
+            });
+        }
+    }
+}
