@@ -60,9 +60,45 @@ namespace ManagementServer
 
         public MachineDetailCollection EnumerateMachineDetail()
         {
+            return Details(t => t.GetDao<Dao.Machine>().Enumerate());
+        }
+
+        private static MachineDetailCollection Details(Func<Transaction, IEnumerable<Machine>> machines)
+        {
             MachineDetailCollection details = new MachineDetailCollection();
-            details.AddRange(Read(t => t.GetDao<Dao.Machine>().Enumerate().ToList().Select(m => Detail(t, m)).ToList()));
+            details.AddRange(Read(t => machines(t).ToList().Select(m => Detail(t, m)).ToList()));
             return details;
+        }
+
+        public MachineDetailCollection EnumerateMachineDetailByPhysicalGroupId(Guid physicalGroupIdentifier)
+        {
+            return Details(t =>
+            {
+                PhysicalGroup group = t.GetDao<Dao.PhysicalGroup>().Read(physicalGroupIdentifier);
+                if (group == null)
+                {
+                    throw NotFound("Physical group", physicalGroupIdentifier);
+                }
+                return t.GetDao<Dao.Machine>().Enumerate(group);
+            });
+        }
+
+        public MachineDetailCollection EnumerateMachineDetailByManagerId(Guid managerIdentifier)
+        {
+            return Details(t =>
+            {
+                Manager manager = t.GetDao<Dao.Manager>().Read(managerIdentifier);
+                if (manager == null)
+                {
+                    throw NotFound("Manager", managerIdentifier);
+                }
+                return t.GetDao<Dao.Machine>().Enumerate(manager);
+            });
+        }
+
+        public MachineDetailCollection EnumerateMachineDetailByManagedStatus(ZenvoNor.ManagedStatus managedStatus)
+        {
+            return Details(t => t.GetDao<Dao.Machine>().Enumerate().Where(m => m.ManagedStatus == managedStatus));
         }
 
         /// <summary>Each host of the group with the detail of the machine that runs as it (the host's own detail when none does).</summary>

@@ -72,8 +72,7 @@ namespace ManagementServer
 
         public MonitoringProfile CreateMonitoringProfile(MonitoringProfile monitorProfile)
         {
-            Change(t => t.GetDao<Dao.MonitoringProfile>().Create(monitorProfile));
-            return monitorProfile;
+            return CreateProfile<MonitoringProfile, Dao.MonitoringProfile>(monitorProfile);
         }
 
         public MonitoringProfile[] EnumerateReferenceMonitoringProfile()
@@ -83,16 +82,108 @@ namespace ManagementServer
 
         public void DeleteMonitoringProfile(Guid[] monitorProfileIdList)
         {
+            DeleteProfiles<MonitoringProfile, Dao.MonitoringProfile>(monitorProfileIdList);
+        }
+
+        private static T CreateProfile<T, TDao>(T profile) where T : ModelBase, new() where TDao : Dao.ProfileDaoBase<T>, new()
+        {
+            profile.ElementId = Guid.Empty;
+            Change(t => t.GetDao<TDao>().Create(profile));
+            return profile;
+        }
+
+        private static T UpdateProfile<T, TDao>(T profile) where T : ModelBase, new() where TDao : Dao.ProfileDaoBase<T>, new()
+        {
             Change(t =>
             {
-                foreach (Guid id in monitorProfileIdList ?? new Guid[0])
+                if (t.GetDao<TDao>().Read(profile.ElementId) == null)
                 {
-                    if (t.GetDao<Dao.MonitoringProfile>().Delete(id) == 0)
+                    throw NotFound("Profile", profile.ElementId);
+                }
+                t.GetDao<TDao>().Update(profile);
+            });
+            return profile;
+        }
+
+        private static T QueryProfile<T, TDao>(Guid id) where T : ModelBase, new() where TDao : Dao.ProfileDaoBase<T>, new()
+        {
+            T profile = Read(t => t.GetDao<TDao>().Read(id));
+            if (profile == null)
+            {
+                throw NotFound("Profile", id);
+            }
+            return profile;
+        }
+
+        private static void DeleteProfiles<T, TDao>(Guid[] ids) where T : ModelBase, new() where TDao : Dao.ProfileDaoBase<T>, new()
+        {
+            Change(t =>
+            {
+                foreach (Guid id in ids ?? new Guid[0])
+                {
+                    if (t.GetDao<TDao>().Delete(id) == 0)
                     {
-                        throw NotFound("Monitoring profile", id);
+                        throw NotFound("Profile", id);
                     }
                 }
             });
+        }
+
+        /// <summary>The named machine profiles (those with a profile name).</summary>
+        public MachineProfile[] EnumerateNamedMachineProfile()
+        {
+            return Read(t => t.GetDao<Dao.MachineProfile>().Enumerate().Where(p => !string.IsNullOrEmpty(p.ProfileName)).ToArray());
+        }
+
+        public MachineProfile CreateNamedMachineProfile(MachineProfile machineProfile)
+        {
+            return CreateProfile<MachineProfile, Dao.MachineProfile>(machineProfile);
+        }
+
+        public MachineProfile UpdateNamedMachineProfile(MachineProfile machineProfile)
+        {
+            return UpdateProfile<MachineProfile, Dao.MachineProfile>(machineProfile);
+        }
+
+        public MachineProfile GetNamedMachineProfileById(Guid namedMachineProfileId)
+        {
+            return QueryProfile<MachineProfile, Dao.MachineProfile>(namedMachineProfileId);
+        }
+
+        public void DeleteNamedMachineProfile(Guid[] machineProfileIdList)
+        {
+            DeleteProfiles<MachineProfile, Dao.MachineProfile>(machineProfileIdList);
+        }
+
+        /// <summary>The named host profiles (those with a profile name).</summary>
+        public CustomProfile[] EnumerateHostProfile()
+        {
+            return Read(t => t.GetDao<Dao.CustomProfile>().Enumerate().Where(p => !string.IsNullOrEmpty(p.ProfileName)).ToArray());
+        }
+
+        public CustomProfile CreateHostProfile(CustomProfile hostProfile, Dictionary<string, bool> updatePasswords)
+        {
+            return CreateProfile<CustomProfile, Dao.CustomProfile>(hostProfile);
+        }
+
+        public CustomProfile UpdateHostProfile(CustomProfile hostProfile, Dictionary<string, bool> updatePasswords)
+        {
+            return UpdateProfile<CustomProfile, Dao.CustomProfile>(hostProfile);
+        }
+
+        public void DeleteHostProfile(Guid[] hostProfileIdList)
+        {
+            DeleteProfiles<CustomProfile, Dao.CustomProfile>(hostProfileIdList);
+        }
+
+        public MonitoringProfile QueryMonitoringProfile(Guid targetProfileId)
+        {
+            return QueryProfile<MonitoringProfile, Dao.MonitoringProfile>(targetProfileId);
+        }
+
+        public MonitoringProfile UpdateMonitoringProfile(MonitoringProfile monitorProfile)
+        {
+            return UpdateProfile<MonitoringProfile, Dao.MonitoringProfile>(monitorProfile);
         }
 
         /// <summary>Keeps the options among the group's extended parameters, where the group's readers look for them.</summary>
