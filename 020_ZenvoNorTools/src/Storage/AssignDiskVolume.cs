@@ -613,7 +613,7 @@ namespace ZenvoNor.Tools.Storage
                 }
             }
 
-            Machine machine = null;
+            ZenvoNor.Model.Machine machine = null;
             // A node with a MachineType is a machine. A node with no type of any kind but a
             // non-empty Guid carries a server definition ID, so the machine is fetched through
             // that definition.
@@ -635,7 +635,7 @@ namespace ZenvoNor.Tools.Storage
             // If no machine was resolved, the target is treated as a server group, and only its
             // running machines are processed.
             ServerGroup serverGroup = null;
-            List<Machine> machines = new List<Machine>();
+            List<ZenvoNor.Model.Machine> machines = new List<ZenvoNor.Model.Machine>();
             if (machine == null)
             {
 
@@ -802,7 +802,7 @@ namespace ZenvoNor.Tools.Storage
             List<MachineProfile> machineProfiles = new List<MachineProfile>();
 
             // machines = マシン
-            foreach (Machine machineTemp in machines)
+            foreach (ZenvoNor.Model.Machine machineTemp in machines)
             {
                 // Each machine is processed on its own. In group mode a failure skips only that
                 // machine; in single-machine mode it aborts the command.
