@@ -36,17 +36,17 @@ namespace ZenvoNor.ConfigurationManagement
             get { return m_Transaction; }
         }
 
-        /// <summary>Gives the Dao of type T bound to this unit of work (one instance per type).</summary>
-        public T GetDao<T>() where T : Dao.DaoBase, new()
+        /// <summary>Gives the Dao of type T (a Dao.DaoBase) bound to this unit of work (one instance per type).</summary>
+        public T GetDao<T>()
         {
             Dao.DaoBase dao;
             if (!m_Daos.TryGetValue(typeof(T), out dao))
             {
-                dao = new T();
+                dao = (Dao.DaoBase)(object)Activator.CreateInstance<T>();
                 dao.Session = this;
                 m_Daos.Add(typeof(T), dao);
             }
-            return (T)dao;
+            return (T)(object)dao;
         }
 
         /// <summary>Commits the work done so far.</summary>
