@@ -56,7 +56,7 @@ namespace ManagementServer
         /// <summary>
         /// Defines hostCount hosts in the group from the model (the host name numbered from 1 when
         /// more than one); a host name is unique in its group. A single host keeps the address
-        /// definition given (several would share one address).
+        /// definition given (several would share one address); each host gets the tag's keywords.
         /// </summary>
         public void CreateHost(Guid groupId, ServerDefinition host, int hostCount, IpAddressDefinition ipAddressDefinition, string tag)
         {
@@ -78,6 +78,7 @@ namespace ManagementServer
                         throw new FaultException<ArgumentException>(new ArgumentException(message), message);
                     }
                     dao.Create(created);
+                    SetTags(t, created.Identifier, tag);
                     if (ipAddressDefinition != null && count == 1)
                     {
                         ipAddressDefinition.Identifier = Guid.Empty;
@@ -107,6 +108,7 @@ namespace ManagementServer
                 {
                     throw new FaultException(string.Format("A machine still runs as the host {0}.", host.HostName));
                 }
+                t.GetDao<Dao.Tag>().Delete(host.Identifier);
                 t.GetDao<Dao.ServerDefinition>().Delete(host);
             });
         }
