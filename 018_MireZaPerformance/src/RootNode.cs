@@ -13,7 +13,8 @@ namespace MireZa.Performance
 		public ServiceConfiguration Configuration;
 
 		/// <summary>
-		/// Takes the name and settings of another root; the children stay.
+		/// Takes the name, settings and groups of another root (the console takes the whole tree
+		/// the service sends this way); the groups move to this root.
 		/// </summary>
 		public void Set(RootNode node)
 		{
@@ -22,6 +23,10 @@ namespace MireZa.Performance
 			this.Type = node.Type;
 			this.ConnectionSettingInformation = (ConnectionSetting)node.ConnectionSettingInformation.Clone();
 			this.Configuration = node.Configuration;
+			foreach (Node child in this.Nodes)
+				this.Remove(child);
+			foreach (Node child in node.Nodes)
+				this.Add(child);
 		}
 
 		public override Node Copy()
