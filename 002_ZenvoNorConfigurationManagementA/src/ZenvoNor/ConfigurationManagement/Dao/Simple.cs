@@ -141,6 +141,11 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         }
     }
 
+    /// <summary>TBL_DiskControllerRelation: the parts (ports, HBAs) of the disk controllers; the Parts Dao connects them.</summary>
+    public class DiskControllerRelation : DaoBase
+    {
+    }
+
     internal static class CommandExtension
     {
         /// <summary>Adds the values as the command's parameters in the order its text names them.</summary>
