@@ -301,5 +301,31 @@ namespace WebConsole.Web.Util
             }
             return null;
         }
+    
+        /// <summary>The script link that opens a tree node's detail in the current perspective.</summary>
+        public static string GetActionSelectedUrl(string nodeId)
+        {
+            return "javascript:openDetailView('" + nodeId + "',null,true);";
+        }
+
+        public static string GetActionSelectedUrlByGuid(Guid nodeId)
+        {
+            return GetActionSelectedUrl(GuidToString(nodeId));
+        }
+
+        /// <summary>
+        /// The script link that switches to another perspective, selects a node of its tree and
+        /// opens the detail of an object there.
+        /// </summary>
+        public static string GetChangePerspectiveActionUrlByGuid(string perspectiveName, Guid nodeId, Guid detailId)
+        {
+            return GetChangePerspectiveActionUrlByGuid(perspectiveName, nodeId, detailId, true);
+        }
+
+        public static string GetChangePerspectiveActionUrlByGuid(string perspectiveName, Guid nodeId, Guid detailId, bool openDetail)
+        {
+            return "javascript:changePerspectiveAndOpenDetailView('" + perspectiveName + "','" + GuidToString(nodeId) + "', openDetailView, "
+                + (openDetail ? "true" : "false") + ", {id:'" + GuidToString(detailId) + "'});";
+        }
     }
 }
