@@ -81,9 +81,7 @@ namespace ManagementServer
                     SetTags(t, created.Identifier, tag);
                     if (ipAddressDefinition != null && count == 1)
                     {
-                        ipAddressDefinition.Identifier = Guid.Empty;
-                        t.GetDao<Dao.IpAddressDefinition>().Create(ipAddressDefinition);
-                        Relate(t, "IpAddressDefinition", "ServerDefinitionId", created.Identifier, ipAddressDefinition.Identifier);
+                        CreateAddress(t, created, ipAddressDefinition);
                     }
                 }
             });
@@ -98,7 +96,63 @@ namespace ManagementServer
             });
         }
 
-        /// <summary>Deletes the host; one a machine runs as is in use and stays.</summary>
+        private static void CreateAddress(Transaction t, ServerDefinition host, IpAddressDefinition address)
+        {
+            address.Identifier = Guid.Empty;
+            t.GetDao<Dao.IpAddressDefinition>().Create(address);
+            Relate(t, "IpAddressDefinition", "ServerDefinitionId", host.Identifier, address.Identifier);
+        }
+
+        /// <summary>Adds the address definition to the host.</summary>
+        public void CreateIPAddressDefinition(Guid serverDefinitionIdentifier, IpAddressDefinition ipAddressDefinition)
+        {
+            Change(t => CreateAddress(t, ReadHost(t, serverDefinitionIdentifier), ipAddressDefinition));
+        }
+
+        public void UpdateIPAddressDefinition(IpAddressDefinition ipAddressDefinition)
+        {
+            Change(t =>
+            {
+                if (t.GetDao<Dao.IpAddressDefinition>().Update(ipAddressDefinition) == 0)
+                {
+                    throw NotFound("Address definition", ipAddressDefinition.Identifier);
+                }
+            });
+        }
+
+        public void DeleteIPAddressDefinition(Guid iPAddressDefinitionIdentifier)
+        {
+            Change(t =>
+            {
+                if (t.GetDao<Dao.IpAddressDefinition>().Delete(iPAddressDefinitionIdentifier) == 0)
+                {
+                    throw NotFound("Address definition", iPAddressDefinitionIdentifier);
+                }
+            });
+        }
+
+        public IpAddressDefinition QueryIPAddressDefinition(Guid iPAddressDefinitionIdentifier)
+        {
+            IpAddressDefinition address = Read(t => t.GetDao<Dao.IpAddressDefinition>().Read(iPAddressDefinitionIdentifier));
+            if (address == null)
+            {
+                throw NotFound("Address definition", iPAddressDefinitionIdentifier);
+            }
+            return address;
+        }
+
+        /// <summary>The host's address definitions, by NIC.</summary>
+        public IpAddressDefinitionCollection EnumerateIPAddressDefinitionByServerDefinitionId(Guid serverDefinitionIdentifier)
+        {
+            return Read(t =>
+            {
+                IpAddressDefinitionCollection addresses = new IpAddressDefinitionCollection();
+                addresses.AddRange(t.GetDao<Dao.IpAddressDefinition>().Enumerate(ReadHost(t, serverDefinitionIdentifier)));
+                return addresses;
+            });
+        }
+
+        /// <summary>Deletes the host with its address definitions and tags; one a machine runs as is in use and stays.</summary>
         public void DeleteServerDefinition(Guid serverDefinitionIdentifier)
         {
             Change(t =>
@@ -109,6 +163,7 @@ namespace ManagementServer
                     throw new FaultException(string.Format("A machine still runs as the host {0}.", host.HostName));
                 }
                 t.GetDao<Dao.Tag>().Delete(host.Identifier);
+                t.GetDao<Dao.IpAddressDefinition>().Delete(t.GetDao<Dao.IpAddressDefinition>().Enumerate(host));
                 t.GetDao<Dao.ServerDefinition>().Delete(host);
             });
         }
