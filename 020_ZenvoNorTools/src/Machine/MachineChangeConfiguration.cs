@@ -104,7 +104,7 @@ namespace ZenvoNor.Tools.Machine
         {
             // The machine must be resolved first, because both the option check and the defaulting
             // of the modify type depend on whether it is virtual.
-            Machine machine = this.GetTargetMachine();
+            ZenvoNor.Model.Machine machine = this.GetTargetMachine();
 
             // Check invalid option
             CheckInvalidOption(machine);
@@ -245,7 +245,7 @@ namespace ZenvoNor.Tools.Machine
 
             // A server definition may exist without a machine assigned, so the lookup result can
             // be null.
-            Machine targetMachine = Context.Instance.Proxy.GetMachineByServerDefinitionId(target.Identifier);
+            ZenvoNor.Model.Machine targetMachine = Context.Instance.Proxy.GetMachineByServerDefinitionId(target.Identifier);
 
             // Only machines whose ManagedStatus is Managed can be reconfigured; a missing machine
             // and an unmanaged one report the same error.

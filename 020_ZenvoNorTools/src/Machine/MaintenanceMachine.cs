@@ -305,7 +305,7 @@ namespace ZenvoNor.Tools.Machine
                     && treeNode.ManagerType == ManagerType.None
                     && treeNode.Guid != Guid.Empty)
             {
-                Machine machine = Context.Instance.Proxy.GetMachineByServerDefinitionId(treeNode.Guid);
+                ZenvoNor.Model.Machine machine = Context.Instance.Proxy.GetMachineByServerDefinitionId(treeNode.Guid);
                 if (machine == null)
                 {
                     return machineIdList;

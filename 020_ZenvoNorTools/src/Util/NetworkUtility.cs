@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Globalization;
+using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 
 namespace ZenvoNor.Tools.Util
@@ -41,6 +43,43 @@ namespace ZenvoNor.Tools.Util
         {
             return vlans.Find(each => CompareString(each.Name, vlan.Name)
                 && (string.IsNullOrEmpty(vlan.SwitchName) || CompareString(each.SwitchName, vlan.SwitchName)));
+        }
+    
+        /// <summary>The group-view node of a group path; an ArgumentException when there is none.</summary>
+        public static TreeNodeItem GetTargetNode(string groupPath)
+        {
+            int count;
+            TreeNodeItem node = Utility.GetTargetTreeNodeItem(ViewType.GroupView, groupPath, out count, true);
+            if (node == null)
+            {
+                throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.NotFound, "GroupName", groupPath));
+            }
+            return node;
+        }
+
+        /// <summary>The group of a group-view node; an ArgumentException when there is none.</summary>
+        public static ServerGroup GetTargetServerGroup(string groupPath, TreeNodeItem node)
+        {
+            ServerGroup group = Context.Instance.Proxy.QueryGroup(node.Guid);
+            if (group == null)
+            {
+                throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.NotFound, "GroupName", groupPath));
+            }
+            return group;
+        }
+
+        /// <summary>The network device of a name (only a managed one with managedOnly); null when there is none.</summary>
+        public static NetworkDevice GetNetworkDeviceByName(string name, bool managedOnly)
+        {
+            return Context.Instance.Proxy.EnumerateNetworkDevice()
+                .FirstOrDefault(device => CompareString(device.Name, name) && (!managedOnly || device.ManagedStatus == ManagedStatus.Managed));
+        }
+
+        /// <summary>The network device of a name and type; null when there is none.</summary>
+        public static NetworkDevice GetNetworkDevice(string name, NetworkDeviceType type)
+        {
+            return Context.Instance.Proxy.EnumerateNetworkDevice()
+                .FirstOrDefault(device => CompareString(device.Name, name) && device.Type == type);
         }
     }
 }
