@@ -80,6 +80,7 @@ namespace ZenvoNor.UniversalConnector.Tests
 
                 Assert.Equal("made by the Dao", listed.Description);
                 Assert.Equal(listed.Identifier, byPath.Identifier);
+                client.DeleteGroup(listed.Identifier);
                 client.Close();
             }
         }
