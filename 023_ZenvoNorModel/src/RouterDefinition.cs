@@ -22,7 +22,7 @@ namespace ZenvoNor.Model
         /// インターフェース
         /// </summary>
         [DataMember]
-        public IList<NetworkProfile> InterfaceList { get { if (m_InterfaceList == null) { m_InterfaceList = new List<NetworkProfile>(); } return m_InterfaceList; } private set { m_InterfaceList = value; } }
+        public IList<NetworkProfile> InterfaceList { get { if (m_InterfaceList == null) { m_InterfaceList = new List<NetworkProfile>(); } return m_InterfaceList; } set { m_InterfaceList = value; } }
 
         private IList<RoutingDefinition> m_RoutingList = new List<RoutingDefinition>();
 
@@ -30,7 +30,7 @@ namespace ZenvoNor.Model
         /// ルーティング
         /// </summary>
         [DataMember]
-        public IList<RoutingDefinition> RoutingList { get { if (m_RoutingList == null) { m_RoutingList = new List<RoutingDefinition>(); } return m_RoutingList; } private set { m_RoutingList = value; } }
+        public IList<RoutingDefinition> RoutingList { get { if (m_RoutingList == null) { m_RoutingList = new List<RoutingDefinition>(); } return m_RoutingList; } set { m_RoutingList = value; } }
 
         /// <summary>
         /// ElementId and Identifier share this field and changing them is not tracked as a diff.
