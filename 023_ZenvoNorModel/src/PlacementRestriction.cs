@@ -10,7 +10,7 @@ namespace ZenvoNor.Model
     [DataContract]
     public class PlacementRestriction : ModelBase
     {
-        private int m_Flag;
+        private RestrictionFlag m_Flag;
         private Guid m_GroupId;
         private Guid m_Identifier;
         private int m_Priority;
@@ -26,7 +26,7 @@ namespace ZenvoNor.Model
         }
 
         [DataMember]
-        public int Flag
+        public RestrictionFlag Flag
         {
             get { return m_Flag; }
             set

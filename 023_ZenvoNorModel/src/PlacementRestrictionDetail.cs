@@ -10,7 +10,7 @@ namespace ZenvoNor.Model
     [DataContract]
     public class PlacementRestrictionDetail : ModelBase
     {
-        private int m_Flag;
+        private RestrictionFlag m_Flag;
         private Guid m_GroupId;
         private string m_GroupName;
         private Guid m_Identifier;
@@ -29,7 +29,7 @@ namespace ZenvoNor.Model
         }
 
         [DataMember]
-        public int Flag
+        public RestrictionFlag Flag
         {
             get { return m_Flag; }
             set

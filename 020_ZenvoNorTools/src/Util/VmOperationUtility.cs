@@ -8,7 +8,6 @@ namespace ZenvoNor.Tools.Util
 
     using ZenvoNor.DataAccess;
     using ZenvoNor.Model;
-    using SystemProvisioning.Common;
 
     internal class VmOperationUtility
     {

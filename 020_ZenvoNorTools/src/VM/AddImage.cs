@@ -200,7 +200,7 @@ namespace ZenvoNor.Tools.VM
 			UniversalConnectorServerClient server = Context.Instance.Proxy;
 
 			Scenario template = GetTemplate();
-			Machine vMServerMachine = GetVMServerMachine(template.MachineId);
+			ZenvoNor.Model.Machine vMServerMachine = GetVMServerMachine(template.MachineId);
 			DiskPartition datastore = GetDatastoreByVmsMachineId(vMServerMachine.Identifier);
 
 			ScenarioImage si = new ScenarioImage();
@@ -246,7 +246,7 @@ namespace ZenvoNor.Tools.VM
 			// machine is not queried when the template has an empty MachineId.
 			if (ScenarioUtility.IsDiffCloneTemplate(template))
 			{
-				 Machine machine = null;
+				 ZenvoNor.Model.Machine machine = null;
 				 if (template.MachineId != System.Guid.Empty)
 				 machine = Context.Instance.Proxy.QueryMachine(template.MachineId);
 				 if (machine != null && 
@@ -272,8 +272,8 @@ namespace ZenvoNor.Tools.VM
 		private ZenvoNor.Model.Machine GetVMServerMachine(Guid machineId)
 		{
 			UniversalConnectorServerClient server = Context.Instance.Proxy;
-			Dictionary<Guid, Machine> vmServerMap = new Dictionary<Guid, Machine>();
-			Machine vMServerMachine = null;
+			Dictionary<Guid, ZenvoNor.Model.Machine> vmServerMap = new Dictionary<Guid, ZenvoNor.Model.Machine>();
+			ZenvoNor.Model.Machine vMServerMachine = null;
 
 			MachineDetail machineDetail = server.GetVMServerMachineByVMMachineId(machineId);
 			if (machineDetail == null)
@@ -285,8 +285,8 @@ namespace ZenvoNor.Tools.VM
 
 			foreach (PhysicalGroup dc in dcs)
 			{
-				Machine[] vmMachines = server.EnumerateVMServerByDataCenterId(dc.Identifier);
-				foreach (Machine vmMachine in vmMachines)
+				ZenvoNor.Model.Machine[] vmMachines = server.EnumerateVMServerByDataCenterId(dc.Identifier);
+				foreach (ZenvoNor.Model.Machine vmMachine in vmMachines)
 				{
 					// Return for virtual view
 					if (vmMachine.Name.ToUpper() == vmsName.ToUpper())

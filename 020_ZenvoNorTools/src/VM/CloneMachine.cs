@@ -67,7 +67,7 @@ namespace ZenvoNor.Tools.VM
 				throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.DuplicateSpecify, "SourceName", sourceName));
 			}
 
-			Machine sourceMachine = Context.Instance.Proxy.QueryMachine(sourceMachineId);
+			ZenvoNor.Model.Machine sourceMachine = Context.Instance.Proxy.QueryMachine(sourceMachineId);
 			if (sourceMachine == null)
 			{
 				throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.InvalidValueError, "SourceName", sourceName));
@@ -92,7 +92,7 @@ namespace ZenvoNor.Tools.VM
 				throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.DuplicateSpecify, "VmsName", vmsName));
 			}
 
-			Machine vmMachine = Context.Instance.Proxy.QueryMachine(targetMachineId);
+			ZenvoNor.Model.Machine vmMachine = Context.Instance.Proxy.QueryMachine(targetMachineId);
 			if (vmMachine == null)
 			{
 				throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.InvalidValueError, "VmsName", vmsName));
@@ -127,7 +127,7 @@ namespace ZenvoNor.Tools.VM
 			}
 			// Only the name is set on the new machine; the clone's other settings come from the
 			// copy call.
-			Machine targetMachine = new Machine();
+			ZenvoNor.Model.Machine targetMachine = new ZenvoNor.Model.Machine();
 			targetMachine.Name = vmName;
 			string ret = proxy.CopyVirtualMachine(targetMachine, sourceMachineId, targetMachineId, datastoreId);
 			return ret;

@@ -520,7 +520,7 @@ namespace ZenvoNor.Tools.VM
             // Look first for a machine carrying the VMServer flag, matched by name
             // case-insensitively; the first match wins. Only if none matches are the managers
             // searched, and for a manager the id stored is the machine it is installed on.
-            foreach (Machine machine in Context.Instance.Proxy.EnumerateMachine())
+            foreach (ZenvoNor.Model.Machine machine in Context.Instance.Proxy.EnumerateMachine())
             {
                 if ((machine.Type & MachineType.VMServer) == MachineType.VMServer &&
                     machine.Name.ToLower() == this.OptionParamTable["-vmserver"][0].ToLower())

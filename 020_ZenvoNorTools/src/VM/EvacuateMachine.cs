@@ -157,7 +157,7 @@ namespace ZenvoNor.Tools.VM
             }
 
             // Machine information to get the specified ID.
-            Machine sourceMachine = proxy.QueryMachine(sourceData);
+            ZenvoNor.Model.Machine sourceMachine = proxy.QueryMachine(sourceData);
             if (sourceMachine == null)
             {
                 throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.NotFound, "Source", " Machine"));
@@ -203,7 +203,7 @@ namespace ZenvoNor.Tools.VM
                 }
 
                 // To get the information of Machine target
-                Machine destinationMachine = proxy.QueryMachine(destinationData);
+                ZenvoNor.Model.Machine destinationMachine = proxy.QueryMachine(destinationData);
                 if (destinationMachine == null)
                 {
                     throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.NotFound, "Destination", " Machine"));
@@ -243,7 +243,7 @@ namespace ZenvoNor.Tools.VM
                     throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.NotFound, "Destination", " Machine"));
                 }
 
-                Machine destionationMachine = proxy.QueryMachine(destinationData);
+                ZenvoNor.Model.Machine destionationMachine = proxy.QueryMachine(destinationData);
                 if (destionationMachine == null)
                 {
                     throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.NotFound, "Destination", " Machine"));

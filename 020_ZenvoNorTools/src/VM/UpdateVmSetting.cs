@@ -814,7 +814,7 @@ namespace ZenvoNor.Tools.VM
 
             // The VM must still exist on the server. Its type flags decide later whether
             // independent mode and type changes are allowed.
-            Machine machine = proxy.QueryMachine(vmId);
+            ZenvoNor.Model.Machine machine = proxy.QueryMachine(vmId);
             if (machine == null)
             {
                 ParameterCheckErrorString = string.Format(CultureInfo.CurrentCulture, Resource.NotFound3, path);
@@ -2206,7 +2206,7 @@ namespace ZenvoNor.Tools.VM
         /// <returns>true in case of success, false in case of failure.</returns>
         private bool GetPropertyParameter(string[] parameterArray)
         {
-            Machine machine = proxy.QueryMachine(virtualMachineId);
+            ZenvoNor.Model.Machine machine = proxy.QueryMachine(virtualMachineId);
             if (machine == null)
             {
                 ParameterCheckErrorString = string.Format(CultureInfo.CurrentCulture, Resource.NotFound3, path);
