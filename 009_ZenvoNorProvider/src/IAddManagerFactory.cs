@@ -1,0 +1,9 @@
+using ZenvoNor.Model;
+
+namespace ZenvoNor.Provider
+{
+    public interface IAddManagerFactory : IOperationFactory
+    {
+        IAddManager AddManager(Manager manager);
+    }
+}
