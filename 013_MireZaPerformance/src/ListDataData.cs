@@ -392,7 +392,7 @@ namespace MireZa.Performance
 			ResourceMonitorClient rm = ClientRegistry.Client;
 			foreach (ManagementServerManager msm in rm.ManagementServerManagers)
 			{
-				if (msm.ConnectionStatus != RmConnectionStatus.Connecting)
+				if (msm.ConnectionStatus != RmConnectionStatus.Connect)
 				{
 					continue;
 				}
