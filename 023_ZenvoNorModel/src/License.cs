@@ -32,7 +32,7 @@ namespace ZenvoNor.Model
         public Dictionary<OperatingSystemType,LicenseOS> OSInfo { get; set; }
 
         [DataMember]
-        public int Option { get; set; }
+        public OptionLicenses Option { get; set; }
 
         [DataMember]
         public string OptionName { get; set; }
