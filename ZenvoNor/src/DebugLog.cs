@@ -13,6 +13,10 @@ namespace ZenvoNor
         PROC_ID_Provider_Common,
         PROC_ID_EventManager,
         ReportDocument,
+        // The storage providers (022).
+        StorageProvider,
+        NETAPPSTORAGEPROVIDER,
+        SymmetrixProivder,
     }
 
     public enum LogLevel
@@ -30,6 +34,11 @@ namespace ZenvoNor
     {
         private readonly string filePath;
         private readonly object lockObject = new object();
+
+        public DebugLog(object regInfo, ProcID procId, string fileNameFormat)
+            : this(regInfo, procId, fileNameFormat, null)
+        {
+        }
 
         public DebugLog(object regInfo, ProcID procId, string fileNameFormat, string subFolder)
         {

@@ -25,6 +25,12 @@ namespace SystemProvisioning
         CustomerInfo = INFO,
         Trace = TRACE,
         Verbose = VERBOSE,
+        // The storage providers' levels (022).
+        Info = INFO,
+        Warn = WARN,
+        Enter = TRACE,
+        Debug = DEBUG,
+        DUMP = VERBOSE,
     }
 
     /// <summary>
