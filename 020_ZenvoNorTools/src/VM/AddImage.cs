@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Security;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
@@ -281,11 +282,11 @@ namespace ZenvoNor.Tools.VM
 				throw new ArgumentException(string.Format(culture, Resource.NotFound, "Vmserver", vmsName));
 			}
 
-			PhysicalGroup[] dcs = server.EnumerateResourceByMachineId(machineDetail.Machine.Identifier);
+			PhysicalGroup[] dcs = server.EnumerateResourceByMachineId(machineDetail.Machine.Identifier).ToArray();
 
 			foreach (PhysicalGroup dc in dcs)
 			{
-				ZenvoNor.Model.Machine[] vmMachines = server.EnumerateVMServerByDataCenterId(dc.Identifier);
+				ZenvoNor.Model.Machine[] vmMachines = server.EnumerateVMServerByDataCenterId(dc.Identifier).ToArray();
 				foreach (ZenvoNor.Model.Machine vmMachine in vmMachines)
 				{
 					// Return for virtual view
@@ -303,7 +304,7 @@ namespace ZenvoNor.Tools.VM
 				}
 			}
 
-			Manager[] managers = server.EnumerateManager();
+			Manager[] managers = server.EnumerateManager().ToArray();
 			foreach (Manager manager in managers)
 			{
 				if ((ManagerUtility.IsVmserverManager(manager)) &&
@@ -335,7 +336,7 @@ namespace ZenvoNor.Tools.VM
 			{
 				return null;
 			}
-			DiskPartition[] diskPartitions = server.EnumerateDiskPartitionByMachineId(machineId);
+			DiskPartition[] diskPartitions = server.EnumerateDiskPartitionByMachineId(machineId).ToArray();
 			foreach (DiskPartition diskPartition in diskPartitions)
 			{
 				// Only partitions flagged as datastores count. Names are compared after

@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Linq;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using ZenvoNor.Tools.Util;
@@ -104,7 +105,7 @@ namespace ZenvoNor.Tools.VM
 			// queried.
 			if (!string.IsNullOrEmpty(datastoreName))
 			{
-				DiskPartition[] partitions = proxy.EnumerateDiskPartitionByMachineId(targetMachineId);
+				DiskPartition[] partitions = proxy.EnumerateDiskPartitionByMachineId(targetMachineId).ToArray();
 
 				foreach (DiskPartition partition in partitions)
 				{
