@@ -50,6 +50,8 @@ namespace MireZa.Performance
 			this._Client.ServiceStatusChanged += new ServiceStatusChangedEventHandler(this.RefreshTree);
 			this._Client.ThresholdStatusChanged += new ThresholdStatusChangedEventHandler(this.Client_ThresholdStatusChanged);
 			this._Client.Init(RmGlobal.RmGuiData.GuiServerName, RmGlobal.RmGuiData.GuiPort, RmGlobal.RmGuiData.UseIpAddress);
+			if (RmGlobal.RmGuiData.UseRemoteConsole)
+				this._Client.UseRemoteConsole();
 			this.RefreshTree();
 		}
 
@@ -130,6 +132,7 @@ namespace MireZa.Performance
 			nodeMenu.MenuItems.Add(RmConsole.RemoveNode, new EventHandler(this.menuRemove_Click));
 			nodeMenu.MenuItems.Add(RmConsole.PerformanceIndicators, new EventHandler(this.menuPfmInfo_Click));
 			nodeMenu.MenuItems.Add(RmConsole.CollectSettings, new EventHandler(this.menuCollect_Click));
+			nodeMenu.MenuItems.Add(RmConsole.ReflectPvm, new EventHandler(this.menuReflectPvm_Click));
 			this.mainMenu = new MainMenu(new MenuItem[] { fileMenu, nodeMenu });
 			this.Menu = this.mainMenu;
 
@@ -362,6 +365,24 @@ namespace MireZa.Performance
 			using (CollectDataSetDlg dlg = new CollectDataSetDlg(this.SelectedManager, node))
 			{
 				dlg.ShowDialog(this);
+			}
+		}
+
+		private void menuReflectPvm_Click(object sender, EventArgs e)
+		{
+			ManagementServerManager manager = this.SelectedManager;
+			if (manager == null)
+			{
+				RmGuiMsg.Show(RmConsole.MsgNotConnected, MsgLevel.Error);
+				return;
+			}
+			try
+			{
+				manager.Resources.ReflectPvmResources();
+			}
+			catch (Exception ex)
+			{
+				RmGuiMsg.Show(ex.Message, MsgLevel.Error);
 			}
 		}
 		#endregion

@@ -238,6 +238,11 @@ namespace MireZa.Performance
 			get { return Str(68); }
 		}
 
+		public static string ReflectPvm
+		{
+			get { return Str(69); }
+		}
+
 		public static string PfmInfoSetDlgTitle
 		{
 			get { return Str(62); }

@@ -5,7 +5,8 @@ namespace MireZa.Performance
 	/// <summary>
 	/// The console's settings (rm_console.xml beside the program): the resource monitor service
 	/// it connects to (host, port, user), the host and port on which it takes the service's
-	/// notices, and the export settings.
+	/// notices, whether the service's debug log is copied to the console's standard output
+	/// (UseRemoteConsole), and the export settings.
 	/// </summary>
 	[Serializable]
 	public class RmGuiData
@@ -18,6 +19,7 @@ namespace MireZa.Performance
 		public string GuiServerName = "127.0.0.1";
 		public int GuiPort = 26201;
 		public string UseIpAddress = "true";
+		public bool UseRemoteConsole = false;
 		public OutputSetting OutputSetting = new OutputSetting();
 
 		/// <summary>

@@ -100,6 +100,26 @@ namespace ResourceMonitorConsole.Tests
         }
 
         [Fact]
+        public void RemoteConsolePrintsWhatTheServiceWrites()
+        {
+            if (!_Host.Client.IsUseRemoteConsole)
+                _Host.Client.UseRemoteConsole();
+            RemoteConsole console = (RemoteConsole)Activator.GetObject(typeof(RemoteConsole), _Host.Client.Uri + "/SystemMonitorPerformance/RemoteConsole");
+            System.IO.TextWriter stdout = Console.Out;
+            System.IO.StringWriter written = new System.IO.StringWriter();
+            Console.SetOut(written);
+            try
+            {
+                console.WriteLine("gathering started\n");
+            }
+            finally
+            {
+                Console.SetOut(stdout);
+            }
+            Assert.Equal("gathering started\n", written.ToString());
+        }
+
+        [Fact]
         public void ServiceConfigurationIsSentWithEncodedAccounts()
         {
             ServiceConfiguration config = _Host.Manager.ServiceConfiguration.Copy();

@@ -39,6 +39,8 @@ namespace ResourceMonitorConsole.Tests
                     TreeNode group = tree.Nodes[0].Nodes.Cast<TreeNode>().Single();
                     Assert.Equal("web", group.Text);
                     Assert.Equal("web01", group.Nodes[0].Text);
+                    Assert.Empty(FormDriver.Click(wnd, "menuReflectPvm_Click"));
+                    Assert.Contains("ReflectPvmResources", _Host.Service.Calls);
 
                     string uri = ClientRegistry.Client.Uri;
                     _Host.Service.Notice(uri).NotifyEventOccur("127.0.0.1", new EventMessage(9, true, EventMessage.TypeWarning, "svc", "disk almost full", RmEventDisplayLevel.Level1, RmEventCategory.System));

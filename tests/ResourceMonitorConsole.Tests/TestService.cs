@@ -133,7 +133,7 @@ namespace ResourceMonitorConsole.Tests
         public void MoveServer(int fromServerGroupID, int toServerGroupID, int serverID, bool fromPvm) { }
         public void RemoveServer(int serverGroupID, int serverID, bool fromPvm) { Calls.Add("RemoveServer " + serverGroupID + " " + serverID); }
         public void ChangeServer(int serverGroupID, int serverID, ServerNode node, bool fromPvm) { Sent.Add(node); }
-        public void ReflectPvmResources() { }
+        public void ReflectPvmResources() { Calls.Add("ReflectPvmResources"); }
         public void GetPvmInformation(string uri) { }
         public IDictionary GetPvmToPfmPathMapping(bool reverse) { return new Hashtable(); }
         public string RootName { get { return Resources.Root.Name; } }
