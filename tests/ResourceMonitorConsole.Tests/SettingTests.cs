@@ -72,6 +72,17 @@ namespace ResourceMonitorConsole.Tests
         }
 
         [Fact]
+        public void ChangedGroupWithAccountsPerNodeSendsThemEncoded()
+        {
+            ServerGroupNode group = (ServerGroupNode)_Host.Manager.Resources.Root.Node("web").Copy();
+            group.GetConnectionRule = AcquireConnectionSettingRule.ConnectionSetting;
+            group.ConnectionSettingInformation.LinuxAccount.UserName = "ops";
+            _Host.Manager.Resources.ChangeServerGroup(group.ID, group);
+            ServerGroupNode sent = (ServerGroupNode)_Host.Service.Sent.Last();
+            Assert.Equal("ops", Cryptography.DecodeCryptoString(sent.ConnectionSettingInformation.LinuxAccount.CryptUserName));
+        }
+
+        [Fact]
         public void IndicatorTitleAndContentMayNotRepeat()
         {
             ClientPerformanceSetting setting = _Host.Manager.PerformanceSetting.Copy();
