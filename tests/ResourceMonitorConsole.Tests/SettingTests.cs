@@ -103,6 +103,28 @@ namespace ResourceMonitorConsole.Tests
         }
 
         [Fact]
+        public void ThresholdTargetsMayNotCoverANodeTwice()
+        {
+            ClientThresholdSetting setting = _Host.Manager.ThresholdSetting.Copy();
+            ThresholdMethod method = new ThresholdMethod { ID = 1, MethodName = "memory high", PerformanceInformation = _Host.Manager.PerformanceSetting.Find(2) };
+            setting.AddMethod(method);
+            ThresholdMethod again = new ThresholdMethod { ID = 2, MethodName = "memory high", PerformanceInformation = method.PerformanceInformation };
+            Assert.Equal(String.Format(RmClient.ErrThresholdMethodAlreadyExist, "memory high"), Assert.Throws<ClientThresholdSettingException>(() => setting.AddMethod(again)).Message);
+
+            setting.AddTarget(new ThresholdTarget(method, "web", RmTargetNodeLevel.ServerGroup, TargetNodeType.Group, 1));
+            // The server is already covered through its group.
+            ThresholdTarget server = new ThresholdTarget(method, "web01", RmTargetNodeLevel.Server, TargetNodeType.User, 11);
+            Assert.Equal(RmClient.ErrThresholdTargetAlreadyExist, Assert.Throws<ClientThresholdSettingException>(() => setting.AddTarget(server)).Message);
+
+            // Removing the method removes its targets; the server may then take one.
+            setting.RemoveMethod(method);
+            Assert.Empty(setting.ClientThresholdTargets);
+            setting.AddMethod(method);
+            setting.AddTarget(server);
+            Assert.Single(setting.ClientThresholdTargets);
+        }
+
+        [Fact]
         public void CollectTargetMayNotRepeat()
         {
             ClientPerformanceCollectSetting setting = _Host.Manager.CollectSetting.Copy();
