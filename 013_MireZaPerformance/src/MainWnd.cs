@@ -26,6 +26,7 @@ namespace MireZa.Performance
 		private ListView lvEvents;
 		private Label lblStatus;
 		private MainMenu mainMenu;
+		private Timer connectCheckTimer;
 
 		public MainWnd()
 		{
@@ -136,6 +137,13 @@ namespace MireZa.Performance
 			this.mainMenu = new MainMenu(new MenuItem[] { fileMenu, nodeMenu });
 			this.Menu = this.mainMenu;
 
+			// Each connected service is checked once a minute, off the window's thread; a lost
+			// connection comes back through EventLogonChecked.
+			this.connectCheckTimer = new Timer();
+			this.connectCheckTimer.Interval = 60000;
+			this.connectCheckTimer.Tick += new EventHandler(this.connectCheckTimer_Tick);
+			this.connectCheckTimer.Start();
+
 			this.ClientSize = new Size(818, 484);
 			this.Controls.AddRange(new Control[] { lblServer, this.tbServer, lblPort, this.tbPort, lblUser, this.tbUser, lblPassword, this.tbPassword,
 				this.btnConnect, this.btnDisconnect, this.tvResources, this.lvEvents, this.lblStatus });
@@ -177,6 +185,20 @@ namespace MireZa.Performance
 			{
 				// Reported through EventLogonChecked.
 			}
+		}
+
+		private void connectCheckTimer_Tick(object sender, EventArgs e)
+		{
+			foreach (ManagementServerManager manager in this._Client.ManagementServerManagers.ToArray())
+			{
+				if (manager.ConnectionStatus == RmConnectionStatus.Connected && !manager.ConnectChecking)
+					manager.ConnectCheckAsync.BeginInvoke(new AsyncCallback(this.ConnectCheckEnd), manager);
+			}
+		}
+
+		private void ConnectCheckEnd(IAsyncResult ar)
+		{
+			((ManagementServerManager)ar.AsyncState).ConnectCheckAsync.EndInvoke(ar);
 		}
 
 		private void btnDisconnect_Click(object sender, EventArgs e)
@@ -477,6 +499,7 @@ namespace MireZa.Performance
 
 		protected override void OnFormClosed(FormClosedEventArgs e)
 		{
+			this.connectCheckTimer.Stop();
 			foreach (ManagementServerManager manager in this._Client.ManagementServerManagers.ToArray())
 			{
 				try

@@ -120,6 +120,27 @@ namespace ResourceMonitorConsole.Tests
         }
 
         [Fact]
+        public void LostServiceIsReported()
+        {
+            ManagementServerManager lost = new ManagementServerManager();
+            lost.Set("admin", "secret", "127.0.0.1", ConsoleHost.FreePort(), RmConnect.Connect);
+            string reported = null;
+            LogonCheckedEventHandler handler = (manager, success, message) => { if (manager == lost && !success) reported = message; };
+            _Host.Client.EventLogonChecked += handler;
+            try
+            {
+                lost.ConnectCheck();
+            }
+            finally
+            {
+                _Host.Client.EventLogonChecked -= handler;
+            }
+            Assert.Equal(RmConnectionStatus.LogonError, lost.ConnectionStatus);
+            Assert.NotNull(reported);
+            Assert.False(lost.ConnectChecking);
+        }
+
+        [Fact]
         public void ServiceConfigurationIsSentWithEncodedAccounts()
         {
             ServiceConfiguration config = _Host.Manager.ServiceConfiguration.Copy();
