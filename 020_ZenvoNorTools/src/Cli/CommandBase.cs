@@ -243,6 +243,29 @@ namespace ZenvoNor.Tools
         }
 
         /// <summary>
+        /// The host named by -host in the group; null (and ParameterCheckErrorString set) when
+        /// there is none.
+        /// </summary>
+        protected ZenvoNor.Model.ServerDefinition GetHost(ZenvoNor.Model.ServerGroup group)
+        {
+            string hostName = (this.OptionParamTable.ContainsKey("-host") && this.OptionParamTable["-host"].Length > 0)
+                ? this.OptionParamTable["-host"][0]
+                : null;
+            if (group == null || string.IsNullOrEmpty(hostName))
+            {
+                this.ParameterCheckErrorString = string.Format(CultureInfo.CurrentCulture, Resource.NotOmissible, "-host");
+                return null;
+            }
+            var host = Context.Instance.Proxy.EnumerateServerDefinitionOfGroup(group.Identifier)
+                .FirstOrDefault(each => string.Equals(each.HostName, hostName, StringComparison.OrdinalIgnoreCase));
+            if (host == null)
+            {
+                this.ParameterCheckErrorString = string.Format(CultureInfo.CurrentCulture, Resource.NotFound, "-host", hostName);
+            }
+            return host;
+        }
+
+        /// <summary>
         /// The password option takes exactly one value of 1 to MAXPASSWDLENGTH characters.
         /// </summary>
         protected bool CheckPassword(string[] values, string optionName)

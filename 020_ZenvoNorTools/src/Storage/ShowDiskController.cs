@@ -5,7 +5,6 @@ using System.Linq;
 using ZenvoNor.Model;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Tools.Util;
-using ZenvoNor.Model.Operation.SolutionProcessing.Session;
 
 namespace ZenvoNor.Tools.Storage
 {
@@ -353,7 +352,7 @@ namespace ZenvoNor.Tools.Storage
             }
             else
             {
-                Machine machine = null;
+                ZenvoNor.Model.Machine machine = null;
                 if (!string.IsNullOrEmpty(machineParemKey))
                 {
                     machine = Util.Utility.SearchMachineModel(machineParemKey, ViewType.ResourceView, false);
