@@ -16,7 +16,7 @@ namespace ZenvoNor.Model
         private Guid m_ParentId;
         private string m_Password;
         private Protocol[] m_Protocols;
-        private int m_Type;
+        private ConnectType m_Type;
         private bool m_UrlAccess;
         private string m_UserName;
 
@@ -86,7 +86,7 @@ namespace ZenvoNor.Model
         }
 
         [DataMember]
-        public int Type
+        public ConnectType Type
         {
             get { return m_Type; }
             set

@@ -11,7 +11,7 @@ namespace ZenvoNor.Model
     public class Protocol : ModelBase
     {
         private Guid m_Identifier;
-        private int m_AccountProtocol;
+        private AccountProtocolType m_AccountProtocol;
         private ConnectionStatus m_ConnectStatus;
         private bool m_MonitoringEnable;
         private int m_PortNo;
@@ -32,7 +32,7 @@ namespace ZenvoNor.Model
         }
 
         [DataMember]
-        public int AccountProtocol
+        public AccountProtocolType AccountProtocol
         {
             get { return m_AccountProtocol; }
             set
