@@ -17,6 +17,7 @@ using DiskArrayWrapper = ZenvoNor.Provider.CaltetixStorage.Wrapper.DiskArray;
 using DiskArray = ZenvoNor.Model.DiskArray;
 using DiskController = ZenvoNor.Model.DiskController;
 using Manager = ZenvoNor.Model.Manager;
+using SystemProvisioning;
 
 namespace ZenvoNor.Provider.CaltetixStorage
 {

@@ -14,6 +14,7 @@ using LD = ZenvoNor.Provider.CaltetixStorage.Wrapper.LD;
 using LDExp = ZenvoNor.Provider.CaltetixStorage.Wrapper.LDExp;
 using Pool = ZenvoNor.Provider.CaltetixStorage.Wrapper.Pool;
 using ismException = ZenvoNor.Provider.CaltetixStorage.Wrapper.ismException;
+using SystemProvisioning;
 
 namespace ZenvoNor.Provider.CaltetixStorage
 {

@@ -4,6 +4,7 @@ using ZenvoNor.Core;
 using ZenvoNor.Model;
 using cmdb = ZenvoNor.ConfigurationManagement;
 using dao = ZenvoNor.ConfigurationManagement.Dao;
+using SystemProvisioning;
 
 namespace ZenvoNor.Provider.CaltetixStorage
 {

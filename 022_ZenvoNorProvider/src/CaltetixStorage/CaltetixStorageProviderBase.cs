@@ -15,6 +15,7 @@ using Dao = ZenvoNor.ConfigurationManagement.Dao;
 using StoragePoolDao = ZenvoNor.ConfigurationManagement.Dao.StoragePool;
 using DiskArray = ZenvoNor.Model.DiskArray;
 using DiskArray27 = ZenvoNor.Provider.CaltetixStorage.Wrapper.DiskArray;
+using SystemProvisioning;
 
 namespace ZenvoNor.Provider.CaltetixStorage
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Reflection;
 using ZenvoNor.Model;
+using SystemProvisioning;
 
 namespace ZenvoNor.Provider.CaltetixStorage
 {

@@ -8,6 +8,7 @@ using Dao = ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor;
 using Model=ZenvoNor.Model;
 using ZenvoNor.Provider.CaltetixStorage.Wrapper;
+using SystemProvisioning;
 
 
 namespace ZenvoNor.Provider.CaltetixStorage
@@ -48,7 +49,7 @@ namespace ZenvoNor.Provider.CaltetixStorage
 
 			try
 			{
-				CaltetixStorageProviderLog.DebugLog(MethodBase.GetCurrentMethod().ReflectedType.Name, ZenvoNor.DLevel.TRACE, String.Format(Resources.TraceRefreshHardware, Resources.Start));
+				CaltetixStorageProviderLog.DebugLog(MethodBase.GetCurrentMethod().ReflectedType.Name, SystemProvisioning.DLevel.TRACE, String.Format(Resources.TraceRefreshHardware, Resources.Start));
 
                 Model.DiskArray diskArray = null;
                 CaltetixStorageProviderIBError ismError = new CaltetixStorageProviderIBError();
@@ -108,9 +109,9 @@ namespace ZenvoNor.Provider.CaltetixStorage
 								if (e is ismException)
 								{
 									ismException icme = (ismException)e;
-                                    CaltetixStorageProviderLog.DebugLog(MethodBase.GetCurrentMethod().ReflectedType.Name, ZenvoNor.DLevel.WARN, String.Format(Resources.ErroriSMOperationFailed, String.Format(ismError.GetMessage(icme.IsmErrorCode), icme.IsmErrorCode, icme.IsmApi, icme.Resource)));
+                                    CaltetixStorageProviderLog.DebugLog(MethodBase.GetCurrentMethod().ReflectedType.Name, SystemProvisioning.DLevel.WARN, String.Format(Resources.ErroriSMOperationFailed, String.Format(ismError.GetMessage(icme.IsmErrorCode), icme.IsmErrorCode, icme.IsmApi, icme.Resource)));
 								}
-								CaltetixStorageProviderLog.DebugLog(MethodBase.GetCurrentMethod().ReflectedType.Name, ZenvoNor.DLevel.WARN, String.Format("Port read failed [{0}].", diskArrayIsmc.Name), e);
+								CaltetixStorageProviderLog.DebugLog(MethodBase.GetCurrentMethod().ReflectedType.Name, SystemProvisioning.DLevel.WARN, String.Format("Port read failed [{0}].", diskArrayIsmc.Name), e);
 							}
 							//データベースに登録されている全てのポート情報を取得
 							List<Model.DevicePort> devicePorts = new List<Model.DevicePort>(devicePortDao.Enumerate(diskArray));
@@ -133,9 +134,9 @@ namespace ZenvoNor.Provider.CaltetixStorage
 								if (e is ismException)
 								{
 									ismException icme = (ismException)e;
-                                    CaltetixStorageProviderLog.DebugLog(MethodBase.GetCurrentMethod().ReflectedType.Name, ZenvoNor.DLevel.WARN, String.Format(Resources.ErroriSMOperationFailed, String.Format(ismError.GetMessage(icme.IsmErrorCode), icme.IsmErrorCode, icme.IsmApi, icme.Resource)));
+                                    CaltetixStorageProviderLog.DebugLog(MethodBase.GetCurrentMethod().ReflectedType.Name, SystemProvisioning.DLevel.WARN, String.Format(Resources.ErroriSMOperationFailed, String.Format(ismError.GetMessage(icme.IsmErrorCode), icme.IsmErrorCode, icme.IsmApi, icme.Resource)));
 								}
-								CaltetixStorageProviderLog.DebugLog(MethodBase.GetCurrentMethod().ReflectedType.Name, ZenvoNor.DLevel.WARN, String.Format("StoragePool collect failed [{0}].", diskArrayIsmc.Name), e);
+								CaltetixStorageProviderLog.DebugLog(MethodBase.GetCurrentMethod().ReflectedType.Name, SystemProvisioning.DLevel.WARN, String.Format("StoragePool collect failed [{0}].", diskArrayIsmc.Name), e);
 							}
 
 							var controllersExistingEnumerable = controllerDao.Enumerate(diskArray);
@@ -157,9 +158,9 @@ namespace ZenvoNor.Provider.CaltetixStorage
 								if (e is ismException)
 								{
 									ismException icme = (ismException)e;
-                                    CaltetixStorageProviderLog.DebugLog(MethodBase.GetCurrentMethod().ReflectedType.Name, ZenvoNor.DLevel.WARN, String.Format(Resources.ErroriSMOperationFailed, String.Format(ismError.GetMessage(icme.IsmErrorCode), icme.IsmErrorCode, icme.IsmApi, icme.Resource)));
+                                    CaltetixStorageProviderLog.DebugLog(MethodBase.GetCurrentMethod().ReflectedType.Name, SystemProvisioning.DLevel.WARN, String.Format(Resources.ErroriSMOperationFailed, String.Format(ismError.GetMessage(icme.IsmErrorCode), icme.IsmErrorCode, icme.IsmApi, icme.Resource)));
 								}
-								CaltetixStorageProviderLog.DebugLog(MethodBase.GetCurrentMethod().ReflectedType.Name, ZenvoNor.DLevel.WARN, String.Format("LDExp read failed [{0}].", diskArrayIsmc.Name), e);
+								CaltetixStorageProviderLog.DebugLog(MethodBase.GetCurrentMethod().ReflectedType.Name, SystemProvisioning.DLevel.WARN, String.Format("LDExp read failed [{0}].", diskArrayIsmc.Name), e);
 							}
 
 							var topoEnumerte = volumeDao.Enumerate(diskArray);
@@ -216,7 +217,7 @@ namespace ZenvoNor.Provider.CaltetixStorage
 							if (iSMCmanager != null)
 							{
 								CaltetixStorageProviderBase.IsmErrorCodeCheck(iSMCmanager, ie.IsmErrorCode);
-                                CaltetixStorageProviderLog.DebugLog(MethodBase.GetCurrentMethod().ReflectedType.Name, ZenvoNor.DLevel.ERROR, String.Format(Resources.ErroriSMOperationFailedTraceEnd, Resources.End, String.Format(ismError.GetMessage(ie.IsmErrorCode), ie.IsmErrorCode, ie.IsmApi, ie.Resource)));
+                                CaltetixStorageProviderLog.DebugLog(MethodBase.GetCurrentMethod().ReflectedType.Name, SystemProvisioning.DLevel.ERROR, String.Format(Resources.ErroriSMOperationFailedTraceEnd, Resources.End, String.Format(ismError.GetMessage(ie.IsmErrorCode), ie.IsmErrorCode, ie.IsmApi, ie.Resource)));
 								NotifyMessage(Resources.ErroriSMOperationFailed, String.Format(ismError.GetMessage(ie.IsmErrorCode), ie.IsmErrorCode, ie.IsmApi, ie.Resource));
 								throw new OperationException(string.Format(Resources.ErroriSMOperationFailed,
 									String.Format(ismError.GetMessage(ie.IsmErrorCode), ie.IsmErrorCode, ie.IsmApi, ie.Resource)));
@@ -235,11 +236,11 @@ namespace ZenvoNor.Provider.CaltetixStorage
 						NotifyMessage(ZenvoNor.EventHistoryLevel.Warning, Resources.WarningUnabletoAccessControl, warning);
 					}
 				}
-				CaltetixStorageProviderLog.DebugLog(MethodBase.GetCurrentMethod().ReflectedType.Name, ZenvoNor.DLevel.TRACE, String.Format(Resources.TraceRefreshHardware, Resources.End));
+				CaltetixStorageProviderLog.DebugLog(MethodBase.GetCurrentMethod().ReflectedType.Name, SystemProvisioning.DLevel.TRACE, String.Format(Resources.TraceRefreshHardware, Resources.End));
 			}
 			catch (ThreadAbortException)
 			{
-				CaltetixStorageProviderLog.DebugLog(this.Name, ZenvoNor.DLevel.TRACE, String.Format(Resources.TraceOperationCanceled, this.Name));
+				CaltetixStorageProviderLog.DebugLog(this.Name, SystemProvisioning.DLevel.TRACE, String.Format(Resources.TraceOperationCanceled, this.Name));
 				base.OperationCompleted(true);
 			}
 			catch (Exception ex)

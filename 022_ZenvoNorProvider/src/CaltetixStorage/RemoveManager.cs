@@ -5,6 +5,7 @@ using ZenvoNor;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
+using SystemProvisioning;
 
 namespace ZenvoNor.Provider.CaltetixStorage
 {
@@ -64,7 +65,7 @@ namespace ZenvoNor.Provider.CaltetixStorage
 							DiskArray diskArray = diskArrayDao.Read(vol.DiskArrayId);
 							if (diskArray.Type.Equals(Resources.iSM))
 							{
-								CaltetixStorageProviderLog.DebugLog(MethodBase.GetCurrentMethod().ReflectedType.Name, ZenvoNor.DLevel.ERROR, Resources.ErrorCooperating);
+								CaltetixStorageProviderLog.DebugLog(MethodBase.GetCurrentMethod().ReflectedType.Name, SystemProvisioning.DLevel.ERROR, Resources.ErrorCooperating);
 								throw new OperationException(Resources.ErrorCooperating);
 							}
 						}
@@ -83,7 +84,7 @@ namespace ZenvoNor.Provider.CaltetixStorage
 					// check leaves both untouched.
 					transaction.Commit();
 				}
-				CaltetixStorageProviderLog.DebugLog(MethodBase.GetCurrentMethod().ReflectedType.Name, ZenvoNor.DLevel.TRACE, String.Format(Resources.TraceRemoveManager, Resources.End));
+				CaltetixStorageProviderLog.DebugLog(MethodBase.GetCurrentMethod().ReflectedType.Name, SystemProvisioning.DLevel.TRACE, String.Format(Resources.TraceRemoveManager, Resources.End));
 			}
 			catch (Exception ex)
 			{

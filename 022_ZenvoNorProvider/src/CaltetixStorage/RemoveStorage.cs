@@ -13,6 +13,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Threading;
+using SystemProvisioning;
 
 
 namespace ZenvoNor.Provider.CaltetixStorage

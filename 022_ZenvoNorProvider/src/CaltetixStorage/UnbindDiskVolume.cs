@@ -6,6 +6,7 @@ using ZenvoNor.Model;
 using ZenvoNor.Provider.CaltetixStorage.Wrapper;
 using ZenvoNor.Provider.Properties;
 using ZenvoNor.Operation;
+using SystemProvisioning;
 
 namespace ZenvoNor.Provider.CaltetixStorage
 {

@@ -3,6 +3,7 @@ using ZenvoNor.Model;
 using System;
 using System.Reflection;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
+using SystemProvisioning;
 
 namespace ZenvoNor.Provider.Clarix
 {

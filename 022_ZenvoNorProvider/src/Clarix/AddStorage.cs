@@ -14,6 +14,7 @@ using DiskControllerDao = ZenvoNor.ConfigurationManagement.Dao.DiskController;
 using DiskVolumeDao = ZenvoNor.ConfigurationManagement.Dao.DiskVolume;
 using MachineDao = ZenvoNor.ConfigurationManagement.Dao.Machine;
 using ServerDefinitionDao = ZenvoNor.ConfigurationManagement.Dao.ServerDefinition;
+using SystemProvisioning;
 
 
 namespace ZenvoNor.Provider.Clarix

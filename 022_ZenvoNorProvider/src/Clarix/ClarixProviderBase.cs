@@ -9,6 +9,7 @@ using System.Diagnostics;
 using System.Collections.Generic;
 using System.Net;
 using System.Reflection;
+using SystemProvisioning;
 
 namespace ZenvoNor.Provider.Clarix
 {
@@ -2685,7 +2686,7 @@ namespace ZenvoNor.Provider.Clarix
         return e;
       }
 
-      ClarixProviderLog.DebugLog(methodname, ZenvoNor.DLevel.ERROR, e.ToString());
+      ClarixProviderLog.DebugLog(methodname, SystemProvisioning.DLevel.ERROR, e.ToString());
 
       if (e is DataAccessException)
       {

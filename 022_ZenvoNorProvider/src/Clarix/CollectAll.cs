@@ -4,6 +4,7 @@ using System.Threading;
 
 using ZenvoNor;
 using ZenvoNor.Model;
+using SystemProvisioning;
 
 namespace ZenvoNor.Provider.Clarix
 {

@@ -9,6 +9,7 @@ using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Ism;
 using ZenvoNor.Plugin;
 using ZenvoNor.Provider.StorageProvider.Properties;
+using SystemProvisioning;
 
 
 namespace ZenvoNor.Provider.Clarix

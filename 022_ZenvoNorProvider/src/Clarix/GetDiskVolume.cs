@@ -12,6 +12,7 @@ using ZenvoNor.Ism;
 using ZenvoNor.Ism.PathCheck;
 using ZenvoNor.Plugin;
 using ZenvoNor.Provider.StorageProvider.Properties;
+using SystemProvisioning;
 
 
 namespace ZenvoNor.Provider.Clarix

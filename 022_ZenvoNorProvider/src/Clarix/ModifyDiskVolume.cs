@@ -5,6 +5,7 @@ using ZenvoNor;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
+using SystemProvisioning;
 
 namespace ZenvoNor.Provider.Clarix
 {

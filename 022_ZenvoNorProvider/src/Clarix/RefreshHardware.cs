@@ -7,6 +7,7 @@ using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
+using SystemProvisioning;
 namespace ZenvoNor.Provider.Clarix
 {
     /// <summary>

@@ -6,6 +6,7 @@ using dao = ZenvoNor.ConfigurationManagement.Dao;
 using cmdb = ZenvoNor.ConfigurationManagement;
 using System.Collections.Generic;
 using System.Security.Permissions;
+using SystemProvisioning;
 
 namespace ZenvoNor.Provider.Clarix
 {

@@ -4,6 +4,7 @@ using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement;
 using NetApp.Manage;
+using SystemProvisioning;
 
 namespace ZenvoNor.Provider.NetApp
 {

@@ -2,6 +2,7 @@ using System;
 using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement;
+using SystemProvisioning;
 
 namespace ZenvoNor.Provider.NetApp
 {

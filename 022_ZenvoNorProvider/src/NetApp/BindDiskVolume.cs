@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
 using Model = ZenvoNor.Model;
+using SystemProvisioning;
 
 namespace ZenvoNor.Provider.NetApp
 {

@@ -1,6 +1,7 @@
 using System;
 using ZenvoNor;
 using ZenvoNor.Provider.Properties;
+using SystemProvisioning;
 
 namespace ZenvoNor.Provider.NetApp
 {

@@ -3,6 +3,7 @@ using ZenvoNor.Provider.Properties;
 using System;
 using ZenvoNor.Provider;
 using ZenvoNor.Provider.NetApp;
+using SystemProvisioning;
 
 namespace ZenvoNor.Provider.NetApp
 {

@@ -9,6 +9,7 @@ using ZenvoNor.Provider;
 using Microsoft.Win32;
 using PvmLogWrapper;
 using DataONTAP.Netapp;
+using SystemProvisioning;
 
 namespace ZenvoNor.Provider.NetApp
 {

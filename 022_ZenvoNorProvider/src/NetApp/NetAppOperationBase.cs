@@ -2,6 +2,7 @@ using System;
 using System.Threading;
 using ZenvoNor;
 using ZenvoNor.Model;
+using SystemProvisioning;
 
 namespace ZenvoNor.Provider.NetApp
 {

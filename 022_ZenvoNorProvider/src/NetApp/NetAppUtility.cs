@@ -11,6 +11,7 @@ using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement;
 using Microsoft.Win32;
+using SystemProvisioning;
 
 namespace ZenvoNor.Provider.NetApp
 {

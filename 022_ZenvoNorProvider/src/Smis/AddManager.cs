@@ -7,6 +7,7 @@ using ZenvoNor.WBEM;
 using ZenvoNor.WBEM.Storage;
 using ZenvoNor.Model;
 using Manager = ZenvoNor.Model.Manager;
+using SystemProvisioning;
 
 namespace ZenvoNor.Provider.Smis
 {

@@ -15,6 +15,7 @@ using DaoDiskVolume = ZenvoNor.ConfigurationManagement.Dao.DiskVolume;
 using DaoDiskPartition = ZenvoNor.ConfigurationManagement.Dao.DiskPartition;
 using DaoStoragePool = ZenvoNor.ConfigurationManagement.Dao.StoragePool;
 using DaoTag = ZenvoNor.ConfigurationManagement.Dao.Tag;
+using SystemProvisioning;
 
 namespace ZenvoNor.Provider.Smis
 {

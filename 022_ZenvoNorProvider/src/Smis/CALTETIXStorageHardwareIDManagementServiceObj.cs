@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 using ZenvoNor.WBEM;
 using ZenvoNor.WBEM.Storage;
+using SystemProvisioning;
 
 namespace ZenvoNor.Provider.Smis
 {

@@ -1,4 +1,5 @@
 using System;
+using SystemProvisioning;
 
 namespace ZenvoNor.Provider.Smis
 {

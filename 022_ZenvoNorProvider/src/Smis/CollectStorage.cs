@@ -20,6 +20,7 @@ using DiskPartitionDao = ZenvoNor.ConfigurationManagement.Dao.DiskPartition;
 using PartsDao = ZenvoNor.ConfigurationManagement.Dao.Parts;
 using TagDao = ZenvoNor.ConfigurationManagement.Dao.Tag;
 using System.Threading;
+using SystemProvisioning;
 
 namespace ZenvoNor.Provider.Smis
 {

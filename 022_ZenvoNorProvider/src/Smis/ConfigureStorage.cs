@@ -1,4 +1,5 @@
 using ZenvoNor.Model;
+using SystemProvisioning;
 
 namespace ZenvoNor.Provider.Smis
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using ZenvoNor.WBEM;
+using SystemProvisioning;
 
 namespace ZenvoNor.Provider.Smis
 {

@@ -7,6 +7,7 @@ using ZenvoNor.Framework;
 using Resources = ZenvoNor.Provider.Smis.Properties.Resources;
 using SmisProviderLog = ZenvoNor.Provider.Smis.SmisProviderLog;
 using EnvironmentData = ZenvoNor.Provider.Smis.EnvironmentData;
+using SystemProvisioning;
 
 namespace ZenvoNor.Provider.Smis
 {

@@ -4,6 +4,7 @@ using ZenvoNor.Framework;
 
 using Resources = ZenvoNor.Provider.Smis.Properties.Resources;
 using SmisProviderLog = ZenvoNor.Provider.Smis.SmisProviderLog;
+using SystemProvisioning;
 
 namespace ZenvoNor.Provider.Smis
 {

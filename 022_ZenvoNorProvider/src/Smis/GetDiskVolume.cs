@@ -8,6 +8,7 @@ using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.WBEM.Storage;
 using ZenvoNor.WBEM;
+using SystemProvisioning;
 
 namespace ZenvoNor.Provider.Smis
 {

@@ -8,6 +8,7 @@ using ZenvoNor.WBEM;
 using ZenvoNor.WBEM.Storage;
 using CmdbDao = ZenvoNor.ConfigurationManagement.Dao;
 using DaoManager = ZenvoNor.ConfigurationManagement.Dao.Manager;
+using SystemProvisioning;
 
 namespace ZenvoNor.Provider.Smis
 {
@@ -44,7 +45,7 @@ namespace ZenvoNor.Provider.Smis
     {
       try
       {
-        SmisProviderLog.DebugLog(Name, ZenvoNor.DLevel.Enter, string.Format(Resources.TraceModifyDiskVolume, Resources.Start));
+        SmisProviderLog.DebugLog(Name, SystemProvisioning.DLevel.Enter, string.Format(Resources.TraceModifyDiskVolume, Resources.Start));
         ValidateParameter();
 
         lock (SmisProvider.OpeLockObj)
@@ -288,7 +289,7 @@ namespace ZenvoNor.Provider.Smis
         SmisProviderLog.DebugLog(Name, DLevel.Error, exception);
       }
       OperationCompleted(canceled, exception);
-      SmisProviderLog.DebugLog(Name, ZenvoNor.DLevel.Enter, string.Format(Resources.TraceCancelState, canceled));
+      SmisProviderLog.DebugLog(Name, SystemProvisioning.DLevel.Enter, string.Format(Resources.TraceCancelState, canceled));
     }
   }
 }

@@ -3,6 +3,7 @@ using System.Threading;
 using ZenvoNor.ConfigurationManagement;
 using CmdbDao = ZenvoNor.ConfigurationManagement.Dao;
 using DaoManager = ZenvoNor.ConfigurationManagement.Dao.Manager;
+using SystemProvisioning;
 
 namespace ZenvoNor.Provider.Smis
 {
@@ -24,7 +25,7 @@ namespace ZenvoNor.Provider.Smis
     {
       try
       {
-        SmisProviderLog.DebugLog(Name, ZenvoNor.DLevel.Enter, string.Format(Resources.TraceModifyManager, Resources.Start));
+        SmisProviderLog.DebugLog(Name, SystemProvisioning.DLevel.Enter, string.Format(Resources.TraceModifyManager, Resources.Start));
 
         lock (SmisProvider.OpeLockObj)
         {
@@ -44,7 +45,7 @@ namespace ZenvoNor.Provider.Smis
           }
         }
 
-        SmisProviderLog.DebugLog(Name, ZenvoNor.DLevel.Enter, string.Format(Resources.TraceModifyManager, Resources.End));
+        SmisProviderLog.DebugLog(Name, SystemProvisioning.DLevel.Enter, string.Format(Resources.TraceModifyManager, Resources.End));
       }
       catch (ThreadAbortException)
       {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Threading;
 using ZenvoNor.ConfigurationManagement;
 using CmdbDao = ZenvoNor.ConfigurationManagement.Dao;
+using SystemProvisioning;
 
 namespace ZenvoNor.Provider.Smis
 {
@@ -21,7 +22,7 @@ namespace ZenvoNor.Provider.Smis
     {
       try
       {
-        SmisProviderLog.DebugLog(Name, ZenvoNor.DLevel.Enter, string.Format(Resources.TraceRefreshAll, Resources.Start));
+        SmisProviderLog.DebugLog(Name, SystemProvisioning.DLevel.Enter, string.Format(Resources.TraceRefreshAll, Resources.Start));
 
         List<Model.Manager> managers = new List<Model.Manager>();
         CmdbDao.Manager daoManager;
@@ -58,7 +59,7 @@ namespace ZenvoNor.Provider.Smis
             }
           }
         }
-        SmisProviderLog.DebugLog(Name, ZenvoNor.DLevel.Enter, string.Format(Resources.TraceRefreshAll, Resources.End));
+        SmisProviderLog.DebugLog(Name, SystemProvisioning.DLevel.Enter, string.Format(Resources.TraceRefreshAll, Resources.End));
       }
       catch (ThreadAbortException)
       {

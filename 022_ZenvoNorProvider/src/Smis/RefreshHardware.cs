@@ -2,6 +2,7 @@ using System;
 using System.Threading;
 using ZenvoNor.ConfigurationManagement;
 using CmdbDao = ZenvoNor.ConfigurationManagement.Dao;
+using SystemProvisioning;
 
 namespace ZenvoNor.Provider.Smis
 {
@@ -27,7 +28,7 @@ namespace ZenvoNor.Provider.Smis
     {
       try
       {
-        SmisProviderLog.DebugLog(Name, ZenvoNor.DLevel.Enter, string.Format(Resources.TraceRefreshHardware, Resources.Start));
+        SmisProviderLog.DebugLog(Name, SystemProvisioning.DLevel.Enter, string.Format(Resources.TraceRefreshHardware, Resources.Start));
 
         Model.DiskArray diskArray = null;
         try
@@ -50,7 +51,7 @@ namespace ZenvoNor.Provider.Smis
               }
               if (owner == null || (owner.Type != ManagerType.SmisDiskArray))
               {
-                SmisProviderLog.DebugLog(Name, ZenvoNor.DLevel.Enter, string.Format("Skip Refresh, because target diskarray is not Storage ({0})", diskArray.Name));
+                SmisProviderLog.DebugLog(Name, SystemProvisioning.DLevel.Enter, string.Format("Skip Refresh, because target diskarray is not Storage ({0})", diskArray.Name));
                 // Returns before the collection runs and without logging the end trace or calling
                 // OperationCompleted.
                 return;
@@ -73,9 +74,9 @@ namespace ZenvoNor.Provider.Smis
         }
         else
         {
-          SmisProviderLog.DebugLog(Name, ZenvoNor.DLevel.Enter, string.Format("Skip Refresh, because target Hardware is not Diskarray ({0})", device.ToString()));
+          SmisProviderLog.DebugLog(Name, SystemProvisioning.DLevel.Enter, string.Format("Skip Refresh, because target Hardware is not Diskarray ({0})", device.ToString()));
         }
-        SmisProviderLog.DebugLog(Name, ZenvoNor.DLevel.Enter, string.Format(Resources.TraceRefreshHardware, Resources.End));
+        SmisProviderLog.DebugLog(Name, SystemProvisioning.DLevel.Enter, string.Format(Resources.TraceRefreshHardware, Resources.End));
       }
       catch (ThreadAbortException)
       {

@@ -5,6 +5,7 @@ using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
 using CmdbDao = ZenvoNor.ConfigurationManagement.Dao;
 using DaoManager = ZenvoNor.ConfigurationManagement.Dao.Manager;
+using SystemProvisioning;
 
 namespace ZenvoNor.Provider.Smis
 {
@@ -23,7 +24,7 @@ namespace ZenvoNor.Provider.Smis
     {
       try
       {
-        SmisProviderLog.DebugLog(Name, ZenvoNor.DLevel.Enter, string.Format(Resources.TraceRemoveManager, Resources.Start));
+        SmisProviderLog.DebugLog(Name, SystemProvisioning.DLevel.Enter, string.Format(Resources.TraceRemoveManager, Resources.Start));
 
         lock (SmisProvider.OpeLockObj)
         {
@@ -73,7 +74,7 @@ namespace ZenvoNor.Provider.Smis
           }
         }
 
-        SmisProviderLog.DebugLog(Name, ZenvoNor.DLevel.Enter, string.Format(Resources.TraceRemoveManager, Resources.End));
+        SmisProviderLog.DebugLog(Name, SystemProvisioning.DLevel.Enter, string.Format(Resources.TraceRemoveManager, Resources.End));
       }
       catch (ThreadAbortException)
       {

@@ -10,6 +10,7 @@ using IPHostEntry = System.Net.IPHostEntry;
 using Manager = ZenvoNor.Model.Manager;
 using Param = ZenvoNor.WBEM.PARAMVALUE;
 using ParamType = ZenvoNor.WBEM.PARAMVALUEPARAMTYPE;
+using SystemProvisioning;
 
 
 namespace ZenvoNor.Provider.Smis

@@ -9,6 +9,7 @@ using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
 using ZenvoNor.Core;
 using ZenvoNor.Provider.Storage;
+using SystemProvisioning;
 
 namespace ZenvoNor.Provider.Smis {
     /// <summary>

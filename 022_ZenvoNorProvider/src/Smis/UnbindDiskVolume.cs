@@ -9,6 +9,7 @@ using ZenvoNor.WBEM;
 using IOperation = ZenvoNor.IOperation;
 using Transaction = ZenvoNor.ConfigurationManagement.Transaction;
 using WbemStorageClient = ZenvoNor.WBEM.Storage.WbemStorageClient;
+using SystemProvisioning;
 
 
 namespace ZenvoNor.Provider.Smis {

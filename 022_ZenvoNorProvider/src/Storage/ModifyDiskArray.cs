@@ -3,6 +3,7 @@ using ZenvoNor;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
+using SystemProvisioning;
 
 namespace ZenvoNor.Provider.Storage
 {

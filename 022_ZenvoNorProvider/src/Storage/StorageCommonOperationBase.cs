@@ -1,6 +1,7 @@
 using System;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
+using SystemProvisioning;
 
 namespace ZenvoNor.Provider.Storage
 {

@@ -121,21 +121,21 @@ namespace ZenvoNor.Provider.Storage
         {
             // Credentials are stored encoded, and only non-empty per-host values override the
             // encoded defaults.
-            if (_list.ContainsKey(hostname) && !string.IsNullOrEmpty(_list[hostname].Username)) return EncryptManager.Decode(_list[hostname].Username);
-            return EncryptManager.Decode(UsernameDefault);
+            if (_list.ContainsKey(hostname) && !string.IsNullOrEmpty(_list[hostname].Username)) return ZenvoNor.Encoding.Decode(_list[hostname].Username);
+            return ZenvoNor.Encoding.Decode(UsernameDefault);
         }
 
         public static string GetPassword(string hostname)
         {
-            if (_list.ContainsKey(hostname) && !string.IsNullOrEmpty(_list[hostname].Password)) return EncryptManager.Decode(_list[hostname].Password);
-            return EncryptManager.Decode(PasswordDefault);
+            if (_list.ContainsKey(hostname) && !string.IsNullOrEmpty(_list[hostname].Password)) return ZenvoNor.Encoding.Decode(_list[hostname].Password);
+            return ZenvoNor.Encoding.Decode(PasswordDefault);
         }
 
-        public static Encoding GetEncoding(string hostname)
+        public static System.Text.Encoding GetEncoding(string hostname)
         {
             // The value is a code page number; if none is configured, UTF-8 is used.
-            if (_list.ContainsKey(hostname) && _list[hostname].Encoding != null) return Encoding.GetEncoding((int)_list[hostname].Encoding);
-            return Encoding.UTF8;
+            if (_list.ContainsKey(hostname) && _list[hostname].Encoding != null) return System.Text.Encoding.GetEncoding((int)_list[hostname].Encoding);
+            return System.Text.Encoding.UTF8;
         }
 
         public static int GetConnectionPort(string hostname)

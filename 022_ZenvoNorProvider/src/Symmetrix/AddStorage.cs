@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Threading;
+using SystemProvisioning;
 
 namespace ZenvoNor.Provider.Symmetrix {
     /// <summary>

@@ -5,6 +5,7 @@ using ZenvoNor.ConfigurationManagement.Process;
 using System;
 using System.Reflection;
 using System.Threading;
+using SystemProvisioning;
 
 namespace ZenvoNor.Provider.Symmetrix {
     /// <summary>

@@ -3,6 +3,7 @@ using ZenvoNor.Model;
 using System;
 using System.Reflection;
 using System.Threading;
+using SystemProvisioning;
 
 namespace ZenvoNor.Provider.Symmetrix {
     /// <summary>

@@ -2,6 +2,7 @@ using ZenvoNor;
 using ZenvoNor.Model;
 using System;
 using System.Reflection;
+using SystemProvisioning;
 
 namespace ZenvoNor.Provider.Symmetrix {
     /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using SystemProvisioning;
 
 
 namespace ZenvoNor.Provider.Symmetrix
@@ -78,7 +79,7 @@ namespace ZenvoNor.Provider.Symmetrix
         /// <param name="methodName">メソッド名</param>
         /// <param name="level">デバッグレベル</param>
         /// <param name="msg">メッセージ</param>
-        public static void DebugLog(string methodName, ZenvoNor.DLevel level, string msg)
+        public static void DebugLog(string methodName, SystemProvisioning.DLevel level, string msg)
         {
             if (debugLogInstance != null)
             {

@@ -5,6 +5,7 @@ using ZenvoNor.ConfigurationManagement.Process;
 using ZenvoNor.Model;
 using System;
 using System.Reflection;
+using SystemProvisioning;
 
 namespace ZenvoNor.Provider.Symmetrix {
     /// <summary>

@@ -4,6 +4,7 @@ using System;
 using System.Reflection;
 using System.Threading;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
+using SystemProvisioning;
 
 namespace ZenvoNor.Provider.Symmetrix
 {

@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
+using SystemProvisioning;
 
 namespace ZenvoNor.Provider.Symmetrix
 {

@@ -14,6 +14,7 @@ using ZenvoNor.Provider;
 using ZenvoNor.Provider.Properties;
 using ZenvoNor.ConfigurationManagement;
 using DaoMgr = ZenvoNor.ConfigurationManagement.Dao;
+using SystemProvisioning;
 
 namespace ZenvoNor.Provider.Symmetrix
 {
