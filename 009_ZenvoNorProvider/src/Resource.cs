@@ -30,6 +30,7 @@ namespace ZenvoNor.Provider
         internal static string CostReservation_UnreservedVM { get { return "Released VM {0} (cost {1}) on {2}: reserved {3}."; } }
         internal static string CostReservation_Unreserved { get { return "Released cost {0} on {1}: reserved {2}."; } }
         internal static string CostReservation_UnreservedAndReservedVM { get { return "Released cost {0} and reserved VM {1} (cost {2}) on {3}: reserved {4}."; } }
+        internal static string ResourcePool_NotEnoughResources { get { return "The resource pool {0} does not have enough resources: {1}."; } }
         internal static string CostReservation_UnreservedButFailedToReserveVM { get { return "Released cost {0} but could not reserve VM {1} (cost {2}) on {3}: capacity {4}, reserved {5}, active VMs {6}."; } }
     }
 }

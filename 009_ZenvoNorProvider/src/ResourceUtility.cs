@@ -14,6 +14,7 @@ using ServerDefinitionDao = ZenvoNor.ConfigurationManagement.Dao.ServerDefinitio
 using DatastoreSettingDao = ZenvoNor.ConfigurationManagement.Dao.DatastoreSetting;
 using GeneralParameterDao = ZenvoNor.ConfigurationManagement.Dao.GeneralParameter;
 using TagDao = ZenvoNor.ConfigurationManagement.Dao.Tag;
+using DiskPartitionType = ZenvoNor.DiskType;
 
 namespace ZenvoNor.Provider
 {

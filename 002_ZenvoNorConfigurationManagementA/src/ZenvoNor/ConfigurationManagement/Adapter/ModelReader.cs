@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Net;
 using System.Reflection;
@@ -34,10 +35,12 @@ namespace ZenvoNor.ConfigurationManagement.Adapter
             {
                 element.SetIgnoreDiff(true);
             }
+            HashSet<string> names = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
             for (int index = 0; index < reader.FieldCount; index++)
             {
                 PropertyInfo property = typeof(T).GetProperty(reader.GetName(index), BindingFlags.Public | BindingFlags.Instance);
-                if (property == null || !property.CanWrite || reader.IsDBNull(index))
+                // In a join (SELECT * over several tables) a name's first column is the model's, as reading by name gives.
+                if (!names.Add(reader.GetName(index)) || property == null || !property.CanWrite || reader.IsDBNull(index))
                 {
                     continue;
                 }
