@@ -15,7 +15,7 @@ namespace ZenvoNor.Model
         private ConditionFormulaType m_FormulaType;
         private string m_FormulaValue;
         private ConditionJoinType m_JoinType;
-        private ElementType m_TargetType;
+        private ConditionTargetType m_TargetType;
 
         [DataMember]
         public override Guid ElementId
@@ -72,13 +72,13 @@ namespace ZenvoNor.Model
         }
 
         [DataMember]
-        public ElementType TargetType
+        public ConditionTargetType TargetType
         {
             get { return m_TargetType; }
             set
             {
                 m_TargetType = value;
-                if (this.IgnoreDiffFlag == false) AddDiff("TargetType", "ElementType", this.m_TargetType);
+                if (this.IgnoreDiffFlag == false) AddDiff("TargetType", "ConditionTargetType", this.m_TargetType);
             }
         }
     }

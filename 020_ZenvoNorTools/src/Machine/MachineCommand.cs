@@ -143,8 +143,8 @@ namespace ZenvoNor.Tools.Machine
 
                         if (resource != null)
                         {
-                            if ((resource.Type & DataAccess.MachineType.VirtualMachine) == DataAccess.MachineType.VirtualMachine
-                                || (resource.Type & DataAccess.MachineType.LostVirtualMachine) == DataAccess.MachineType.LostVirtualMachine)
+                            if ((resource.Type & MachineType.VirtualMachine) == MachineType.VirtualMachine
+                                || (resource.Type & MachineType.LostVirtualMachine) == MachineType.LostVirtualMachine)
                             {
                                 Console.WriteLine(showFormat, "  Monitoring", "-");
                                 continue;
@@ -191,8 +191,8 @@ namespace ZenvoNor.Tools.Machine
 
                         if (resource != null)
                         {
-                            if ((resource.Type & DataAccess.MachineType.VirtualMachine) == DataAccess.MachineType.VirtualMachine
-                                || (resource.Type & DataAccess.MachineType.LostVirtualMachine) == DataAccess.MachineType.LostVirtualMachine)
+                            if ((resource.Type & MachineType.VirtualMachine) == MachineType.VirtualMachine
+                                || (resource.Type & MachineType.LostVirtualMachine) == MachineType.LostVirtualMachine)
                             {
                                 monitorList.Add("-");
                                 continue;
@@ -270,7 +270,7 @@ namespace ZenvoNor.Tools.Machine
 
                 // Only the last node found is checked, and it must be a Rack or UserSetting group;
                 // any other group type is reported as not found.
-                if(targetNode == null || (targetNode.PhysicalGroupType != DataAccess.PhysicalGroupType.Rack && targetNode.PhysicalGroupType != DataAccess.PhysicalGroupType.UserSetting))
+                if(targetNode == null || (targetNode.PhysicalGroupType != PhysicalGroupType.Rack && targetNode.PhysicalGroupType != PhysicalGroupType.UserSetting))
                 {
                     throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.NotFound, new object[] { "GroupName", this.resourceGroupPath }));
                 }
@@ -301,7 +301,7 @@ namespace ZenvoNor.Tools.Machine
 
             // Machines are always set back to Discovered first; with -d they are then unregistered
             // as well.
-            Context.Instance.Proxy.ChangeMachinesManagedStatus(machineUuidList.ToArray(), parentUuid, DataAccess.ManagedStatus.Discovered);
+            Context.Instance.Proxy.ChangeMachinesManagedStatus(machineUuidList.ToArray(), parentUuid, ManagedStatus.Discovered);
 
             if (this.isDetele)
             {
