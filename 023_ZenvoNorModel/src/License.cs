@@ -11,7 +11,7 @@ namespace ZenvoNor.Model
     public class License
     {
         [DataMember]
-        public int Edition { get; set; }
+        public EditionLicense Edition { get; set; }
 
         [DataMember]
         public string EditionName { get; set; }

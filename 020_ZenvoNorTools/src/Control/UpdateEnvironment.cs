@@ -4,8 +4,6 @@ using System.Linq;
 using System.Globalization;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
-using ErrorCode = ZenvoNor.Common.ErrorCode;
-using ExceptionBase = ZenvoNor.Common.ExceptionBase;
 
 namespace ZenvoNor.Tools.Control
 {
