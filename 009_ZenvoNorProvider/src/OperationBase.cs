@@ -12,7 +12,7 @@ namespace ZenvoNor.Provider
     /// </summary>
     public abstract class OperationBase : IOperation
     {
-        private readonly List<EventHistory> notifiedEvents = new List<EventHistory>();
+        private List<EventHistory> notifiedEvents = new List<EventHistory>();
         private readonly Stopwatch elapsed = new Stopwatch();
         private bool completed;
 
@@ -107,10 +107,14 @@ namespace ZenvoNor.Provider
             NotifyMessage(EventHistoryLevel.Error, format, args);
         }
 
-        /// <summary>Hands the events this operation notified on to the operation that ran it.</summary>
+        /// <summary>
+        /// Has this operation notify its events to the listeners of the operation that runs it:
+        /// from now on both share one list of notified events.
+        /// </summary>
         public void CopyNotifiedEvents(OperationBase target)
         {
             target.notifiedEvents.AddRange(notifiedEvents);
+            notifiedEvents = target.notifiedEvents;
         }
     }
 }

@@ -162,7 +162,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
     }
 
     /// <summary>TBL_Parts: the parts (NICs, HBAs, ports) of machines and controllers, related in TBL_PartsGroupRelation and TBL_MachineRelation.</summary>
-    public class Parts : TableDaoBase<Model.Parts>
+    public partial class Parts : TableDaoBase<Model.Parts>
     {
         public IEnumerable<Model.Parts> Enumerate(Model.ModelBase owner, PartsType type)
         {
