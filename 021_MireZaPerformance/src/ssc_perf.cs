@@ -117,6 +117,7 @@ namespace MireZa.Performance
             password,
             tab,
             t,
+            column,
             noblank,
         };
 
