@@ -95,6 +95,15 @@ namespace ZenvoNor.Tools.Tests
         }
 
         [Fact]
+        public void ACommandFailsWhenTheManagementServerCannotBeReached()
+        {
+            string output, error;
+            Assert.Equal(Program.Error, Ssc.Run(ssc, out output, out error, "show", "license"));
+            Assert.NotEqual(string.Empty, error.Trim());
+            Assert.Equal(string.Empty, output);
+        }
+
+        [Fact]
         public void ParametersComeBeforeOptionsAndEachOptionTakesTheTokensUpToTheNext()
         {
             string output, error;
