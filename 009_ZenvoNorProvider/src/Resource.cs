@@ -30,6 +30,33 @@ namespace ZenvoNor.Provider
         internal static string CostReservation_UnreservedVM { get { return "Released VM {0} (cost {1}) on {2}: reserved {3}."; } }
         internal static string CostReservation_Unreserved { get { return "Released cost {0} on {1}: reserved {2}."; } }
         internal static string CostReservation_UnreservedAndReservedVM { get { return "Released cost {0} and reserved VM {1} (cost {2}) on {3}: reserved {4}."; } }
+        internal static string Cmdb_Start { get { return "CMDB job started."; } }
+        internal static string Cmdb_End { get { return "CMDB job ended."; } }
+        internal static string Cmdb_StartCreate { get { return "Creating {0}."; } }
+        internal static string Cmdb_StartDelete { get { return "Deleting {0}."; } }
+        internal static string Cmdb_StartUpdate { get { return "Updating {0}."; } }
+        internal static string Cmdb_Created { get { return "Created {0}."; } }
+        internal static string Cmdb_Deleted { get { return "Deleted {0}."; } }
+        internal static string Cmdb_Updated { get { return "Updated {0}."; } }
+        internal static string Cmdb_SkipUpdate { get { return "{0} is unchanged."; } }
+        internal static string Cmdb_Connected { get { return "Connected {0} to {1}."; } }
+        internal static string Cmdb_Disconnected { get { return "Disconnected {0} from {1}."; } }
+        internal static string Cmdb_FakeConnect { get { return "{0} stays where it is: its update is excluded."; } }
+        internal static string Cmdb_FakeDisconnect { get { return "{0} stays connected: the update covers only a part."; } }
+        internal static string Cmdb_Marked { get { return "Marked {0} as {1}."; } }
+        internal static string Cmdb_RecoveredFromLostOrPending { get { return "{0} is found again."; } }
+        internal static string Cmdb_FailedToReserve { get { return "Could not reserve {0}: another job is changing it."; } }
+        internal static string Cmdb_SkipDeleteInUse { get { return "{0} is in use and is not deleted."; } }
+        internal static string Cmdb_SkipDeleteNotDeletable { get { return "{0} is still related elsewhere and is not deleted."; } }
+        internal static string Cmdb_DeleteGarbageVM { get { return "Deleting {0}, which no VM server holds any more."; } }
+        internal static string Cmdb_SkipDeleteGarbageVM { get { return "{0}, which no VM server holds any more, is reserved by another job and is not deleted."; } }
+        internal static string Cmdb_PartialUpdate_Missing_VM { get { return "The virtual machine {0} was not found on the VM server {1}."; } }
+        internal static string Cmdb_PartialUpdate_Missing_VMServer { get { return "The VM server {0} was not found in the datacenter {1}."; } }
+        internal static string Cmdb_NotUpdatedInUse_VMServerManagerChanged { get { return "The VM server {0} ({1}) is in use and is not replaced by {2} ({3})."; } }
+        internal static string Cmdb_NotDeletedLost_VM { get { return "The virtual machine {0} is lost but in use, so it is not deleted."; } }
+        internal static string Cmdb_NotDeletedLost_VMServer { get { return "The VM server {0} is lost but in use, so it is not deleted."; } }
+        internal static string Cmdb_NotDeletedInUse_MasterVM { get { return "The virtual machine {0} is the master VM of the template {1}, so it is not deleted."; } }
+        internal static string Cmdb_NotDeletedInUse_MasterReplicaVM { get { return "The virtual machine {0} is the master replica VM of the template {1} (image {2}), so it is not deleted."; } }
         internal static string ResourcePool_NotEnoughResources { get { return "The resource pool {0} does not have enough resources: {1}."; } }
         internal static string CostReservation_UnreservedButFailedToReserveVM { get { return "Released cost {0} but could not reserve VM {1} (cost {2}) on {3}: capacity {4}, reserved {5}, active VMs {6}."; } }
     }

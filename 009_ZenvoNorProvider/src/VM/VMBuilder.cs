@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement.AccessControl;
-using ZenvoNor.ConfigurationManagement.Dao;
 
 namespace ZenvoNor.Provider.VM
 {

@@ -10,7 +10,7 @@ namespace ZenvoNor
     /// Helpers the model classes call: caller names for logs, argument checks and the date
     /// rounding that keeps a written date equal to the one the configuration database stores.
     /// </summary>
-    public static class Utility
+    public static partial class Utility
     {
         /// <summary>
         /// Rounds a date the way a SQL Server datetime column stores it (steps of 1/300 second:
