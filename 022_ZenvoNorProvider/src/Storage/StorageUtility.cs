@@ -1,9 +1,19 @@
 using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using System.Linq;
 using Microsoft.Win32;
+using SystemProvisioning;
+using ZenvoNor.ConfigurationManagement;
+using ZenvoNor.Model;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
 
-namespace ZenvoNor.Provider.Storage
+namespace ZenvoNor.Provider
 {
-    /// <summary>Helpers the storage providers share: their registry settings.</summary>
+    /// <summary>
+    /// Helpers the storage providers share: their registry settings, the clean-up of HBAs left
+    /// behind by a collection and the warning about access control the management server does not hold.
+    /// </summary>
     public static class StorageUtility
     {
         /// <summary>The storage providers' settings: HKLM\SOFTWARE\CALTETIX\PVM\Provider\Storage.</summary>
@@ -52,6 +62,84 @@ namespace ZenvoNor.Provider.Storage
             {
                 return defaultValue;
             }
+        }
+
+        /// <summary>
+        /// Deletes, in a unit of work of its own, the HBAs marked for deletion that no controller or
+        /// machine holds any more, logging each one.
+        /// </summary>
+        public static void DeleteHBAWithDBCommit(Action<DLevel, string> log)
+        {
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                Dao.Parts partsDao = transaction.GetDao<Dao.Parts>();
+                foreach (Parts hba in partsDao.Enumerate(PartsType.Hba).ToList())
+                {
+                    if ((hba.ManagedSubStatus & ManagedSubStatus.DeletePending) == ManagedSubStatus.DeletePending && partsDao.TryDeleteHBA(hba))
+                    {
+                        log(DLevel.INFO, string.Format("HBA {0} deleted.", hba.Address));
+                    }
+                }
+                transaction.Commit();
+            }
+        }
+
+        /// <summary>The access control warning for the disk arrays of every manager of the type.</summary>
+        public static string CreateWarningSettingMessage(ManagerType type)
+        {
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                Dao.DiskArray diskArrayDao = transaction.GetDao<Dao.DiskArray>();
+                return CreateWarningSettingMessage(transaction, transaction.GetDao<Dao.Manager>().Enumerate(type).SelectMany(m => diskArrayDao.Enumerate(m)).ToList());
+            }
+        }
+
+        /// <summary>The access control warning for the disk arrays of the manager.</summary>
+        public static string CreateWarningSettingMessage(Manager manager)
+        {
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                return CreateWarningSettingMessage(transaction, transaction.GetDao<Dao.DiskArray>().Enumerate(manager).ToList());
+            }
+        }
+
+        /// <summary>The access control warning for the disk array.</summary>
+        public static string CreateWarningSettingMessage(DiskArray diskArray)
+        {
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                return CreateWarningSettingMessage(transaction, new List<DiskArray> { diskArray });
+            }
+        }
+
+        /// <summary>
+        /// Lists ("array/controller: WWN", comma separated) the HBAs that the disk arrays' controllers
+        /// give access to and that no managed machine holds (no parts group of a machine has them);
+        /// empty when there are none.
+        /// </summary>
+        private static string CreateWarningSettingMessage(Transaction transaction, List<DiskArray> diskArrays)
+        {
+            Dao.DiskController controllerDao = transaction.GetDao<Dao.DiskController>();
+            Dao.Parts partsDao = transaction.GetDao<Dao.Parts>();
+            List<string> settings = new List<string>();
+            foreach (DiskArray diskArray in diskArrays)
+            {
+                foreach (DiskController controller in controllerDao.Enumerate(diskArray))
+                {
+                    foreach (Parts hba in partsDao.Enumerate(controller, PartsType.Hba))
+                    {
+                        using (SqlCommand held = new SqlCommand("SELECT COUNT(*) FROM TBL_PartsGroupRelation WHERE TargetId = @parts", transaction.Connection, transaction.DbTransaction))
+                        {
+                            held.Parameters.AddWithValue("@parts", hba.Identifier);
+                            if (Convert.ToInt32(held.ExecuteScalar()) == 0)
+                            {
+                                settings.Add(string.Format("{0}/{1}: {2}", diskArray.Name, controller.Name, hba.Address));
+                            }
+                        }
+                    }
+                }
+            }
+            return string.Join(", ", settings.ToArray());
         }
     }
 }

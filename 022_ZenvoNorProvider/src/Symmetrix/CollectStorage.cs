@@ -1,6 +1,6 @@
 using ZenvoNor;
 using ZenvoNor.ConfigurationManagement;
-using ZenvoNor.ConfigurationManagement.Dao;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.ConfigurationManagement.Process;
 using ZenvoNor.Model;
 using System;

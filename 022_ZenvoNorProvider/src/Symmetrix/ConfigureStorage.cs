@@ -1,6 +1,7 @@
 using ZenvoNor;
 using ZenvoNor.Model;
 using System;
+using System.Linq;
 using System.Reflection;
 using SystemProvisioning;
 
@@ -33,20 +34,20 @@ namespace ZenvoNor.Provider.Symmetrix {
         protected override void Worker() {
             try {
                 SymmetrixProviderLog.DebugLog(MethodBase.GetCurrentMethod().ReflectedType.Name, DLevel.INFO, string.Format(Resources.TraceConfigureStorage, Resources.Start));
-                MachineProfile addStorageMachineProfile = new MachineProfile();
+                MachineProfile addStorageMachineProfile = new MachineProfile { StorageProfiles = new StorageProfile[0] };
                 addStorageMachineProfile.ComputerSystemProfile = new ComputerSystemProfile();
                 // The new profile shares the original computer system profile object; the instance
                 // created on the line above is discarded at once.
                 addStorageMachineProfile.ComputerSystemProfile = machineProfile.ComputerSystemProfile;
-                MachineProfile removeStorageMachineProfile = new MachineProfile();
+                MachineProfile removeStorageMachineProfile = new MachineProfile { StorageProfiles = new StorageProfile[0] };
                 removeStorageMachineProfile.ComputerSystemProfile = new ComputerSystemProfile();
                 removeStorageMachineProfile.ComputerSystemProfile = machineProfile.ComputerSystemProfile;
                 foreach (StorageProfile storageProfile in machineProfile.StorageProfiles) {
                     if (storageProfile.Request.Equals(ProfileRequest.ADD)) {
-                        addStorageMachineProfile.StorageProfiles.Add(storageProfile);
+                        addStorageMachineProfile.StorageProfiles = addStorageMachineProfile.StorageProfiles.Concat(new[] { storageProfile }).ToArray();
                         continue;
                     } else if (storageProfile.Request.Equals(ProfileRequest.DELETE)) {
-                        removeStorageMachineProfile.StorageProfiles.Add(storageProfile);
+                        removeStorageMachineProfile.StorageProfiles = removeStorageMachineProfile.StorageProfiles.Concat(new[] { storageProfile }).ToArray();
                         continue;
                     } else {
                         SymmetrixProviderLog.DebugLog(MethodBase.GetCurrentMethod().ReflectedType.Name, DLevel.FATAL,
@@ -56,7 +57,7 @@ namespace ZenvoNor.Provider.Symmetrix {
                 }
                 // AddStorage runs only when at least one ADD entry exists. If it fails, its
                 // exception is rethrown here, so the removals after it never run.
-                if (0 < addStorageMachineProfile.StorageProfiles.Count) {
+                if (0 < addStorageMachineProfile.StorageProfiles.Length) {
                     AddStorage add = new AddStorage(Manager, addStorageMachineProfile);
                     // Copying the notified events routes the child operation's messages through
                     // this operation's listeners.
@@ -66,7 +67,7 @@ namespace ZenvoNor.Provider.Symmetrix {
                 }
                 // Runs only after every addition has succeeded. With no DELETE entries, no
                 // RemoveStorage operation is created.
-                if (0 < removeStorageMachineProfile.StorageProfiles.Count) {
+                if (0 < removeStorageMachineProfile.StorageProfiles.Length) {
                     RemoveStorage remove = new RemoveStorage(Manager, removeStorageMachineProfile);
                     remove.CopyNotifiedEvents(this);
                     remove.Invoke();

@@ -1,7 +1,7 @@
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
 using ZenvoNor.ModuleActivator;
-using ZenvoNor.Utility;
+using static ZenvoNor.Utility;
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -85,7 +85,7 @@ namespace ZenvoNor.Provider.Symmetrix
                             Dao.Manager managerDao = transaction.GetDao<Dao.Manager>();
 
                             // Search symmetrixManager.
-                            foreach (Manager symmetrix in ((Dao.DaoBase<Manager>)managerDao).Enumerate())
+                            foreach (Manager symmetrix in ((Dao.TableDaoBase<Manager>)managerDao).Enumerate())
                             {
                                 // Only the first Symmetrix manager found is used; if none exists,
                                 // symmetrixMng stays null and a later SYMCLI error is swallowed by
@@ -100,7 +100,7 @@ namespace ZenvoNor.Provider.Symmetrix
                             }
 
                             // Getting Disk Array information.
-                            diskArray = ((Dao.Element<DiskArray>)diskArrayDao).Read(HardwareDevice.ElementId);
+                            diskArray = ((Dao.TableDaoBase<DiskArray>)diskArrayDao).Read(HardwareDevice.ElementId);
 
                             // Start Symcli.
                             command = "list -FA ALL -sid " + diskArray.Number + " -output XML";

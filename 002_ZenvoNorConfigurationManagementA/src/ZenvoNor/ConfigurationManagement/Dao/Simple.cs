@@ -9,7 +9,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
     // those the other parts call beyond that.
 
     /// <summary>TBL_DevicePort.</summary>
-    public class DevicePort : TableDaoBase<Model.DevicePort> { }
+    public partial class DevicePort : TableDaoBase<Model.DevicePort> { }
 
     /// <summary>TBL_DiskController.</summary>
     public class DiskController : TableDaoBase<Model.DiskController> { }
