@@ -56,7 +56,7 @@ namespace MireZa.Performance
 			}
 			finally
 			{
-				ServiceRegistry.Service.WriteTrace("DataBaseTableAdapter.DataBaseTableAdapter");
+				ServiceRegistry.Service.WriteTrace("DataBaseTableAdapter.DataBaseTableAdapter", false);
 			}
 		}
 
@@ -155,7 +155,7 @@ namespace MireZa.Performance
 			}
 			finally
 			{
-				ServiceRegistry.Service.WriteTrace("DataBaseTableAdapter.End");
+				ServiceRegistry.Service.WriteTrace("DataBaseTableAdapter.End", false);
 			}
 		}
 
@@ -265,7 +265,7 @@ namespace MireZa.Performance
 				}
 				finally
 				{
-					ServiceRegistry.Service.WriteTrace("DataBaseTableAdapter.GetTable");
+					ServiceRegistry.Service.WriteTrace("DataBaseTableAdapter.GetTable", false);
 				}
 			}
 		}
@@ -335,7 +335,7 @@ namespace MireZa.Performance
 				}
 				finally
 				{
-					ServiceRegistry.Service.WriteTrace("DataBaseTableAdapter.Update");
+					ServiceRegistry.Service.WriteTrace("DataBaseTableAdapter.Update", false);
 				}
 			}
 		}
@@ -502,7 +502,7 @@ namespace MireZa.Performance
 				}
 				finally
 				{
-					ServiceRegistry.Service.WriteTrace("DataBaseTableAdapter.Delete");
+					ServiceRegistry.Service.WriteTrace("DataBaseTableAdapter.Delete", false);
 				}
 			}
 		}

@@ -490,7 +490,7 @@ namespace MireZa.Performance
 			string version = "";
 			try
 			{
-				if ( Server.OSType != MireZa.LOD.OSType.Linux )
+				if ( Server.OSType != OSType.Linux )
 				{
 					return version;
 				}

@@ -207,7 +207,7 @@ namespace MireZa.Performance
                         _IsLastError = false;
                     }
 
-                    SystemProvisioningClient Client = null;
+                    UniversalConnectorServerClient Client = null;
                     try
                     {
                         Client = UCConnector.UCClient;
@@ -1211,7 +1211,7 @@ namespace MireZa.Performance
                 // reflection notifies.
                 _IsLastError = false;
 
-                SystemProvisioningClient Client = null;
+                UniversalConnectorServerClient Client = null;
 
                 try
                 {
@@ -1874,7 +1874,7 @@ namespace MireZa.Performance
                                     pro.PVMGroupID = identifier;
                                     pro.PerformanceInformation = pfmInfo1.Copy();
 
-                                    pro.StatMethod = thredShold.StatisticalMethod;
+                                    pro.StatMethod = (StatisticalMethod)thredShold.StatisticalMethod;
 
                                     GroupMethods.Add(pro);
                                 }
@@ -1934,7 +1934,7 @@ namespace MireZa.Performance
                                 pro.PVMGroupID = serverInfo.Identifier;
                                 pro.PerformanceInformation = pfmInfo1.Copy();
 
-                                pro.StatMethod = thredShold.StatisticalMethod;
+                                pro.StatMethod = (StatisticalMethod)thredShold.StatisticalMethod;
 
 
                                 PvmHostThresholdSetting thresholdSetting = new PvmHostThresholdSetting(groupInfo.GroupFullPath, serverInfo.Identifier, groupInfo.Type);
@@ -2805,7 +2805,7 @@ namespace MireZa.Performance
             if (monitoringProfile.ExtendedParameters.ContainsKey("SysmonPerfAccountPassword"))
             {
                 AS.Password =
-                    MireZa.Performance.PVMEncoding.Encoding.Decode(monitoringProfile.ExtendedParameters["SysmonPerfAccountPassword"]);
+                    ZenvoNor.Encoding.Decode(monitoringProfile.ExtendedParameters["SysmonPerfAccountPassword"]);
             }
 
             ConnectionSetting Ci = null;
@@ -3030,7 +3030,7 @@ namespace MireZa.Performance
                         if (smServer.VMManagerDetail.VMServerType == OSType.VSM_ESX)
                         {
                             // The VM UUID is stored only for guests on VMware hosts.
-                            smServer.VMUUID = pvmServer.Server.Uuid;
+                            smServer.VMUUID = pvmServer.Server.Uuid.ToString();
                         }
                     }
                     catch (Exception e)

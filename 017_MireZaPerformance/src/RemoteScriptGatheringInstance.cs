@@ -1123,7 +1123,8 @@ namespace MireZa.Performance
             // Windows-type servers use Server.Account. Linux and PvmVMWare servers use
             // WindowsSSHAccount. The access provider reports through isGetDataByExecScript whether
             // the script actually ran, and output is analyzed only when it did.
-            return Server.AccessProvider.Command(Server.AccessName, account, executeCommand, _BaseTime, _GatheringSpan, Server.Path, out isGetDataByExecScript);
+            isGetDataByExecScript = false;
+            return Server.AccessProvider.Command(Server.AccessName, account, executeCommand, _BaseTime, _GatheringSpan, Server.Path, ref isGetDataByExecScript);
         }
 
         /// <summary>

@@ -1201,6 +1201,11 @@ namespace MireZa.Performance
 		/// <param name="id">Server side ID</param>
 		/// <param name="addMessage">It makes a character string and adds it to the output message.</param>
 		/// <param name="values">Third argument</param>
+		public void Notify(uint id, string addMessage, params object[] values)
+		{
+			Notify((int)id, addMessage, values);
+		}
+
 		public void Notify(int id, string addMessage, params object[] values)
 		{
 			try

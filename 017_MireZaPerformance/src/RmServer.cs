@@ -11,7 +11,7 @@ using MireZa.Performance.Utility;
 
 namespace MireZa.Performance
 {
-	public class RmServer {
+	public partial class RmServer {
 		static System.Resources.ResourceSet rs;
 
 		/// <summary>

@@ -39,14 +39,14 @@ namespace MireZa.Performance
 		{
 		}
 	
-		public ServerData(Data data, ServerNode server)
+		public ServerData(Data data, ServerNode server = null)
 		{
 			this.Data = data;
 			this.Server = server;
 			this.IsSummaryData = false;
 		}
 
-		public ServerData(SummaryData data, ServerNode server)
+		public ServerData(SummaryData data, ServerNode server = null)
 		{
 			this.SummaryData = data;
 			this.Server = server;

@@ -376,7 +376,7 @@ namespace MireZa.Performance
             {
                 // The same shape is repeated for threshold monitoring, keyed by target, node ID
                 // and node level instead of group, server and performance information ID.
-                List<ThresholdMonitoringInstance> instances =
+                ArrayList instances =
                         ServiceRegistry.ThresholdManager.ThresholdMonitoringInstances;
 
                 foreach (Node changedNode in this.ChangedNodes)

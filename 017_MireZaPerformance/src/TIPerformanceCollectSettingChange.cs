@@ -21,7 +21,7 @@ namespace MireZa.Performance
             ServiceRegistry.Service.NotifyClient(this);
         }
 
-        public void Notify(MireZa.Service.ReceiveNotice receiveNotice, string fromserver, params object[] args)
+        public void Notify(ReceiveNotice receiveNotice, string fromserver, params object[] args)
         {
             receiveNotice.NotifyPerformanceCollectSettingChange(fromserver);
         }

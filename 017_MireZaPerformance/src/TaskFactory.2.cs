@@ -908,7 +908,7 @@ namespace MireZa.Performance
             {
                 // Targets are matched on NodeType and NodeID only, without NodeLevel. The two
                 // tests are exclusive because the NodeType values differ.
-                foreach (var tt in ServiceRegistry.ThresholdSetting.ThresholdTargets)
+                foreach (ThresholdTarget tt in ServiceRegistry.ThresholdSetting.ThresholdTargets)
                 {
                     if (tt.NodeType == TargetNodeType.Atomic &&
                         tt.NodeID == this.ServerGroup.ID)

@@ -88,7 +88,7 @@ namespace MireZa.Performance
 					}
 				}
 
-				PerformanceCollectTarget[] collectTargets = ServiceRegistry.CollectSettingManager.FindCollectTargets(svrNode);
+				PerformanceCollectTarget[] collectTargets = ServiceRegistry.CollectSettingManager.FindCollectTargets(svrNode).ToArray();
 				foreach (PerformanceCollectTarget item in collectTargets)
 				{
 					// Assumes the server's parent is a server group; any other parent type makes
@@ -153,7 +153,7 @@ namespace MireZa.Performance
 					}
 				}
 
-				PerformanceCollectTarget[] collectTargets = ServiceRegistry.CollectSettingManager.FindCollectTargets(svrNode);
+				PerformanceCollectTarget[] collectTargets = ServiceRegistry.CollectSettingManager.FindCollectTargets(svrNode).ToArray();
 				foreach (PerformanceCollectTarget item in collectTargets)
 				{
 					tis.Add(new TIPerformanceInformationMaking(ServiceRegistry.GatheringInstanceManager, ServiceRegistry.PerformanceSetting.Find(item.PerformanceInformationID), (ServerGroupNode)svrNode.Parent, svrNode, item.GatheringTimeSpan));

@@ -111,7 +111,7 @@ namespace MireZa.Performance
                 events[0] = new ResourceEventInformation();
                 events[0].ProviderId = Constant.SYSTEM_MONITOR_PERF;
                 
-                events[0].Detail = new ResourceEventDetail();
+                events[0].Detail = new ResourceEventDetailInformation();
                 events[0].Detail.Id = ReportID;
                 string msg = "";
                 
@@ -125,7 +125,7 @@ namespace MireZa.Performance
                         msg += OutputExceededDataStr;
                         OutputExceededDataStr = string.Empty;   // When the notification finished, the string is cleared.
                     }
-                    events[0].Detail.Messages = msg;
+                    events[0].Detail.Messages = new string[] { msg };
                 }
                 else if (tiNotifyToPVM.GetType() == typeof(TIThresholdMonitoringRecoverNotifyToPVM)) {
                     msg = String.Format(
@@ -133,7 +133,7 @@ namespace MireZa.Performance
                         EventCategory,
                         Constant.SYSTEM_MONITOR_PERF, ReportID,
                         RecoverMessage);
-                    events[0].Detail.Messages = msg;
+                    events[0].Detail.Messages = new string[] { msg };
                 }
 
                 ServiceRegistry.Service.WriteLine("PVM notice message:{0}", msg);

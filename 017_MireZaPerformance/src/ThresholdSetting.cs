@@ -756,10 +756,10 @@ namespace MireZa.Performance
 
 							if (targetMethod.IsSameThresholdMethod(thresMethod))
 							{
-								foreach (ThresholdTarget targetTarget in this._ThresholdTargets)
+								foreach (ThresholdTarget methodTarget in this._ThresholdTargets)
 								{
-									if (targetTarget.Method.ID == targetMethod.ID
-										&& targetTarget.NodeType ==
+									if (methodTarget.Method.ID == targetMethod.ID
+										&& methodTarget.NodeType ==
 											((PvmThresholdMethod)thresMethod).NodeType)
 									{
 										// An incoming method matching an existing one keeps the

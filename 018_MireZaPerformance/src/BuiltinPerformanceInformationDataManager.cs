@@ -7,7 +7,7 @@ namespace MireZa.Performance
 	/// (rm_builtinperformance.xml, read by BuiltinPerformanceInformationDataManagerFactory).
 	/// </summary>
 	[Serializable]
-	public class BuiltinPerformanceInformationDataManager
+	public partial class BuiltinPerformanceInformationDataManager
 	{
 		public BuiltinResource[] Resources = new BuiltinResource[0];
 

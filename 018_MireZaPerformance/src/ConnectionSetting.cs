@@ -19,5 +19,11 @@ namespace MireZa.Performance
 			ret.LinuxAccount = (AccountSetting)this.LinuxAccount.Clone();
 			return ret;
 		}
+
+		public void Set(ConnectionSetting setting)
+		{
+			this.WindowsAccount = (AccountSetting)setting.WindowsAccount.Clone();
+			this.LinuxAccount = (AccountSetting)setting.LinuxAccount.Clone();
+		}
 	}
 }

@@ -8,7 +8,7 @@ namespace MireZa.Performance
 	/// reads their entries.
 	/// </summary>
 	[Serializable]
-	public class LinuxPerformanceInformationDataManager
+	public partial class LinuxPerformanceInformationDataManager
 	{
 	}
 }

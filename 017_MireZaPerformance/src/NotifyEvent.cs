@@ -1,0 +1,11 @@
+namespace MireZa.Performance
+{
+	/// <summary>
+	/// Events of the service's own failures.
+	/// </summary>
+	public enum NotifyEvent : uint
+	{
+		CannotConnectDatabase = 12,
+		CannotNotifyScreen = 27
+	}
+}
