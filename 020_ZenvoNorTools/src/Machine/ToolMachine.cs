@@ -678,7 +678,7 @@ namespace ZenvoNor.Tools.Machine
 
             UniversalConnectorServerClient proxy = Context.Instance.Proxy;
 
-            Dictionary<string, Machine> machineList = new Dictionary<string, Machine>();
+            Dictionary<string, ZenvoNor.Model.Machine> machineList = new Dictionary<string, ZenvoNor.Model.Machine>();
 
             // The branch order matches the parse order, and only one flag can be set.
             if (isName)
@@ -709,7 +709,7 @@ namespace ZenvoNor.Tools.Machine
 
             // Machines with an operation in progress are collected first. If any exist, no status
             // change is sent for any of the targets.
-            foreach (KeyValuePair<string, Machine> value in machineList)
+            foreach (KeyValuePair<string, ZenvoNor.Model.Machine> value in machineList)
             {
                 if (value.Value.ExecuteStatus == ExecuteStatus.InProcess)
                 {
@@ -747,7 +747,7 @@ namespace ZenvoNor.Tools.Machine
 
             UniversalConnectorServerClient proxy = Context.Instance.Proxy;
 
-            Dictionary<string, Machine> machineList = new Dictionary<string, Machine>();
+            Dictionary<string, ZenvoNor.Model.Machine> machineList = new Dictionary<string, ZenvoNor.Model.Machine>();
             List<string> failedList = new List<string>();
 
             MachineDetailCollection machineDetailList = proxy.EnumerateMachineDetail();
@@ -784,7 +784,7 @@ namespace ZenvoNor.Tools.Machine
             Logger.StartMessage();
 
             UniversalConnectorServerClient proxy = Context.Instance.Proxy;
-            Dictionary<string, Machine> machineList = new Dictionary<string, Machine>();
+            Dictionary<string, ZenvoNor.Model.Machine> machineList = new Dictionary<string, ZenvoNor.Model.Machine>();
 
             List<string> failedList = new List<string>();
 
@@ -830,7 +830,7 @@ namespace ZenvoNor.Tools.Machine
                 else if (treeNodeItem.MachineType != MachineType.General)
                 {
                     // In the case of machine
-                    Machine m = proxy.QueryMachine(treeNodeItem.Guid);
+                    ZenvoNor.Model.Machine m = proxy.QueryMachine(treeNodeItem.Guid);
                     // A single machine is keyed by its path as given.
                     machineList.Add(path, m);
                     Logger.DebugLogging(string.Format("{0} is {1}", path, m.Identifier));
@@ -848,7 +848,7 @@ namespace ZenvoNor.Tools.Machine
                     // duplicates. For path "r1" with machines a, b, a, the keys are r1/a, r1/b and
                     // r1/a(2).
                     int machineNo = 0;
-                    foreach (Machine machine in mc)
+                    foreach (ZenvoNor.Model.Machine machine in mc)
                     {
                         string name = path + "/" + machine.Name;
 
@@ -885,7 +885,7 @@ namespace ZenvoNor.Tools.Machine
 
             UniversalConnectorServerClient proxy = Context.Instance.Proxy;
 
-            Dictionary<string, Machine> machineList = new Dictionary<string, Machine>();
+            Dictionary<string, ZenvoNor.Model.Machine> machineList = new Dictionary<string, ZenvoNor.Model.Machine>();
             List<string> failedList = new List<string>();
 
             foreach (string uuid in uuidList)
@@ -937,7 +937,7 @@ namespace ZenvoNor.Tools.Machine
 
             UniversalConnectorServerClient proxy = Context.Instance.Proxy;
 
-            Dictionary<string, Machine> machineList = new Dictionary<string, Machine>();
+            Dictionary<string, ZenvoNor.Model.Machine> machineList = new Dictionary<string, ZenvoNor.Model.Machine>();
             List<string> failedList = new List<string>();
 
             MachineDetailCollection machineDetailCollection = proxy.EnumerateMachineDetail();

@@ -295,7 +295,7 @@ namespace ZenvoNor.Tools.Storage
 
 
             //サーバ定義かマシンか
-            Machine machine = null;
+            ZenvoNor.Model.Machine machine = null;
 
             // A non-zero MachineType is a machine node. A node with every type zero and a
             // non-empty Guid is taken as a server definition. Anything else leaves machine null
@@ -316,7 +316,7 @@ namespace ZenvoNor.Tools.Storage
             }
 
             ServerGroup group = null;
-            List<Machine> machineList = new List<Machine>();
+            List<ZenvoNor.Model.Machine> machineList = new List<ZenvoNor.Model.Machine>();
             //サーバグループならばサーバグループに所属する稼動中のマシンを対象とする。
             if (machine == null)
             {
@@ -434,7 +434,7 @@ namespace ZenvoNor.Tools.Storage
             //MachineProfiles生成
             List<MachineProfile> machineProfiles = new List<MachineProfile>();
 
-            foreach (Machine mc in machineList)
+            foreach (ZenvoNor.Model.Machine mc in machineList)
             {
                 // With a group target, any exception for one machine skips that machine and the
                 // rest still go ahead. With a single machine target, the exception is rethrown.

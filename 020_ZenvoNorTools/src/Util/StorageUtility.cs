@@ -26,5 +26,33 @@ namespace ZenvoNor.Tools.Util
         {
             return Context.Instance.Proxy.EnumerateDiskVolumeByDiskArray(new DiskArray { Identifier = diskArrayId });
         }
+
+        /// <summary>
+        /// The storage pool of a disk array with the pool id; count is how many match, and the
+        /// first of them is returned (null for none).
+        /// </summary>
+        public static StoragePool GetStoragePool(DiskArray diskArray, string poolId, ref int count)
+        {
+            var pools = (Context.Instance.Proxy.EnumerateStoragePoolForResourceByDiskArrayId(diskArray.Identifier) ?? new StoragePool[0])
+                .Where(pool => string.Equals(pool.PoolId, poolId, StringComparison.OrdinalIgnoreCase))
+                .ToList();
+            count = pools.Count;
+            return pools.FirstOrDefault();
+        }
+
+        /// <summary>
+        /// The disk volume of a disk array with the number (on arrays that number their volumes)
+        /// and the name, where given; count is how many match, and the first is returned (null
+        /// for none).
+        /// </summary>
+        public static DiskVolume GetDiskVolume(DiskArray diskArray, int? number, string name, bool numbered, ref int count)
+        {
+            var volumes = EnumerateDiskVolumeByDiskArrayId(diskArray.Identifier)
+                .Where(volume => (number == null || (numbered && volume.Number == number.Value))
+                    && (string.IsNullOrEmpty(name) || string.Equals(volume.Name, name, StringComparison.OrdinalIgnoreCase)))
+                .ToList();
+            count = volumes.Count;
+            return volumes.FirstOrDefault();
+        }
     }
 }
