@@ -68,6 +68,46 @@ namespace ZenvoNor.Provider.Tests
             {
                 Assert.Null(transaction.GetDao<ConfigurationManagement.Dao.Machine>().Read(vm2Id));
             }
+
+            CmdbUtility.DeleteVMManager(vmManager, notify);
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                Assert.Null(transaction.GetDao<ConfigurationManagement.Dao.Manager>().Read(vmManager.Identifier));
+                Assert.Null(transaction.GetDao<ConfigurationManagement.Dao.Machine>().Read(vm1Id));
+            }
+        }
+
+        [Fact]
+        public void AVMWithoutUuidIsMatchedByItsMacAddressAndARunningVMThatIsGoneIsKeptInUse()
+        {
+            string vcenter = "vc-" + Guid.NewGuid().ToString("N");
+            Guid hostUuid = Guid.NewGuid();
+            VMStructure byMac = VM("by-mac", Guid.Empty);
+            byMac.PartsGroup = new PartsGroupStructure(new PartsGroup { Type = PartsGroupType.HwInventory });
+            byMac.PartsGroup.PartsCollection.Add(new PartsStructure(new Parts { Type = PartsType.NIC, Name = "nic0", Address = "00-50-56-aa-bb-cc" }));
+            VMStructure running = VM("running", Guid.NewGuid());
+            VMManagerStructure created = Collected(vcenter, hostUuid, byMac, running);
+            CmdbUtility.CreateVMManager(created, null);
+            Manager vmManager = created.Model;
+            VMManagerStructure read = CmdbUtility.ReadStructure(vmManager);
+            Guid byMacId = VMsOf(read).Single(vm => vm.Model.Name == "by-mac").Model.Identifier;
+            Machine runningVM = VMsOf(read).Single(vm => vm.Model.Name == "running").Model;
+            runningVM.RunningStatus = RunningStatus.Active;
+            CmdbUtility.UpdateMachine(runningVM);
+
+            VMStructure again = VM("by-mac-renamed", Guid.Empty);
+            again.PartsGroup = new PartsGroupStructure(new PartsGroup { Type = PartsGroupType.HwInventory });
+            again.PartsGroup.PartsCollection.Add(new PartsStructure(new Parts { Type = PartsType.NIC, Name = "nic0", Address = "00-50-56-AA-BB-CC" }));
+            CmdbUtility.UpdateVMManager(vmManager, Collected(vcenter, hostUuid, again), null);
+
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                var machines = transaction.GetDao<ConfigurationManagement.Dao.Machine>();
+                Assert.Equal("by-mac-renamed", machines.Read(byMacId).Name);
+                Machine kept = machines.Read(runningVM.Identifier);
+                Assert.NotNull(kept);
+                Assert.Equal(ManagedSubStatus.InUse, kept.ManagedSubStatus & ManagedSubStatus.InUse);
+            }
         }
     }
 }
