@@ -12,9 +12,9 @@ namespace ZenvoNor.Model
     {
         private DateTime m_AcceptDate;
         private int m_AlertType;
-        private int m_CertificationNumber;
+        private string m_CertificationNumber;
         private bool m_Confirmed;
-        private Guid m_DetailId;
+        private string m_DetailId;
         private int m_EventCategory;
         private int m_EventIndex;
         private string m_EventNumber;
@@ -31,10 +31,10 @@ namespace ZenvoNor.Model
         private string m_ProviderId;
         private string m_ProviderName;
         private int m_ProviderType;
-        private bool m_Resulted;
+        private int? m_Resulted;
         private string m_RoleKey;
         private int m_Severity;
-        private int m_Situation;
+        private string m_Situation;
         private string m_TargetIPAddress;
         private Guid m_TargetId;
         private string m_TargetInformation;
@@ -70,13 +70,13 @@ namespace ZenvoNor.Model
         }
 
         [DataMember]
-        public int CertificationNumber
+        public string CertificationNumber
         {
             get { return m_CertificationNumber; }
             set
             {
                 m_CertificationNumber = value;
-                if (this.IgnoreDiffFlag == false) AddDiff("CertificationNumber", this.m_CertificationNumber.GetType().FullName, this.m_CertificationNumber);
+                if (this.IgnoreDiffFlag == false) AddDiff("CertificationNumber", "System.String", this.m_CertificationNumber);
             }
         }
 
@@ -92,13 +92,13 @@ namespace ZenvoNor.Model
         }
 
         [DataMember]
-        public Guid DetailId
+        public string DetailId
         {
             get { return m_DetailId; }
             set
             {
                 m_DetailId = value;
-                if (this.IgnoreDiffFlag == false) AddDiff("DetailId", this.m_DetailId.GetType().FullName, this.m_DetailId);
+                if (this.IgnoreDiffFlag == false) AddDiff("DetailId", "System.String", this.m_DetailId);
             }
         }
 
@@ -275,13 +275,13 @@ namespace ZenvoNor.Model
         }
 
         [DataMember]
-        public bool Resulted
+        public int? Resulted
         {
             get { return m_Resulted; }
             set
             {
                 m_Resulted = value;
-                if (this.IgnoreDiffFlag == false) AddDiff("Resulted", this.m_Resulted.GetType().FullName, this.m_Resulted);
+                if (this.IgnoreDiffFlag == false) AddDiff("Resulted", "System.Int32", this.m_Resulted);
             }
         }
 
@@ -308,13 +308,13 @@ namespace ZenvoNor.Model
         }
 
         [DataMember]
-        public int Situation
+        public string Situation
         {
             get { return m_Situation; }
             set
             {
                 m_Situation = value;
-                if (this.IgnoreDiffFlag == false) AddDiff("Situation", this.m_Situation.GetType().FullName, this.m_Situation);
+                if (this.IgnoreDiffFlag == false) AddDiff("Situation", "System.String", this.m_Situation);
             }
         }
 

@@ -14,7 +14,7 @@ namespace ManagementServer
     {
         /// <summary>
         /// Records each event in the history: accepted now, numbered in turn, its target the
-        /// group or host the sender names, its report id kept as the extended parameter DetailId.
+        /// group or host the sender names, its report id its DetailId.
         /// </summary>
         public void SendEvent(ResourceEventInformation[] resourceEventInformationList)
         {
@@ -36,11 +36,8 @@ namespace ManagementServer
                         ProviderType = (int)information.ManagerType,
                         TargetId = information.MangerGuidOfPvm,
                         TargetInformation = information.HostName ?? information.ServerGroupName,
+                        DetailId = detail.Id,
                     };
-                    if (detail.Id != null)
-                    {
-                        history.ExtendedParameters["DetailId"] = detail.Id;
-                    }
                     dao.Create(history);
                 }
             });

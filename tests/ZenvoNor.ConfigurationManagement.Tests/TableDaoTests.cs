@@ -58,8 +58,10 @@ namespace ZenvoNor.ConfigurationManagement.Tests
                 Assert.True(dao.GetPastCount(1) >= 2);
 
                 newest.Message = "handled";
+                newest.DetailId = "report-7";
                 dao.Update(newest);
-                Assert.Equal("handled", dao.Read(newest.Identifier).Message);
+                Model.EventHistory read = dao.Read(newest.Identifier);
+                Assert.Equal(new[] { "handled", "report-7" }, new[] { read.Message, read.DetailId });
                 dao.Delete(newest);
                 Assert.Equal(before + 2, dao.GetCount());
             }

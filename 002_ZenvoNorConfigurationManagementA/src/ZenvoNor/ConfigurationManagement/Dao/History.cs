@@ -61,6 +61,11 @@ namespace ZenvoNor.ConfigurationManagement.Dao
     /// <summary>TBL_EventHistory: the events the management server received and the jobs they started.</summary>
     public class EventHistory : HistoryDaoBase<Model.EventHistory>
     {
+        internal override Adapter.ElementTableAdapterBase<Model.EventHistory> CreateAdapter()
+        {
+            return new Adapter.EventHistoryTableAdapters.TBL_EventHistoryTableAdapter(Session);
+        }
+
         protected override string DateColumn
         {
             get { return "AcceptDate"; }
