@@ -1,19 +1,41 @@
 // Stand-in for the DPM (deployment manager) library that the DPM provider (004) drives through its
 // wrapper ZenvoNor.Provider.DpmProvider.DpmLibWrapper: the library keeps the DPM web servers it
-// talks to. This stand-in holds that list in memory for the process; only the call the provider
-// makes (SetWebServer) is here.
+// talks to. This stand-in keeps that list in a file (DPM_LIBRARY_INVENTORY, default
+// winlinuxdpm-webservers.txt in the temporary folder; one "address port user password" a line);
+// only the call the provider makes (SetWebServer) is here.
+using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 
 namespace ZenvoNor.Provider.DpmProvider.DpmLibWrapper
 {
     public class WinlinuxDpmApi
     {
-        private static readonly Dictionary<string, DpmWebSvCon> servers = new Dictionary<string, DpmWebSvCon>();
+        private static readonly object fileLock = new object();
 
-        /// <summary>The web servers the library holds now, by address.</summary>
+        private static string InventoryPath
+        {
+            get { return Environment.GetEnvironmentVariable("DPM_LIBRARY_INVENTORY") ?? Path.Combine(Path.GetTempPath(), "winlinuxdpm-webservers.txt"); }
+        }
+
+        /// <summary>The web servers the library holds now.</summary>
         public static ICollection<DpmWebSvCon> WebServers
         {
-            get { lock (servers) return new List<DpmWebSvCon>(servers.Values); }
+            get { lock (fileLock) return Load().Values.ToList(); }
+        }
+
+        private static Dictionary<string, DpmWebSvCon> Load()
+        {
+            var servers = new Dictionary<string, DpmWebSvCon>();
+            if (File.Exists(InventoryPath))
+            {
+                foreach (string[] f in File.ReadAllLines(InventoryPath).Select(l => l.Split(' ')).Where(f => f.Length == 4))
+                {
+                    servers[f[0]] = new DpmWebSvCon { Address = f[0], Port = int.Parse(f[1]), UserName = f[2], Password = f[3] };
+                }
+            }
+            return servers;
         }
 
         /// <summary>
@@ -22,8 +44,9 @@ namespace ZenvoNor.Provider.DpmProvider.DpmLibWrapper
         /// </summary>
         public bool SetWebServer(DpmWebSvCon connection, bool add, bool overwrite, ref uint errorCode, ref string errorMessage)
         {
-            lock (servers)
+            lock (fileLock)
             {
+                Dictionary<string, DpmWebSvCon> servers = Load();
                 bool held = servers.ContainsKey(connection.Address);
                 if (add && held && !overwrite)
                 {
@@ -45,6 +68,7 @@ namespace ZenvoNor.Provider.DpmProvider.DpmLibWrapper
                 {
                     servers.Remove(connection.Address);
                 }
+                File.WriteAllLines(InventoryPath, servers.Values.Select(c => string.Join(" ", c.Address, c.Port, c.UserName, c.Password)).ToArray());
                 errorCode = 0;
                 errorMessage = "";
                 return true;

@@ -15,6 +15,11 @@ namespace ZenvoNor.Provider.Storage.Tests
     [Collection("pvminf")]
     public class DpmProviderTests
     {
+        static DpmProviderTests()
+        {
+            Environment.SetEnvironmentVariable("DPM_LIBRARY_INVENTORY", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "dpm-webservers-" + System.Diagnostics.Process.GetCurrentProcess().Id + ".txt"));
+        }
+
         private static Manager CreateManager(ManagerType type, string address)
         {
             var manager = new Manager { HostName = "dpm-" + Guid.NewGuid().ToString("N"), Type = type, IpAddress = IPAddress.Parse(address), PortNo = 80, UserId = "admin", Password = "pw" };
