@@ -34,6 +34,25 @@ namespace ZenvoNor.Provider
 		}
 
 		/// <summary>
+		/// What one VM made from the machine profile consumes: the VM, its CPUs (as vCPUs, and their
+		/// count as given under CpuNumberFactor), its memory and its disks on datastores.
+		/// </summary>
+		public ResourceSet(MachineProfile profile)
+			: this()
+		{
+			AddVM(1);
+			if (profile.CpuProfile != null && profile.CpuProfile.VirtualQuantity > 0)
+			{
+				AddVcpu(profile.CpuProfile.VirtualQuantity);
+				AddResource(ResourceType.CpuNumberFactor, profile.CpuProfile.VirtualQuantity);
+			}
+			if (profile.MemoryProfile != null && profile.MemoryProfile.VirtualQuantity > 0) AddMemory(profile.MemoryProfile.VirtualQuantity);
+			if (profile.StorageProfiles == null) return;
+			foreach (StorageProfile disk in profile.StorageProfiles)
+				if (disk.Size > 0 && (disk.DiskType & DiskType.Raw) != DiskType.Raw) AddDatastore(disk.Size);
+		}
+
+		/// <summary>
 		/// The name of a pool's resource: its type, a LUN's allocation unit in parentheses and a tag
 		/// (allocation condition) in brackets; null for a type a pool does not hold.
 		/// </summary>
@@ -138,6 +157,30 @@ namespace ZenvoNor.Provider
 		{
 			long value;
 			return TryGetValue(rp, out value) ? value : 0;
+		}
+
+		public long GetResource(ResourceType type)
+		{
+			long value;
+			return Resources.TryGetValue(type, out value) ? value : 0;
+		}
+
+		/// <summary>
+		/// How many times the load fits in this set: for each named amount the load needs, this set's
+		/// amount (none counts as 0) divided by it, the least of them; 0 when the load needs nothing.
+		/// </summary>
+		public long Divide(ResourceSet load)
+		{
+			Dictionary<string, long> amounts = GetNameAndValues();
+			long count = long.MaxValue;
+			foreach (KeyValuePair<string, long> kv in load.GetNameAndValues())
+			{
+				if (kv.Value <= 0) continue;
+				long amount;
+				amounts.TryGetValue(kv.Key, out amount);
+				count = Math.Min(count, Math.Max(0, amount) / kv.Value);
+			}
+			return count == long.MaxValue ? 0 : count;
 		}
 
 		public void AddVM(long value) { AddResource(ResourceType.VM, value); }

@@ -120,5 +120,28 @@ namespace ZenvoNor.Provider.Tests
             Assert.False(summary.CheckTagLimitDatastore(new HashSet<string> { "gold" }, 111));
             Assert.True(summary.CheckTagLimitDatastore(new HashSet<string> { "silver" }, 1000));
         }
+
+        [Fact]
+        public void AProfilesVMsFitByTheScarcestResourceAndRawDisksTakeNoDatastore()
+        {
+            var profile = new MachineProfile
+            {
+                CpuProfile = new ResourceAllocationBase { VirtualQuantity = 2 },
+                MemoryProfile = new ResourceAllocationBase { VirtualQuantity = 1024 },
+                StorageProfiles = new[] { new StorageProfile { Size = 100 }, new StorageProfile { Size = 500, DiskType = DiskType.Raw } },
+            };
+            var vm = new ResourceSet(profile);
+            Assert.Equal(2, vm.GetResource(ResourceType.CpuNumberFactor));
+            Assert.Equal(100, vm.GetResource(ResourceType.Datastore));
+
+            var capacity = new ResourceSet();
+            capacity.AddVM(10);
+            capacity.AddVcpu(7);
+            capacity.AddMemory(8192);
+            capacity.AddDatastore(1000);
+            Assert.Equal(3, capacity.Divide(vm));
+            capacity.AddMemory(-6144);
+            Assert.Equal(2, capacity.Divide(vm));
+        }
     }
 }
