@@ -65,10 +65,8 @@ namespace ZenvoNor.ReportDocument.Tests
             Directory.Delete(dir, true);
         }
 
-        [Fact]
-        public void GroupReportListsItsMachines()
+        private static ServerGroup NewGroup(string tag)
         {
-            string tag = Guid.NewGuid().ToString("N").Substring(0, 8);
             var group = new ServerGroup { Name = "pm-" + tag, Type = ServerGroupType.Bottom };
             var model = new ServerGroup { Name = "model", Type = ServerGroupType.PMGroup, SubType = ServerGroupSubType.Member };
             using (Transaction tr = Cmdb.Default.GetTransaction())
@@ -84,6 +82,14 @@ namespace ZenvoNor.ReportDocument.Tests
                 }
                 tr.Commit();
             }
+            return group;
+        }
+
+        [Fact]
+        public void GroupReportListsItsMachines()
+        {
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 8);
+            ServerGroup group = NewGroup(tag);
 
             var messages = new ReportManager().CreateReportFile(group, null, null, new DateTime(2026, 1, 1), TimeSpan.FromDays(1), TimeSpan.FromHours(1));
 
@@ -97,6 +103,22 @@ namespace ZenvoNor.ReportDocument.Tests
                 IXLTable machines = wb.Table("PMList");
                 Assert.Equal(new[] { "host1", "host2" }, machines.DataRange.Rows().Select(r => r.Field("HostName").GetString()).OrderBy(h => h));
                 Assert.Equal(new[] { "pm-" + tag, "pm-" + tag }, machines.DataRange.Rows().Select(r => r.Field("GroupName").GetString()));
+            }
+        }
+
+        [Fact]
+        public void APeriodAloneEndsAtTheReportsTimeWithQuarterHours()
+        {
+            ServerGroup group = NewGroup(Guid.NewGuid().ToString("N").Substring(0, 8));
+
+            new ReportManager().CreateReportFile(group, null, "two-days.xlsx", default(DateTime), TimeSpan.FromDays(2), default(TimeSpan));
+
+            using (var wb = new XLWorkbook(Path.Combine(dir, "two-days.xlsx")))
+            {
+                IXLTableRow row = wb.Table("ReportSummary").DataRange.FirstRow();
+                Assert.Equal(row.Field("CreateTime").GetDateTime(), row.Field("EndTime").GetDateTime());
+                Assert.Equal(row.Field("CreateTime").GetDateTime().AddDays(-2), row.Field("StartTime").GetDateTime());
+                Assert.Equal(new[] { "2d 0h 0m", "15m" }, new[] { row.Field("Period").GetString(), row.Field("Interval").GetString() });
             }
         }
 
