@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using ClosedXML.Excel;
@@ -23,10 +24,14 @@ namespace ZenvoNor.ReportDocument
 
         public ReportDefinition Definition { get; private set; }
 
+        private FileStream file;
+
         public XlsxDocument(string path, ReportDefinition definition)
         {
             Definition = definition;
-            workbook = new XLWorkbook(path);
+            // Opened as a stream: the file may bear any name (a temporary copy of the template).
+            file = new FileStream(path, FileMode.Open, FileAccess.ReadWrite);
+            workbook = new XLWorkbook(file);
         }
 
         private IXLTable FindTable(string key)
@@ -351,6 +356,7 @@ namespace ZenvoNor.ReportDocument
             workbook.Save();
             workbook.Dispose();
             workbook = null;
+            file.Dispose();
         }
     }
 }

@@ -107,6 +107,17 @@ namespace ZenvoNor.ReportDocument.Tests
         }
 
         [Fact]
+        public void TheIndicatorsToCollectAreThoseTheTemplatesTablesRead()
+        {
+            var indicators = new ReportManager().GetRequiredPerformanceIndicators("PMGroup", ServerGroupType.PMGroup);
+
+            // PMCpuUsagePercent (table), Avg/MaxCpuUsagePercent and AvgMemoryUsagePercent (PMList columns).
+            Assert.Equal(new[] { "CPU Usage (%)", "Physical Memory Space Ratio (%)" }, indicators.OrderBy(i => i));
+            // The template holds no tables of virtual machines.
+            Assert.Empty(new ReportManager().GetRequiredPerformanceIndicators("PMGroup", ServerGroupType.VMGroup));
+        }
+
+        [Fact]
         public void APeriodAloneEndsAtTheReportsTimeWithQuarterHours()
         {
             ServerGroup group = NewGroup(Guid.NewGuid().ToString("N").Substring(0, 8));
