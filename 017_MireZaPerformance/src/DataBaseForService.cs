@@ -43,6 +43,9 @@ namespace MireZa.Performance {
                 ServiceRegistry.Service.WriteTrace("DataBaseForService.DataBaseForService", true);
 
                 if (IsLocalDatabase(ServiceRegistry.DBSetting.ServerName)) {
+                  // The status cannot be read where the instance is no service of this machine
+                  // (Mono has no service manager); the connection attempts below report any error.
+                  try {
                     // The service is checked at most five times. Each stopped instance gets a
                     // start attempt and then a wait of up to 30 s for Running. Start and wait
                     // failures are ignored because the connection retry loop below reports the
@@ -69,6 +72,8 @@ namespace MireZa.Performance {
                         } catch {
                         }
                     }
+                  } catch {
+                  }
                 }
 
                 // Retry timing: the first wait is 30 s and each later wait doubles, capped by what

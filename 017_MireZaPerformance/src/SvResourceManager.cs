@@ -558,6 +558,8 @@ namespace MireZa.Performance
 				AccountSetting account = accounts[i];
 				if (account.CryptUserName != null)
 					account.UserName = Cryptography.DecodeCryptoString(account.CryptUserName);
+				else
+					account.CryptUserName = Cryptography.EncodeCryptoString(account.UserName ?? "");
 				if (account.CryptPassword != null)
 					account.Password = Cryptography.DecodeCryptoString(account.CryptPassword);
 				else if (olds[i] != null)

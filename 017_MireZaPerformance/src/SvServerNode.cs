@@ -163,6 +163,7 @@ namespace MireZa.Performance
 				try
 				{
 					AccessProvider = new AccessProviderFactory().Make(Account.Protocol, OSType);
+					AccessProvider.Init();
 				}
 				catch (AccessProviderException)
 				{

@@ -8,13 +8,16 @@ namespace MireZa.Performance
 	[Serializable]
 	public enum TaskType
 	{
+		// The task manager hands a task to the channel of its type; the names the tasks set
+		// stand for the channel that runs them.
 		Gathering = 0,
-		PERFORMANCE_COLLECTING = Gathering,
-		Performance = 1,
+		Performance = Gathering,
 		SendClient = 2,
-		ClientNotice = 3,
-		TYPE_CLIENT_NOTICE = ClientNotice,
+		ClientNotice = SendClient,
+		TYPE_CLIENT_NOTICE = SendClient,
+		THRESHOLD_STATUS_CHANGE = SendClient,
 		PvmResourse = 4,
+		PERFORMANCE_COLLECTING = PvmResourse,
 		ThresholdInstance = 5,
 		THRESHOLD_MONITORING_INSTANCE = ThresholdInstance,
 		ThresholdSetting = 6,
@@ -23,7 +26,6 @@ namespace MireZa.Performance
 		PVMNotice = 8,
 		NOTIFY_TO_PVM = PVMNotice,
 		SendAgentStatusClient = 9,
-		ODER = 10,
-		THRESHOLD_STATUS_CHANGE = 11
+		ODER = SendAgentStatusClient
 	}
 }

@@ -1,0 +1,122 @@
+using System;
+using System.Collections;
+using System.Linq;
+using MireZa.Performance;
+using Xunit;
+
+namespace ResourceMonitorService.Tests
+{
+    /// <summary>
+    /// The service's jobs, run by the service started on the SQL Server stand-in.
+    /// </summary>
+    [Collection("service")]
+    public class ServiceJobTests
+    {
+        private readonly ServiceDatabase Db;
+
+        public ServiceJobTests(ServiceDatabase db)
+        {
+            Db = db;
+        }
+
+        private static ConnectionSetting Accounts(string user, string password)
+        {
+            ConnectionSetting setting = new ConnectionSetting();
+            setting.LinuxAccount.CryptUserName = Cryptography.EncodeCryptoString(user);
+            setting.LinuxAccount.CryptPassword = Cryptography.EncodeCryptoString(password);
+            return setting;
+        }
+
+        private int AddGroupAndServer(string group, string server, string user, string password)
+        {
+            ResourceManagerInterface resources = Db.Remote().GetResources();
+            resources.AddServerGroup(new ServerGroupNode { Name = group }, false);
+            int groupID = (int)Db.Rows("SELECT GroupID FROM RM_ServerGroup WHERE GroupName = @p0", group).Single()[0];
+            resources.AddServer(groupID, new ServerNode
+            {
+                Name = server,
+                IPAddress = "127.0.0.1",
+                OSType = OSType.Linux,
+                GetConnectionRule = AcquireConnectionSettingRule.ConnectionSetting,
+                ConnectionSettingInformation = Accounts(user, password),
+            }, false);
+            return groupID;
+        }
+
+        [Fact]
+        public void ServiceAnswersAConsoleOverRemoting()
+        {
+            RemoteServerServiceInterface remote = Db.Remote();
+
+            Assert.Equal("5.5", remote.CheckVersion());
+            Assert.Equal(RmServer.RootName, remote.GetResources().RootName);
+        }
+
+        [Fact]
+        public void GroupsAndServersAConsoleAddsAreStoredListedAndRemoved()
+        {
+            int groupID = AddGroupAndServer("web", "web01", "rmlinux", "rmlinux");
+            ResourceManagerInterface resources = Db.Remote().GetResources();
+
+            object[] row = Db.Rows("SELECT ServerID, DeleteFlag, LinuxUser FROM RM_Server s JOIN RM_ConnectionSetting c ON c.ConnectionID = s.ConnectionID WHERE ServerName = 'web01'").Single();
+            Assert.Equal(0, row[1]);
+            Assert.Equal("rmlinux", Cryptography.DecodeCryptoString((byte[])row[2]));
+            ClientResourceManager setting = (ClientResourceManager)resources.GetSetting();
+            ServerGroupNode group = (ServerGroupNode)setting.Root.Node("web");
+            ServerNode listed = (ServerNode)group.Node("web01");
+            Assert.Equal("", listed.ConnectionSettingInformation.LinuxAccount.Password);
+
+            resources.RemoveServer(groupID, (int)row[0], false);
+
+            Assert.Equal(1, Db.Rows("SELECT DeleteFlag FROM RM_Server WHERE ServerName = 'web01'").Single()[0]);
+            Assert.Contains(resources.RemovedServersForClient, s => s.Name == "web01");
+            Assert.Throws<SvResourceException>(() => ServiceRegistry.Resources.SvServerNode((int)row[0]));
+        }
+
+        [Fact]
+        public void SameGroupNameIsRefused()
+        {
+            ResourceManagerInterface resources = Db.Remote().GetResources();
+            resources.AddServerGroup(new ServerGroupNode { Name = "twice" }, false);
+
+            Assert.ThrowsAny<Exception>(() => resources.AddServerGroup(new ServerGroupNode { Name = "TWICE" }, false));
+            Assert.Single(Db.Rows("SELECT GroupID FROM RM_ServerGroup WHERE GroupName = 'twice'"));
+        }
+
+        [Fact]
+        public void SummaryTimerWritesTheIntervalsOfCollectedData()
+        {
+            DateTime end = new DateTime(DateTime.UtcNow.Ticks / TimeSpan.TicksPerHour * TimeSpan.TicksPerHour, DateTimeKind.Utc);
+            foreach (float value in new float[] { 10, 20, 60 })
+            {
+                Db.Rows("INSERT INTO RM_PerformanceData (GroupID, ServerID, CounterID, Datetime, Data) VALUES (9, 9, 9, @p0, @p1)",
+                    end.AddMinutes(-10 + value / 10), value);
+            }
+            SummarySetting set = RmDBSummarySettingUtil.GetSummarySettingFromDB(ServiceRegistry.DataBase.ConnectionForSummarySetting)
+                .Cast<SummarySetting>().Single(s => s.SummaryInterval == TimeSpan.FromMinutes(10));
+            RmSummaryDataWriter writer = new RmSummaryDataWriter((DataBaseTableAdapter)ServiceRegistry.DataBase.ConnectionForSummaryDataDic[set.SummaryInterval]);
+
+            new OntimerSummaryInstance(set, writer, ServiceRegistry.DBSetting).Execute(end);
+
+            object[] row = Db.Rows("SELECT DataNum, DataTotal, Maximum, Minimum FROM RM_Summary10Minutes WHERE ServerID = 9").Single();
+            Assert.Equal(3L, Convert.ToInt64(row[0]));
+            Assert.Equal(90f, Convert.ToSingle(row[1]));
+            Assert.Equal(60f, Convert.ToSingle(row[2]));
+            Assert.Equal(10f, Convert.ToSingle(row[3]));
+        }
+
+        [Fact]
+        public void LinuxMemoryIsGatheredOverSsh()
+        {
+            AddGroupAndServer("linux", "local", "rmlinux", "rmlinux");
+            SvServerNode server = (SvServerNode)ServiceRegistry.Resources.Find("" + RmServer.RootName + "\\linux\\local");
+            LinuxPerformanceInformation rate = new LinuxPerformanceInformation(4, (int)PerformanceCounterId.MemoryAvailableRateOfCatProc, "");
+            DataAnalyzer analyzer = new DataAnalyzerFactory().make(server, new PerformanceInformation("memory", PerformanceInformationSettingType.Built_in), rate);
+            analyzer.InitTime(DateTime.UtcNow, TimeSpan.FromMinutes(1));
+
+            float value = analyzer.GetData().Data;
+
+            Assert.InRange(value, 0.01f, 100f);
+        }
+    }
+}
