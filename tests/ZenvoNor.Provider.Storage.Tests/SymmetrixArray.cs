@@ -22,14 +22,21 @@ namespace ZenvoNor.Provider.Storage.Tests
             Environment.SetEnvironmentVariable("SYMCLI_INVENTORY", InventoryPath);
         }
 
+        /// <summary>The HBA logged in to the Symmetrix of the last Set (16 hex digits).</summary>
+        public static string Hba { get; private set; }
+
         /// <summary>
-        /// One Symmetrix, 000190100123: director 07E (FA-7E) port 0 shows devices 0A1 (10 GB) and
-        /// 0A2 (20 GB), and the HBA 10000000c9aabbcc is logged in to it.
+        /// One Symmetrix with a new id each time (returned): director 07E (FA-7E) port 0 shows devices
+        /// 0A1 (10 GB) and 0A2 (20 GB), and a new HBA (Hba) is logged in to it.
         /// </summary>
-        public static void Set()
+        public static string Set()
         {
-            File.WriteAllText(InventoryPath, "{\"symid\": \"000190100123\", \"devices\": {\"0A1\": 10240, \"0A2\": 20480}, \"directors\": [{\"symbolic\": \"07E\", \"id\": \"FA-7E\", "
-                + "\"ports\": [{\"port\": \"0\", \"wwn\": \"5000097208123456\", \"devices\": [\"0A1\", \"0A2\"], \"logins\": [{\"wwn\": \"10000000c9aabbcc\", \"on_fabric\": \"Yes\"}]}]}]}");
+            var random = new Random();
+            string symid = "000" + random.Next(100000000, 999999999);
+            Hba = "10000000" + random.Next(0x10000000, int.MaxValue).ToString("x8");
+            File.WriteAllText(InventoryPath, "{\"symid\": \"" + symid + "\", \"devices\": {\"0A1\": 10240, \"0A2\": 20480}, \"directors\": [{\"symbolic\": \"07E\", \"id\": \"FA-7E\", "
+                + "\"ports\": [{\"port\": \"0\", \"wwn\": \"5000097208123456\", \"devices\": [\"0A1\", \"0A2\"], \"logins\": [{\"wwn\": \"" + Hba + "\", \"on_fabric\": \"Yes\"}]}]}]}");
+            return symid;
         }
 
         public static string Inventory()

@@ -17,10 +17,11 @@ namespace ZenvoNor.Provider.Storage.Tests
     public class SymmetrixProviderTests
     {
         private readonly SymmetrixProvider provider = new SymmetrixProvider();
+        private readonly string symid;
 
         public SymmetrixProviderTests()
         {
-            SymmetrixArray.Set();
+            symid = SymmetrixArray.Set();
             using (Transaction transaction = Cmdb.Default.GetTransaction())
             {
                 var managers = transaction.GetDao<Dao.Manager>();
@@ -68,15 +69,61 @@ namespace ZenvoNor.Provider.Storage.Tests
             using (Transaction transaction = Cmdb.Default.GetTransaction())
             {
                 DiskArray diskArray = transaction.GetDao<Dao.DiskArray>().Enumerate(manager).Single();
-                Assert.Equal("190100123", diskArray.SerialNumber);
+                Assert.Equal(symid.TrimStart('0'), diskArray.SerialNumber);
                 DiskController controller = transaction.GetDao<Dao.DiskController>().Enumerate(diskArray).Single();
-                Assert.Equal("000190100123/07E/0", controller.Name);
+                Assert.Equal(symid + "/07E/0", controller.Name);
                 List<DiskVolume> volumes = transaction.GetDao<Dao.DiskVolume>().Enumerate(diskArray).OrderBy(v => v.Name).ToList();
                 Assert.Equal(new[] { "0A1", "0A2" }, volumes.Select(v => v.Name));
                 Assert.Equal(new long[] { 10240, 20480 }, volumes.Select(v => (long)v.Size));
-                Assert.Equal("1000-0000-c9aa-bbcc", transaction.GetDao<Dao.Parts>().Enumerate(controller, PartsType.Hba).Single().Address);
+                Assert.Equal(HbaAddress, transaction.GetDao<Dao.Parts>().Enumerate(controller, PartsType.Hba).Single().Address);
                 Assert.Equal("5000-0972-0812-3456", transaction.GetDao<Dao.DevicePort>().Enumerate(diskArray).Single().PermanentAddress);
             }
+        }
+
+        private static string HbaAddress
+        {
+            get { return System.Text.RegularExpressions.Regex.Replace(SymmetrixArray.Hba, "^(....)(....)(....)(....)$", "$1-$2-$3-$4"); }
+        }
+
+        private DiskArray Collect(Manager manager)
+        {
+            provider.CollectStorage().Invoke();
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                return transaction.GetDao<Dao.DiskArray>().Enumerate(manager).Single();
+            }
+        }
+
+        private static MachineProfile Profile(DiskArray diskArray, string volume)
+        {
+            return new MachineProfile { StorageProfiles = new[] { new StorageProfile { Address = HbaAddress, Name = volume, TargetGuid = diskArray.Identifier } } };
+        }
+
+        [Fact]
+        public void AddStorageMasksTheVolumeToTheHbaOnTheDirectorPortItLogsInTo()
+        {
+            Manager manager = AddManager();
+            DiskArray diskArray = Collect(manager);
+
+            IAddStorage add = provider.AddStorage(manager, Profile(diskArray, "0A2"));
+            add.Invoke();
+
+            Assert.Null(add.Exception);
+            Assert.Contains("{\"wwn\": \"" + SymmetrixArray.Hba + "\", \"dev\": \"0A2\", \"dir\": \"07E\", \"port\": \"0\"}", SymmetrixArray.Inventory());
+        }
+
+        [Fact]
+        public void RemoveStorageTakesTheVolumesMaskingAway()
+        {
+            Manager manager = AddManager();
+            DiskArray diskArray = Collect(manager);
+            provider.AddStorage(manager, Profile(diskArray, "0A1")).Invoke();
+
+            IRemoveStorage remove = provider.RemoveStorage(manager, Profile(diskArray, "0A1"));
+            remove.Invoke();
+
+            Assert.Null(remove.Exception);
+            Assert.DoesNotContain("\"dev\": \"0A1\"", SymmetrixArray.Inventory());
         }
     }
 }

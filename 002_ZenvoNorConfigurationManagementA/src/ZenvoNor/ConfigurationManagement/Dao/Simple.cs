@@ -12,7 +12,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
     public partial class DevicePort : TableDaoBase<Model.DevicePort> { }
 
     /// <summary>TBL_DiskController.</summary>
-    public class DiskController : TableDaoBase<Model.DiskController> { }
+    public partial class DiskController : TableDaoBase<Model.DiskController> { }
 
     /// <summary>TBL_EventAction.</summary>
     public class EventAction : TableDaoBase<Model.EventAction>
