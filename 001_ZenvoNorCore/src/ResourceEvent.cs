@@ -54,6 +54,10 @@ namespace ZenvoNor.Core
     /// </summary>
     public class ResourceEvent : EventBase
     {
+        /// <summary>The number the listener gives the event when it accepts it (the event history's EventNumber).</summary>
+        public string EventNumber { get; set; }
+        /// <summary>The identifier of the element the event is about, as text.</summary>
+        public string Identifier { get; set; }
         public string ProviderId { get; set; }
         public EventCategory Category { get; set; }
         public ITargetIdentifier Target { get; set; }

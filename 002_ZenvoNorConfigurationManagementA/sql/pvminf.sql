@@ -1285,3 +1285,101 @@ RETURN (SELECT COALESCE((SELECT TOP 1 Identifier FROM TBL_MonitoringProfile WHER
     CAST('00000000-0000-0000-0000-000000000000' AS uniqueidentifier)))
 END
 GO
+IF OBJECT_ID('dbo.TBL_CustomObject') IS NULL
+CREATE TABLE [dbo].[TBL_CustomObject] (
+    [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
+    [Name] nvarchar(max) NULL,
+    [Type] nvarchar(max) NULL,
+    [DeviceId] nvarchar(max) NULL,
+    [IPAddress] nvarchar(max) NULL,
+    [ManagedStatus] int NULL,
+    [ProductName] nvarchar(max) NULL,
+    [SummaryStatus] int NULL,
+    [HardwareStatus] int NULL,
+    [ThreadId] nvarchar(max) NULL,
+    [LastUpdateDate] datetime NULL,
+    CONSTRAINT [PK_TBL_CustomObject] PRIMARY KEY CLUSTERED ([Identifier])
+)
+GO
+IF OBJECT_ID('dbo.TBL_Policy') IS NULL
+CREATE TABLE [dbo].[TBL_Policy] (
+    [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
+    [Name] nvarchar(max) NULL,
+    [Description] nvarchar(max) NULL,
+    [Type] int NULL,
+    [ThreadId] nvarchar(max) NULL,
+    [LastUpdateDate] datetime NULL,
+    CONSTRAINT [PK_TBL_Policy] PRIMARY KEY CLUSTERED ([Identifier])
+)
+GO
+IF OBJECT_ID('dbo.TBL_PolicyRelation') IS NULL
+CREATE TABLE [dbo].[TBL_PolicyRelation] (
+    [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
+    [PolicyId] uniqueidentifier NULL,
+    [TargetId] uniqueidentifier NULL,
+    [ThreadId] nvarchar(max) NULL,
+    [LastUpdateDate] datetime NULL,
+    CONSTRAINT [PK_TBL_PolicyRelation] PRIMARY KEY CLUSTERED ([Identifier])
+)
+GO
+IF OBJECT_ID('dbo.TBL_PolicySetting') IS NULL
+CREATE TABLE [dbo].[TBL_PolicySetting] (
+    [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
+    [PolicyId] uniqueidentifier NULL,
+    [ProviderId] nvarchar(max) NULL,
+    [EventId] nvarchar(max) NULL,
+    [Description] nvarchar(max) NULL,
+    [ActionOrderDescription] nvarchar(max) NULL,
+    [InvalidFlag] bit NULL,
+    [ThreadId] nvarchar(max) NULL,
+    [LastUpdateDate] datetime NULL,
+    CONSTRAINT [PK_TBL_PolicySetting] PRIMARY KEY CLUSTERED ([Identifier])
+)
+GO
+IF OBJECT_ID('dbo.TBL_PolicySettingRelation') IS NULL
+CREATE TABLE [dbo].[TBL_PolicySettingRelation] (
+    [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
+    [PolicySettingId] uniqueidentifier NULL,
+    [TargetId] uniqueidentifier NULL,
+    [ThreadId] nvarchar(max) NULL,
+    [LastUpdateDate] datetime NULL,
+    CONSTRAINT [PK_TBL_PolicySettingRelation] PRIMARY KEY CLUSTERED ([Identifier])
+)
+GO
+IF OBJECT_ID('dbo.TBL_PolicyAction') IS NULL
+CREATE TABLE [dbo].[TBL_PolicyAction] (
+    [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
+    [ActionIndex] int NULL,
+    [Action] nvarchar(max) NULL,
+    [Description] nvarchar(max) NULL,
+    [Condition] nvarchar(max) NULL,
+    [ConditionLabel] nvarchar(max) NULL,
+    [Type] int NULL,
+    [ThreadId] nvarchar(max) NULL,
+    [LastUpdateDate] datetime NULL,
+    CONSTRAINT [PK_TBL_PolicyAction] PRIMARY KEY CLUSTERED ([Identifier])
+)
+GO
+IF OBJECT_ID('dbo.TBL_PolicyActionRelation') IS NULL
+CREATE TABLE [dbo].[TBL_PolicyActionRelation] (
+    [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
+    [PolicyActionId] uniqueidentifier NULL,
+    [TargetId] uniqueidentifier NULL,
+    [ThreadId] nvarchar(max) NULL,
+    [LastUpdateDate] datetime NULL,
+    CONSTRAINT [PK_TBL_PolicyActionRelation] PRIMARY KEY CLUSTERED ([Identifier])
+)
+GO
+IF OBJECT_ID('dbo.TBL_PolicyParameters') IS NULL
+CREATE TABLE [dbo].[TBL_PolicyParameters] (
+    [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
+    [Description] nvarchar(max) NULL,
+    [Parameter] nvarchar(max) NULL,
+    [ParameterIndex] int NULL,
+    [SubIndex] int NULL,
+    [Type] int NULL,
+    [ThreadId] nvarchar(max) NULL,
+    [LastUpdateDate] datetime NULL,
+    CONSTRAINT [PK_TBL_PolicyParameters] PRIMARY KEY CLUSTERED ([Identifier])
+)
+GO

@@ -8,6 +8,7 @@ namespace ZenvoNor.Core
     using System.Threading;
     using System.Xml.Serialization;
     using Microsoft.Win32;
+    using SystemProvisioning;
     using ZenvoNor;
     using ZenvoNor.ConfigurationManagement;
     using ZenvoNor.ConfigurationManagement.Dao;
@@ -15,6 +16,10 @@ namespace ZenvoNor.Core
     using ZenvoNor.Model;
     using GeneralParameter = ZenvoNor.ConfigurationManagement.Dao.GeneralParameter;
     using Policy = ZenvoNor.DataAccess.Policy;
+    using ManagementLogHistory = ZenvoNor.ConfigurationManagement.Dao.ManagementLogHistory;
+    using EventHistory = ZenvoNor.ConfigurationManagement.Dao.EventHistory;
+    using MachineAccessHistory = ZenvoNor.ConfigurationManagement.Dao.MachineAccessHistory;
+    using PolicySetting = ZenvoNor.Model.PolicySetting;
 
     public class MaintenanceCmdb : ScheduleThreadBase
     {

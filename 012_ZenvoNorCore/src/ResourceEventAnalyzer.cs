@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Globalization;
 
+using SystemProvisioning;
 using ZenvoNor;
 using ZenvoNor.AS.BaseClass;
 using ZenvoNor.ActionSequence;

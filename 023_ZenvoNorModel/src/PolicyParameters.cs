@@ -15,7 +15,7 @@ namespace ZenvoNor.Model
         private string m_Parameter;
         private int m_ParameterIndex;
         private int m_SubIndex;
-        private string m_Type;
+        private PolicyParametersType m_Type;
 
         [DataMember]
         public override Guid ElementId
@@ -76,13 +76,13 @@ namespace ZenvoNor.Model
         }
 
         [DataMember]
-        public string Type
+        public PolicyParametersType Type
         {
             get { return m_Type; }
             set
             {
                 m_Type = value;
-                if (this.IgnoreDiffFlag == false) AddDiff("Type", "System.String", this.m_Type);
+                if (this.IgnoreDiffFlag == false) AddDiff("Type", this.m_Type.GetType().FullName, this.m_Type);
             }
         }
     }
