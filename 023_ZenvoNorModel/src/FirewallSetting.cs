@@ -24,23 +24,23 @@ namespace ZenvoNor.Model
 		[DataMember]
 		public Guid FirewallDeviceId { get; set; }
 		[DataMember]
-		public IList<FirewallProfile> FirewallProfiles
+		public FirewallProfile[] FirewallProfiles
 		{
 			get
 			{
 				// The lazy check is needed because deserialization can bypass the field
-				// initializer or set the list to null; the getter then still never returns null.
+				// initializer or set the array to null; the getter then still never returns null.
 				if (m_FirewallProfiles == null)
 				{
-					m_FirewallProfiles = new List<FirewallProfile>();
+					m_FirewallProfiles = new FirewallProfile[0];
 				}
 				return m_FirewallProfiles;
 			}
-			// The private setter lets the serializer replace the list while callers can only
-			// change its contents, and those changes are never recorded as diffs.
-			private set { m_FirewallProfiles = value; }
+			// Callers (ssc's firewall setting commands, the web console) replace the whole array;
+			// the change is never recorded as a diff.
+			set { m_FirewallProfiles = value; }
 		}
-		private IList<FirewallProfile> m_FirewallProfiles = new List<FirewallProfile>();
+		private FirewallProfile[] m_FirewallProfiles = new FirewallProfile[0];
 
 
 		#region プロパティ

@@ -1,7 +1,4 @@
 using System;
-using System.Data.SqlClient;
-using System.IO;
-using Microsoft.Win32;
 using Xunit;
 using ZenvoNor.ConfigurationManagement;
 
@@ -15,40 +12,11 @@ namespace ZenvoNor.Tools.Tests
     [Collection("console")]
     public class StartUpCollectModeTests
     {
-        static StartUpCollectModeTests()
-        {
-            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Path.GetTempPath(), "ssc-tests-registry-" + System.Diagnostics.Process.GetCurrentProcess().Id));
-        }
-
         private readonly CommandTable ssc = new CommandTable();
 
         public StartUpCollectModeTests()
         {
-            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\CALTETIX\PVM\Information\SQLServer"))
-            {
-                key.SetValue("HostName", "127.0.0.1");
-                key.SetValue("InstanceName", "SQLEXPRESS");
-                key.SetValue("Account", "sa");
-                key.SetValue("Password", ZenvoNor.Encoding.Encode("sa"));
-                key.SetValue("WindowsAuthentication", 0);
-            }
-            string script = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "pvminf.sql"));
-            for (int attempt = 1; ; attempt++)
-            {
-                try
-                {
-                    using (var connection = new SqlConnection(@"Data Source=127.0.0.1\SQLEXPRESS;User ID=sa;Password=sa"))
-                    {
-                        connection.Open();
-                        new SqlCommand(script, connection).ExecuteNonQuery();
-                    }
-                    return;
-                }
-                catch (SqlException) when (attempt < 5)
-                {
-                    System.Threading.Thread.Sleep(1000);
-                }
-            }
+            Database.Prepare();
         }
 
         private static string StoredMode()

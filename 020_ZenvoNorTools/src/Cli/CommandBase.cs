@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using ZenvoNor.DataAccess;
@@ -278,6 +280,118 @@ namespace ZenvoNor.Tools
             if (values[0].Length == 0 || values[0].Length > MAXPASSWDLENGTH)
             {
                 this.ParameterCheckErrorString = string.Format(CultureInfo.CurrentCulture, Resource.InvalidValueError, optionName, values[0]);
+                return false;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// The IP settings among CommandParams from index start: the address, then the subnet
+        /// mask (IPv4) or the prefix length (IPv6), then the default gateway. The table holds
+        /// what was given under IP_Address, SubNetMask or SubNetPrefixLength, DefaultGateway;
+        /// false (and ParameterCheckErrorString set) when one of them is not of its form.
+        /// </summary>
+        protected bool TryGetIPAddressFromCommandParams(int start, out Dictionary<string, object> addresses)
+        {
+            addresses = new Dictionary<string, object>();
+            if (this.CommandParams.Length <= start)
+            {
+                return true;
+            }
+            IPAddress address;
+            if (!IPAddress.TryParse(this.CommandParams[start], out address))
+            {
+                this.ParameterCheckErrorString = string.Format(CultureInfo.CurrentCulture, Resource.FormatError, IP_Address, this.CommandParams[start]);
+                return false;
+            }
+            addresses[IP_Address] = address;
+            if (this.CommandParams.Length > start + 1)
+            {
+                string value = this.CommandParams[start + 1];
+                if (address.AddressFamily == AddressFamily.InterNetworkV6)
+                {
+                    int prefixLength;
+                    if (!int.TryParse(value, NumberStyles.None, CultureInfo.InvariantCulture, out prefixLength))
+                    {
+                        this.ParameterCheckErrorString = string.Format(CultureInfo.CurrentCulture, Resource.FormatError, SubNetPrefixLength, value);
+                        return false;
+                    }
+                    addresses[SubNetPrefixLength] = prefixLength;
+                }
+                else
+                {
+                    IPAddress mask;
+                    if (!IPAddress.TryParse(value, out mask))
+                    {
+                        this.ParameterCheckErrorString = string.Format(CultureInfo.CurrentCulture, Resource.FormatError, SubNetMask, value);
+                        return false;
+                    }
+                    addresses[SubNetMask] = mask;
+                }
+            }
+            if (this.CommandParams.Length > start + 2)
+            {
+                IPAddress gateway;
+                if (!IPAddress.TryParse(this.CommandParams[start + 2], out gateway))
+                {
+                    this.ParameterCheckErrorString = string.Format(CultureInfo.CurrentCulture, Resource.FormatError, DefaultGateway, this.CommandParams[start + 2]);
+                    return false;
+                }
+                addresses[DefaultGateway] = gateway;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// The IP settings agree: a mask and gateway only with an address, all of one family; an
+        /// IPv4 mask of leading ones, with the address neither the network nor the broadcast
+        /// address and the gateway inside the subnet; an IPv6 prefix length of 1 to 128;
+        /// monitoring only with an address. False (and ParameterCheckErrorString set) otherwise.
+        /// </summary>
+        protected bool IsValidIPAddress(IPAddress address, IPAddress mask, IPAddress gateway, bool monitor, int prefixLength)
+        {
+            if (address == null)
+            {
+                if (monitor)
+                {
+                    this.ParameterCheckErrorString = string.Format(CultureInfo.CurrentCulture, Resource.NotOmissible2, "-monitor", IP_Address);
+                    return false;
+                }
+                return true;
+            }
+            if (gateway != null && gateway.AddressFamily != address.AddressFamily)
+            {
+                this.ParameterCheckErrorString = string.Format(CultureInfo.CurrentCulture, Resource.InvalidValueError, DefaultGateway, gateway);
+                return false;
+            }
+            if (address.AddressFamily == AddressFamily.InterNetworkV6)
+            {
+                if (prefixLength < 1 || prefixLength > 128)
+                {
+                    this.ParameterCheckErrorString = string.Format(CultureInfo.CurrentCulture, Resource.InvalidValueError, SubNetPrefixLength, prefixLength);
+                    return false;
+                }
+                return true;
+            }
+            if (mask == null)
+            {
+                return true;
+            }
+            uint maskBits = Utility.ToUInt32(mask);
+            if (mask.AddressFamily != AddressFamily.InterNetwork || maskBits == 0 || (~maskBits & (~maskBits + 1)) != 0)
+            {
+                this.ParameterCheckErrorString = string.Format(CultureInfo.CurrentCulture, Resource.InvalidValueError, SubNetMask, mask);
+                return false;
+            }
+            uint addressBits = Utility.ToUInt32(address);
+            if (maskBits != uint.MaxValue && ((addressBits & ~maskBits) == 0 || (addressBits | maskBits) == uint.MaxValue))
+            {
+                this.ParameterCheckErrorString = string.Format(CultureInfo.CurrentCulture, Resource.InvalidValueError, IP_Address, address);
+                return false;
+            }
+            if (gateway != null && (Utility.ToUInt32(gateway) & maskBits) != (addressBits & maskBits))
+            {
+                this.ParameterCheckErrorString = string.Format(CultureInfo.CurrentCulture, Resource.InvalidValueError, DefaultGateway, gateway);
                 return false;
             }
             return true;
