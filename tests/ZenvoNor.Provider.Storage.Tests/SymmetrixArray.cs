@@ -39,6 +39,19 @@ namespace ZenvoNor.Provider.Storage.Tests
             return symid;
         }
 
+        /// <summary>A new device, shown on director 07E port 0 too.</summary>
+        public static void AddDevice(string name, int megabytes)
+        {
+            File.WriteAllText(InventoryPath, Inventory().Replace("\"0A2\": 20480}", "\"0A2\": 20480, \"" + name + "\": " + megabytes + "}")
+                .Replace("[\"0A1\", \"0A2\"]", "[\"0A1\", \"0A2\", \"" + name + "\"]"));
+        }
+
+        /// <summary>No Symmetrix is attached any more.</summary>
+        public static void Detach()
+        {
+            File.Delete(InventoryPath);
+        }
+
         public static string Inventory()
         {
             return File.ReadAllText(InventoryPath);

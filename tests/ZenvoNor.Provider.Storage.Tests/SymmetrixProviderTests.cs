@@ -125,5 +125,116 @@ namespace ZenvoNor.Provider.Storage.Tests
             Assert.Null(remove.Exception);
             Assert.DoesNotContain("\"dev\": \"0A1\"", SymmetrixArray.Inventory());
         }
+
+        [Fact]
+        public void ConfigureStorageMasksTheAddedVolumesAndUnmasksTheDeletedOnes()
+        {
+            Manager manager = AddManager();
+            DiskArray diskArray = Collect(manager);
+            provider.AddStorage(manager, Profile(diskArray, "0A1")).Invoke();
+            MachineProfile profile = Profile(diskArray, "0A2");
+            profile.StorageProfiles[0].Request = ProfileRequest.ADD;
+            profile.StorageProfiles = profile.StorageProfiles.Concat(Profile(diskArray, "0A1").StorageProfiles).ToArray();
+            profile.StorageProfiles[1].Request = ProfileRequest.DELETE;
+
+            IConfigureStorage configure = provider.ConfigureStorage(manager, profile);
+            configure.Invoke();
+
+            Assert.Null(configure.Exception);
+            Assert.Contains("\"dev\": \"0A2\"", SymmetrixArray.Inventory());
+            Assert.DoesNotContain("\"dev\": \"0A1\"", SymmetrixArray.Inventory());
+        }
+
+        [Fact]
+        public void RefreshHardwareRecordsAVolumeNewOnTheArray()
+        {
+            Manager manager = AddManager();
+            DiskArray diskArray = Collect(manager);
+            SymmetrixArray.AddDevice("0A3", 5120);
+
+            IRefreshHardware refresh = provider.RefreshHardware(diskArray);
+            refresh.Invoke();
+
+            Assert.Null(refresh.Exception);
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                Assert.Equal(5120, transaction.GetDao<Dao.DiskVolume>().Enumerate(diskArray).Single(v => v.Name == "0A3").Size);
+            }
+        }
+
+        [Fact]
+        public void RefreshAllCollectsOnlyTheManagersMarkedForIt()
+        {
+            Manager manager = AddManager();
+
+            provider.RefreshAll().Invoke();
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                Assert.Empty(transaction.GetDao<Dao.DiskArray>().Enumerate(manager));
+                manager.RefreshAllTarget = true;
+                transaction.GetDao<Dao.Manager>().Update(manager);
+                transaction.Commit();
+            }
+            IRefreshAll refresh = provider.RefreshAll();
+            refresh.Invoke();
+
+            Assert.Null(refresh.Exception);
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                Assert.Single(transaction.GetDao<Dao.DiskArray>().Enumerate(manager));
+            }
+        }
+
+        [Fact]
+        public void ACollectionThatSymcliCannotServeFailsTheManagersCollectionAndMarksTheManager()
+        {
+            Manager manager = AddManager();
+            SymmetrixArray.Detach();
+
+            ICollectManager collect = provider.CollectManager(manager);
+            collect.Invoke();
+
+            Assert.IsType<OperationException>(collect.Exception);
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                Assert.Equal(ConnectionStatus.UnexpectedError, transaction.GetDao<Dao.Manager>().Read(manager.Identifier).ConnectionStatus);
+            }
+        }
+
+        [Fact]
+        public void ModifyManagerKeepsTheManagerASymmetrixWithoutAddress()
+        {
+            Manager manager = AddManager();
+            manager.HostName = "symapi-1";
+            manager.Description = "moved";
+
+            IModifyManager modify = provider.ModifyManager(manager, false);
+            modify.Invoke();
+
+            Assert.Null(modify.Exception);
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                Manager stored = transaction.GetDao<Dao.Manager>().Read(manager.Identifier);
+                Assert.Equal("moved", stored.Description);
+                Assert.Equal("", stored.HostName ?? "");
+            }
+        }
+
+        [Fact]
+        public void RemoveManagerDeletesTheManagerAndItsArrays()
+        {
+            Manager manager = AddManager();
+            DiskArray diskArray = Collect(manager);
+
+            IRemoveManager remove = provider.RemoveManager(manager);
+            remove.Invoke();
+
+            Assert.Null(remove.Exception);
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                Assert.Null(transaction.GetDao<Dao.Manager>().Read(manager.Identifier));
+                Assert.Null(transaction.GetDao<Dao.DiskArray>().Read(diskArray.Identifier));
+            }
+        }
     }
 }
