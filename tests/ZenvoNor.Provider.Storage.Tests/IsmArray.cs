@@ -7,7 +7,7 @@ namespace ZenvoNor.Provider.Storage.Tests
     /// <summary>
     /// The disk array that the iSM CLI stand-in (stubs/iSMCLI) answers for over SSH on this machine
     /// (127.0.0.1:2222, account ismadmin; stubs/iSMCLI/setup.sh), named in iSMCLISettings.xml of
-    /// this run's configuration folder.
+    /// this run's configuration folder (127.0.0.2 too, where no SSH server listens).
     /// </summary>
     internal static class IsmArray
     {
@@ -18,7 +18,8 @@ namespace ZenvoNor.Provider.Storage.Tests
             string conf = Path.Combine(Path.GetTempPath(), "storage-provider-tests-conf-" + System.Diagnostics.Process.GetCurrentProcess().Id);
             Directory.CreateDirectory(conf);
             File.WriteAllText(Path.Combine(conf, "iSMCLISettings.xml"), string.Format(
-                "<iSMCLISettings><iSMCLISetting><Hostname>127.0.0.1</Hostname><Username>{0}</Username><Password>{0}</Password><ConnectionPort>2222</ConnectionPort></iSMCLISetting></iSMCLISettings>",
+                "<iSMCLISettings><iSMCLISetting><Hostname>127.0.0.1</Hostname><Username>{0}</Username><Password>{0}</Password><ConnectionPort>2222</ConnectionPort></iSMCLISetting>"
+                + "<iSMCLISetting><Hostname>127.0.0.2</Hostname><Username>{0}</Username><Password>{0}</Password><ConnectionPort>2222</ConnectionPort></iSMCLISetting></iSMCLISettings>",
                 ZenvoNor.Encoding.Encode("ismadmin")));
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\CALTETIX\PVM"))
             {

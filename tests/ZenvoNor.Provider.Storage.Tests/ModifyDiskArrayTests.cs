@@ -107,5 +107,23 @@ namespace ZenvoNor.Provider.Storage.Tests
             Assert.Null(operation.Exception);
             Assert.Equal(StorageCapability.QosControl, Stored(diskArray));
         }
+
+        [Fact]
+        public void AnArrayTheSshSessionCannotReachFailsWithTheNetworkCause()
+        {
+            var diskArray = new DiskArray { Name = "ism-" + Guid.NewGuid().ToString("N"), IpAddress = IPAddress.Parse("127.0.0.2"), SerialNumber = "0000000000000105" };
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                transaction.GetDao<ConfigurationManagement.Dao.DiskArray>().Create(diskArray);
+                transaction.Commit();
+            }
+
+            ModifyDiskArray operation = Modify(diskArray, StorageCapability.BlockIOPS);
+
+            Assert.IsType<OperationException>(operation.Exception);
+            Assert.Equal(ErrorCause.Network, ((iSMCLISSHClientException)operation.Exception.InnerException).Cause);
+            Assert.Contains("iSMview -d", operation.Exception.Message);
+            Assert.Equal(StorageCapability.None, Stored(diskArray));
+        }
     }
 }

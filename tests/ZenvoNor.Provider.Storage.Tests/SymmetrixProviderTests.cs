@@ -236,5 +236,36 @@ namespace ZenvoNor.Provider.Storage.Tests
                 Assert.Null(transaction.GetDao<Dao.DiskArray>().Read(diskArray.Identifier));
             }
         }
+
+        [Fact]
+        public void AddManagerIsRefusedWhileAStorageManagerIsRegistered()
+        {
+            var storage = new Manager { Type = ManagerType.Storage, HostName = "ism-" + Guid.NewGuid().ToString("N") };
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                transaction.GetDao<Dao.Manager>().Create(storage);
+                transaction.Commit();
+            }
+            try
+            {
+                var manager = new Manager { Type = ManagerType.EMC_SYMMETRIX };
+                IAddManager add = provider.AddManager(manager);
+                add.Invoke();
+
+                Assert.IsType<OperationException>(add.Exception);
+                using (Transaction transaction = Cmdb.Default.GetTransaction())
+                {
+                    Assert.Null(transaction.GetDao<Dao.Manager>().Read(manager.Identifier));
+                }
+            }
+            finally
+            {
+                using (Transaction transaction = Cmdb.Default.GetTransaction())
+                {
+                    transaction.GetDao<Dao.Manager>().Delete(storage);
+                    transaction.Commit();
+                }
+            }
+        }
     }
 }
