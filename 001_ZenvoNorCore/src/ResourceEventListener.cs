@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Threading;
 using SystemProvisioning;
+using ZenvoNor.AS.BaseClass;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.InstanceCache;
 using ZenvoNor.Model;
@@ -137,10 +138,29 @@ namespace ZenvoNor.Core
                 return true;
             }
             Job job = analyzer.MakeJob();
-            if (job != null)
+            if (job == null)
+            {
+                return true;
+            }
+            if (!analyzer.UseLock)
             {
                 job.DoJob(false);
+                return true;
             }
+            // A job whose actions need the target to themselves holds it while it runs.
+            Guid target = ((ResourceEvent)job.Events[0]).Target.Guid;
+            ASLockManager.GetInstance().Lock(job, target);
+            ThreadPool.QueueUserWorkItem(state =>
+            {
+                try
+                {
+                    job.DoJob(true);
+                }
+                finally
+                {
+                    ASLockManager.GetInstance().Unlock(job, target);
+                }
+            });
             return true;
         }
 
