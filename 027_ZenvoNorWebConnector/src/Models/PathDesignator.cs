@@ -70,9 +70,9 @@ namespace ZenvoNor.WebConnector.Models
             var path = PathUtils.ExtractSchema(designator, out schema);
             // The singular form is accepted as an alias; it is rewritten before the default check
             // so it reaches the operations case.
-            if (schema == "operation")
+            if (schema == "operation:")
             {
-                schema = "operations";
+                schema = "operations:";
             }
             if (schema == "")
             {
