@@ -4,6 +4,7 @@ namespace ZenvoNor.WebConnector.Logics.Impl.v20130406
     using ZenvoNor.WebConnector.Logics.Impl.v20121020;
     using ZenvoNor.WebConnector.Models.Responses.Hosts;
     using ZenvoNor.DataAccess;
+    using Machine = ZenvoNor.Model.Machine;
     using ZenvoNor.WebConnector.Base.Extensions;
 
     /// <summary>
