@@ -54,5 +54,24 @@ namespace ZenvoNor.Tools.Util
             count = volumes.Count;
             return volumes.FirstOrDefault();
         }
+
+        /// <summary>
+        /// A virtual machine uses the disk volume as a raw device mapping through the machine:
+        /// one of the machine's partitions on the volume is a raw (RDM) disk that a virtual
+        /// machine holds.
+        /// </summary>
+        public static bool IsRdmUsingDisk(ZenvoNor.Model.Machine machine, DiskVolume disk)
+        {
+            Guid[] rdms = Context.Instance.Proxy.EnumerateDiskPartitionByMachineId(machine.Identifier)
+                .Where(partition => partition.DiskVolumeId == disk.Identifier && (partition.Type & DiskType.Rdm) == DiskType.Rdm)
+                .Select(partition => partition.Identifier)
+                .ToArray();
+            if (rdms.Length == 0)
+            {
+                return false;
+            }
+            var users = Context.Instance.Proxy.EnumerateVirtualMachineByDiskPartitionId(rdms);
+            return users != null && users.Values.Any(vms => vms != null && vms.Length > 0);
+        }
     }
 }

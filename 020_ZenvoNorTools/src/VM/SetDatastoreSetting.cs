@@ -5,6 +5,8 @@ using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using ZenvoNor.UniversalConnector;
 using ZenvoNor.Tools.Util;
+using ManagementConnectionType = ZenvoNor.ManagerType;
+using PhysicalManagerType = ZenvoNor.PhysicalGroupType;
 
 namespace ZenvoNor.Tools.VM
 {
