@@ -46,6 +46,12 @@ namespace ZenvoNor.Provider.Storage.Tests
                 .Replace("[\"0A1\", \"0A2\"]", "[\"0A1\", \"0A2\", \"" + name + "\"]"));
         }
 
+        /// <summary>The next calls (count) find the Symmetrix busy.</summary>
+        public static void Busy(int count)
+        {
+            File.WriteAllText(InventoryPath, Inventory().Replace("{\"symid\"", "{\"busy\": " + count + ", \"symid\""));
+        }
+
         /// <summary>No Symmetrix is attached any more.</summary>
         public static void Detach()
         {

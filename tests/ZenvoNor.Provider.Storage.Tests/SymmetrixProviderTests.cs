@@ -267,5 +267,26 @@ namespace ZenvoNor.Provider.Storage.Tests
                 }
             }
         }
+
+        [Fact]
+        public void ABusySymmetrixIsAskedAgainUpToTheRetryCount()
+        {
+            Manager manager = AddManager();
+            SymmetrixArray.Busy(3);
+
+            ICollectManager failed = provider.CollectManager(manager);
+            failed.Invoke();
+
+            Assert.IsType<OperationException>(failed.Exception);
+            SymmetrixArray.Busy(1);
+            ICollectManager collect = provider.CollectManager(manager);
+            collect.Invoke();
+
+            Assert.Null(collect.Exception);
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                Assert.Single(transaction.GetDao<Dao.DiskArray>().Enumerate(manager));
+            }
+        }
     }
 }
