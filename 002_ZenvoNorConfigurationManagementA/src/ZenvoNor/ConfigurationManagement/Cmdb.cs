@@ -64,6 +64,18 @@ namespace ZenvoNor.ConfigurationManagement
                     help.Parameters.AddWithValue("@dbname", connection.Database);
                     using (SqlDataReader reader = help.ExecuteReader())
                     {
+                        // The database's status names its recovery model ("..., Recovery=FULL, ...").
+                        result.RecoveryModelType = "Unknown";
+                        if (reader.Read())
+                        {
+                            foreach (string status in Convert.ToString(reader["status"], CultureInfo.InvariantCulture).Split(','))
+                            {
+                                if (status.Trim().StartsWith("Recovery=", StringComparison.OrdinalIgnoreCase))
+                                {
+                                    result.RecoveryModelType = status.Trim().Substring("Recovery=".Length);
+                                }
+                            }
+                        }
                         reader.NextResult();
                         bool primaryRead = false;
                         while (reader.Read())
