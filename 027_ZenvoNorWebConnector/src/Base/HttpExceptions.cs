@@ -112,6 +112,9 @@ namespace ZenvoNor.WebConnector.Base
         public HttpInvalidDiskProfileException(string format, params object[] args)
             : base(args.Length == 0 ? format : string.Format(format, args)) { }
 
+        public HttpInvalidDiskProfileException(string deviceSlot, WebDiskProfileRequest requestType)
+            : base(string.Format("Invalid DiskProfile: DeviceSlot={0}, RequestType={1}", deviceSlot, requestType)) { }
+
         public HttpInvalidDiskProfileException(WebStorageType storageType, object diskType, object requestType)
             : base(string.Format("Invalid DiskProfile: Type={0}, DiskType={1}, RequestType={2}", storageType, diskType, requestType)) { }
     }
