@@ -13,6 +13,7 @@ using ZenvoNor.UniversalConnector;
 using log4net;
 using WebConsole.Business;
 using WebConsole.Serialize;
+using WebConsole.Web.Util;
 
 //machine search action
 public partial class Search_Action_MachineSearchAction : SSCPage

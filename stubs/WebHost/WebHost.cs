@@ -227,7 +227,8 @@ namespace WebHost
                 }
                 else
                 {
-                    response.AddHeader(header.Key, header.Value);
+                    // Added, not set: a response may carry several Set-Cookie headers (session and forms ticket).
+                    response.Headers.Add(header.Key, header.Value);
                 }
             }
             response.ContentLength64 = body.Length;

@@ -14,13 +14,18 @@ namespace WebConsole.Tests
     /// Starts a copy of the site (028_WebConsole/site) on 127.0.0.1 through the xsp4 stand-in, its
     /// management-server address moved to a port where nothing listens.
     /// </summary>
-    public sealed class SiteFixture : IDisposable
+    public class SiteFixture : IDisposable
     {
         private readonly Process host;
         private readonly string site;
         public readonly string BaseUrl;
 
-        public SiteFixture()
+        public SiteFixture() : this("127.0.0.1:" + FreePort())
+        {
+        }
+
+        /// <summary>The site with its management-server address moved to the given host:port.</summary>
+        protected SiteFixture(string managementServer)
         {
             string dir = AppDomain.CurrentDomain.BaseDirectory;
             while (!Directory.Exists(Path.Combine(dir, "028_WebConsole", "site")))
@@ -30,7 +35,7 @@ namespace WebConsole.Tests
             site = Path.Combine(Path.GetTempPath(), "webconsole-site-" + Guid.NewGuid().ToString("N"));
             Copy(Path.Combine(dir, "028_WebConsole", "site"), site);
             string config = Path.Combine(site, "web.config");
-            File.WriteAllText(config, File.ReadAllText(config).Replace("127.0.0.1:8732", "127.0.0.1:" + FreePort()));
+            File.WriteAllText(config, File.ReadAllText(config).Replace("127.0.0.1:8732", managementServer));
             int port = FreePort();
             string webHost = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "WebHost.exe");
             host = Process.Start(new ProcessStartInfo("mono", "\"" + webHost + "\" " + port + " \"" + site + "\"")
@@ -43,7 +48,7 @@ namespace WebConsole.Tests
             BaseUrl = "http://127.0.0.1:" + port + "/";
         }
 
-        private static int FreePort()
+        protected static int FreePort()
         {
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -94,7 +99,7 @@ namespace WebConsole.Tests
             }
         }
 
-        public void Dispose()
+        public virtual void Dispose()
         {
             try { host.Kill(); host.WaitForExit(); } catch (InvalidOperationException) { }
             try { Directory.Delete(site, true); } catch (IOException) { }

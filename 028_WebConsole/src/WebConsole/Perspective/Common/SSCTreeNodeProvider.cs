@@ -1,8 +1,14 @@
+using System;
 using System.Collections.Generic;
 using System.Web;
 using Spring.Context;
 using WebConsole.Plugins;
+using WebConsole.Business;
+using WebConsole.Perspective.Resource;
 using WebConsole.Serialize;
+using WebConsole.Web.Util;
+using ZenvoNor;
+using ZenvoNor.DataAccess;
 
 namespace WebConsole.Perspective.Common
 {
@@ -22,11 +28,17 @@ namespace WebConsole.Perspective.Common
             set { treeNodeFilter = value; }
         }
 
-        /// <summary>The container's "NodeMaker"; outside a request, or without one, a maker with no pages.</summary>
-        public static SSCTreeNodeMaker NodeMaker
+        private SSCTreeNodeMaker nodeMaker;
+
+        /// <summary>The maker set here, else the container's "NodeMaker"; outside a request, or without one, a maker with no pages.</summary>
+        public SSCTreeNodeMaker NodeMaker
         {
             get
             {
+                if (nodeMaker != null)
+                {
+                    return nodeMaker;
+                }
                 IApplicationContext context = HttpContext.Current == null ? null : HttpContext.Current.Application["AppContext"] as IApplicationContext;
                 SSCTreeNodeMaker maker = null;
                 if (context != null)
@@ -41,9 +53,66 @@ namespace WebConsole.Perspective.Common
                 }
                 return maker ?? new SSCTreeNodeMaker();
             }
+            set { nodeMaker = value; }
         }
 
         public abstract SSCTree CreateTree();
+
+        /// <summary>
+        /// Adds under node the management server's nodes of the view that stand under the fixed
+        /// node of nodeType (its id from TreeNodeIdUtility), at every depth.
+        /// </summary>
+        public void CreateTreeByTreeNode(ViewType viewType, NodeType nodeType, SSCTreeNode node)
+        {
+            ITreeProviderManager manager = SSCUtility.GetManagerByType(typeof(ITreeProviderManager).Name) as ITreeProviderManager;
+            AddItems(manager, viewType, manager.EnumerateChildTreeNodeItem(viewType, new Guid(TreeNodeIdUtility.GetNodeIdByType(nodeType))), node);
+        }
+
+        /// <summary>Adds under node the management server's top nodes of the view, at every depth.</summary>
+        protected void CreateTreeByView(ViewType viewType, SSCTreeNode node)
+        {
+            ITreeProviderManager manager = SSCUtility.GetManagerByType(typeof(ITreeProviderManager).Name) as ITreeProviderManager;
+            AddItems(manager, viewType, manager.EnumerateTreeNodeItemTop(viewType), node);
+        }
+
+        private void AddItems(ITreeProviderManager manager, ViewType viewType, TreeNodeItem[] items, SSCTreeNode node)
+        {
+            foreach (TreeNodeItem item in items ?? new TreeNodeItem[0])
+            {
+                SSCTreeNode child = NodeMaker.CreateTreeNode(viewType, GetNodeKind(item));
+                child.id = item.Guid.ToString("N");
+                child.text = item.Name;
+                child.title = item.Description;
+                child.Value = item;
+                node.Add(child);
+                AddItems(manager, viewType, manager.EnumerateChildTreeNodeItem(viewType, item.Guid), child);
+            }
+        }
+
+        /// <summary>
+        /// The kind of page an item opens: a category, another group, a physical group, a
+        /// virtualization manager, else a machine.
+        /// </summary>
+        public static string GetNodeKind(TreeNodeItem item)
+        {
+            if (item.GroupType == ServerGroupType.Category)
+            {
+                return "Category";
+            }
+            if (item.GroupType != ServerGroupType.Unknown)
+            {
+                return "Group";
+            }
+            if (item.PhysicalGroupType != 0)
+            {
+                return "PhysicalGroup";
+            }
+            if (item.ManagerType != 0)
+            {
+                return "Manager";
+            }
+            return "Machine";
+        }
 
         /// <summary>Removes from under node every node the filter hides, at any depth.</summary>
         protected void NodeFilter(SSCTreeNode node)

@@ -2,7 +2,6 @@ using System;
 using WebConsole.Serialize;
 using ZenvoNor;
 using ZenvoNor.Model;
-using Resources = global::Resources;
 
 namespace WebConsole.Web.Util
 {

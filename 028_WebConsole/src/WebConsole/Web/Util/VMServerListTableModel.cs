@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using WebConsole.Serialize;
 using WebConsole.Business;
-using Resources = global::Resources;
 using ZenvoNor.Model;
 using ZenvoNor;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Resources = global::Resources;
 using ZenvoNor.Model;
 using WebConsole.Serialize;
 

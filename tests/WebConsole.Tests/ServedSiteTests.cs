@@ -1,0 +1,128 @@
+using System;
+using System.Data.SqlClient;
+using System.IO;
+using System.Net;
+using System.ServiceModel;
+using System.Web.Script.Serialization;
+using System.Collections.Generic;
+using Caltetix.UniversalConnectorService;
+using Microsoft.Win32;
+using Xunit;
+using ZenvoNor;
+using ZenvoNor.Model;
+
+namespace WebConsole.Tests
+{
+    /// <summary>
+    /// The site (through the xsp4 stand-in) in front of the management server's stand-in, hosted
+    /// here on a free port of this machine over the console's binding, on pvminf of the SQL Server
+    /// stand-in; one account to sign in with and one category group.
+    /// </summary>
+    public sealed class ServedSiteFixture : SiteFixture
+    {
+        public const string UserName = "webconsole-test";
+        public const string Password = "pass-1";
+        public readonly string CategoryName = "category-" + Guid.NewGuid().ToString("N");
+        private readonly ServiceHost server;
+
+        static ServedSiteFixture()
+        {
+            // Mono's registry in a folder of this test run, so the setting written here is this run's.
+            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Path.GetTempPath(), "webconsole-tests-registry-" + System.Diagnostics.Process.GetCurrentProcess().Id));
+        }
+
+        public ServedSiteFixture() : this(FreePort())
+        {
+        }
+
+        private ServedSiteFixture(int port) : base("127.0.0.1:" + port)
+        {
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\CALTETIX\PVM\Information\SQLServer"))
+            {
+                key.SetValue("HostName", "127.0.0.1");
+                key.SetValue("InstanceName", "SQLEXPRESS");
+                key.SetValue("Account", "sa");
+                key.SetValue("Password", ZenvoNor.Encoding.Encode("sa"));
+                key.SetValue("WindowsAuthentication", 0);
+            }
+            string script = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "pvminf.sql"));
+            for (int attempt = 1; ; attempt++)
+            {
+                try
+                {
+                    using (var connection = new SqlConnection(@"Data Source=127.0.0.1\SQLEXPRESS;User ID=sa;Password=sa"))
+                    {
+                        connection.Open();
+                        new SqlCommand(script, connection).ExecuteNonQuery();
+                    }
+                    break;
+                }
+                catch (SqlException) when (attempt < 5)
+                {
+                    System.Threading.Thread.Sleep(1000);
+                }
+            }
+            server = new ServiceHost(ManagementServer.ServiceType.Build());
+            server.AddServiceEndpoint(typeof(IUniversalConnectorServer), new BasicHttpBinding { MaxReceivedMessageSize = int.MaxValue }, "http://127.0.0.1:" + port + "/UniversalConnectorServer");
+            server.Open();
+            var data = new ManagementServer.UniversalConnectorServer();
+            try
+            {
+                data.CreateUserAccount(new UserAccount { Name = UserName, Password = Password }, new Guid("00000000-0000-0000-0000-000000000003"));
+            }
+            catch (FaultException<ArgumentException>)
+            {
+                // made by an earlier run on the same database
+            }
+            data.CreateGroup(new ServerGroup { Name = CategoryName, Type = ServerGroupType.Category, Description = "made by the test" });
+        }
+
+        public override void Dispose()
+        {
+            base.Dispose();
+            server.Close();
+        }
+    }
+
+    public class ServedSiteTests : IClassFixture<ServedSiteFixture>
+    {
+        private readonly ServedSiteFixture site;
+
+        public ServedSiteTests(ServedSiteFixture site)
+        {
+            this.site = site;
+        }
+
+        private string Read(string path, CookieContainer cookies)
+        {
+            using (StreamReader reader = new StreamReader(site.Get(path, cookies).GetResponseStream()))
+            {
+                return reader.ReadToEnd();
+            }
+        }
+
+        [Fact]
+        public void AfterLogin_TheOperatingTreeListsTheServersGroups_UnderItsRoot_OpeningTheirPages()
+        {
+            CookieContainer cookies = new CookieContainer();
+            string login = Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies);
+            string tree = Read("Common/MainPage/Action/BodyAction.aspx?action=RefreshTree", cookies);
+
+            Assert.Contains("\"access\"", login);
+            Assert.DoesNotContain("error", login.ToLowerInvariant());
+            var answer = (Dictionary<string, object>)new JavaScriptSerializer().DeserializeObject(tree);
+            var root = (Dictionary<string, object>)((Dictionary<string, object>)answer["tree"])["rootnode"];
+            Assert.Equal("Operating.aspx", root["action"]);
+            Dictionary<string, object> category = null;
+            foreach (Dictionary<string, object> child in (object[])root["children"])
+            {
+                if ((string)child["text"] == site.CategoryName)
+                {
+                    category = child;
+                }
+            }
+            Assert.NotNull(category);
+            Assert.Equal("Operation/CategoryDetail.aspx", category["action"]);
+        }
+    }
+}
