@@ -11,6 +11,7 @@ using WebConsole.Web.Util;
 using WebConsole.Serialize;
 
 using Resources;
+using Machine = ZenvoNor.Model.Machine;
 
 public partial class Virtual_Action_SnapshotSettingAction : SSCPage
 {

@@ -7,6 +7,7 @@ using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using ZenvoNor.UniversalConnector;
 using WebConsole.Web.Util;
+using CustomObject = ZenvoNor.Model.CustomObject;
 
 namespace WebConsole.Business
 {

@@ -8,6 +8,9 @@ using ZenvoNor.Model;
 using ZenvoNor.UniversalConnector;
 using System.ServiceModel;
 using WebConsole.Web.Util;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+using Machine = ZenvoNor.Model.Machine;
 
 namespace WebConsole.Business
 {

@@ -6,6 +6,9 @@ using ZenvoNor;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using ZenvoNor.UniversalConnector;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+using Machine = ZenvoNor.Model.Machine;
 namespace WebConsole.Business
 {
     /// <summary>The group, host and pool operations the pages call, through SSCUtility.GetManagerByType.</summary>

@@ -6,6 +6,7 @@ using ZenvoNor;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 using ZenvoNor.UniversalConnector;
+using Machine = ZenvoNor.Model.Machine;
 namespace WebConsole.Business
 {
     /// <summary>The virtual machine, VM server, template, snapshot and datastore operations the pages call, through SSCUtility.GetManagerByType.</summary>

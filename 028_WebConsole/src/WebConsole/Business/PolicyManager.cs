@@ -7,6 +7,7 @@ using ZenvoNor.Model;
 using ZenvoNor.CloudDataAccess.DataAccess;
 using ZenvoNor;
 using ZenvoNor.UniversalConnector;
+using Policy = ZenvoNor.Model.Policy;
 
 namespace WebConsole.Business
 {

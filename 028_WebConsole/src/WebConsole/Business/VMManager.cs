@@ -8,6 +8,8 @@ using ZenvoNor.Model;
 using ZenvoNor.UniversalConnector;
 using System.ServiceModel;
 using WebConsole.Web.Util;
+using Machine = ZenvoNor.Model.Machine;
+using Manager = ZenvoNor.Model.Manager;
 
 namespace WebConsole.Business
 {

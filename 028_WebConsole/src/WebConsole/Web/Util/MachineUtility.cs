@@ -5,7 +5,6 @@ using WebConsole.Business;
 using WebConsole.Perspective.Resource;
 using WebConsole.Serialize;
 using ZenvoNor;
-using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 
 namespace WebConsole.Web.Util
@@ -213,13 +212,13 @@ namespace WebConsole.Web.Util
             root.text = Messages.TreeNode_Resource_Machine;
             root.icon = Images.Img_Tree_Machine;
             ITreeProviderManager manager = SSCUtility.GetManagerByType(typeof(ITreeProviderManager).Name) as ITreeProviderManager;
-            AddGroups(manager, new List<string>(groupTypes ?? new string[0]), manager.EnumerateChildTreeNodeItem(ViewType.ResourceView, new Guid(TreeNodeIdUtility.GetNodeIdByType(NodeType.MachineGroupTop))), root);
+            AddGroups(manager, new List<string>(groupTypes ?? new string[0]), manager.EnumerateChildTreeNodeItem(ZenvoNor.DataAccess.ViewType.ResourceView, new Guid(TreeNodeIdUtility.GetNodeIdByType(NodeType.MachineGroupTop))), root);
             return new SSCTree { rootnode = root };
         }
 
-        private static void AddGroups(ITreeProviderManager manager, List<string> groupTypes, TreeNodeItem[] items, SSCTreeNode node)
+        private static void AddGroups(ITreeProviderManager manager, List<string> groupTypes, ZenvoNor.DataAccess.TreeNodeItem[] items, SSCTreeNode node)
         {
-            foreach (TreeNodeItem item in items ?? new TreeNodeItem[0])
+            foreach (ZenvoNor.DataAccess.TreeNodeItem item in items ?? new ZenvoNor.DataAccess.TreeNodeItem[0])
             {
                 if (item.PhysicalGroupType == PhysicalGroupType.Unknown || !groupTypes.Contains(item.PhysicalGroupType.ToString()))
                 {
@@ -230,7 +229,7 @@ namespace WebConsole.Web.Util
                 child.text = item.Name;
                 child.title = item.Description;
                 node.Add(child);
-                AddGroups(manager, groupTypes, manager.EnumerateChildTreeNodeItem(ViewType.ResourceView, item.Guid), child);
+                AddGroups(manager, groupTypes, manager.EnumerateChildTreeNodeItem(ZenvoNor.DataAccess.ViewType.ResourceView, item.Guid), child);
             }
         }
 
