@@ -9,8 +9,9 @@ namespace CoreExample
     /// <summary>
     /// The management server's part for the core module, and no more: it finds the module classes
     /// of ZenvoNor.Core by their ModuleAttribute and loads those its licence covers (this host holds
-    /// no licence, so it loads none), and runs one action of the catalogue as a job, with a runner
-    /// that prints the action and its parameters in place of the server's action execution.
+    /// no licence, so it loads none), starts the core's event consumer and housekeeping threads, and
+    /// runs one action of the catalogue as a job, with a runner that prints the action and its
+    /// parameters in place of the server's action execution.
     /// </summary>
     internal static class Program
     {
@@ -32,6 +33,12 @@ namespace CoreExample
                 var instance = (IModule)type.GetProperty("Instance", BindingFlags.Static | BindingFlags.Public).GetValue(null, null);
                 Console.WriteLine("module {0} {1}: loaded {2}", instance.Name, instance.Version, instance.Load());
             }
+
+            // The server's threads of the core: the consumer that analyses received resource events
+            // against the policies, and the configuration DB's housekeeping (this host is the
+            // management server, so it also updates the standard policies).
+            typeof(ActionOrder).Assembly.GetType("ZenvoNor.Core.ResourceEventListener").GetMethod("Start", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+            new System.Threading.Thread(new MaintenanceCmdb(true).Invoke) { IsBackground = true }.Start();
 
             Job.ActionRunner = frame =>
             {
