@@ -104,20 +104,20 @@ namespace ZenvoNor.Model
         /// Overlay VLAN Setting List
         /// </summary>
         [DataMember()]
-        public IList<OverlayVlanSetting> VxlanList
+        public OverlayVlanSetting[] VxlanList
         {
             get
             {
                 if (this.m_VxlanList == null)
                 {
-                    this.m_VxlanList = new List<OverlayVlanSetting>();
+                    this.m_VxlanList = new OverlayVlanSetting[0];
                 }
                 return this.m_VxlanList;
             }
-            // The setter is private, but the serializer can still use it to fill the list. Callers
-            // change the list's contents, not the list itself.
+            // The setter is private, but the serializer can still use it to fill the array; its
+            // readers (ssc's portgroup show, the web console) take it as an array.
             private set { this.m_VxlanList = value; }
         }
-        private IList<OverlayVlanSetting> m_VxlanList = new List<OverlayVlanSetting>();
+        private OverlayVlanSetting[] m_VxlanList = new OverlayVlanSetting[0];
     }
 }
