@@ -22,6 +22,25 @@ namespace ZenvoNor.Provider.VM.HyperV
             return manager.HostName + "\\" + manager.UserId;
         }
 
+        /// <summary>The host's account split into user and domain (the host's own for a bare user), and its password.</summary>
+        public void GetManagerInfo(out string userName, out string domain, out string password)
+        {
+            string userId = GetUserID(Manager) ?? "";
+            int at = userId.IndexOf('@');
+            int slash = userId.IndexOf('\\');
+            if (slash >= 0)
+            {
+                domain = userId.Substring(0, slash);
+                userName = userId.Substring(slash + 1);
+            }
+            else
+            {
+                userName = at >= 0 ? userId.Substring(0, at) : userId;
+                domain = at >= 0 ? userId.Substring(at + 1) : null;
+            }
+            password = string.IsNullOrEmpty(Manager.Password) ? null : ZenvoNor.Encoding.Decode(Manager.Password);
+        }
+
         /// <summary>Drops what was read from the host, so the next call reconnects.</summary>
         public void Clear()
         {

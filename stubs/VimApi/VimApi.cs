@@ -152,7 +152,7 @@ namespace VimApi
 	/// <summary>
 	/// One host of the inventory.
 	/// </summary>
-	public class VimHost
+	public partial class VimHost
 	{
 		public string UserName = "";
 		public string Password = "";
@@ -184,7 +184,7 @@ namespace VimApi
 	/// <summary>
 	/// A connection to one host's web service (https://host:port/sdk).
 	/// </summary>
-	public class VimService
+	public partial class VimService
 	{
 		public string Url;
 		private VimHost _Host;

@@ -1,0 +1,68 @@
+using System;
+using VimApi;
+using ZenvoNor.Model;
+
+namespace ZenvoNor.Provider.VM.VMware
+{
+    /// <summary>
+    /// Base of the operations on one inventory entity (a VM, a host): finds it and checks that it
+    /// can be operated on.
+    /// </summary>
+    public abstract class EntityOperation : VMwareOperation
+    {
+        protected EntityOperation(Manager manager, int timeout)
+            : base(manager, timeout)
+        {
+        }
+
+        /// <summary>
+        /// The VM of the manager whose UUID is the machine's; a machine the manager does not hold
+        /// is an invalid VM.
+        /// </summary>
+        protected VirtualMachine FindVirtualMachine(Connection con, Machine machine)
+        {
+            foreach (ObjectContent oc in con.RetrieveVirtualMachine(new string[] { VirtualMachine.PROP_Name, VirtualMachine.PROP_Uuid }))
+            {
+                VirtualMachine vm = con.CreateVirtualMachine(oc);
+                Guid uuid;
+                if (vm.Uuid != null && Guid.TryParse(vm.Uuid, out uuid) && uuid == machine.Uuid)
+                {
+                    return vm;
+                }
+            }
+            throw new InvalidVMException(string.Format(Resource.VMNotFound, machine.Name));
+        }
+
+        /// <summary>
+        /// The VM's host must be connected.
+        /// </summary>
+        protected void CheckAssociatedEsxState(VirtualMachine vm)
+        {
+            HostSystem host = vm.Host;
+            if (host == null)
+            {
+                return;
+            }
+            host.Refresh(HostSystem.PROP_ConnectionState);
+            if (host.ConnectionState != HostSystemConnectionState.connected)
+            {
+                throw new InvalidVMServerException(string.Format(Resource.VMServerNotConnected, host.Name));
+            }
+        }
+
+        /// <summary>
+        /// A VM with a task still queued or running is not operated on.
+        /// </summary>
+        protected void CheckNoActiveTask(VirtualMachine vm)
+        {
+            foreach (Task task in vm.RecentTasks)
+            {
+                TaskInfo info = task.Info;
+                if (info != null && (info.state == TaskInfoState.queued || info.state == TaskInfoState.running))
+                {
+                    throw new InvalidVMException(string.Format(Resource.VMHasActiveTask, vm.Name, info.descriptionId));
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,45 @@
+using System;
+using System.Collections.Generic;
+using ZenvoNor.Model;
+
+namespace ZenvoNor.Provider.VM.VMware
+{
+    /// <summary>
+    /// The event monitors of the managers the provider manages, one per manager.
+    /// </summary>
+    internal class EventManage
+    {
+        public static readonly EventManage Instance = new EventManage();
+
+        private readonly Dictionary<Guid, EventMonitor> monitors = new Dictionary<Guid, EventMonitor>();
+
+        public void AddEventMonitor(Manager manager)
+        {
+            lock (this.monitors)
+            {
+                this.monitors[manager.Identifier] = new EventMonitor(manager);
+            }
+        }
+
+        public EventMonitor GetEventMonitor(Guid managerId)
+        {
+            lock (this.monitors)
+            {
+                EventMonitor monitor;
+                return this.monitors.TryGetValue(managerId, out monitor) ? monitor : null;
+            }
+        }
+
+        public void RemoveEventMonitor(Manager manager)
+        {
+            if (manager == null)
+            {
+                return;
+            }
+            lock (this.monitors)
+            {
+                this.monitors.Remove(manager.Identifier);
+            }
+        }
+    }
+}

@@ -1,0 +1,67 @@
+using System;
+using Microsoft.Win32;
+
+namespace ZenvoNor.Provider.VM.VMware
+{
+    /// <summary>
+    /// The VMware provider's settings under HKLM\SOFTWARE\CALTETIX\PVM\Provider\VMware (timeouts,
+    /// supported versions, waits); a value that is not set gives the default.
+    /// </summary>
+    internal class RegistryUtility
+    {
+        internal const string REGISTRY_PATH = @"SOFTWARE\CALTETIX\PVM\Provider\VMware";
+
+        private static object Read(string name)
+        {
+            try
+            {
+                using (RegistryKey key = Registry.LocalMachine.OpenSubKey(REGISTRY_PATH))
+                {
+                    return key == null ? null : key.GetValue(name);
+                }
+            }
+            catch (Exception ex)
+            {
+                VMwareLogger.Trace5.Log(ex.Message);
+                return null;
+            }
+        }
+
+        public static int TryGetDword(string name, int defaultValue)
+        {
+            object value = Read(name);
+            return value is int ? (int)value : defaultValue;
+        }
+
+        public static string TryGetRegistryValue(string name, string defaultValue)
+        {
+            object value = Read(name);
+            return value == null ? defaultValue : value.ToString();
+        }
+
+        /// <summary>
+        /// The three numbers of a version such as "6.0.0"; missing or unreadable parts are 0.
+        /// </summary>
+        public static bool TryGetVersion(string version, out int major, out int minor, out int build)
+        {
+            major = minor = build = 0;
+            if (string.IsNullOrEmpty(version))
+            {
+                return false;
+            }
+            string[] parts = version.Split('.');
+            bool ok = int.TryParse(parts[0], out major);
+            if (parts.Length > 1) ok &= int.TryParse(parts[1], out minor);
+            if (parts.Length > 2) ok &= int.TryParse(parts[2], out build);
+            return ok;
+        }
+
+        /// <summary>
+        /// The value of a setting, else the default.
+        /// </summary>
+        public object GetRegistryValue(string name, object defaultValue)
+        {
+            return Read(name) ?? defaultValue;
+        }
+    }
+}

@@ -1,0 +1,16 @@
+namespace ZenvoNor.Provider.VM.VMware
+{
+    /// <summary>
+    /// The VMware provider's texts.
+    /// </summary>
+    internal static class Resource
+    {
+        internal static string VimApiExecutionError { get { return "The VMware API call failed: {0}"; } }
+        internal static string InvalidAccount { get { return "The account or password is not valid."; } }
+        internal static string ManagerNotConnected { get { return "The manager {0} is not connected."; } }
+        internal static string TaskTimeout { get { return "The task {0} did not end in time."; } }
+        internal static string VMNotFound { get { return "The virtual machine {0} was not found on the manager."; } }
+        internal static string VMServerNotConnected { get { return "The virtual machine server {0} is not connected."; } }
+        internal static string VMHasActiveTask { get { return "The virtual machine {0} has a task in progress ({1})."; } }
+    }
+}

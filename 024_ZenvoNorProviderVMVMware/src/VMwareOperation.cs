@@ -1,0 +1,151 @@
+using System;
+using System.Threading;
+using VimApi;
+using ZenvoNor.Model;
+
+namespace ZenvoNor.Provider.VM.VMware
+{
+    /// <summary>
+    /// Base of the VMware provider's operations: runs WorkerImpl and reports its outcome, connects
+    /// to the manager, and waits for the tasks the operation starts.
+    /// </summary>
+    public abstract class VMwareOperation : OperationBase
+    {
+        internal static readonly RegistryUtility registry = new RegistryUtility();
+
+        internal static LoggerAdapter Trace { get { return VMwareLogger.Trace3; } }
+
+        protected VMwareOperation(Manager manager, int timeout)
+            : base(manager, false)
+        {
+            this.Timeout = timeout * 1000;
+        }
+
+        /// <summary>
+        /// The timeout in seconds of an operation: the registry value "&lt;name&gt;Timeout", else the
+        /// given default.
+        /// </summary>
+        internal static int GetTimeout(string name, int defaultValue)
+        {
+            return RegistryUtility.TryGetDword(name + "Timeout", defaultValue);
+        }
+
+        protected string ManagerString
+        {
+            get { return this.Manager == null ? "" : string.Format("{0}({1})", BuildUrl(this.Manager), this.Manager.Identifier); }
+        }
+
+        protected abstract void WorkerImpl();
+
+        protected override void Worker()
+        {
+            try
+            {
+                this.WorkerImpl();
+                this.OperationCompleted(false);
+            }
+            catch (Exception ex)
+            {
+                Trace.Log(ex.ToString());
+                this.OperationCompleted(false, ex);
+            }
+        }
+
+        /// <summary>
+        /// A manager's service URL: its own, else https://address/sdk; null when it has neither.
+        /// </summary>
+        internal static Uri BuildUrl(Manager manager)
+        {
+            if (manager.Url != null)
+            {
+                return manager.Url;
+            }
+            string host = manager.IpAddress != null ? manager.IpAddress.ToString() : manager.HostName;
+            return string.IsNullOrEmpty(host) ? null : new Uri("https://" + host + "/sdk");
+        }
+
+        /// <summary>
+        /// The pooled connection to a manager: its URL, else https://address/sdk, with its account
+        /// and its stored (encoded) password.
+        /// </summary>
+        protected Connection GetConnection(Manager manager)
+        {
+            Uri url = BuildUrl(manager);
+            string password = string.IsNullOrEmpty(manager.Password) ? "" : Encoding.Decode(manager.Password);
+            return Connection.Get(url, manager.UserId, password, RegistryUtility.TryGetDword("VimServiceTimeout", 0));
+        }
+
+        /// <summary>
+        /// A manager the configuration DB holds as not connected is not operated on.
+        /// </summary>
+        protected void CheckManagerConnectionStatus()
+        {
+            if (this.Manager.ConnectionStatus != ConnectionStatus.Connected)
+            {
+                throw new ConnectionException(string.Format(Resource.ManagerNotConnected, this.ManagerString));
+            }
+        }
+
+        /// <summary>
+        /// Waits until the task ends, polling its state; a failed task throws with its message.
+        /// </summary>
+        protected void WaitFor(Task task)
+        {
+            this.WaitFor(task, null);
+        }
+
+        /// <summary>
+        /// As WaitFor(task); a failure that expected accepts (the target already in the state asked
+        /// for) counts as done.
+        /// </summary>
+        protected void WaitFor(Task task, Func<MethodFault, bool> expected)
+        {
+            int interval = RegistryUtility.TryGetDword("TaskPollingInterval", 1);
+            while (true)
+            {
+                TaskInfo info = task.Info;
+                if (info != null && info.state == TaskInfoState.success)
+                {
+                    return;
+                }
+                if (info != null && info.state == TaskInfoState.error)
+                {
+                    MethodFault fault = info.error == null ? null : info.error.fault as MethodFault;
+                    if (expected != null && expected(fault))
+                    {
+                        Trace.Log("expected : " + (fault == null ? "" : fault.GetType().Name));
+                        return;
+                    }
+                    string message = info.error == null ? info.descriptionId : info.error.localizedMessage;
+                    throw new VmwareSdkException(string.Format(Resource.VimApiExecutionError, message));
+                }
+                if (this.Timeout != System.Threading.Timeout.Infinite && this.TimeLeft <= 0)
+                {
+                    throw new OperationException(string.Format(Resource.TaskTimeout, info == null ? "" : info.descriptionId));
+                }
+                Thread.Sleep(interval * 1000);
+            }
+        }
+
+        protected bool ExpectedPowerOn(MethodFault fault)
+        {
+            return IsInPowerState(fault, VirtualMachinePowerState.poweredOn);
+        }
+
+        protected bool ExpectedPowerOff(MethodFault fault)
+        {
+            return IsInPowerState(fault, VirtualMachinePowerState.poweredOff);
+        }
+
+        protected bool ExpectedSuspended(MethodFault fault)
+        {
+            return IsInPowerState(fault, VirtualMachinePowerState.suspended);
+        }
+
+        private static bool IsInPowerState(MethodFault fault, VirtualMachinePowerState state)
+        {
+            InvalidPowerState invalid = fault as InvalidPowerState;
+            return invalid != null && invalid.existingState == state;
+        }
+    }
+}

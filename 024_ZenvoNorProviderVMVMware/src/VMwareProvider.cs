@@ -1,0 +1,27 @@
+using ZenvoNor.Model;
+
+namespace ZenvoNor.Provider.VM.VMware
+{
+    /// <summary>
+    /// The VMware provider module (the core names its events' provider "VMwareProvider"): answers
+    /// for vCenter servers and standalone ESX hosts, and makes their operations.
+    /// </summary>
+    [Module("VMwareProvider", RequiredLicenses = OptionLicenses.VMManager)]
+    public class VMwareProvider : ProviderBase, IRemoveManagerFactory, ISuspendFactory
+    {
+        public override bool IsResponsible(Manager manager)
+        {
+            return manager.Type == ManagerType.VirtualCenter || manager.Type == ManagerType.StandaloneEsxManager;
+        }
+
+        public IRemoveManager RemoveManager(Manager manager)
+        {
+            return new RemoveManager(manager);
+        }
+
+        public ISuspend Suspend(Manager manager, Machine machine)
+        {
+            return new Suspend(manager, machine);
+        }
+    }
+}

@@ -1,0 +1,65 @@
+using VimApi;
+
+namespace ZenvoNor.Provider.VM.VMware
+{
+    /// <summary>
+    /// The VIM managed object VirtualMachine, read and called through its connection.
+    /// </summary>
+    public partial class VirtualMachine : ManagedObject
+    {
+        public static new string CLASS { get { return "VirtualMachine"; } }
+
+        internal VirtualMachine(Connection conn, ManagedObjectReference self)
+            : base(conn, self)
+        {
+        }
+
+        internal VirtualMachine(Connection conn, ObjectContent oc)
+            : base(conn, oc.obj)
+        {
+            this.UpdateProperties(oc.propSet);
+        }
+
+        public const string PROP_Name = "name";
+        public const string PROP_Uuid = "config.uuid";
+        public const string PROP_PowerState = "runtime.powerState";
+        public const string PROP_Host = "runtime.host";
+        public const string PROP_RecentTask = "recentTask";
+
+        public string Name { get { return (string)this.GetProperty(PROP_Name); } }
+
+        public string Uuid { get { return (string)this.GetProperty(PROP_Uuid); } }
+
+        public VirtualMachinePowerState PowerState
+        {
+            get
+            {
+                object state = this.GetProperty(PROP_PowerState);
+                return state == null ? VirtualMachinePowerState.poweredOff : (VirtualMachinePowerState)state;
+            }
+        }
+
+        internal HostSystem Host
+        {
+            get
+            {
+                ManagedObjectReference mor = this.GetProperty(PROP_Host) as ManagedObjectReference;
+                return mor == null ? null : this.Conn.CreateHostSystem(mor);
+            }
+        }
+
+        internal Task[] RecentTasks
+        {
+            get
+            {
+                ManagedObjectReference[] mors = this.GetProperty(PROP_RecentTask) as ManagedObjectReference[] ?? new ManagedObjectReference[0];
+                return System.Array.ConvertAll(mors, this.Conn.CreateTask);
+            }
+        }
+
+        internal Task Suspend()
+        {
+            return this.Conn.CreateTask(this.InvokeMethod(() => this.Conn.VimService.SuspendVM_Task(this.Self)));
+        }
+    }
+}

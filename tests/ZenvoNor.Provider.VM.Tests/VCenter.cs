@@ -1,0 +1,71 @@
+using System;
+using System.Linq;
+using VimApi;
+using ZenvoNor.Model;
+using ZenvoNor.Provider.VM;
+
+namespace ZenvoNor.Provider.VM.Tests
+{
+    /// <summary>
+    /// One vCenter in the VimApi stand-in's inventory (a datacenter, a host and its VMs) and the
+    /// same vCenter collected into the configuration DB, as the provider finds them.
+    /// </summary>
+    internal class VCenter
+    {
+        public readonly string Name = "vc-" + Guid.NewGuid().ToString("N");
+        public readonly VimHost Host = new VimHost { UserName = "administrator", Password = "secret" };
+        public Manager Manager;
+
+        public VCenter(params string[] vmNames)
+        {
+            lock (VimInventory.Hosts)
+                VimInventory.Hosts[Name] = Host;
+            Host.Add("Folder", VimHost.RootFolder, "childEntity", new[] { Ref("Datacenter", "datacenter-1") });
+            Host.Add("Datacenter", "datacenter-1", "name", "DC1", "vmFolder", Ref("Folder", "group-v1"), "hostFolder", Ref("Folder", "group-h1"));
+            Host.Add("Folder", "group-h1", "childEntity", new ManagedObjectReference[0]);
+            Host.Add("HostSystem", "host-1", "name", "esx-" + Name, "runtime.connectionState", HostSystemConnectionState.connected);
+            Host.Add("Folder", "group-v1", "childEntity", vmNames.Select(n => Ref("VirtualMachine", n)).ToArray());
+
+            var manager = new VMManagerStructure(new Manager
+            {
+                Type = ManagerType.VirtualCenter,
+                HostName = Name,
+                Url = new Uri("https://" + Name + "/sdk"),
+                UserId = "administrator",
+                Password = ZenvoNor.Encoding.Encode("secret"),
+                ConnectionStatus = ConnectionStatus.Connected,
+            });
+            var datacenter = new DatacenterStructure(new PhysicalGroup { Name = "DC1" });
+            var host = new VMServerMachineStructure(new Machine { Name = "esx-" + Name, Type = MachineType.VmServer, Uuid = Guid.NewGuid() });
+            host.VMServerManager = new VMServerManagerStructure(new Manager { Type = ManagerType.Esx, HostName = "esx-" + Name });
+            foreach (string vm in vmNames)
+            {
+                Guid uuid = Guid.NewGuid();
+                Host.Add("VirtualMachine", vm, "name", vm, "config.uuid", uuid.ToString(), "runtime.powerState", VirtualMachinePowerState.poweredOn, "runtime.host", Ref("HostSystem", "host-1"));
+                host.VMServerManager.VMCollection.Add(new VMStructure(new Machine { Name = vm, Type = MachineType.VM, Uuid = uuid, PowerStatus = PowerStatus.On }));
+            }
+            datacenter.VMServerMachineCollection.Add(host);
+            manager.DatacenterCollection.Add(datacenter);
+            CmdbUtility.CreateVMManager(manager, (level, format, args) => { });
+            Manager = manager.Model;
+            Manager.ConnectionStatus = ConnectionStatus.Connected;
+        }
+
+        public static ManagedObjectReference Ref(string type, string value)
+        {
+            return new ManagedObjectReference { type = type, Value = value };
+        }
+
+        public VimObject VM(string name)
+        {
+            return Host.Objects[name];
+        }
+
+        /// <summary>The VM's machine as the configuration DB holds it.</summary>
+        public Machine Machine(string name)
+        {
+            return CmdbUtility.ReadStructure(Manager).DatacenterCollection.Single().VMServerMachineCollection.Single()
+                .VMServerManager.VMCollection.Single(vm => vm.Model.Name == name).Model;
+        }
+    }
+}

@@ -1,0 +1,108 @@
+using System;
+using Xunit;
+using ZenvoNor.ConfigurationManagement;
+using ZenvoNor.Model;
+using ZenvoNor.Provider.VM.VMware;
+using VimApi;
+
+namespace ZenvoNor.Provider.VM.Tests
+{
+    /// <summary>
+    /// The VMware provider's jobs as the management server runs them: it asks the module for the
+    /// operation and invokes it against a vCenter (the VimApi stand-in) and the configuration DB.
+    /// </summary>
+    [Collection("pvminf")]
+    public class VMwareProviderTests
+    {
+        private static OperationBase Run(IOperation operation)
+        {
+            var op = (OperationBase)operation;
+            op.Invoke();
+            return op;
+        }
+
+        private static Machine Read(Guid machineId)
+        {
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                return transaction.GetDao<ConfigurationManagement.Dao.Machine>().Read(machineId);
+            }
+        }
+
+        [Fact]
+        public void SuspendSuspendsTheVMAndRecordsItsStatus()
+        {
+            var vc = new VCenter("vm-1");
+            var provider = new VMwareProvider();
+            Assert.True(provider.IsResponsible(vc.Manager));
+
+            OperationBase op = Run(provider.Suspend(vc.Manager, vc.Machine("vm-1")));
+
+            Assert.Null(op.Exception);
+            Assert.Equal(VirtualMachinePowerState.suspended, vc.VM("vm-1").Properties["runtime.powerState"]);
+            Machine recorded = Read(vc.Machine("vm-1").Identifier);
+            Assert.Equal(PowerStatus.Suspended, recorded.PowerStatus);
+            Assert.Equal(OperatingSystemStatus.Off, recorded.OperatingSystemStatus);
+        }
+
+        [Fact]
+        public void RemoveManagerDeletesTheManagerAndItsVMs()
+        {
+            var vc = new VCenter("vm-1", "vm-2");
+            Guid vmId = vc.Machine("vm-2").Identifier;
+
+            OperationBase op = Run(new VMwareProvider().RemoveManager(vc.Manager));
+
+            Assert.Null(op.Exception);
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                Assert.Null(transaction.GetDao<ConfigurationManagement.Dao.Manager>().Read(vc.Manager.Identifier));
+                Assert.Null(transaction.GetDao<ConfigurationManagement.Dao.Machine>().Read(vmId));
+            }
+        }
+
+        [Fact]
+        public void SuspendOfASuspendedVMOnlyRecordsItsStatus()
+        {
+            var vc = new VCenter("vm-1");
+            vc.VM("vm-1").Properties["runtime.powerState"] = VirtualMachinePowerState.suspended;
+
+            OperationBase op = Run(new VMwareProvider().Suspend(vc.Manager, vc.Machine("vm-1")));
+
+            Assert.Null(op.Exception);
+            Assert.DoesNotContain(vc.Host.Objects.Values, o => o.Type == "Task");
+            Assert.Equal(PowerStatus.Suspended, Read(vc.Machine("vm-1").Identifier).PowerStatus);
+        }
+
+        [Fact]
+        public void SuspendFailsAndRecordsNothingWhenTheVMCannotBeSuspended()
+        {
+            var vc = new VCenter("vm-1", "vm-2");
+            vc.VM("vm-1").Properties["runtime.powerState"] = VirtualMachinePowerState.poweredOff;
+            Machine gone = vc.Machine("vm-2");
+            vc.Host.Objects.Remove("vm-2");
+            var provider = new VMwareProvider();
+
+            Assert.IsType<VmwareSdkException>(Run(provider.Suspend(vc.Manager, vc.Machine("vm-1"))).Exception);
+            Assert.Equal(PowerStatus.On, Read(vc.Machine("vm-1").Identifier).PowerStatus);
+            Assert.IsType<InvalidVMException>(Run(provider.Suspend(vc.Manager, gone)).Exception);
+
+            vc.VM("vm-1").Properties["runtime.powerState"] = VirtualMachinePowerState.poweredOn;
+            vc.Host.Objects["host-1"].Properties["runtime.connectionState"] = HostSystemConnectionState.disconnected;
+            Assert.IsType<InvalidVMServerException>(Run(provider.Suspend(vc.Manager, vc.Machine("vm-1"))).Exception);
+
+            vc.Manager.ConnectionStatus = ConnectionStatus.Unknown;
+            Assert.IsType<ConnectionException>(Run(provider.Suspend(vc.Manager, vc.Machine("vm-1"))).Exception);
+            Assert.Equal(VirtualMachinePowerState.poweredOn, vc.VM("vm-1").Properties["runtime.powerState"]);
+        }
+
+        [Fact]
+        public void AWrongPasswordIsRefused()
+        {
+            var vc = new VCenter("vm-1");
+            vc.Host.Password = "changed";
+
+            Assert.IsType<ConnectionException>(Run(new VMwareProvider().Suspend(vc.Manager, vc.Machine("vm-1"))).Exception);
+        }
+    }
+}
