@@ -76,3 +76,4 @@ namespace ZenvoNor.WebConnector.Supports { }
 namespace ZenvoNor.WebConnector.Logics.Converter.Impl.v20121020 { }
 namespace ZenvoNor.WebConnector.Messages.Jobs.v20120624 { }
 namespace ZenvoNor.WebConnector.Messages.Softwares.v20140410 { }
+namespace DataAccess { }

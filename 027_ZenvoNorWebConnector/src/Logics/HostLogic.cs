@@ -1,6 +1,9 @@
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Condition.ConditionUtility;
 using ZenvoNor.DataAccess;
+using Machine = ZenvoNor.Model.Machine;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 using ZenvoNor.Model;
 using MachineProfile = ZenvoNor.Model.MachineProfile;
 using ZenvoNor.WebConnector.Base;

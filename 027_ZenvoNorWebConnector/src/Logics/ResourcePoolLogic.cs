@@ -339,7 +339,7 @@ namespace ZenvoNor.WebConnector.Logics
 				AsSafeEnumerable().ToList();
 
 			// Create basic resources with 0 capacity if not present in the request.
-			var types = new[] { Model.ResourceType.Vcpu, Model.ResourceType.Memory, Model.ResourceType.LogicalDisk, Model.ResourceType.ComputerSystem, Model.ResourceType.Capacity };
+			var types = new[] { ZenvoNor.ResourceType.Vcpu, ZenvoNor.ResourceType.Memory, ZenvoNor.ResourceType.LogicalDisk, ZenvoNor.ResourceType.ComputerSystem, ZenvoNor.ResourceType.Capacity };
 			foreach (var type in types)
 			{
 				var pool = FindOrCreateBasicResource(pools, type);
@@ -356,21 +356,21 @@ namespace ZenvoNor.WebConnector.Logics
 			// Skip empty or zero capacity resource.
 			if (req.Capacity == 0) return null;
 
-			var type = (Model.ResourceType)req.Name.ToEnum<Base.WebResourceType>("Resources.Name");
+			var type = (ZenvoNor.ResourceType)req.Name.ToEnum<Base.WebResourceType>("Resources.Name");
 
 			// Never input processor in WebAPI (only server has processor)
-			if (type == Model.ResourceType.Processor)
+			if (type == ZenvoNor.ResourceType.Processor)
 				throw new HttpInvalidArgumentException(string.Format("Invalid Resource Name: type={0}", type));
 
 			// Lun size must be specified in units.
-			if (type == Model.ResourceType.StorageVolume)
+			if (type == ZenvoNor.ResourceType.StorageVolume)
 				return CreateLunResource(rootPool, subPool, type, req);
 
 			// Process basic resources.
 			return CreateBasicResource(rootPool, subPool, type, req);
 		}
 
-		private Model.ResourcePool CreateLunResource(Model.ResourcePoolCompound rootPool, Model.ResourcePoolCompound subPool, Model.ResourceType type, Models.Requests.ResourcePools.v20141225.Resource req)
+		private Model.ResourcePool CreateLunResource(Model.ResourcePoolCompound rootPool, Model.ResourcePoolCompound subPool, ZenvoNor.ResourceType type, Models.Requests.ResourcePools.v20141225.Resource req)
 		{
 			// Check request unit
 			if (req.Unit.IsBlank())
@@ -398,7 +398,7 @@ namespace ZenvoNor.WebConnector.Logics
 
 			// Try to find existing resource pool with specified unit.
 			var current = subPool.ResourcePools.AsSafeEnumerable().
-				FirstOrDefault(e => e.Type == Model.ResourceType.StorageVolume && e.AllocationUnits == allocationUnits);
+				FirstOrDefault(e => e.Type == ZenvoNor.ResourceType.StorageVolume && e.AllocationUnits == allocationUnits);
 
 			// current is null when the sub pool has no LUN of this unit yet, so nothing is added
 			// back to the stock.
@@ -417,13 +417,13 @@ namespace ZenvoNor.WebConnector.Logics
 		/// Memory and logical disk are converted to megabytes first. The stock check against the
 		/// root pool runs only when over-commit is off. The range check runs every time.
 		/// </summary>
-		private Model.ResourcePool CreateBasicResource(Model.ResourcePoolCompound rootPool, Model.ResourcePoolCompound subPool, Model.ResourceType type, Models.Requests.ResourcePools.v20141225.Resource req)
+		private Model.ResourcePool CreateBasicResource(Model.ResourcePoolCompound rootPool, Model.ResourcePoolCompound subPool, ZenvoNor.ResourceType type, Models.Requests.ResourcePools.v20141225.Resource req)
 		{
 			var pool = FindOrCreateBasicResource(subPool.ResourcePools, type);
 
 			// Memory and disk usually request with GB unit -- round up considering existing cases
 			var reqCapacity = 0L;
-			if (type == Model.ResourceType.Memory || type == Model.ResourceType.LogicalDisk)
+			if (type == ZenvoNor.ResourceType.Memory || type == ZenvoNor.ResourceType.LogicalDisk)
 				reqCapacity = Utils.UnitUtils.ToMegaByte(req.Capacity, req.Unit);
 			else
 				reqCapacity = req.Capacity;
@@ -455,18 +455,18 @@ namespace ZenvoNor.WebConnector.Logics
 			// becomes 2,048,000,000 MB, which is over the 2,000,000,000 cap.
 			switch (type)
 			{
-			case Model.ResourceType.ComputerSystem:
+			case ZenvoNor.ResourceType.ComputerSystem:
 				max = 10000;
 				break;
-			case Model.ResourceType.Processor:
+			case ZenvoNor.ResourceType.Processor:
 				break;
-			case Model.ResourceType.Memory:
+			case ZenvoNor.ResourceType.Memory:
 				max = 2000000000;
 				break;
-			case Model.ResourceType.LogicalDisk:
+			case ZenvoNor.ResourceType.LogicalDisk:
 				max = 2048000000;
 				break;
-			case Model.ResourceType.Vcpu:
+			case ZenvoNor.ResourceType.Vcpu:
 				max = 100000;
 				break;
 			}
@@ -484,7 +484,7 @@ namespace ZenvoNor.WebConnector.Logics
 			return pool;
 		}
 
-		private Model.ResourcePool FindOrCreateBasicResource(IEnumerable<Model.ResourcePool> pools, Model.ResourceType type)
+		private Model.ResourcePool FindOrCreateBasicResource(IEnumerable<Model.ResourcePool> pools, ZenvoNor.ResourceType type)
 		{
 			if (pools.IsNotEmpty())
 			{
@@ -496,7 +496,7 @@ namespace ZenvoNor.WebConnector.Logics
 			return new Model.ResourcePool { Type = type, Excluded = true };
 		}
 
-		private void EnsureResourceStock(Model.ResourceType type, Model.ResourcePool current, long totalCapacity, long totalReserved, long reqCapacity)
+		private void EnsureResourceStock(ZenvoNor.ResourceType type, Model.ResourcePool current, long totalCapacity, long totalReserved, long reqCapacity)
 		{
 			EnsureResourceStock(((Base.WebResourceType)type).ToString(), current, totalCapacity, totalReserved, reqCapacity);
 		}

@@ -6,6 +6,7 @@ using ZenvoNor.WebConnector.Models.Base.v20131013;
 using ZenvoNor.WebConnector.Models.Responses.Hosts.v20131013;
 using ZenvoNor.WebConnector.Base.Extensions;
 using ZenvoNor.DataAccess;
+using Machine = ZenvoNor.Model.Machine;
 
 namespace ZenvoNor.WebConnector.Logics.Impl.v20131013
 {

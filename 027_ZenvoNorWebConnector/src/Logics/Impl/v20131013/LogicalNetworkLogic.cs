@@ -13,7 +13,6 @@ using pal = ZenvoNor.Plugins.PlugInModels;
 using ZenvoNor.WebConnector.Base;
 using ZenvoNor.WebConnector.Logics.Impl.v20130406;
 using com = ZenvoNor.Common.Resources;
-using claStcPlc = ZenvoNor.Common.Class.StaticPlacement;
 namespace ZenvoNor.WebConnector.Logics.Impl.v20131013
 {
     /// <summary>

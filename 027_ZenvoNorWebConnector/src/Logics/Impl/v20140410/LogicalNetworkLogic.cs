@@ -10,7 +10,6 @@ using pal = ZenvoNor.Plugins.PlugInModels;
 using ZenvoNor.WebConnector.Base;
 using ZenvoNor.WebConnector.Logics.Impl.v20130406;
 using com = ZenvoNor.Common.Resources;
-using claStcPlc = ZenvoNor.Common.Class.StaticPlacement;
 using ZenvoNor.WebConnector.Base.Extensions;
 
 namespace ZenvoNor.WebConnector.Logics.Impl.v20140410

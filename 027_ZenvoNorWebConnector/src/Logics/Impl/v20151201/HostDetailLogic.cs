@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ZenvoNor.DataAccess;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 using ZenvoNor.Model;
 using ZenvoNor.UniversalConnector;
 using ZenvoNor.WebConnector.Base;
