@@ -68,7 +68,7 @@ namespace ZenvoNor.WebConnector.Tests
         /// <summary>
         /// One request, signed unless sign is false; gives the status and the body.
         /// </summary>
-        public Tuple<HttpStatusCode, string, string> Send(string method, string path, string secret = SecretAccessKey, string version = null, string json = null, bool sign = true)
+        public Tuple<HttpStatusCode, string, string> Send(string method, string path, string secret = SecretAccessKey, string version = null, string json = null, bool sign = true, string signedMethod = null, string scheme = "SharedKeyLite")
         {
             var request = (HttpWebRequest)WebRequest.Create(new Uri(BaseAddress, path));
             request.Method = method;
@@ -77,9 +77,9 @@ namespace ZenvoNor.WebConnector.Tests
             request.Date = DateTime.UtcNow;
             if (sign)
             {
-                string toSign = method + "\r\n" + request.Headers["Date"] + "\r\n" + "/" + path;
+                string toSign = (signedMethod ?? method) + "\r\n" + request.Headers["Date"] + "\r\n" + "/" + path;
                 string signature = Convert.ToBase64String(new HMACSHA256(System.Text.Encoding.UTF8.GetBytes(secret)).ComputeHash(System.Text.Encoding.UTF8.GetBytes(toSign)));
-                request.Headers["Authorization"] = "SharedKeyLite " + AccessKeyId + ":" + signature;
+                request.Headers["Authorization"] = scheme + " " + AccessKeyId + ":" + signature;
             }
             if (version != null)
             {
@@ -145,6 +145,13 @@ namespace ZenvoNor.WebConnector.Tests
         public void SignatureWithAnotherSecretIsRefused()
         {
             Assert.Equal(HttpStatusCode.Unauthorized, host.Send("GET", "firewalls", secret: "other").Item1);
+        }
+
+        [Fact]
+        public void SignatureCoversTheMethodAndNamesItsScheme()
+        {
+            Assert.Equal(HttpStatusCode.Unauthorized, host.Send("DELETE", "groups/", signedMethod: "GET").Item1);
+            Assert.Equal(HttpStatusCode.Unauthorized, host.Send("DELETE", "groups/", scheme: "SharedKey").Item1);
         }
 
         [Fact]
