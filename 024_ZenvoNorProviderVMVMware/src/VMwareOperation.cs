@@ -76,6 +76,19 @@ namespace ZenvoNor.Provider.VM.VMware
         }
 
         /// <summary>
+        /// A connection of this operation's own to a manager, outside the pool (to try new
+        /// settings); with useTimeout the setting "VimServiceTimeout" bounds its calls.
+        /// </summary>
+        protected Connection GetUnmanagedConnection(Manager manager, bool useTimeout)
+        {
+            Uri url = BuildUrl(manager);
+            string password = string.IsNullOrEmpty(manager.Password) ? "" : Encoding.Decode(manager.Password);
+            return useTimeout
+                ? Connection.GetUnmanagedConnection(url, manager.UserId, password)
+                : Connection.GetUnmanagedConnection(url, manager.UserId, password, 0);
+        }
+
+        /// <summary>
         /// A manager the configuration DB holds as not connected is not operated on.
         /// </summary>
         protected void CheckManagerConnectionStatus()

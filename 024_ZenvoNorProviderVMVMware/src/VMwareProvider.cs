@@ -7,7 +7,7 @@ namespace ZenvoNor.Provider.VM.VMware
     /// for vCenter servers and standalone ESX hosts, and makes their operations.
     /// </summary>
     [Module("VMwareProvider", RequiredLicenses = OptionLicenses.VMManager)]
-    public class VMwareProvider : ProviderBase, IRemoveManagerFactory, ISuspendFactory
+    public class VMwareProvider : ProviderBase, IRemoveManagerFactory, IModifyManagerFactory, ISuspendFactory
     {
         public override bool IsResponsible(Manager manager)
         {
@@ -17,6 +17,11 @@ namespace ZenvoNor.Provider.VM.VMware
         public IRemoveManager RemoveManager(Manager manager)
         {
             return new RemoveManager(manager);
+        }
+
+        public IModifyManager ModifyManager(Manager manager, bool updatePassword)
+        {
+            return new ModifyManager(manager, updatePassword);
         }
 
         public ISuspend Suspend(Manager manager, Machine machine)

@@ -104,5 +104,40 @@ namespace ZenvoNor.Provider.VM.Tests
 
             Assert.IsType<ConnectionException>(Run(new VMwareProvider().Suspend(vc.Manager, vc.Machine("vm-1"))).Exception);
         }
+
+        private static Manager ReadManager(Guid managerId)
+        {
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                return transaction.GetDao<ConfigurationManagement.Dao.Manager>().Read(managerId);
+            }
+        }
+
+        [Fact]
+        public void ModifyManagerChecksTheNewAccountAndStoresIt()
+        {
+            var vc = new VCenter("vm-1");
+            vc.Host.Password = "renewed";
+            vc.Manager.Password = ZenvoNor.Encoding.Encode("renewed");
+
+            OperationBase op = Run(new VMwareProvider().ModifyManager(vc.Manager, true));
+
+            Assert.Null(op.Exception);
+            Assert.Equal("renewed", ZenvoNor.Encoding.Decode(ReadManager(vc.Manager.Identifier).Password));
+        }
+
+        [Fact]
+        public void ModifyManagerKeepsTheStoredManagerWhenTheNewSettingsFail()
+        {
+            var vc = new VCenter("vm-1");
+            vc.Manager.Password = ZenvoNor.Encoding.Encode("wrong");
+            Assert.IsType<ConnectionException>(Run(new VMwareProvider().ModifyManager(vc.Manager, true)).Exception);
+            Assert.Equal("secret", ZenvoNor.Encoding.Decode(ReadManager(vc.Manager.Identifier).Password));
+
+            var other = new VCenter("vm-2");
+            other.Manager.Url = vc.Manager.Url;
+            Assert.IsType<OperationException>(Run(new VMwareProvider().ModifyManager(other.Manager, false)).Exception);
+            Assert.Equal(other.Name, ReadManager(other.Manager.Identifier).HostName);
+        }
     }
 }
