@@ -80,11 +80,11 @@ namespace ZenvoNor.Core.Tests
         }
 
         /// <summary>Sends the event about the machine and lets the consumer take it; the job's first action, or null.</summary>
-        private ActionFrame Send(Model.Machine machine, string eventId, int waitSeconds = 5)
+        private ActionFrame Send(Model.Machine machine, string eventId, int waitSeconds = 2, EventCategory category = EventCategory.TargetDown)
         {
             new ResourceEvent
             {
-                ProviderId = Provider, Category = EventCategory.TargetDown,
+                ProviderId = Provider, Category = category,
                 Target = new SNMPTargetIdentifier(eventId + " on " + machine.Name, machine.Identifier, machine.Uuid),
                 Detail = new ResourceEventDetail { Id = eventId, Severity = Severity.major, Messages = eventId, Time = DateTime.UtcNow }
             }.SendEvent();
@@ -108,7 +108,7 @@ namespace ZenvoNor.Core.Tests
         }
 
         [Fact]
-        public void AMachineInMaintenanceOrUnmanagedGetsNoAction()
+        public void AMachineInMaintenanceOrUnmanagedOrWithItsEventPolicyOffGetsNoAction()
         {
             Model.Machine machine = MachineUnderPolicy(Reboot(new Model.PolicySetting { ProviderId = Provider, EventId = "ev-17", Description = "Fan failure" }));
             using (Transaction transaction = Cmdb.Default.GetTransaction())
@@ -122,6 +122,16 @@ namespace ZenvoNor.Core.Tests
             using (Transaction transaction = Cmdb.Default.GetTransaction())
             {
                 machine.MaintenanceStatus = MaintenanceStatus.Off;
+                machine.EventPolicyStatus = Model.EventPolicyStatus.Off;
+                transaction.GetDao<Dao.Machine>().Update(machine);
+                transaction.Commit();
+            }
+            Assert.Null(Send(machine, "ev-17"));
+            Assert.NotNull(Send(machine, "ev-17", 2, EventCategory.ServerPowerOn));
+
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                machine.EventPolicyStatus = Model.EventPolicyStatus.Do;
                 machine.ManagedStatus = ManagedStatus.Unmanaged;
                 transaction.GetDao<Dao.Machine>().Update(machine);
                 transaction.Commit();
