@@ -118,5 +118,32 @@ namespace ResourceMonitorService.Tests
 
             Assert.InRange(value, 0.01f, 100f);
         }
+
+        [Fact]
+        public void ALinuxServersIndicatorIsGatheredIntoTheDatabase()
+        {
+            AddGroupAndServer("gather", "self", "rmlinux", "rmlinux");
+            RemoteServerServiceInterface remote = Db.Remote();
+            int serverID = (int)Db.Rows("SELECT ServerID FROM RM_Server WHERE ServerName = 'self'").Single()[0];
+            ClientPerformanceSetting indicators = (ClientPerformanceSetting)remote.GetPerformanceSetting().GetSetting();
+            PerformanceInformation memory = new PerformanceInformation("gathered memory", PerformanceInformationSettingType.Built_in);
+            memory.Add(new BuiltinPerformanceInformation(2, (int)BuiltinPerformanceIndexID.CMDI_TYPE_MEMORY_USED_PERCENT, ""));
+            indicators.Add(memory);
+            remote.GetPerformanceSetting().SetSetting(indicators);
+            int counterID = ((ClientPerformanceSetting)remote.GetPerformanceSetting().GetSetting()).Find("gathered memory").ID;
+            ClientPerformanceCollectSetting collect = (ClientPerformanceCollectSetting)remote.GetPerformanceCollectSetting().GetSetting();
+            collect.AddTarget(new PerformanceCollectTarget { PerformanceInformationID = counterID, NodeID = serverID, NodeType = RmTargetNodeLevel.Server, GatheringTimeSpan = TimeSpan.FromMinutes(1) });
+            collect.ChangedNodes = new System.Collections.Generic.List<Node>();
+
+            remote.GetPerformanceCollectSetting().SetSetting(collect);
+
+            DateTime until = DateTime.UtcNow.AddMinutes(3);
+            while (Db.Rows("SELECT Data FROM RM_PerformanceData WHERE ServerID = @p0 AND CounterID = @p1", serverID, counterID).Count == 0 && DateTime.UtcNow < until)
+            {
+                System.Threading.Thread.Sleep(1000);
+            }
+            object[] row = Db.Rows("SELECT Data FROM RM_PerformanceData WHERE ServerID = @p0 AND CounterID = @p1", serverID, counterID).First();
+            Assert.InRange(Convert.ToSingle(row[0]), 0.01f, 100f);
+        }
     }
 }
