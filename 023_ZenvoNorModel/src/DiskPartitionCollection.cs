@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Runtime.Serialization;
 
 namespace ZenvoNor.Model
@@ -9,5 +10,10 @@ namespace ZenvoNor.Model
     [CollectionDataContract]
     public class DiskPartitionCollection : ModelCollection<DiskPartition>
     {
+        /// <summary>The partitions as a list (ssc's create datastore takes a VM server's partitions as one; move and migrate machine as this collection).</summary>
+        public static implicit operator List<DiskPartition>(DiskPartitionCollection partitions)
+        {
+            return partitions == null ? null : new List<DiskPartition>(partitions);
+        }
     }
 }

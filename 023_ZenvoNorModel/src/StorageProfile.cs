@@ -22,7 +22,7 @@ namespace ZenvoNor.Model
         private string m_DiskStandardType;
         private DiskType m_DiskType;
         private string m_ExtendedAddress;
-        private string m_FileSystemType;
+        private FileSystemType m_FileSystemType;
         private Guid m_Identifier;
         private int m_IndexId;
         private int m_Limit;
@@ -189,13 +189,13 @@ namespace ZenvoNor.Model
         }
 
         [DataMember]
-        public string FileSystemType
+        public FileSystemType FileSystemType
         {
             get { return m_FileSystemType; }
             set
             {
                 m_FileSystemType = value;
-                if (this.IgnoreDiffFlag == false) AddDiff("FileSystemType", "System.String", this.m_FileSystemType);
+                if (this.IgnoreDiffFlag == false) AddDiff("FileSystemType", "FileSystemType", this.m_FileSystemType);
             }
         }
 
