@@ -10,7 +10,7 @@ namespace ZenvoNor.WebConnector.Logics
     /// <summary>
     /// Firewall operations, available through the logic interfaces.
     /// </summary>
-    public class FirewallLogic : LogicBase, IFirewallLogic, ILogic
+    public partial class FirewallLogic : LogicBase, IFirewallLogic, ILogic
     {
     }
 }
