@@ -7,7 +7,7 @@ namespace ZenvoNor.Provider.VM.VMware
     /// for vCenter servers and standalone ESX hosts, and makes their operations.
     /// </summary>
     [Module("VMwareProvider", RequiredLicenses = OptionLicenses.VMManager)]
-    public class VMwareProvider : ProviderBase, IRemoveManagerFactory, IModifyManagerFactory, ISuspendFactory
+    public class VMwareProvider : ProviderBase, IRemoveManagerFactory, IModifyManagerFactory, ISuspendFactory, IGetOperatingSystemStatusFactory
     {
         public override bool IsResponsible(Manager manager)
         {
@@ -27,6 +27,11 @@ namespace ZenvoNor.Provider.VM.VMware
         public ISuspend Suspend(Manager manager, Machine machine)
         {
             return new Suspend(manager, machine);
+        }
+
+        public IGetOperatingSystemStatus GetOperatingSystemStatus(Manager manager, Machine machine)
+        {
+            return new GetOperatingSystemStatus(manager, machine);
         }
     }
 }

@@ -10,6 +10,8 @@ namespace VimApi
 
 	public enum HostSystemConnectionState { connected, notResponding, disconnected }
 
+	public enum VirtualMachineToolsStatus { toolsNotInstalled, toolsNotRunning, toolsOld, toolsOk }
+
 	public enum TaskInfoState { queued, running, success, error }
 
 	public class MethodFault

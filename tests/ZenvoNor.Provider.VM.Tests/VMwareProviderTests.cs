@@ -139,5 +139,45 @@ namespace ZenvoNor.Provider.VM.Tests
             Assert.IsType<OperationException>(Run(new VMwareProvider().ModifyManager(other.Manager, false)).Exception);
             Assert.Equal(other.Name, ReadManager(other.Manager.Identifier).HostName);
         }
+
+        private static OperatingSystemStatus OsStatus(VCenter vc, Machine machine)
+        {
+            var op = (IGetOperatingSystemStatus)Run(new VMwareProvider().GetOperatingSystemStatus(vc.Manager, machine));
+            Assert.Null(((OperationBase)op).Exception);
+            return op.OperatingSystemStatus;
+        }
+
+        [Fact]
+        public void GetOperatingSystemStatusReadsTheGuestState()
+        {
+            var vc = new VCenter("vm-1");
+            vc.VM("vm-1").Properties["guest.guestState"] = "running";
+            vc.VM("vm-1").Properties["guest.toolsStatus"] = VirtualMachineToolsStatus.toolsOk;
+
+            Assert.Equal(OperatingSystemStatus.On, OsStatus(vc, vc.Machine("vm-1")));
+        }
+
+        [Fact]
+        public void GetOperatingSystemStatusRules()
+        {
+            var vc = new VCenter("vm-1");
+            Machine vm = vc.Machine("vm-1");
+            vc.VM("vm-1").Properties["guest.guestState"] = "running";
+            vc.VM("vm-1").Properties["guest.toolsStatus"] = VirtualMachineToolsStatus.toolsNotRunning;
+            Assert.Equal(OperatingSystemStatus.Unknown, OsStatus(vc, vm));
+
+            vc.VM("vm-1").Properties["runtime.powerState"] = VirtualMachinePowerState.suspended;
+            Assert.Equal(OperatingSystemStatus.Off, OsStatus(vc, vm));
+
+            vc.Host.Objects.Remove("vm-1");
+            Assert.Equal(OperatingSystemStatus.Unknown, OsStatus(vc, vm));
+
+            var host = new Machine { Name = "esx-" + vc.Name, Type = MachineType.VmServer };
+            vc.Host.Objects["group-h1"].Properties["childEntity"] = new[] { VCenter.Ref("ComputeResource", "domain-s1") };
+            vc.Host.Add("ComputeResource", "domain-s1", "host", new[] { VCenter.Ref("HostSystem", "host-1") });
+            Assert.Equal(OperatingSystemStatus.On, OsStatus(vc, host));
+            vc.Host.Objects["host-1"].Properties["runtime.connectionState"] = HostSystemConnectionState.notResponding;
+            Assert.Equal(OperatingSystemStatus.LOST, OsStatus(vc, host));
+        }
     }
 }

@@ -25,6 +25,8 @@ namespace ZenvoNor.Provider.VM.VMware
         public const string PROP_PowerState = "runtime.powerState";
         public const string PROP_Host = "runtime.host";
         public const string PROP_RecentTask = "recentTask";
+        public const string PROP_GuestState = "guest.guestState";
+        public const string PROP_ToolsStatus = "guest.toolsStatus";
 
         public string Name { get { return (string)this.GetProperty(PROP_Name); } }
 
@@ -36,6 +38,27 @@ namespace ZenvoNor.Provider.VM.VMware
             {
                 object state = this.GetProperty(PROP_PowerState);
                 return state == null ? VirtualMachinePowerState.poweredOff : (VirtualMachinePowerState)state;
+            }
+        }
+
+        /// <summary>
+        /// The guest OS state VMware Tools report; unknown when they report none.
+        /// </summary>
+        public GuestState GuestState
+        {
+            get
+            {
+                GuestState state;
+                return System.Enum.TryParse((string)this.GetProperty(PROP_GuestState), out state) ? state : GuestState.unknown;
+            }
+        }
+
+        public VirtualMachineToolsStatus ToolsStatus
+        {
+            get
+            {
+                object status = this.GetProperty(PROP_ToolsStatus);
+                return status == null ? VirtualMachineToolsStatus.toolsNotInstalled : (VirtualMachineToolsStatus)status;
             }
         }
 

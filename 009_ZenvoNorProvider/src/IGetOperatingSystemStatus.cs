@@ -1,0 +1,7 @@
+namespace ZenvoNor.Provider
+{
+    public interface IGetOperatingSystemStatus : IOperation
+    {
+        OperatingSystemStatus OperatingSystemStatus { get; }
+    }
+}

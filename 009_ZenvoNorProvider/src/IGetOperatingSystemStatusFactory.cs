@@ -1,0 +1,9 @@
+using ZenvoNor.Model;
+
+namespace ZenvoNor.Provider
+{
+    public interface IGetOperatingSystemStatusFactory : IOperationFactory
+    {
+        IGetOperatingSystemStatus GetOperatingSystemStatus(Manager manager, Machine machine);
+    }
+}
