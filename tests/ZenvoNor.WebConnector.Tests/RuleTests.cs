@@ -2,6 +2,7 @@ using System;
 using Xunit;
 using ZenvoNor.WebConnector.Api.Groups;
 using ZenvoNor.WebConnector.Base;
+using ZenvoNor.WebConnector.Logics;
 using ZenvoNor.WebConnector.Models;
 using ZenvoNor.WebConnector.Models.Base;
 using ZenvoNor.WebConnector.Models.Requests.Jobs;
@@ -122,6 +123,19 @@ namespace ZenvoNor.WebConnector.Tests
             Assert.Throws<HttpDuplicatedDiskProfileException>(() => new DiskProfiles { Disk("SystemDisk", 20), Disk("SystemDisk", 20) }.ValidateCreateHostRequest(true));
             Assert.Throws<HttpInvalidDiskProfileException>(() => new DiskProfiles { Disk("ExtendedDisk", 20, slot: "SCSI:0:1") }.ValidateCreateHostRequest(true));
             Assert.Throws<HttpInvalidArgumentException>(() => new DiskProfiles { Disk("ExtendedDisk", 20, "Raw_Physical") }.ValidateCreateHostRequest(true));
+        }
+    }
+
+    public class MonitoringRuleTests
+    {
+        [Fact]
+        public void WindowHoldsAtLeastOneWholeInterval()
+        {
+            var logic = new MonitoringLogic();
+            var start = new DateTime(2015, 12, 1, 10, 0, 0, DateTimeKind.Utc);
+            logic.ValidateDateTimeRange(start, start.AddMinutes(5), TimeSpan.FromMinutes(5));
+            Assert.Throws<HttpInvalidDateTimeRangeException>(() => logic.ValidateDateTimeRange(start, start.AddMinutes(4), TimeSpan.FromMinutes(5)));
+            Assert.Throws<HttpInvalidIntervalException>(() => logic.ValidateDateTimeRange(start, start.AddHours(1), TimeSpan.Zero));
         }
     }
 }

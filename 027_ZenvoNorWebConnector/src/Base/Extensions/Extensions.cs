@@ -28,6 +28,51 @@ namespace ZenvoNor.WebConnector.Base.Extensions
 
         public static string MapBackSlashToSlash(this string s) { return s == null ? null : s.Replace('\\', '/'); }
 
+        public static string MapSlashToBackSlash(this string s) { return s == null ? null : s.Replace('/', '\\'); }
+
+        /// <summary>
+        /// An RFC 3339 date and time ("2015-12-01T10:00:00Z", "2015-12-01T19:00:00+09:00");
+        /// anything else is a bad request.
+        /// </summary>
+        public static DateTime ToDateTime(this string s, string paramName)
+        {
+            DateTime value;
+            if (s.IsBlank() || !DateTime.TryParse(s.Trim(), CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal, out value))
+            {
+                throw new HttpInvalidArgumentException(string.Format("Invalid {0}: {1}", paramName, s));
+            }
+            return value;
+        }
+
+        /// <summary>
+        /// A time span as "hh:mm:ss" or as an ISO 8601 duration ("PT5M"); anything else is a bad
+        /// request.
+        /// </summary>
+        public static TimeSpan ToTimeSpan(this string s, string paramName)
+        {
+            TimeSpan value;
+            if (s.IsNotBlank() && TimeSpan.TryParse(s.Trim(), CultureInfo.InvariantCulture, out value))
+            {
+                return value;
+            }
+            try
+            {
+                return System.Xml.XmlConvert.ToTimeSpan(s.Trim());
+            }
+            catch (Exception e)
+            {
+                throw new HttpInvalidArgumentException(string.Format("Invalid {0}: {1}", paramName, s), e);
+            }
+        }
+
+        /// <summary>
+        /// null for a blank value, else as ToTimeSpan.
+        /// </summary>
+        public static TimeSpan? SafeToTimeSpan(this string s, string paramName)
+        {
+            return s.IsBlank() ? (TimeSpan?)null : s.ToTimeSpan(paramName);
+        }
+
         public static string RegexReplace(this string s, string pattern, string replacement)
         {
             return Regex.Replace(s, pattern, replacement);

@@ -113,6 +113,21 @@ namespace ZenvoNor.WebConnector.Base.ModelExtensions
             return WebSoftwareType.Unknown;
         }
 
+        /// <summary>
+        /// The performance monitor's "address:port"; a malformed one is a bad request.
+        /// </summary>
+        public static Models.SysmonEndPoint ToSysmonEndPoint(this string s, string paramName)
+        {
+            try
+            {
+                return Models.SysmonEndPoint.Parse(s);
+            }
+            catch (ArgumentException e)
+            {
+                throw new HttpInvalidArgumentException(string.Format("Invalid {0}: {1}", paramName, s), e);
+            }
+        }
+
         // request lists
 
         /// <summary>
