@@ -11,6 +11,7 @@ using WebConsole.Serialize;
 using WebConsole.Web;
 using WebConsole.Web.Util;
 using WebConsole.Web.Util.EventLog;
+using ServerGroup = ZenvoNor.Model.ServerGroup;
 
 public partial class Operating_Action_CategoryTabAction_CategoryGeneralInfoAction : SSCPage
 {

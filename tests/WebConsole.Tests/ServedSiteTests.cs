@@ -23,6 +23,8 @@ namespace WebConsole.Tests
         public const string UserName = "webconsole-test";
         public const string Password = "pass-1";
         public readonly string CategoryName = "category-" + Guid.NewGuid().ToString("N");
+        public readonly string GroupName = "group-" + Guid.NewGuid().ToString("N");
+        public readonly Guid CategoryId;
         private readonly ServiceHost server;
 
         static ServedSiteFixture()
@@ -74,7 +76,10 @@ namespace WebConsole.Tests
             {
                 // made by an earlier run on the same database
             }
-            data.CreateGroup(new ServerGroup { Name = CategoryName, Type = ServerGroupType.Category, Description = "made by the test" });
+            var category = new ServerGroup { Name = CategoryName, Type = ServerGroupType.Category, Description = "made by the test" };
+            data.CreateGroup(category);
+            CategoryId = category.Identifier;
+            data.CreateGroup(new ServerGroup { Name = GroupName, Type = ServerGroupType.General, ParentGroupId = CategoryId, Description = "a group of the category" });
         }
 
         public override void Dispose()
@@ -101,15 +106,27 @@ namespace WebConsole.Tests
             }
         }
 
+        private CookieContainer LogIn()
+        {
+            CookieContainer cookies = new CookieContainer();
+            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies));
+            return cookies;
+        }
+
+        [Fact]
+        public void CategoryDetail_ListsTheGroupsOfTheCategory()
+        {
+            string answer = Read("Operating/Action/CategoryTabAction/CategoryGeneralInfoAction.aspx?action=show&id=" + site.CategoryId.ToString("N"), LogIn());
+
+            Assert.Contains(site.GroupName, answer);
+            Assert.Contains("a group of the category", answer);
+        }
+
         [Fact]
         public void AfterLogin_TheOperatingTreeListsTheServersGroups_UnderItsRoot_OpeningTheirPages()
         {
-            CookieContainer cookies = new CookieContainer();
-            string login = Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies);
-            string tree = Read("Common/MainPage/Action/BodyAction.aspx?action=RefreshTree", cookies);
+            string tree = Read("Common/MainPage/Action/BodyAction.aspx?action=RefreshTree", LogIn());
 
-            Assert.Contains("\"access\"", login);
-            Assert.DoesNotContain("error", login.ToLowerInvariant());
             var answer = (Dictionary<string, object>)new JavaScriptSerializer().DeserializeObject(tree);
             var root = (Dictionary<string, object>)((Dictionary<string, object>)answer["tree"])["rootnode"];
             Assert.Equal("Operating.aspx", root["action"]);
