@@ -34,6 +34,24 @@ namespace ZenvoNor.Provider.VM.VMware
         }
 
         /// <summary>
+        /// The template's VM on the manager (by the template's UUID); a template the manager does
+        /// not hold is an invalid template.
+        /// </summary>
+        protected VirtualMachine FindTemplate(Connection con, Scenario template)
+        {
+            foreach (ObjectContent oc in con.RetrieveVirtualMachine(new string[] { VirtualMachine.PROP_Name, VirtualMachine.PROP_Uuid }))
+            {
+                VirtualMachine vm = con.CreateVirtualMachine(oc);
+                Guid uuid;
+                if (vm.Uuid != null && Guid.TryParse(vm.Uuid, out uuid) && uuid == template.Uuid)
+                {
+                    return vm;
+                }
+            }
+            throw new InvalidTemplateException(string.Format(Resource.TemplateNotFound, template.ManagedName));
+        }
+
+        /// <summary>
         /// The VM's host must be connected.
         /// </summary>
         protected void CheckAssociatedEsxState(VirtualMachine vm)

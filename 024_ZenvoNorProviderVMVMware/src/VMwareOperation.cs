@@ -35,6 +35,22 @@ namespace ZenvoNor.Provider.VM.VMware
             get { return this.Manager == null ? "" : string.Format("{0}({1})", BuildUrl(this.Manager), this.Manager.Identifier); }
         }
 
+        /// <summary>
+        /// How far ProgressPercentage may creep while the operation waits for a task.
+        /// </summary>
+        protected int ProgressLimit { get; set; }
+
+        /// <summary>
+        /// Gives back to the operation the time it spent waiting for a lock since baseTime.
+        /// </summary>
+        protected void ExtendTimeout(DateTime baseTime)
+        {
+            if (this.Timeout != System.Threading.Timeout.Infinite)
+            {
+                this.Timeout += (int)(DateTime.Now - baseTime).TotalMilliseconds;
+            }
+        }
+
         protected abstract void WorkerImpl();
 
         protected override void Worker()
@@ -135,6 +151,10 @@ namespace ZenvoNor.Provider.VM.VMware
                 if (this.Timeout != System.Threading.Timeout.Infinite && this.TimeLeft <= 0)
                 {
                     throw new OperationException(string.Format(Resource.TaskTimeout, info == null ? "" : info.descriptionId));
+                }
+                if (this.ProgressPercentage < this.ProgressLimit)
+                {
+                    this.ProgressPercentage++;
                 }
                 Thread.Sleep(interval * 1000);
             }

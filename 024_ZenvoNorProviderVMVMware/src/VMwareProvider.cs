@@ -7,7 +7,7 @@ namespace ZenvoNor.Provider.VM.VMware
     /// for vCenter servers and standalone ESX hosts, and makes their operations.
     /// </summary>
     [Module("VMwareProvider", RequiredLicenses = OptionLicenses.VMManager)]
-    public class VMwareProvider : ProviderBase, IRemoveManagerFactory, IModifyManagerFactory, ISuspendFactory, IGetOperatingSystemStatusFactory
+    public class VMwareProvider : ProviderBase, IRemoveManagerFactory, IModifyManagerFactory, ISuspendFactory, IGetOperatingSystemStatusFactory, IDeleteTemplateFactory, IModifyTemplateFactory
     {
         public override bool IsResponsible(Manager manager)
         {
@@ -32,6 +32,16 @@ namespace ZenvoNor.Provider.VM.VMware
         public IGetOperatingSystemStatus GetOperatingSystemStatus(Manager manager, Machine machine)
         {
             return new GetOperatingSystemStatus(manager, machine);
+        }
+
+        public IDeleteTemplate DeleteTemplate(Manager manager, Scenario template)
+        {
+            return new DeleteTemplate(manager, template);
+        }
+
+        public IModifyTemplate ModifyTemplate(Manager manager, Scenario template)
+        {
+            return new ModifyTemplate(manager, template);
         }
     }
 }

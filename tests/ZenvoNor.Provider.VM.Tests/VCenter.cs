@@ -51,6 +51,20 @@ namespace ZenvoNor.Provider.VM.Tests
             Manager.ConnectionStatus = ConnectionStatus.Connected;
         }
 
+        /// <summary>
+        /// A template of the vCenter (a VM marked as template), recorded in the configuration DB.
+        /// </summary>
+        public Scenario Template(string name)
+        {
+            Guid uuid = Guid.NewGuid();
+            Host.Add("VirtualMachine", name, "name", name, "config.uuid", uuid.ToString(), "config.template", true, "runtime.powerState", VirtualMachinePowerState.poweredOff, "runtime.host", Ref("HostSystem", "host-1"), "resourcePool", Ref("ResourcePool", "resgroup-1"));
+            var folder = Host.Objects["group-v1"];
+            folder.Properties["childEntity"] = ((ManagedObjectReference[])folder.Properties["childEntity"]).Concat(new[] { Ref("VirtualMachine", name) }).ToArray();
+            var template = new Scenario { Name = name, ManagedName = name, Uuid = uuid, Type = ScenarioType.Template };
+            CmdbUtility.CreateTemplate(template, null, Manager, (level, format, args) => { });
+            return template;
+        }
+
         public static ManagedObjectReference Ref(string type, string value)
         {
             return new ManagedObjectReference { type = type, Value = value };

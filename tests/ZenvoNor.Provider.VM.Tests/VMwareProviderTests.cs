@@ -179,5 +179,58 @@ namespace ZenvoNor.Provider.VM.Tests
             vc.Host.Objects["host-1"].Properties["runtime.connectionState"] = HostSystemConnectionState.notResponding;
             Assert.Equal(OperatingSystemStatus.LOST, OsStatus(vc, host));
         }
+
+        private static Scenario ReadTemplate(Guid id)
+        {
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                return transaction.GetDao<ConfigurationManagement.Dao.Scenario>().Read(id);
+            }
+        }
+
+        [Fact]
+        public void DeleteTemplateDestroysItsVMAndItsRecord()
+        {
+            var vc = new VCenter("vm-1");
+            Scenario template = vc.Template("tpl-1");
+
+            OperationBase op = Run(new VMwareProvider().DeleteTemplate(vc.Manager, template));
+
+            Assert.Null(op.Exception);
+            Assert.False(vc.Host.Objects.ContainsKey("tpl-1"));
+            Assert.Null(ReadTemplate(template.Identifier));
+        }
+
+        [Fact]
+        public void ModifyTemplateRenamesItsVMAndItsRecord()
+        {
+            var vc = new VCenter("vm-1");
+            Scenario template = vc.Template("tpl-1");
+
+            var op = (IModifyTemplate)Run(new VMwareProvider().ModifyTemplate(vc.Manager, new Scenario { Identifier = template.Identifier, Name = "Web server", ManagedName = "tpl-web" }));
+
+            Assert.Null(((OperationBase)op).Exception);
+            Assert.Equal("tpl-web", vc.VM("tpl-1").Properties["name"]);
+            Assert.Equal(true, vc.VM("tpl-1").Properties["config.template"]);
+            Assert.Equal("Web server", ReadTemplate(template.Identifier).Name);
+        }
+
+        [Fact]
+        public void ATemplateThatIsNoLongerOneIsNeitherDeletedNorRenamed()
+        {
+            var vc = new VCenter("vm-1");
+            Scenario template = vc.Template("tpl-1");
+            vc.VM("tpl-1").Properties["config.template"] = false;
+            var provider = new VMwareProvider();
+
+            Assert.IsType<OperationException>(Run(provider.DeleteTemplate(vc.Manager, template)).Exception);
+            Assert.IsType<OperationException>(Run(provider.ModifyTemplate(vc.Manager, new Scenario { Identifier = template.Identifier, Name = "x", ManagedName = "x" })).Exception);
+            Assert.Equal("tpl-1", vc.VM("tpl-1").Properties["name"]);
+            Assert.Equal("tpl-1", ReadTemplate(template.Identifier).Name);
+
+            vc.Host.Objects.Remove("tpl-1");
+            Assert.IsType<InvalidTemplateException>(Run(provider.DeleteTemplate(vc.Manager, template)).Exception);
+            Assert.NotNull(ReadTemplate(template.Identifier));
+        }
     }
 }

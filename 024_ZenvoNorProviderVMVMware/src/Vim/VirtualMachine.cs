@@ -25,6 +25,8 @@ namespace ZenvoNor.Provider.VM.VMware
         public const string PROP_PowerState = "runtime.powerState";
         public const string PROP_Host = "runtime.host";
         public const string PROP_RecentTask = "recentTask";
+        public const string PROP_Template = "config.template";
+        public const string PROP_ResourcePool = "resourcePool";
         public const string PROP_GuestState = "guest.guestState";
         public const string PROP_ToolsStatus = "guest.toolsStatus";
 
@@ -83,6 +85,41 @@ namespace ZenvoNor.Provider.VM.VMware
         internal Task Suspend()
         {
             return this.Conn.CreateTask(this.InvokeMethod(() => this.Conn.VimService.SuspendVM_Task(this.Self)));
+        }
+
+        /// <summary>
+        /// Whether the VM is a template, as the server holds it now.
+        /// </summary>
+        internal bool RefreshTemplate()
+        {
+            object template = this.Refresh(PROP_Template);
+            return template != null && (bool)template;
+        }
+
+        internal Task Destroy()
+        {
+            return this.Conn.CreateTask(this.InvokeMethod(() => this.Conn.VimService.Destroy_Task(this.Self)));
+        }
+
+        internal Task Rename(string newName)
+        {
+            return this.Conn.CreateTask(this.InvokeMethod(() => this.Conn.VimService.Rename_Task(this.Self, newName)));
+        }
+
+        internal void MarkAsTemplate()
+        {
+            this.InvokeMethod(() => this.Conn.VimService.MarkAsTemplate(this.Self));
+        }
+
+        /// <summary>
+        /// Makes the template a VM again, in the resource pool and on the host it was on.
+        /// </summary>
+        internal void MarkAsVirtualMachine()
+        {
+            this.Refresh(new string[] { PROP_ResourcePool, PROP_Host });
+            ManagedObjectReference pool = this.GetProperty(PROP_ResourcePool) as ManagedObjectReference;
+            ManagedObjectReference host = this.GetProperty(PROP_Host) as ManagedObjectReference;
+            this.InvokeMethod(() => this.Conn.VimService.MarkAsVirtualMachine(this.Self, pool, host));
         }
     }
 }

@@ -1,0 +1,9 @@
+using ZenvoNor.Model;
+
+namespace ZenvoNor.Provider
+{
+    public interface IDeleteTemplate : IOperation
+    {
+        Scenario Template { get; }
+    }
+}

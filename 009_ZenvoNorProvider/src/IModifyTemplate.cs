@@ -1,0 +1,9 @@
+using ZenvoNor.Model;
+
+namespace ZenvoNor.Provider
+{
+    public interface IModifyTemplate : IOperation
+    {
+        Scenario Template { get; }
+    }
+}
