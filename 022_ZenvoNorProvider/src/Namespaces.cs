@@ -1,9 +1,14 @@
 // Namespaces of the suite that 022's files name in `using` lines only and take nothing from: the
 // old encryption and library namespaces (the stored accounts decode through ZenvoNor.Encoding), the
 // configuration DB's process namespace, the module activator, and the core (ZenvoNor.Core), which the
-// providers' files name without taking anything from it.
+// providers' files name without taking anything from it; the old plug-in, management and ISM path-check
+// namespaces and the storage provider's old texts, which Clarix's files name only in `using` lines.
 namespace ZenvoNor.Encrypt { }
 namespace ZenvoNor.Library { }
 namespace ZenvoNor.ConfigurationManagement.Process { }
 namespace ZenvoNor.ModuleActivator { }
 namespace ZenvoNor.Core { }
+namespace ZenvoNor.Ism.PathCheck { }
+namespace ZenvoNor.Plugin { }
+namespace ZenvoNor.Management { }
+namespace ZenvoNor.Provider.StorageProvider.Properties { }

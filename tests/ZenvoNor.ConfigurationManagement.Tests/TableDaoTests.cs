@@ -22,7 +22,7 @@ namespace ZenvoNor.ConfigurationManagement.Tests
 
                 dao.Connect(controller, volume, 3);
                 Assert.Equal(new[] { "vol0" }, dao.EnumerateBelong(controller).Select(v => v.Name).ToArray());
-                Assert.Equal(3, tr.GetDao<Dao.DiskVolumeRelation>().Read(volume.Identifier, controller.Identifier));
+                Assert.Equal(3, tr.GetDao<Dao.DiskVolumeRelation>().Read(volume.Identifier, controller.Identifier).Lun);
                 Assert.Equal(new[] { "vol0" }, dao.Enumerate(array).Select(v => v.Name).ToArray());
                 Assert.Equal("array", tr.GetDao<Dao.DiskArray>().Read(controller).Name);
 

@@ -59,10 +59,10 @@ namespace ZenvoNor.Provider.Clarix
                 // Requests are split into two profiles that share the caller's
                 // ComputerSystemProfile; the new instances created just before are replaced
                 // immediately and never used.
-                MachineProfile configureStorage1 = new MachineProfile();
+                MachineProfile configureStorage1 = new MachineProfile { StorageProfiles = new StorageProfile[0] };
                 configureStorage1.ComputerSystemProfile = new ComputerSystemProfile();
                 configureStorage1.ComputerSystemProfile = machineProfile.ComputerSystemProfile;
-                MachineProfile configureStorage2 = new MachineProfile();
+                MachineProfile configureStorage2 = new MachineProfile { StorageProfiles = new StorageProfile[0] };
                 configureStorage2.ComputerSystemProfile = new ComputerSystemProfile();
                 configureStorage2.ComputerSystemProfile = machineProfile.ComputerSystemProfile;
 
@@ -72,11 +72,11 @@ namespace ZenvoNor.Provider.Clarix
                     {
                         // Requests that are neither add/modify nor remove are logged and notified
                         // but not processed, and processing of the other requests continues.
-                        configureStorage1.StorageProfiles.Add(sp); 
+                        configureStorage1.StorageProfiles = configureStorage1.StorageProfiles.Concat(new[] { sp }).ToArray(); 
                     }
                     else if (sp.Request.Equals(ProfileRequest.REMOVE))
                     {
-                        configureStorage2.StorageProfiles.Add(sp);
+                        configureStorage2.StorageProfiles = configureStorage2.StorageProfiles.Concat(new[] { sp }).ToArray();
                     }
                     else
                     {
@@ -90,7 +90,7 @@ namespace ZenvoNor.Provider.Clarix
 
                 {
                     //ディスクボリューム追加。
-                    if (0 < configureStorage1.StorageProfiles.Count)
+                    if (0 < configureStorage1.StorageProfiles.Length)
                     {
                         // Additions run before removals; an addition failure is rethrown, so
                         // removals are skipped in that case.
@@ -107,7 +107,7 @@ namespace ZenvoNor.Provider.Clarix
 
                     {
                         //ディスクボリューム削除。
-                        if (0 < configureStorage2.StorageProfiles.Count)
+                        if (0 < configureStorage2.StorageProfiles.Length)
                         {
                             RemoveStorage removeStorage = new RemoveStorage(Manager, configureStorage2);
                             removeStorage.CopyNotifiedEvents(this);

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using ZenvoNor;
 using ZenvoNor.ConfigurationManagement;
-using ZenvoNor.ConfigurationManagement.Dao;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
 using SystemProvisioning;
 

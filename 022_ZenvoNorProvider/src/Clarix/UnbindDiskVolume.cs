@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using ZenvoNor;
 using ZenvoNor.ConfigurationManagement;
-using ZenvoNor.ConfigurationManagement.Dao;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
 using ZenvoNor.Model;
 using SystemProvisioning;
 

@@ -72,15 +72,40 @@ namespace ZenvoNor.Provider
         {
             using (Transaction transaction = Cmdb.Default.GetTransaction())
             {
-                Dao.Parts partsDao = transaction.GetDao<Dao.Parts>();
-                foreach (Parts hba in partsDao.Enumerate(PartsType.Hba).ToList())
-                {
-                    if ((hba.ManagedSubStatus & ManagedSubStatus.DeletePending) == ManagedSubStatus.DeletePending && partsDao.TryDeleteHBA(hba))
-                    {
-                        log(DLevel.INFO, string.Format("HBA {0} deleted.", hba.Address));
-                    }
-                }
+                DeleteHBA(transaction, log);
                 transaction.Commit();
+            }
+        }
+
+        /// <summary>
+        /// Deletes, in the caller's unit of work, the HBAs marked for deletion that no controller or
+        /// machine holds any more, logging each one.
+        /// </summary>
+        public static void DeleteHBA(Transaction transaction, Action<DLevel, string> log)
+        {
+            Dao.Parts partsDao = transaction.GetDao<Dao.Parts>();
+            foreach (Parts hba in partsDao.Enumerate(PartsType.Hba).ToList())
+            {
+                if ((hba.ManagedSubStatus & ManagedSubStatus.DeletePending) == ManagedSubStatus.DeletePending && partsDao.TryDeleteHBA(hba))
+                {
+                    log(DLevel.INFO, string.Format("HBA {0} deleted.", hba.Address));
+                }
+            }
+        }
+
+        /// <summary>
+        /// Gives the LUNs that VM servers see of a new disk volume (its partitions) the keywords of
+        /// the volume's pool, as the volume itself got them.
+        /// </summary>
+        public static void SpreadTagToVmsLun(Transaction transaction, string keywords, DiskVolume diskVolume)
+        {
+            Dao.Tag tagDao = transaction.GetDao<Dao.Tag>();
+            foreach (DiskPartition partition in transaction.GetDao<Dao.DiskPartition>().Enumerate(diskVolume).ToList())
+            {
+                foreach (Tag tag in Tag.CreateFromKeywords(keywords, partition.ElementId, ElementType.DiskVolume))
+                {
+                    tagDao.Create(tag);
+                }
             }
         }
 

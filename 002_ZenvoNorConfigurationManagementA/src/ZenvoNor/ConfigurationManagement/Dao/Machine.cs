@@ -18,6 +18,8 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         }
 
         public IEnumerable<Model.Machine> Enumerate(IEnumerable<Guid> ids) { return MachineAdapter.Enumerate(ids); }
+        /// <summary>The machine the server definition runs.</summary>
+        public Model.Machine Read(Model.ServerDefinition serverDefinition) { return Read(serverDefinition.MachineId); }
         public IEnumerable<Model.Machine> Enumerate(Model.PhysicalGroup model) { return MachineAdapter.Enumerate(model); }
         public IEnumerable<Model.Machine> Enumerate(Model.Manager model) { return MachineAdapter.Enumerate(model); }
         public IEnumerable<Model.Machine> Enumerate(Model.DiskVolume model) { return MachineAdapter.Enumerate(model); }

@@ -133,11 +133,11 @@ namespace ZenvoNor.ConfigurationManagement.Dao
     /// <summary>TBL_DiskVolumeRelation: the controllers a disk volume is bound to, with its LUN.</summary>
     public class DiskVolumeRelation : DaoBase
     {
-        /// <summary>The LUN of the volume on the controller, or null when it is not bound there.</summary>
-        public int? Read(Guid diskVolumeId, Guid targetId)
+        /// <summary>The volume's binding to the controller with its LUN, or null when it is not bound there.</summary>
+        public Model.DiskVolumeRelation Read(Guid diskVolumeId, Guid targetId)
         {
             object lun = Adapter.Utility.CreateCommand(Session, "SELECT Lun FROM TBL_DiskVolumeRelation WHERE DiskVolumeId = @DiskVolumeId AND TargetId = @TargetId").WithValues(diskVolumeId, targetId).ExecuteScalar();
-            return lun == null || lun == DBNull.Value ? (int?)null : Convert.ToInt32(lun);
+            return lun == null ? null : new Model.DiskVolumeRelation { DiskVolumeId = diskVolumeId, TargetId = targetId, Lun = lun == DBNull.Value ? (int?)null : Convert.ToInt32(lun) };
         }
     }
 

@@ -1,0 +1,79 @@
+namespace ZenvoNor.Provider.Clarix
+{
+    /// <summary>Texts of the Clarix provider: its names, trace lines, errors and warnings.</summary>
+    internal static class Resources
+    {
+        internal const string Start = "Start";
+        internal const string End = "End";
+        internal const string Clarix = "Clarix";
+        internal const string DiskVolume = "DiskVolume";
+        internal const string HBA = "HBA";
+        internal const string naviseccli = "The disk array's account is not valid for the Navisphere CLI: give both user and password with a scope of 0 to 2, or none of them.";
+        internal const string ErrorAlreadyConnectedDiskVolumeWithAnotherLun = "Disk volume {0} is already connected with LUN {2}, not {1}.";
+        internal const string ErrorCooperating = "The configuration database and the Clarix do not agree.";
+        internal const string ErrorDiskArrayAlreadyExist = "A disk array at {0} is already registered.";
+        internal const string ErrorDiskVolumeCreateIsRetryOver = "the disk volume was not created within the retries.";
+        internal const string ErrorDiskVolumeModifyIsRetryOver = "the disk volume was not modified within the retries.";
+        internal const string ErrorID = "Navisphere CLI exit code {0}";
+        internal const string ErrorIllegalParameter = "The parameter {0} is not valid.";
+        internal const string ErrorInvalidSettingDiskVolume = "The disk volume setting of {0} is not valid.";
+        internal const string ErrorLunAlreadyExist = "LUN {1} for disk volume {0} is already in use.";
+        internal const string ErrorManagerAlreadyExist = "A manager of type {0} is already registered.";
+        internal const string ErrorManagerNotFound = "The Navisphere CLI is not installed.";
+        internal const string ErrorNavicliOperationFailed = "The Navisphere CLI operation failed. ({0})";
+        internal const string ErrorNavicliOperationFailedTraceEnd = "{0}: the Navisphere CLI operation failed. ({1})";
+        internal const string ErrorNotExistDiskArray = "The disk array does not exist in the configuration database.";
+        internal const string TraceAddDevicePort = "Device port {0} added.";
+        internal const string TraceAddDiskController = "Disk controller {0} added.";
+        internal const string TraceAddDiskVolume = "Disk volume {0} added.";
+        internal const string TraceAddHba = "HBA {0} added.";
+        internal const string TraceAddManager = "AddManager {0}";
+        internal const string TraceAddStorage = "AddStorage {0}";
+        internal const string TraceAlreadyConnectedDiskVolume = "Disk volume {0} is already connected to {1}.";
+        internal const string TraceAlreadyDeletedDiskVolume = "Disk volume {0} is already deleted.";
+        internal const string TraceAlreadyDisconnectedDiskVolume = "Disk volume {0} is already disconnected from {1}.";
+        internal const string TraceChangeDeletePendingDiskVolume = "Disk volume {0} is marked for deletion.";
+        internal const string TraceChangeFailovermode = "Failover mode {0} is used.";
+        internal const string TraceChangeManagedDiskVolume = "Disk volume {0} is managed again.";
+        internal const string TraceChangeManagedHba = "HBA {0} is managed again.";
+        internal const string TraceCollectAll = "CollectAll {0}";
+        internal const string TraceCollectManager = "CollectManager {0}";
+        internal const string TraceCollectStorage = "CollectStorage {0}";
+        internal const string TraceConfigureStorage = "ConfigureStorage {0}";
+        internal const string TraceConnectedDiskVolumeWithLun = "Disk volume {0} connected to {1} with LUN {2}.";
+        internal const string TraceConnectedHBA = "HBA {1} connected to {0}.";
+        internal const string TraceDeletePending = "{0} marked for deletion: {1}";
+        internal const string TraceDeletePendingDiskVolume = "Disk volume {0} is marked for deletion.";
+        internal const string TraceDeletePendingHba = "HBA {0} is marked for deletion.";
+        internal const string TraceDeletedDevicePort = "Device port {0} of {1} ({2}) deleted.";
+        internal const string TraceDeletedDiskArray = "Disk array {0} ({1}) deleted.";
+        internal const string TraceDeletedDiskController = "Disk controller {0} of {1} ({2}) deleted.";
+        internal const string TraceDeletedDiskVolumeInDiskArray = "Disk volume {0} of {1} ({2}) deleted.";
+        internal const string TraceDeletedHBA = "HBA {0} deleted.";
+        internal const string TraceDisconnectedDiskVolume = "Disk volume {0} disconnected from {1}.";
+        internal const string TraceDiskVolumeModified = "Disk volume {0} modified (disk type {1}).";
+        internal const string TraceDiskVolumeUnbound = "Disk volume {0} (LUN {1}) unbound.";
+        internal const string TraceDuplicateConnectedDiskVolume = "Disk volume {0} is given twice for {1}.";
+        internal const string TraceDuplicateDisconnectedDiskVolume = "Disk volume {0} is given twice for {1}.";
+        internal const string TraceExecuteCmd = "{0} {1}";
+        internal const string TraceGetDiskVolume = "GetDiskVolume {0}";
+        internal const string TraceGetStoragePool = "GetStoragePool {0}";
+        internal const string TraceModifyDiskArray = "ModifyDiskArray {0}";
+        internal const string TraceModifyDiskVolume = "ModifyDiskVolume {0}";
+        internal const string TraceModifyManager = "ModifyManager {0}";
+        internal const string TraceNotConnectWithDiskArray = "Disk array {0} is not connected.";
+        internal const string TraceNotConnectWithDiskController = "Disk controller {0} is not connected.";
+        internal const string TraceNotDisconnectWithDiskArray = "Disk array {0} is not disconnected.";
+        internal const string TraceOperationCanceled = "The operation {0} was canceled.";
+        internal const string TraceRefreshAll = "RefreshAll {0}";
+        internal const string TraceRefreshHardware = "RefreshHardware {0}";
+        internal const string TraceRemoveDiskArray = "RemoveDiskArray {0}";
+        internal const string TraceRemoveManager = "RemoveManager {0}";
+        internal const string TraceRemoveStorage = "RemoveStorage {0}";
+        internal const string TraceUnbindDiskVolume = "UnbindDiskVolume {0}";
+        internal const string TraceUpdateLun = "LUN {0} of {1} set for disk volume {2}.";
+        internal const string WarningDuplicateLogicalDiskRelation = "Disk volume {0} is related to more than one logical disk.";
+        internal const string WarningRegistryOperation = "The failover mode setting could not be read; {0} is used. ({1})";
+        internal const string WarningUnabletoAccessControl = "Access control of the disk array cannot be used: {0}";
+    }
+}
