@@ -14,6 +14,7 @@ using ZenvoNor;
 using WebConsole.Perspective.Common;
 using ZenvoNor.DataAccess;
 using log4net;
+using Manager = ZenvoNor.Model.Manager;
 
 public partial class Virtual_Action_VirtualSummaryAction : SSCPage, System.Web.SessionState.IRequiresSessionState
 {

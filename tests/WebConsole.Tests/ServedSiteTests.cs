@@ -25,6 +25,7 @@ namespace WebConsole.Tests
         public readonly string CategoryName = "category-" + Guid.NewGuid().ToString("N");
         public readonly string GroupName = "group-" + Guid.NewGuid().ToString("N");
         public readonly Guid CategoryId;
+        public readonly string HyperVManagerName = "hyperv-" + Guid.NewGuid().ToString("N");
         private readonly ServiceHost server;
 
         static ServedSiteFixture()
@@ -79,6 +80,7 @@ namespace WebConsole.Tests
             var category = new ServerGroup { Name = CategoryName, Type = ServerGroupType.Category, Description = "made by the test" };
             data.CreateGroup(category);
             CategoryId = category.Identifier;
+            data.CreateManager(new Manager { Type = ManagerType.HyperVManager, HostName = HyperVManagerName }, Guid.NewGuid());
             data.CreateGroup(new ServerGroup { Name = GroupName, Type = ServerGroupType.General, ParentGroupId = CategoryId, Description = "a group of the category" });
         }
 
@@ -120,6 +122,16 @@ namespace WebConsole.Tests
 
             Assert.Contains(site.GroupName, answer);
             Assert.Contains("a group of the category", answer);
+        }
+
+        [Fact]
+        public void VirtualSummary_ListsTheVirtualManagers_EachWithTheImageOfItsKind()
+        {
+            string answer = Read("Virtual/Action/VirtualSummaryAction.aspx?action=show", LogIn());
+
+            int at = answer.IndexOf(site.HyperVManagerName);
+            Assert.True(at > 0, answer);
+            Assert.Contains("Images/Img_HyperV.png", answer.Substring(at - 300 < 0 ? 0 : at - 300, 600));
         }
 
         [Fact]

@@ -6,6 +6,7 @@ using WebConsole.Business;
 using WebConsole.Web.Util;
 using ZenvoNor.Model;
 using ZenvoNor.DataAccess;
+using Manager = ZenvoNor.Model.Manager;
 
 namespace WebConsole.Web.Util
 {
