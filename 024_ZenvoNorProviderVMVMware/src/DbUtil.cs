@@ -1,5 +1,6 @@
 using System;
 using ZenvoNor.ConfigurationManagement;
+using ZenvoNor.Provider.VM;
 
 namespace ZenvoNor.Provider.VM.VMware
 {
@@ -27,6 +28,15 @@ namespace ZenvoNor.Provider.VM.VMware
                     throw new CmdbOperationException(e);
                 }
             }
+        }
+
+        /// <summary>
+        /// Records whether the manager answers.
+        /// </summary>
+        public static void UpdateManagerConnection(Model.Manager manager, ConnectionStatus status)
+        {
+            manager.ConnectionStatus = status;
+            CmdbUtility.UpdateManager(manager, false);
         }
     }
 }

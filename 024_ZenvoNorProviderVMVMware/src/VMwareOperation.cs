@@ -105,13 +105,23 @@ namespace ZenvoNor.Provider.VM.VMware
         }
 
         /// <summary>
-        /// A manager the configuration DB holds as not connected is not operated on.
+        /// The manager must answer: the configuration DB records whether it does, and one that does
+        /// not is not operated on.
         /// </summary>
         protected void CheckManagerConnectionStatus()
         {
+            try
+            {
+                this.GetConnection(this.Manager);
+            }
+            catch (Exception ex)
+            {
+                DbUtil.UpdateManagerConnection(this.Manager, ConnectionStatus.Disconnected);
+                throw new ConnectionException(string.Format(Resource.ManagerNotConnected, this.ManagerString), ex);
+            }
             if (this.Manager.ConnectionStatus != ConnectionStatus.Connected)
             {
-                throw new ConnectionException(string.Format(Resource.ManagerNotConnected, this.ManagerString));
+                DbUtil.UpdateManagerConnection(this.Manager, ConnectionStatus.Connected);
             }
         }
 

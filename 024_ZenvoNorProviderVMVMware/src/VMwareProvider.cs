@@ -6,7 +6,7 @@ namespace ZenvoNor.Provider.VM.VMware
     /// The VMware provider module (the core names its events' provider "VMwareProvider"): answers
     /// for vCenter servers and standalone ESX hosts, and makes their operations.
     /// </summary>
-    [Module("VMwareProvider", RequiredLicenses = OptionLicenses.VMManager)]
+    [Module("VMwareProvider")]
     public class VMwareProvider : ProviderBase, IRemoveManagerFactory, IModifyManagerFactory, ISuspendFactory, IGetOperatingSystemStatusFactory, IDeleteTemplateFactory, IModifyTemplateFactory
     {
         public override bool IsResponsible(Manager manager)

@@ -33,7 +33,6 @@ namespace ZenvoNor.Provider.VM.Tests
                 Url = new Uri("https://" + Name + "/sdk"),
                 UserId = "administrator",
                 Password = ZenvoNor.Encoding.Encode("secret"),
-                ConnectionStatus = ConnectionStatus.Connected,
             });
             var datacenter = new DatacenterStructure(new PhysicalGroup { Name = "DC1" });
             var host = new VMServerMachineStructure(new Machine { Name = "esx-" + Name, Type = MachineType.VmServer, Uuid = Guid.NewGuid() });
@@ -48,7 +47,6 @@ namespace ZenvoNor.Provider.VM.Tests
             manager.DatacenterCollection.Add(datacenter);
             CmdbUtility.CreateVMManager(manager, (level, format, args) => { });
             Manager = manager.Model;
-            Manager.ConnectionStatus = ConnectionStatus.Connected;
         }
 
         /// <summary>

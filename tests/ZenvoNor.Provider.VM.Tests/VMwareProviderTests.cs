@@ -43,6 +43,7 @@ namespace ZenvoNor.Provider.VM.Tests
             Machine recorded = Read(vc.Machine("vm-1").Identifier);
             Assert.Equal(PowerStatus.Suspended, recorded.PowerStatus);
             Assert.Equal(OperatingSystemStatus.Off, recorded.OperatingSystemStatus);
+            Assert.Equal(ConnectionStatus.Connected, ReadManager(vc.Manager.Identifier).ConnectionStatus);
         }
 
         [Fact]
@@ -91,18 +92,18 @@ namespace ZenvoNor.Provider.VM.Tests
             vc.Host.Objects["host-1"].Properties["runtime.connectionState"] = HostSystemConnectionState.disconnected;
             Assert.IsType<InvalidVMServerException>(Run(provider.Suspend(vc.Manager, vc.Machine("vm-1"))).Exception);
 
-            vc.Manager.ConnectionStatus = ConnectionStatus.Unknown;
-            Assert.IsType<ConnectionException>(Run(provider.Suspend(vc.Manager, vc.Machine("vm-1"))).Exception);
             Assert.Equal(VirtualMachinePowerState.poweredOn, vc.VM("vm-1").Properties["runtime.powerState"]);
         }
 
         [Fact]
-        public void AWrongPasswordIsRefused()
+        public void AManagerThatDoesNotAnswerIsRecordedAndNotOperatedOn()
         {
             var vc = new VCenter("vm-1");
             vc.Host.Password = "changed";
 
             Assert.IsType<ConnectionException>(Run(new VMwareProvider().Suspend(vc.Manager, vc.Machine("vm-1"))).Exception);
+            Assert.Equal(ConnectionStatus.Disconnected, ReadManager(vc.Manager.Identifier).ConnectionStatus);
+            Assert.Equal(VirtualMachinePowerState.poweredOn, vc.VM("vm-1").Properties["runtime.powerState"]);
         }
 
         private static Manager ReadManager(Guid managerId)

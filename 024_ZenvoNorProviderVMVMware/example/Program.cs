@@ -1,0 +1,79 @@
+using System;
+using System.Linq;
+using VimApi;
+using ZenvoNor;
+using ZenvoNor.ConfigurationManagement;
+using ZenvoNor.Model;
+using ZenvoNor.Provider;
+using ZenvoNor.Provider.VM;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
+
+namespace VMwareExample
+{
+    /// <summary>
+    /// The management server's part for the VMware provider (024), and no more: it loads the module
+    /// found by its ModuleAttribute, reads the vCenter manager named on the command line and its VMs
+    /// from the configuration DB (set up as for 002), stands the vCenter up in the VimApi stand-in
+    /// from those records (each VM powered on, its guest running), and has the provider read a VM's
+    /// OS status, suspend it and read the status again.
+    /// </summary>
+    internal static class Program
+    {
+        private static int Main(string[] args)
+        {
+            Type type = typeof(ZenvoNor.Provider.VM.VMware.VMwareProvider).Assembly.GetTypes()
+                .First(t => Attribute.IsDefined(t, typeof(ModuleAttribute)) && typeof(ProviderBase).IsAssignableFrom(t));
+            var provider = (ProviderBase)Activator.CreateInstance(type);
+            Console.WriteLine("module {0} {1}: loaded {2}", provider.Name, provider.Version, provider.Load());
+            if (args.Length < 2)
+            {
+                Console.WriteLine("usage: VMwareExample.exe <vcenter-host-name> <vm-name>");
+                return 1;
+            }
+
+            Manager manager;
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                manager = transaction.GetDao<Dao.Manager>().Enumerate().FirstOrDefault(m => m.HostName == args[0] && provider.IsResponsible(m));
+            }
+            if (manager == null)
+            {
+                Console.WriteLine("no vCenter manager {0}", args[0]);
+                return 1;
+            }
+            VMManagerStructure structure = CmdbUtility.ReadStructure(manager);
+            var vms = structure.DatacenterCollection.SelectMany(d => d.VMServerMachineCollection)
+                .Where(h => h.VMServerManager != null).SelectMany(h => h.VMServerManager.VMCollection).Select(vm => vm.Model).ToList();
+
+            var vcenter = new VimHost { UserName = manager.UserId, Password = string.IsNullOrEmpty(manager.Password) ? "" : ZenvoNor.Encoding.Decode(manager.Password) };
+            vcenter.Add("Folder", VimHost.RootFolder, "childEntity", new[] { new ManagedObjectReference { type = "Datacenter", Value = "datacenter-1" } });
+            vcenter.Add("Datacenter", "datacenter-1", "vmFolder", new ManagedObjectReference { type = "Folder", Value = "group-v1" });
+            vcenter.Add("Folder", "group-v1", "childEntity", vms.Select(vm => new ManagedObjectReference { type = "VirtualMachine", Value = vm.Identifier.ToString() }).ToArray());
+            foreach (Machine vm in vms)
+            {
+                vcenter.Add("VirtualMachine", vm.Identifier.ToString(), "name", vm.Name, "config.uuid", vm.Uuid.ToString(),
+                    "runtime.powerState", VirtualMachinePowerState.poweredOn, "guest.guestState", "running", "guest.toolsStatus", VirtualMachineToolsStatus.toolsOk);
+            }
+            VimInventory.Hosts[(manager.Url ?? new Uri("https://" + manager.HostName + "/sdk")).Host] = vcenter;
+
+            Machine machine = vms.FirstOrDefault(vm => vm.Name == args[1]);
+            if (machine == null)
+            {
+                Console.WriteLine("no VM {0} on {1}", args[1], args[0]);
+                return 1;
+            }
+            var status = ((IGetOperatingSystemStatusFactory)provider).GetOperatingSystemStatus(manager, machine);
+            status.Invoke();
+            Console.WriteLine("{0}: OS {1}", machine.Name, status.Exception == null ? status.OperatingSystemStatus.ToString() : "failed: " + status.Exception.Message);
+
+            ISuspend suspend = ((ISuspendFactory)provider).Suspend(manager, machine);
+            suspend.Invoke();
+            Console.WriteLine("{0}: suspend {1}", machine.Name, suspend.Exception == null ? "done" : "failed: " + suspend.Exception.Message);
+
+            status = ((IGetOperatingSystemStatusFactory)provider).GetOperatingSystemStatus(manager, machine);
+            status.Invoke();
+            Console.WriteLine("{0}: OS {1}", machine.Name, status.Exception == null ? status.OperatingSystemStatus.ToString() : "failed: " + status.Exception.Message);
+            return suspend.Exception == null ? 0 : 1;
+        }
+    }
+}
