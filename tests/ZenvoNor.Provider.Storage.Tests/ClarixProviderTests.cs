@@ -1,0 +1,114 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Microsoft.Win32;
+using Xunit;
+using ZenvoNor.ConfigurationManagement;
+using ZenvoNor.Model;
+using ZenvoNor.Provider.Clarix;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
+
+namespace ZenvoNor.Provider.Storage.Tests
+{
+    /// <summary>
+    /// The Clarix provider as the management server drives it, on the Navisphere CLI stand-in: the
+    /// array added under the Clarix manager, disk volumes bound on its RAID group.
+    /// </summary>
+    [Collection("pvminf")]
+    public class ClarixProviderTests
+    {
+        private readonly ClarixProvider provider = new ClarixProvider();
+        private readonly string uid;
+        private readonly Manager manager = new Manager { Type = ManagerType.Clarix };
+
+        public ClarixProviderTests()
+        {
+            uid = ClarixArray.Set();
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                var managers = transaction.GetDao<Dao.Manager>();
+                foreach (Manager old in managers.Enumerate().Where(m => m.Type == ManagerType.Clarix).ToList())
+                {
+                    foreach (DiskArray array in transaction.GetDao<Dao.DiskArray>().Enumerate(old).ToList())
+                    {
+                        transaction.GetDao<Dao.DiskArray>().Delete(array);
+                    }
+                    managers.Delete(old);
+                }
+                transaction.Commit();
+            }
+            // The Navisphere CLI is installed (its stand-in is on PATH).
+            Registry.LocalMachine.CreateSubKey(@"SOFTWARE\EMC\Navisphere CLI").Close();
+            Assert.True(provider.IsResponsible(manager));
+            Invoke(provider.AddManager(manager));
+        }
+
+        private static void Invoke(IOperation operation)
+        {
+            operation.Invoke();
+            Assert.Null(operation.Exception);
+        }
+
+        private DiskArray AddDiskArray()
+        {
+            Invoke(provider.AddDiskArray(manager, new DiskArray { IpAddress = System.Net.IPAddress.Parse(ClarixArray.IpAddress) }));
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                DiskArray diskArray = transaction.GetDao<Dao.DiskArray>().Enumerate(manager).Single();
+                transaction.GetDao<Dao.StoragePool>().Create(new StoragePool { DiskArrayId = diskArray.Identifier, PoolId = "0", Name = "RAID Group 0", Type = StoragePoolType.RaidGroup });
+                transaction.Commit();
+                return diskArray;
+            }
+        }
+
+        private static List<DiskVolume> Volumes(DiskArray diskArray)
+        {
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                return transaction.GetDao<Dao.DiskVolume>().Enumerate(diskArray).OrderBy(v => v.Number).ToList();
+            }
+        }
+
+        [Fact]
+        public void AddDiskArrayRegistersTheArrayByItsNameAndUidUnderTheManager()
+        {
+            DiskArray diskArray = AddDiskArray();
+
+            Assert.Equal("CX4", diskArray.Name);
+            Assert.Equal(uid, diskArray.SerialNumber);
+            Assert.Equal("Clarix", diskArray.Type);
+        }
+
+        [Fact]
+        public void BindDiskVolumeBindsTheNextFreeLunOnTheRaidGroupNamesItAndStoresIt()
+        {
+            DiskArray diskArray = AddDiskArray();
+            var profile = new StorageProfile { TargetGuid = diskArray.Identifier, Number = -1, Name = "data1", PoolId = "0", PoolType = StoragePoolType.RaidGroup, RaidType = "r5", Size = 4096 };
+
+            Invoke(provider.BindDiskVolume(manager, profile));
+
+            Assert.Contains("{\"number\": 1, \"name\": \"data1\", \"rg\": \"0\", \"mb\": 4096", ClarixArray.Inventory());
+            DiskVolume stored = Volumes(diskArray).Single(v => v.Number == 1);
+            Assert.Equal("data1", stored.Name);
+            Assert.Equal(4096, (long)stored.Size);
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                Assert.Equal(4096 + 2048, transaction.GetDao<Dao.StoragePool>().Enumerate(diskArray).Single().Usage);
+            }
+        }
+
+        [Fact]
+        public void BindDiskVolumeBeyondTheRaidGroupsRoomFailsAndStoresNothing()
+        {
+            DiskArray diskArray = AddDiskArray();
+            var profile = new StorageProfile { TargetGuid = diskArray.Identifier, Number = 5, Name = "big", PoolId = "0", PoolType = StoragePoolType.RaidGroup, RaidType = "r5", Size = 9000 };
+
+            IBindDiskVolume bind = provider.BindDiskVolume(manager, profile);
+            bind.Invoke();
+
+            Assert.IsAssignableFrom<OperationException>(bind.Exception);
+            Assert.DoesNotContain("\"number\": 5", ClarixArray.Inventory());
+            Assert.Empty(Volumes(diskArray).Where(v => v.Number == 5));
+        }
+    }
+}
