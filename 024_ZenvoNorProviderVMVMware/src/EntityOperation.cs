@@ -51,16 +51,43 @@ namespace ZenvoNor.Provider.VM.VMware
             throw new InvalidTemplateException(string.Format(Resource.TemplateNotFound, template.ManagedName));
         }
 
+        protected static bool IsVMwareVMServer(Machine machine)
+        {
+            return machine.Type == MachineType.VmServer;
+        }
+
+        protected static bool IsVMwareVirtualMachine(Machine machine)
+        {
+            return machine.Type == MachineType.VM;
+        }
+
+        /// <summary>
+        /// The host of the manager that has the machine's name; a host the manager does not hold is
+        /// an invalid VM server.
+        /// </summary>
+        protected HostSystem FindHostSystem(Connection con, Machine machine)
+        {
+            foreach (ObjectContent oc in con.RetrieveHostSystem(new string[] { HostSystem.PROP_Name }))
+            {
+                HostSystem host = con.CreateHostSystem(oc);
+                if (string.Equals(host.Name, machine.Name, StringComparison.OrdinalIgnoreCase))
+                {
+                    return host;
+                }
+            }
+            throw new InvalidVMServerException(string.Format(Resource.VMServerNotFound, machine.Name));
+        }
+
         /// <summary>
         /// The VM's host must be connected.
         /// </summary>
         protected void CheckAssociatedEsxState(VirtualMachine vm)
         {
-            HostSystem host = vm.Host;
-            if (host == null)
+            if (vm.Host == null)
             {
                 return;
             }
+            HostSystem host = vm.Conn.CreateHostSystem(vm.Host);
             host.Refresh(HostSystem.PROP_ConnectionState);
             if (host.ConnectionState != HostSystemConnectionState.connected)
             {

@@ -1,4 +1,3 @@
-using System;
 using VimApi;
 using ZenvoNor.Model;
 
@@ -27,18 +26,21 @@ namespace ZenvoNor.Provider.VM.VMware
         protected override void WorkerImpl()
         {
             Connection con = GetConnection(this.Manager);
-            if (this.machine.Type == MachineType.VmServer)
+            if (IsVMwareVMServer(this.machine))
             {
-                foreach (ObjectContent oc in con.RetrieveHostSystem(new string[] { HostSystem.PROP_Name, HostSystem.PROP_ConnectionState }))
+                HostSystem host;
+                try
                 {
-                    HostSystem host = con.CreateHostSystem(oc);
-                    if (string.Equals(host.Name, this.machine.Name, StringComparison.OrdinalIgnoreCase))
-                    {
-                        this.ConvertStatus(host);
-                        return;
-                    }
+                    host = this.FindHostSystem(con, this.machine);
                 }
-                this.SetUnknownStatus();
+                catch (InvalidVMServerException ex)
+                {
+                    VMwareOperation.Trace.Log(ex.Message);
+                    this.SetUnknownStatus();
+                    return;
+                }
+                host.Refresh(HostSystem.PROP_ConnectionState);
+                this.ConvertStatus(host);
                 return;
             }
 

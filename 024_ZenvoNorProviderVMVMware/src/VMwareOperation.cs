@@ -15,6 +15,8 @@ namespace ZenvoNor.Provider.VM.VMware
 
         internal static LoggerAdapter Trace { get { return VMwareLogger.Trace3; } }
 
+        internal static LoggerAdapter Verbose { get { return VMwareLogger.Trace5; } }
+
         protected VMwareOperation(Manager manager, int timeout)
             : base(manager, false)
         {

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using ZenvoNor.Model;
 
 namespace ZenvoNor.Provider.VM.VMware
@@ -7,7 +8,7 @@ namespace ZenvoNor.Provider.VM.VMware
     /// for vCenter servers and standalone ESX hosts, and makes their operations.
     /// </summary>
     [Module("VMwareProvider")]
-    public class VMwareProvider : ProviderBase, IRemoveManagerFactory, IModifyManagerFactory, ISuspendFactory, IGetOperatingSystemStatusFactory, IDeleteTemplateFactory, IModifyTemplateFactory
+    public class VMwareProvider : ProviderBase, IRemoveManagerFactory, IModifyManagerFactory, ISuspendFactory, IGetOperatingSystemStatusFactory, IDeleteTemplateFactory, IModifyTemplateFactory, IGetMachineStatusFactory
     {
         public override bool IsResponsible(Manager manager)
         {
@@ -42,6 +43,11 @@ namespace ZenvoNor.Provider.VM.VMware
         public IModifyTemplate ModifyTemplate(Manager manager, Scenario template)
         {
             return new ModifyTemplate(manager, template);
+        }
+
+        public IGetMachineStatus GetMachineStatus(Manager manager, MachineStatusScope scope, ICollection<Machine> machines)
+        {
+            return new GetMachineStatus(manager, scope, machines);
         }
     }
 }

@@ -94,6 +94,8 @@ namespace VimApi
 	{
 		public string name;
 		public string uuid;
+		public int numCpu;
+		public int memorySizeMB;
 	}
 
 	public class VirtualMachineQuickStats

@@ -12,6 +12,8 @@ namespace VimApi
 
 	public enum VirtualMachineToolsStatus { toolsNotInstalled, toolsNotRunning, toolsOld, toolsOk }
 
+	public enum ManagedEntityStatus { gray, green, yellow, red }
+
 	public enum TaskInfoState { queued, running, success, error }
 
 	public class MethodFault

@@ -22,7 +22,8 @@ namespace ZenvoNor.Provider.VM.Tests
                 VimInventory.Hosts[Name] = Host;
             Host.Add("Folder", VimHost.RootFolder, "childEntity", new[] { Ref("Datacenter", "datacenter-1") });
             Host.Add("Datacenter", "datacenter-1", "name", "DC1", "vmFolder", Ref("Folder", "group-v1"), "hostFolder", Ref("Folder", "group-h1"));
-            Host.Add("Folder", "group-h1", "childEntity", new ManagedObjectReference[0]);
+            Host.Add("Folder", "group-h1", "childEntity", new[] { Ref("ComputeResource", "domain-s1") });
+            Host.Add("ComputeResource", "domain-s1", "host", new[] { Ref("HostSystem", "host-1") });
             Host.Add("HostSystem", "host-1", "name", "esx-" + Name, "runtime.connectionState", HostSystemConnectionState.connected);
             Host.Add("Folder", "group-v1", "childEntity", vmNames.Select(n => Ref("VirtualMachine", n)).ToArray());
 

@@ -174,8 +174,6 @@ namespace ZenvoNor.Provider.VM.Tests
             Assert.Equal(OperatingSystemStatus.Unknown, OsStatus(vc, vm));
 
             var host = new Machine { Name = "esx-" + vc.Name, Type = MachineType.VmServer };
-            vc.Host.Objects["group-h1"].Properties["childEntity"] = new[] { VCenter.Ref("ComputeResource", "domain-s1") };
-            vc.Host.Add("ComputeResource", "domain-s1", "host", new[] { VCenter.Ref("HostSystem", "host-1") });
             Assert.Equal(OperatingSystemStatus.On, OsStatus(vc, host));
             vc.Host.Objects["host-1"].Properties["runtime.connectionState"] = HostSystemConnectionState.notResponding;
             Assert.Equal(OperatingSystemStatus.LOST, OsStatus(vc, host));
@@ -232,6 +230,54 @@ namespace ZenvoNor.Provider.VM.Tests
             vc.Host.Objects.Remove("tpl-1");
             Assert.IsType<InvalidTemplateException>(Run(provider.DeleteTemplate(vc.Manager, template)).Exception);
             Assert.NotNull(ReadTemplate(template.Identifier));
+        }
+
+        private static VCenter Measured()
+        {
+            var vc = new VCenter("vm-1", "vm-2");
+            var vm = vc.VM("vm-1").Properties;
+            vm["guest.guestState"] = "running";
+            vm["guest.toolsStatus"] = VirtualMachineToolsStatus.toolsOk;
+            vm["summary.config"] = new VirtualMachineConfigSummary { numCpu = 2, memorySizeMB = 4096 };
+            vm["summary.quickStats"] = new VirtualMachineQuickStats { overallCpuUsage = 1000, hostMemoryUsage = 1024 };
+            var host = vc.Host.Objects["host-1"].Properties;
+            host["summary.hardware"] = new HostHardwareSummary { cpuMhz = 2000, numCpuCores = 4, memorySize = 16L << 30 };
+            host["summary.quickStats"] = new HostListSummaryQuickStats { overallCpuUsage = 4000, overallMemoryUsage = 8192 };
+            return vc;
+        }
+
+        [Fact]
+        public void GetMachineStatusReadsTheStatusAndLoadOfVMsAndHosts()
+        {
+            VCenter vc = Measured();
+            Machine vm = vc.Machine("vm-1");
+            var host = new Machine { Identifier = Guid.NewGuid(), Name = "esx-" + vc.Name, Type = MachineType.VmServer };
+
+            var op = (IGetMachineStatus)Run(new VMwareProvider().GetMachineStatus(vc.Manager, MachineStatusScope.All, new[] { vm, host }));
+
+            Assert.Null(((OperationBase)op).Exception);
+            MachineStatus vmStatus = op.MachineStatus[vm.Identifier];
+            Assert.Equal(new object[] { PowerStatus.On, OperatingSystemStatus.On, 2, 25, 25 },
+                new object[] { vmStatus.PowerStatus, vmStatus.OperatingSystemStatus, vmStatus.CpuCount, vmStatus.CpuUsage, vmStatus.MemoryUsage });
+            MachineStatus hostStatus = op.MachineStatus[host.Identifier];
+            Assert.Equal(new object[] { PowerStatus.On, OperatingSystemStatus.On, 4, 50, 50 },
+                new object[] { hostStatus.PowerStatus, hostStatus.OperatingSystemStatus, hostStatus.CpuCount, hostStatus.CpuUsage, hostStatus.MemoryUsage });
+        }
+
+        [Fact]
+        public void GetMachineStatusReadsLoadOnlyInItsScopeAndLeavesOutWhatTheManagerDoesNotHold()
+        {
+            VCenter vc = Measured();
+            Machine vm = vc.Machine("vm-1");
+            Machine gone = vc.Machine("vm-2");
+            vc.Host.Objects.Remove("vm-2");
+
+            var op = (IGetMachineStatus)Run(new VMwareProvider().GetMachineStatus(vc.Manager, MachineStatusScope.Power, new[] { gone, vm }));
+
+            Assert.Null(((OperationBase)op).Exception);
+            Assert.False(op.MachineStatus.ContainsKey(gone.Identifier));
+            MachineStatus status = op.MachineStatus[vm.Identifier];
+            Assert.Equal(new object[] { PowerStatus.On, 0, -1 }, new object[] { status.PowerStatus, status.CpuCount, status.MemoryUsage });
         }
     }
 }

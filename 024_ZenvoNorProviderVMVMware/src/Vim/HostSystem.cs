@@ -1,4 +1,5 @@
 using VimApi;
+using ZenvoNor.Model;
 
 namespace ZenvoNor.Provider.VM.VMware
 {
@@ -22,6 +23,8 @@ namespace ZenvoNor.Provider.VM.VMware
 
         public const string PROP_Name = "name";
         public const string PROP_ConnectionState = "runtime.connectionState";
+        public const string PROP_HardwareSummary = "summary.hardware";
+        public const string PROP_QuickStats = "summary.quickStats";
 
         public string Name { get { return (string)this.GetProperty(PROP_Name); } }
 
@@ -32,6 +35,39 @@ namespace ZenvoNor.Provider.VM.VMware
                 object state = this.GetProperty(PROP_ConnectionState);
                 return state == null ? HostSystemConnectionState.disconnected : (HostSystemConnectionState)state;
             }
+        }
+
+        public HostHardwareSummary HardwareSummary { get { return this.GetProperty(PROP_HardwareSummary) as HostHardwareSummary; } }
+
+        internal void RefreshHardwareSummary()
+        {
+            this.Refresh(PROP_HardwareSummary);
+        }
+
+        /// <summary>
+        /// The host's power and OS status by its connection and, when its hardware and quick
+        /// statistics were read, its cores and their and its memory's usage in percent.
+        /// </summary>
+        internal MachineStatus GetMachineStatus()
+        {
+            MachineStatus status = new MachineStatus();
+            status.PowerStatus = this.ConnectionState == HostSystemConnectionState.connected ? PowerStatus.On : PowerStatus.Unknown;
+            status.OperatingSystemStatus = VMwareHostMachine.ConvertOSS(this.ConnectionState);
+            HostHardwareSummary hardware = this.HardwareSummary;
+            HostListSummaryQuickStats stats = this.GetProperty(PROP_QuickStats) as HostListSummaryQuickStats;
+            if (hardware != null && stats != null)
+            {
+                status.CpuCount = hardware.numCpuCores;
+                if (hardware.numCpuCores > 0 && hardware.cpuMhz > 0)
+                {
+                    status.CpuUsage = (int)(100L * stats.overallCpuUsage / ((long)hardware.cpuMhz * hardware.numCpuCores));
+                }
+                if (hardware.memorySize > 0)
+                {
+                    status.MemoryUsage = (int)(100L * stats.overallMemoryUsage * 1024 * 1024 / hardware.memorySize);
+                }
+            }
+            return status;
         }
     }
 }

@@ -27,6 +27,9 @@ namespace ZenvoNor.Provider.VM.VMware
         public const string PROP_RecentTask = "recentTask";
         public const string PROP_Template = "config.template";
         public const string PROP_ResourcePool = "resourcePool";
+        public const string PROP_HeartbeatStatus = "guestHeartbeatStatus";
+        public const string PROP_CPU = "summary.config";
+        public const string PROP_QuickStats = "summary.quickStats";
         public const string PROP_GuestState = "guest.guestState";
         public const string PROP_ToolsStatus = "guest.toolsStatus";
 
@@ -64,13 +67,12 @@ namespace ZenvoNor.Provider.VM.VMware
             }
         }
 
-        internal HostSystem Host
+        /// <summary>
+        /// The host the VM runs on.
+        /// </summary>
+        internal ManagedObjectReference Host
         {
-            get
-            {
-                ManagedObjectReference mor = this.GetProperty(PROP_Host) as ManagedObjectReference;
-                return mor == null ? null : this.Conn.CreateHostSystem(mor);
-            }
+            get { return this.GetProperty(PROP_Host) as ManagedObjectReference; }
         }
 
         internal Task[] RecentTasks
@@ -120,6 +122,33 @@ namespace ZenvoNor.Provider.VM.VMware
             ManagedObjectReference pool = this.GetProperty(PROP_ResourcePool) as ManagedObjectReference;
             ManagedObjectReference host = this.GetProperty(PROP_Host) as ManagedObjectReference;
             this.InvokeMethod(() => this.Conn.VimService.MarkAsVirtualMachine(this.Self, pool, host));
+        }
+
+        /// <summary>
+        /// The VM's power and OS status and, when its host's hardware is given and its quick
+        /// statistics were read, its CPUs and their and its memory's usage in percent.
+        /// </summary>
+        internal MachineStatus GetMachineStatus(HostSystem host)
+        {
+            MachineStatus status = new MachineStatus();
+            status.PowerStatus = VMwareVirtualMachine.ConvertPS(this.PowerState);
+            status.OperatingSystemStatus = VMwareVirtualMachine.ConvertOSS(this.PowerState, this.GuestState, this.ToolsStatus);
+            VirtualMachineConfigSummary config = this.GetProperty(PROP_CPU) as VirtualMachineConfigSummary;
+            VirtualMachineQuickStats stats = this.GetProperty(PROP_QuickStats) as VirtualMachineQuickStats;
+            HostHardwareSummary hardware = host == null ? null : host.HardwareSummary;
+            if (config != null && stats != null && hardware != null)
+            {
+                status.CpuCount = config.numCpu;
+                if (config.numCpu > 0 && hardware.cpuMhz > 0)
+                {
+                    status.CpuUsage = (int)(100L * stats.overallCpuUsage / ((long)hardware.cpuMhz * config.numCpu));
+                }
+                if (config.memorySizeMB > 0)
+                {
+                    status.MemoryUsage = (int)(100L * stats.hostMemoryUsage / config.memorySizeMB);
+                }
+            }
+            return status;
         }
     }
 }

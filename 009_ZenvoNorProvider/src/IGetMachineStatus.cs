@@ -1,0 +1,10 @@
+using System;
+using System.Collections.Generic;
+
+namespace ZenvoNor.Provider
+{
+    public interface IGetMachineStatus : IOperation
+    {
+        Dictionary<Guid, MachineStatus> MachineStatus { get; }
+    }
+}
