@@ -209,6 +209,14 @@ namespace WebConsole.Business
             }
         }
 
+        /// <summary>One machine's summary (EnumerateMachineSummary of that machine); null when the service has none.</summary>
+        public ZenvoNor.Model.MachineSummary GetMachineSummary(System.Guid machineIdentifier, ZenvoNor.MachineSummaryScope scope)
+        {
+            ZenvoNor.Model.MachineSummary summary;
+            EnumerateMachineSummary(new System.Guid[] { machineIdentifier }, scope).TryGetValue(machineIdentifier, out summary);
+            return summary;
+        }
+
         public ZenvoNor.Model.OsServiceSetting[] EnumerateOsServiceSettingByMachineId(System.Guid machineId)
         {
             try

@@ -43,5 +43,11 @@ namespace WebConsole.Web.Util
             : base(message)
         {
         }
+
+        /// <summary>The error of the cause; its message is the cause's when none is given.</summary>
+        public SSCWebException(string message, System.Exception innerException)
+            : base(string.IsNullOrEmpty(message) && innerException != null ? innerException.Message : message, innerException)
+        {
+        }
     }
 }

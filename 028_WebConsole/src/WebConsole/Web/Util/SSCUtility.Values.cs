@@ -159,6 +159,12 @@ namespace WebConsole.Web.Util
             return string.Join(" ", parts.ToArray());
         }
 
+        /// <summary>A machine's uptime, as GetBootTime writes running times.</summary>
+        public static string GetTimeSpan(TimeSpan time)
+        {
+            return GetBootTime(time);
+        }
+
         public static string GetBootTimeFromMinute(long minutes)
         {
             return GetBootTime(TimeSpan.FromMinutes(minutes));

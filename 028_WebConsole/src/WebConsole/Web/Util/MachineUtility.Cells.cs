@@ -1,0 +1,46 @@
+using Resources;
+using WebConsole.Serialize;
+using ZenvoNor;
+using ZenvoNor.Model;
+
+namespace WebConsole.Web.Util
+{
+    /// <summary>The machine cells the pages' tables share.</summary>
+    public static partial class MachineUtility
+    {
+        public static SSCTableCell CreateMachinePowerStatusCell(Machine machine)
+        {
+            return CreateMachinePowerStatusCell(machine.OperatingSystemStatus, machine.PowerStatus);
+        }
+
+        /// <summary>
+        /// The power status as text, with its image unless it is unknown; a machine that is on
+        /// with its operating system running says so in the title.
+        /// </summary>
+        public static SSCTableCell CreateMachinePowerStatusCell(OperatingSystemStatus osStatus, PowerStatus powerStatus)
+        {
+            string key = GetPowerStatusKey(powerStatus);
+            string text = Messages.ResourceManager.GetString("Text_PowerStatus_" + key);
+            SSCTableCell cell;
+            if (powerStatus == PowerStatus.Unknown || key == "Unknown")
+            {
+                cell = SSCTableCell.CreateTextCell(text);
+            }
+            else
+            {
+                string title = key == "On" && osStatus == OperatingSystemStatus.On ? text + " (" + Messages.Text_OSStatus_Running + ")" : text;
+                cell = SSCTableCell.CreateImageTextCell(text, GetImage("Img_PowerStatus_" + key), title, title);
+            }
+            cell.SetSortValue(text);
+            return cell;
+        }
+
+        /// <summary>The machine's name with its icon, linking to the url.</summary>
+        public static SSCTableCell CreateMachineNameImageLinkCell(Machine machine, string url)
+        {
+            SSCTableCell cell = SSCTableCell.CreateImageLinkCell(machine.Name, url, GetMachineIcon(machine), machine.Name);
+            cell.SetSortValue(machine.Name);
+            return cell;
+        }
+    }
+}
