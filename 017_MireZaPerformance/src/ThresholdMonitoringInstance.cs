@@ -7,8 +7,9 @@ namespace MireZa.Performance
 
 	/// <summary>
 	/// Monitors one threshold target on one node: at each gathering span it takes the node's
-	/// values of the target's indicator (by the method's statistic, as the graphs do) and hands
-	/// each new value to the state of every threshold, which notices on a change.
+	/// values of the target's indicator (by the method's statistic, as the graphs do, from the
+	/// window of its check count on) and hands each new value to the state of every threshold,
+	/// which notices on a change.
 	/// </summary>
 	public class ThresholdMonitoringInstance
 	{
@@ -41,7 +42,6 @@ namespace MireZa.Performance
 			_Data.ChangeSettingRealTime(TargetNodeLevel, TargetNodeID,
 				new TimeSpan(_Span.Ticks * Math.Max(Target.Method.CheckCount, 1)), _Span,
 				Target.Method.PerformanceInformation, Target.Method.StatMethod);
-			_LastTime = DateTime.UtcNow;
 			_Timer = new Timer(OnTimer, null, _Span, _Span);
 		}
 

@@ -48,8 +48,8 @@ namespace MireZa.Performance
 		private void Add(TIThresholdMonitoringInstance task)
 		{
 			ThresholdMonitoringInstance instance = new ThresholdMonitoringInstance(task.Target, task.NodeLevel, task.NodeID);
-			ThresholdMonitoringInstances.Add(instance);
 			instance.Start();
+			ThresholdMonitoringInstances.Add(instance);
 		}
 
 		private void Remove(TIThresholdMonitoringInstance task)

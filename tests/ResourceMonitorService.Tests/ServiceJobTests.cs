@@ -145,5 +145,45 @@ namespace ResourceMonitorService.Tests
             object[] row = Db.Rows("SELECT Data FROM RM_PerformanceData WHERE ServerID = @p0 AND CounterID = @p1", serverID, counterID).First();
             Assert.InRange(Convert.ToSingle(row[0]), 0.01f, 100f);
         }
+
+        [Fact]
+        public void AServerOverItsThresholdIsInError()
+        {
+            int groupID = AddGroupAndServer("thr", "hot", "rmlinux", "rmlinux");
+            RemoteServerServiceInterface remote = Db.Remote();
+            int serverID = (int)Db.Rows("SELECT ServerID FROM RM_Server WHERE ServerName = 'hot'").Single()[0];
+            ClientPerformanceSetting indicators = (ClientPerformanceSetting)remote.GetPerformanceSetting().GetSetting();
+            PerformanceInformation cpu = new PerformanceInformation("watched cpu", PerformanceInformationSettingType.Built_in);
+            cpu.Add(new BuiltinPerformanceInformation(1, (int)BuiltinPerformanceIndexID.CMDI_TYPE_CPU_TOTAL, ""));
+            indicators.Add(cpu);
+            remote.GetPerformanceSetting().SetSetting(indicators);
+            cpu = ((ClientPerformanceSetting)remote.GetPerformanceSetting().GetSetting()).Find("watched cpu");
+            ClientThresholdSetting thresholds = (ClientThresholdSetting)remote.GetThresholdSetting().GetSetting();
+            ThresholdMethod method = new ThresholdMethod { MethodName = "cpu high", PerformanceInformation = cpu, CheckCount = 1, OverCount = 1 };
+            method.Thresholds.Add(new Threshold { CheckDir = CheckDirection.Upper, ErrorLevel = ErrorLevel.Error, Value = 80f });
+            thresholds.AddMethod(method);
+            remote.GetThresholdSetting().SetSetting(thresholds);
+            thresholds = (ClientThresholdSetting)remote.GetThresholdSetting().GetSetting();
+            while (DateTime.UtcNow.Second > 45)
+            {
+                System.Threading.Thread.Sleep(1000);
+            }
+            Db.Rows("INSERT INTO RM_PerformanceData (GroupID, ServerID, CounterID, Datetime, Data) VALUES (@p0, @p1, @p2, @p3, 95)",
+                groupID, serverID, cpu.ID, new DateTime(DateTime.UtcNow.Ticks / TimeSpan.TicksPerMinute * TimeSpan.TicksPerMinute).AddSeconds(-30));
+            thresholds.AddTarget(new ThresholdTarget(thresholds.GetMethod("cpu high"), "hot", RmTargetNodeLevel.Server, TargetNodeType.Server, serverID));
+            remote.GetThresholdSetting().SetSetting(thresholds);
+            Func<ThresholdMonitoringInstance> instance = () => ServiceRegistry.ThresholdManager.ThresholdMonitoringInstances
+                .Cast<ThresholdMonitoringInstance>().FirstOrDefault(i => i.TargetNodeID == serverID);
+            DateTime until = DateTime.UtcNow.AddSeconds(30);
+            while (instance() == null && DateTime.UtcNow < until)
+            {
+                System.Threading.Thread.Sleep(200);
+            }
+
+            instance().Check();
+
+            ServerNode server = (ServerNode)((ServerGroupNode)((ClientResourceManager)remote.GetResources().GetSetting()).Root.Node("thr")).Node("hot");
+            Assert.Equal(RmThresholdStatus.Error, server.ThreStatus);
+        }
     }
 }
