@@ -19,6 +19,8 @@ using Resources;
 using WebConsole.Web;
 using WebConsole.Perspective.Resource;
 using WebConsole.Util;
+using Machine = ZenvoNor.Model.Machine;
+using ServerDefinition = ZenvoNor.Model.ServerDefinition;
 
 
 public partial class Resource_Machine_Action_MachineDetailAction : SSCPage, System.Web.SessionState.IRequiresSessionState

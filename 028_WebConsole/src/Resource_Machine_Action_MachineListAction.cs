@@ -8,6 +8,7 @@ using WebConsole.Business;
 using WebConsole.Serialize;
 using ZenvoNor.DataAccess;
 using ZenvoNor;
+using Machine = ZenvoNor.Model.Machine;
 /// <summary>
 /// Handles the machine list page: bulk actions on the selected machines, then rebuilds the list and
 /// sends it back. The "regularlyupdate" action returns early with only the refresh data.

@@ -12,6 +12,7 @@ using WebConsole.Business;
 using log4net;
 using ZenvoNor.Model;
 using ZenvoNor.DataAccess;
+using Machine = ZenvoNor.Model.Machine;
 
 public partial class Virtual_Action_VMDetailAction : global::SSCPage, IRequiresSessionState
 {

@@ -9,6 +9,7 @@ using ZenvoNor.Model;
 using ZenvoNor.DataAccess;
 using ZenvoNor.UniversalConnector;
 using log4net;
+using Machine = ZenvoNor.Model.Machine;
 
 
 

@@ -1,0 +1,32 @@
+using Resources;
+using WebConsole.Serialize;
+using ZenvoNor;
+using ZenvoNor.Model;
+
+namespace WebConsole.Web.Util
+{
+    /// <summary>Texts and cells of the network pages (VLANs and port groups).</summary>
+    public static partial class NetworkUtility
+    {
+        /// <summary>The port group kind's text (Text_NetworkType_ and its name), else its name.</summary>
+        public static string NetworkTypeToString(NetworkType type)
+        {
+            return Messages.ResourceManager.GetString("Text_NetworkType_" + type) ?? type.ToString();
+        }
+
+        /// <summary>The VLAN kind's text (Text_VlanType_ and its name), else its name.</summary>
+        public static string VlanTypeToString(VlanType type)
+        {
+            return Messages.ResourceManager.GetString("Text_VlanType_" + type) ?? type.ToString();
+        }
+
+        /// <summary>The VLAN's id, "primary/secondary" for a private VLAN with a secondary id; sorted by the id.</summary>
+        public static SSCTableCell CreateVlanIdCell(DeviceVlan vlan)
+        {
+            string text = vlan.Type == VlanType.Private && vlan.SecondaryId != 0 ? vlan.VlanId + "/" + vlan.SecondaryId : vlan.VlanId.ToString();
+            SSCTableCell cell = SSCTableCell.CreateTextCell(text);
+            cell.SetSortValue(vlan.VlanId);
+            return cell;
+        }
+    }
+}
