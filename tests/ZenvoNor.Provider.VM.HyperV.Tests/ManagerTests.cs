@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Management;
 using Xunit;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
@@ -97,6 +99,26 @@ namespace ZenvoNor.Provider.VM.HyperV.Tests
 
             cluster.UserId = null;
             Assert.IsType<OperationException>(Run(provider.ModifyManager(cluster, false)).Exception);
+        }
+
+        [Fact]
+        public void AModifiedClusterIsStoredWhileItsNameStandsForTheSameCluster()
+        {
+            string id = Guid.NewGuid().ToString();
+            Manager cluster = new Manager { Type = ManagerType.VMWebManager, HostName = "cluster-" + Guid.NewGuid().ToString("N"), UserId = "admin", Password = ZenvoNor.Encoding.Encode("pw") };
+            cluster.ExtendedParameters["ID"] = id;
+            Assert.Null(Run(provider.AddManager(cluster)).Exception);
+            WmiNamespace wmi = ManagementInventory.Add(@"\\" + cluster.HostName + @"\root\MSCluster", cluster.HostName + @"\admin", "pw");
+            ManagementObject group = wmi.Add("MSCluster_ResourceGroup", new Dictionary<string, object> { { "Name", "Cluster Group" }, { "IsCoreGroup", true }, { "Id", id } });
+
+            cluster.Description = "changed";
+            Assert.Null(Run(provider.ModifyManager(cluster, false)).Exception);
+            Assert.Equal("changed", Read(t => t.GetDao<Dao.Manager>().Read(cluster.Identifier)).Description);
+
+            group["Id"] = Guid.NewGuid().ToString();
+            cluster.Description = "another cluster";
+            Assert.IsType<OperationException>(Run(provider.ModifyManager(cluster, false)).Exception);
+            Assert.Equal("changed", Read(t => t.GetDao<Dao.Manager>().Read(cluster.Identifier)).Description);
         }
 
         [Fact]
