@@ -11,6 +11,15 @@ namespace ZenvoNor.Provider.VM.VMware
     {
         internal const string REGISTRY_PATH = @"SOFTWARE\CALTETIX\PVM\Provider\VMware";
 
+        /// <summary>
+        /// Whether a guest's IP settings are done only when every NIC has an address (setting
+        /// "CheckAllNicAssignedIp" 1), rather than when the guest reports one.
+        /// </summary>
+        public static bool EnableCheckAllNicAssignedIp
+        {
+            get { return TryGetDword("CheckAllNicAssignedIp", 0) == 1; }
+        }
+
         private static object Read(string name)
         {
             try

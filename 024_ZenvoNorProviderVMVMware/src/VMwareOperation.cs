@@ -43,6 +43,14 @@ namespace ZenvoNor.Provider.VM.VMware
         protected int ProgressLimit { get; set; }
 
         /// <summary>
+        /// Advances ProgressPercentage while a condition is waited for, up to ProgressLimit.
+        /// </summary>
+        internal void IncrementProgress(int step)
+        {
+            this.ProgressPercentage = System.Math.Min(this.ProgressPercentage + step, System.Math.Max(this.ProgressLimit, this.ProgressPercentage));
+        }
+
+        /// <summary>
         /// Gives back to the operation the time it spent waiting for a lock since baseTime.
         /// </summary>
         protected void ExtendTimeout(DateTime baseTime)

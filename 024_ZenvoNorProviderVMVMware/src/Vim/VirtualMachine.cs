@@ -30,6 +30,9 @@ namespace ZenvoNor.Provider.VM.VMware
         public const string PROP_HeartbeatStatus = "guestHeartbeatStatus";
         public const string PROP_CPU = "summary.config";
         public const string PROP_QuickStats = "summary.quickStats";
+        public const string PROP_Device = "config.hardware.device";
+        public const string PROP_NicInfo = "guest.net";
+        public const string PROP_IPAddress = "guest.ipAddress";
         public const string PROP_GuestState = "guest.guestState";
         public const string PROP_ToolsStatus = "guest.toolsStatus";
 
@@ -55,6 +58,15 @@ namespace ZenvoNor.Provider.VM.VMware
             {
                 GuestState state;
                 return System.Enum.TryParse((string)this.GetProperty(PROP_GuestState), out state) ? state : GuestState.unknown;
+            }
+        }
+
+        public ManagedEntityStatus HeartbeatStatus
+        {
+            get
+            {
+                object status = this.GetProperty(PROP_HeartbeatStatus);
+                return status == null ? ManagedEntityStatus.gray : (ManagedEntityStatus)status;
             }
         }
 
@@ -149,6 +161,57 @@ namespace ZenvoNor.Provider.VM.VMware
                 }
             }
             return status;
+        }
+
+        internal GuestState RefreshGuestState()
+        {
+            this.Refresh(PROP_GuestState);
+            return this.GuestState;
+        }
+
+        internal ManagedEntityStatus RefreshHeartbeatStatus()
+        {
+            this.Refresh(PROP_HeartbeatStatus);
+            return this.HeartbeatStatus;
+        }
+
+        internal VirtualMachineToolsStatus RefreshToolsStatus()
+        {
+            this.Refresh(PROP_ToolsStatus);
+            return this.ToolsStatus;
+        }
+
+        /// <summary>
+        /// The guest's primary address as VMware Tools report it now; null when none.
+        /// </summary>
+        internal string RefreshIPAddress()
+        {
+            return (string)this.Refresh(PROP_IPAddress);
+        }
+
+        /// <summary>
+        /// The guest's NICs as VMware Tools report them now; null when none.
+        /// </summary>
+        internal GuestNicInfo[] RefreshNicInfo()
+        {
+            return this.Refresh(PROP_NicInfo) as GuestNicInfo[];
+        }
+
+        /// <summary>
+        /// The VM's network cards.
+        /// </summary>
+        internal VirtualEthernetCard[] GetNicDeviceInfo()
+        {
+            VirtualDevice[] devices = this.Refresh(PROP_Device) as VirtualDevice[] ?? new VirtualDevice[0];
+            return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.OfType<VirtualEthernetCard>(devices));
+        }
+
+        /// <summary>
+        /// Whether every network card of the VM has its MAC address.
+        /// </summary>
+        internal bool IsFilledMacAddress()
+        {
+            return System.Array.TrueForAll(this.GetNicDeviceInfo(), card => !string.IsNullOrEmpty(card.macAddress));
         }
     }
 }

@@ -1,0 +1,24 @@
+// Stand-in for the vSphere Web Services SDK client (VimApi): the data objects of a virtual
+// machine's devices and guest NICs that the VMware provider (024) reads from the inventory's
+// VM properties ("config.hardware.device", "guest.net", "guest.ipAddress").
+namespace VimApi
+{
+	public class VirtualDevice
+	{
+		public int key;
+	}
+
+	public class VirtualEthernetCard : VirtualDevice
+	{
+		public string macAddress;
+	}
+
+	public class GuestNicInfo
+	{
+		public string network;
+		public string[] ipAddress;
+		public string macAddress;
+		public bool connected;
+		public int deviceConfigId;
+	}
+}
