@@ -80,6 +80,43 @@ namespace ZenvoNor.Provider.Storage.Tests
         }
 
         [Fact]
+        public void ModifyDiskArrayStoresTheNameTheArrayNowGives()
+        {
+            DiskArray diskArray = AddDiskArray();
+            System.IO.File.WriteAllText(ClarixArray.InventoryPath, ClarixArray.Inventory().Replace("\"name\": \"CX4\"", "\"name\": \"CX4-B\""));
+
+            Invoke(provider.ModifyDiskArray(diskArray, false));
+
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                Assert.Equal("CX4-B", transaction.GetDao<Dao.DiskArray>().Read(diskArray.Identifier).Name);
+                Assert.Equal(ConnectionStatus.CONNECT, transaction.GetDao<Dao.Manager>().Read(manager.Identifier).ConnectionStatus);
+            }
+        }
+
+        [Fact]
+        public void CollectStorageRecordsTheStorageGroupItsHbaAndLunAndTheSpPort()
+        {
+            DiskArray diskArray = AddDiskArray();
+
+            ICollectStorage collect = provider.CollectStorage();
+            collect.Invoke();
+
+            Assert.Null(collect.Exception);
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                DiskController controller = transaction.GetDao<Dao.DiskController>().Enumerate(diskArray).Single();
+                Assert.Equal("sg1(CX4/SP A/0)", controller.Name);
+                Assert.Equal(ClarixArray.Hba, transaction.GetDao<Dao.Parts>().Enumerate(controller, PartsType.Hba).Single().Address, StringComparer.OrdinalIgnoreCase);
+                DiskVolume boot = transaction.GetDao<Dao.DiskVolume>().Enumerate(diskArray).Single();
+                Assert.Equal("boot", boot.Name);
+                Assert.Equal(0, transaction.GetDao<Dao.DiskVolumeRelation>().Read(boot.Identifier, controller.Identifier).Lun);
+                Assert.Equal("5006-0160-3B20-1234", transaction.GetDao<Dao.DevicePort>().Enumerate(diskArray).Single().PermanentAddress);
+                Assert.Equal(2048, transaction.GetDao<Dao.StoragePool>().Enumerate(diskArray).Single().Usage);
+            }
+        }
+
+        [Fact]
         public void BindDiskVolumeBindsTheNextFreeLunOnTheRaidGroupNamesItAndStoresIt()
         {
             DiskArray diskArray = AddDiskArray();

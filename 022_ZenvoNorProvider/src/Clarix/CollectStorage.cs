@@ -56,7 +56,7 @@ namespace ZenvoNor.Provider.Clarix
                 using (ConfigurationManagement.Transaction t = ConfigurationManagement.Cmdb.Default.GetTransaction())
                 {
                     Dao.Manager managerDao = t.GetDao<Dao.Manager>();
-                    managers = new List<Manager>(managerDao.Enumerate(ManagerType.ClarixMgr));
+                    managers = new List<Manager>(managerDao.Enumerate(ManagerType.Clarix));
                 }
 
                 // With no array manager registered there is nothing to collect, so the end trace
@@ -261,7 +261,7 @@ namespace ZenvoNor.Provider.Clarix
                 int ret = StorageUtility.GetNumberFromRegistry("hbacheckincollect", 1);
                 if (ret != 0)
                 {
-                    string message = StorageUtility.CreateWarningSettingMessage(ManagerType.ClarixMgr);
+                    string message = StorageUtility.CreateWarningSettingMessage(ManagerType.Clarix);
                     if (!String.IsNullOrEmpty(message))
                     {
                         NotifyMessage(EventHistoryLevel.WARNING, Resources.WarningUnabletoAccessControl, message);

@@ -94,9 +94,9 @@ namespace ZenvoNor.Provider.Clarix
                     var managerMapper = transaction.GetDao<ConfigurationManagement.Dao.Manager>();
                     foreach (var manager in managerMapper.Enumerate())
                     {
-                        // The first stored manager of disk array type is used; if there is none,
+                        // The first stored Clarix manager is used; if there is none,
                         // CheckManager stays null and is passed as null to ManagerStateUpdate.
-                        if ( manager.Type == ManagerType.DISKARRAY)
+                        if ( manager.Type == ManagerType.Clarix)
                         {
                             CheckManager = manager;
                             break;

@@ -49,7 +49,7 @@ namespace ZenvoNor.Provider.Clarix
 
                     // One CollectStorage run is started for each manager marked as a refresh
                     // target, but each run collects all Clarix managers, not just that one.
-                    foreach (Manager manager in managerDao.Enumerate(ManagerType.ClarixMgr))
+                    foreach (Manager manager in managerDao.Enumerate(ManagerType.Clarix))
                     {
                         if (manager.RefreshAllTarget)
                         {

@@ -94,7 +94,7 @@ namespace ZenvoNor.Provider.Clarix
                             // updated; manager stays null if none exists.
                             foreach (Manager mgr in managerDao.Enumerate())
                             {
-                                if (mgr.Type == ManagerType.ClarixMgr)
+                                if (mgr.Type == ManagerType.Clarix)
                                 {
                                     manager = mgr;
                                     break;
