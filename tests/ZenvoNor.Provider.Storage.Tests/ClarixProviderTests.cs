@@ -117,6 +117,33 @@ namespace ZenvoNor.Provider.Storage.Tests
         }
 
         [Fact]
+        public void AddStorageAddsTheVolumeToTheStorageGroupOfTheMachinesHbaWithTheNextFreeHlu()
+        {
+            System.IO.File.WriteAllText(ClarixArray.InventoryPath, ClarixArray.Inventory().Replace("\"luns\": [{", "\"luns\": [{\"number\": 7, \"name\": \"data\", \"rg\": \"0\", \"mb\": 1024, \"uid\": \"60:06:01:60:BB:20:12:34:50:06:01:60:BB:20:00:07\"}, {"));
+            DiskArray diskArray = AddDiskArray();
+            Invoke(provider.CollectStorage());
+            Machine machine = new Machine { Name = "host1" };
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                transaction.GetDao<Dao.Machine>().Create(machine);
+                transaction.GetDao<Dao.ServerDefinition>().Create(new ServerDefinition { HostName = "host1", MachineId = machine.Identifier });
+                transaction.Commit();
+            }
+            var profile = new MachineProfile { ComputerSystemProfile = new ComputerSystemProfile(), StorageProfiles = new[] { new StorageProfile { Address = ClarixArray.Hba, Name = "data", Number = 7, IndexId = -1, TargetGuid = diskArray.Identifier } } };
+            profile.ComputerSystemProfile.ExtendedParameters["TargetID"] = machine.Identifier.ToString();
+
+            Invoke(provider.AddStorage(manager, profile));
+
+            Assert.Contains("{\"name\": \"sg1\", \"luns\": [[0, 0], [1, 7]]}", ClarixArray.Inventory());
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                DiskController controller = transaction.GetDao<Dao.DiskController>().Enumerate(diskArray).Single();
+                DiskVolume data = transaction.GetDao<Dao.DiskVolume>().Enumerate(diskArray).Single(v => v.Number == 7);
+                Assert.Equal(1, transaction.GetDao<Dao.DiskVolumeRelation>().Read(data.Identifier, controller.Identifier).Lun);
+            }
+        }
+
+        [Fact]
         public void BindDiskVolumeBindsTheNextFreeLunOnTheRaidGroupNamesItAndStoresIt()
         {
             DiskArray diskArray = AddDiskArray();
