@@ -17,6 +17,8 @@ using ZenvoNor.Tools.Util;
 
 namespace ZenvoNor.Tools.ConfigExportImport
 {
+    using Encoding = System.Text.Encoding;
+
     #region - Class -
 
     /// <summary>

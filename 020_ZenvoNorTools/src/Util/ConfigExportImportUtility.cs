@@ -20,6 +20,8 @@ using ZenvoNor.Tools.ConfigExportImport;
 
 namespace ZenvoNor.Tools.Util
 {
+    using Encoding = System.Text.Encoding;
+
     /// <summary>
     /// ConfigExportImportの補助
     /// </summary>
