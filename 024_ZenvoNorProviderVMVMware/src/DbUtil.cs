@@ -1,11 +1,10 @@
 using System;
 using ZenvoNor.ConfigurationManagement;
-using ZenvoNor.Provider.VM;
 
 namespace ZenvoNor.Provider.VM.VMware
 {
     /// <summary>
-    /// The configuration DB reads the VMware operations make.
+    /// The configuration DB reads and writes the VMware operations make.
     /// </summary>
     internal static class DbUtil
     {
@@ -37,6 +36,34 @@ namespace ZenvoNor.Provider.VM.VMware
         {
             manager.ConnectionStatus = status;
             CmdbUtility.UpdateManager(manager, false);
+        }
+
+        /// <summary>
+        /// Relates the template to the VM server manager it now stands on, and to no other manager.
+        /// </summary>
+        public static void ExchangeScenarioRelatedManager(Model.Scenario scenario, Model.Manager vmServerManager)
+        {
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                try
+                {
+                    var scenarios = transaction.GetDao<ConfigurationManagement.Dao.Scenario>();
+                    foreach (Model.Manager manager in new System.Collections.Generic.List<Model.Manager>(transaction.GetDao<ConfigurationManagement.Dao.Manager>().Enumerate()))
+                    {
+                        if (manager.Identifier != vmServerManager.Identifier
+                            && System.Linq.Enumerable.Any(scenarios.Enumerate(manager), s => s.Identifier == scenario.Identifier))
+                        {
+                            scenarios.Disconnect(manager, new[] { scenario });
+                        }
+                    }
+                    scenarios.Connect(vmServerManager, new[] { scenario });
+                    transaction.Commit();
+                }
+                catch (Exception e)
+                {
+                    throw new CmdbOperationException(e);
+                }
+            }
         }
     }
 }

@@ -79,6 +79,23 @@ namespace ZenvoNor.Provider.VM.VMware
         }
 
         /// <summary>
+        /// The host of a VM server manager: the host named by the manager's host name or address.
+        /// </summary>
+        protected HostSystem FindHostSystem(Connection con, Manager vmServerManager)
+        {
+            string address = vmServerManager.IpAddress == null ? null : vmServerManager.IpAddress.ToString();
+            foreach (ObjectContent oc in con.RetrieveHostSystem(new string[] { HostSystem.PROP_Name }))
+            {
+                HostSystem host = con.CreateHostSystem(oc);
+                if (string.Equals(host.Name, vmServerManager.HostName, StringComparison.OrdinalIgnoreCase) || host.Name == address)
+                {
+                    return host;
+                }
+            }
+            throw new InvalidVMServerException(string.Format(Resource.VMServerNotFound, vmServerManager.HostName ?? address));
+        }
+
+        /// <summary>
         /// The VM's host must be connected.
         /// </summary>
         protected void CheckAssociatedEsxState(VirtualMachine vm)

@@ -8,7 +8,7 @@ namespace ZenvoNor.Provider.VM.VMware
     /// for vCenter servers and standalone ESX hosts, and makes their operations.
     /// </summary>
     [Module("VMwareProvider")]
-    public class VMwareProvider : ProviderBase, IRemoveManagerFactory, IModifyManagerFactory, ISuspendFactory, IGetOperatingSystemStatusFactory, IDeleteTemplateFactory, IModifyTemplateFactory, IGetMachineStatusFactory
+    public class VMwareProvider : ProviderBase, IRemoveManagerFactory, IModifyManagerFactory, ISuspendFactory, IGetOperatingSystemStatusFactory, IDeleteTemplateFactory, IModifyTemplateFactory, IMoveTemplateFactory, IGetMachineStatusFactory
     {
         public override bool IsResponsible(Manager manager)
         {
@@ -48,6 +48,11 @@ namespace ZenvoNor.Provider.VM.VMware
         public IGetMachineStatus GetMachineStatus(Manager manager, MachineStatusScope scope, ICollection<Machine> machines)
         {
             return new GetMachineStatus(manager, scope, machines);
+        }
+
+        public IMoveTemplate MoveTemplate(Manager manager, Scenario template, Manager vmServerManager, Machine vmServerMachine, DiskPartition datastore)
+        {
+            return new MoveTemplate(manager, template, vmServerManager, vmServerMachine, datastore);
         }
     }
 }

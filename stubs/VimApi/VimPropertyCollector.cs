@@ -124,6 +124,12 @@ namespace VimApi
 
 		public const string RootFolder = "group-d1";
 
+		/// <summary>
+		/// The configuration files on the host's datastores, by path ("[ds1] vm/vm.vmx"): the
+		/// properties of the VM each stands for, kept while the VM is not registered.
+		/// </summary>
+		public Dictionary<string, Dictionary<string, object>> Files = new Dictionary<string, Dictionary<string, object>>();
+
 		public VimObject Add(string type, string value, params object[] properties)
 		{
 			VimObject obj = new VimObject { Type = type, Value = value };

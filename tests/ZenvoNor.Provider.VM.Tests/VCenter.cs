@@ -22,9 +22,11 @@ namespace ZenvoNor.Provider.VM.Tests
                 VimInventory.Hosts[Name] = Host;
             Host.Add("Folder", VimHost.RootFolder, "childEntity", new[] { Ref("Datacenter", "datacenter-1") });
             Host.Add("Datacenter", "datacenter-1", "name", "DC1", "vmFolder", Ref("Folder", "group-v1"), "hostFolder", Ref("Folder", "group-h1"));
-            Host.Add("Folder", "group-h1", "childEntity", new[] { Ref("ComputeResource", "domain-s1") });
-            Host.Add("ComputeResource", "domain-s1", "host", new[] { Ref("HostSystem", "host-1") });
-            Host.Add("HostSystem", "host-1", "name", "esx-" + Name, "runtime.connectionState", HostSystemConnectionState.connected);
+            Host.Add("Folder", "group-h1", "childEntity", new[] { Ref("ComputeResource", "domain-s1"), Ref("ComputeResource", "domain-s2") }, "parent", Ref("Datacenter", "datacenter-1"));
+            Host.Add("ComputeResource", "domain-s1", "host", new[] { Ref("HostSystem", "host-1") }, "parent", Ref("Folder", "group-h1"));
+            Host.Add("HostSystem", "host-1", "name", "esx-" + Name, "runtime.connectionState", HostSystemConnectionState.connected, "parent", Ref("ComputeResource", "domain-s1"));
+            Host.Add("ComputeResource", "domain-s2", "host", new[] { Ref("HostSystem", "host-2") }, "parent", Ref("Folder", "group-h1"));
+            Host.Add("HostSystem", "host-2", "name", "esx2-" + Name, "runtime.connectionState", HostSystemConnectionState.connected, "parent", Ref("ComputeResource", "domain-s2"));
             Host.Add("Folder", "group-v1", "childEntity", vmNames.Select(n => Ref("VirtualMachine", n)).ToArray());
 
             var manager = new VMManagerStructure(new Manager
@@ -45,6 +47,9 @@ namespace ZenvoNor.Provider.VM.Tests
                 host.VMServerManager.VMCollection.Add(new VMStructure(new Machine { Name = vm, Type = MachineType.VM, Uuid = uuid, PowerStatus = PowerStatus.On }));
             }
             datacenter.VMServerMachineCollection.Add(host);
+            var host2 = new VMServerMachineStructure(new Machine { Name = "esx2-" + Name, Type = MachineType.VmServer, Uuid = Guid.NewGuid() });
+            host2.VMServerManager = new VMServerManagerStructure(new Manager { Type = ManagerType.Esx, HostName = "esx2-" + Name });
+            datacenter.VMServerMachineCollection.Add(host2);
             manager.DatacenterCollection.Add(datacenter);
             CmdbUtility.CreateVMManager(manager, (level, format, args) => { });
             Manager = manager.Model;
@@ -56,7 +61,7 @@ namespace ZenvoNor.Provider.VM.Tests
         public Scenario Template(string name)
         {
             Guid uuid = Guid.NewGuid();
-            Host.Add("VirtualMachine", name, "name", name, "config.uuid", uuid.ToString(), "config.template", true, "runtime.powerState", VirtualMachinePowerState.poweredOff, "runtime.host", Ref("HostSystem", "host-1"), "resourcePool", Ref("ResourcePool", "resgroup-1"));
+            Host.Add("VirtualMachine", name, "name", name, "config.uuid", uuid.ToString(), "config.template", true, "config.files.vmPathName", "[ds1] " + name + "/" + name + ".vmx", "runtime.powerState", VirtualMachinePowerState.poweredOff, "runtime.host", Ref("HostSystem", "host-1"), "resourcePool", Ref("ResourcePool", "resgroup-1"));
             var folder = Host.Objects["group-v1"];
             folder.Properties["childEntity"] = ((ManagedObjectReference[])folder.Properties["childEntity"]).Concat(new[] { Ref("VirtualMachine", name) }).ToArray();
             var template = new Scenario { Name = name, ManagedName = name, Uuid = uuid, Type = ScenarioType.Template };
@@ -77,8 +82,15 @@ namespace ZenvoNor.Provider.VM.Tests
         /// <summary>The VM's machine as the configuration DB holds it.</summary>
         public Machine Machine(string name)
         {
-            return CmdbUtility.ReadStructure(Manager).DatacenterCollection.Single().VMServerMachineCollection.Single()
-                .VMServerManager.VMCollection.Single(vm => vm.Model.Name == name).Model;
+            return CmdbUtility.ReadStructure(Manager).DatacenterCollection.Single().VMServerMachineCollection
+                .SelectMany(host => host.VMServerManager.VMCollection).Single(vm => vm.Model.Name == name).Model;
+        }
+
+        /// <summary>The manager of a VM server of the vCenter as the configuration DB holds it.</summary>
+        public Manager VMServerManager(string hostName)
+        {
+            return CmdbUtility.ReadStructure(Manager).DatacenterCollection.Single().VMServerMachineCollection
+                .Single(host => host.Model.Name == hostName).VMServerManager.Model;
         }
     }
 }

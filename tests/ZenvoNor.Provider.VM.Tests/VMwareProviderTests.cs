@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Xunit;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
@@ -278,6 +279,32 @@ namespace ZenvoNor.Provider.VM.Tests
             Assert.False(op.MachineStatus.ContainsKey(gone.Identifier));
             MachineStatus status = op.MachineStatus[vm.Identifier];
             Assert.Equal(new object[] { PowerStatus.On, 0, -1 }, new object[] { status.PowerStatus, status.CpuCount, status.MemoryUsage });
+        }
+
+        [Fact]
+        public void MoveTemplateRegistersItOnTheOtherHostAndRelatesItToThatHost()
+        {
+            var vc = new VCenter("vm-1");
+            Scenario template = vc.Template("tpl-1");
+            Manager esx2 = vc.VMServerManager("esx2-" + vc.Name);
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                Assert.Contains(transaction.GetDao<ConfigurationManagement.Dao.Scenario>().Enumerate(vc.Manager), s => s.Identifier == template.Identifier);
+            }
+
+            OperationBase op = Run(new VMwareProvider().MoveTemplate(vc.Manager, template, esx2, null, null));
+
+            Assert.Null(op.Exception);
+            VimObject moved = vc.Host.Objects.Values.Single(o => o.Type == "VirtualMachine" && (string)o.Properties["name"] == "tpl-1");
+            Assert.Equal("host-2", ((ManagedObjectReference)moved.Properties["runtime.host"]).Value);
+            Assert.Equal(true, moved.Properties["config.template"]);
+            Assert.Equal(template.Uuid.ToString(), moved.Properties["config.uuid"]);
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                var scenarios = transaction.GetDao<ConfigurationManagement.Dao.Scenario>();
+                Assert.Contains(scenarios.Enumerate(esx2), s => s.Identifier == template.Identifier);
+                Assert.DoesNotContain(scenarios.Enumerate(vc.Manager), s => s.Identifier == template.Identifier);
+            }
         }
     }
 }

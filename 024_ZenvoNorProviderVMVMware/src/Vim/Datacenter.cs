@@ -1,3 +1,4 @@
+using System.Linq;
 using VimApi;
 
 namespace ZenvoNor.Provider.VM.VMware
@@ -24,5 +25,31 @@ namespace ZenvoNor.Provider.VM.VMware
         public const string PROP_VmFolder = "vmFolder";
         public const string PROP_NetworkFolder = "networkFolder";
         public const string PROP_Datastores = "datastore";
+
+        /// <summary>
+        /// The datacenter an entity (a host, a VM) is in, up its parents.
+        /// </summary>
+        internal static Datacenter GetParentDatacenter(ManagedObject entity)
+        {
+            ManagedObjectReference parent = entity.Refresh("parent") as ManagedObjectReference;
+            while (parent != null && parent.type != CLASS)
+            {
+                parent = entity.Conn.RetrieveProperties(parent, new string[] { "parent" })
+                    .SelectMany(oc => oc.propSet ?? new DynamicProperty[0]).Select(p => p.val).OfType<ManagedObjectReference>().FirstOrDefault();
+            }
+            if (parent == null)
+            {
+                throw new OperationException(string.Format(Resource.DatacenterNotFound, entity.Self.Value));
+            }
+            return entity.Conn.CreateDatacenter(parent);
+        }
+
+        /// <summary>
+        /// The datacenter's root folder of VMs.
+        /// </summary>
+        internal Folder GetVmRootFolder()
+        {
+            return this.Conn.CreateFolder((ManagedObjectReference)this.Refresh(PROP_VmFolder));
+        }
     }
 }

@@ -21,5 +21,15 @@ namespace ZenvoNor.Provider.VM.VMware
         }
 
         public const string PROP_ChildEntity = "childEntity";
+
+        /// <summary>
+        /// Registers the VM of a configuration file in this folder on the host: into the pool as a
+        /// VM, or as a template when no pool is given.
+        /// </summary>
+        internal Task RegisterVM(ResourcePool pool, HostSystem host, string path)
+        {
+            return this.Conn.CreateTask(this.InvokeMethod(() => this.Conn.VimService.RegisterVM_Task(
+                this.Self, path, null, pool == null, pool == null ? null : pool.Self, host == null ? null : host.Self)));
+        }
     }
 }

@@ -33,6 +33,7 @@ namespace ZenvoNor.Provider.VM.VMware
         public const string PROP_Device = "config.hardware.device";
         public const string PROP_NicInfo = "guest.net";
         public const string PROP_IPAddress = "guest.ipAddress";
+        public const string PROP_ConfigFile = "config.files.vmPathName";
         public const string PROP_GuestState = "guest.guestState";
         public const string PROP_ToolsStatus = "guest.toolsStatus";
 
@@ -212,6 +213,22 @@ namespace ZenvoNor.Provider.VM.VMware
         internal bool IsFilledMacAddress()
         {
             return System.Array.TrueForAll(this.GetNicDeviceInfo(), card => !string.IsNullOrEmpty(card.macAddress));
+        }
+
+        /// <summary>
+        /// The path of the VM's configuration file on its datastore.
+        /// </summary>
+        internal string RefreshConfigFile()
+        {
+            return (string)this.Refresh(PROP_ConfigFile);
+        }
+
+        /// <summary>
+        /// Takes the VM out of the inventory, leaving its files.
+        /// </summary>
+        internal void Unregister()
+        {
+            this.InvokeMethod(() => this.Conn.VimService.UnregisterVM(this.Self));
         }
     }
 }
