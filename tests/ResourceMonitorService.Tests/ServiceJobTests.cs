@@ -27,7 +27,7 @@ namespace ResourceMonitorService.Tests
             return setting;
         }
 
-        private int AddGroupAndServer(string group, string server, string user, string password)
+        private int AddGroupAndServer(string group, string server, string user, string password, OSType os = OSType.Linux)
         {
             ResourceManagerInterface resources = Db.Remote().GetResources();
             resources.AddServerGroup(new ServerGroupNode { Name = group }, false);
@@ -36,7 +36,7 @@ namespace ResourceMonitorService.Tests
             {
                 Name = server,
                 IPAddress = "127.0.0.1",
-                OSType = OSType.Linux,
+                OSType = os,
                 GetConnectionRule = AcquireConnectionSettingRule.ConnectionSetting,
                 ConnectionSettingInformation = Accounts(user, password),
             }, false);
@@ -109,7 +109,7 @@ namespace ResourceMonitorService.Tests
         public void LinuxMemoryIsGatheredOverSsh()
         {
             AddGroupAndServer("linux", "local", "rmlinux", "rmlinux");
-            SvServerNode server = (SvServerNode)ServiceRegistry.Resources.Find("" + RmServer.RootName + "\\linux\\local");
+            SvServerNode server = (SvServerNode)ServiceRegistry.Resources.Find(RmServer.RootName + "\\linux\\local");
             LinuxPerformanceInformation rate = new LinuxPerformanceInformation(4, (int)PerformanceCounterId.MemoryAvailableRateOfCatProc, "");
             DataAnalyzer analyzer = new DataAnalyzerFactory().make(server, new PerformanceInformation("memory", PerformanceInformationSettingType.Built_in), rate);
             analyzer.InitTime(DateTime.UtcNow, TimeSpan.FromMinutes(1));
@@ -184,6 +184,61 @@ namespace ResourceMonitorService.Tests
 
             ServerNode server = (ServerNode)((ServerGroupNode)((ClientResourceManager)remote.GetResources().GetSetting()).Root.Node("thr")).Node("hot");
             Assert.Equal(RmThresholdStatus.Error, server.ThreStatus);
+        }
+
+        [Fact]
+        public void AnEsxHostsDatastoresAndCountersAreReadThroughItsWebService()
+        {
+            VimApi.VimHost host = new VimApi.VimHost { UserName = "esxuser", Password = "esxpass" };
+            host.ConnectInfo.host = new VimApi.HostListSummary { host = new VimApi.ManagedObjectReference { type = "HostSystem", Value = "host-1" } };
+            host.ConnectInfo.datastore = new[] { Datastore("ds-1", 100L << 30, 25L << 30), Datastore("ds-2", 300L << 30, 75L << 30) };
+            host.Counters = new[] { new VimApi.PerfCounterInfo { key = 6, groupInfo = new VimApi.ElementDescription { key = "cpu" },
+                nameInfo = new VimApi.ElementDescription { key = "wait" }, unitInfo = new VimApi.ElementDescription { key = "millisecond" },
+                rollupType = VimApi.PerfSummaryType.summation, statsType = VimApi.PerfStatsType.delta } };
+            host.Values[VimApi.VimHost.ValueKey("host-1", 6, "")] = 5000;
+            VimApi.VimInventory.Hosts["127.0.0.1"] = host;
+            AddGroupAndServer("esx", "esx01", "esxuser", "esxpass", OSType.VMware);
+            SvServerNode server = (SvServerNode)ServiceRegistry.Resources.Find(RmServer.RootName + "\\esx\\esx01");
+            PerformanceInformation info = new PerformanceInformation("esx", PerformanceInformationSettingType.Built_in);
+
+            EsxPerfDataProvider disk = new EsxPerfDataProvider(server, new LinuxPerformanceInformation(0, (int)ESXPerformanceIndex.DISK_AVAILABLE_PERCENT, ""), info);
+            disk.InitTime(DateTime.UtcNow, TimeSpan.FromMinutes(1));
+            EsxPerfDataProvider cpu = new EsxPerfDataProvider(server, new LinuxPerformanceInformation(0, (int)ESXPerformanceIndex.CPU_PERCENT, ""), info);
+            cpu.InitTime(DateTime.UtcNow, TimeSpan.FromMinutes(1));
+
+            Assert.Equal(25f, disk.GetRawData().Single().Data);
+            RawData[] samples = cpu.GetRawData();
+            Assert.Equal(3, samples.Length);
+            Assert.All(samples, d => Assert.Equal(50f, d.Data));
+        }
+
+        private static VimApi.HostDatastoreConnectInfo Datastore(string id, long capacity, long free)
+        {
+            return new VimApi.HostDatastoreConnectInfo { summary = new VimApi.DatastoreSummary
+            {
+                datastore = new VimApi.ManagedObjectReference { type = "Datastore", Value = id },
+                capacity = capacity,
+                freeSpace = free,
+            } };
+        }
+
+        [Fact]
+        public void AXenHostsMemoryIsReadThroughItsPool()
+        {
+            XenAPI.XenPool pool = new XenAPI.XenPool { UserName = "root", Password = "xenpass" };
+            XenAPI.Host host = new XenAPI.Host { address = "127.0.0.1", metrics = pool.Add("OpaqueRef:m1", new XenAPI.Host_metrics { live = true }) };
+            host.data_sources.Add(new XenAPI.Data_source { name_label = "memory_free_kib", value = 1048576 });
+            host.data_sources.Add(new XenAPI.Data_source { name_label = "memory_total_kib", value = 4194304 });
+            pool.Add("OpaqueRef:h1", host);
+            pool.Add("OpaqueRef:p1", new XenAPI.Pool());
+            XenAPI.XenInventory.Pools["127.0.0.1"] = pool;
+            AddGroupAndServer("xen", "xen01", "root", "xenpass", OSType.Xen);
+            SvServerNode server = (SvServerNode)ServiceRegistry.Resources.Find(RmServer.RootName + "\\xen\\xen01");
+            PerformanceInformation info = new PerformanceInformation("xen", PerformanceInformationSettingType.Built_in);
+            XenPerfDataProvider memory = XenPerfDataFactory.Make(server, info, new LinuxPerformanceInformation(0, (int)PerformanceCounterId.MemoryAvailableRateOfCatProc, ""));
+            memory.InitTime(DateTime.UtcNow, TimeSpan.FromMinutes(1));
+
+            Assert.Equal(25f, memory.GetData().Data);
         }
     }
 }
