@@ -116,8 +116,8 @@ namespace ZenvoNor.Provider.Storage.Tests
             }
         }
 
-        [Fact]
-        public void AddStorageAddsTheVolumeToTheStorageGroupOfTheMachinesHbaWithTheNextFreeHlu()
+        /// <summary>The array collected with LUN 7 ("data", in no storage group), and host1's machine.</summary>
+        private DiskArray CollectWithData(out MachineProfile profile)
         {
             System.IO.File.WriteAllText(ClarixArray.InventoryPath, ClarixArray.Inventory().Replace("\"luns\": [{", "\"luns\": [{\"number\": 7, \"name\": \"data\", \"rg\": \"0\", \"mb\": 1024, \"uid\": \"60:06:01:60:BB:20:12:34:50:06:01:60:BB:20:00:07\"}, {"));
             DiskArray diskArray = AddDiskArray();
@@ -129,18 +129,59 @@ namespace ZenvoNor.Provider.Storage.Tests
                 transaction.GetDao<Dao.ServerDefinition>().Create(new ServerDefinition { HostName = "host1", MachineId = machine.Identifier });
                 transaction.Commit();
             }
-            var profile = new MachineProfile { ComputerSystemProfile = new ComputerSystemProfile(), StorageProfiles = new[] { new StorageProfile { Address = ClarixArray.Hba, Name = "data", Number = 7, IndexId = -1, TargetGuid = diskArray.Identifier } } };
+            profile = new MachineProfile { ComputerSystemProfile = new ComputerSystemProfile(), StorageProfiles = new[] { new StorageProfile { Address = ClarixArray.Hba, Name = "data", Number = 7, IndexId = -1, TargetGuid = diskArray.Identifier } } };
             profile.ComputerSystemProfile.ExtendedParameters["TargetID"] = machine.Identifier.ToString();
+            return diskArray;
+        }
+
+        private static int? Lun(DiskArray diskArray, int number)
+        {
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                DiskController controller = transaction.GetDao<Dao.DiskController>().Enumerate(diskArray).Single();
+                DiskVolume volume = transaction.GetDao<Dao.DiskVolume>().Enumerate(diskArray).Single(v => v.Number == number);
+                Dao.DiskVolumeRelation relation = transaction.GetDao<Dao.DiskVolumeRelation>();
+                return relation.Read(volume.Identifier, controller.Identifier) == null ? null : relation.Read(volume.Identifier, controller.Identifier).Lun;
+            }
+        }
+
+        [Fact]
+        public void AddStorageAddsTheVolumeToTheStorageGroupOfTheMachinesHbaWithTheNextFreeHlu()
+        {
+            MachineProfile profile;
+            DiskArray diskArray = CollectWithData(out profile);
 
             Invoke(provider.AddStorage(manager, profile));
 
             Assert.Contains("{\"name\": \"sg1\", \"luns\": [[0, 0], [1, 7]]}", ClarixArray.Inventory());
-            using (Transaction transaction = Cmdb.Default.GetTransaction())
-            {
-                DiskController controller = transaction.GetDao<Dao.DiskController>().Enumerate(diskArray).Single();
-                DiskVolume data = transaction.GetDao<Dao.DiskVolume>().Enumerate(diskArray).Single(v => v.Number == 7);
-                Assert.Equal(1, transaction.GetDao<Dao.DiskVolumeRelation>().Read(data.Identifier, controller.Identifier).Lun);
-            }
+            Assert.Equal(1, Lun(diskArray, 7));
+        }
+
+        [Fact]
+        public void RemoveStorageTakesTheVolumeOutOfTheStorageGroupAndLeavesTheHostConnected()
+        {
+            MachineProfile profile;
+            DiskArray diskArray = CollectWithData(out profile);
+            Invoke(provider.AddStorage(manager, profile));
+
+            Invoke(provider.RemoveStorage(manager, profile));
+
+            Assert.Contains("{\"name\": \"sg1\", \"luns\": [[0, 0]]}", ClarixArray.Inventory());
+            Assert.Contains("\"host\": \"host1\", \"sg\": \"sg1\"", ClarixArray.Inventory());
+            Assert.Null(Lun(diskArray, 7));
+            Assert.Equal(0, Lun(diskArray, 0));
+        }
+
+        [Fact]
+        public void UnbindDiskVolumeUnbindsTheLunAndDeletesTheVolume()
+        {
+            MachineProfile profile;
+            DiskArray diskArray = CollectWithData(out profile);
+
+            Invoke(provider.UnbindDiskVolume(manager, profile.StorageProfiles[0]));
+
+            Assert.DoesNotContain("\"number\": 7", ClarixArray.Inventory());
+            Assert.Empty(Volumes(diskArray).Where(v => v.Number == 7));
         }
 
         [Fact]

@@ -42,6 +42,12 @@ namespace ZenvoNor.ConfigurationManagement.Dao
             }
         }
 
+        /// <summary>The volumes related to the owner; a controller's are those bound to it (TBL_DiskVolumeRelation).</summary>
+        public override IEnumerable<Model.DiskVolume> Enumerate(Model.ModelBase owner)
+        {
+            return owner is Model.DiskController ? EnumerateBelong(owner) : base.Enumerate(owner);
+        }
+
         /// <summary>The volumes bound to the controller.</summary>
         public IEnumerable<Model.DiskVolume> EnumerateBelong(Model.ModelBase controller)
         {
