@@ -13,14 +13,15 @@ namespace ZenvoNor.Provider.VM.VMware
         /// the configuration DB is a CmdbOperationException.
         /// </summary>
         public static TModel FindById<TModel, TDao>(Guid id)
-            where TModel : Model.ModelBase, new()
-            where TDao : ConfigurationManagement.Dao.TableDaoBase<TModel>
+            where TModel : Model.ModelBase
+            where TDao : ConfigurationManagement.Dao.DaoBase
         {
             using (Transaction transaction = Cmdb.Default.GetTransaction())
             {
                 try
                 {
-                    return transaction.GetDao<TDao>().Read(id);
+                    TDao dao = transaction.GetDao<TDao>();
+                    return (TModel)typeof(TDao).GetMethod("Read", new Type[] { typeof(Guid) }).Invoke(dao, new object[] { id });
                 }
                 catch (Exception e)
                 {

@@ -8,7 +8,7 @@ namespace ZenvoNor.Provider.VM.VMware
     /// for vCenter servers and standalone ESX hosts, and makes their operations.
     /// </summary>
     [Module("VMwareProvider")]
-    public class VMwareProvider : ProviderBase, IRemoveManagerFactory, IModifyManagerFactory, ISuspendFactory, IGetOperatingSystemStatusFactory, IDeleteTemplateFactory, IModifyTemplateFactory, IMoveTemplateFactory, IGetMachineStatusFactory
+    public class VMwareProvider : ProviderBase, IRemoveManagerFactory, IModifyManagerFactory, ISuspendFactory, IGetOperatingSystemStatusFactory, IDeleteTemplateFactory, IModifyTemplateFactory, IMoveTemplateFactory, IGetMachineStatusFactory, IModifyVMServerFactory
     {
         public override bool IsResponsible(Manager manager)
         {
@@ -53,6 +53,11 @@ namespace ZenvoNor.Provider.VM.VMware
         public IMoveTemplate MoveTemplate(Manager manager, Scenario template, Manager vmServerManager, Machine vmServerMachine, DiskPartition datastore)
         {
             return new MoveTemplate(manager, template, vmServerManager, vmServerMachine, datastore);
+        }
+
+        public IModifyVMServer ModifyVMServer(Manager manager, Manager vmServerManager, Machine vmServerMachine)
+        {
+            return new ModifyVMServer(manager, vmServerManager, vmServerMachine);
         }
     }
 }

@@ -306,5 +306,42 @@ namespace ZenvoNor.Provider.VM.Tests
                 Assert.DoesNotContain(scenarios.Enumerate(vc.Manager), s => s.Identifier == template.Identifier);
             }
         }
+
+        private static Manager EsxWithNewAccount(VCenter vc, string password)
+        {
+            Manager esx = vc.VMServerManager("esx-" + vc.Name);
+            esx.UserId = "root";
+            esx.Password = ZenvoNor.Encoding.Encode(password);
+            return esx;
+        }
+
+        [Fact]
+        public void ModifyVMServerChecksTheHostsNewAccountAndStoresIt()
+        {
+            var vc = new VCenter("vm-1");
+            VimInventory.Hosts["esx-" + vc.Name] = new VimHost { UserName = "root", Password = "esx-secret", About = new AboutInfo { version = "6.0.0", apiType = "HostAgent" } };
+            Manager esx = EsxWithNewAccount(vc, "esx-secret");
+
+            OperationBase op = Run(new VMwareProvider().ModifyVMServer(vc.Manager, esx, new Machine { Name = "esx-" + vc.Name }));
+
+            Assert.Null(op.Exception);
+            Manager stored = ReadManager(esx.Identifier);
+            Assert.Equal("root", stored.UserId);
+            Assert.Equal("esx-secret", ZenvoNor.Encoding.Decode(stored.Password));
+        }
+
+        [Fact]
+        public void ModifyVMServerStoresNothingWhenTheHostDoesNotAnswerOrRefusesTheAccount()
+        {
+            var vc = new VCenter("vm-1");
+            var provider = new VMwareProvider();
+
+            OperationBase op = Run(provider.ModifyVMServer(vc.Manager, EsxWithNewAccount(vc, "esx-secret"), new Machine { Name = "esx-" + vc.Name }));
+            Assert.IsType<OperationException>(op.Exception);
+
+            VimInventory.Hosts["esx-" + vc.Name] = new VimHost { UserName = "root", Password = "other", About = new AboutInfo { version = "6.0.0", apiType = "HostAgent" } };
+            Assert.IsType<ConnectionException>(Run(provider.ModifyVMServer(vc.Manager, EsxWithNewAccount(vc, "esx-secret"), new Machine { Name = "esx-" + vc.Name })).Exception);
+            Assert.NotEqual("root", ReadManager(vc.VMServerManager("esx-" + vc.Name).Identifier).UserId);
+        }
     }
 }

@@ -69,5 +69,26 @@ namespace ZenvoNor.Provider.VM.VMware
             }
             return status;
         }
+
+        /// <summary>
+        /// Whether the VIM service at the URL answers (its service content, before any log-in).
+        /// </summary>
+        internal static bool IsAlive(string url)
+        {
+            try
+            {
+                using (VimService service = new VimService())
+                {
+                    service.Url = url;
+                    service.RetrieveServiceContent(new ManagedObjectReference { type = "ServiceInstance", Value = "ServiceInstance" });
+                }
+                return true;
+            }
+            catch (System.Exception ex)
+            {
+                VMwareLogger.Trace5.Log(url + " : " + ex.Message);
+                return false;
+            }
+        }
     }
 }

@@ -1,0 +1,10 @@
+using ZenvoNor.Model;
+
+namespace ZenvoNor.Provider
+{
+    public interface IModifyVMServer : IOperation
+    {
+        Manager VMServerManager { get; }
+        Machine VMServerMachine { get; }
+    }
+}

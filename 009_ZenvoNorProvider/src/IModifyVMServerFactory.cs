@@ -1,0 +1,9 @@
+using ZenvoNor.Model;
+
+namespace ZenvoNor.Provider
+{
+    public interface IModifyVMServerFactory : IOperationFactory
+    {
+        IModifyVMServer ModifyVMServer(Manager manager, Manager vmServerManager, Machine vmServerMachine);
+    }
+}
