@@ -41,6 +41,18 @@ namespace WebConsole.Business
             }
         }
 
+        public ZenvoNor.DataAccess.TreeNodeItem[] EnumerateTreeNodeItemAll(ZenvoNor.DataAccess.ViewType viewType)
+        {
+            try
+            {
+                return WcfClient.EnumerateTreeNodeItemAll(viewType);
+            }
+            catch (FaultException e)
+            {
+                throw new SSCException(e);
+            }
+        }
+
         public ZenvoNor.DataAccess.TreeNodeItem[] EnumerateTreeNodeItemTop(ZenvoNor.DataAccess.ViewType viewType)
         {
             try

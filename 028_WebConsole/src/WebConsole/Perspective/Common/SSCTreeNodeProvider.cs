@@ -68,22 +68,56 @@ namespace WebConsole.Perspective.Common
             AddItems(manager, viewType, manager.EnumerateChildTreeNodeItem(viewType, new Guid(TreeNodeIdUtility.GetNodeIdByType(nodeType))), node);
         }
 
-        /// <summary>Adds under node the management server's top nodes of the view, at every depth.</summary>
+        /// <summary>
+        /// Adds under node the management server's nodes of the view, at every depth: the whole
+        /// view in one call, each item under its parent (the top ones under node).
+        /// </summary>
         protected void CreateTreeByView(ViewType viewType, SSCTreeNode node)
         {
             ITreeProviderManager manager = SSCUtility.GetManagerByType(typeof(ITreeProviderManager).Name) as ITreeProviderManager;
-            AddItems(manager, viewType, manager.EnumerateTreeNodeItemTop(viewType), node);
+            Dictionary<Guid, List<TreeNodeItem>> children = new Dictionary<Guid, List<TreeNodeItem>>();
+            foreach (TreeNodeItem item in manager.EnumerateTreeNodeItemAll(viewType) ?? new TreeNodeItem[0])
+            {
+                List<TreeNodeItem> siblings;
+                if (!children.TryGetValue(item.ParentId, out siblings))
+                {
+                    children[item.ParentId] = siblings = new List<TreeNodeItem>();
+                }
+                siblings.Add(item);
+            }
+            AddChildren(viewType, children, Guid.Empty, node);
+        }
+
+        private void AddChildren(ViewType viewType, Dictionary<Guid, List<TreeNodeItem>> children, Guid parentId, SSCTreeNode node)
+        {
+            List<TreeNodeItem> items;
+            if (!children.TryGetValue(parentId, out items))
+            {
+                return;
+            }
+            foreach (TreeNodeItem item in items)
+            {
+                SSCTreeNode child = CreateItemNode(viewType, item);
+                node.Add(child);
+                AddChildren(viewType, children, item.Guid, child);
+            }
+        }
+
+        private SSCTreeNode CreateItemNode(ViewType viewType, TreeNodeItem item)
+        {
+            SSCTreeNode child = NodeMaker.CreateTreeNode(viewType, GetNodeKind(item));
+            child.id = item.Guid.ToString("N");
+            child.text = item.Name;
+            child.title = item.Description;
+            child.Value = item;
+            return child;
         }
 
         private void AddItems(ITreeProviderManager manager, ViewType viewType, TreeNodeItem[] items, SSCTreeNode node)
         {
             foreach (TreeNodeItem item in items ?? new TreeNodeItem[0])
             {
-                SSCTreeNode child = NodeMaker.CreateTreeNode(viewType, GetNodeKind(item));
-                child.id = item.Guid.ToString("N");
-                child.text = item.Name;
-                child.title = item.Description;
-                child.Value = item;
+                SSCTreeNode child = CreateItemNode(viewType, item);
                 node.Add(child);
                 AddItems(manager, viewType, manager.EnumerateChildTreeNodeItem(viewType, item.Guid), child);
             }
