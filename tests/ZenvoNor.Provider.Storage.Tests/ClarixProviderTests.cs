@@ -95,6 +95,34 @@ namespace ZenvoNor.Provider.Storage.Tests
         }
 
         [Fact]
+        public void GetStoragePoolListsTheRaidGroupWithItsLunsAndUsage()
+        {
+            DiskArray diskArray = AddDiskArray();
+
+            var get = (GetStoragePool)provider.GetStoragePool(manager, diskArray, new Dictionary<string, object>());
+            Invoke(get);
+
+            KeyValuePair<StorageProfile, List<DiskVolume>> group = get.StoragePoolInfo.Single();
+            Assert.Equal("0", group.Key.PoolId);
+            Assert.Equal(2048, group.Key.Usage);
+            Assert.Equal("boot", group.Value.Single().Name);
+        }
+
+        [Fact]
+        public void RemoveManagerDeletesTheManagerWithItsArrays()
+        {
+            DiskArray diskArray = AddDiskArray();
+
+            Invoke(provider.RemoveManager(manager));
+
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                Assert.Null(transaction.GetDao<Dao.Manager>().Read(manager.Identifier));
+                Assert.Null(transaction.GetDao<Dao.DiskArray>().Read(diskArray.Identifier));
+            }
+        }
+
+        [Fact]
         public void CollectStorageRecordsTheStorageGroupItsHbaAndLunAndTheSpPort()
         {
             DiskArray diskArray = AddDiskArray();
