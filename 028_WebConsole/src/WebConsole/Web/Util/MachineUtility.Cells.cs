@@ -42,5 +42,25 @@ namespace WebConsole.Web.Util
             cell.SetSortValue(machine.Name);
             return cell;
         }
+        /// <summary>A host's icon: its machine's, or the host's own while no machine is assigned (null).</summary>
+        public static string GetHostIcon(Machine machine)
+        {
+            return machine == null ? GetImage("Img_Host") : GetMachineIcon(machine);
+        }
+
+        /// <summary>The text of the request (Text_RequestType_ and its name; no request has the bare key's text).</summary>
+        public static string GetMachineRequestType(RequestType type)
+        {
+            return Messages.ResourceManager.GetString("Text_RequestType_" + (type == RequestType.None ? string.Empty : type.ToString()));
+        }
+
+        /// <summary>The request's status as text (Text_RequestStatus_ and its name), empty for none.</summary>
+        public static SSCTableCell CreateMachineRequestStatusCell(RequestStatus status)
+        {
+            string text = status == RequestStatus.None ? string.Empty : Messages.ResourceManager.GetString("Text_RequestStatus_" + status) ?? status.ToString();
+            SSCTableCell cell = SSCTableCell.CreateTextCell(text, text);
+            cell.SetSortValue(text);
+            return cell;
+        }
     }
 }
