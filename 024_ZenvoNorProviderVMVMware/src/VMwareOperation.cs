@@ -172,10 +172,7 @@ namespace ZenvoNor.Provider.VM.VMware
                 {
                     throw new OperationException(string.Format(Resource.TaskTimeout, info == null ? "" : info.descriptionId));
                 }
-                if (this.ProgressPercentage < this.ProgressLimit)
-                {
-                    this.ProgressPercentage++;
-                }
+                this.IncrementProgress(1);
                 Thread.Sleep(interval * 1000);
             }
         }
