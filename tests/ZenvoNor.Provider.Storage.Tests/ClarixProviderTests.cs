@@ -70,6 +70,19 @@ namespace ZenvoNor.Provider.Storage.Tests
         }
 
         [Fact]
+        public void AnArrayAccountWithAUserButNoPasswordIsRefusedBeforeTheCliRuns()
+        {
+            IAddDiskArray add = provider.AddDiskArray(manager, new DiskArray { IpAddress = System.Net.IPAddress.Parse(ClarixArray.IpAddress), UserId = "admin" });
+            add.Invoke();
+
+            Assert.IsAssignableFrom<OperationException>(add.Exception);
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                Assert.Empty(transaction.GetDao<Dao.DiskArray>().Enumerate(manager));
+            }
+        }
+
+        [Fact]
         public void AddDiskArrayRegistersTheArrayByItsNameAndUidUnderTheManager()
         {
             DiskArray diskArray = AddDiskArray();
@@ -198,6 +211,60 @@ namespace ZenvoNor.Provider.Storage.Tests
             Assert.Contains("\"host\": \"host1\", \"sg\": \"sg1\"", ClarixArray.Inventory());
             Assert.Null(Lun(diskArray, 7));
             Assert.Equal(0, Lun(diskArray, 0));
+        }
+
+        [Fact]
+        public void ConfigureStorageAddsTheVolumesToAdd()
+        {
+            MachineProfile profile;
+            DiskArray diskArray = CollectWithData(out profile);
+            profile.StorageProfiles[0].Request = ProfileRequest.ADD_OR_MODIFY;
+
+            Invoke(provider.ConfigureStorage(manager, profile));
+
+            Assert.Equal(1, Lun(diskArray, 7));
+        }
+
+        [Fact]
+        public void AddStorageWithAnHluTheStorageGroupUsesFailsAndChangesNothing()
+        {
+            MachineProfile profile;
+            DiskArray diskArray = CollectWithData(out profile);
+            profile.StorageProfiles[0].IndexId = 0;
+
+            IAddStorage add = provider.AddStorage(manager, profile);
+            add.Invoke();
+
+            Assert.IsAssignableFrom<OperationException>(add.Exception);
+            Assert.Contains("{\"name\": \"sg1\", \"luns\": [[0, 0]]}", ClarixArray.Inventory());
+            Assert.Null(Lun(diskArray, 7));
+        }
+
+        [Fact]
+        public void RefreshHardwareRecordsALunNewOnTheArray()
+        {
+            MachineProfile profile;
+            DiskArray diskArray = CollectWithData(out profile);
+            System.IO.File.WriteAllText(ClarixArray.InventoryPath, ClarixArray.Inventory().Replace("\"luns\": [{", "\"luns\": [{\"number\": 9, \"name\": \"new\", \"rg\": \"0\", \"mb\": 512, \"uid\": \"60:06:01:60:BB:20:12:34:50:06:01:60:BB:20:00:09\"}, {"));
+
+            Invoke(provider.RefreshHardware(diskArray));
+
+            Assert.Equal("new", Volumes(diskArray).Single(v => v.Number == 9).Name);
+        }
+
+        [Fact]
+        public void ModifyDiskVolumeRenamesTheLunOnTheArrayAndInTheDatabase()
+        {
+            MachineProfile profile;
+            DiskArray diskArray = CollectWithData(out profile);
+            StorageProfile rename = profile.StorageProfiles[0];
+            rename.Name = "data-renamed";
+            rename.ExtendedParameters["OldVolumeName"] = "data";
+
+            Invoke(provider.ModifyDiskVolume(manager, rename));
+
+            Assert.Contains("\"number\": 7, \"name\": \"data-renamed\"", ClarixArray.Inventory());
+            Assert.Equal("data-renamed", Volumes(diskArray).Single(v => v.Number == 7).Name);
         }
 
         [Fact]
