@@ -1438,6 +1438,7 @@ namespace Caltetix.UniversalConnectorService
         void SetPoliciesToGroup(System.Guid groupIdentifier, string[] policyNameList);
 
         [OperationContract]
+        [FaultContract(typeof(ZenvoNor.UniversalConnector.ExecuteException))]
         void DeleteGroup(System.Guid serverGroupIdentifier);
 
         [OperationContract]

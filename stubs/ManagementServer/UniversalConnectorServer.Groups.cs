@@ -91,7 +91,8 @@ namespace ManagementServer
                 ServerGroup group = ReadGroup(t, serverGroupIdentifier);
                 if (dao.Enumerate(group).Any() || t.GetDao<Dao.ServerDefinition>().Enumerate(group).Any())
                 {
-                    throw new FaultException(string.Format("The group {0} still holds groups or hosts.", group.Name));
+                    string message = string.Format("The group {0} still holds groups or hosts.", group.Name);
+                    throw new FaultException<ExecuteException>(new ExecuteException { Message = message }, message);
                 }
                 dao.Delete(group);
             });

@@ -24,6 +24,9 @@ namespace ZenvoNor.WebConnector.Tests
 
         public Uri BaseAddress { get; private set; }
 
+        /// <summary>The management server's stand-in, in this process, on pvminf of the SQL Server stand-in.</summary>
+        public System.ServiceModel.ServiceHost ManagementServer { get; private set; }
+
         public HostFixture()
         {
             string root = AppDomain.CurrentDomain.BaseDirectory;
@@ -38,9 +41,11 @@ namespace ZenvoNor.WebConnector.Tests
             {
                 File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
             }
+            ManagementServer = ManagementServerStandIn.Open();
             string config = Path.Combine(folder, "WebConnectorHost.exe.config");
             string text = System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(config), "key=\"AccessKeyId\" value=\"[^\"]*\"", "key=\"AccessKeyId\" value=\"" + AccessKeyId + "\"");
             text = System.Text.RegularExpressions.Regex.Replace(text, "key=\"SecretAccessKey\" value=\"[^\"]*\"", "key=\"SecretAccessKey\" value=\"" + SecretAccessKey + "\"");
+            text = text.Replace("http://127.0.0.1:8732/UniversalConnectorServer", ManagementServer.BaseAddresses[0].ToString());
             File.WriteAllText(config, text);
 
             var listener = new TcpListener(IPAddress.Loopback, 0);
@@ -119,6 +124,7 @@ namespace ZenvoNor.WebConnector.Tests
         {
             try { process.Kill(); } catch (InvalidOperationException) { }
             process.WaitForExit(5000);
+            ManagementServer.Close();
             try { Directory.Delete(folder, true); } catch (IOException) { }
         }
     }

@@ -6,7 +6,7 @@ using Model = ZenvoNor.Model;
 namespace ZenvoNor.DataAccess
 {
     /// <summary>The server groups of the configuration database.</summary>
-    public class ServerGroup : DataAccessBase<Model.ServerGroup, Model.ServerGroupCollection>
+    public partial class ServerGroup : DataAccessBase<Model.ServerGroup, Model.ServerGroupCollection>
     {
         /// <summary>The group of the identifier, or null.</summary>
         public static Model.ServerGroup Read(Guid id)

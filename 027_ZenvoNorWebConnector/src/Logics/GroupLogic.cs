@@ -117,7 +117,7 @@ namespace ZenvoNor.WebConnector.Logics
 			
 			var type = group.GetWebGroupType ();
 			r.Type = type.ToString ();
-			if (type == WebGroupType.Organization)
+			if (type == WebGroupType.Tenant)
 			{
 				r.TenantID = group.TenantId;
 			}
@@ -540,7 +540,7 @@ namespace ZenvoNor.WebConnector.Logics
 			var name = PathUtils.GetBaseName(groupPath);
 			var group = new ServerGroup() { Name = name };
 
-			if (type == WebGroupType.Organization)
+			if (type == WebGroupType.Tenant)
 			{
 				BaseValidator.ValidateNotBlank (req.TenantID, "TenantID");
 				SetTenant	(groupPath, group, req);
@@ -765,7 +765,7 @@ namespace ZenvoNor.WebConnector.Logics
 		{
 			// Tenants never take a resource pool; a pool path that resolves to no available pool
 			// also yields Guid.Empty instead of an error.
-			if (type == WebGroupType.Organization || resourcePoolPath.IsBlank())
+			if (type == WebGroupType.Tenant || resourcePoolPath.IsBlank())
 			{
 				return Guid.Empty;
 			}

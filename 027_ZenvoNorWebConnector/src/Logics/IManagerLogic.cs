@@ -14,6 +14,11 @@ namespace ZenvoNor.WebConnector.Logics
         ModelManager GetDpmManager( ModelMachine machine );
 
         /// <summary>
+        /// Gets the deployment manager by its name, host name or address.
+        /// </summary>
+        ModelManager GetDpmManager( string name );
+
+        /// <summary>
         /// 仮想サーバから管理するマネージャを取得します。
         /// </summary>
         /// <remarks>

@@ -16,7 +16,7 @@ namespace ZenvoNor.WebConnector.Logics
     /// <summary>
     /// ロードバランサに関するサービスロジック群
     /// </summary>
-    public class LoadBalancerLogic : LogicBase, ILoadBalancerLogic
+    public partial class LoadBalancerLogic : LogicBase, ILoadBalancerLogic
     {
         /// <summary>
         /// Returns quietly when sessionType is in available and otherwise throws. A null available

@@ -24,7 +24,7 @@ namespace ZenvoNor.WebConnector.Logics
         /// </summary>
         public ZenvoNor.Model.Manager GetVMServerManagerByVMServer(Transaction session, ZenvoNor.Model.Machine vms)
         {
-            return this.GetVMServerManagerByVMServer(session, vms.ToCmdbModel()).ToUcModel();
+            return session.GetDao<ConfigurationManagement.Dao.Manager>().Find(vms.ToCmdbModel()).ToUcModel();
         }
     }
 }

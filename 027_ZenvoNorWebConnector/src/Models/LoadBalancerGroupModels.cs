@@ -7,5 +7,7 @@ namespace ZenvoNor.WebConnector.Models
     public class LoadBalancerGroupModels
     {
         public ZenvoNor.Model.LoadBalancerGroup LoadBalancerGroup { get; set; }
+
+        public ZenvoNor.Model.NetworkDevice LoadBalancer { get; set; }
     }
 }

@@ -137,5 +137,17 @@ namespace ZenvoNor.WebConnector.Base.ModelExtensions
         {
             if (items != null) items.RemoveAll(e => e.IsBlank());
         }
+
+        // groups
+
+        /// <summary>
+        /// The web API's kind of the group: a category of sub type Organization is a tenant, another
+        /// category a category, anything else a group.
+        /// </summary>
+        public static WebGroupType GetWebGroupType(this ServerGroup group)
+        {
+            if (group.Type != ServerGroupType.Category) return WebGroupType.Group;
+            return group.SubType == ServerGroupSubType.Organization ? WebGroupType.Tenant : WebGroupType.Category;
+        }
     }
 }

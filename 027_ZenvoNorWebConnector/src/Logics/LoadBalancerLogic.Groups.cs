@@ -1,0 +1,183 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using ZenvoNor.ConfigurationManagement;
+using ZenvoNor.Model;
+using ZenvoNor.WebConnector.Base;
+using ZenvoNor.WebConnector.Base.Extensions;
+using ZenvoNor.WebConnector.Models;
+using ZenvoNor.WebConnector.Models.Responses.LoadBalancers.v20120304;
+using StringCollection = ZenvoNor.WebConnector.Models.Base.StringCollection;
+using LoadBalancerGroup = ZenvoNor.WebConnector.Models.Responses.LoadBalancers.v20120304.LoadBalancerGroup;
+using ModelLoadBalancerGroup = ZenvoNor.Model.LoadBalancerGroup;
+using UpdateOrCreateLoadBalancerGroup = ZenvoNor.WebConnector.Models.Requests.LoadBalancers.v20120304.UpdateOrCreateLoadBalancerGroup;
+using GroupDao = ZenvoNor.ConfigurationManagement.Dao.ServerGroup;
+
+namespace ZenvoNor.WebConnector.Logics
+{
+	/// <summary>
+	/// The load balancers (the management server's network devices of type LoadBalancer), their
+	/// groups, and the server groups that use them; a group's path is "loadBalancer/group".
+	/// </summary>
+	public partial class LoadBalancerLogic
+	{
+		public StringCollection EnumerateLoadBalancerGroupPaths(ServerGroup group)
+		{
+			return new StringCollection(Client.EnumerateLoadBalancerGroupByServerGroupId(group.Identifier).AsSafeEnumerable()
+				.Select(e => string.Format("{0}/{1}", GetLoadBalancerOf(e).Name, e.Name)));
+		}
+
+		public StringCollection EnumerateLoadBalancerGroupNames(ServerGroup group)
+		{
+			return new StringCollection(Client.EnumerateLoadBalancerGroupByServerGroupId(group.Identifier).AsSafeEnumerable().Select(e => e.Name));
+		}
+
+		public LoadBalancers EnumerateLoadBalancer()
+		{
+			var ret = new LoadBalancers();
+			ret.AddRange(EnumerateLoadBalancerDevices().Select(e => new LoadBalancer
+			{
+				Name = e.Name,
+				Type = GetLoadBalancerType(e).ToString(),
+				IPAddress = e.IpAddress.SafeToString(),
+				ProductName = e.ModelName,
+			}));
+			return ret;
+		}
+
+		public LoadBalancerGroups EnumerateLoadBalancerGroup(string loadBalancer)
+		{
+			var device = FindLoadBalancer(loadBalancer);
+			var ret = new LoadBalancerGroups();
+			ret.AddRange(Client.EnumerateLoadBalancerGroupByLoadBalancerId(device.Identifier).AsSafeEnumerable()
+				.Select(e => ToLoadBalancerGroup(device, e)));
+			return ret;
+		}
+
+		public LoadBalancerGroup GetLoadBalancerGroup(string loadBalancer, string loadBalancerGroup)
+		{
+			var models = FindLoadBalancerGroup(loadBalancer, loadBalancerGroup);
+			if (models.LoadBalancerGroup == null)
+			{
+				throw new HttpLoadBalancerGroupNotFoundException(loadBalancer, loadBalancerGroup);
+			}
+			return ToLoadBalancerGroup(models.LoadBalancer, models.LoadBalancerGroup);
+		}
+
+		/// <summary>
+		/// The load balancer and its group of the name; the group is null when the load balancer has
+		/// none of that name, and an unknown load balancer is not found.
+		/// </summary>
+		public LoadBalancerGroupModels FindLoadBalancerGroup(string loadBalancer, string loadBalancerGroup)
+		{
+			var device = FindLoadBalancer(loadBalancer);
+			return new LoadBalancerGroupModels
+			{
+				LoadBalancer = device,
+				LoadBalancerGroup = FindGroup(device, loadBalancerGroup),
+			};
+		}
+
+		/// <summary>
+		/// Renames the group to the request's name; another group of that name on the load balancer
+		/// is a conflict.
+		/// </summary>
+		public void UpdateLoadBalancerGroup(LoadBalancerGroupModels lbmodels, UpdateOrCreateLoadBalancerGroup req)
+		{
+			var group = lbmodels.LoadBalancerGroup;
+			if (req.Name.IsBlank() || req.Name == group.Name)
+			{
+				return;
+			}
+			if (FindGroup(lbmodels.LoadBalancer, req.Name) != null)
+			{
+				throw new HttpLoadBalancerGroupConflictException(lbmodels.LoadBalancer.Name, req.Name);
+			}
+			group.Name = req.Name;
+			Client.UpdateLoadBalancerGroup(group, lbmodels.LoadBalancer.Identifier);
+		}
+
+		public void CreateLoadBalancerGroup(LoadBalancerGroupModels lbmodels, string loadBalancerGroup, UpdateOrCreateLoadBalancerGroup req)
+		{
+			Client.CreateLoadBalancerGroup(new ModelLoadBalancerGroup { Name = loadBalancerGroup }, lbmodels.LoadBalancer.Identifier);
+		}
+
+		/// <summary>
+		/// Deletes the group; one that a server group uses stays, and an unknown one is not found.
+		/// </summary>
+		public void DeleteLoadBalancerGroup(string loadBalancer, string loadBalancerGroup)
+		{
+			var models = FindLoadBalancerGroup(loadBalancer, loadBalancerGroup);
+			if (models.LoadBalancerGroup == null)
+			{
+				throw new HttpLoadBalancerGroupNotFoundException(loadBalancer, loadBalancerGroup);
+			}
+			var user = EnumerateUsingGroups(models.LoadBalancerGroup).FirstOrDefault();
+			if (user != null)
+			{
+				throw new HttpLoadBalancerGroupInUseException(loadBalancer, loadBalancerGroup, user);
+			}
+			Client.DeleteLoadBalancerGroup(new[] { models.LoadBalancerGroup.Identifier }, models.LoadBalancer.Identifier);
+		}
+
+		private IEnumerable<NetworkDevice> EnumerateLoadBalancerDevices()
+		{
+			return Client.EnumerateNetworkDevice().AsSafeEnumerable().Where(e => e.Type == NetworkDeviceType.LoadBalancer);
+		}
+
+		private NetworkDevice FindLoadBalancer(string loadBalancer)
+		{
+			var device = EnumerateLoadBalancerDevices().FirstOrDefault(e => string.Equals(e.Name, loadBalancer, StringComparison.OrdinalIgnoreCase));
+			if (device == null)
+			{
+				throw new HttpLoadBalancerNotFoundException(loadBalancer);
+			}
+			return device;
+		}
+
+		private ModelLoadBalancerGroup FindGroup(NetworkDevice device, string name)
+		{
+			return Client.EnumerateLoadBalancerGroupByLoadBalancerId(device.Identifier).AsSafeEnumerable()
+				.FirstOrDefault(e => string.Equals(e.Name, name, StringComparison.OrdinalIgnoreCase));
+		}
+
+		private NetworkDevice GetLoadBalancerOf(ModelLoadBalancerGroup group)
+		{
+			return Client.EnumerateNetworkDeviceByLoadBalancerGroupId(group.Identifier).AsSafeEnumerable().FirstOrDefault() ?? new NetworkDevice();
+		}
+
+		/// <summary>
+		/// The kind named by the device's model, else a plain load balancer.
+		/// </summary>
+		private static WebLoadBalancerType GetLoadBalancerType(NetworkDevice device)
+		{
+			WebLoadBalancerType type;
+			var model = (device.ModelName ?? "").Replace(" ", "");
+			return Enum.TryParse(model, true, out type) && Enum.IsDefined(typeof(WebLoadBalancerType), type) ? type : WebLoadBalancerType.LoadBalancer;
+		}
+
+		/// <summary>
+		/// The paths of the general groups that use the load balancer group.
+		/// </summary>
+		private IEnumerable<string> EnumerateUsingGroups(ModelLoadBalancerGroup lbgroup)
+		{
+			var groupLogic = LogicFactory.Get<IGroupLogic>();
+			using (var session = Cmdb.Default.GetTransaction())
+			{
+				return session.GetDao<GroupDao>().Enumerate(ServerGroupType.General)
+					.Where(g => Client.EnumerateLoadBalancerGroupByServerGroupId(g.Identifier).AsSafeEnumerable().Any(e => e.Identifier == lbgroup.Identifier))
+					.Select(g => groupLogic.GetGroupFullPath(session, g.Identifier)).ToList();
+			}
+		}
+
+		private LoadBalancerGroup ToLoadBalancerGroup(NetworkDevice device, ModelLoadBalancerGroup group)
+		{
+			return new LoadBalancerGroup
+			{
+				Name = group.Name,
+				LoadBalancer = device.Name,
+				Groups = new StringCollection(EnumerateUsingGroups(group)),
+			};
+		}
+	}
+}

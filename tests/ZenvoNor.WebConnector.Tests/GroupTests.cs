@@ -1,0 +1,88 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Transactions;
+using Xunit;
+using ZenvoNor.ConfigurationManagement;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
+
+namespace ZenvoNor.WebConnector.Tests
+{
+    /// <summary>
+    /// The group jobs through the host over HTTP, on the groups of pvminf that the management
+    /// server's stand-in changes.
+    /// </summary>
+    public class GroupTests : IClassFixture<HostFixture>
+    {
+        private readonly HostFixture host;
+
+        public GroupTests(HostFixture host)
+        {
+            this.host = host;
+        }
+
+        private static Model.ServerGroup CreateGroup(string name, ServerGroupType type, Guid parent)
+        {
+            var group = new Model.ServerGroup { Name = name, Type = type, ParentGroupId = parent };
+            // Mono's channels leave an ambient System.Transactions transaction on the thread that opened them.
+            using (new TransactionScope(TransactionScopeOption.Suppress))
+            using (var transaction = Cmdb.Default.GetTransaction())
+            {
+                transaction.GetDao<Dao.ServerGroup>().Create(group);
+                transaction.Commit();
+            }
+            return group;
+        }
+
+        private static Model.ServerGroup ReadGroup(Guid id)
+        {
+            // Mono's channels leave an ambient System.Transactions transaction on the thread that opened them.
+            using (new TransactionScope(TransactionScopeOption.Suppress))
+            using (var transaction = Cmdb.Default.GetTransaction())
+            {
+                return transaction.GetDao<Dao.ServerGroup>().Read(id);
+            }
+        }
+
+        [Fact]
+        public void GroupsListsEveryCategoryByItsPath()
+        {
+            string name = "cat-" + Guid.NewGuid().ToString("N");
+            CreateGroup(name, ServerGroupType.Category, Guid.Empty);
+
+            var response = host.Send("GET", "groups");
+
+            Assert.Equal(HttpStatusCode.OK, response.Item1);
+            Assert.Contains("\"\\/" + name + "\"", response.Item3);
+        }
+
+        [Fact]
+        public void CategoryDetailListsItsGroups()
+        {
+            string name = "cat-" + Guid.NewGuid().ToString("N");
+            var category = CreateGroup(name, ServerGroupType.Category, Guid.Empty);
+            CreateGroup("sub", ServerGroupType.Category, category.Identifier);
+
+            var response = host.Send("GET", "groups/" + name, version: "2012-03-04");
+
+            Assert.Equal(HttpStatusCode.OK, response.Item1);
+            Assert.Contains("\"\\/" + name + "\\/sub\"", response.Item3);
+        }
+
+        [Fact]
+        public void DeleteGroupRemovesItAndRefusesOneInUse()
+        {
+            string name = "cat-" + Guid.NewGuid().ToString("N");
+            var category = CreateGroup(name, ServerGroupType.Category, Guid.Empty);
+            var sub = CreateGroup("sub", ServerGroupType.Category, category.Identifier);
+
+            var inUse = host.Send("DELETE", "groups/" + name);
+            Assert.Equal(HttpStatusCode.Forbidden, inUse.Item1);
+            Assert.Contains("Group is in use", inUse.Item3);
+
+            Assert.Equal(HttpStatusCode.NoContent, host.Send("DELETE", "groups/" + name + "/sub").Item1);
+            Assert.Null(ReadGroup(sub.Identifier));
+            Assert.NotNull(ReadGroup(category.Identifier));
+        }
+    }
+}
