@@ -66,5 +66,25 @@ namespace ZenvoNor.Provider.VM.VMware
                 }
             }
         }
+
+        /// <summary>
+        /// The management server's environment setting of the key (TBL_GeneralParameter), else the
+        /// default.
+        /// </summary>
+        public static string GetEnvironmentValiable(string key, string defaultValue)
+        {
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                try
+                {
+                    Model.GeneralParameter parameter = transaction.GetDao<ConfigurationManagement.Dao.GeneralParameter>().Read(key);
+                    return parameter == null || parameter.Value == null ? defaultValue : parameter.Value;
+                }
+                catch (Exception e)
+                {
+                    throw new CmdbOperationException(e);
+                }
+            }
+        }
     }
 }

@@ -164,12 +164,12 @@ namespace ResourceMonitorService.Tests
             thresholds.AddMethod(method);
             remote.GetThresholdSetting().SetSetting(thresholds);
             thresholds = (ClientThresholdSetting)remote.GetThresholdSetting().GetSetting();
-            while (DateTime.UtcNow.Second > 45)
+            DateTime now = new DateTime(DateTime.UtcNow.Ticks / TimeSpan.TicksPerSecond * TimeSpan.TicksPerSecond);
+            foreach (int seconds in new[] { 10, 40, 70, 100 })
             {
-                System.Threading.Thread.Sleep(1000);
+                Db.Rows("INSERT INTO RM_PerformanceData (GroupID, ServerID, CounterID, Datetime, Data) VALUES (@p0, @p1, @p2, @p3, 95)",
+                    groupID, serverID, cpu.ID, now.AddSeconds(-seconds));
             }
-            Db.Rows("INSERT INTO RM_PerformanceData (GroupID, ServerID, CounterID, Datetime, Data) VALUES (@p0, @p1, @p2, @p3, 95)",
-                groupID, serverID, cpu.ID, new DateTime(DateTime.UtcNow.Ticks / TimeSpan.TicksPerMinute * TimeSpan.TicksPerMinute).AddSeconds(-30));
             thresholds.AddTarget(new ThresholdTarget(thresholds.GetMethod("cpu high"), "hot", RmTargetNodeLevel.Server, TargetNodeType.Server, serverID));
             remote.GetThresholdSetting().SetSetting(thresholds);
             Func<ThresholdMonitoringInstance> instance = () => ServiceRegistry.ThresholdManager.ThresholdMonitoringInstances
