@@ -125,6 +125,18 @@ namespace WebConsole.Tests
         }
 
         [Fact]
+        public void OpeningATreeNode_RunsTheActionOfItsKind_ForThatNode()
+        {
+            CookieContainer cookies = LogIn();
+            Read("Common/MainPage/Action/BodyAction.aspx?action=RefreshTree", cookies);
+
+            string answer = Read("Common/MainPage/Action/DetailAction.aspx?action=show&requestActionUrl=true&id=" + site.CategoryId.ToString("N"), cookies);
+
+            Assert.Contains("categorygrouplist", answer);
+            Assert.Contains(site.GroupName, answer);
+        }
+
+        [Fact]
         public void VirtualSummary_ListsTheVirtualManagers_EachWithTheImageOfItsKind()
         {
             string answer = Read("Virtual/Action/VirtualSummaryAction.aspx?action=show", LogIn());

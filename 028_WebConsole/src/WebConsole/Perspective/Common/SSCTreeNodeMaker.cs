@@ -17,6 +17,14 @@ namespace WebConsole.Perspective.Common
             get { return nodeUrls; }
         }
 
+        private readonly Dictionary<string, ITreeNodeResource> treeResources = new Dictionary<string, ITreeNodeResource>();
+
+        /// <summary>What each kind of node opens and shows, by "View.Kind" (SSCTreeUtil).</summary>
+        public IDictionary<string, ITreeNodeResource> TreeResources
+        {
+            get { return treeResources; }
+        }
+
         /// <summary>A node of the kind; its id and text are the kind until the provider sets them.</summary>
         public SSCTreeNode CreateTreeNode(ViewType viewType, string nodeKind)
         {

@@ -1,3 +1,6 @@
+using System;
+using System.Collections;
+using System.Web;
 using WebConsole.Plugins;
 using WebConsole.Serialize;
 using ZenvoNor;
@@ -15,9 +18,7 @@ namespace WebConsole.Web.Util
         /// </summary>
         public static ElementType GetTreeNodeTypeById(string id)
         {
-            DefaultTreeView view = GetDefaultTreeView();
-            SSCTree tree = view == null ? null : view[DefaultTreeView.TreeModel] as SSCTree;
-            SSCTreeNode node = tree == null ? null : tree.GetTreeNodeById(id);
+            SSCTreeNode node = GetSelectTreeNode(id);
             TreeNodeItem item = node == null ? null : node.Value as TreeNodeItem;
             if (item == null)
             {
@@ -32,6 +33,56 @@ namespace WebConsole.Web.Util
                 return ElementType.PhysicalGroup;
             }
             return item.ManagerType == ManagerType.Unknown ? ElementType.Machine : ElementType.Unknown;
+        }
+
+        /// <summary>The node of the current perspective's tree with the id; null when the tree holds none.</summary>
+        public static SSCTreeNode GetSelectTreeNode(string id)
+        {
+            DefaultTreeView view = GetDefaultTreeView();
+            SSCTree tree = view == null ? null : view[DefaultTreeView.TreeModel] as SSCTree;
+            return tree == null ? null : tree.GetTreeNodeById(id);
+        }
+
+        /// <summary>The view of the current perspective (Operating is the group view); NONE for a perspective of no view.</summary>
+        public static ViewType GetViewTypeByCurrentPerspective()
+        {
+            IPerspectiveManager manager = HttpContext.Current.Session["PerspectiveManager"] as IPerspectiveManager;
+            switch (manager.CurrentPerspective.Name)
+            {
+                case "Operating":
+                    return ViewType.GroupView;
+                case "Virtual":
+                    return ViewType.VirtualView;
+                case "Resource":
+                    return ViewType.ResourceView;
+                case "Portal":
+                    return ViewType.PortalView;
+                case "Monitor":
+                    return ViewType.MonitoringView;
+                case "Control":
+                    return ViewType.ControlView;
+                default:
+                    return ViewType.NONE;
+            }
+        }
+
+        /// <summary>Each kept table that lists the object shows the page of its row from now on.</summary>
+        public static void UpdateTablePositionInSession(Guid id)
+        {
+            string rowId = id.ToString("N");
+            foreach (DictionaryEntry entry in new Hashtable(DetailView))
+            {
+                SSCTableView view = entry.Value as SSCTableView;
+                if (view == null || view.tableModel == null || view.tableModel.rows == null || view.maxRows <= 0)
+                {
+                    continue;
+                }
+                int index = Array.FindIndex(view.tableModel.rows, row => row != null && rowId.Equals(row.rowId, StringComparison.OrdinalIgnoreCase));
+                if (index >= 0)
+                {
+                    DetailView[PositionPrefix + entry.Key] = index / view.maxRows;
+                }
+            }
         }
     }
 }
