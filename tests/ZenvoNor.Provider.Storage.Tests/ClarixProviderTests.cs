@@ -122,6 +122,55 @@ namespace ZenvoNor.Provider.Storage.Tests
         }
 
         [Fact]
+        public void GetDiskVolumeListsTheArraysLuns()
+        {
+            DiskArray diskArray = AddDiskArray();
+
+            var get = (GetDiskVolume)provider.GetDiskVolume(manager, diskArray, new Dictionary<string, object>());
+            Invoke(get);
+
+            StorageProfile boot = get.DiskVolumeInfo.Single();
+            Assert.Equal("boot", boot.Name);
+            Assert.Equal(2048, boot.Size);
+        }
+
+        [Fact]
+        public void ModifyManagerStoresTheClarixProductName()
+        {
+            manager.ProductName = "other";
+
+            Invoke(provider.ModifyManager(manager, false));
+
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                Assert.Equal("Clarix", transaction.GetDao<Dao.Manager>().Read(manager.Identifier).ProductName);
+            }
+        }
+
+        [Fact]
+        public void CollectManagerCollectsTheManagersArrays()
+        {
+            DiskArray diskArray = AddDiskArray();
+
+            Invoke(provider.CollectManager(manager));
+
+            Assert.Equal("boot", Volumes(diskArray).Single().Name);
+        }
+
+        [Fact]
+        public void RemoveDiskArrayDeletesTheArray()
+        {
+            DiskArray diskArray = AddDiskArray();
+
+            Invoke(provider.RemoveDiskArray(diskArray));
+
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                Assert.Null(transaction.GetDao<Dao.DiskArray>().Read(diskArray.Identifier));
+            }
+        }
+
+        [Fact]
         public void RemoveManagerDeletesTheManagerWithItsArrays()
         {
             DiskArray diskArray = AddDiskArray();
