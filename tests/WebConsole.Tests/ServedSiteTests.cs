@@ -137,6 +137,16 @@ namespace WebConsole.Tests
         }
 
         [Fact]
+        public void OperatingSummary_ListsTheTopGroups()
+        {
+            string answer = Read("Operating/Action/OperationAction.aspx?action=show", LogIn());
+
+            Assert.Contains("categorygrouplist", answer);
+            Assert.Contains(site.CategoryName, answer);
+            Assert.DoesNotContain(site.GroupName, answer);
+        }
+
+        [Fact]
         public void VirtualSummary_ListsTheVirtualManagers_EachWithTheImageOfItsKind()
         {
             string answer = Read("Virtual/Action/VirtualSummaryAction.aspx?action=show", LogIn());

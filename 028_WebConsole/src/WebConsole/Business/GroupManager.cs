@@ -44,7 +44,7 @@ namespace WebConsole.Business
             }
         }
 
-        public bool CheckOperationAuthority(ZenvoNor.UniversalConnector.PrivilegeKeyword[] keywordList)
+        public bool CheckOperationAuthority(params ZenvoNor.UniversalConnector.PrivilegeKeyword[] keywordList)
         {
             try
             {
