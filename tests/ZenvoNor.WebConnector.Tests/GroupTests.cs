@@ -70,6 +70,20 @@ namespace ZenvoNor.WebConnector.Tests
         }
 
         [Fact]
+        public void PutCreatesACategoryUnderItsParent()
+        {
+            string name = "cat-" + Guid.NewGuid().ToString("N");
+            CreateGroup(name, ServerGroupType.Category, Guid.Empty);
+
+            var created = host.Send("PUT", "groups/" + name + "/made", json: "{\"Type\":\"Category\"}");
+
+            Assert.Equal(HttpStatusCode.Created, created.Item1);
+            Assert.Contains("\"Type\":\"Category\"", created.Item3);
+            var parent = host.Send("GET", "groups/" + name);
+            Assert.Contains("\"\\/" + name + "\\/made\"", parent.Item3);
+        }
+
+        [Fact]
         public void DeleteGroupRemovesItAndRefusesOneInUse()
         {
             string name = "cat-" + Guid.NewGuid().ToString("N");

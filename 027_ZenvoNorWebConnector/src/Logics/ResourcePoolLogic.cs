@@ -302,7 +302,7 @@ namespace ZenvoNor.WebConnector.Logics
 				pool.ResourcePoolSetting = new Model.ResourcePoolSetting();
 
 			// API model to persistent model.
-			var type = req.Type.ToEnum<Model.ResourcePoolType>("Type");
+			var type = req.Type.ToEnum<ZenvoNor.ResourcePoolType>("Type");
 
 			// On update the pool type cannot change. A new name must not clash with any root pool
 			// or any sub pool name. On create none of these checks run.
@@ -313,10 +313,10 @@ namespace ZenvoNor.WebConnector.Logics
 				if (req.Name.IsNotBlank() && req.Name != pool.Name)
 				{
 					if (FindRootResourcePoolCompound(req.Name) != null)
-						throw new HttpResourcePoolConflictException(req.Name, isRootResourcePool: true);
+						throw new HttpResourcePoolConflictException(req.Name, root: true);
 					// The null parent means the name is checked against sub pools under any root.
 					if (FindSubResourcePoolCompound(null, req.Name) != null)
-						throw new HttpResourcePoolConflictException(req.Name, isRootResourcePool: false);
+						throw new HttpResourcePoolConflictException(req.Name, root: false);
 					pool.Name = req.Name;
 				}
 			}
@@ -339,7 +339,7 @@ namespace ZenvoNor.WebConnector.Logics
 				AsSafeEnumerable().ToList();
 
 			// Create basic resources with 0 capacity if not present in the request.
-			var types = new[] { ZenvoNor.ResourceType.Vcpu, ZenvoNor.ResourceType.Memory, ZenvoNor.ResourceType.LogicalDisk, ZenvoNor.ResourceType.ComputerSystem, ZenvoNor.ResourceType.Capacity };
+			var types = new[] { ZenvoNor.ResourceType.Vcpu, ZenvoNor.ResourceType.Memory, ZenvoNor.ResourceType.LogicalDisk, ZenvoNor.ResourceType.ComputerSystem, ZenvoNor.ResourceType.Processor };
 			foreach (var type in types)
 			{
 				var pool = FindOrCreateBasicResource(pools, type);
@@ -526,10 +526,10 @@ namespace ZenvoNor.WebConnector.Logics
 
 		private Guid GetGroupIdToAssign(Models.Requests.ResourcePools.v20141225.UpdateOrCreateResourcePoolBase req)
 		{
-			var type = req.Type.ToEnum<Model.ResourcePoolType>("Type");
+			var type = req.Type.ToEnum<ZenvoNor.ResourcePoolType>("Type");
 			// Shared pools, and requests with no group, are assigned Guid.Empty. Otherwise the
 			// group is resolved as a tenant through the group logic.
-			if (type == Model.ResourcePoolType.Shared) return Guid.Empty;
+			if (type == ZenvoNor.ResourcePoolType.Shared) return Guid.Empty;
 			if (req.Group.IsBlank()) return Guid.Empty;
 
 			var logic = LogicFactory.Get<IGroupLogic>();

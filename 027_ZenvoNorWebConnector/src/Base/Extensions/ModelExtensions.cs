@@ -138,6 +138,13 @@ namespace ZenvoNor.WebConnector.Base.ModelExtensions
             if (items != null) items.RemoveAll(e => e.IsBlank());
         }
 
+        // resource pools
+
+        /// <summary>
+        /// A root pool has no parent pool; a sub pool names its root as its parent.
+        /// </summary>
+        public static bool IsRootResourcePool(this ResourcePoolCompound pool) { return pool.ParentId == Guid.Empty; }
+
         // groups
 
         /// <summary>
