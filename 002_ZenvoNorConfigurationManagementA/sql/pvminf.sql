@@ -1290,7 +1290,7 @@ CREATE TABLE [dbo].[TBL_CustomObject] (
     [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
     [Name] nvarchar(max) NULL,
     [Type] nvarchar(max) NULL,
-    [DeviceId] nvarchar(max) NULL,
+    [DeviceId] uniqueidentifier NULL,
     [IPAddress] nvarchar(max) NULL,
     [ManagedStatus] int NULL,
     [ProductName] nvarchar(max) NULL,

@@ -13,7 +13,7 @@ namespace ZenvoNor.Model
         private Guid m_Identifier;
         private string m_Name;
         private string m_Type;
-        private string m_DeviceId;
+        private Guid m_DeviceId;
         private System.Net.IPAddress m_IPAddress;
         private ManagedStatus m_ManagedStatus;
         private Policy[] m_Policies;
@@ -58,13 +58,13 @@ namespace ZenvoNor.Model
         }
 
         [DataMember]
-        public string DeviceId
+        public Guid DeviceId
         {
             get { return m_DeviceId; }
             set
             {
                 m_DeviceId = value;
-                if (this.IgnoreDiffFlag == false) AddDiff("DeviceId", "System.String", this.m_DeviceId);
+                if (this.IgnoreDiffFlag == false) AddDiff("DeviceId", "System.Guid", this.m_DeviceId);
             }
         }
 
