@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using WebConsole.Business;
 using WebConsole.Web.Util;
 using WebConsole.Serialize;
 using log4net;
