@@ -348,14 +348,13 @@ namespace MireZa.Performance
 		}
 
 		/// <summary>
-		/// The node of the path (root, root\group or root\group\server).
+		/// The node of the path (host, host\group or host\group\server: the first name is the
+		/// service's host, as the consoles and ssc_perf name it).
 		/// </summary>
 		public Node Find(string path)
 		{
 			string[] folders;
 			RmTargetNodeLevel level = Node.GetLevel(path, out folders);
-			if (string.Compare(folders[0], Root.Name, true) != 0)
-				throw new SvResourceException(RmServer.ErrNotExistNode + " [" + path + "]");
 			if (level == RmTargetNodeLevel.Root)
 				return Root;
 			foreach (Node group in Root.Nodes)

@@ -240,5 +240,33 @@ namespace ResourceMonitorService.Tests
 
             Assert.Equal(25f, memory.GetData().Data);
         }
+
+        [Fact]
+        public void CollectedDataIsReadBackAsAGraphOrCommandLineWould()
+        {
+            int groupID = AddGroupAndServer("graph", "g01", "rmlinux", "rmlinux");
+            RemoteServerServiceInterface remote = Db.Remote();
+            int serverID = (int)Db.Rows("SELECT ServerID FROM RM_Server WHERE ServerName = 'g01'").Single()[0];
+            ClientPerformanceSetting indicators = (ClientPerformanceSetting)remote.GetPerformanceSetting().GetSetting();
+            PerformanceInformation net = new PerformanceInformation("graphed", PerformanceInformationSettingType.Built_in);
+            net.Add(new BuiltinPerformanceInformation(6, (int)BuiltinPerformanceIndexID.CMDI_TYPE_NIC_TOTAL_BYTES, ""));
+            indicators.Add(net);
+            remote.GetPerformanceSetting().SetSetting(indicators);
+            int counterID = ((ClientPerformanceSetting)remote.GetPerformanceSetting().GetSetting()).Find("graphed").ID;
+            DateTime start = new DateTime(DateTime.UtcNow.Ticks / TimeSpan.TicksPerHour * TimeSpan.TicksPerHour).AddHours(-2);
+            foreach (int minute in new[] { 1, 2, 11 })
+            {
+                Db.Rows("INSERT INTO RM_PerformanceData (GroupID, ServerID, CounterID, Datetime, Data) VALUES (@p0, @p1, @p2, @p3, @p4)",
+                    groupID, serverID, counterID, start.AddMinutes(minute), (float)minute * 10);
+            }
+            PerformanceStateManagerInterface graph = remote.GetPerformanceStateManager("localhost");
+
+            graph.ChangeSetting(new ArrayList { new GraphTarget("localhost\\graph\\g01", "graphed", StatisticalMethod.Average, true, true, 1, null) },
+                start, TimeSpan.FromMinutes(20), TimeSpan.FromMinutes(10), true);
+            Data[] plots = (Data[])graph.GetData()[0];
+
+            Assert.Equal(new[] { 15f, 110f }, plots.Select(d => d.Value).Take(2));
+            graph.End();
+        }
     }
 }
