@@ -51,6 +51,23 @@ namespace WebConsole.Serialize
             this.rowsField = list.ToArray();
         }
 
+        /// <summary>Rows for the objects with the row ids given; a row whose flag is set has its checkbox disabled.</summary>
+        public void SetObjects(object[] objs, string[] rowIds, bool[] disabled)
+        {
+            SetObjects(objs, rowIds, disabled, null);
+        }
+
+        /// <summary>Rows for the objects with the row ids given, each disabled and selected as its flag says (no flags: neither).</summary>
+        public void SetObjects(object[] objs, string[] rowIds, bool[] disabled, bool[] selected)
+        {
+            SetObjects(objs, rowIds);
+            for (int i = 0; i < this.rowsField.Length; i++)
+            {
+                this.rowsField[i].isDisable = disabled != null && disabled[i];
+                this.rowsField[i].selected = selected != null && selected[i];
+            }
+        }
+
         public object[] GetObjects()
         {
             return this.objects;

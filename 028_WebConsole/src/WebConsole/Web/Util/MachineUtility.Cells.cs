@@ -62,5 +62,11 @@ namespace WebConsole.Web.Util
             cell.SetSortValue(text);
             return cell;
         }
+
+        /// <summary>The account kind the account page's combo box names (ConnectType, case ignored); out-of-band when none is named.</summary>
+        public static ConnectType getMachineAccoutType(string accountType)
+        {
+            return string.IsNullOrEmpty(accountType) ? ConnectType.OOB : (ConnectType)SSCUtility.ConvertStringToEnum(typeof(ConnectType), accountType);
+        }
     }
 }
