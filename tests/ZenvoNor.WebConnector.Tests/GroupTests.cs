@@ -21,7 +21,7 @@ namespace ZenvoNor.WebConnector.Tests
             this.host = host;
         }
 
-        private static Model.ServerGroup CreateGroup(string name, ServerGroupType type, Guid parent)
+        internal static Model.ServerGroup CreateGroup(string name, ServerGroupType type, Guid parent)
         {
             var group = new Model.ServerGroup { Name = name, Type = type, ParentGroupId = parent };
             // Mono's channels leave an ambient System.Transactions transaction on the thread that opened them.

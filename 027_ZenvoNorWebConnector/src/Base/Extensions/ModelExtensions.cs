@@ -138,6 +138,8 @@ namespace ZenvoNor.WebConnector.Base.ModelExtensions
             if (items != null) items.RemoveAll(e => e.IsBlank());
         }
 
+        public static bool IsIPv6(this IpVersionType type) { return type == IpVersionType.IPv6; }
+
         // resource pools
 
         /// <summary>

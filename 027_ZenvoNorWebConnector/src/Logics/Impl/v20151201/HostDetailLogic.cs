@@ -16,6 +16,7 @@ using ZenvoNor.WebConnector.Models.Base.v20150202;
 using ZenvoNor.WebConnector.Models.Base.v20151201;
 using ZenvoNor.WebConnector.Models.Responses.Hosts;
 using ZenvoNor.WebConnector.Models.Responses.Hosts.v20151201;
+using HostDetail = ZenvoNor.WebConnector.Models.Responses.Hosts.v20151201.HostDetail;
 
 namespace ZenvoNor.WebConnector.Logics.Impl.v20151201
 {

@@ -1,0 +1,46 @@
+using System;
+using System.Net;
+using System.Transactions;
+using Xunit;
+using ZenvoNor.ConfigurationManagement;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
+
+namespace ZenvoNor.WebConnector.Tests
+{
+    /// <summary>
+    /// The host jobs through the host over HTTP, on the hosts of pvminf that the management
+    /// server's stand-in changes.
+    /// </summary>
+    public class HostJobTests : IClassFixture<HostFixture>
+    {
+        private readonly HostFixture host;
+
+        public HostJobTests(HostFixture host)
+        {
+            this.host = host;
+        }
+
+        [Fact]
+        public void DeleteHostWithNoMachineDeletesItsDefinitionAndSkipsAnUnknownOne()
+        {
+            string category = "cat-" + Guid.NewGuid().ToString("N");
+            var group = GroupTests.CreateGroup("grp", ServerGroupType.General, GroupTests.CreateGroup(category, ServerGroupType.Category, Guid.Empty).Identifier);
+            var definition = new Model.ServerDefinition { HostName = "h1", OwnerGroupId = group.Identifier };
+            using (new TransactionScope(TransactionScopeOption.Suppress))
+            using (var transaction = Cmdb.Default.GetTransaction())
+            {
+                transaction.GetDao<Dao.ServerDefinition>().Create(definition);
+                transaction.Commit();
+            }
+
+            var response = host.Send("POST", "jobs/deletehost", json: "{\"Hosts\":[\"" + category + "/grp/h1\",\"" + category + "/grp/none\"]}");
+
+            Assert.Equal(HttpStatusCode.NoContent, response.Item1);
+            using (new TransactionScope(TransactionScopeOption.Suppress))
+            using (var transaction = Cmdb.Default.GetTransaction())
+            {
+                Assert.Null(transaction.GetDao<Dao.ServerDefinition>().Read(definition.Identifier));
+            }
+        }
+    }
+}
