@@ -44,6 +44,18 @@ namespace WebConsole.Business
             }
         }
 
+        public ServerGroupCollection EnumerateSubGroup(System.Guid serverGroupIdentifier)
+        {
+            try
+            {
+                return WcfClient.EnumerateSubgroup(serverGroupIdentifier);
+            }
+            catch (FaultException e)
+            {
+                throw new SSCException(e);
+            }
+        }
+
         public bool CheckOperationAuthority(params ZenvoNor.UniversalConnector.PrivilegeKeyword[] keywordList)
         {
             try

@@ -16,6 +16,8 @@ namespace WebConsole.Business
     {
         string AssignResource(System.Guid serverGroupIdentifier, System.Guid machineIdentifier, System.Guid serverDefinitionIdentifier, bool isSoftwareInstall, System.Guid resourcePoolId, bool operationFlag);
         string ChangeResourceGroup(System.Guid sourceServerGroupIdentifier, System.Guid destinationServerGroupIdentifier, System.Guid machineIdentifier);
+        /// <summary>The groups directly under the group (the service's EnumerateSubgroup).</summary>
+        ServerGroupCollection EnumerateSubGroup(System.Guid serverGroupIdentifier);
         bool CheckOperationAuthority(params ZenvoNor.UniversalConnector.PrivilegeKeyword[] keywordList);
         void CreateHost(System.Guid groupId, ZenvoNor.Model.ServerDefinition host, int hostCount, ZenvoNor.Model.IpAddressDefinition ipAddressDefinition, string tag);
         void DeleteGroup(System.Guid serverGroupIdentifier);

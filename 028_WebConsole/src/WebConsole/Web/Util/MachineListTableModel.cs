@@ -5,13 +5,21 @@ using Resources;
 namespace WebConsole.Web.Util
 {
     /// <summary>
-    /// Machines (MachineDetail) as MachineUtility's tables list them: name with its icon, summary
+    /// Machines (MachineDetail) as MachineUtility's tables list them: name with its icon (a link to its detail when asked), summary
     /// status, power status, MAC address, IP address.
     /// </summary>
     public class MachineListTableModel : SSCTableModel
     {
-        public MachineListTableModel() : base(5)
+        private readonly bool linkName;
+
+        public MachineListTableModel() : this(false)
         {
+        }
+
+        /// <summary>linkName: the name opens the machine's detail.</summary>
+        public MachineListTableModel(bool linkName) : base(5)
+        {
+            this.linkName = linkName;
         }
 
         public override SSCTableCell ConvertToCell(object obj, int column)
@@ -22,7 +30,8 @@ namespace WebConsole.Web.Util
             switch (column)
             {
                 case 0:
-                    cell = SSCTableCell.CreateImageTextCell(machine.Name, MachineUtility.GetMachineIcon(machine), machine.Name);
+                    cell = linkName ? MachineUtility.CreateMachineNameImageLinkCell(machine, SSCUtility.GetActionSelectedUrlByGuid(machine.Identifier))
+                        : SSCTableCell.CreateImageTextCell(machine.Name, MachineUtility.GetMachineIcon(machine), machine.Name);
                     break;
                 case 1:
                     string status = MachineUtility.GetStringMachineSummaryStatus(machine);

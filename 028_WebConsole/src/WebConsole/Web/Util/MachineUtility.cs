@@ -188,9 +188,20 @@ namespace WebConsole.Web.Util
             return SSCUtility.CreateSSCTableView(CreateMachineListTableModel(machines), Math.Max(machines.Count, 1));
         }
 
+        /// <summary>Machines one a row (its id the row's), shown by maxRows rows; linkName: each name opens the machine's detail.</summary>
+        public static SSCTableView InitMachineListTable(List<MachineDetail> machines, int maxRows, bool linkName)
+        {
+            return SSCUtility.CreateSSCTableView(CreateMachineListTableModel(machines, linkName), maxRows);
+        }
+
         private static MachineListTableModel CreateMachineListTableModel(List<MachineDetail> machines)
         {
-            MachineListTableModel model = new MachineListTableModel();
+            return CreateMachineListTableModel(machines, false);
+        }
+
+        private static MachineListTableModel CreateMachineListTableModel(List<MachineDetail> machines, bool linkName)
+        {
+            MachineListTableModel model = new MachineListTableModel(linkName);
             List<string> rowIds = new List<string>();
             foreach (MachineDetail machine in machines)
             {
