@@ -68,6 +68,20 @@ namespace WebConsole.Serialize
             }
         }
 
+        /// <summary>Adds a row for the object after the others, with its row id and child rows; hidden: the row shows no checkbox.</summary>
+        public void AddRow(object obj, string rowId, bool hidden, SSCTableRow[] childRows)
+        {
+            List<object> objs = new List<object>(this.objects ?? new object[0]);
+            objs.Add(obj);
+            this.objects = objs.ToArray();
+            SSCTableRow row = ConvertToRow(obj, rowId);
+            row.showCheckbox = !hidden;
+            row.childNodes = childRows;
+            List<SSCTableRow> rows = new List<SSCTableRow>(this.rowsField);
+            rows.Add(row);
+            this.rowsField = rows.ToArray();
+        }
+
         public object[] GetObjects()
         {
             return this.objects;

@@ -21,5 +21,28 @@ namespace WebConsole.Web.Util
         {
             return Messages.ResourceManager.GetString("Text_ResourcePoolType_" + type) ?? type.ToString();
         }
+
+        /// <summary>The prefix length of an IPv4 subnet mask ("255.255.255.0" is 24): its leading one bits; 0 for no mask.</summary>
+        public static int ChangeSubnetmaskToInt(string subnetmask)
+        {
+            System.Net.IPAddress mask;
+            if (!System.Net.IPAddress.TryParse(subnetmask ?? string.Empty, out mask))
+            {
+                return 0;
+            }
+            int length = 0;
+            foreach (byte part in mask.GetAddressBytes())
+            {
+                for (int bit = 7; bit >= 0 && (part & (1 << bit)) != 0; bit--)
+                {
+                    length++;
+                }
+                if (part != 0xFF)
+                {
+                    break;
+                }
+            }
+            return length;
+        }
     }
 }
