@@ -25,12 +25,12 @@ namespace ZenvoNor.Provider.VM.VMware
         public static bool IsSscApp(this Model.Machine self)
         {
             // True only when every bit of SSC is set in the subtype flags.
-            return ((int)self.MachineSubType & (int)Model.MachineSubType.SSC) == (int)Model.MachineSubType.SSC;
+            return ((int)self.MachineSubType & (int)MachineSubType.SSC) == (int)MachineSubType.SSC;
         }
 
         public static bool IsVCenterApp(this Model.Machine self)
         {
-            return ((int)self.MachineSubType & (int)Model.MachineSubType.VCENTER_APP) == (int)Model.MachineSubType.VCENTER_APP;
+            return ((int)self.MachineSubType & (int)MachineSubType.VCENTER_APP) == (int)MachineSubType.VCENTER_APP;
         }
 
         public static Model.Machine UpdateCmdb(this Model.Machine self, VirtualMachine vm, Model.Manager esxManager, NotifyMessageDelegate notify, Action<DateTime> afterLock = null, Action<VirtualMachine> afterScan = null, Action<VMStructure> afterBuild = null)
@@ -53,7 +53,7 @@ namespace ZenvoNor.Provider.VM.VMware
                 afterScan(vm);
                 structure = VMwareVirtualMachine.Convert(vm, true);
                 afterBuild(structure);
-                CmdbUtility.UpdateVM(self, structure, esxManager, Model.ManagerType.VSPHERE, notify);
+                CmdbUtility.UpdateVM(self, structure, esxManager, ManagerType.VSPHERE, notify);
             }
             return structure.Model;
         }

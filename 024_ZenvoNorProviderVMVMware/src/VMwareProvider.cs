@@ -8,7 +8,7 @@ namespace ZenvoNor.Provider.VM.VMware
     /// for vCenter servers and standalone ESX hosts, and makes their operations.
     /// </summary>
     [Module("VMwareProvider")]
-    public class VMwareProvider : ProviderBase, IRemoveManagerFactory, IModifyManagerFactory, ISuspendFactory, IGetOperatingSystemStatusFactory, IDeleteTemplateFactory, IModifyTemplateFactory, IMoveTemplateFactory, IGetMachineStatusFactory, IModifyVMServerFactory
+    public class VMwareProvider : ProviderBase, IRemoveManagerFactory, IModifyManagerFactory, ISuspendFactory, IGetOperatingSystemStatusFactory, IDeleteTemplateFactory, IModifyTemplateFactory, IMoveTemplateFactory, IGetMachineStatusFactory, IModifyVMServerFactory, IDeleteAllSnapshotsFactory
     {
         public override bool IsResponsible(Manager manager)
         {
@@ -28,6 +28,11 @@ namespace ZenvoNor.Provider.VM.VMware
         public ISuspend Suspend(Manager manager, Machine machine)
         {
             return new Suspend(manager, machine);
+        }
+
+        public IDeleteAllSnapshots DeleteAllSnapshots(Manager manager, Machine vm)
+        {
+            return new DeleteAllSnapshots(manager, vm);
         }
 
         public IGetOperatingSystemStatus GetOperatingSystemStatus(Manager manager, Machine machine)

@@ -343,5 +343,41 @@ namespace ZenvoNor.Provider.VM.Tests
             Assert.IsType<ConnectionException>(Run(provider.ModifyVMServer(vc.Manager, EsxWithNewAccount(vc, "esx-secret"), new Machine { Name = "esx-" + vc.Name })).Exception);
             Assert.NotEqual("root", ReadManager(vc.VMServerManager("esx-" + vc.Name).Identifier).UserId);
         }
+            private static VMStructure Recorded(VCenter vc, string name)
+        {
+            return CmdbUtility.ReadStructure(vc.Manager).DatacenterCollection.Single().VMServerMachineCollection
+                .SelectMany(host => host.VMServerManager.VMCollection).Single(vm => vm.Model.Name == name);
+        }
+
+        [Fact]
+        public void DeleteAllSnapshotsRemovesThemAndRecordsTheVMsHardware()
+        {
+            var vc = new VCenter("vm-1");
+            VimObject vm = vc.VM("vm-1");
+            vm.Properties["snapshot"] = new VirtualMachineSnapshotInfo { rootSnapshotList = new[] { new VirtualMachineSnapshotTree { name = "s1" } } };
+            vm.Properties["summary.config"] = new VirtualMachineConfigSummary { numCpu = 2, memorySizeMB = 4096 };
+            vm.Properties["config.hardware.device"] = new VirtualDevice[] { new VirtualIDEController { key = 200 }, new VirtualEthernetCard { key = 4000, macAddress = "00:50:56:aa:bb:01" } };
+
+            OperationBase op = Run(new VMwareProvider().DeleteAllSnapshots(vc.Manager, vc.Machine("vm-1")));
+
+            Assert.Null(op.Exception);
+            Assert.Null(vm.Properties["snapshot"]);
+            var parts = Recorded(vc, "vm-1").PartsGroup.PartsCollection.Select(p => p.Model).ToList();
+            Assert.Equal(2, parts.Single(p => p.Type == PartsType.Processor).Quantity);
+            Assert.Equal(4096, parts.Single(p => p.Type == PartsType.Memory).Quantity);
+            Assert.Equal("00:50:56:aa:bb:01", parts.Single(p => p.Type == PartsType.NIC).Address);
+        }
+
+        [Fact]
+        public void DeleteAllSnapshotsOfAVMWithoutSnapshotsRecordsNothing()
+        {
+            var vc = new VCenter("vm-1");
+            vc.VM("vm-1").Properties["summary.config"] = new VirtualMachineConfigSummary { numCpu = 2, memorySizeMB = 4096 };
+
+            OperationBase op = Run(new VMwareProvider().DeleteAllSnapshots(vc.Manager, vc.Machine("vm-1")));
+
+            Assert.Null(op.Exception);
+            Assert.Null(Recorded(vc, "vm-1").PartsGroup);
+        }
     }
 }

@@ -36,6 +36,7 @@ namespace ZenvoNor.Provider.VM.VMware
         public const string PROP_ConfigFile = "config.files.vmPathName";
         public const string PROP_GuestState = "guest.guestState";
         public const string PROP_ToolsStatus = "guest.toolsStatus";
+        public const string PROP_Snapshot = "snapshot";
 
         public string Name { get { return (string)this.GetProperty(PROP_Name); } }
 
@@ -229,6 +230,43 @@ namespace ZenvoNor.Provider.VM.VMware
         internal void Unregister()
         {
             this.InvokeMethod(() => this.Conn.VimService.UnregisterVM(this.Self));
+        }
+
+        /// <summary>
+        /// Reads what the VM's record is built from: its CPUs and memory, its devices and its
+        /// configuration file.
+        /// </summary>
+        internal void Scan()
+        {
+            this.Refresh(new string[] { PROP_CPU, PROP_Device, PROP_ConfigFile });
+        }
+
+        internal string ConfigFile { get { return (string)this.GetProperty(PROP_ConfigFile); } }
+
+        internal VirtualMachineConfigSummary ConfigSummary { get { return this.GetProperty(PROP_CPU) as VirtualMachineConfigSummary; } }
+
+        internal VirtualDevice[] Devices { get { return this.GetProperty(PROP_Device) as VirtualDevice[] ?? new VirtualDevice[0]; } }
+
+        internal void RefreshSnapshot()
+        {
+            this.Refresh(PROP_Snapshot);
+        }
+
+        /// <summary>
+        /// Whether the VM has a snapshot, as last read.
+        /// </summary>
+        internal bool IsSnapshoted
+        {
+            get
+            {
+                VirtualMachineSnapshotInfo info = this.GetProperty(PROP_Snapshot) as VirtualMachineSnapshotInfo;
+                return info != null && info.rootSnapshotList != null && info.rootSnapshotList.Length > 0;
+            }
+        }
+
+        internal Task RemoveAllSnapshots()
+        {
+            return this.Conn.CreateTask(this.InvokeMethod(() => this.Conn.VimService.RemoveAllSnapshots_Task(this.Self)));
         }
     }
 }
