@@ -374,6 +374,22 @@ CREATE TABLE [dbo].[TBL_IpAddressPool] (
     CONSTRAINT [PK_TBL_IpAddressPool] PRIMARY KEY CLUSTERED ([Identifier])
 )
 GO
+IF OBJECT_ID('dbo.TBL_LoadBalancerGroup') IS NULL
+CREATE TABLE [dbo].[TBL_LoadBalancerGroup] (
+    [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
+    [Cookie] nvarchar(max) NULL,
+    [LoadBalanceType] int NULL,
+    [Name] nvarchar(max) NULL,
+    [SessionType] int NULL,
+    [VirtualIpAddress] nvarchar(max) NULL,
+    [VirtualPort] int NULL,
+    [VirtualProtocol] int NULL,
+    [VirtualServerName] nvarchar(max) NULL,
+    [ThreadId] nvarchar(max) NULL,
+    [LastUpdateDate] datetime NULL,
+    CONSTRAINT [PK_TBL_LoadBalancerGroup] PRIMARY KEY CLUSTERED ([Identifier])
+)
+GO
 IF OBJECT_ID('dbo.TBL_LoadBalancerGroupRelation') IS NULL
 CREATE TABLE [dbo].[TBL_LoadBalancerGroupRelation] (
     [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),

@@ -84,6 +84,30 @@ namespace ZenvoNor.WebConnector.Tests
         }
 
         [Fact]
+        public void GroupDetailListsItsHostsThatHaveAMachine()
+        {
+            string name = "cat-" + Guid.NewGuid().ToString("N");
+            var group = CreateGroup("grp", ServerGroupType.General, CreateGroup(name, ServerGroupType.Category, Guid.Empty).Identifier);
+            var machine = new Model.Machine { Name = "vm-" + name, Uuid = Guid.NewGuid(), Type = MachineType.VirtualMachine, PowerStatus = PowerStatus.Off };
+            using (new TransactionScope(TransactionScopeOption.Suppress))
+            using (var transaction = Cmdb.Default.GetTransaction())
+            {
+                transaction.GetDao<Dao.Machine>().Create(machine);
+                transaction.GetDao<Dao.ServerDefinition>().Create(new Model.ServerDefinition { HostName = "running", OwnerGroupId = group.Identifier, MachineId = machine.Identifier });
+                transaction.GetDao<Dao.ServerDefinition>().Create(new Model.ServerDefinition { HostName = "empty", OwnerGroupId = group.Identifier });
+                transaction.Commit();
+            }
+
+            var response = host.Send("GET", "groups/" + name + "/grp");
+
+            Assert.Equal(HttpStatusCode.OK, response.Item1);
+            Assert.Contains("\"Path\":\"" + name + "\\/grp\\/running\"", response.Item3);
+            Assert.Contains(machine.Uuid.ToString(), response.Item3);
+            Assert.Contains("\"Status\":\"poweroff\"", response.Item3);
+            Assert.DoesNotContain("empty", response.Item3);
+        }
+
+        [Fact]
         public void DeleteGroupRemovesItAndRefusesOneInUse()
         {
             string name = "cat-" + Guid.NewGuid().ToString("N");

@@ -55,6 +55,7 @@ namespace ZenvoNor.WebConnector.Tests
             var behavior = host.Description.Behaviors.Find<ServiceBehaviorAttribute>();
             behavior.InstanceContextMode = InstanceContextMode.PerCall;
             behavior.ConcurrencyMode = ConcurrencyMode.Multiple;
+            behavior.IncludeExceptionDetailInFaults = true;
             host.AddServiceEndpoint(typeof(IUniversalConnectorServer), new BasicHttpBinding { MaxReceivedMessageSize = int.MaxValue }, "");
             host.Open();
             return host;
