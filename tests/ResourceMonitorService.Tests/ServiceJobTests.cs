@@ -24,6 +24,7 @@ namespace ResourceMonitorService.Tests
             ConnectionSetting setting = new ConnectionSetting();
             setting.LinuxAccount.CryptUserName = Cryptography.EncodeCryptoString(user);
             setting.LinuxAccount.CryptPassword = Cryptography.EncodeCryptoString(password);
+            setting.WindowsAccount.CryptUserName = Cryptography.EncodeCryptoString("");
             return setting;
         }
 
@@ -267,6 +268,22 @@ namespace ResourceMonitorService.Tests
 
             Assert.Equal(new[] { 15f, 110f }, plots.Select(d => d.Value).Take(2));
             graph.End();
+        }
+
+        [Fact]
+        public void AConsolesServiceConfigurationIsStored()
+        {
+            RemoteServerServiceInterface remote = Db.Remote();
+            ServiceConfiguration config = remote.ServiceConfiguration;
+            config.DBSizeWarningValue = 7;
+            config.ConnectionSettingInformation = Accounts("monitor", "secret");
+
+            remote.SetServiceConfiguration(config);
+
+            object[] row = Db.Rows("SELECT s.DataBaseSizeWarningValue, c.LinuxUser FROM RM_ServiceSetting s JOIN RM_ConnectionSetting c ON c.ConnectionID = s.ConnectionID").Single();
+            Assert.Equal(7f, float.Parse((string)row[0], System.Globalization.CultureInfo.InvariantCulture));
+            Assert.Equal("monitor", Cryptography.DecodeCryptoString((byte[])row[1]));
+            Assert.Equal("monitor", Cryptography.DecodeCryptoString(remote.ServiceConfiguration.ConnectionSettingInformation.LinuxAccount.CryptUserName));
         }
     }
 }
