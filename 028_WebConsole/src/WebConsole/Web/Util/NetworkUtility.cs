@@ -28,5 +28,24 @@ namespace WebConsole.Web.Util
             cell.SetSortValue(vlan.VlanId);
             return cell;
         }
+
+        /// <summary>A network device's kind: switch (general, blade, virtual), load balancer or firewall; else its name.</summary>
+        public static string GetStringNetworkDeviceType(NetworkDeviceType type)
+        {
+            switch (type)
+            {
+                case NetworkDeviceType.GeneralSwitch:
+                case NetworkDeviceType.SwitchBlade:
+                case NetworkDeviceType.VirtualSwitch:
+                case NetworkDeviceType.DistributedVirtualSwitch:
+                    return Messages.Text_Switch;
+                case NetworkDeviceType.LoadBalancer:
+                    return Messages.Text_LoadBalancer;
+                case NetworkDeviceType.Firewall:
+                    return Messages.Text_Firewall;
+                default:
+                    return type.ToString();
+            }
+        }
     }
 }

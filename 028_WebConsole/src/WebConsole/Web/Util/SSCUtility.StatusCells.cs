@@ -1,0 +1,52 @@
+using Resources;
+using WebConsole.Serialize;
+using ZenvoNor;
+
+namespace WebConsole.Web.Util
+{
+    /// <summary>The status cells of the resources' detail tables (disk arrays and volumes, network devices, software, custom objects).</summary>
+    public static partial class SSCUtility
+    {
+        /// <summary>The managed status as text; a sub status other than none (lost, delete pending, ...) is named in the title.</summary>
+        public static SSCTableCell CreateResourceManageStatusCell(ManagedSubStatus subStatus, ManagedStatus status)
+        {
+            string text = MachineUtility.GetManagedStatusOfMachine(status);
+            SSCTableCell cell = SSCTableCell.CreateTextCell(text, subStatus == ManagedSubStatus.None ? text : text + " (" + subStatus + ")");
+            cell.SetSortValue(text);
+            return cell;
+        }
+
+        /// <summary>Normal, warning or error, with the status image of the machines' summary.</summary>
+        public static SSCTableCell CreateSummaryStatusCell(SummaryStatus status)
+        {
+            string text = Messages.ResourceManager.GetString("Text_MachineStatus_" + status);
+            SSCTableCell cell = SSCTableCell.CreateImageTextCell(text, Images.ResourceManager.GetString("Img_MachineStatus_" + status), text);
+            cell.SetSortValue(text);
+            return cell;
+        }
+
+        /// <summary>Ready, faulted, degraded or unknown; the faulted and degraded ones with the resource error and warning images.</summary>
+        public static SSCTableCell CreateHardwareStatusCell(HardwareStatus status)
+        {
+            SSCTableCell cell;
+            switch (status)
+            {
+                case HardwareStatus.Ready:
+                    cell = SSCTableCell.CreateTextCell(Messages.Text_HardwareStatus_Ready);
+                    break;
+                case HardwareStatus.Faulted:
+                    cell = SSCTableCell.CreateImageTextCell(Messages.Text_Faulted, Images.Img_Resource_Error, Messages.Text_Faulted);
+                    break;
+                case HardwareStatus.Degraded:
+                case HardwareStatus.DegradeUnknown:
+                    cell = SSCTableCell.CreateImageTextCell(Messages.Text_Degraded, Images.Img_Resource_Warning, Messages.Text_Degraded);
+                    break;
+                default:
+                    cell = SSCTableCell.CreateTextCell(Messages.Text_Unknown);
+                    break;
+            }
+            cell.SetSortValue(cell.text);
+            return cell;
+        }
+    }
+}
