@@ -5,6 +5,13 @@ namespace WebConsole.Web.Util
 {
     public class CustomObjectUtility
     {
+        /// <summary>The text of a custom object's type as the model names it (an IntegratedTopologyNodeType name, case ignored); unknown for any other.</summary>
+        public static string GetCustomObjectType(string type)
+        {
+            IntegratedTopologyNodeType nodeType;
+            return GetCustomObjectType(System.Enum.TryParse(type, true, out nodeType) ? nodeType : (IntegratedTopologyNodeType)(-1));
+        }
+
         /// <summary>
         /// Gets the custom object type.
         /// </summary>
