@@ -285,5 +285,23 @@ namespace ResourceMonitorService.Tests
             Assert.Equal("monitor", Cryptography.DecodeCryptoString((byte[])row[1]));
             Assert.Equal("monitor", Cryptography.DecodeCryptoString(remote.ServiceConfiguration.ConnectionSettingInformation.LinuxAccount.CryptUserName));
         }
+
+        [Fact]
+        public void AServerIsSuspendedAfterTheAllowedAccessErrorsAndResumesOnRecovery()
+        {
+            AddGroupAndServer("flaky", "f01", "rmlinux", "wrong");
+            SvServerNode server = (SvServerNode)ServiceRegistry.Resources.Find(RmServer.RootName + "\\flaky\\f01");
+            Func<RmGathering> seen = () => ((ServerNode)((ServerGroupNode)((ClientResourceManager)Db.Remote().GetResources().GetSetting()).Root.Node("flaky")).Node("f01")).GatheringStatus;
+
+            for (int i = 1; i < ServiceRegistry.DefaultData.AllowGatheringErrorNum; i++)
+            {
+                ServiceRegistry.Resources.SvSetAccessError(server);
+            }
+            Assert.NotEqual(RmGathering.SuspendError, seen());
+            ServiceRegistry.Resources.SvSetAccessError(server);
+            Assert.Equal(RmGathering.SuspendError, seen());
+            ServiceRegistry.Resources.SvSetAccessRecover(server);
+            Assert.Equal(RmGathering.ON, seen());
+        }
     }
 }
