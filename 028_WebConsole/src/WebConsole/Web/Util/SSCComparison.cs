@@ -11,5 +11,11 @@ namespace WebConsole.Web.Util
         {
             return string.Compare(x.Name, y.Name, StringComparison.CurrentCultureIgnoreCase);
         }
+
+        /// <summary>Log entries newest first.</summary>
+        public static int CompareLogDetailByAcceptDate(ManagementLogHistory x, ManagementLogHistory y)
+        {
+            return y.EntryDate.CompareTo(x.EntryDate);
+        }
     }
 }

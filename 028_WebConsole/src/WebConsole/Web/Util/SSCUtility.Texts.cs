@@ -44,5 +44,11 @@ namespace WebConsole.Web.Util
             }
             return length;
         }
+
+        /// <summary>A date the pages' scripts send (milliseconds since 1970-01-01 UTC) as a UTC time; FormatException for another text.</summary>
+        public static System.DateTime ConvertJSDateValueToUTCDateTime(string milliseconds)
+        {
+            return new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc).AddMilliseconds(long.Parse(milliseconds ?? string.Empty, System.Globalization.CultureInfo.InvariantCulture));
+        }
     }
 }
