@@ -15,6 +15,7 @@ namespace ZenvoNor.Model
         private string m_Value;
         private Guid m_TargetId;
         private ElementType m_TargetType;
+        private CustomPropertyType m_Type;
 
         [DataMember]
         public override Guid ElementId
@@ -71,6 +72,18 @@ namespace ZenvoNor.Model
             {
                 m_TargetType = value;
                 if (this.IgnoreDiffFlag == false) AddDiff("TargetType", "ElementType", this.m_TargetType);
+            }
+        }
+
+        /// <summary>The kind of property (ssc's update vmproperty keeps a VM's virtualization properties).</summary>
+        [DataMember]
+        public CustomPropertyType Type
+        {
+            get { return m_Type; }
+            set
+            {
+                m_Type = value;
+                if (this.IgnoreDiffFlag == false) AddDiff("Type", "CustomPropertyType", this.m_Type);
             }
         }
     }

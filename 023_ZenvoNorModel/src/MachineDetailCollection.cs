@@ -10,5 +10,10 @@ namespace ZenvoNor.Model
     [CollectionDataContract]
     public class MachineDetailCollection : List<MachineDetail>
     {
+        /// <summary>The details as an array, as ssc's update vmproperty takes a datacenter's hosts.</summary>
+        public static implicit operator MachineDetail[](MachineDetailCollection details)
+        {
+            return details == null ? null : details.ToArray();
+        }
     }
 }

@@ -43,7 +43,7 @@ namespace ZenvoNor.Model
         private ProfileSource m_Source;
         private string m_Tag;
         private Guid m_TargetGuid;
-        private string m_Type;
+        private StorageType m_Type;
         private string m_UniqueId;
         private int m_Usage;
         private int m_Weight;
@@ -416,13 +416,13 @@ namespace ZenvoNor.Model
         }
 
         [DataMember]
-        public string Type
+        public StorageType Type
         {
             get { return m_Type; }
             set
             {
                 m_Type = value;
-                if (this.IgnoreDiffFlag == false) AddDiff("Type", "System.String", this.m_Type);
+                if (this.IgnoreDiffFlag == false) AddDiff("Type", "StorageType", this.m_Type);
             }
         }
 

@@ -29,6 +29,10 @@ namespace ZenvoNor.Tools.Tests
         {
             this.Client.Abort();
             this.host.Close();
+            // Mono's service model leaves the ambient transaction of the in-process calls on the
+            // test's thread, where the tests that open the configuration database themselves
+            // would enlist in it.
+            System.Transactions.Transaction.Current = null;
         }
     }
 }

@@ -63,10 +63,11 @@ namespace ZenvoNor.Tools
         /// <summary>The message shown when ParseParams returns false.</summary>
         protected string ParameterCheckErrorString { get; set; }
 
-        /// <summary>The message of the last ParseParams that returned false.</summary>
+        /// <summary>The message of the last ParseParams that returned false (the helpers that check for a command set it).</summary>
         internal string ParameterError
         {
             get { return this.ParameterCheckErrorString; }
+            set { this.ParameterCheckErrorString = value; }
         }
 
         /// <summary>The job is waited for without output.</summary>

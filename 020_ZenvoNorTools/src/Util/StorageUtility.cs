@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using ZenvoNor.Model;
 
@@ -53,6 +54,20 @@ namespace ZenvoNor.Tools.Util
                 .ToList();
             count = volumes.Count;
             return volumes.FirstOrDefault();
+        }
+
+        /// <summary>The datastores of a virtual machine server by name (the first of a name).</summary>
+        public static Dictionary<string, DiskPartition> EnumerateDataStoreByVMServerId(Guid vmServerId)
+        {
+            var datastores = new Dictionary<string, DiskPartition>();
+            foreach (DiskPartition partition in Context.Instance.Proxy.EnumerateDiskPartitionByMachineId(vmServerId) ?? new DiskPartitionCollection())
+            {
+                if ((partition.Type & DiskType.DataStore) == DiskType.DataStore && !string.IsNullOrEmpty(partition.Name) && !datastores.ContainsKey(partition.Name))
+                {
+                    datastores.Add(partition.Name, partition);
+                }
+            }
+            return datastores;
         }
 
         /// <summary>

@@ -8,6 +8,8 @@ using ZenvoNor.DataAccess;
 
 namespace ZenvoNor.Tools.VM
 {
+    using CustomProperty = ZenvoNor.Model.CustomProperty;
+
     /// <summary>
     /// updates vm setting
     /// </summary>

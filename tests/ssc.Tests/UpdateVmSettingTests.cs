@@ -1,0 +1,39 @@
+using System;
+using Xunit;
+using ZenvoNor.Model;
+
+namespace ZenvoNor.Tools.Tests
+{
+    /// <summary>
+    /// update vmproperty's checks of a path in the management server's stand-in (it serves no
+    /// ChangeMachineConfiguration): a group is no single virtual machine.
+    /// </summary>
+    [Collection("console")]
+    public class UpdateVmSettingTests
+    {
+        private readonly CommandTable ssc = new CommandTable();
+
+        [Fact]
+        public void AGroupsVirtualMachinesTakeCpuAndCostButNoDiskOrBandControl()
+        {
+            using (var server = new ManagementServer())
+            {
+                var group = new ServerGroup { Identifier = Guid.NewGuid(), Name = "vms-" + Guid.NewGuid().ToString("N"), Type = ServerGroupType.General };
+                server.Client.CreateGroupAndModel(group, new ServerGroup { Identifier = Guid.NewGuid(), Name = "model", Type = ServerGroupType.VM, SubType = ServerGroupSubType.Container });
+                string output, error;
+                Assert.Equal(Program.Error, Ssc.Run(ssc, out output, out error, "update", "vmproperty", group.Name, "-cpu", "count=0"));
+                Assert.Equal(string.Format(Resource.IllegalValueError, "count", "0"), error.Trim());
+                Assert.Equal(Program.Error, Ssc.Run(ssc, out output, out error, "vmproperty", group.Name, "-mem", "share=he", "size=512"));
+                Assert.Equal(string.Format(Resource.IllegalValueError, "-mem", "share"), error.Trim());
+                Assert.Equal(Program.Error, Ssc.Run(ssc, out output, out error, "vmproperty", group.Name, "-cpu", "share=h"));
+                Assert.Equal(string.Format(Resource.NotOmissible, "cpu count"), error.Trim());
+                Assert.Equal(Program.Error, Ssc.Run(ssc, out output, out error, "vmproperty", group.Name, "-cost", "1001"));
+                Assert.Equal(string.Format(Resource.IllegalValueError, "Cost", "1001"), error.Trim());
+                Assert.Equal(Program.Error, Ssc.Run(ssc, out output, out error, "vmproperty", group.Name, "-bandcontrol", "nic=1,off"));
+                Assert.Equal(string.Format(Resource.InvalidValueError, "Parameter", "-bandcontrol"), error.Trim());
+                Assert.Equal(Program.Error, Ssc.Run(ssc, out output, out error, "vmproperty", group.Name + "\\none", "-cost", "1"));
+                Assert.Equal(string.Format(Resource.NotFound, "Path", group.Name + "\\none"), error.Trim());
+            }
+        }
+    }
+}
