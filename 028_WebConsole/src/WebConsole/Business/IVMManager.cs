@@ -26,6 +26,8 @@ namespace WebConsole.Business
         string DeleteImage(System.Guid softwareId, System.Guid[] scenarioImageIds);
         string DeleteRunningVirtualMachines(System.Guid groupId, System.Guid[] hostIdList, bool deleteDisk);
         string DeleteSnapshot(System.Guid machineId, string[] snapshotNameList);
+        string DeleteAllSnapshot(System.Guid machineId);
+        string RevertSnapshot(System.Guid machineId, string snapshotName);
         string DeleteTemplate(System.Guid[] scenarioIdentifierList);
         string DeleteVMServers(System.Guid[] vmsMachineIdentifierList);
         string DeleteVirtualMachine(System.Guid[] machineIdentifierList, bool deleteDisk);

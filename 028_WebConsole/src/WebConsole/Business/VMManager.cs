@@ -187,6 +187,26 @@ namespace WebConsole.Business
             }
         }
 
+        /// <summary>Deletes every snapshot of the machine (DeleteSnapshot of the names it has).</summary>
+        public string DeleteAllSnapshot(System.Guid machineId)
+        {
+            ZenvoNor.Model.Snapshot[] snapshots = EnumerateSnapshotByMachineId(machineId) ?? new ZenvoNor.Model.Snapshot[0];
+            return DeleteSnapshot(machineId, System.Array.ConvertAll(snapshots, snapshot => snapshot.Name));
+        }
+
+        /// <summary>Reverts the machine to the snapshot (the service's RevertToSnapshot).</summary>
+        public string RevertSnapshot(System.Guid machineId, string snapshotName)
+        {
+            try
+            {
+                return WcfClient.RevertToSnapshot(machineId, snapshotName);
+            }
+            catch (FaultException e)
+            {
+                throw new SSCException(e);
+            }
+        }
+
         public string DeleteTemplate(System.Guid[] scenarioIdentifierList)
         {
             try

@@ -68,5 +68,26 @@ namespace WebConsole.Web.Util
         {
             return string.IsNullOrEmpty(accountType) ? ConnectType.OOB : (ConnectType)SSCUtility.ConvertStringToEnum(typeof(ConnectType), accountType);
         }
+
+        /// <summary>The power status as text; a machine that is on with its operating system running says so.</summary>
+        public static string GetPowerStatusOfMachineDetail(Machine machine)
+        {
+            string text = GetPowerStatusOfMachine(machine);
+            return machine.PowerStatus == PowerStatus.On && machine.OperatingSystemStatus == OperatingSystemStatus.On ? text + " (" + Messages.Text_OSStatus_Running + ")" : text;
+        }
+
+        /// <summary>The running status's text (Text_RunningStatus_ and its name), else its name.</summary>
+        public static string GetRunningStatusOfMachine(RunningStatus status)
+        {
+            return Messages.ResourceManager.GetString("Text_RunningStatus_" + status) ?? status.ToString();
+        }
+
+        /// <summary>The script link that opens the machine's host (its server definition) in the Operating perspective, under the host's group.</summary>
+        public static string GetHosNametLinkHref(MachineDetail machineDetail, ServerDefinition serverDefinition)
+        {
+            string groupId = serverDefinition.OwnerGroupId.ToString("N");
+            return "javascript:changePerspectiveAndOpenDetailView('Operating','" + groupId + "', openHostDetailView, true"
+                + ", {hostId:'" + serverDefinition.Identifier.ToString("N") + "', groupId:'" + groupId + "'})";
+        }
     }
 }
