@@ -177,12 +177,12 @@ namespace ZenvoNor.Provider.Smis
                         StorageElementType storageElementType = StorageElementType.Reserved;
                         // Snap takes precedence over replica when both flags are set, and either
                         // flag takes precedence over the pool's thin-ness.
-                        if ((storageProfile.DiskType & DiskVolumeType.SnapDiskVolume) == DiskVolumeType.SnapDiskVolume)
+                        if (((DiskVolumeType)storageProfile.DiskType & DiskVolumeType.SnapDiskVolume) == DiskVolumeType.SnapDiskVolume)
                         {
                             // SDV
                             storageElementType = StorageElementType.Reserved;
                         }
-                        else if((storageProfile.DiskType & DiskVolumeType.ReplicaDiskVolume) == DiskVolumeType.ReplicaDiskVolume)
+                        else if(((DiskVolumeType)storageProfile.DiskType & DiskVolumeType.ReplicaDiskVolume) == DiskVolumeType.ReplicaDiskVolume)
                         {
                             // RDV
                             storageElementType = StorageElementType.StorageVolumeWithCopyTarget;
@@ -381,7 +381,7 @@ namespace ZenvoNor.Provider.Smis
                             // ディスクボリュームをコンフィグDBに登録する。
                             diskVolume = new DiskVolume();
                             diskVolume.Name = storageVolume.ElementName;
-                            diskVolume.Number = storageVolume.DeviceID;
+                            diskVolume.Number = int.Parse(storageVolume.DeviceID);
                             diskVolume.Type = DiskVolumeType.NormalDiskVolume;
                             // Convert.ToInt32 throws if the size exceeds Int32.MaxValue MiB.
                             diskVolume.Size = Convert.ToInt32(consumableBlocks);
@@ -412,7 +412,7 @@ namespace ZenvoNor.Provider.Smis
                         else
                         {
                             diskVolume.Name = storageVolume.ElementName;
-                            diskVolume.Number = storageVolume.DeviceID;
+                            diskVolume.Number = int.Parse(storageVolume.DeviceID);
                             diskVolume.Type = DiskVolumeType.NormalDiskVolume;
                             diskVolume.Size = Convert.ToInt32(consumableBlocks);
                             if ((diskVolume.ManagedSubStatus & ManagedSubStatus.ExistDeployed) == ManagedSubStatus.ExistDeployed)
@@ -455,7 +455,7 @@ namespace ZenvoNor.Provider.Smis
                         ManufacturerId id = StorageUtility.GetManufacturer(da.Manufacturer);
                         // IOPS settings are written only for arrays from this manufacturer that
                         // use the performance manager, and only when the pool row is known.
-                        if (((da.UsesCapability & DiskArrayCapability.UsesPerformanceManager) == DiskArrayCapability.UsesPerformanceManager) &&
+                        if (((da.UsesCapability & StorageCapability.IOPS) == StorageCapability.IOPS) &&
                             (id == ManufacturerId.Manufacturer_CALTETIX) && (poolData != null))
                         {
                             StorageUtility.UpdateIOPS(transaction, da, poolData.Identifier, diskVolume.ElementId,

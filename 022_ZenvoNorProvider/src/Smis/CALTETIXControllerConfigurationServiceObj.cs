@@ -1,4 +1,5 @@
 using System;
+using ZenvoNor.WBEM;
 using System.Collections.Generic;
 using SystemProvisioning;
 

@@ -551,7 +551,7 @@ namespace ZenvoNor.Provider.Smis
                                                 // 新規
                                                 diskVolume = new Model.DiskVolume();
                                                 diskVolume.Name = volume.ElementName;
-                                                diskVolume.Number = volume.DeviceID;
+                                                diskVolume.Number = int.Parse(volume.DeviceID);
                                                 diskVolume.Type = DiskVolumeType.DataDisk;
                                                 diskVolume.Size = Convert.ToInt32(diskVolumeSize);
                                                 diskVolume.ConsumedSize = Convert.ToInt64(consumedSize);
@@ -608,7 +608,7 @@ namespace ZenvoNor.Provider.Smis
                                             {
                                                 // 更新
                                                 diskVolume.Name = volume.ElementName;
-                                                diskVolume.Number = volume.DeviceID;
+                                                diskVolume.Number = int.Parse(volume.DeviceID);
                                                 diskVolume.Type = DiskVolumeType.DataDisk;
                                                 diskVolume.Size = Convert.ToInt32(diskVolumeSize);
                                                 diskVolume.ConsumedSize = Convert.ToInt64(consumedSize);
@@ -773,7 +773,7 @@ namespace ZenvoNor.Provider.Smis
                                             }
                                         }
                                         // 関連付け
-                                        List<Model.Parts> hbaList = new List<Model.Parts>(hbaDao.Enumerate(PartsType.PortWwn, false));
+                                        List<Model.Parts> hbaList = new List<Model.Parts>(hbaDao.Enumerate(PartsType.PortWwn));
                                         List<Model.Parts> modelHbaList = new List<Model.Parts>(hbaDao.Enumerate(diskController));
                                         List<StorageHardwareIDObj> collectHbaList = new List<StorageHardwareIDObj>(controller.EnumerateStorageHardwareID());
                                         foreach (StorageHardwareIDObj hardwareID in collectHbaList)
@@ -977,8 +977,8 @@ namespace ZenvoNor.Provider.Smis
                                     }
 
                                     // IOPS are collected only for SMIS-sourced arrays that have
-                                    // the SanStorage capability bit set.
-                                    if ((diskArray.UsesCapability & DiskArrayUsesCapability.SanStorage) == DiskArrayUsesCapability.SanStorage &&
+                                    // the IOPS capability bit set.
+                                    if ((diskArray.UsesCapability & StorageCapability.IOPS) == StorageCapability.IOPS &&
                                         source == ManufacturerId.SMIS)
                                     {
                                         StorageUtility.CollectIOPS(t, diskArray,

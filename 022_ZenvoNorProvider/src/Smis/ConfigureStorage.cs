@@ -1,3 +1,4 @@
+using System.Linq;
 using ZenvoNor.Model;
 using SystemProvisioning;
 
@@ -49,11 +50,11 @@ namespace ZenvoNor.Provider.Smis
                 );
 
                 //ディスク操作の分解
-                newVolumeProfile = new MachineProfile();
+                newVolumeProfile = new MachineProfile { StorageProfiles = new StorageProfile[0] };
                 // Both split profiles share the original ComputerSystemProfile, so AddStorage and
                 // RemoveStorage act on the same machine and see the same object, not a copy.
                 newVolumeProfile.ComputerSystemProfile = machineProfile.ComputerSystemProfile;
-                deleteVolumeProfile = new MachineProfile();
+                deleteVolumeProfile = new MachineProfile { StorageProfiles = new StorageProfile[0] };
                 deleteVolumeProfile.ComputerSystemProfile = machineProfile.ComputerSystemProfile;
 
                 foreach (StorageProfile volProfile in machineProfile.StorageProfiles)
@@ -64,12 +65,12 @@ namespace ZenvoNor.Provider.Smis
                     if (volProfile.Request.Equals(ProfileRequest.Update))
                     {
                         //ディスクボリューム作成(および更新)メソッド(AddStorage)に移譲
-                        newVolumeProfile.StorageProfiles.Add(volProfile);
+                        newVolumeProfile.StorageProfiles = newVolumeProfile.StorageProfiles.Concat(new[] { volProfile }).ToArray();
                     }
                     else if (volProfile.Request.Equals(ProfileRequest.Delete))
                     {
                         //ディスクボリューム削除メソッド(RemoveStorage)に移譲
-                        deleteVolumeProfile.StorageProfiles.Add(volProfile);
+                        deleteVolumeProfile.StorageProfiles = deleteVolumeProfile.StorageProfiles.Concat(new[] { volProfile }).ToArray();
                     }
                     else
                     {
@@ -105,7 +106,7 @@ namespace ZenvoNor.Provider.Smis
             {
                 // Additions run before removals, and the first failing step throws, so a failed
                 // AddStorage means no removal is attempted.
-                if (0 < newVolumeProfile.StorageProfiles.Count)
+                if (0 < newVolumeProfile.StorageProfiles.Length)
                 {
                     //ディスクボリューム作成メソッドに移譲
                     AddStorage add = new AddStorage(base.Manager, newVolumeProfile);
@@ -121,7 +122,7 @@ namespace ZenvoNor.Provider.Smis
                     }
                 }
 
-                if (0 < deleteVolumeProfile.StorageProfiles.Count)
+                if (0 < deleteVolumeProfile.StorageProfiles.Length)
                 {
                     //ディスクボリューム削除メソッドに移譲
                     RemoveStorage remove = new RemoveStorage(base.Manager, deleteVolumeProfile);

@@ -4,7 +4,7 @@ using System.Linq;
 using ZenvoNor.WBEM;
 using ZenvoNor.Framework;
 
-using Resources = ZenvoNor.Provider.Smis.Properties.Resources;
+using Resources = ZenvoNor.Provider.Smis.Resources;
 using SmisProviderLog = ZenvoNor.Provider.Smis.SmisProviderLog;
 using EnvironmentData = ZenvoNor.Provider.Smis.EnvironmentData;
 using SystemProvisioning;

@@ -2,7 +2,7 @@ using System;
 using ZenvoNor.WBEM;
 using ZenvoNor.Framework;
 
-using Resources = ZenvoNor.Provider.Smis.Properties.Resources;
+using Resources = ZenvoNor.Provider.Smis.Resources;
 using SmisProviderLog = ZenvoNor.Provider.Smis.SmisProviderLog;
 using SystemProvisioning;
 

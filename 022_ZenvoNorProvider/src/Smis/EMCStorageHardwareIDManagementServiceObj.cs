@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using ZenvoNor.WBEM;
 using ZenvoNor.Framework;
 
-using Resources = ZenvoNor.Provider.Smis.Properties.Resources;
+using Resources = ZenvoNor.Provider.Smis.Resources;
 using SmisProviderLog = ZenvoNor.Provider.Smis.SmisProviderLog;
 using SystemProvisioning;
 

@@ -6,6 +6,11 @@ using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
+using DiskArray = ZenvoNor.Model.DiskArray;
+using DiskVolume = ZenvoNor.Model.DiskVolume;
+using Manager = ZenvoNor.Model.Manager;
+using StoragePool = ZenvoNor.Model.StoragePool;
+using StorageProfile = ZenvoNor.Model.StorageProfile;
 using ZenvoNor.WBEM.Storage;
 using ZenvoNor.WBEM;
 using SystemProvisioning;
@@ -69,10 +74,10 @@ namespace ZenvoNor.Provider.Smis
 
                 using (Transaction t = Cmdb.Default.GetTransaction())
                 {
-                    Manager managerDB = t.GetDao<Manager>();
-                    DiskArray diskArrayDB = t.GetDao<DiskArray>();
-                    DiskVolume diskVolumeDB = t.GetDao<DiskVolume>();
-                    StoragePool storagePoolDB = t.GetDao<StoragePool>();
+                    ZenvoNor.ConfigurationManagement.Dao.Manager managerDB = t.GetDao<ZenvoNor.ConfigurationManagement.Dao.Manager>();
+                    ZenvoNor.ConfigurationManagement.Dao.DiskArray diskArrayDB = t.GetDao<ZenvoNor.ConfigurationManagement.Dao.DiskArray>();
+                    ZenvoNor.ConfigurationManagement.Dao.DiskVolume diskVolumeDB = t.GetDao<ZenvoNor.ConfigurationManagement.Dao.DiskVolume>();
+                    ZenvoNor.ConfigurationManagement.Dao.StoragePool storagePoolDB = t.GetDao<ZenvoNor.ConfigurationManagement.Dao.StoragePool>();
                     diskVolumeDB.ExtendedParameterFlag = true; // 拡張情報を含める
 
                     // Macthからストレージ装置を特定する
@@ -163,7 +168,7 @@ namespace ZenvoNor.Provider.Smis
                             // UniqueId is stored in lower case, so comparisons against it should
                             // use lower-case identifiers.
                             volData.UniqueId = volumeInfo.OtherIdentifyingInfo.ToLower();
-                            volData.Number = volumeInfo.DeviceID;
+                            volData.Number = int.Parse(volumeInfo.DeviceID);
                             // A missing pool record leaves PoolType as 0 instead of failing.
                             StoragePool spData = storagePoolDB.Read(diskVolumeDict[volumeInfo.Name].StoragePoolId);
                             volData.PoolType = null == spData ? 0 : spData.Type;
@@ -182,7 +187,7 @@ namespace ZenvoNor.Provider.Smis
                     // capability and the manufacturer is CALTETIX. Here the manufacturer comes from
                     // the database record, while the capability flag comes from the passed model.
                     if (optionList != null && optionList.ContainsKey("IOPS")
-                        && (diskArrayData.UsesCapability & CapabilityType.IOPS) == CapabilityType.IOPS && m == ManufacturerId.CALTETIX)
+                        && (diskArrayData.UsesCapability & StorageCapability.IOPS) == StorageCapability.IOPS && m == ManufacturerId.CALTETIX)
                     {
                         StorageUtility.SetIOPSVolumeData(t, diskArrayModel, ref diskVolumeList,
                             (lvl, msg, ex) => SmisProviderLog.DebugLog(Name, lvl, msg, ex));

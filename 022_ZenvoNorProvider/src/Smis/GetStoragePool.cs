@@ -6,6 +6,11 @@ using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.ConfigurationManagement.Dao;
+using DiskArray = ZenvoNor.Model.DiskArray;
+using DiskVolume = ZenvoNor.Model.DiskVolume;
+using Manager = ZenvoNor.Model.Manager;
+using StoragePool = ZenvoNor.Model.StoragePool;
+using StorageProfile = ZenvoNor.Model.StorageProfile;
 using ZenvoNor.WBEM.Storage;
 using ZenvoNor.WBEM;
 using SystemProvisioning;
@@ -69,10 +74,10 @@ namespace ZenvoNor.Provider.Smis
 
                 using (Transaction t = Cmdb.Default.GetTransaction())
                 {
-                    Manager managerDB = t.GetDao<Manager>();
-                    DiskArray diskArrayDB = t.GetDao<DiskArray>();
-                    DiskVolume diskVolumeDB = t.GetDao<DiskVolume>();
-                    StoragePool storagePoolDB = t.GetDao<StoragePool>();
+                    ZenvoNor.ConfigurationManagement.Dao.Manager managerDB = t.GetDao<ZenvoNor.ConfigurationManagement.Dao.Manager>();
+                    ZenvoNor.ConfigurationManagement.Dao.DiskArray diskArrayDB = t.GetDao<ZenvoNor.ConfigurationManagement.Dao.DiskArray>();
+                    ZenvoNor.ConfigurationManagement.Dao.DiskVolume diskVolumeDB = t.GetDao<ZenvoNor.ConfigurationManagement.Dao.DiskVolume>();
+                    ZenvoNor.ConfigurationManagement.Dao.StoragePool storagePoolDB = t.GetDao<ZenvoNor.ConfigurationManagement.Dao.StoragePool>();
                     diskVolumeDB.ExtendedParameterFlag = true; // 拡張情報を含める
 
                     // Matchからストレージ装置を特定する
@@ -165,7 +170,7 @@ namespace ZenvoNor.Provider.Smis
                             {
                                 DiskVolume volData = new DiskVolume();
                                 volData.Name = volumeInfo.ElementName;
-                                volData.Number = volumeInfo.DeviceID;
+                                volData.Number = int.Parse(volumeInfo.DeviceID);
                                 volData.Tag = diskVolumeDict[volumeInfo.Name].Tag;
                                 storagePoolList[poolData].Add(volData);
                             }
@@ -176,7 +181,7 @@ namespace ZenvoNor.Provider.Smis
                     // the passed model and not from the database record.
                     ManufacturerId m = StorageUtility.GetManufacturer(diskArrayModel.Manufacturer);
                     if (optionList != null && optionList.ContainsKey("IOPS")
-                        && (diskArrayModel.UsesCapability & CapabilityType.IOPS) == CapabilityType.IOPS && m == ManufacturerId.CALTETIX)
+                        && (diskArrayModel.UsesCapability & StorageCapability.IOPS) == StorageCapability.IOPS && m == ManufacturerId.CALTETIX)
                     {
                         StorageUtility.SetIOPSPoolData(t, diskArrayModel, ref storagePoolList,
                             (lvl, message, ex) => SmisProviderLog.DebugLog(Name, lvl, message, ex));

@@ -12,6 +12,11 @@ namespace ZenvoNor.Provider.Storage
         internal const string InformatinFunctionUsesSuspended = "The use of {1} on the disk array {0} is suspended.";
         internal const string WarningFunctioNotSupported = "The disk array {0} does not support {1}.";
         internal const string WarningFunctionLicenseInvalid = "The licence of {1} on the disk array {0} is not valid.";
+        internal const string WarningIOPSNotCollected = "The IOPS settings of the disk array {0} were not read: {1}";
+        internal const string TraceSetIOPSToStoragePool = "SetIOPSToStoragePool {0}";
+        internal const string TraceSetIOPSToDiskVolume = "SetIOPSToDiskVolume {0}";
+        internal const string ErrorNotExistStoragePool = "The storage pool {0} does not exist in the configuration database.";
+        internal const string ErrorNotExistDiskVolume = "The disk volume {0} does not exist in the configuration database.";
         internal const string iSMCLI_Error_SSHClient = "{0} failed: {1}";
         internal const string iSMCLI_Error_SSHClient_Network = "the disk array cannot be reached over the network.";
         internal const string iSMCLI_Error_SSHClient_Session = "the SSH session failed.";

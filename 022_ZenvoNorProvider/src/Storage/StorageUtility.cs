@@ -14,7 +14,7 @@ namespace ZenvoNor.Provider
     /// Helpers the storage providers share: their registry settings, the clean-up of HBAs left
     /// behind by a collection and the warning about access control the management server does not hold.
     /// </summary>
-    public static class StorageUtility
+    public static partial class StorageUtility
     {
         /// <summary>The storage providers' settings: HKLM\SOFTWARE\CALTETIX\PVM\Provider\Storage.</summary>
         private const string REGISTRY_PATH = @"SOFTWARE\CALTETIX\PVM\Provider\Storage";

@@ -6,6 +6,10 @@ namespace ZenvoNor
     public enum ManufacturerId
     {
         Unknown = 0,
-        CALTETIX = 1
+        CALTETIX = 1,
+        Manufacturer_CALTETIX = CALTETIX,
+        // An array the SMI-S provider reads from its maker's CIM server (the SMI-S provider names it SMIS and EMC).
+        EMC = 2,
+        SMIS = EMC
     }
 }
