@@ -38,17 +38,32 @@ namespace MireZa.Performance
 				host._Service.ChangedStop += delegate { stop.Set(); };
 				Console.WriteLine("{0} started; Ctrl+C stops it.", Name);
 				stop.WaitOne();
-				host.Stop();
+				host.End();
 				return 0;
 			}
 			ServiceBase.Run(new ResourceMonitorServiceHost());
 			return 0;
 		}
 
+		/// <summary>
+		/// Starts the service; a console's pause or continue (ServicePause, ServiceContinue)
+		/// pauses or continues it.
+		/// </summary>
 		public void Start()
 		{
 			_Service = new ResourceMonitorService();
+			_Service.ChangedPause += delegate { _Service.Pause(); };
+			_Service.ChangedContinue += delegate { _Service.Continue(); };
 			_Service.Init();
+		}
+
+		public void End()
+		{
+			if (_Service != null)
+			{
+				_Service.End();
+				_Service = null;
+			}
 		}
 
 		protected override void OnStart(string[] args)
@@ -59,11 +74,7 @@ namespace MireZa.Performance
 
 		protected override void OnStop()
 		{
-			if (_Service != null)
-			{
-				_Service.End();
-				_Service = null;
-			}
+			End();
 		}
 
 		protected override void OnPause()

@@ -33,7 +33,7 @@ namespace ResourceMonitorService.Tests
         };
 
         public readonly int Port;
-        public readonly MireZa.Performance.ResourceMonitorService Service;
+        public readonly ResourceMonitorServiceHost Host;
 
         public ServiceDatabase()
         {
@@ -57,13 +57,13 @@ namespace ResourceMonitorService.Tests
             probe.Stop();
             new InitializedDataFactory().Save(new InitializedData { PortNo = Port, SSHPortNum = 2222 });
 
-            Service = new MireZa.Performance.ResourceMonitorService();
-            Service.Init();
+            Host = new ResourceMonitorServiceHost();
+            Host.Start();
         }
 
         public void Dispose()
         {
-            Service.End();
+            Host.End();
             SqlConnection.ClearAllPools();
             using (SqlConnection master = Open("master"))
             {

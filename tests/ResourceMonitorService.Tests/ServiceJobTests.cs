@@ -303,5 +303,18 @@ namespace ResourceMonitorService.Tests
             ServiceRegistry.Resources.SvSetAccessRecover(server);
             Assert.Equal(RmGathering.ON, seen());
         }
+
+        [Fact]
+        public void AConsolePausesAndContinuesTheService()
+        {
+            RemoteServerServiceInterface remote = Db.Remote();
+
+            remote.ServicePause();
+            RmServiceStatus paused = remote.Status;
+            remote.ServiceContinue();
+
+            Assert.Equal(RmServiceStatus.Stop, paused);
+            Assert.Equal(RmServiceStatus.Running, remote.Status);
+        }
     }
 }
