@@ -40,6 +40,27 @@ namespace ZenvoNor.Provider.VM.VMware
         }
 
         /// <summary>
+        /// The VM server (ESX) manager the VM is on, through which the VM is operated without its
+        /// vCenter; null when there is none.
+        /// </summary>
+        public static Model.Manager GetVmsManager(Model.Machine vm)
+        {
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                try
+                {
+                    var machines = transaction.GetDao<ConfigurationManagement.Dao.Machine>();
+                    return System.Linq.Enumerable.FirstOrDefault(transaction.GetDao<ConfigurationManagement.Dao.Manager>().Enumerate(ManagerType.Esx),
+                        m => System.Linq.Enumerable.Any(machines.Enumerate(m), machine => machine.Identifier == vm.Identifier));
+                }
+                catch (Exception e)
+                {
+                    throw new CmdbOperationException(e);
+                }
+            }
+        }
+
+        /// <summary>
         /// Relates the template to the VM server manager it now stands on, and to no other manager.
         /// </summary>
         public static void ExchangeScenarioRelatedManager(Model.Scenario scenario, Model.Manager vmServerManager)

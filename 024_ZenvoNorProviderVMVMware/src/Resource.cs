@@ -16,6 +16,7 @@ namespace ZenvoNor.Provider.VM.VMware
         internal static string DatacenterNotFound { get { return "No datacenter holds {0}."; } }
         internal static string InvalidManagerUrl { get { return "The virtual machine server does not answer at its address."; } }
         internal static string TemplateNotFound { get { return "The template {0} was not found on the manager."; } }
+        internal static string HeartbeatNotReached { get { return "The heartbeat of the virtual machine {0} is not {1}."; } }
         internal static string TemplatConvertedError { get { return "{0} is no longer a template."; } }
     }
 }

@@ -177,6 +177,25 @@ namespace ZenvoNor.Provider.VM.VMware
             }
         }
 
+        /// <summary>
+        /// Waits until the condition holds, checking it every polling interval, while time is
+        /// left; false when time ran out first.
+        /// </summary>
+        internal bool WaitCondition(IWatcherHelper watcher)
+        {
+            int interval = RegistryUtility.TryGetDword("TaskPollingInterval", 1);
+            while (!watcher.Check(this))
+            {
+                if (this.Timeout != System.Threading.Timeout.Infinite && this.TimeLeft <= 0)
+                {
+                    return false;
+                }
+                this.IncrementProgress(1);
+                Thread.Sleep(interval * 1000);
+            }
+            return true;
+        }
+
         protected bool ExpectedPowerOn(MethodFault fault)
         {
             return IsInPowerState(fault, VirtualMachinePowerState.poweredOn);

@@ -8,7 +8,7 @@ namespace ZenvoNor.Provider.VM.VMware
     /// for vCenter servers and standalone ESX hosts, and makes their operations.
     /// </summary>
     [Module("VMwareProvider")]
-    public class VMwareProvider : ProviderBase, IRemoveManagerFactory, IModifyManagerFactory, ISuspendFactory, IGetOperatingSystemStatusFactory, IDeleteTemplateFactory, IModifyTemplateFactory, IMoveTemplateFactory, IGetMachineStatusFactory, IModifyVMServerFactory, IDeleteAllSnapshotsFactory
+    public class VMwareProvider : ProviderBase, IRemoveManagerFactory, IModifyManagerFactory, ISuspendFactory, IGetOperatingSystemStatusFactory, IDeleteTemplateFactory, IModifyTemplateFactory, IMoveTemplateFactory, IGetMachineStatusFactory, IModifyVMServerFactory, IDeleteAllSnapshotsFactory, IResetFactory
     {
         public override bool IsResponsible(Manager manager)
         {
@@ -33,6 +33,11 @@ namespace ZenvoNor.Provider.VM.VMware
         public IDeleteAllSnapshots DeleteAllSnapshots(Manager manager, Machine vm)
         {
             return new DeleteAllSnapshots(manager, vm);
+        }
+
+        public IReset Reset(Manager manager, Machine machine)
+        {
+            return new Reset(manager, machine);
         }
 
         public IGetOperatingSystemStatus GetOperatingSystemStatus(Manager manager, Machine machine)

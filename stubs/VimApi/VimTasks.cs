@@ -83,6 +83,11 @@ namespace VimApi
 		{
 			return RunTask("VirtualMachine.suspend", vm, o => ChangePowerState(o, VirtualMachinePowerState.poweredOn, VirtualMachinePowerState.suspended));
 		}
+
+		public ManagedObjectReference ResetVM_Task(ManagedObjectReference vm)
+		{
+			return RunTask("VirtualMachine.reset", vm, o => ChangePowerState(o, VirtualMachinePowerState.poweredOn, VirtualMachinePowerState.poweredOn));
+		}
 	}
 
 	/// <summary>

@@ -379,5 +379,59 @@ namespace ZenvoNor.Provider.VM.Tests
             Assert.Null(op.Exception);
             Assert.Null(Recorded(vc, "vm-1").PartsGroup);
         }
+
+        [Fact]
+        public void ResetResetsTheVMAndRecordsItsStatusOnceTheGuestRuns()
+        {
+            var vc = new VCenter("vm-1");
+            VimObject vm = vc.VM("vm-1");
+            vm.Properties["guest.guestState"] = "running";
+            vm.Properties["guest.toolsStatus"] = VirtualMachineToolsStatus.toolsOk;
+            vm.Properties["guest.ipAddress"] = "192.0.2.10";
+
+            OperationBase op = Run(new VMwareProvider().Reset(vc.Manager, vc.Machine("vm-1")));
+
+            Assert.Null(op.Exception);
+            Assert.Contains(vc.Host.Objects.Values, o => o.Type == "Task" && ((TaskInfo)o.Properties["info"]).descriptionId == "VirtualMachine.reset");
+            Machine recorded = Read(vc.Machine("vm-1").Identifier);
+            Assert.Equal(new object[] { PowerStatus.On, OperatingSystemStatus.On }, new object[] { recorded.PowerStatus, recorded.OperatingSystemStatus });
+        }
+
+        [Fact]
+        public void AVCenterApplianceIsResetThroughItsHostAndThenFoundThroughTheVCenter()
+        {
+            var vc = new VCenter("vm-1");
+            VimObject vm = vc.VM("vm-1");
+            vm.Properties["guest.guestState"] = "running";
+            vm.Properties["guest.toolsStatus"] = VirtualMachineToolsStatus.toolsOk;
+            vm.Properties["guest.ipAddress"] = "192.0.2.10";
+            var esx = new VimHost { UserName = null, Password = "" };
+            foreach (VimObject o in vc.Host.Objects.Values.ToList())
+                esx.Objects[o.Value] = o;
+            lock (VimInventory.Hosts)
+                VimInventory.Hosts["esx-" + vc.Name] = esx;
+            Machine appliance = vc.Machine("vm-1");
+            appliance.MachineSubType |= MachineSubType.VCENTER_APP;
+
+            OperationBase op = Run(new VMwareProvider().Reset(vc.Manager, appliance));
+
+            Assert.Null(op.Exception);
+            Func<VimHost, bool> reset = host => host.Objects.Values.Any(o => o.Type == "Task" && ((TaskInfo)o.Properties["info"]).descriptionId == "VirtualMachine.reset");
+            Assert.True(reset(esx));
+            Assert.False(reset(vc.Host));
+            Assert.Equal(OperatingSystemStatus.On, Read(appliance.Identifier).OperatingSystemStatus);
+        }
+
+        [Fact]
+        public void ResetOfAPoweredOffVMFailsAndRecordsNothing()
+        {
+            var vc = new VCenter("vm-1");
+            vc.VM("vm-1").Properties["runtime.powerState"] = VirtualMachinePowerState.poweredOff;
+
+            OperationBase op = Run(new VMwareProvider().Reset(vc.Manager, vc.Machine("vm-1")));
+
+            Assert.NotNull(op.Exception);
+            Assert.Equal(OperatingSystemStatus.Unknown, Read(vc.Machine("vm-1").Identifier).OperatingSystemStatus);
+        }
     }
 }

@@ -103,6 +103,11 @@ namespace ZenvoNor.Provider.VM.VMware
             return this.Conn.CreateTask(this.InvokeMethod(() => this.Conn.VimService.SuspendVM_Task(this.Self)));
         }
 
+        internal Task Reset()
+        {
+            return this.Conn.CreateTask(this.InvokeMethod(() => this.Conn.VimService.ResetVM_Task(this.Self)));
+        }
+
         /// <summary>
         /// Whether the VM is a template, as the server holds it now.
         /// </summary>
