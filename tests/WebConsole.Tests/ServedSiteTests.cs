@@ -26,6 +26,7 @@ namespace WebConsole.Tests
         public readonly string GroupName = "group-" + Guid.NewGuid().ToString("N");
         public readonly Guid CategoryId;
         public readonly string HyperVManagerName = "hyperv-" + Guid.NewGuid().ToString("N");
+        public readonly string MachineName = "machine-" + Guid.NewGuid().ToString("N");
         private readonly ServiceHost server;
 
         static ServedSiteFixture()
@@ -80,6 +81,17 @@ namespace WebConsole.Tests
             var category = new ServerGroup { Name = CategoryName, Type = ServerGroupType.Category, Description = "made by the test" };
             data.CreateGroup(category);
             CategoryId = category.Identifier;
+            // A machine the management server has found and not yet registered, with a warning.
+            using (new System.Transactions.TransactionScope(System.Transactions.TransactionScopeOption.Suppress))
+            using (ZenvoNor.ConfigurationManagement.Transaction transaction = ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.Machine>().Create(new Machine
+                {
+                    Identifier = Guid.NewGuid(), Name = MachineName, ManagedStatus = ManagedStatus.Discovered,
+                    PowerStatus = PowerStatus.On, SummaryStatus = SummaryStatus.Warning,
+                });
+                transaction.Commit();
+            }
             data.CreateManager(new Manager { Type = ManagerType.HyperVManager, HostName = HyperVManagerName }, Guid.NewGuid());
             data.CreateGroup(new ServerGroup { Name = GroupName, Type = ServerGroupType.General, ParentGroupId = CategoryId, Description = "a group of the category" });
         }
@@ -144,6 +156,25 @@ namespace WebConsole.Tests
             Assert.Contains("categorygrouplist", answer);
             Assert.Contains(site.CategoryName, answer);
             Assert.DoesNotContain(site.GroupName, answer);
+        }
+
+        [Fact]
+        public void MachineSearch_ListsTheMachinesNamed_WithTheirStatusAndPower()
+        {
+            string answer = Read("Search/Action/MachineSearchAction.aspx?isAllMachine=true&keywordinput=" + site.MachineName, LogIn());
+
+            Assert.Contains(site.MachineName, answer);
+            Assert.Contains("Images/Img_MachineStatus_Warning.png", answer);
+            Assert.Contains("Images/Img_PowerStatus_On.png", answer);
+        }
+
+        [Fact]
+        public void RegisterMachine_ListsTheDiscoveredMachines()
+        {
+            string answer = Read("Resource/Machine/Action/RegisterMachineAction.aspx?from=group", LogIn());
+
+            Assert.Contains("unmanagedmachinelisttable", answer);
+            Assert.Contains(site.MachineName, answer);
         }
 
         [Fact]
