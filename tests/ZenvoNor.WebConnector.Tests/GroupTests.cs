@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Net;
-using System.Transactions;
 using Xunit;
 using ZenvoNor.ConfigurationManagement;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
@@ -24,8 +23,6 @@ namespace ZenvoNor.WebConnector.Tests
         internal static Model.ServerGroup CreateGroup(string name, ServerGroupType type, Guid parent)
         {
             var group = new Model.ServerGroup { Name = name, Type = type, ParentGroupId = parent };
-            // Mono's channels leave an ambient System.Transactions transaction on the thread that opened them.
-            using (new TransactionScope(TransactionScopeOption.Suppress))
             using (var transaction = Cmdb.Default.GetTransaction())
             {
                 transaction.GetDao<Dao.ServerGroup>().Create(group);
@@ -36,8 +33,6 @@ namespace ZenvoNor.WebConnector.Tests
 
         private static Model.ServerGroup ReadGroup(Guid id)
         {
-            // Mono's channels leave an ambient System.Transactions transaction on the thread that opened them.
-            using (new TransactionScope(TransactionScopeOption.Suppress))
             using (var transaction = Cmdb.Default.GetTransaction())
             {
                 return transaction.GetDao<Dao.ServerGroup>().Read(id);
@@ -89,7 +84,6 @@ namespace ZenvoNor.WebConnector.Tests
             string name = "cat-" + Guid.NewGuid().ToString("N");
             var group = CreateGroup("grp", ServerGroupType.General, CreateGroup(name, ServerGroupType.Category, Guid.Empty).Identifier);
             var machine = new Model.Machine { Name = "vm-" + name, Uuid = Guid.NewGuid(), Type = MachineType.VirtualMachine, PowerStatus = PowerStatus.Off };
-            using (new TransactionScope(TransactionScopeOption.Suppress))
             using (var transaction = Cmdb.Default.GetTransaction())
             {
                 transaction.GetDao<Dao.Machine>().Create(machine);
@@ -105,6 +99,19 @@ namespace ZenvoNor.WebConnector.Tests
             Assert.Contains(machine.Uuid.ToString(), response.Item3);
             Assert.Contains("\"Status\":\"poweroff\"", response.Item3);
             Assert.DoesNotContain("empty", response.Item3);
+        }
+
+        [Fact]
+        public void PutCreatesAGroupWithItsModel()
+        {
+            string name = "cat-" + Guid.NewGuid().ToString("N");
+            CreateGroup(name, ServerGroupType.Category, Guid.Empty);
+
+            var created = host.Send("PUT", "groups/" + name + "/web", json: "{\"Type\":\"Group\",\"MachineType\":\"VM\",\"OSType\":\"Linux\"}");
+
+            Assert.Equal(HttpStatusCode.Created, created.Item1);
+            Assert.Contains("\"MachineType\":\"VM\"", created.Item3);
+            Assert.Contains("\"OSType\":\"Linux\"", created.Item3);
         }
 
         [Fact]

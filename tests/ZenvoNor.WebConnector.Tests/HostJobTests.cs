@@ -1,6 +1,5 @@
 using System;
 using System.Net;
-using System.Transactions;
 using Xunit;
 using ZenvoNor.ConfigurationManagement;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
@@ -26,7 +25,6 @@ namespace ZenvoNor.WebConnector.Tests
             string category = "cat-" + Guid.NewGuid().ToString("N");
             var group = GroupTests.CreateGroup("grp", ServerGroupType.General, GroupTests.CreateGroup(category, ServerGroupType.Category, Guid.Empty).Identifier);
             var definition = new Model.ServerDefinition { HostName = "h1", OwnerGroupId = group.Identifier };
-            using (new TransactionScope(TransactionScopeOption.Suppress))
             using (var transaction = Cmdb.Default.GetTransaction())
             {
                 transaction.GetDao<Dao.ServerDefinition>().Create(definition);
@@ -36,7 +34,6 @@ namespace ZenvoNor.WebConnector.Tests
             var response = host.Send("POST", "jobs/deletehost", json: "{\"Hosts\":[\"" + category + "/grp/h1\",\"" + category + "/grp/none\"]}");
 
             Assert.Equal(HttpStatusCode.NoContent, response.Item1);
-            using (new TransactionScope(TransactionScopeOption.Suppress))
             using (var transaction = Cmdb.Default.GetTransaction())
             {
                 Assert.Null(transaction.GetDao<Dao.ServerDefinition>().Read(definition.Identifier));

@@ -25,7 +25,7 @@ namespace ZenvoNor.WebConnector.Tests
         public Uri BaseAddress { get; private set; }
 
         /// <summary>The management server's stand-in, in this process, on pvminf of the SQL Server stand-in.</summary>
-        public System.ServiceModel.ServiceHost ManagementServer { get; private set; }
+        internal ManagementServerStandIn ManagementServer { get; private set; }
 
         public HostFixture()
         {
@@ -41,11 +41,11 @@ namespace ZenvoNor.WebConnector.Tests
             {
                 File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
             }
-            ManagementServer = ManagementServerStandIn.Open();
+            ManagementServer = new ManagementServerStandIn(root);
             string config = Path.Combine(folder, "WebConnectorHost.exe.config");
             string text = System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(config), "key=\"AccessKeyId\" value=\"[^\"]*\"", "key=\"AccessKeyId\" value=\"" + AccessKeyId + "\"");
             text = System.Text.RegularExpressions.Regex.Replace(text, "key=\"SecretAccessKey\" value=\"[^\"]*\"", "key=\"SecretAccessKey\" value=\"" + SecretAccessKey + "\"");
-            text = text.Replace("http://127.0.0.1:8732/UniversalConnectorServer", ManagementServer.BaseAddresses[0].ToString());
+            text = text.Replace("http://127.0.0.1:8732/UniversalConnectorServer", ManagementServer.Address);
             File.WriteAllText(config, text);
 
             var listener = new TcpListener(IPAddress.Loopback, 0);
@@ -124,7 +124,7 @@ namespace ZenvoNor.WebConnector.Tests
         {
             try { process.Kill(); } catch (InvalidOperationException) { }
             process.WaitForExit(5000);
-            ManagementServer.Close();
+            ManagementServer.Dispose();
             try { Directory.Delete(folder, true); } catch (IOException) { }
         }
     }

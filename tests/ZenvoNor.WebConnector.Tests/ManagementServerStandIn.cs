@@ -1,24 +1,82 @@
 using System;
 using System.Data.SqlClient;
+using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.ServiceModel;
-using Caltetix.UniversalConnectorService;
 using Microsoft.Win32;
 
 namespace ZenvoNor.WebConnector.Tests
 {
     /// <summary>
     /// The configuration database pvminf on the SQL Server stand-in (127.0.0.1:1433), named in a Mono
-    /// registry of this run that the host process inherits, and the management server's stand-in on a
-    /// free port over basicHttpBinding, as the host's config reaches it.
+    /// registry of this run that the processes started here inherit, and the management server's
+    /// stand-in (ManagementServer.exe from a copy of its output) on free ports of 127.0.0.1.
     /// </summary>
-    internal static class ManagementServerStandIn
+    internal sealed class ManagementServerStandIn : IDisposable
     {
-        public static ServiceHost Open()
+        private static readonly object PrepareLock = new object();
+        private static bool prepared;
+
+        private readonly Process process;
+        private readonly string folder;
+
+        /// <summary>The stand-in's basicHttpBinding address.</summary>
+        public string Address { get; private set; }
+
+        public ManagementServerStandIn(string root)
         {
-            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Path.GetTempPath(), "wc-tests-registry-" + System.Diagnostics.Process.GetCurrentProcess().Id));
+            lock (PrepareLock)
+            {
+                if (!prepared)
+                {
+                    Prepare();
+                    prepared = true;
+                }
+            }
+            folder = Path.Combine(Path.GetTempPath(), "managementserver-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            foreach (var file in Directory.GetFiles(Path.Combine(root, "stubs", "ManagementServer", "bin", "Debug")))
+            {
+                File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
+            }
+            Address = "http://127.0.0.1:" + FreePort() + "/UniversalConnectorServer";
+            string config = Path.Combine(folder, "ManagementServer.exe.config");
+            File.WriteAllText(config, File.ReadAllText(config)
+                .Replace("net.tcp://127.0.0.1:26102/", "net.tcp://127.0.0.1:" + FreePort() + "/")
+                .Replace("http://127.0.0.1:8732/UniversalConnectorServer", Address));
+
+            process = Process.Start(new ProcessStartInfo("mono", "ManagementServer.exe")
+            {
+                WorkingDirectory = folder,
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+            });
+            for (int opened = 0; opened < 2; opened++)
+            {
+                var read = System.Threading.Tasks.Task.Run(() => process.StandardOutput.ReadLine());
+                string line = read.Wait(30000) ? read.Result : null;
+                if (line == null || !line.StartsWith("Management server stand-in listening on"))
+                {
+                    Dispose();
+                    throw new InvalidOperationException("management-server stand-in did not start: " + line);
+                }
+            }
+        }
+
+        private static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        private static void Prepare()
+        {
+            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Path.GetTempPath(), "wc-tests-registry-" + Process.GetCurrentProcess().Id));
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\CALTETIX\PVM\Information\SQLServer"))
             {
                 key.SetValue("HostName", "127.0.0.1");
@@ -38,27 +96,20 @@ namespace ZenvoNor.WebConnector.Tests
                         connection.Open();
                         command.ExecuteNonQuery();
                     }
-                    break;
+                    return;
                 }
                 catch (SqlException) when (attempt < 5)
                 {
                     System.Threading.Thread.Sleep(1000);
                 }
             }
+        }
 
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            var address = new Uri("http://127.0.0.1:" + port + "/UniversalConnectorServer");
-            var host = new ServiceHost(ManagementServer.ServiceType.Build(), address);
-            var behavior = host.Description.Behaviors.Find<ServiceBehaviorAttribute>();
-            behavior.InstanceContextMode = InstanceContextMode.PerCall;
-            behavior.ConcurrencyMode = ConcurrencyMode.Multiple;
-            behavior.IncludeExceptionDetailInFaults = true;
-            host.AddServiceEndpoint(typeof(IUniversalConnectorServer), new BasicHttpBinding { MaxReceivedMessageSize = int.MaxValue }, "");
-            host.Open();
-            return host;
+        public void Dispose()
+        {
+            try { process.Kill(); } catch (InvalidOperationException) { }
+            process.WaitForExit(5000);
+            try { Directory.Delete(folder, true); } catch (IOException) { }
         }
     }
 }

@@ -39,7 +39,7 @@ namespace ZenvoNor.WebConnector.Logics
 				Hosts = new Hosts ()
 			};
 
-			ret.OSType = group.OperatingSystemType.ToString ();
+			ret.OSType = group.OperatingSystemType.ToWebName ();
 			ret.LoadBalancers = loadBalancerLogic.EnumerateLoadBalancerGroupNames (group);
 
 			SetMonitoringProfile (ret, group);
@@ -101,7 +101,7 @@ namespace ZenvoNor.WebConnector.Logics
 				return;
 			}
 
-			r.OSType = group.OperatingSystemType.ToString ();
+			r.OSType = group.OperatingSystemType.ToWebName ();
 			r.LoadBalancers = loadBalancerLogic.EnumerateLoadBalancerGroupPaths (group);
 
 			SetMonitoringProfile (r, group);
@@ -228,7 +228,7 @@ namespace ZenvoNor.WebConnector.Logics
 			if (modelGroup == null)
 			{
 				Logger.Warn ("Model not found: group={0} ({1})", groupPath, group.Identifier);
-				r.MachineType = ServerGroupType.Unknown.ToString ();
+				r.MachineType = ServerGroupType.Unknown.ToWebName ();
 				return;
 			}
 
@@ -245,7 +245,7 @@ namespace ZenvoNor.WebConnector.Logics
 					machineType = ServerGroupType.Unknown;
 					break;
 			}
-			r.MachineType = machineType.ToString ();
+			r.MachineType = machineType.ToWebName ();
 		}
 
 		internal void SetResourcePool(GroupDetail3 r, ServerGroup group, string groupPath)

@@ -140,6 +140,19 @@ namespace ZenvoNor.WebConnector.Base.ModelExtensions
 
         public static bool IsIPv6(this IpVersionType type) { return type == IpVersionType.IPv6; }
 
+        /// <summary>
+        /// The web API's name of a group's OS type (the model's type names several values alike).
+        /// </summary>
+        public static string ToWebName(this OperatingSystemType type) { return ((WebOSType)type).ToString(); }
+
+        /// <summary>
+        /// The web API's name of a model's machine type: Physical, VM, VMServer, else Unknown.
+        /// </summary>
+        public static string ToWebName(this ServerGroupType type)
+        {
+            return Enum.IsDefined(typeof(WebMachineType), (int)type) ? ((WebMachineType)type).ToString() : "Unknown";
+        }
+
         // resource pools
 
         /// <summary>
