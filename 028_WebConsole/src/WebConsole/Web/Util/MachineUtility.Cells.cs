@@ -89,5 +89,72 @@ namespace WebConsole.Web.Util
             return "javascript:changePerspectiveAndOpenDetailView('Operating','" + groupId + "', openHostDetailView, true"
                 + ", {hostId:'" + serverDefinition.Identifier.ToString("N") + "', groupId:'" + groupId + "'})";
         }
+
+        /// <summary>Ready, faulted, degraded, else unknown.</summary>
+        public static string GetHardwareStatusOfMachine(HardwareStatus status)
+        {
+            switch (status)
+            {
+                case HardwareStatus.Ready:
+                    return Messages.Text_HardwareStatus_Ready;
+                case HardwareStatus.Faulted:
+                    return Messages.Text_Faulted;
+                case HardwareStatus.Degraded:
+                case HardwareStatus.DegradeUnknown:
+                    return Messages.Text_Degraded;
+                default:
+                    return Messages.Text_Unknown;
+            }
+        }
+
+        /// <summary>
+        /// The machine's kind: a VM or VM server of its hypervisor (Hyper-V, KVM) or of none named,
+        /// a partition, a unitary server, else unknown.
+        /// </summary>
+        public static string GetStringMachineType(Machine machine)
+        {
+            MachineType type = machine.Type;
+            string hypervisor = (type & MachineType.HyperV) != 0 ? "HyperV" : (type & MachineType.Kvm) != 0 ? "Kvm" : null;
+            string kind;
+            if ((type & MachineType.VirtualMachine) != 0)
+            {
+                kind = hypervisor == null ? "VirtualMachine" : hypervisor + "VM";
+            }
+            else if ((type & MachineType.VMServer) != 0)
+            {
+                kind = hypervisor == null ? "VMServer" : hypervisor + "VMS";
+            }
+            else if ((type & MachineType.Partition) != 0)
+            {
+                kind = "Partition";
+            }
+            else if ((type & MachineType.Unitary) != 0)
+            {
+                kind = "Unitary";
+            }
+            else
+            {
+                kind = "Unknown";
+            }
+            return Messages.ResourceManager.GetString("Text_MachineType_" + kind);
+        }
+
+        public static SSCTableCell CreateMachineTypeCell(Machine machine)
+        {
+            string text = GetStringMachineType(machine);
+            SSCTableCell cell = SSCTableCell.CreateTextCell(text, text);
+            cell.SetSortValue(text);
+            return cell;
+        }
+
+        /// <summary>The summary status as text, with its image and the tooltip of every state that is not normal unless it is unknown.</summary>
+        public static SSCTableCell CreateMachineSummaryStatusCell(Machine machine)
+        {
+            string status = GetStringMachineSummaryStatus(machine);
+            SSCTableCell cell = status == Messages.Text_MachineStatus_Unknown ? SSCTableCell.CreateTextCell(status)
+                : SSCTableCell.CreateImageTextCell(status, GetMachineSummaryStatusImg(machine), GetMachineSummaryStatusTooltip(machine), GetMachineSummaryStatusTooltip(machine));
+            cell.SetSortValue(status);
+            return cell;
+        }
     }
 }

@@ -25,28 +25,32 @@ namespace WebConsole.Web.Util
             return cell;
         }
 
-        /// <summary>Ready, faulted, degraded or unknown; the faulted and degraded ones with the resource error and warning images.</summary>
+        /// <summary>Ready, faulted, degraded or unknown (MachineUtility.GetHardwareStatusOfMachine); the faulted and degraded ones with the resource error and warning images.</summary>
         public static SSCTableCell CreateHardwareStatusCell(HardwareStatus status)
         {
+            string text = MachineUtility.GetHardwareStatusOfMachine(status);
             SSCTableCell cell;
             switch (status)
             {
-                case HardwareStatus.Ready:
-                    cell = SSCTableCell.CreateTextCell(Messages.Text_HardwareStatus_Ready);
-                    break;
                 case HardwareStatus.Faulted:
-                    cell = SSCTableCell.CreateImageTextCell(Messages.Text_Faulted, Images.Img_Resource_Error, Messages.Text_Faulted);
+                    cell = SSCTableCell.CreateImageTextCell(text, Images.Img_Resource_Error, text);
                     break;
                 case HardwareStatus.Degraded:
                 case HardwareStatus.DegradeUnknown:
-                    cell = SSCTableCell.CreateImageTextCell(Messages.Text_Degraded, Images.Img_Resource_Warning, Messages.Text_Degraded);
+                    cell = SSCTableCell.CreateImageTextCell(text, Images.Img_Resource_Warning, text);
                     break;
                 default:
-                    cell = SSCTableCell.CreateTextCell(Messages.Text_Unknown);
+                    cell = SSCTableCell.CreateTextCell(text);
                     break;
             }
-            cell.SetSortValue(cell.text);
+            cell.SetSortValue(text);
             return cell;
+        }
+
+        /// <summary>A disk array's operational status, which the model holds as a hardware status, shown as one.</summary>
+        public static SSCTableCell CreateOperationalStatusCell(HardwareStatus status)
+        {
+            return CreateHardwareStatusCell(status);
         }
     }
 }
