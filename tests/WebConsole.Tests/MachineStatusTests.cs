@@ -48,5 +48,14 @@ namespace WebConsole.Tests
             Assert.Equal(Messages.Text_PowerStatus_Unknown, MachineUtility.GetPowerStatusOfMachine(new Machine { PowerStatus = PowerStatus.Starting }));
             Assert.Equal(Messages.Text_PowerStatus_Suspend, MachineUtility.GetPowerStatusOfMachine(new Machine { PowerStatus = PowerStatus.Suspended }));
         }
+
+        [Fact]
+        public void MachineKind_IsTheVmOrVmServerOfItsHypervisor_ElseItsServerKind()
+        {
+            Assert.Equal(Messages.Text_MachineType_HyperVVM, MachineUtility.GetStringMachineType(new Machine { Type = MachineType.VirtualMachine | MachineType.HyperV }));
+            Assert.Equal(Messages.Text_MachineType_KvmVMS, MachineUtility.GetStringMachineType(new Machine { Type = MachineType.VMServer | MachineType.Kvm }));
+            Assert.Equal(Messages.Text_MachineType_VirtualMachine, MachineUtility.GetStringMachineType(new Machine { Type = MachineType.VirtualMachine | MachineType.VMware }));
+            Assert.Equal(Messages.Text_MachineType_Unknown, MachineUtility.GetStringMachineType(new Machine { Type = MachineType.None }));
+        }
     }
 }
