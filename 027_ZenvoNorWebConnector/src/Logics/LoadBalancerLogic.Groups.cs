@@ -11,7 +11,6 @@ using StringCollection = ZenvoNor.WebConnector.Models.Base.StringCollection;
 using LoadBalancerGroup = ZenvoNor.WebConnector.Models.Responses.LoadBalancers.v20120304.LoadBalancerGroup;
 using ModelLoadBalancerGroup = ZenvoNor.Model.LoadBalancerGroup;
 using UpdateOrCreateLoadBalancerGroup = ZenvoNor.WebConnector.Models.Requests.LoadBalancers.v20120304.UpdateOrCreateLoadBalancerGroup;
-using GroupDao = ZenvoNor.ConfigurationManagement.Dao.ServerGroup;
 
 namespace ZenvoNor.WebConnector.Logics
 {
@@ -85,21 +84,23 @@ namespace ZenvoNor.WebConnector.Logics
 		public void UpdateLoadBalancerGroup(LoadBalancerGroupModels lbmodels, UpdateOrCreateLoadBalancerGroup req)
 		{
 			var group = lbmodels.LoadBalancerGroup;
-			if (req.Name.IsBlank() || req.Name == group.Name)
+			if (req.Name.IsNotBlank() && req.Name != group.Name)
 			{
-				return;
+				if (FindGroup(lbmodels.LoadBalancer, req.Name) != null)
+				{
+					throw new HttpLoadBalancerGroupConflictException(lbmodels.LoadBalancer.Name, req.Name);
+				}
+				group.Name = req.Name;
 			}
-			if (FindGroup(lbmodels.LoadBalancer, req.Name) != null)
-			{
-				throw new HttpLoadBalancerGroupConflictException(lbmodels.LoadBalancer.Name, req.Name);
-			}
-			group.Name = req.Name;
+			SetVirtualServer(lbmodels.LoadBalancer, group, req.VirtualServer);
 			Client.UpdateLoadBalancerGroup(group, lbmodels.LoadBalancer.Identifier);
 		}
 
 		public void CreateLoadBalancerGroup(LoadBalancerGroupModels lbmodels, string loadBalancerGroup, UpdateOrCreateLoadBalancerGroup req)
 		{
-			Client.CreateLoadBalancerGroup(new ModelLoadBalancerGroup { Name = loadBalancerGroup }, lbmodels.LoadBalancer.Identifier);
+			var group = new ModelLoadBalancerGroup { Name = loadBalancerGroup, SessionType = SessionType.NoSetting };
+			SetVirtualServer(lbmodels.LoadBalancer, group, req.VirtualServer);
+			Client.CreateLoadBalancerGroup(group, lbmodels.LoadBalancer.Identifier);
 		}
 
 		/// <summary>
@@ -118,6 +119,38 @@ namespace ZenvoNor.WebConnector.Logics
 				throw new HttpLoadBalancerGroupInUseException(loadBalancer, loadBalancerGroup, user);
 			}
 			Client.DeleteLoadBalancerGroup(new[] { models.LoadBalancerGroup.Identifier }, models.LoadBalancer.Identifier);
+		}
+
+		/// <summary>
+		/// The virtual server's address, port, protocol, session type (one the load balancer's kind
+		/// supports) and cookie, each where the request gives it.
+		/// </summary>
+		private void SetVirtualServer(NetworkDevice device, ModelLoadBalancerGroup group, Models.Base.v20120304.VirtualServer vs)
+		{
+			if (vs == null)
+			{
+				return;
+			}
+			if (vs.IPAddress.IsNotBlank()) group.VirtualIpAddress = vs.IPAddress.ToIPAddress("VirtualServer.IPAddress");
+			if (vs.Port.IsNotBlank())
+			{
+				int port;
+				if (!int.TryParse(vs.Port, out port) || port < 0 || port > 65535)
+				{
+					throw new HttpInvalidArgumentException(string.Format("Invalid VirtualServer.Port: {0}", vs.Port));
+				}
+				group.VirtualPort = port;
+			}
+			if (vs.Protocol.IsNotBlank()) group.VirtualProtocol = vs.Protocol.ToEnum<ProtocolType>("VirtualServer.Protocol");
+			if (vs.SessionType.IsNotBlank())
+			{
+				var sessionType = vs.SessionType.ToEnum<SessionType>("VirtualServer.SessionType");
+				var type = GetLoadBalancerType(device);
+				EnsureSessionTypeSupprted(type, sessionType, type == WebLoadBalancerType.LinuxVirtualServer ? SessionType_LinuxVirtualServer
+					: type == WebLoadBalancerType.InterSecVMLB ? SessionType_InterSecVMLB : SessionType_LoadBalancer);
+				group.SessionType = sessionType;
+			}
+			if (vs.Cookie != null) group.Cookie = vs.Cookie;
 		}
 
 		private IEnumerable<NetworkDevice> EnumerateLoadBalancerDevices()
@@ -157,15 +190,15 @@ namespace ZenvoNor.WebConnector.Logics
 		}
 
 		/// <summary>
-		/// The paths of the general groups that use the load balancer group.
+		/// The paths of the general groups that use the load balancer group (read from the
+		/// configuration database).
 		/// </summary>
 		private IEnumerable<string> EnumerateUsingGroups(ModelLoadBalancerGroup lbgroup)
 		{
 			var groupLogic = LogicFactory.Get<IGroupLogic>();
 			using (var session = Cmdb.Default.GetTransaction())
 			{
-				return session.GetDao<GroupDao>().Enumerate(ServerGroupType.General)
-					.Where(g => Client.EnumerateLoadBalancerGroupByServerGroupId(g.Identifier).AsSafeEnumerable().Any(e => e.Identifier == lbgroup.Identifier))
+				return session.GetDao<ConfigurationManagement.Dao.LoadBalancerGroup>().EnumerateServerGroup(lbgroup.Identifier)
 					.Select(g => groupLogic.GetGroupFullPath(session, g.Identifier)).ToList();
 			}
 		}

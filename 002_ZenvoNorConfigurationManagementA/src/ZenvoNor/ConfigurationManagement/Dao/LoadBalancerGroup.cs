@@ -16,6 +16,12 @@ namespace ZenvoNor.ConfigurationManagement.Dao
             return Query<Model.NetworkDevice>("TBL_NetworkDevice", "Identifier IN (SELECT NetworkDeviceId FROM TBL_NetworkDeviceRelation WHERE TargetId = @p0)", loadBalancerGroupId);
         }
 
+        /// <summary>The server groups that use the group.</summary>
+        public IEnumerable<Model.ServerGroup> EnumerateServerGroup(Guid loadBalancerGroupId)
+        {
+            return Query<Model.ServerGroup>("TBL_ServerGroup", "Identifier IN (SELECT TargetId FROM TBL_LoadBalancerGroupRelation WHERE LoadBalancerGroupId = @p0)", loadBalancerGroupId);
+        }
+
         /// <summary>Relates the group to the load balancer that holds it.</summary>
         public void SetLoadBalancer(Guid loadBalancerId, Model.LoadBalancerGroup group)
         {
