@@ -10,5 +10,16 @@ namespace ZenvoNor.Model
     [CollectionDataContract]
     public class ResourcePoolCompoundCollection : List<ResourcePoolCompound>
     {
+        /// <summary>The pools of an array, as ssc's update group takes a group's available pools.</summary>
+        public static implicit operator ResourcePoolCompoundCollection(ResourcePoolCompound[] pools)
+        {
+            if (pools == null)
+            {
+                return null;
+            }
+            var collection = new ResourcePoolCompoundCollection();
+            collection.AddRange(pools);
+            return collection;
+        }
     }
 }

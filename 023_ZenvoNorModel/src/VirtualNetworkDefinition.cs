@@ -11,6 +11,7 @@ namespace ZenvoNor.Model
     public class VirtualNetworkDefinition : ModelBase
     {
         private Guid m_Identifier;
+        private string m_Name;
 
         [DataMember]
         public override Guid ElementId
@@ -24,6 +25,18 @@ namespace ZenvoNor.Model
         {
             get { return m_Identifier; }
             set { m_Identifier = value; }
+        }
+
+        /// <summary>The virtual network (port group) a VM model's NICs connect to, by name, as ssc's update group -vnet gives it.</summary>
+        [DataMember]
+        public string Name
+        {
+            get { return m_Name; }
+            set
+            {
+                m_Name = value;
+                if (this.IgnoreDiffFlag == false) AddDiff("Name", "System.String", this.m_Name);
+            }
         }
     }
 }
