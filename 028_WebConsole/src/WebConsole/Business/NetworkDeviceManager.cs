@@ -65,6 +65,18 @@ namespace WebConsole.Business
             }
         }
 
+        public ZenvoNor.Model.LoadBalancerGroup QueryLoadBalancerGroup(System.Guid loadBalancerGroupIdentifier)
+        {
+            try
+            {
+                return WcfClient.QueryLoadBalancerGroup(loadBalancerGroupIdentifier);
+            }
+            catch (FaultException e)
+            {
+                throw new SSCException(e);
+            }
+        }
+
         public void DeleteLoadBalancerGroup(System.Guid[] loadBalancerGroupIdentifierList, System.Guid loadBalancerIdentifier)
         {
             try

@@ -1,4 +1,6 @@
+using System;
 using Resources;
+using WebConsole.Business;
 using WebConsole.Serialize;
 using ZenvoNor;
 using ZenvoNor.Model;
@@ -46,6 +48,13 @@ namespace WebConsole.Web.Util
                 default:
                     return type.ToString();
             }
+        }
+
+        /// <summary>The load balancer group (through INetworkDeviceManager).</summary>
+        public static LoadBalancerGroup QueryLoadBalancerGroup(Guid loadBalancerGroupId)
+        {
+            INetworkDeviceManager manager = SSCUtility.GetManagerByType(typeof(INetworkDeviceManager).Name) as INetworkDeviceManager;
+            return manager.QueryLoadBalancerGroup(loadBalancerGroupId);
         }
     }
 }
