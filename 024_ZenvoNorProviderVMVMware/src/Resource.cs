@@ -17,6 +17,10 @@ namespace ZenvoNor.Provider.VM.VMware
         internal static string InvalidManagerUrl { get { return "The virtual machine server does not answer at its address."; } }
         internal static string TemplateNotFound { get { return "The template {0} was not found on the manager."; } }
         internal static string HeartbeatNotReached { get { return "The heartbeat of the virtual machine {0} is not {1}."; } }
+        internal static string SnapshotNameNotSpecified { get { return "No snapshot name is given."; } }
+        internal static string SnapshotNameNotEscaped { get { return "A snapshot name cannot hold %, / or \\."; } }
+        internal static string SnapshotNotFound { get { return "The virtual machine {0} has no snapshot {1}."; } }
+        internal static string SnapshotNameDuplicated { get { return "The virtual machine {0} already has a snapshot {1}."; } }
         internal static string TemplatConvertedError { get { return "{0} is no longer a template."; } }
     }
 }

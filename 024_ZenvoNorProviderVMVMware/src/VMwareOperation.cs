@@ -61,6 +61,11 @@ namespace ZenvoNor.Provider.VM.VMware
             }
         }
 
+        /// <summary>
+        /// The log the operation writes its failure to (the trace unless the operation sets another).
+        /// </summary>
+        protected LoggerAdapter Logger { get; set; }
+
         protected abstract void WorkerImpl();
 
         protected override void Worker()
@@ -72,7 +77,7 @@ namespace ZenvoNor.Provider.VM.VMware
             }
             catch (Exception ex)
             {
-                Trace.Log(ex.ToString());
+                (this.Logger ?? Trace).Log(ex.ToString());
                 this.OperationCompleted(false, ex);
             }
         }

@@ -8,7 +8,7 @@ namespace ZenvoNor.Provider.VM.VMware
     /// for vCenter servers and standalone ESX hosts, and makes their operations.
     /// </summary>
     [Module("VMwareProvider")]
-    public class VMwareProvider : ProviderBase, IRemoveManagerFactory, IModifyManagerFactory, ISuspendFactory, IGetOperatingSystemStatusFactory, IDeleteTemplateFactory, IModifyTemplateFactory, IMoveTemplateFactory, IGetMachineStatusFactory, IModifyVMServerFactory, IDeleteAllSnapshotsFactory, IResetFactory
+    public class VMwareProvider : ProviderBase, IRemoveManagerFactory, IModifyManagerFactory, ISuspendFactory, IGetOperatingSystemStatusFactory, IDeleteTemplateFactory, IModifyTemplateFactory, IMoveTemplateFactory, IGetMachineStatusFactory, IModifyVMServerFactory, IDeleteAllSnapshotsFactory, IResetFactory, ICreateSnapshotFactory, IDeleteSnapshotFactory, IRevertVMFactory, IGetSnapshotsFactory
     {
         public override bool IsResponsible(Manager manager)
         {
@@ -28,6 +28,26 @@ namespace ZenvoNor.Provider.VM.VMware
         public ISuspend Suspend(Manager manager, Machine machine)
         {
             return new Suspend(manager, machine);
+        }
+
+        public ICreateSnapshot CreateSnapshot(Manager manager, Machine vm, Snapshot snapshot)
+        {
+            return new CreateSnapshot(manager, vm, snapshot);
+        }
+
+        public IDeleteSnapshot DeleteSnapshot(Manager manager, Machine vm, Snapshot snapshot)
+        {
+            return new DeleteSnapshot(manager, vm, snapshot);
+        }
+
+        public IRevertVM RevertVM(Manager manager, Machine vm, Snapshot snapshot)
+        {
+            return new RevertVM(manager, vm, snapshot);
+        }
+
+        public IGetSnapshots GetSnapshots(Manager manager, Machine vm)
+        {
+            return new GetSnapshots(manager, vm);
         }
 
         public IDeleteAllSnapshots DeleteAllSnapshots(Manager manager, Machine vm)

@@ -433,5 +433,101 @@ namespace ZenvoNor.Provider.VM.Tests
             Assert.NotNull(op.Exception);
             Assert.Equal(OperatingSystemStatus.Unknown, Read(vc.Machine("vm-1").Identifier).OperatingSystemStatus);
         }
+
+        private static Snapshot TakeSnapshot(VCenter vc, string name)
+        {
+            var op = (CreateSnapshot)Run(new VMwareProvider().CreateSnapshot(vc.Manager, vc.Machine("vm-1"), new Snapshot { Name = name, Description = "before " + name }));
+            Assert.Null(op.Exception);
+            return op.Snapshot;
+        }
+
+        private static string[] SnapshotNames(VimObject vm)
+        {
+            var names = new System.Collections.Generic.List<string>();
+            Action<VirtualMachineSnapshotTree[]> add = null;
+            add = nodes => { foreach (var node in nodes) { names.Add(node.name); add(node.childSnapshotList); } };
+            add(((VirtualMachineSnapshotInfo)vm.Properties["snapshot"]).rootSnapshotList);
+            return names.ToArray();
+        }
+
+        [Fact]
+        public void CreateSnapshotTakesItAndRecordsTheVM()
+        {
+            var vc = new VCenter("vm-1");
+            vc.VM("vm-1").Properties["summary.config"] = new VirtualMachineConfigSummary { numCpu = 2, memorySizeMB = 4096 };
+
+            Snapshot snapshot = TakeSnapshot(vc, "s1");
+
+            Assert.Equal(new object[] { "s1", "before s1", true }, new object[] { snapshot.Name, snapshot.Description, snapshot.Current });
+            Assert.Equal(new[] { "s1" }, SnapshotNames(vc.VM("vm-1")));
+            Assert.Equal(2, Recorded(vc, "vm-1").PartsGroup.PartsCollection.Single(p => p.Model.Type == PartsType.Processor).Model.Quantity);
+        }
+
+        [Fact]
+        public void CreateSnapshotRefusesANameInUseOrHoldingASeparator()
+        {
+            var vc = new VCenter("vm-1");
+            TakeSnapshot(vc, "s1");
+
+            foreach (string name in new[] { "s1", "a/b", "" })
+            {
+                OperationBase op = Run(new VMwareProvider().CreateSnapshot(vc.Manager, vc.Machine("vm-1"), new Snapshot { Name = name }));
+                Assert.IsAssignableFrom<OperationException>(op.Exception);
+            }
+            Assert.Equal(new[] { "s1" }, SnapshotNames(vc.VM("vm-1")));
+        }
+
+        [Fact]
+        public void GetSnapshotsListsThemWithTheirPathAndTheCurrentOne()
+        {
+            var vc = new VCenter("vm-1");
+            TakeSnapshot(vc, "s1");
+            TakeSnapshot(vc, "s2");
+
+            var op = (IGetSnapshots)Run(new VMwareProvider().GetSnapshots(vc.Manager, vc.Machine("vm-1")));
+
+            Assert.Null(((OperationBase)op).Exception);
+            Assert.Equal(new[] { "s1:False", "s1/s2:True" }, op.Snapshots.Select(s => s.Path + ":" + s.Current).ToArray());
+        }
+
+        [Fact]
+        public void DeleteSnapshotRemovesItAndKeepsTheSnapshotsTakenAfterIt()
+        {
+            var vc = new VCenter("vm-1");
+            Snapshot first = TakeSnapshot(vc, "s1");
+            TakeSnapshot(vc, "s2");
+
+            OperationBase op = Run(new VMwareProvider().DeleteSnapshot(vc.Manager, vc.Machine("vm-1"), first));
+
+            Assert.Null(op.Exception);
+            Assert.Equal(new[] { "s2" }, SnapshotNames(vc.VM("vm-1")));
+        }
+
+        [Fact]
+        public void RevertVMTakesTheVMBackToTheSnapshotAndRecordsItsPowerState()
+        {
+            var vc = new VCenter("vm-1");
+            Snapshot snapshot = TakeSnapshot(vc, "s1");
+            vc.VM("vm-1").Properties["runtime.powerState"] = VirtualMachinePowerState.poweredOff;
+            Machine vm = vc.Machine("vm-1");
+            vm.PowerStatus = PowerStatus.Off;
+            CmdbUtility.UpdateMachine(vm);
+
+            OperationBase op = Run(new VMwareProvider().RevertVM(vc.Manager, vm, snapshot));
+
+            Assert.Null(op.Exception);
+            Assert.Equal(VirtualMachinePowerState.poweredOn, vc.VM("vm-1").Properties["runtime.powerState"]);
+            Assert.Equal(PowerStatus.On, Read(vm.Identifier).PowerStatus);
+        }
+
+        [Fact]
+        public void SnapshotJobsOnASnapshotTheVMDoesNotHaveFail()
+        {
+            var vc = new VCenter("vm-1");
+            var provider = new VMwareProvider();
+
+            Assert.IsAssignableFrom<OperationException>(Run(provider.DeleteSnapshot(vc.Manager, vc.Machine("vm-1"), new Snapshot { Name = "none" })).Exception);
+            Assert.IsAssignableFrom<OperationException>(Run(provider.RevertVM(vc.Manager, vc.Machine("vm-1"), new Snapshot { Name = "none" })).Exception);
+        }
     }
 }

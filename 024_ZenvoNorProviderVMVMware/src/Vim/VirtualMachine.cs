@@ -264,9 +264,22 @@ namespace ZenvoNor.Provider.VM.VMware
         {
             get
             {
-                VirtualMachineSnapshotInfo info = this.GetProperty(PROP_Snapshot) as VirtualMachineSnapshotInfo;
+                VirtualMachineSnapshotInfo info = this.Snapshot;
                 return info != null && info.rootSnapshotList != null && info.rootSnapshotList.Length > 0;
             }
+        }
+
+        /// <summary>
+        /// The VM's snapshot tree and current snapshot, as last read; null when it has none.
+        /// </summary>
+        internal VirtualMachineSnapshotInfo Snapshot
+        {
+            get { return this.GetProperty(PROP_Snapshot) as VirtualMachineSnapshotInfo; }
+        }
+
+        internal Task CreateSnapshot(string name, string description, bool memory, bool quiesce)
+        {
+            return this.Conn.CreateTask(this.InvokeMethod(() => this.Conn.VimService.CreateSnapshot_Task(this.Self, name, description, memory, quiesce)));
         }
 
         internal Task RemoveAllSnapshots()
