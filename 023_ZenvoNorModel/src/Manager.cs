@@ -164,10 +164,13 @@ namespace ZenvoNor.Model
         [DataMember]
         public Uri Url
         {
-            get { return m_Url; }
+            // The manager table has no column for the URL, so it is kept among the extended
+            // parameters, which the configuration DB stores.
+            get { return m_Url ?? (ExtendedParameters.ContainsKey("Url") ? new Uri(ExtendedParameters["Url"]) : null); }
             set
             {
                 m_Url = value;
+                if (value != null) ExtendedParameters["Url"] = value.ToString();
                 if (this.IgnoreDiffFlag == false) AddDiff("Url", "System.Uri", this.m_Url);
             }
         }

@@ -76,7 +76,7 @@ namespace ZenvoNor.WBEM.Storage
         internal CIMClassInfo GetClassInfo(string className)
         {
             CIMClassInfo info;
-            if ((className != null && classInfos.TryGetValue(className, out info)) || classInfos.TryGetValue("*", out info))
+            if ((className != null && classInfos.TryGetValue(className, out info) && info._Methods.Count > 0) || classInfos.TryGetValue("*", out info))
             {
                 return info;
             }

@@ -52,8 +52,9 @@ namespace ZenvoNor
         SmisService = 30,
         SMIS = SmisService,
         SMISServer = SmisService,
-        SmisStorage = 31,
-        SmisDiskArray = SmisStorage,
+        // The SMI-S provider collects the managers it adds (SMIS) under this name too.
+        SmisStorage = SmisService,
+        SmisDiskArray = SmisService,
         Symmetrix = 32,
         EMC_SYMMETRIX = Symmetrix,
         CaltetixStorage = 33,

@@ -1,0 +1,120 @@
+using System;
+using System.Linq;
+using Xunit;
+using ZenvoNor.ConfigurationManagement;
+using ZenvoNor.Model;
+using ZenvoNor.Provider.Smis;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
+
+namespace ZenvoNor.Provider.Storage.Tests
+{
+    /// <summary>
+    /// The SMI-S provider as the management server drives it, on the CIM server stand-in: the
+    /// SMI-S manager added, its array collected into the configuration database, a machine's
+    /// volume exposed to and hidden from its HBA.
+    /// </summary>
+    [Collection("pvminf")]
+    public class SmisProviderTests
+    {
+        private const string Hba = "1000-0000-C912-3456";
+        private readonly SmisProvider provider = new SmisProvider();
+
+        public SmisProviderTests()
+        {
+            SmisArray.Set();
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                var managers = transaction.GetDao<Dao.Manager>();
+                foreach (Manager old in managers.Enumerate().Where(m => m.Type == ManagerType.SMIS).ToList())
+                {
+                    foreach (DiskArray array in transaction.GetDao<Dao.DiskArray>().Enumerate(old).ToList())
+                    {
+                        transaction.GetDao<Dao.DiskArray>().Delete(array);
+                    }
+                    managers.Delete(old);
+                }
+                transaction.Commit();
+            }
+            Assert.True(provider.Load());
+        }
+
+        private static Manager NewManager(string password)
+        {
+            return new Manager { Type = ManagerType.SMIS, Url = SmisArray.Url, UserId = SmisArray.User, Password = ZenvoNor.Encoding.Encode(password) };
+        }
+
+        private static void Invoke(IOperation operation)
+        {
+            operation.Invoke();
+            Assert.Null(operation.Exception);
+        }
+
+        private DiskArray AddAndCollect()
+        {
+            Manager manager = NewManager(SmisArray.Password);
+            Invoke(provider.AddManager(manager));
+            Invoke(provider.CollectStorage());
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                return transaction.GetDao<Dao.DiskArray>().EnumerateBySerialNumber(SmisArray.Serial).Single();
+            }
+        }
+
+        [Fact]
+        public void AddManagerAndCollectStorageRegisterTheArrayWithItsPoolAndVolume()
+        {
+            DiskArray diskArray = AddAndCollect();
+
+            Assert.Equal("CLARiiON+" + SmisArray.Serial, diskArray.Name);
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                Manager manager = transaction.GetDao<Dao.Manager>().Enumerate().Single(m => m.Type == ManagerType.SMIS);
+                Assert.Equal("Interop", manager.ExtendedParameters["Namespace"]);
+                Assert.Equal("SMI-S Provider", manager.ProductName);
+                StoragePool pool = transaction.GetDao<Dao.StoragePool>().Enumerate(diskArray).Single();
+                Assert.Equal("0", pool.PoolId);
+                Assert.Equal(100 * 1024, pool.Size);
+                Assert.Equal(10 * 1024, pool.Usage);
+                DiskVolume volume = transaction.GetDao<Dao.DiskVolume>().Enumerate(diskArray).Single();
+                Assert.Equal("vol1", volume.Name);
+                Assert.Equal(1, volume.Number);
+            }
+        }
+
+        [Fact]
+        public void AManagerWhoseAccountTheServerRefusesIsNotAdded()
+        {
+            IAddManager add = provider.AddManager(NewManager("wrong"));
+            add.Invoke();
+
+            Assert.IsAssignableFrom<OperationException>(add.Exception);
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                Assert.DoesNotContain(transaction.GetDao<Dao.Manager>().Enumerate(), m => m.Type == ManagerType.SMIS);
+            }
+        }
+
+        [Fact]
+        public void AddStorageExposesTheVolumeToTheHbaAndRemoveStorageHidesIt()
+        {
+            DiskArray diskArray = AddAndCollect();
+            Manager manager;
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                manager = transaction.GetDao<Dao.Manager>().Enumerate().Single(m => m.Type == ManagerType.SMIS);
+            }
+            var machine = new MachineProfile { StorageProfiles = new[] { new StorageProfile { TargetGuid = diskArray.Identifier, Name = "vol1", Address = Hba } } };
+
+            Invoke(provider.AddStorage(manager, machine));
+
+            Assert.Single(SmisArray.Instances("CIM_SCSIProtocolController"));
+            Assert.Contains(SmisArray.Instances("CIM_StorageHardwareID"), h => h.Elements("Property").Any(p => p.Value == "10000000C9123456"));
+            Assert.Single(SmisArray.Instances("CIM_ProtocolControllerForUnit"));
+
+            Invoke(provider.RemoveStorage(manager, machine));
+
+            Assert.Empty(SmisArray.Instances("CIM_SCSIProtocolController"));
+            Assert.Empty(SmisArray.Instances("CIM_ProtocolControllerForUnit"));
+        }
+    }
+}
