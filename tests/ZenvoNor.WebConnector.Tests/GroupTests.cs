@@ -102,6 +102,20 @@ namespace ZenvoNor.WebConnector.Tests
         }
 
         [Fact]
+        public void PutCreatesATenantOnlyAtTheTop()
+        {
+            string name = "tenant-" + Guid.NewGuid().ToString("N");
+
+            var created = host.Send("PUT", "groups/" + name, json: "{\"Type\":\"Tenant\",\"TenantID\":\"" + name + "\"}");
+            var nested = host.Send("PUT", "groups/" + name + "/inner", json: "{\"Type\":\"Tenant\",\"TenantID\":\"x\"}");
+
+            Assert.Equal(HttpStatusCode.Created, created.Item1);
+            Assert.Contains("\"TenantID\":\"" + name + "\"", created.Item3);
+            Assert.Equal(HttpStatusCode.BadRequest, nested.Item1);
+            Assert.Contains("Cannot create Tenant under " + name, nested.Item3);
+        }
+
+        [Fact]
         public void PutCreatesAGroupWithItsModel()
         {
             string name = "cat-" + Guid.NewGuid().ToString("N");

@@ -52,15 +52,16 @@ namespace ZenvoNor.WebConnector.Utils
         }
 
         /// <summary>
-        /// "/a/b" gives "/a", "/a" gives "/", and "/" or "" gives "".
+        /// "/a/b" gives "/a", "/a" gives "/", and "/" or "" gives "". A path as the request's
+        /// URI gives it has no leading slash and is taken from the top: "a" gives "/".
         /// </summary>
         public static string GetParentPath(string path)
         {
             if (string.IsNullOrEmpty(path)) return "";
             var trimmed = path.TrimEnd('/');
             int i = trimmed.LastIndexOf('/');
-            if (trimmed.Length == 0 || i < 0) return "";
-            return i == 0 ? "/" : trimmed.Substring(0, i);
+            if (trimmed.Length == 0) return "";
+            return i <= 0 ? "/" : trimmed.Substring(0, i);
         }
 
         public static string GetBaseName(string path)
