@@ -84,5 +84,29 @@ namespace WebConsole.Web.Util
                 }
             }
         }
+
+        /// <summary>
+        /// The nodes from the root down to the node with the id in the perspective's tree (the
+        /// current perspective's, the one whose tree is built); null when that tree holds no such node.
+        /// </summary>
+        public static SSCTreeNode[] GetTreeFullPatchTreeNodes(string perspectiveName, string id)
+        {
+            IPerspectiveManager manager = HttpContext.Current.Session["PerspectiveManager"] as IPerspectiveManager;
+            if (manager == null || manager.CurrentPerspective == null || manager.CurrentPerspective.Name != perspectiveName)
+            {
+                return null;
+            }
+            SSCTreeNode node = GetSelectTreeNode(id);
+            if (node == null)
+            {
+                return null;
+            }
+            System.Collections.Generic.List<SSCTreeNode> path = new System.Collections.Generic.List<SSCTreeNode>();
+            for (; node != null; node = node.Parent)
+            {
+                path.Insert(0, node);
+            }
+            return path.ToArray();
+        }
     }
 }
