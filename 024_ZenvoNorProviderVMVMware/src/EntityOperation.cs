@@ -113,6 +113,20 @@ namespace ZenvoNor.Provider.VM.VMware
         }
 
         /// <summary>
+        /// Waits while time is left for the VM's snapshot tree to show the snapshot's name and
+        /// description.
+        /// </summary>
+        protected void WaitForVmHasSnapshot(VirtualMachine vm, Snapshot snapshot)
+        {
+            this.WaitCondition(new StateWatcher(() =>
+            {
+                vm.RefreshSnapshot();
+                return System.Array.Exists(VirtualMachineSnapshotObject.CreateSnapshotObject(vm.Conn, vm.Snapshot) ?? new VirtualMachineSnapshotObject[0],
+                    s => s.Tree.name == snapshot.Name && (s.Tree.description ?? "") == (snapshot.Description ?? ""));
+            }));
+        }
+
+        /// <summary>
         /// A VM with a task still queued or running is not operated on.
         /// </summary>
         protected void CheckNoActiveTask(VirtualMachine vm)

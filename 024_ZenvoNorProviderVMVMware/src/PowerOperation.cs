@@ -86,20 +86,5 @@ namespace ZenvoNor.Provider.VM.VMware
                 throw new ConnectionException(string.Format(Resource.ManagerNotConnected, this.ManagerString));
             }
         }
-
-        private class StateWatcher : IWatcherHelper
-        {
-            private readonly Func<bool> reached;
-
-            public StateWatcher(Func<bool> reached)
-            {
-                this.reached = reached;
-            }
-
-            public bool Check(VMwareOperation op)
-            {
-                return this.reached();
-            }
-        }
     }
 }

@@ -8,7 +8,7 @@ namespace ZenvoNor.Provider.VM.VMware
     /// for vCenter servers and standalone ESX hosts, and makes their operations.
     /// </summary>
     [Module("VMwareProvider")]
-    public class VMwareProvider : ProviderBase, IRemoveManagerFactory, IModifyManagerFactory, ISuspendFactory, IGetOperatingSystemStatusFactory, IDeleteTemplateFactory, IModifyTemplateFactory, IMoveTemplateFactory, IGetMachineStatusFactory, IModifyVMServerFactory, IDeleteAllSnapshotsFactory, IResetFactory, ICreateSnapshotFactory, IDeleteSnapshotFactory, IRevertVMFactory, IGetSnapshotsFactory
+    public class VMwareProvider : ProviderBase, IRemoveManagerFactory, IModifyManagerFactory, ISuspendFactory, IGetOperatingSystemStatusFactory, IDeleteTemplateFactory, IModifyTemplateFactory, IMoveTemplateFactory, IGetMachineStatusFactory, IModifyVMServerFactory, IDeleteAllSnapshotsFactory, IResetFactory, ICreateSnapshotFactory, IDeleteSnapshotFactory, IRevertVMFactory, IGetSnapshotsFactory, IModifySnapshotFactory
     {
         public override bool IsResponsible(Manager manager)
         {
@@ -38,6 +38,11 @@ namespace ZenvoNor.Provider.VM.VMware
         public IDeleteSnapshot DeleteSnapshot(Manager manager, Machine vm, Snapshot snapshot)
         {
             return new DeleteSnapshot(manager, vm, snapshot);
+        }
+
+        public IModifySnapshot ModifySnapshot(Manager manager, Machine vm, Snapshot snapshot, Snapshot newSnapshot)
+        {
+            return new ModifySnapshot(manager, vm, snapshot, newSnapshot);
         }
 
         public IRevertVM RevertVM(Manager manager, Machine vm, Snapshot snapshot)

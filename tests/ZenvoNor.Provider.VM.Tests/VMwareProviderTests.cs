@@ -521,6 +521,32 @@ namespace ZenvoNor.Provider.VM.Tests
         }
 
         [Fact]
+        public void ModifySnapshotRenamesItAndChangesItsDescription()
+        {
+            var vc = new VCenter("vm-1");
+            Snapshot snapshot = TakeSnapshot(vc, "s1");
+
+            var op = (ModifySnapshot)Run(new VMwareProvider().ModifySnapshot(vc.Manager, vc.Machine("vm-1"), snapshot, new Snapshot { Name = "s2", Description = "kept" }));
+
+            Assert.Null(op.Exception);
+            Assert.Equal(new[] { "s2" }, SnapshotNames(vc.VM("vm-1")));
+            Assert.Equal(new object[] { "s2", "kept", true }, new object[] { op.NewSnapshot.Name, op.NewSnapshot.Description, op.NewSnapshot.Current });
+        }
+
+        [Fact]
+        public void ModifySnapshotRefusesANameAnotherSnapshotHas()
+        {
+            var vc = new VCenter("vm-1");
+            Snapshot snapshot = TakeSnapshot(vc, "s1");
+            TakeSnapshot(vc, "s2");
+
+            OperationBase op = Run(new VMwareProvider().ModifySnapshot(vc.Manager, vc.Machine("vm-1"), snapshot, new Snapshot { Name = "s2" }));
+
+            Assert.IsType<DuplicateNameException>(op.Exception);
+            Assert.Equal(new[] { "s1", "s2" }, SnapshotNames(vc.VM("vm-1")));
+        }
+
+        [Fact]
         public void SnapshotJobsOnASnapshotTheVMDoesNotHaveFail()
         {
             var vc = new VCenter("vm-1");
