@@ -60,6 +60,51 @@ namespace ZenvoNor.Provider.Storage.Tests
             }
         }
 
+        private static Manager StoredManager()
+        {
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                return transaction.GetDao<Dao.Manager>().Enumerate().Single(m => m.Type == ManagerType.SMIS);
+            }
+        }
+
+        [Fact]
+        public void BindDiskVolumeCreatesTheVolumeInThePoolAndUnbindReturnsIt()
+        {
+            DiskArray diskArray = AddAndCollect();
+            Manager manager = StoredManager();
+            var profile = new StorageProfile { TargetGuid = diskArray.Identifier, PoolId = "0", Name = "vol2", Size = 2048 };
+
+            Invoke(provider.BindDiskVolume(manager, profile));
+
+            var created = SmisArray.Instances("Clar_StorageVolume").Single(v => v.Elements("Property").Any(p => p.Value == "vol2"));
+            Assert.Contains(created.Elements("Property"), p => (string)p.Attribute("name") == "ConsumableBlocks" && p.Value == (2048L * 1024 * 1024 / 512).ToString());
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                Assert.Contains(transaction.GetDao<Dao.DiskVolume>().Enumerate(diskArray), v => v.Name == "vol2" && v.Size == 2048);
+            }
+
+            Invoke(provider.UnbindDiskVolume(manager, new StorageProfile { TargetGuid = diskArray.Identifier, Name = "vol2" }));
+
+            Assert.DoesNotContain(SmisArray.Instances("Clar_StorageVolume"), v => v.Elements("Property").Any(p => p.Value == "vol2"));
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                Assert.DoesNotContain(transaction.GetDao<Dao.DiskVolume>().Enumerate(diskArray), v => v.Name == "vol2");
+            }
+        }
+
+        [Fact]
+        public void BindDiskVolumeLargerThanThePoolHasRoomForFailsAndAddsNothing()
+        {
+            DiskArray diskArray = AddAndCollect();
+
+            IBindDiskVolume bind = provider.BindDiskVolume(StoredManager(), new StorageProfile { TargetGuid = diskArray.Identifier, PoolId = "0", Name = "huge", Size = 200 * 1024 });
+            bind.Invoke();
+
+            Assert.IsAssignableFrom<OperationException>(bind.Exception);
+            Assert.Single(SmisArray.Instances("Clar_StorageVolume"));
+        }
+
         [Fact]
         public void AddManagerAndCollectStorageRegisterTheArrayWithItsPoolAndVolume()
         {
@@ -98,11 +143,7 @@ namespace ZenvoNor.Provider.Storage.Tests
         public void AddStorageExposesTheVolumeToTheHbaAndRemoveStorageHidesIt()
         {
             DiskArray diskArray = AddAndCollect();
-            Manager manager;
-            using (Transaction transaction = Cmdb.Default.GetTransaction())
-            {
-                manager = transaction.GetDao<Dao.Manager>().Enumerate().Single(m => m.Type == ManagerType.SMIS);
-            }
+            Manager manager = StoredManager();
             var machine = new MachineProfile { StorageProfiles = new[] { new StorageProfile { TargetGuid = diskArray.Identifier, Name = "vol1", Address = Hba } } };
 
             Invoke(provider.AddStorage(manager, machine));
