@@ -127,6 +127,18 @@ namespace ZenvoNor.Provider.Storage.Tests
         }
 
         [Fact]
+        public void ASecondManagerAtTheSameAddressIsRefusedAsADuplicate()
+        {
+            Invoke(provider.AddManager(NewManager(SmisArray.Password)));
+
+            IAddManager again = provider.AddManager(NewManager(SmisArray.Password));
+            again.Invoke();
+
+            Assert.IsAssignableFrom<OperationException>(again.Exception);
+            Assert.Contains(SmisArray.Url.ToString(), again.Exception.Message);
+        }
+
+        [Fact]
         public void AManagerWhoseAccountTheServerRefusesIsNotAdded()
         {
             IAddManager add = provider.AddManager(NewManager("wrong"));
