@@ -127,6 +127,34 @@ namespace ZenvoNor.Provider.Storage.Tests
         }
 
         [Fact]
+        public void GetStoragePoolListsThePoolWithItsSizesAndVolume()
+        {
+            DiskArray diskArray = AddAndCollect();
+
+            var get = (GetStoragePool)provider.GetStoragePool(StoredManager(), diskArray, new System.Collections.Generic.Dictionary<string, object>());
+            Invoke(get);
+
+            var pool = get.StoragePoolInfo.Single();
+            Assert.Equal("0", pool.Key.PoolId);
+            Assert.Equal(100 * 1024, pool.Key.Size);
+            Assert.Equal("vol1", pool.Value.Single().Name);
+        }
+
+        [Fact]
+        public void RemoveManagerDeletesTheManagerAndItsArray()
+        {
+            DiskArray diskArray = AddAndCollect();
+
+            Invoke(provider.RemoveManager(StoredManager()));
+
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                Assert.DoesNotContain(transaction.GetDao<Dao.Manager>().Enumerate(), m => m.Type == ManagerType.SMIS);
+                Assert.Null(transaction.GetDao<Dao.DiskArray>().Read(diskArray.Identifier));
+            }
+        }
+
+        [Fact]
         public void ASecondManagerAtTheSameAddressIsRefusedAsADuplicate()
         {
             Invoke(provider.AddManager(NewManager(SmisArray.Password)));
