@@ -35,8 +35,16 @@ namespace ZenvoNor.Provider.VM.VMware
         /// </summary>
         public static void UpdateManagerConnection(Model.Manager manager, ConnectionStatus status)
         {
+            UpdateManagerConnection(manager, status, false);
+        }
+
+        /// <summary>
+        /// Records whether the manager answers, with its account when updatePassword is set.
+        /// </summary>
+        public static void UpdateManagerConnection(Model.Manager manager, ConnectionStatus status, bool updatePassword)
+        {
             manager.ConnectionStatus = status;
-            CmdbUtility.UpdateManager(manager, false);
+            CmdbUtility.UpdateManager(manager, updatePassword);
         }
 
         /// <summary>

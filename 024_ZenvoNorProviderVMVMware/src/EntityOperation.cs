@@ -10,6 +10,14 @@ namespace ZenvoNor.Provider.VM.VMware
     /// </summary>
     public abstract class EntityOperation : VMwareOperation
     {
+        /// <summary>
+        /// The account a VM server (ESX) is tried with when its manager holds none (as EsxOsAuth
+        /// names them): the user, and the environment setting of the password and its value.
+        /// </summary>
+        protected const string DEFAULT_USER = "root";
+        protected const string PASSWORD_ENV_KEY = "VMSRootPassword";
+        protected string DEFAULT_PASSWD;
+
         protected EntityOperation(Manager manager, int timeout)
             : base(manager, timeout)
         {

@@ -1,11 +1,19 @@
+using SystemProvisioning;
+
 namespace ZenvoNor.Provider.VM.VMware
 {
     /// <summary>
-    /// The loggers the VMware provider's helpers and operations write through.
+    /// The loggers the VMware provider's helpers and operations write through; an operation's own
+    /// log (VMwareOperation.Logger) is one of them.
     /// </summary>
-    internal static class Logger
+    internal class Logger : LoggerAdapter
     {
-        public static LoggerAdapter Information { get { return VMwareLogger.Info; } }
-        public static LoggerAdapter Out { get { return VMwareLogger.Trace1; } }
+        private Logger(DLevel level)
+            : base(level)
+        {
+        }
+
+        public static readonly Logger Information = new Logger(DLevel.INFO);
+        public static readonly Logger Out = new Logger(DLevel.INFO);
     }
 }

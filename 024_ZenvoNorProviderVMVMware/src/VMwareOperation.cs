@@ -64,7 +64,7 @@ namespace ZenvoNor.Provider.VM.VMware
         /// <summary>
         /// The log the operation writes its failure to (the trace unless the operation sets another).
         /// </summary>
-        protected LoggerAdapter Logger { get; set; }
+        internal Logger Logger { get; set; }
 
         protected abstract void WorkerImpl();
 

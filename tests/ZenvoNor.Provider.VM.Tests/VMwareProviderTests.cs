@@ -555,5 +555,35 @@ namespace ZenvoNor.Provider.VM.Tests
             Assert.IsAssignableFrom<OperationException>(Run(provider.DeleteSnapshot(vc.Manager, vc.Machine("vm-1"), new Snapshot { Name = "none" })).Exception);
             Assert.IsAssignableFrom<OperationException>(Run(provider.RevertVM(vc.Manager, vc.Machine("vm-1"), new Snapshot { Name = "none" })).Exception);
         }
+        [Fact]
+        public void ConnectVMServerReconnectsTheHostAndRecordsItConnected()
+        {
+            var vc = new VCenter("vm-1");
+            vc.Host.Objects["host-1"].Properties["runtime.connectionState"] = HostSystemConnectionState.disconnected;
+            Manager esx = vc.VMServerManager("esx-" + vc.Name);
+            esx.ConnectionStatus = ConnectionStatus.Disconnected;
+            CmdbUtility.UpdateManager(esx, false);
+
+            OperationBase op = Run(new VMwareProvider().ConnectVMServer(vc.Manager, esx, new Machine { Name = "esx-" + vc.Name }));
+
+            Assert.Null(op.Exception);
+            Assert.Equal(HostSystemConnectionState.connected, vc.Host.Objects["host-1"].Properties["runtime.connectionState"]);
+            Assert.Equal(ConnectionStatus.Connected, ReadManager(esx.Identifier).ConnectionStatus);
+        }
+
+        [Fact]
+        public void ConnectVMServerOfAHostThatDoesNotRespondFailsAndRecordsNothing()
+        {
+            var vc = new VCenter("vm-1");
+            vc.Host.Objects["host-1"].Properties["runtime.connectionState"] = HostSystemConnectionState.notResponding;
+            Manager esx = vc.VMServerManager("esx-" + vc.Name);
+            esx.ConnectionStatus = ConnectionStatus.Disconnected;
+            CmdbUtility.UpdateManager(esx, false);
+
+            OperationBase op = Run(new VMwareProvider().ConnectVMServer(vc.Manager, esx, new Machine { Name = "esx-" + vc.Name }));
+
+            Assert.NotNull(op.Exception);
+            Assert.Equal(ConnectionStatus.Disconnected, ReadManager(esx.Identifier).ConnectionStatus);
+        }
     }
 }

@@ -39,6 +39,29 @@ namespace ZenvoNor.Provider.VM.VMware
 
         public HostHardwareSummary HardwareSummary { get { return this.GetProperty(PROP_HardwareSummary) as HostHardwareSummary; } }
 
+        internal HostSystemConnectionState RefreshConnectionState()
+        {
+            this.Refresh(PROP_ConnectionState);
+            return this.ConnectionState;
+        }
+
+        /// <summary>
+        /// Reconnects the host to its vCenter with the account the vCenter holds.
+        /// </summary>
+        internal Task ReconnectHost()
+        {
+            return this.Conn.CreateTask(this.InvokeMethod(() => this.Conn.VimService.ReconnectHost_Task(this.Self, null)));
+        }
+
+        /// <summary>
+        /// Reconnects the host to its vCenter with the account given.
+        /// </summary>
+        internal Task ReconnectHost(string user, string password)
+        {
+            HostConnectSpec spec = new HostConnectSpec { userName = user, password = password };
+            return this.Conn.CreateTask(this.InvokeMethod(() => this.Conn.VimService.ReconnectHost_Task(this.Self, spec)));
+        }
+
         internal void RefreshHardwareSummary()
         {
             this.Refresh(PROP_HardwareSummary);
