@@ -11,7 +11,8 @@ namespace ZenvoNor.WebConnector.Tests
     /// The group jobs through the host over HTTP, on the groups of pvminf that the management
     /// server's stand-in changes.
     /// </summary>
-    public class GroupTests : IClassFixture<HostFixture>
+    [Collection(HostCollection.Name)]
+    public class GroupTests
     {
         private readonly HostFixture host;
 

@@ -10,7 +10,8 @@ namespace ZenvoNor.WebConnector.Tests
     /// The host jobs through the host over HTTP, on the hosts of pvminf that the management
     /// server's stand-in changes.
     /// </summary>
-    public class HostJobTests : IClassFixture<HostFixture>
+    [Collection(HostCollection.Name)]
+    public class HostJobTests
     {
         private readonly HostFixture host;
 

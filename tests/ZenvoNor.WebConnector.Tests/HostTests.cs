@@ -11,6 +11,15 @@ using Xunit;
 namespace ZenvoNor.WebConnector.Tests
 {
     /// <summary>
+    /// The test classes share one host and one management-server stand-in, and run one after another.
+    /// </summary>
+    [CollectionDefinition(Name)]
+    public class HostCollection : ICollectionFixture<HostFixture>
+    {
+        public const string Name = "WebConnectorHost";
+    }
+
+    /// <summary>
     /// Runs WebConnectorHost.exe under Mono from a copy of its output, with an access key pair set
     /// in its config, on a free port of 127.0.0.1.
     /// </summary>
@@ -129,7 +138,9 @@ namespace ZenvoNor.WebConnector.Tests
         }
     }
 
-    public class HostTests : IClassFixture<HostFixture>
+    [Collection(HostCollection.Name)]
+
+    public class HostTests
     {
         private readonly HostFixture host;
 

@@ -10,7 +10,8 @@ namespace ZenvoNor.WebConnector.Tests
     /// A job's status through the host over HTTP, from the job history that the management
     /// server's stand-in reads from pvminf's event history.
     /// </summary>
-    public class JobTests : IClassFixture<HostFixture>
+    [Collection(HostCollection.Name)]
+    public class JobTests
     {
         private readonly HostFixture host;
 

@@ -10,7 +10,8 @@ namespace ZenvoNor.WebConnector.Tests
     /// The load balancer group jobs through the host over HTTP, on a load balancer registered in
     /// pvminf, whose groups the management server's stand-in keeps.
     /// </summary>
-    public class LoadBalancerTests : IClassFixture<HostFixture>
+    [Collection(HostCollection.Name)]
+    public class LoadBalancerTests
     {
         private readonly HostFixture host;
         private readonly string loadBalancer = "lb-" + Guid.NewGuid().ToString("N");
