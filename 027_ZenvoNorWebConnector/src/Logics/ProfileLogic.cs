@@ -261,7 +261,7 @@ namespace ZenvoNor.WebConnector.Logics
             OperatingSystemType osType = hostProfile.OsCustomSetting.OperatingSystemType;
             // The stored OS type is cast to WebOSType so that the web name is returned.
             p.OSType = ((WebOSType)osType).ToString();
-            p.OSName = OsNames.GetOsNameByCode(hostProfile.OsCustomSetting.OperatingSystemNameCode);
+            p.OSName = GetOsName(hostProfile.OsCustomSetting.OperatingSystemNameCode);
 
             if (osType.IsWindowsFamily())
             {
