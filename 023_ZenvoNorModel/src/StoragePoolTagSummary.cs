@@ -14,7 +14,7 @@ namespace ZenvoNor.Model
         public long ConsumedSize { get; set; }
 
         [DataMember]
-        public string[] DiskArrayList { get; set; }
+        public DiskArray[] DiskArrayList { get; set; }
 
         [DataMember]
         public long MaxVolumeSize { get; set; }

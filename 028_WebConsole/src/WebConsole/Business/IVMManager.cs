@@ -22,7 +22,7 @@ namespace WebConsole.Business
         string CreateSnapshot(System.Guid[] machineIds, ZenvoNor.Model.Snapshot snapshot);
         string CreateVirtualMachine(Machine machineVM, System.Guid serverGroupIdentifier, System.Guid machineVmsIdentifier, System.Guid vmfsIdentifier, System.Guid[] hostIds, System.Guid resourcePoolId);
         string CreateVxlan(ZenvoNor.Model.OverlayVlanSetting vxlanSetting);
-        void DeleteDatastoreSetting(ZenvoNor.ElementType type, System.Guid targetId, string[] datastoreName);
+        void DeleteDatastoreSetting(string[] datastoreName, System.Guid targetId, ZenvoNor.ElementType type);
         string DeleteImage(System.Guid softwareId, System.Guid[] scenarioImageIds);
         string DeleteRunningVirtualMachines(System.Guid groupId, System.Guid[] hostIdList, bool deleteDisk);
         string DeleteSnapshot(System.Guid machineId, string[] snapshotNameList);
@@ -64,7 +64,10 @@ namespace WebConsole.Business
         string PowerOffMachine(System.Guid[] machineIds);
         string PowerOnMachine(System.Guid[] machineIds);
         ZenvoNor.UniversalConnector.DatastoreDetail QueryDatastoreDetail(System.Guid vmsMachineId, System.Guid datastoreId);
-        ZenvoNor.Model.DatastoreSetting QueryDatastoreSetting(ZenvoNor.ElementType type, System.Guid targetId, string datatoreName);
+        ZenvoNor.Model.DatastoreSetting QueryDatastoreSetting(string datatoreName, System.Guid targetId, ZenvoNor.ElementType type);
+
+        /// <summary>The datastores of a group or host, with their settings (the service's EnumerateDatastoreDetail).</summary>
+        ZenvoNor.UniversalConnector.DatastoreDetail[] EnumerateDatastoreSettingInfo(System.Guid targetId, ZenvoNor.ElementType type);
         ZenvoNor.Model.Machine QueryMachine(System.Guid machineIdentifier);
         ZenvoNor.Model.MachineDetailCollection QueryMachines(System.Guid[] machineIdentifierList);
         ZenvoNor.Model.ScenarioImage QueryScenarioImage(System.Guid scenarioImageId);

@@ -139,7 +139,7 @@ namespace WebConsole.Business
             }
         }
 
-        public void DeleteDatastoreSetting(ZenvoNor.ElementType type, System.Guid targetId, string[] datastoreName)
+        public void DeleteDatastoreSetting(string[] datastoreName, System.Guid targetId, ZenvoNor.ElementType type)
         {
             try
             {
@@ -639,7 +639,19 @@ namespace WebConsole.Business
             }
         }
 
-        public ZenvoNor.Model.DatastoreSetting QueryDatastoreSetting(ZenvoNor.ElementType type, System.Guid targetId, string datatoreName)
+        public ZenvoNor.UniversalConnector.DatastoreDetail[] EnumerateDatastoreSettingInfo(System.Guid targetId, ZenvoNor.ElementType type)
+        {
+            try
+            {
+                return WcfClient.EnumerateDatastoreDetail(type, targetId);
+            }
+            catch (FaultException e)
+            {
+                throw new SSCException(e);
+            }
+        }
+
+        public ZenvoNor.Model.DatastoreSetting QueryDatastoreSetting(string datatoreName, System.Guid targetId, ZenvoNor.ElementType type)
         {
             try
             {

@@ -17,5 +17,11 @@ namespace WebConsole.Web.Util
         {
             return y.EntryDate.CompareTo(x.EntryDate);
         }
+
+        /// <summary>A host's or group's disks by disk number.</summary>
+        public static int HostDiskInformation(ZenvoNor.UniversalConnector.HostDiskInformation x, ZenvoNor.UniversalConnector.HostDiskInformation y)
+        {
+            return x.DiskIndex.CompareTo(y.DiskIndex);
+        }
     }
 }

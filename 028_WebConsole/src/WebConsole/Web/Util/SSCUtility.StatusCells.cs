@@ -7,6 +7,13 @@ namespace WebConsole.Web.Util
     /// <summary>The status cells of the resources' detail tables (disk arrays and volumes, network devices, software, custom objects).</summary>
     public static partial class SSCUtility
     {
+        /// <summary>The title of a disk volume's icon: its hardware status, with a sub status other than none (delete pending, ...) named.</summary>
+        public static string GetResourceTooltip(ZenvoNor.Model.DiskVolume diskVolume)
+        {
+            string text = MachineUtility.GetHardwareStatusOfMachine(diskVolume.HardwareStatus);
+            return diskVolume.ManagedSubStatus == ManagedSubStatus.None ? text : text + " (" + diskVolume.ManagedSubStatus + ")";
+        }
+
         /// <summary>The managed status as text; a sub status other than none (lost, delete pending, ...) is named in the title.</summary>
         public static SSCTableCell CreateResourceManageStatusCell(ManagedSubStatus subStatus, ManagedStatus status)
         {
