@@ -419,7 +419,7 @@ public partial class Resource_Storage_Action_StorageListAction : SSCPage
                     cell.type = "image";
                     cell.onclick = "javascript:editStoragePool('" + pool.Identifier.ToString("N") + "')";
                     cell.src = Resources.Images.Img_Property;
-                    cell.alt = WebConsole.Web.Properties.Resources.Messages.Text_Property;
+                    cell.alt = Resources.Messages.Text_Property;
                     break;
                 default:
                     //do nothing
@@ -508,11 +508,11 @@ public partial class Resource_Storage_Action_StorageListAction : SSCPage
                     cell.type = "text";
                     if (diskVolume.SharedFlag)
                     {
-                        cell.text = WebConsole.Web.Properties.Resources.Messages.Text_Shared;
+                        cell.text = Resources.Messages.Text_Shared;
                     }
                     else
                     {
-                        cell.text = WebConsole.Web.Properties.Resources.Messages.Text_UnShared;
+                        cell.text = Resources.Messages.Text_UnShared;
                     }
                     // Sorts on the text "True"/"False", so unshared volumes come first in
                     // ascending order.
@@ -525,11 +525,11 @@ public partial class Resource_Storage_Action_StorageListAction : SSCPage
                     {
                         if (diskVolume.ExtendedParameters["HostUsedFlag"].Equals("1"))
                         {
-                            cell = WebConsole.Serialize.SSCTableCell.CreateTextCell(WebConsole.Web.Properties.Resources.Messages.Text_InUse);
+                            cell = WebConsole.Serialize.SSCTableCell.CreateTextCell(Resources.Messages.Text_InUse);
                         }
                         else
                         {
-                            cell = WebConsole.Serialize.SSCTableCell.CreateTextCell(WebConsole.Web.Properties.Resources.Messages.Text_Unused);
+                            cell = WebConsole.Serialize.SSCTableCell.CreateTextCell(Resources.Messages.Text_Unused);
                         }
                         cell.SetSortValue(diskVolume.ExtendedParameters["HostUsedFlag"]);
                     }
@@ -554,7 +554,7 @@ public partial class Resource_Storage_Action_StorageListAction : SSCPage
                     cell.type = "image";
                     cell.onclick = "javascript:editDiskVolume('" + diskVolume.Identifier.ToString("N") + "')";
                     cell.src = Resources.Images.Img_Property;
-                    cell.alt = WebConsole.Web.Properties.Resources.Messages.Text_Property;
+                    cell.alt = Resources.Messages.Text_Property;
                     break;
                 default:
                     //do nothing
