@@ -27,5 +27,10 @@ namespace ZenvoNor.WebConnector.Logics
         /// <param name="vms">仮想サーバのマシン情報。</param>
         /// <returns>マネージャ情報</returns>
         ModelManager GetVMServerManagerByVMServer( ModelMachine vms );
+
+        /// <summary>
+        /// The VM server that a manager of that host name is installed on (a standalone VM server).
+        /// </summary>
+        ModelMachine GetVMServerByManagerName( string name );
     }
 }

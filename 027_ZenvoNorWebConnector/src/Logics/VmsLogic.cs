@@ -17,7 +17,7 @@ namespace ZenvoNor.WebConnector.Logics
     /// <summary>
     /// Web API の VMS 操作に関するロジッククラス
     /// </summary>
-    public class VmsLogic
+    public partial class VmsLogic
         : LogicBase, IVmsLogic, ILogic
     {
         /// <summary>

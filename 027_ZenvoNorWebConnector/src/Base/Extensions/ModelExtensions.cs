@@ -26,6 +26,11 @@ namespace ZenvoNor.WebConnector.Base.ModelExtensions
         public static bool IsKvm(this Machine machine) { return machine.Type.IsSet(MachineType.Kvm); }
 
         /// <summary>
+        /// The virtualization platform of a machine type (VMware, HyperV, Xen or Kvm; None for none).
+        /// </summary>
+        public static MachineType ToVirtualManagerType(this MachineType type) { return type & (MachineType.VMware | MachineType.HyperV | MachineType.Xen | MachineType.Kvm); }
+
+        /// <summary>
         /// The web API's name of the machine type: VMServer, VM or Physical.
         /// </summary>
         public static string ToName(this MachineType type)
