@@ -69,6 +69,52 @@ namespace ZenvoNor.Provider.VM.VMware
         }
 
         /// <summary>
+        /// The datacenter the machine (a VM server) is in; null when none.
+        /// </summary>
+        public static Model.PhysicalGroup GetDatacenterByMachine(Model.Machine machine)
+        {
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                try
+                {
+                    var machines = transaction.GetDao<ConfigurationManagement.Dao.Machine>();
+                    return System.Linq.Enumerable.FirstOrDefault(transaction.GetDao<ConfigurationManagement.Dao.PhysicalGroup>().Enumerate(),
+                        g => g.Type == PhysicalGroupType.DataCenter && System.Linq.Enumerable.Any(machines.Enumerate(g), m => m.Identifier == machine.Identifier));
+                }
+                catch (Exception e)
+                {
+                    throw new CmdbOperationException(e);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Moves the VM server's machine, with what the configuration DB holds under it, from its
+        /// datacenter (from) to another (to), through the vCenter that holds it.
+        /// </summary>
+        public static void ExchangePhysicalGroup(Model.Machine machine, Model.PhysicalGroup from, Model.PhysicalGroup to)
+        {
+            System.Collections.Generic.List<Model.Manager> vCenters;
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                var groups = transaction.GetDao<ConfigurationManagement.Dao.PhysicalGroup>();
+                vCenters = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Where(transaction.GetDao<ConfigurationManagement.Dao.Manager>().Enumerate(ManagerType.VirtualCenter),
+                    m => from != null && System.Linq.Enumerable.Any(groups.Enumerate(m), g => g.Identifier == from.Identifier)));
+            }
+            foreach (Model.Manager vCenter in vCenters)
+            {
+                VMServerMachineStructure host = System.Linq.Enumerable.FirstOrDefault(
+                    System.Linq.Enumerable.SelectMany(CmdbUtility.ReadStructure(vCenter).DatacenterCollection, d => d.VMServerMachineCollection),
+                    h => h.Model.Identifier == machine.Identifier);
+                if (host != null)
+                {
+                    CmdbUtility.UpdateVMServer(machine, host, to, (level, format, args) => { });
+                    return;
+                }
+            }
+        }
+
+        /// <summary>
         /// Relates the template to the VM server manager it now stands on, and to no other manager.
         /// </summary>
         public static void ExchangeScenarioRelatedManager(Model.Scenario scenario, Model.Manager vmServerManager)

@@ -585,5 +585,26 @@ namespace ZenvoNor.Provider.VM.Tests
             Assert.NotNull(op.Exception);
             Assert.Equal(ConnectionStatus.Disconnected, ReadManager(esx.Identifier).ConnectionStatus);
         }
+        [Fact]
+        public void MoveVMServerMovesTheHostIntoTheOtherDatacenterAndRecordsIt()
+        {
+            var vc = new VCenter("vm-1");
+            Manager esx = vc.VMServerManager("esx-" + vc.Name);
+            vc.Host.Add("Datacenter", "datacenter-2", "name", "DC2", "hostFolder", VCenter.Ref("Folder", "group-h2"));
+            vc.Host.Add("Folder", "group-h2", "childEntity", new ManagedObjectReference[0], "parent", VCenter.Ref("Datacenter", "datacenter-2"));
+            VimObject root = vc.Host.Objects[VimHost.RootFolder];
+            root.Properties["childEntity"] = ((ManagedObjectReference[])root.Properties["childEntity"]).Concat(new[] { VCenter.Ref("Datacenter", "datacenter-2") }).ToArray();
+            var dc2 = new DatacenterStructure(new PhysicalGroup { Name = "DC2" });
+            CmdbUtility.CreateDatacenter(dc2, vc.Manager, (level, format, args) => { });
+            Machine host = CmdbUtility.ReadStructure(vc.Manager).DatacenterCollection.Single(d => d.Model.Name == "DC1")
+                .VMServerMachineCollection.Single(h => h.Model.Name == "esx-" + vc.Name).Model;
+
+            OperationBase op = Run(new VMwareProvider().MoveVMServer(vc.Manager, esx, host, dc2.Model));
+
+            Assert.Null(op.Exception);
+            Assert.Equal(new[] { "domain-s1" }, ((ManagedObjectReference[])vc.Host.Objects["group-h2"].Properties["childEntity"]).Select(r => r.Value).ToArray());
+            Assert.Equal(new[] { "domain-s2" }, ((ManagedObjectReference[])vc.Host.Objects["group-h1"].Properties["childEntity"]).Select(r => r.Value).ToArray());
+            Assert.Contains(CmdbUtility.ReadStructure(vc.Manager).DatacenterCollection.Single(d => d.Model.Name == "DC2").VMServerMachineCollection, h => h.Model.Identifier == host.Identifier);
+        }
     }
 }

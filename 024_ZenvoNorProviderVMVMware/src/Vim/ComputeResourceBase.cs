@@ -5,7 +5,7 @@ namespace ZenvoNor.Provider.VM.VMware
     /// <summary>
     /// What a standalone host's and a cluster's compute resource share: their hosts.
     /// </summary>
-    public abstract class ComputeResourceBase : ManagedObject
+    public abstract class ComputeResourceBase : ManagedEntity
     {
         public const string PROP_Host = "host";
 

@@ -26,6 +26,29 @@ namespace ZenvoNor.Provider.VM.VMware
         public const string PROP_NetworkFolder = "networkFolder";
         public const string PROP_Datastores = "datastore";
 
+        public string Name { get { return (string)this.GetProperty("name"); } }
+
+        internal string RefreshName()
+        {
+            return (string)this.Refresh("name");
+        }
+
+        /// <summary>
+        /// The manager's datacenter of the name; null when it has none.
+        /// </summary>
+        internal static Datacenter FindByName(Connection con, string name)
+        {
+            foreach (ObjectContent oc in con.RetrieveDatacenter(new string[] { "name" }))
+            {
+                Datacenter datacenter = con.CreateDatacenter(oc);
+                if (datacenter.Name == name)
+                {
+                    return datacenter;
+                }
+            }
+            return null;
+        }
+
         /// <summary>
         /// The datacenter an entity (a host, a VM) is in, up its parents.
         /// </summary>

@@ -26,6 +26,23 @@ namespace ZenvoNor.Provider.VM.VMware
         /// Registers the VM of a configuration file in this folder on the host: into the pool as a
         /// VM, or as a template when no pool is given.
         /// </summary>
+        /// <summary>
+        /// The datacenter's root folder of hosts.
+        /// </summary>
+        internal static Folder GetHostFolder(Datacenter datacenter)
+        {
+            return datacenter.Conn.CreateFolder((ManagedObjectReference)datacenter.Refresh(Datacenter.PROP_HostFolder));
+        }
+
+        /// <summary>
+        /// Moves the entities (with what they hold) into this folder.
+        /// </summary>
+        internal Task MoveIntoFolder(ManagedEntity[] entities)
+        {
+            ManagedObjectReference[] list = System.Array.ConvertAll(entities, e => e.Self);
+            return this.Conn.CreateTask(this.InvokeMethod(() => this.Conn.VimService.MoveIntoFolder_Task(this.Self, list)));
+        }
+
         internal Task RegisterVM(ResourcePool pool, HostSystem host, string path)
         {
             return this.Conn.CreateTask(this.InvokeMethod(() => this.Conn.VimService.RegisterVM_Task(

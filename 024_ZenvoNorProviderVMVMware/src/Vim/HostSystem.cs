@@ -39,6 +39,14 @@ namespace ZenvoNor.Provider.VM.VMware
 
         public HostHardwareSummary HardwareSummary { get { return this.GetProperty(PROP_HardwareSummary) as HostHardwareSummary; } }
 
+        /// <summary>
+        /// The compute resource (a standalone host's or a cluster) the host is in.
+        /// </summary>
+        internal ComputeResource GetParentComputeResource()
+        {
+            return this.Conn.CreateComputeResource((ManagedObjectReference)this.Refresh("parent"));
+        }
+
         internal HostSystemConnectionState RefreshConnectionState()
         {
             this.Refresh(PROP_ConnectionState);
