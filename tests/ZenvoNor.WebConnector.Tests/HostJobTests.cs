@@ -40,5 +40,20 @@ namespace ZenvoNor.WebConnector.Tests
                 Assert.Null(transaction.GetDao<Dao.ServerDefinition>().Read(definition.Identifier));
             }
         }
+
+        [Fact]
+        public void EvacuateHostRefusesAVMServerNamedByNoHostOrManager()
+        {
+            string category = "cat-" + Guid.NewGuid().ToString("N");
+            GroupTests.CreateGroup("grp", ServerGroupType.General, GroupTests.CreateGroup(category, ServerGroupType.Category, Guid.Empty).Identifier);
+
+            var byPath = host.Send("POST", "jobs/evacuatehost", json: "{\"SourceHostSystem\":\"" + category + "/grp/none\"}");
+            var byManager = host.Send("POST", "jobs/evacuatehost", json: "{\"SourceHostSystem\":\"esx-" + category + "\"}");
+
+            Assert.Equal(HttpStatusCode.NotFound, byPath.Item1);
+            Assert.Contains("Host not found", byPath.Item3);
+            Assert.Equal(HttpStatusCode.NotFound, byManager.Item1);
+            Assert.Contains("esx-" + category, byManager.Item3);
+        }
     }
 }
