@@ -17,9 +17,9 @@ namespace ZenvoNor.Model
         public StorageTopology NodeData { get; set; }
 
         [DataMember]
-        public int NodeStatus { get; set; }
+        public NodeStatus NodeStatus { get; set; }
 
         [DataMember]
-        public int NodeType { get; set; }
+        public StorageTopologyNodeType NodeType { get; set; }
     }
 }

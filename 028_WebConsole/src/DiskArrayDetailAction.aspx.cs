@@ -67,7 +67,7 @@ public class Resource_Storage_Action_DiskArrayDetailAction : SSCPage
         if ("releasediskarray".Equals(action))
         {
             manager.ChangeDiskArrayManagedStatus(ManagedStatus.Discovered, new Guid[] { id });
-            table.Add("returnid", TreeNodeIdUtility.GetNodeIdByType((int)Common.TreeNodeType.DiskArray));
+            table.Add("returnid", TreeNodeIdUtility.GetNodeIdByType((int)ResourceTreeNodeType.DiskArray));
             Response.Write(JsonSerializer.GetInstance().ToJson(table));
             return;
         }

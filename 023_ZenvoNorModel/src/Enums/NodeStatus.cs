@@ -1,14 +1,17 @@
+using System;
+
 namespace ZenvoNor
 {
     /// <summary>
-    /// NodeStatus of the model. Names that stand for another member are the spellings callers use for that same value.
+    /// NodeStatus of a storage topology node: flags, as the console tests each bit (managed, normal, error, warning, delete pending).
     /// </summary>
+    [Flags]
     public enum NodeStatus
     {
-        Normal = 0,
-        Warning = 1,
-        Error = 2,
-        Managed = 3,
-        DeletePending = 4
+        Normal = 1,
+        Warning = 2,
+        Error = 4,
+        Managed = 8,
+        DeletePending = 16
     }
 }

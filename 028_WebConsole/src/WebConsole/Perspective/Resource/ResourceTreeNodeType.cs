@@ -9,6 +9,8 @@ namespace WebConsole.Perspective.Resource
         Root = 0,
         Machine = 1,
         Storage = 2,
+        /// <summary>The storage node, where the disk arrays stand (a released array's page goes back to it).</summary>
+        DiskArray = Storage,
         Software = 5,
         NetworkDevice = 9,
         Switch = 10,
