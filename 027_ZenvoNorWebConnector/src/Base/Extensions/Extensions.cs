@@ -102,6 +102,14 @@ namespace ZenvoNor.WebConnector.Base.Extensions
             return s.IsBlank() ? default(T) : s.ToEnum<T>(paramName);
         }
 
+        /// <summary>
+        /// The enum value of the number, or the enum's 0 value (such as Custom) when T has no such value.
+        /// </summary>
+        public static T ToEnum<T>(this int i) where T : struct
+        {
+            return Enum.IsDefined(typeof(T), i) ? (T)Enum.ToObject(typeof(T), i) : default(T);
+        }
+
         public static T ToEnum<T>(this int i, string paramName) where T : struct
         {
             if (!Enum.IsDefined(typeof(T), i))
