@@ -31,6 +31,22 @@ namespace ZenvoNor.WebConnector.Base.ModelExtensions
         public static MachineType ToVirtualManagerType(this MachineType type) { return type & (MachineType.VMware | MachineType.HyperV | MachineType.Xen | MachineType.Kvm); }
 
         /// <summary>
+        /// The web API's kind of a switch device: virtual, distributed virtual, physical (a general
+        /// switch or switch blade), else unknown.
+        /// </summary>
+        public static WebSwitchType ToWebSwitchType(this NetworkDeviceType type)
+        {
+            switch (type)
+            {
+                case NetworkDeviceType.VirtualSwitch: return WebSwitchType.VirtualSwitch;
+                case NetworkDeviceType.DistributedVirtualSwitch: return WebSwitchType.DistributedVirtualSwitch;
+                case NetworkDeviceType.GeneralSwitch:
+                case NetworkDeviceType.SwitchBlade: return WebSwitchType.PhysicalSwitch;
+                default: return WebSwitchType.Unknown;
+            }
+        }
+
+        /// <summary>
         /// The web API's name of the machine type: VMServer, VM or Physical.
         /// </summary>
         public static string ToName(this MachineType type)
