@@ -3,6 +3,7 @@ using System.Data.SqlClient;
 using System.Linq;
 using Xunit;
 using ZenvoNor.ConfigurationManagement.Condition.Core;
+using ZenvoNor.Tests;
 
 namespace ZenvoNor.ConfigurationManagement.Tests
 {

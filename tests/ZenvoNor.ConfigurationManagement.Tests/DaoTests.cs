@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Xunit;
+using ZenvoNor.Tests;
 
 namespace ZenvoNor.ConfigurationManagement.Tests
 {

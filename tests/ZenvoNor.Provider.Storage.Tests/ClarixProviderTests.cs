@@ -7,6 +7,7 @@ using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
 using ZenvoNor.Provider.Clarix;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
+using ZenvoNor.Tests;
 
 namespace ZenvoNor.Provider.Storage.Tests
 {

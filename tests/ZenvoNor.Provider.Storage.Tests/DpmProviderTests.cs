@@ -5,6 +5,7 @@ using Xunit;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
 using ZenvoNor.Provider.DpmProvider.DpmLibWrapper;
+using ZenvoNor.Tests;
 
 namespace ZenvoNor.Provider.Storage.Tests
 {

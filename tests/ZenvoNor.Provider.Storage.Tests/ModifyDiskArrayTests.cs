@@ -4,6 +4,7 @@ using System.Net;
 using Xunit;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
+using ZenvoNor.Tests;
 
 namespace ZenvoNor.Provider.Storage.Tests
 {

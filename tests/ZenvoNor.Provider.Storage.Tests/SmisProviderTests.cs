@@ -5,6 +5,7 @@ using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
 using ZenvoNor.Provider.Smis;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
+using ZenvoNor.Tests;
 
 namespace ZenvoNor.Provider.Storage.Tests
 {

@@ -6,6 +6,7 @@ using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
 using ZenvoNor.Provider.Symmetrix;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
+using ZenvoNor.Tests;
 
 namespace ZenvoNor.Provider.Storage.Tests
 {

@@ -4,6 +4,7 @@ using System.Data.SqlClient;
 using Xunit;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
+using ZenvoNor.Tests;
 
 namespace ZenvoNor.Provider.Tests
 {

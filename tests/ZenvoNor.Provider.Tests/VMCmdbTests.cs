@@ -5,6 +5,7 @@ using Xunit;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
 using ZenvoNor.Provider.VM;
+using ZenvoNor.Tests;
 
 namespace ZenvoNor.Provider.Tests
 {

@@ -4,6 +4,7 @@ using Xunit;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
+using ZenvoNor.Tests;
 
 namespace ZenvoNor.Provider.VM.HyperV.Tests
 {

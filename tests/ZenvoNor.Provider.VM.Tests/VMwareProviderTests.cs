@@ -5,6 +5,7 @@ using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
 using ZenvoNor.Provider.VM.VMware;
 using VimApi;
+using ZenvoNor.Tests;
 
 namespace ZenvoNor.Provider.VM.Tests
 {

@@ -4,11 +4,13 @@ using System.IO;
 using Microsoft.Win32;
 using Xunit;
 
-namespace ZenvoNor.Provider.Storage.Tests
+namespace ZenvoNor.Tests
 {
     /// <summary>
-    /// The configuration DB the server hands the storage and DPM providers: the SQL Server stand-in on this
-    /// machine, named in this run's own Mono registry, with pvminf made from the shipped script.
+    /// The configuration DB the server hands the parts under test: the SQL Server stand-in on this
+    /// machine, named in this run's own Mono registry (the key frmConfig writes), with pvminf made
+    /// from the shipped script. Other test projects may create pvminf at the same time; the
+    /// script's guards let a second run succeed once theirs has finished.
     /// </summary>
     public class ConfigurationDatabase
     {
@@ -16,7 +18,7 @@ namespace ZenvoNor.Provider.Storage.Tests
 
         static ConfigurationDatabase()
         {
-            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Path.GetTempPath(), "storage-provider-tests-registry-" + System.Diagnostics.Process.GetCurrentProcess().Id));
+            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Path.GetTempPath(), "tests-registry-" + System.Diagnostics.Process.GetCurrentProcess().Id));
         }
 
         public ConfigurationDatabase()
