@@ -14,7 +14,7 @@ using ZenvoNor.Model;
 namespace WebConsole.Tests
 {
     /// <summary>
-    /// The site (through the xsp4 stand-in) in front of the management server's stand-in, hosted
+    /// The site (through fastcgi-mono-server4 and nginx) in front of the management server's stand-in, hosted
     /// here on a free port of this machine over the console's binding, on pvminf of the SQL Server
     /// stand-in; one account to sign in with and one category group.
     /// </summary>

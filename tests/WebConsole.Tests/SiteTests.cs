@@ -11,12 +11,14 @@ using Xunit;
 namespace WebConsole.Tests
 {
     /// <summary>
-    /// Starts a copy of the site (028_WebConsole/site) on 127.0.0.1 through the xsp4 stand-in, its
-    /// management-server address moved to a port where nothing listens.
+    /// Starts a copy of the site (028_WebConsole/site) on 127.0.0.1 as the README serves it: fastcgi-mono-server4
+    /// behind nginx with the part's nginx.conf, on free ports, its management-server address moved to the given one.
     /// </summary>
     public class SiteFixture : IDisposable
     {
-        private readonly Process host;
+        private readonly Process fastCgi;
+        private readonly Process nginx;
+        private readonly string root;
         private readonly string site;
         public readonly string BaseUrl;
 
@@ -32,20 +34,43 @@ namespace WebConsole.Tests
             {
                 dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
             }
-            site = Path.Combine(Path.GetTempPath(), "webconsole-site-" + Guid.NewGuid().ToString("N"));
+            root = Path.Combine(Path.GetTempPath(), "webconsole-" + Guid.NewGuid().ToString("N"));
+            site = Path.Combine(root, "site");
             Copy(Path.Combine(dir, "028_WebConsole", "site"), site);
+            Directory.CreateDirectory(Path.Combine(root, "run"));
             string config = Path.Combine(site, "web.config");
             File.WriteAllText(config, File.ReadAllText(config).Replace("127.0.0.1:8732", managementServer));
             int port = FreePort();
-            string webHost = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "WebHost.exe");
-            host = Process.Start(new ProcessStartInfo("mono", "\"" + webHost + "\" " + port + " \"" + site + "\"")
+            int fastCgiPort = FreePort();
+            File.WriteAllText(Path.Combine(root, "nginx.conf"), File.ReadAllText(Path.Combine(dir, "028_WebConsole", "nginx.conf"))
+                .Replace("127.0.0.1:8080", "127.0.0.1:" + port).Replace("127.0.0.1:9000", "127.0.0.1:" + fastCgiPort));
+            fastCgi = Start("fastcgi-mono-server4", "/applications=/:\"" + site + "\" /socket=tcp:127.0.0.1:" + fastCgiPort);
+            nginx = Start("nginx", "-p \"" + root + "\" -c nginx.conf -e run/error.log");
+            for (int i = 0; i < 100 && !Listens(port); i++)
             {
-                UseShellExecute = false,
-                RedirectStandardOutput = true,
-                RedirectStandardError = true
-            });
-            host.StandardOutput.ReadLine();
+                Thread.Sleep(100);
+            }
             BaseUrl = "http://127.0.0.1:" + port + "/";
+        }
+
+        private static Process Start(string program, string arguments)
+        {
+            return Process.Start(new ProcessStartInfo(program, arguments) { UseShellExecute = false, RedirectStandardOutput = true });
+        }
+
+        private static bool Listens(int port)
+        {
+            try
+            {
+                using (new TcpClient("127.0.0.1", port))
+                {
+                    return true;
+                }
+            }
+            catch (SocketException)
+            {
+                return false;
+            }
         }
 
         protected static int FreePort()
@@ -101,8 +126,11 @@ namespace WebConsole.Tests
 
         public virtual void Dispose()
         {
-            try { host.Kill(); host.WaitForExit(); } catch (InvalidOperationException) { }
-            try { Directory.Delete(site, true); } catch (IOException) { }
+            foreach (Process process in new[] { nginx, fastCgi })
+            {
+                try { process.Kill(); process.WaitForExit(); } catch (InvalidOperationException) { }
+            }
+            try { Directory.Delete(root, true); } catch (IOException) { }
         }
     }
 
