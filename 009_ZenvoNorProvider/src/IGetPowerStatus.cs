@@ -1,0 +1,7 @@
+namespace ZenvoNor.Provider
+{
+    public interface IGetPowerStatus : IOperation
+    {
+        PowerStatus PowerStatus { get; }
+    }
+}

@@ -1,0 +1,9 @@
+using ZenvoNor.Model;
+
+namespace ZenvoNor.Provider
+{
+    public interface IGetPowerStatusFactory : IOperationFactory
+    {
+        IGetPowerStatus GetPowerStatus(Manager manager, Machine machine);
+    }
+}
