@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -37,7 +38,7 @@ namespace ZenvoNor.Tools
         protected CommandBase()
         {
             this.Logger = new Logger();
-            this.CommandParams = new string[0];
+            this.CommandParams = new OmissibleParams(new string[0]);
             this.OptionParamTable = new Dictionary<string, string[]>();
             this.OptionConversionParamTable = new Dictionary<string, object[]>();
             this.ParameterCheckErrorString = string.Empty;
@@ -48,8 +49,11 @@ namespace ZenvoNor.Tools
 
         protected Logger Logger { get; private set; }
 
-        /// <summary>The parameters before the first option.</summary>
-        protected string[] CommandParams { get; set; }
+        /// <summary>
+        /// The parameters before the first option. CommandConstants counts the options with them,
+        /// so a parameter may be omitted: one past the last given reads as empty.
+        /// </summary>
+        protected OmissibleParams CommandParams { get; private set; }
 
         /// <summary>Each option given, with the tokens that follow it (none for a switch).</summary>
         protected Dictionary<string, string[]> OptionParamTable { get; set; }
@@ -455,7 +459,43 @@ namespace ZenvoNor.Tools
             {
                 this.OptionParamTable[current] = values.ToArray();
             }
-            this.CommandParams = commandParams.ToArray();
+            this.CommandParams = new OmissibleParams(commandParams.ToArray());
+        }
+
+        /// <summary>The parameters as given; an index past the last reads as empty.</summary>
+        protected sealed class OmissibleParams : IEnumerable<string>
+        {
+            private readonly string[] values;
+
+            public OmissibleParams(string[] values)
+            {
+                this.values = values;
+            }
+
+            public int Length
+            {
+                get { return this.values.Length; }
+            }
+
+            public string this[int index]
+            {
+                get { return index < this.values.Length ? this.values[index] : string.Empty; }
+            }
+
+            public IEnumerator<string> GetEnumerator()
+            {
+                return ((IEnumerable<string>)this.values).GetEnumerator();
+            }
+
+            IEnumerator IEnumerable.GetEnumerator()
+            {
+                return this.values.GetEnumerator();
+            }
+
+            public static implicit operator string[](OmissibleParams parameters)
+            {
+                return (string[])parameters.values.Clone();
+            }
         }
     }
 }
