@@ -45,6 +45,11 @@ namespace ZenvoNor.Tools.Tests
                 Assert.Equal("192.168.10.1", address.Gateway.ToString());
                 Assert.True(address.Monitoring);
                 Assert.Equal(1, address.NicNumber);
+
+                // The hosts found are deleted; one not in the group is named with its group.
+                Assert.Equal(Program.Error, Ssc.Run(ssc, out output, out error, "delete", "host", group.Name, "web", "nohost"));
+                Assert.Equal("HostName \"nohost\" was not found in Group.", error.Trim());
+                Assert.Empty(server.Client.EnumerateServerDefinitionOfGroup(group.Identifier));
             }
         }
 
