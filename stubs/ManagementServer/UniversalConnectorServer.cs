@@ -42,6 +42,22 @@ namespace ManagementServer
             }
         }
 
+        /// <summary>
+        /// Records a job the stand-in accepted (it commands no machine) as finished in the job
+        /// history (TBL_EventHistory) and answers its number.
+        /// </summary>
+        protected static string RecordJob(Transaction t, string job, Guid targetId, string targetInformation)
+        {
+            DateTime now = DateTime.Now;
+            string number = string.Format("JOB-{0:yyyyMMddHHmmssfff}-{1}", now, Guid.NewGuid().ToString("N").Substring(0, 6));
+            t.GetDao<ZenvoNor.ConfigurationManagement.Dao.EventHistory>().Create(new ZenvoNor.Model.EventHistory
+            {
+                EventNumber = number, JobNumber = number, TargetId = targetId, TargetInformation = targetInformation, Message = job,
+                Situation = ZenvoNor.EventHistorySituation.Completed.ToString(), AcceptDate = now, JobUpdateDate = now, OccurredDate = now,
+            });
+            return number;
+        }
+
         /// <summary>Runs a read in its own unit of work.</summary>
         protected static T Read<T>(Func<Transaction, T> read)
         {
