@@ -37,6 +37,7 @@ namespace MireZa.Performance
         public ClientPerformanceCollectSetting(ManagementServerManager manager)
         {
             _Targets = new List<PerformanceCollectTarget>();
+            _Nodes = new List<Node>();
             this.ManagementServerManager = manager;
         }
 

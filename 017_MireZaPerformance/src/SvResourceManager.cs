@@ -451,10 +451,10 @@ namespace MireZa.Performance
 			List<SvServerNode> list = new List<SvServerNode>();
 			foreach (SvServerNode server in AllServers)
 			{
-				if ((server.GetConnectionRule & AcquireConnectionSettingRule.ConnectionSetting) != 0)
+				if ((server.GetConnectionRule & MireZa.Performance.SvServerNode.OwnSetting) != 0)
 					continue;
 				ServerGroupNode group = (ServerGroupNode)server.Parent;
-				bool groupOwn = (group.GetConnectionRule & AcquireConnectionSettingRule.ConnectionSetting) != 0;
+				bool groupOwn = (group.GetConnectionRule & MireZa.Performance.SvServerNode.OwnSetting) != 0;
 				if ((node is RootNode && !groupOwn) || (node is ServerGroupNode && node.ID == group.ID && groupOwn))
 					list.Add(server);
 			}

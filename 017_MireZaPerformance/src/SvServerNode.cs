@@ -58,6 +58,13 @@ namespace MireZa.Performance
 		}
 
 		/// <summary>
+		/// The rules under which a node holds its own accounts: the setting given to nodes made
+		/// from the management server (ConnectionSetting) or the one set in the console's
+		/// dialogs (AvailableExSetting).
+		/// </summary>
+		public const AcquireConnectionSettingRule OwnSetting = AcquireConnectionSettingRule.ConnectionSetting | AcquireConnectionSettingRule.AvailableExSetting;
+
+		/// <summary>
 		/// The connection setting in force: the server's own, else its group's, else the
 		/// service's.
 		/// </summary>
@@ -65,10 +72,10 @@ namespace MireZa.Performance
 		{
 			get
 			{
-				if ((GetConnectionRule & AcquireConnectionSettingRule.ConnectionSetting) != 0)
+				if ((GetConnectionRule & OwnSetting) != 0)
 					return ConnectionSettingInformation;
 				ServerGroupNode group = Parent as ServerGroupNode;
-				if (group != null && (group.GetConnectionRule & AcquireConnectionSettingRule.ConnectionSetting) != 0)
+				if (group != null && (group.GetConnectionRule & OwnSetting) != 0)
 					return group.ConnectionSettingInformation;
 				if (ServiceRegistry.Service != null && ServiceRegistry.Service.Config != null)
 					return ServiceRegistry.Service.Config.ConnectionSettingInformation;

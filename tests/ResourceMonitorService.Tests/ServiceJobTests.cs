@@ -121,6 +121,22 @@ namespace ResourceMonitorService.Tests
         }
 
         [Fact]
+        public void AGroupsOwnAccountAsItsDialogSavesItIsUsedForItsServers()
+        {
+            ResourceManagerInterface resources = Db.Remote().GetResources();
+            resources.AddServerGroup(new ServerGroupNode { Name = "owned", GetConnectionRule = AcquireConnectionSettingRule.AvailableExSetting,
+                ConnectionSettingInformation = Accounts("rmlinux", "rmlinux") }, false);
+            int groupID = (int)Db.Rows("SELECT GroupID FROM RM_ServerGroup WHERE GroupName = 'owned'").Single()[0];
+            resources.AddServer(groupID, new ServerNode { Name = "member", IPAddress = "127.0.0.1", OSType = OSType.Linux, ConnectionSettingInformation = Accounts("", "") }, false);
+            SvServerNode server = (SvServerNode)ServiceRegistry.Resources.Find(RmServer.RootName + "\\owned\\member");
+            LinuxPerformanceInformation rate = new LinuxPerformanceInformation(4, (int)PerformanceCounterId.MemoryAvailableRateOfCatProc, "");
+            DataAnalyzer analyzer = new DataAnalyzerFactory().make(server, new PerformanceInformation("memory", PerformanceInformationSettingType.Built_in), rate);
+            analyzer.InitTime(DateTime.UtcNow, TimeSpan.FromMinutes(1));
+
+            Assert.InRange(analyzer.GetData().Data, 0.01f, 100f);
+        }
+
+        [Fact]
         public void ALinuxServersIndicatorIsGatheredIntoTheDatabase()
         {
             AddGroupAndServer("gather", "self", "rmlinux", "rmlinux");
@@ -134,7 +150,6 @@ namespace ResourceMonitorService.Tests
             int counterID = ((ClientPerformanceSetting)remote.GetPerformanceSetting().GetSetting()).Find("gathered memory").ID;
             ClientPerformanceCollectSetting collect = (ClientPerformanceCollectSetting)remote.GetPerformanceCollectSetting().GetSetting();
             collect.AddTarget(new PerformanceCollectTarget { PerformanceInformationID = counterID, NodeID = serverID, NodeType = RmTargetNodeLevel.Server, GatheringTimeSpan = TimeSpan.FromMinutes(1) });
-            collect.ChangedNodes = new System.Collections.Generic.List<Node>();
 
             remote.GetPerformanceCollectSetting().SetSetting(collect);
 
