@@ -44,5 +44,23 @@ namespace ZenvoNor.Tools
                 return ((int)(this["SQLCommandTimeOutConfig"]));
             }
         }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("")]
+        public string RijndaelKey {
+            get {
+                return ((string)(this["RijndaelKey"]));
+            }
+        }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("")]
+        public string RijndaelIV {
+            get {
+                return ((string)(this["RijndaelIV"]));
+            }
+        }
     }
 }
