@@ -114,6 +114,12 @@ GO
 IF OBJECT_ID('dbo.TBL_DeviceVlan') IS NULL
 CREATE TABLE [dbo].[TBL_DeviceVlan] (
     [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
+    [Name] nvarchar(max) NULL,
+    [Type] int NULL,
+    [VlanId] int NULL,
+    [SecondaryId] int NULL,
+    [PortGroupType] int NULL,
+    [ManagedStatus] int NULL,
     [ThreadId] nvarchar(max) NULL,
     [LastUpdateDate] datetime NULL,
     CONSTRAINT [PK_TBL_DeviceVlan] PRIMARY KEY CLUSTERED ([Identifier])
@@ -612,6 +618,10 @@ CREATE TABLE [dbo].[TBL_Network] (
     [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
     [Name] nvarchar(max) NULL,
     [ResourcePoolType] int NULL,
+    [Description] nvarchar(max) NULL,
+    [DirectFlag] bit NULL,
+    [TenantId] nvarchar(max) NULL,
+    [NetworkVirtualizationType] int NULL,
     [ThreadId] nvarchar(max) NULL,
     [LastUpdateDate] datetime NULL,
     CONSTRAINT [PK_TBL_Network] PRIMARY KEY CLUSTERED ([Identifier])
@@ -1397,5 +1407,73 @@ CREATE TABLE [dbo].[TBL_PolicyParameters] (
     [ThreadId] nvarchar(max) NULL,
     [LastUpdateDate] datetime NULL,
     CONSTRAINT [PK_TBL_PolicyParameters] PRIMARY KEY CLUSTERED ([Identifier])
+)
+GO
+-- The firewall profiles and their packet filtering rules, the custom properties of elements, the
+-- dependency settings and their server dependencies (kept by the management server).
+IF OBJECT_ID('dbo.TBL_FirewallProfile') IS NULL
+CREATE TABLE [dbo].[TBL_FirewallProfile] (
+    [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
+    [Name] nvarchar(max) NULL,
+    [Description] nvarchar(max) NULL,
+    [Number] int NULL,
+    [DirectFlag] bit NULL,
+    [ThreadId] nvarchar(max) NULL,
+    [LastUpdateDate] datetime NULL,
+    CONSTRAINT [PK_TBL_FirewallProfile] PRIMARY KEY CLUSTERED ([Identifier])
+)
+GO
+IF OBJECT_ID('dbo.TBL_PacketFilteringProfile') IS NULL
+CREATE TABLE [dbo].[TBL_PacketFilteringProfile] (
+    [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
+    [FirewallProfileId] uniqueidentifier NULL,
+    [Number] int NULL,
+    [Protocol] int NULL,
+    [SourceIpAddress] nvarchar(max) NULL,
+    [SourcePort] int NULL,
+    [DestinationIpAddress] nvarchar(max) NULL,
+    [DestinationPort] int NULL,
+    [Handling] int NULL,
+    [ThreadId] nvarchar(max) NULL,
+    [LastUpdateDate] datetime NULL,
+    CONSTRAINT [PK_TBL_PacketFilteringProfile] PRIMARY KEY CLUSTERED ([Identifier])
+)
+GO
+IF OBJECT_ID('dbo.TBL_CustomProperty') IS NULL
+CREATE TABLE [dbo].[TBL_CustomProperty] (
+    [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
+    [Name] nvarchar(max) NULL,
+    [Value] nvarchar(max) NULL,
+    [TargetId] uniqueidentifier NULL,
+    [TargetType] int NULL,
+    [Type] int NULL,
+    [ThreadId] nvarchar(max) NULL,
+    [LastUpdateDate] datetime NULL,
+    CONSTRAINT [PK_TBL_CustomProperty] PRIMARY KEY CLUSTERED ([Identifier])
+)
+GO
+IF OBJECT_ID('dbo.TBL_DependencySetting') IS NULL
+CREATE TABLE [dbo].[TBL_DependencySetting] (
+    [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
+    [Name] nvarchar(max) NULL,
+    [Enabled] int NULL,
+    [AutoDependency] int NULL,
+    [WeakDependency] int NULL,
+    [ThreadId] nvarchar(max) NULL,
+    [LastUpdateDate] datetime NULL,
+    CONSTRAINT [PK_TBL_DependencySetting] PRIMARY KEY CLUSTERED ([Identifier])
+)
+GO
+IF OBJECT_ID('dbo.TBL_ServerDependency') IS NULL
+CREATE TABLE [dbo].[TBL_ServerDependency] (
+    [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
+    [DependencySettingId] uniqueidentifier NULL,
+    [SourceId] uniqueidentifier NULL,
+    [SourcePath] nvarchar(max) NULL,
+    [DestinationId] uniqueidentifier NULL,
+    [DestinationPath] nvarchar(max) NULL,
+    [ThreadId] nvarchar(max) NULL,
+    [LastUpdateDate] datetime NULL,
+    CONSTRAINT [PK_TBL_ServerDependency] PRIMARY KEY CLUSTERED ([Identifier])
 )
 GO
