@@ -21,7 +21,8 @@ namespace MireZa.Performance
 		public OSType OSType = OSType.Unknown;
 		public string IPAddress = "";
 		public AcquireConnectionSettingRule GetConnectionRule = AcquireConnectionSettingRule.None;
-		public bool SucceedFlag;
+		// A server follows its group's collect settings unless it is given its own.
+		public bool SucceedFlag = true;
 		public bool SysPvMadeFlag;
 		public bool PVMFlag;
 		public Guid Identifier = Guid.Empty;

@@ -163,6 +163,31 @@ namespace ResourceMonitorService.Tests
         }
 
         [Fact]
+        public void AGroupsCollectTargetIsGatheredForAServerAddedToIt()
+        {
+            int groupID = AddGroupAndServer("grouped", "added", "rmlinux", "rmlinux");
+            RemoteServerServiceInterface remote = Db.Remote();
+            ClientPerformanceSetting indicators = (ClientPerformanceSetting)remote.GetPerformanceSetting().GetSetting();
+            PerformanceInformation memory = new PerformanceInformation("group memory", PerformanceInformationSettingType.Built_in);
+            memory.Add(new BuiltinPerformanceInformation(2, (int)BuiltinPerformanceIndexID.CMDI_TYPE_MEMORY_USED_PERCENT, ""));
+            indicators.Add(memory);
+            remote.GetPerformanceSetting().SetSetting(indicators);
+            int counterID = ((ClientPerformanceSetting)remote.GetPerformanceSetting().GetSetting()).Find("group memory").ID;
+            ClientPerformanceCollectSetting collect = (ClientPerformanceCollectSetting)remote.GetPerformanceCollectSetting().GetSetting();
+            collect.AddTarget(new PerformanceCollectTarget { PerformanceInformationID = counterID, NodeID = groupID, NodeType = RmTargetNodeLevel.ServerGroup, GatheringTimeSpan = TimeSpan.FromMinutes(1) });
+
+            remote.GetPerformanceCollectSetting().SetSetting(collect);
+
+            Func<bool> gathering = () => ServiceRegistry.GatheringInstanceManager.AllInstance().Any(i => i.Server.Name == "added" && i.PfmInf.ID == counterID);
+            DateTime until = DateTime.UtcNow.AddSeconds(30);
+            while (!gathering() && DateTime.UtcNow < until)
+            {
+                System.Threading.Thread.Sleep(200);
+            }
+            Assert.True(gathering());
+        }
+
+        [Fact]
         public void AServerOverItsThresholdIsInError()
         {
             int groupID = AddGroupAndServer("thr", "hot", "rmlinux", "rmlinux");
