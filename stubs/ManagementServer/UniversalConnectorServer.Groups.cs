@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Data.SqlClient;
 using System.Linq;
 using System.ServiceModel;
 using ZenvoNor;
@@ -38,6 +39,32 @@ namespace ManagementServer
             }
         }
 
+        /// <summary>Stores the group under the identifier the caller gave it (the Dao assigns a new one), else the Dao's.</summary>
+        private static void CreateGroup(Transaction t, ServerGroup group)
+        {
+            Guid given = group.Identifier;
+            t.GetDao<Dao.ServerGroup>().Create(group);
+            if (given != Guid.Empty && given != group.Identifier)
+            {
+                KeepIdentifier(t, "ServerGroup", group.Identifier, given);
+                group.Identifier = given;
+            }
+        }
+
+        /// <summary>Gives the row of TBL_&lt;table&gt; (and its extended parameters) the identifier the caller chose.</summary>
+        private static void KeepIdentifier(Transaction t, string table, Guid assigned, Guid given)
+        {
+            foreach (string text in new[] { "UPDATE TBL_{0} SET Identifier = @Given WHERE Identifier = @Assigned", "UPDATE TBL_ExtendedParameter SET TargetId = @Given WHERE TargetId = @Assigned" })
+            {
+                using (SqlCommand command = new SqlCommand(string.Format(text, table), t.Connection, t.DbTransaction))
+                {
+                    command.Parameters.AddWithValue("@Given", given);
+                    command.Parameters.AddWithValue("@Assigned", assigned);
+                    command.ExecuteNonQuery();
+                }
+            }
+        }
+
         /// <summary>Creates the group under its parent (a top group when ParentGroupId is empty); the name is unique among its siblings.</summary>
         public void CreateGroup(ServerGroup serverGroup)
         {
@@ -48,7 +75,7 @@ namespace ManagementServer
                     ReadGroup(t, serverGroup.ParentGroupId);
                 }
                 CheckName(t, serverGroup);
-                t.GetDao<Dao.ServerGroup>().Create(serverGroup);
+                CreateGroup(t, serverGroup);
             });
         }
 
@@ -58,11 +85,11 @@ namespace ManagementServer
             Change(t =>
             {
                 CheckName(t, group);
-                t.GetDao<Dao.ServerGroup>().Create(group);
+                CreateGroup(t, group);
                 if (defaultModel != null)
                 {
                     defaultModel.ParentGroupId = group.Identifier;
-                    t.GetDao<Dao.ServerGroup>().Create(defaultModel);
+                    CreateGroup(t, defaultModel);
                 }
             });
         }
@@ -82,7 +109,7 @@ namespace ManagementServer
             });
         }
 
-        /// <summary>Deletes the group; one that still holds groups or hosts is in use and stays.</summary>
+        /// <summary>Deletes the group with its profiles; one that still holds groups or hosts is in use and stays.</summary>
         public void DeleteGroup(Guid serverGroupIdentifier)
         {
             Change(t =>
@@ -93,6 +120,10 @@ namespace ManagementServer
                 {
                     string message = string.Format("The group {0} still holds groups or hosts.", group.Name);
                     throw new FaultException<ExecuteException>(new ExecuteException { Message = message }, message);
+                }
+                for (MonitoringProfile profile; (profile = t.GetDao<Dao.MonitoringProfile>().ReadByTargetId(group.Identifier)) != null; )
+                {
+                    t.GetDao<Dao.MonitoringProfile>().Delete(profile);
                 }
                 dao.Delete(group);
             });
@@ -167,33 +198,6 @@ namespace ManagementServer
         {
             return Read(t => t.GetDao<Dao.ServerGroup>().Enumerate()
                 .Select(g => new GroupInfo { Identifier = g.Identifier, Name = t.GetDao<Dao.ServerGroup>().GetFullPath(g) }).ToList().AsReadOnly());
-        }
-
-        /// <summary>The group view's tree: every group under its parent, every host under its group.</summary>
-        public TreeNodeItem[] EnumerateTreeNodeItemAll(ViewType viewType)
-        {
-            if (viewType != ViewType.GroupView)
-            {
-                throw Unserved("EnumerateTreeNodeItemAll outside the group view");
-            }
-            return Read(t =>
-            {
-                List<TreeNodeItem> items = t.GetDao<Dao.ServerGroup>().Enumerate()
-                    .Select(g => new TreeNodeItem(g.ParentGroupId, g.Name, g.Identifier, g.Description, g.Type, g.SubType, null)).ToList();
-                items.AddRange(t.GetDao<Dao.ServerDefinition>().Enumerate()
-                    .Select(d => new TreeNodeItem(d.OwnerGroupId, d.HostName, d.Identifier, d.Description, MachineType.None, MachineSubType.None, SummaryStatus.Normal)));
-                return items.ToArray();
-            });
-        }
-
-        public TreeNodeItem[] EnumerateTreeNodeItemTop(ViewType viewType)
-        {
-            return EnumerateTreeNodeItemAll(viewType).Where(i => i.ParentId == Guid.Empty).ToArray();
-        }
-
-        public TreeNodeItem[] EnumerateChildTreeNodeItem(ViewType viewType, Guid targetIdentifier)
-        {
-            return EnumerateTreeNodeItemAll(viewType).Where(i => i.ParentId == targetIdentifier).ToArray();
         }
     }
 }

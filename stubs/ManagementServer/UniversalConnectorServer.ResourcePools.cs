@@ -1,8 +1,9 @@
 // Part of the management-server stand-in: resource pools (TBL_ResourcePoolCompound). A root pool
-// hangs below its VM server group and a sub pool below its root (ParentId); the group a pool is
-// assigned to owns it (OwnerId). The stand-in keeps the pools; it measures no capacity.
+// has no parent (ParentId empty) and is related to its VM server group in TBL_ResourcePoolRelation;
+// a sub pool hangs below its root (ParentId); the group a pool is assigned to owns it (OwnerId). The stand-in keeps the pools; it measures no capacity.
 using System;
 using System.Collections.Generic;
+using System.Data.SqlClient;
 using System.Linq;
 using System.ServiceModel;
 using ZenvoNor.Model;
@@ -29,7 +30,22 @@ namespace ManagementServer
             return pools.ToList().ToDictionary(p => p, p => p.OwnerId == Guid.Empty ? null : t.GetDao<Dao.ServerGroup>().Read(p.OwnerId));
         }
 
-        private static Dictionary<ResourcePoolCompound, ServerGroup> WritePool(Guid parentId, ResourcePoolCompound pool, Guid ownerId, bool create)
+        /// <summary>Relates the root pool to its VM server group, or (Guid.Empty) takes its relations away.</summary>
+        private static void RelatePool(Transaction t, Guid poolId, Guid groupId)
+        {
+            string text = groupId == Guid.Empty ? "DELETE FROM TBL_ResourcePoolRelation WHERE ResourceId = @ResourceId"
+                : "INSERT INTO TBL_ResourcePoolRelation (Identifier, GroupId, ResourceId, LastUpdateDate) VALUES (@Identifier, @GroupId, @ResourceId, @Now)";
+            using (SqlCommand command = new SqlCommand(text, t.Connection, t.DbTransaction))
+            {
+                command.Parameters.AddWithValue("@GroupId", groupId);
+                command.Parameters.AddWithValue("@ResourceId", poolId);
+                command.Parameters.AddWithValue("@Identifier", Guid.NewGuid());
+                command.Parameters.AddWithValue("@Now", DateTime.Now);
+                command.ExecuteNonQuery();
+            }
+        }
+
+        private static Dictionary<ResourcePoolCompound, ServerGroup> WritePool(Guid parentId, ResourcePoolCompound pool, Guid ownerId, bool create, Guid vmServerGroupId = default(Guid))
         {
             Dictionary<ResourcePoolCompound, ServerGroup> written = null;
             Change(t =>
@@ -50,6 +66,10 @@ namespace ManagementServer
                 {
                     pool.Identifier = Guid.Empty;
                     dao.Create(pool);
+                    if (vmServerGroupId != Guid.Empty)
+                    {
+                        RelatePool(t, pool.Identifier, vmServerGroupId);
+                    }
                 }
                 else
                 {
@@ -60,11 +80,11 @@ namespace ManagementServer
             return written;
         }
 
-        /// <summary>Creates a root pool below the VM server group, assigned to the group given (none for Guid.Empty).</summary>
+        /// <summary>Creates a root pool of the VM server group, assigned to the group given (none for Guid.Empty).</summary>
         public Dictionary<ResourcePoolCompound, ServerGroup> CreateResourcePool(Guid groupId, ResourcePoolCompound resourcePoolCompound, Guid resourceGroupId)
         {
             Read(t => ReadGroup(t, groupId));
-            return WritePool(groupId, resourcePoolCompound, resourceGroupId, true);
+            return WritePool(Guid.Empty, resourcePoolCompound, resourceGroupId, true, groupId);
         }
 
         public Dictionary<ResourcePoolCompound, ServerGroup> CreateSubResourcePool(Guid parentId, ResourcePoolCompound subResourcePoolCompound, Guid targetGroupId)
@@ -138,6 +158,7 @@ namespace ManagementServer
                     {
                         throw new FaultException(string.Format("The resource pool {0} still holds sub pools.", pool.Name));
                     }
+                    RelatePool(t, pool.Identifier, Guid.Empty);
                     dao.Delete(pool);
                 }
             });

@@ -1,0 +1,196 @@
+// Part of the management-server stand-in: the machines' power control and the collects. It commands
+// no machine: a job is accepted when its targets exist and their state allows it, recorded as finished
+// in the job history, and what its end leaves is written to pvminf (a machine's power and OS status).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.ServiceModel;
+using ZenvoNor;
+using ZenvoNor.DataAccess;
+using ZenvoNor.Model;
+using ZenvoNor.UniversalConnector;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
+using Transaction = ZenvoNor.ConfigurationManagement.Transaction;
+
+namespace ManagementServer
+{
+    public partial class UniversalConnectorServer
+    {
+        /// <summary>Records one job over the targets (the target's id when there is one, their names).</summary>
+        private static string RecordJob(Transaction t, string job, IList<Guid> targetIds, IEnumerable<string> names)
+        {
+            return RecordJob(t, job, targetIds.Count == 1 ? targetIds[0] : Guid.Empty, string.Join(", ", names.ToArray()));
+        }
+
+        /// <summary>
+        /// The power job over the machines: each must exist and be in a power state the job
+        /// starts from (none given: any); at its end each is in the power and OS state given (null: unchanged).
+        /// </summary>
+        private static string PowerJob(string job, Guid[] machineIds, PowerStatus[] from, PowerStatus? power, OperatingSystemStatus? os)
+        {
+            string number = null;
+            Change(t =>
+            {
+                List<Machine> machines = (machineIds ?? new Guid[0]).Select(id => ReadMachine(t, id)).ToList();
+                if (machines.Count == 0)
+                {
+                    throw new FaultException<ArgumentException>(new ArgumentException("No machine is given."), "No machine is given.");
+                }
+                Machine refused = machines.FirstOrDefault(m => from != null && !from.Contains(m.PowerStatus));
+                if (refused != null)
+                {
+                    string message = string.Format("The machine {0} is {1}: {2} does not start from that state.", refused.Name, refused.PowerStatus, job);
+                    throw new FaultException<ExecuteException>(new ExecuteException { Message = message }, message);
+                }
+                foreach (Machine machine in machines)
+                {
+                    machine.PowerStatus = power ?? machine.PowerStatus;
+                    machine.OperatingSystemStatus = os ?? machine.OperatingSystemStatus;
+                    t.GetDao<Dao.Machine>().Update(machine);
+                }
+                number = RecordJob(t, job, machines.Select(m => m.Identifier).ToList(), machines.Select(m => m.Name));
+            });
+            return number;
+        }
+
+        private static readonly PowerStatus[] Running = { PowerStatus.On };
+        private static readonly PowerStatus[] Stopped = { PowerStatus.Off, PowerStatus.Suspend, PowerStatus.Unknown };
+
+        public string StartupMachine(Guid[] machineIdentifierList)
+        {
+            return PowerJob("StartupMachine", machineIdentifierList, Stopped, PowerStatus.On, OperatingSystemStatus.On);
+        }
+
+        public string StartupMachineWithInfo(Guid[] machineIdentifierList, Dictionary<string, int> info)
+        {
+            return StartupMachine(machineIdentifierList);
+        }
+
+        public string PowerOnMachine(Guid[] machineIds)
+        {
+            return PowerJob("PowerOnMachine", machineIds, Stopped, PowerStatus.On, OperatingSystemStatus.On);
+        }
+
+        public string ShutdownMachine(Guid[] machineIdentifierList)
+        {
+            return PowerJob("ShutdownMachine", machineIdentifierList, Running, PowerStatus.Off, OperatingSystemStatus.Off);
+        }
+
+        public string AcpiShutdownMachine(Guid[] machineIdentifierList)
+        {
+            return PowerJob("AcpiShutdownMachine", machineIdentifierList, Running, PowerStatus.Off, OperatingSystemStatus.Off);
+        }
+
+        public string PowerOffMachine(Guid[] machineIds)
+        {
+            return PowerJob("PowerOffMachine", machineIds, null, PowerStatus.Off, OperatingSystemStatus.Off);
+        }
+
+        public string RebootMachine(Guid[] machineIdentifierList)
+        {
+            return PowerJob("RebootMachine", machineIdentifierList, Running, PowerStatus.On, OperatingSystemStatus.On);
+        }
+
+        public string RebootMachineWithInfo(Guid[] machineIdentifierList, Dictionary<string, int> info)
+        {
+            return RebootMachine(machineIdentifierList);
+        }
+
+        public string ResetMachine(Guid[] machineIds)
+        {
+            return PowerJob("ResetMachine", machineIds, Running, PowerStatus.On, OperatingSystemStatus.On);
+        }
+
+        public string ForceResetMachine(Guid[] machineIds)
+        {
+            return PowerJob("ForceResetMachine", machineIds, null, PowerStatus.On, OperatingSystemStatus.On);
+        }
+
+        public string PowerCycleMachine(Guid[] machineIdentifierList)
+        {
+            return PowerJob("PowerCycleMachine", machineIdentifierList, null, PowerStatus.On, OperatingSystemStatus.On);
+        }
+
+        public string SuspendMachine(Guid[] machineIdentifierList)
+        {
+            return PowerJob("SuspendMachine", machineIdentifierList, Running, PowerStatus.Suspend, null);
+        }
+
+        /// <summary>A memory dump leaves the machine as it is.</summary>
+        public string DumpMachine(Guid[] machineIdentifierList)
+        {
+            return PowerJob("DumpMachine", machineIdentifierList, Running, null, null);
+        }
+
+        public string LedTurnOnMachine(Guid[] machineIdentifierList)
+        {
+            return PowerJob("LedTurnOnMachine", machineIdentifierList, null, null, null);
+        }
+
+        public string LedTurnOffMachine(Guid[] machineIdentifierList)
+        {
+            return PowerJob("LedTurnOffMachine", machineIdentifierList, null, null, null);
+        }
+
+        /// <summary>Collects the machines' information again (their registration stays as pvminf holds it).</summary>
+        public string RefreshMachine(Guid[] machineIdentifierList, CollectTargetMap collectTargetRequest, CollectPriority priority, bool isSync)
+        {
+            return PowerJob("RefreshMachine", machineIdentifierList, null, null, null);
+        }
+
+        /// <summary>Collects from every registered manager.</summary>
+        public string CollectAll()
+        {
+            string number = null;
+            Change(t =>
+            {
+                List<Manager> managers = t.GetDao<Dao.Manager>().Enumerate().ToList();
+                number = RecordJob(t, "CollectAll", managers.Select(m => m.Identifier).ToList(), managers.Select(m => m.HostName ?? Convert.ToString(m.IpAddress)));
+            });
+            return number;
+        }
+
+        public string CollectManager(Guid[] managerIdentifierList)
+        {
+            string number = null;
+            Change(t =>
+            {
+                List<Manager> managers = new List<Manager>();
+                foreach (Guid id in managerIdentifierList ?? new Guid[0])
+                {
+                    Manager manager = t.GetDao<Dao.Manager>().Read(id);
+                    if (manager == null)
+                    {
+                        throw NotFound("Manager", id);
+                    }
+                    managers.Add(manager);
+                }
+                number = RecordJob(t, "CollectManager", managers.Select(m => m.Identifier).ToList(), managers.Select(m => m.HostName ?? Convert.ToString(m.IpAddress)));
+            });
+            return number;
+        }
+
+        /// <summary>Collects the nodes of the views (groups, managers, machines) given.</summary>
+        public string CollectResource(TreeNodeItem[] treeNodeitemList)
+        {
+            string number = null;
+            Change(t =>
+            {
+                List<TreeNodeItem> items = (treeNodeitemList ?? new TreeNodeItem[0]).Where(i => i != null).ToList();
+                number = RecordJob(t, "CollectResource", items.Select(i => i.Guid).ToList(), items.Select(i => i.Name));
+            });
+            return number;
+        }
+
+        public string CollectGroup(TreeNodeItem[] treeNodeitemList, CollectTargetMap collectTargetRequest, CollectPriority priority)
+        {
+            return CollectResource(treeNodeitemList);
+        }
+
+        /// <summary>Collects the management server's own information into the job history.</summary>
+        public void CollectManagementServerInformation()
+        {
+            Change(t => RecordJob(t, "CollectManagementServerInformation", Guid.Empty, Environment.MachineName));
+        }
+    }
+}

@@ -1,0 +1,210 @@
+// Part of the management-server stand-in: the views' trees (TreeNodeItem) and a machine's path in each view.
+using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using System.Linq;
+using ZenvoNor;
+using ZenvoNor.DataAccess;
+using ZenvoNor.Model;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
+using Transaction = ZenvoNor.ConfigurationManagement.Transaction;
+
+namespace ManagementServer
+{
+    public partial class UniversalConnectorServer
+    {
+        /// <summary>
+        /// The fixed nodes of the resource view that the web console names by their NodeType
+        /// (the Guid whose first field is the type's number): the machines' node stands for the
+        /// view's top, the storage and network nodes hold the disk arrays and network devices.
+        /// </summary>
+        private static Guid FixedNode(NodeType type)
+        {
+            return new Guid((int)type, 0, 0, new byte[8]);
+        }
+
+        /// <summary>The pairs (owner, target) of TBL_&lt;owner&gt;Relation.</summary>
+        private static List<KeyValuePair<Guid, Guid>> Relations(Transaction t, string owner)
+        {
+            List<KeyValuePair<Guid, Guid>> pairs = new List<KeyValuePair<Guid, Guid>>();
+            using (SqlCommand command = new SqlCommand(string.Format("SELECT {0}Id, TargetId FROM TBL_{0}Relation", owner), t.Connection, t.DbTransaction))
+            using (SqlDataReader reader = command.ExecuteReader())
+            {
+                while (reader.Read())
+                {
+                    if (!reader.IsDBNull(0) && !reader.IsDBNull(1))
+                    {
+                        pairs.Add(new KeyValuePair<Guid, Guid>(reader.GetGuid(0), reader.GetGuid(1)));
+                    }
+                }
+            }
+            return pairs;
+        }
+
+        private static TreeNodeItem MachineNode(Guid parentId, Machine machine)
+        {
+            return new TreeNodeItem(parentId, machine.Name, machine.Identifier, machine.Description, machine.Type, machine.MachineSubType, machine.SummaryStatus);
+        }
+
+        /// <summary>
+        /// A group's node; a general group, which holds servers, carries the machine type Server
+        /// (ssc's resourcepool create tests it).
+        /// </summary>
+        private static TreeNodeItem GroupNode(ServerGroup group)
+        {
+            TreeNodeItem item = new TreeNodeItem(group.ParentGroupId, group.Name, group.Identifier, group.Description, group.Type, group.SubType, null);
+            item.MachineType = group.Type == ServerGroupType.General ? MachineType.Server : MachineType.None;
+            return item;
+        }
+
+        /// <summary>
+        /// The nodes of a view: the group view holds the groups and their hosts; the virtual view
+        /// the managers of VM servers, their datacenters, the VM servers and their VMs; the
+        /// resource view the physical groups (racks and the like) and the machines that are no
+        /// VMs, the disk arrays and the network devices under their fixed nodes; the portal,
+        /// monitoring and control views the groups with the machines that run in them.
+        /// </summary>
+        private static List<TreeNodeItem> TreeNodes(Transaction t, ViewType viewType)
+        {
+            List<TreeNodeItem> items = new List<TreeNodeItem>();
+            switch (viewType)
+            {
+                case ViewType.GroupView:
+                    items.AddRange(t.GetDao<Dao.ServerGroup>().Enumerate().Select(GroupNode));
+                    items.AddRange(t.GetDao<Dao.ServerDefinition>().Enumerate()
+                        .Select(d => new TreeNodeItem(d.OwnerGroupId, d.HostName, d.Identifier, d.Description, MachineType.None, MachineSubType.None, SummaryStatus.Normal)));
+                    break;
+                case ViewType.VirtualView:
+                    VirtualNodes(t, items);
+                    break;
+                case ViewType.ResourceView:
+                    ResourceNodes(t, items);
+                    break;
+                case ViewType.PortalView:
+                case ViewType.MonitoringView:
+                case ViewType.ControlView:
+                    items.AddRange(t.GetDao<Dao.ServerGroup>().Enumerate().Select(GroupNode));
+                    foreach (ServerDefinition host in t.GetDao<Dao.ServerDefinition>().Enumerate().Where(d => d.MachineId != Guid.Empty).ToList())
+                    {
+                        Machine machine = t.GetDao<Dao.Machine>().Read(host.MachineId);
+                        if (machine != null)
+                        {
+                            items.Add(MachineNode(host.OwnerGroupId, machine));
+                        }
+                    }
+                    break;
+            }
+            return items;
+        }
+
+        private static void VirtualNodes(Transaction t, List<TreeNodeItem> items)
+        {
+            Dictionary<Guid, Machine> machines = t.GetDao<Dao.Machine>().Enumerate().ToDictionary(m => m.Identifier);
+            Dictionary<Guid, PhysicalGroup> groups = t.GetDao<Dao.PhysicalGroup>().Enumerate().ToDictionary(g => g.Identifier);
+            List<KeyValuePair<Guid, Guid>> managed = Relations(t, "Manager");
+            List<KeyValuePair<Guid, Guid>> contained = Relations(t, "PhysicalGroup");
+            HashSet<Guid> placed = new HashSet<Guid>();
+            foreach (Manager manager in t.GetDao<Dao.Manager>().Enumerate().Where(m => VirtualManagerTypes.Contains(m.Type)).ToList())
+            {
+                items.Add(new TreeNodeItem(Guid.Empty, manager.HostName ?? Convert.ToString(manager.IpAddress), manager.Identifier, manager.Description, manager.Type, null));
+                foreach (Guid target in managed.Where(r => r.Key == manager.Identifier).Select(r => r.Value))
+                {
+                    PhysicalGroup datacenter;
+                    if (groups.TryGetValue(target, out datacenter))
+                    {
+                        items.Add(new TreeNodeItem(manager.Identifier, datacenter.Name, datacenter.Identifier, datacenter.Description, datacenter.Type, null));
+                        foreach (Guid id in contained.Where(r => r.Key == datacenter.Identifier).Select(r => r.Value))
+                        {
+                            if (machines.ContainsKey(id) && placed.Add(id))
+                            {
+                                items.Add(MachineNode(datacenter.Identifier, machines[id]));
+                            }
+                        }
+                    }
+                    else if (machines.ContainsKey(target) && placed.Add(target))
+                    {
+                        items.Add(MachineNode(manager.Identifier, machines[target]));
+                    }
+                }
+            }
+            foreach (KeyValuePair<Guid, Guid> relation in Relations(t, "Machine"))
+            {
+                if (placed.Contains(relation.Key) && machines.ContainsKey(relation.Value))
+                {
+                    items.Add(MachineNode(relation.Key, machines[relation.Value]));
+                }
+            }
+        }
+
+        private static void ResourceNodes(Transaction t, List<TreeNodeItem> items)
+        {
+            HashSet<Guid> managed = new HashSet<Guid>(Relations(t, "Manager").Select(r => r.Value));
+            List<PhysicalGroup> groups = t.GetDao<Dao.PhysicalGroup>().Enumerate().Where(g => !managed.Contains(g.Identifier)).ToList();
+            HashSet<Guid> groupIds = new HashSet<Guid>(groups.Select(g => g.Identifier));
+            Dictionary<Guid, Guid> parents = new Dictionary<Guid, Guid>();
+            foreach (KeyValuePair<Guid, Guid> relation in Relations(t, "PhysicalGroup").Where(r => groupIds.Contains(r.Key)))
+            {
+                parents[relation.Value] = relation.Key;
+            }
+            Func<Guid, Guid> parentOf = id => parents.ContainsKey(id) ? parents[id] : Guid.Empty;
+            items.AddRange(groups.Select(g => new TreeNodeItem(parentOf(g.Identifier), g.Name, g.Identifier, g.Description, g.Type, null)));
+            items.AddRange(t.GetDao<Dao.Machine>().Enumerate().Where(m => (m.Type & MachineType.VirtualMachine) == 0).ToList()
+                .Select(m => MachineNode(parentOf(m.Identifier), m)));
+            items.AddRange(t.GetDao<Dao.DiskArray>().Enumerate().ToList()
+                .Select(a => new TreeNodeItem(FixedNode(NodeType.StorageGroupTop), a.Name, a.Identifier, null, MachineType.None, MachineSubType.None, SummaryStatus.Normal)));
+            items.AddRange(t.GetDao<Dao.NetworkDevice>().Enumerate().ToList()
+                .Select(d => new TreeNodeItem(FixedNode(NodeType.NetworkGroupTop), d.Name, d.Identifier, null, MachineType.None, MachineSubType.None, SummaryStatus.Normal)));
+        }
+
+        /// <summary>Every node of the view, each under its parent (the top ones under Guid.Empty).</summary>
+        public TreeNodeItem[] EnumerateTreeNodeItemAll(ViewType viewType)
+        {
+            return Read(t => TreeNodes(t, viewType).ToArray());
+        }
+
+        public TreeNodeItem[] EnumerateTreeNodeItemTop(ViewType viewType)
+        {
+            return EnumerateChildTreeNodeItem(viewType, Guid.Empty);
+        }
+
+        /// <summary>The nodes under the node; the resource view's fixed machines node stands for its top.</summary>
+        public TreeNodeItem[] EnumerateChildTreeNodeItem(ViewType viewType, Guid targetIdentifier)
+        {
+            if (viewType == ViewType.ResourceView && targetIdentifier == FixedNode(NodeType.MachineGroupTop))
+            {
+                targetIdentifier = Guid.Empty;
+            }
+            return EnumerateTreeNodeItemAll(viewType).Where(i => i.ParentId == targetIdentifier).ToArray();
+        }
+
+        /// <summary>The machine's path ("name\name\...") in each view that shows it (in the group view, the host it runs as).</summary>
+        public Dictionary<ViewType, string> GetMachineViewPath(Guid machineId)
+        {
+            return Read(t =>
+            {
+                ServerDefinition host = t.GetDao<Dao.ServerDefinition>().Read(ReadMachine(t, machineId));
+                Dictionary<ViewType, string> paths = new Dictionary<ViewType, string>();
+                foreach (ViewType viewType in new[] { ViewType.GroupView, ViewType.ResourceView, ViewType.VirtualView, ViewType.PortalView })
+                {
+                    Dictionary<Guid, TreeNodeItem> nodes = new Dictionary<Guid, TreeNodeItem>();
+                    foreach (TreeNodeItem item in TreeNodes(t, viewType))
+                    {
+                        nodes[item.Guid] = item;
+                    }
+                    TreeNodeItem node;
+                    if (!nodes.TryGetValue(viewType == ViewType.GroupView && host != null ? host.Identifier : machineId, out node))
+                    {
+                        continue;
+                    }
+                    List<string> names = new List<string>();
+                    for (; node != null; node = nodes.ContainsKey(node.ParentId) ? nodes[node.ParentId] : null)
+                    {
+                        names.Insert(0, node.Name);
+                    }
+                    paths[viewType] = string.Join("\\", names.ToArray());
+                }
+                return paths;
+            });
+        }
+    }
+}
