@@ -1,0 +1,480 @@
+// Part of the management-server stand-in: virtual machines, their VM servers and managers, and the
+// VM jobs. A VM is related (TBL_ManagerRelation) to the manager of its VM server (a manager of a
+// VM server type whose InstalledMachineId is the VM server's machine) and to its virtual manager
+// (vCenter, Hyper-V, Xen, KVM manager); a VM server to its datacenter (TBL_PhysicalGroupRelation),
+// which its virtual manager manages. The jobs command no machine: each is recorded as finished and
+// leaves in pvminf what its end leaves there. A VM's snapshots are kept as its extended parameters
+// (pvminf has no table of them; the real server reads them from the hypervisor).
+using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using System.Globalization;
+using System.Linq;
+using System.ServiceModel;
+using ZenvoNor;
+using ZenvoNor.Model;
+using ZenvoNor.UniversalConnector;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
+using Transaction = ZenvoNor.ConfigurationManagement.Transaction;
+
+namespace ManagementServer
+{
+    public partial class UniversalConnectorServer
+    {
+        private static readonly ManagerType[] VMServerManagerTypes =
+        {
+            ManagerType.Esx, ManagerType.Gsx, ManagerType.AloneVMServer, ManagerType.HyperVHost, ManagerType.XenHost,
+            ManagerType.KvmHost, ManagerType.VMHostManager, ManagerType.VmServer, ManagerType.Vms,
+        };
+
+        private const string SnapshotKey = "Snapshot:";
+        private const string CurrentSnapshotKey = "CurrentSnapshot";
+
+        private static bool IsVirtualManager(Manager manager)
+        {
+            return VirtualManagerTypes.Contains(manager.Type) || manager.Type == ManagerType.VMManager || manager.Type == ManagerType.VMWebManager;
+        }
+
+        /// <summary>The ids that TBL_&lt;relation&gt;Relation relates to the target (the upper ends).</summary>
+        private static List<Guid> RelatedIds(Transaction t, string relation, Guid targetId)
+        {
+            List<Guid> ids = new List<Guid>();
+            using (SqlCommand command = new SqlCommand(string.Format("SELECT {0}Id FROM TBL_{0}Relation WHERE TargetId = @TargetId", relation), t.Connection, t.DbTransaction))
+            {
+                command.Parameters.AddWithValue("@TargetId", targetId);
+                using (SqlDataReader reader = command.ExecuteReader())
+                {
+                    while (reader.Read())
+                    {
+                        if (!reader.IsDBNull(0))
+                        {
+                            ids.Add(reader.GetGuid(0));
+                        }
+                    }
+                }
+            }
+            return ids;
+        }
+
+        /// <summary>Relates the target to the upper element in TBL_&lt;relation&gt;Relation, or takes the relation away.</summary>
+        private static void SetRelation(Transaction t, string relation, Guid upperId, Guid targetId, bool related)
+        {
+            string text = related
+                ? "INSERT INTO TBL_{0}Relation (Identifier, {0}Id, TargetId, LastUpdateDate) VALUES (@Identifier, @UpperId, @TargetId, @Now)"
+                : "DELETE FROM TBL_{0}Relation WHERE {0}Id = @UpperId AND TargetId = @TargetId";
+            using (SqlCommand command = new SqlCommand(string.Format(text, relation), t.Connection, t.DbTransaction))
+            {
+                command.Parameters.AddWithValue("@Identifier", Guid.NewGuid());
+                command.Parameters.AddWithValue("@UpperId", upperId);
+                command.Parameters.AddWithValue("@TargetId", targetId);
+                command.Parameters.AddWithValue("@Now", DateTime.Now);
+                command.ExecuteNonQuery();
+            }
+        }
+
+        private static List<Manager> RelatedManagers(Transaction t, Guid targetId)
+        {
+            return t.GetDao<Dao.Manager>().Enumerate(RelatedIds(t, "Manager", targetId)).ToList();
+        }
+
+        private static Machine ReadVM(Transaction t, Guid id)
+        {
+            Machine vm = ReadMachine(t, id);
+            if ((vm.Type & MachineType.VirtualMachine) != MachineType.VirtualMachine)
+            {
+                throw NotFound("Virtual machine", id);
+            }
+            return vm;
+        }
+
+        /// <summary>The manager of the VM server that runs on the machine, or null.</summary>
+        private static Manager VMServerManager(Transaction t, Guid vmsMachineId)
+        {
+            return t.GetDao<Dao.Manager>().Enumerate().FirstOrDefault(m => m.InstalledMachineId == vmsMachineId && VMServerManagerTypes.Contains(m.Type));
+        }
+
+        /// <summary>The manager of the VM's VM server, or null.</summary>
+        private static Manager VMServerManagerOfVM(Transaction t, Guid vmId)
+        {
+            return RelatedManagers(t, vmId).FirstOrDefault(m => VMServerManagerTypes.Contains(m.Type));
+        }
+
+        private static Machine VMServerOfVM(Transaction t, Guid vmId)
+        {
+            Manager manager = VMServerManagerOfVM(t, vmId);
+            return manager == null ? null : t.GetDao<Dao.Machine>().Read(manager.InstalledMachineId);
+        }
+
+        /// <summary>The VMs on the VM server.</summary>
+        private static List<Machine> VMsOf(Transaction t, Guid vmsMachineId)
+        {
+            Manager manager = VMServerManager(t, vmsMachineId);
+            return manager == null ? new List<Machine>()
+                : t.GetDao<Dao.Machine>().Enumerate(manager).Where(m => (m.Type & MachineType.VirtualMachine) == MachineType.VirtualMachine).ToList();
+        }
+
+        /// <summary>The virtual manager of the target (a VM, a VM server's manager or machine, a datacenter), or null.</summary>
+        private static Manager VirtualManagerOf(Transaction t, Guid targetId)
+        {
+            Manager manager = RelatedManagers(t, targetId).FirstOrDefault(IsVirtualManager);
+            if (manager != null)
+            {
+                return manager;
+            }
+            foreach (Guid datacenterId in RelatedIds(t, "PhysicalGroup", targetId))
+            {
+                manager = RelatedManagers(t, datacenterId).FirstOrDefault(IsVirtualManager);
+                if (manager != null)
+                {
+                    return manager;
+                }
+            }
+            return null;
+        }
+
+        public MachineDetail GetVMServerMachineByVMMachineId(Guid machineIdentifier)
+        {
+            return Read(t =>
+            {
+                Machine vms = VMServerOfVM(t, ReadVM(t, machineIdentifier).Identifier);
+                return vms == null ? null : Detail(t, vms);
+            });
+        }
+
+        public Manager GetVMServerManagerByVmsMachineId(Guid vmServerMachineIdentifier)
+        {
+            return Read(t => VMServerManager(t, ReadMachine(t, vmServerMachineIdentifier).Identifier));
+        }
+
+        public Manager GetVirtualManagerByVMMachineId(Guid vmMachineIdentifier)
+        {
+            return Read(t => VirtualManagerOf(t, ReadVM(t, vmMachineIdentifier).Identifier));
+        }
+
+        public Manager GetVirtualManagerByVMServerMachineId(Guid vmServerMachineIdentifier)
+        {
+            return Read(t =>
+            {
+                Machine vms = ReadMachine(t, vmServerMachineIdentifier);
+                Manager manager = VMServerManager(t, vms.Identifier);
+                return VirtualManagerOf(t, vms.Identifier) ?? (manager == null ? null : VirtualManagerOf(t, manager.Identifier));
+            });
+        }
+
+        public Manager GetVirtualManagerByDataCenterId(Guid dataCenterIdentifier)
+        {
+            return Read(t => VirtualManagerOf(t, dataCenterIdentifier));
+        }
+
+        public MachineCollection EnumerateMachineByVMServerMachineId(Guid machineIdentifier)
+        {
+            MachineCollection machines = new MachineCollection();
+            machines.AddRange(Read(t => VMsOf(t, ReadMachine(t, machineIdentifier).Identifier)));
+            return machines;
+        }
+
+        public MachineDetailCollection EnumerateMachineDetailByVMServerMachineId(Guid machineIdentifier)
+        {
+            return Details(t => VMsOf(t, ReadMachine(t, machineIdentifier).Identifier));
+        }
+
+        public MachineCollection EnumerateVMServerByDataCenterId(Guid dataCenterIdentifier)
+        {
+            MachineCollection machines = new MachineCollection();
+            machines.AddRange(Read(t =>
+            {
+                PhysicalGroup datacenter = t.GetDao<Dao.PhysicalGroup>().Read(dataCenterIdentifier);
+                if (datacenter == null)
+                {
+                    throw NotFound("Datacenter", dataCenterIdentifier);
+                }
+                return t.GetDao<Dao.Machine>().Enumerate(datacenter).Where(m => (m.Type & MachineType.VMServer) == MachineType.VMServer).ToList();
+            }));
+            return machines;
+        }
+
+        /// <summary>The VMs that a group's hosts (with its subgroups') or a host runs, or the VMs of a VM server.</summary>
+        private static List<KeyValuePair<ServerDefinition, Machine>> VMsOfTarget(Transaction t, ElementType type, Guid targetId)
+        {
+            List<ServerDefinition> hosts = new List<ServerDefinition>();
+            if (type == ElementType.ServerDefinition)
+            {
+                hosts.Add(ReadHost(t, targetId));
+            }
+            else if (type == ElementType.ServerGroup)
+            {
+                ServerGroup group = ReadGroup(t, targetId);
+                hosts.AddRange(t.GetDao<Dao.ServerDefinition>().Enumerate(group));
+                foreach (ServerGroup sub in t.GetDao<Dao.ServerGroup>().EnumerateAll(group).Where(g => g.Identifier != group.Identifier))
+                {
+                    hosts.AddRange(t.GetDao<Dao.ServerDefinition>().Enumerate(sub));
+                }
+            }
+            else
+            {
+                return VMsOf(t, ReadMachine(t, targetId).Identifier).Select(vm => new KeyValuePair<ServerDefinition, Machine>(t.GetDao<Dao.ServerDefinition>().Read(vm), vm)).ToList();
+            }
+            return hosts.Where(h => h.MachineId != Guid.Empty).Select(h => new KeyValuePair<ServerDefinition, Machine>(h, t.GetDao<Dao.Machine>().Read(h.MachineId)))
+                .Where(p => p.Value != null && (p.Value.Type & MachineType.VirtualMachine) == MachineType.VirtualMachine).ToList();
+        }
+
+        public VMSummary[] EnumerateVMSummary(ElementType type, Guid targetId)
+        {
+            return Read(t => VMsOfTarget(t, type, targetId).Select(p => new VMSummary
+            {
+                Host = p.Key,
+                ServiceProfile = p.Key == null ? null : t.GetDao<Dao.ServiceProfile>().Read(p.Key),
+                VMDetail = Detail(t, p.Value),
+            }).ToArray());
+        }
+
+        /// <summary>Each VM of the target with its machine profile (its configuration as recorded).</summary>
+        public Dictionary<MachineDetail, MachineProfile> EnumerateVMResourceInfo(ElementType type, Guid targetId)
+        {
+            return Read(t => VMsOfTarget(t, type, targetId).ToDictionary(p => Detail(t, p.Value), p => t.GetDao<Dao.MachineProfile>().Read(p.Value)));
+        }
+
+        /// <summary>Each VM of the target with its summary: the stand-in measures nothing, so the summary holds only what pvminf records (its monitored address).</summary>
+        public Dictionary<MachineDetail, MachineSummary> EnumerateVMPerformanceInfo(ElementType type, Guid targetId)
+        {
+            return Read(t => VMsOfTarget(t, type, targetId).Select(p => Detail(t, p.Value))
+                .ToDictionary(d => d, d => new MachineSummary { IPAddresses = d.IpAddress == null ? new System.Net.IPAddress[0] : new[] { d.IpAddress } }));
+        }
+
+        /// <summary>The disk formats a VM of the machine's VM server kind can take: thin and thick, configurable where the hypervisor offers the choice (VMware, Hyper-V).</summary>
+        private static VirtualMachineFormat[] Formats(MachineType type)
+        {
+            bool configurable = (type & (MachineType.VMware | MachineType.HyperV)) != 0;
+            return new[] { DiskType.Thin, DiskType.Thick }.Select(d => new VirtualMachineFormat { Type = (int)d, IsConfigurable = configurable }).ToArray();
+        }
+
+        public VirtualMachineFormat[] GetVirtualMachineFormatByMachineId(Guid machineId)
+        {
+            return Read(t => Formats(ReadMachine(t, machineId).Type));
+        }
+
+        /// <summary>The formats of the VM servers of the group's hosts (the first found), none when it has none.</summary>
+        public VirtualMachineFormat[] GetVirtualMachineFormatByGroup(ServerGroup serverGroup, Guid resourcePoolId)
+        {
+            return Read(t =>
+            {
+                Machine machine = t.GetDao<Dao.ServerDefinition>().Enumerate(ReadGroup(t, serverGroup.Identifier))
+                    .Where(h => h.MachineId != Guid.Empty).Select(h => t.GetDao<Dao.Machine>().Read(h.MachineId)).FirstOrDefault(m => m != null);
+                return machine == null ? new VirtualMachineFormat[0] : Formats(machine.Type);
+            });
+        }
+
+        /// <summary>How to reach the VM's console: through its VM server's manager, by the hypervisor's kind.</summary>
+        public Dictionary<string, string> GetConsoleInfo(Guid machineIdentifier)
+        {
+            return Read(t =>
+            {
+                Machine vm = ReadVM(t, machineIdentifier);
+                Manager vms = VMServerManagerOfVM(t, vm.Identifier);
+                if (vms == null)
+                {
+                    return null;
+                }
+                string type = (vm.Type & MachineType.VMware) != 0 ? "VMwareMks" : (vm.Type & MachineType.HyperV) != 0 ? "HyperVRdp"
+                    : (vm.Type & MachineType.Xen) != 0 ? "XenRfbHttp" : (vm.Type & MachineType.Kvm) != 0 ? "KvmRfb" : "Unknown";
+                return new Dictionary<string, string>
+                {
+                    { "Type", type }, { "HostName", string.IsNullOrEmpty(vms.HostName) ? Convert.ToString(vms.IpAddress) : vms.HostName },
+                    { "PortNo", vms.PortNo.ToString(CultureInfo.InvariantCulture) }, { "AccessPath", vm.Path ?? vm.Name },
+                    { "Account", vms.UserId }, { "Password", vms.Password }, { "Version", vms.Version ?? string.Empty },
+                    { "TargetId", vm.Uuid.ToString() },
+                };
+            });
+        }
+
+        /// <summary>The stand-in holds no VM's screen: a VM that exists gets the fault that its console cannot be shown.</summary>
+        public System.IO.Stream GetConsoleThumbnailImage(Guid machineIdentifier, int width, int height, bool refresh)
+        {
+            Read(t => ReadVM(t, machineIdentifier));
+            throw new FaultException("The console of the machine cannot be shown: the management-server stand-in reaches no VM server.");
+        }
+
+        // ---- snapshots ----
+
+        private static char SnapshotSeparator(Machine vm)
+        {
+            return (vm.Type & MachineType.VMware) != 0 ? '/' : '\\';
+        }
+
+        /// <summary>The VM's snapshots, read from its extended parameters (Snapshot:&lt;name&gt; = id, creation time, path, description).</summary>
+        private static List<Snapshot> Snapshots(Transaction t, Machine vm)
+        {
+            t.GetDao<Dao.ExtendedParameter>().Load(vm);
+            string current;
+            vm.ExtendedParameters.TryGetValue(CurrentSnapshotKey, out current);
+            List<Snapshot> snapshots = new List<Snapshot>();
+            foreach (KeyValuePair<string, string> parameter in vm.ExtendedParameters.Where(p => p.Key.StartsWith(SnapshotKey, StringComparison.Ordinal)))
+            {
+                string[] values = parameter.Value.Split(new[] { '\t' }, 4);
+                string name = parameter.Key.Substring(SnapshotKey.Length);
+                snapshots.Add(new Snapshot
+                {
+                    Identifier = new Guid(values[0]), Name = name, CreateTime = new DateTime(long.Parse(values[1], CultureInfo.InvariantCulture)),
+                    Path = values[2], Description = values[3], Current = name == current,
+                });
+            }
+            return snapshots.OrderBy(s => s.CreateTime).ToList();
+        }
+
+        private static void SaveSnapshots(Transaction t, Machine vm, IEnumerable<Snapshot> snapshots)
+        {
+            foreach (string key in vm.ExtendedParameters.Keys.Where(k => k.StartsWith(SnapshotKey, StringComparison.Ordinal) || k == CurrentSnapshotKey).ToList())
+            {
+                vm.ExtendedParameters.Remove(key);
+            }
+            foreach (Snapshot snapshot in snapshots)
+            {
+                vm.ExtendedParameters[SnapshotKey + snapshot.Name] = string.Join("\t", snapshot.Identifier.ToString(),
+                    snapshot.CreateTime.Ticks.ToString(CultureInfo.InvariantCulture), snapshot.Path, snapshot.Description ?? string.Empty);
+                if (snapshot.Current)
+                {
+                    vm.ExtendedParameters[CurrentSnapshotKey] = snapshot.Name;
+                }
+            }
+            t.GetDao<Dao.ExtendedParameter>().Save(vm);
+        }
+
+        private static Snapshot FindSnapshot(List<Snapshot> snapshots, string name)
+        {
+            Snapshot snapshot = snapshots.FirstOrDefault(s => s.Name == name);
+            if (snapshot == null)
+            {
+                throw NotFound("Snapshot", name);
+            }
+            return snapshot;
+        }
+
+        private static void CheckSnapshotName(Machine vm, List<Snapshot> snapshots, string name)
+        {
+            if (string.IsNullOrEmpty(name) || name.IndexOf(SnapshotSeparator(vm)) >= 0 || name.IndexOf('\t') >= 0 || snapshots.Any(s => s.Name == name))
+            {
+                string message = string.Format("The snapshot name cannot be used on {0}: {1}", vm.Name, name);
+                throw new FaultException<ArgumentException>(new ArgumentException(message), message);
+            }
+        }
+
+        /// <summary>Takes a snapshot of each VM under its current one, which it becomes.</summary>
+        public string CreateSnapshotWithInfo(Guid[] machineIds, Snapshot snapshot, Dictionary<string, int> info)
+        {
+            string job = null;
+            Change(t =>
+            {
+                foreach (Guid id in machineIds ?? new Guid[0])
+                {
+                    Machine vm = ReadVM(t, id);
+                    List<Snapshot> snapshots = Snapshots(t, vm);
+                    CheckSnapshotName(vm, snapshots, snapshot.Name);
+                    Snapshot current = snapshots.FirstOrDefault(s => s.Current);
+                    snapshots.ForEach(s => s.Current = false);
+                    snapshots.Add(new Snapshot
+                    {
+                        Identifier = Guid.NewGuid(), Name = snapshot.Name, Description = snapshot.Description, CreateTime = DateTime.Now, Current = true,
+                        Path = current == null ? snapshot.Name : current.Path + SnapshotSeparator(vm) + snapshot.Name,
+                    });
+                    SaveSnapshots(t, vm, snapshots);
+                }
+                job = RecordJob(t, "CreateSnapshot", machineIds.Length == 1 ? machineIds[0] : Guid.Empty, snapshot.Name);
+            });
+            return job;
+        }
+
+        public string CreateSnapshot(Guid[] machineIds, Snapshot snapshot)
+        {
+            return CreateSnapshotWithInfo(machineIds, snapshot, null);
+        }
+
+        public Snapshot[] EnumerateSnapshotByMachineId(Guid machineId)
+        {
+            return Read(t => Snapshots(t, ReadVM(t, machineId)).ToArray());
+        }
+
+        public Snapshot QuerySnapshot(Guid machineId, string snapshotName)
+        {
+            return Read(t => Snapshots(t, ReadVM(t, machineId)).FirstOrDefault(s => s.Name == snapshotName));
+        }
+
+        /// <summary>Deletes the snapshots (all of them when no list is given); the children of one move up under its parent, and a deleted current one leaves its parent current.</summary>
+        public string DeleteSnapshot(Guid machineId, string[] snapshotNameList)
+        {
+            string job = null;
+            Change(t =>
+            {
+                Machine vm = ReadVM(t, machineId);
+                char separator = SnapshotSeparator(vm);
+                List<Snapshot> snapshots = Snapshots(t, vm);
+                foreach (string name in snapshotNameList ?? snapshots.Select(s => s.Name).ToArray())
+                {
+                    Snapshot deleted = FindSnapshot(snapshots, name);
+                    snapshots.Remove(deleted);
+                    int cut = deleted.Path.LastIndexOf(separator);
+                    string parentPath = cut < 0 ? string.Empty : deleted.Path.Substring(0, cut);
+                    foreach (Snapshot child in snapshots.Where(s => s.Path.StartsWith(deleted.Path + separator, StringComparison.Ordinal)))
+                    {
+                        child.Path = (parentPath.Length == 0 ? string.Empty : parentPath + separator) + child.Path.Substring(deleted.Path.Length + 1);
+                    }
+                    if (deleted.Current && parentPath.Length > 0)
+                    {
+                        snapshots.First(s => s.Path == parentPath).Current = true;
+                    }
+                }
+                SaveSnapshots(t, vm, snapshots);
+                job = RecordJob(t, "DeleteSnapshot", vm.Identifier, vm.Name);
+            });
+            return job;
+        }
+
+        /// <summary>Renames a snapshot and sets its description (its children's paths follow).</summary>
+        public string UpdateSnapshot(Guid machineId, string oldSnapshotName, Snapshot newSnapshot)
+        {
+            string job = null;
+            Change(t =>
+            {
+                Machine vm = ReadVM(t, machineId);
+                char separator = SnapshotSeparator(vm);
+                List<Snapshot> snapshots = Snapshots(t, vm);
+                Snapshot snapshot = FindSnapshot(snapshots, oldSnapshotName);
+                if (newSnapshot.Name != oldSnapshotName)
+                {
+                    CheckSnapshotName(vm, snapshots, newSnapshot.Name);
+                    string oldPath = snapshot.Path;
+                    snapshot.Path = oldPath.Substring(0, oldPath.Length - oldSnapshotName.Length) + newSnapshot.Name;
+                    foreach (Snapshot child in snapshots.Where(s => s.Path.StartsWith(oldPath + separator, StringComparison.Ordinal)))
+                    {
+                        child.Path = snapshot.Path + child.Path.Substring(oldPath.Length);
+                    }
+                    snapshot.Name = newSnapshot.Name;
+                }
+                snapshot.Description = newSnapshot.Description;
+                SaveSnapshots(t, vm, snapshots);
+                job = RecordJob(t, "ModifySnapshot", vm.Identifier, snapshot.Name);
+            });
+            return job;
+        }
+
+        /// <summary>Reverts the VM to the snapshot, which becomes its current one.</summary>
+        public string RevertToSnapshotWithInfo(Guid machineId, string snapshotName, Dictionary<string, int> info)
+        {
+            string job = null;
+            Change(t =>
+            {
+                Machine vm = ReadVM(t, machineId);
+                List<Snapshot> snapshots = Snapshots(t, vm);
+                Snapshot snapshot = FindSnapshot(snapshots, snapshotName);
+                snapshots.ForEach(s => s.Current = s == snapshot);
+                SaveSnapshots(t, vm, snapshots);
+                job = RecordJob(t, "RevertSnapshot", vm.Identifier, snapshotName);
+            });
+            return job;
+        }
+
+        public string RevertToSnapshot(Guid machineId, string snapshotName)
+        {
+            return RevertToSnapshotWithInfo(machineId, snapshotName, null);
+        }
+    }
+}
