@@ -52,5 +52,52 @@ namespace ZenvoNor.Tools.Tests
             Assert.DoesNotContain(server.Client.EnumerateFirewallProfile(), p => p.Name == name);
             Assert.Equal(string.Format(Resource.NotDefined, "ProfileName", name), Run(Program.Error, "firewallprofile", "show", name));
         }
+
+        /// <summary>A managed switch, as the management server keeps one it has collected.</summary>
+        private static NetworkDevice NewSwitch()
+        {
+            var device = new NetworkDevice { Identifier = Guid.NewGuid(), Name = NewName("sw"), Type = NetworkDeviceType.GeneralSwitch, ManagedStatus = ManagedStatus.Managed };
+            using (new System.Transactions.TransactionScope(System.Transactions.TransactionScopeOption.Suppress))
+            using (ConfigurationManagement.Transaction transaction = ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                transaction.GetDao<ConfigurationManagement.Dao.NetworkDevice>().Create(device);
+                transaction.Commit();
+            }
+            return device;
+        }
+
+        [Fact]
+        public void AGroupUsesASwitchVlanAndASharedNetworkUntilTheyAreTakenOffOrDeleted()
+        {
+            NetworkDevice device = NewSwitch();
+            string vlan = NewName("vlan");
+            Assert.False(string.IsNullOrEmpty(server.Client.CreateVLAN(new DeviceVlan { Name = vlan, VlanId = 120, Type = VlanType.Port }, null, device.Identifier)));
+            string network = NewName("net");
+            server.Client.CreateNetworkSetting(new NetworkSetting { Network = new Model.Network { Name = network, Description = "shared" } }, "dmz");
+            var group = new ServerGroup { Identifier = Guid.NewGuid(), Name = NewName("group"), Type = ServerGroupType.General, OperatingSystemType = OperatingSystemType.Linux };
+            server.Client.CreateGroup(group);
+
+            Run(Program.Success, "group", "set-network", group.Name, "1", device.Name, vlan, "-tag", "on");
+            Run(Program.Success, "group", "set-network", group.Name, "2", "-network", network);
+            NetworkSetting[] used = server.Client.EnumerateNetworkSettingByGroupId(group.Identifier);
+            Assert.Equal(2, used.Length);
+            NetworkSetting onVlan = used.Single(s => s.NicNumber == 1);
+            Assert.True(onVlan.Network.DirectFlag);
+            Assert.True(onVlan.TagType);
+            Assert.Equal(vlan, onVlan.Network.Name);
+            Assert.Equal(device.Name, onVlan.VlanDefinitions[0].SwitchName);
+            Assert.Equal(120, onVlan.VlanDefinitions[0].PrimaryId);
+            Assert.Equal(network, used.Single(s => s.NicNumber == 2).Network.Name);
+            Assert.Equal("dmz", server.Client.GetTagByNetworkId(used.Single(s => s.NicNumber == 2).Network.Identifier));
+
+            Run(Program.Success, "group", "delete-network", group.Name, device.Name, vlan);
+            Assert.Equal(network, server.Client.EnumerateNetworkSettingByGroupId(group.Identifier).Single().Network.Name);
+            Run(Program.Success, "network", "delete", network);
+            Assert.Empty(server.Client.EnumerateNetworkSettingByGroupId(group.Identifier));
+            Assert.Equal(string.Format(Resource.NotFound, "NetworkName", network), Run(Program.Error, "network", "delete", network));
+
+            Run(Program.Success, "vlan", "delete", vlan);
+            Assert.Empty(server.Client.EnumerateVLANBySwitchId(device.Identifier));
+        }
     }
 }
