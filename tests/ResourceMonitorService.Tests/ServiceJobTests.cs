@@ -163,6 +163,22 @@ namespace ResourceMonitorService.Tests
         }
 
         [Fact]
+        public void EachBuiltinIndicatorTheCollectDialogListsIsInThePerformanceSetting()
+        {
+            ClientPerformanceSetting indicators = (ClientPerformanceSetting)Db.Remote().GetPerformanceSetting().GetSetting();
+
+            foreach (BuiltinResource resource in ServiceRegistry.BuiltinPfmData.GetAllResources())
+            {
+                foreach (BuiltinPerformanceIndex index in resource.PerformanceIndexs)
+                {
+                    PerformanceInformation info = indicators.Find(index.Name);
+                    Assert.Equal(PerformanceInformationSettingType.Built_in, info.Type);
+                    Assert.Equal(index.ID, ((BuiltinPerformanceInformation)info.Entities[0]).PerformanceIndexID);
+                }
+            }
+        }
+
+        [Fact]
         public void AGroupsCollectTargetIsGatheredForAServerAddedToIt()
         {
             int groupID = AddGroupAndServer("grouped", "added", "rmlinux", "rmlinux");
