@@ -93,6 +93,11 @@ namespace ZenvoNor.Core
                         Thread.Sleep(200);
                     }
                 }
+                catch (ThreadAbortException)
+                {
+                    // The server stops the consumer by aborting it (at its exit too); the abort goes on and ends the thread.
+                    Logger(DLevel.INFO, "event consumer stopped");
+                }
                 catch (Exception e)
                 {
                     LoggerOfException(DLevel.ERROR, e);

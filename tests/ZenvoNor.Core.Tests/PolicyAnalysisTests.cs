@@ -26,7 +26,7 @@ namespace ZenvoNor.Core.Tests
         }
 
         /// <summary>A managed, running machine in a new group that has a new policy of the settings.</summary>
-        private static Model.Machine MachineUnderPolicy(params KeyValuePair<Model.PolicySetting, PolicyActionOrder[]>[] settings)
+        internal static Model.Machine MachineUnderPolicy(params KeyValuePair<Model.PolicySetting, PolicyActionOrder[]>[] settings)
         {
             Model.ServerGroup group = new Model.ServerGroup { Name = "group-" + Guid.NewGuid().ToString("N") };
             Model.Machine machine = new Model.Machine
@@ -52,7 +52,7 @@ namespace ZenvoNor.Core.Tests
             return machine;
         }
 
-        private static KeyValuePair<Model.PolicySetting, PolicyActionOrder[]> Reboot(Model.PolicySetting setting)
+        internal static KeyValuePair<Model.PolicySetting, PolicyActionOrder[]> Reboot(Model.PolicySetting setting)
         {
             return new KeyValuePair<Model.PolicySetting, PolicyActionOrder[]>(setting, new[]
             {

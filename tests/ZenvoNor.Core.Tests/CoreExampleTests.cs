@@ -1,0 +1,33 @@
+using System;
+using System.Diagnostics;
+using Xunit;
+using Model = ZenvoNor.Model;
+
+namespace ZenvoNor.Core.Tests
+{
+    /// <summary>The core example, run as its users run it, against the configuration DB of these tests.</summary>
+    [Collection("core")]
+    public class CoreExampleTests
+    {
+        [Fact]
+        public void TheEventAboutTheMachineIsAnalysedIntoItsPolicysJobAndOneHousekeepingPassRuns()
+        {
+            Model.Machine machine = PolicyAnalysisTests.MachineUnderPolicy(PolicyAnalysisTests.Reboot(
+                new Model.PolicySetting { ProviderId = "SNMPEventLogService", EventId = "ev-17", Description = "Fan failure" }));
+            var start = new ProcessStartInfo("mono", "CoreExample.exe " + machine.Name + " ev-17")
+            {
+                UseShellExecute = false, RedirectStandardOutput = true, WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory
+            };
+            using (Process process = Process.Start(start))
+            {
+                string output = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+
+                Assert.True(process.ExitCode == 0, output);
+                Assert.Contains("action RebootMachine (reboot): Machine", output);
+                Assert.Contains("  Machine = " + machine.Name + Environment.NewLine, output);
+                Assert.Contains("housekeeping: one pass run", output);
+            }
+        }
+    }
+}
