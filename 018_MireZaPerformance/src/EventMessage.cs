@@ -32,7 +32,8 @@ namespace MireZa.Performance
 		public RmEventDisplayLevel Level = RmEventDisplayLevel.Level1;
 		public RmEventCategory Category = RmEventCategory.System;
 		public DateTime Date;
-		public bool IsNotifyConsole;
+		// A catalogue event reaches the consoles unless its raiser says otherwise.
+		public bool IsNotifyConsole = true;
 		public string EventSourceServer = "";
 
 		public EventMessage()

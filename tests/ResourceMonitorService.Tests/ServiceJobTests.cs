@@ -1,5 +1,8 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
 using System.Linq;
 using MireZa.Performance;
 using Xunit;
@@ -358,6 +361,38 @@ namespace ResourceMonitorService.Tests
             Assert.Equal(RmGathering.SuspendError, seen());
             ServiceRegistry.Resources.SvSetAccessRecover(server);
             Assert.Equal(RmGathering.ON, seen());
+        }
+
+        [Fact]
+        public void AConsoleSeesTheEventsTheServiceRaises()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int guiPort = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            ResourceMonitorClient console = new ResourceMonitorClient();
+            console.Init("127.0.0.1", guiPort, "true");
+            List<int> seen = new List<int>();
+            console.EventOccurred += e => { lock (seen) seen.Add(e.Id); };
+            ManagementServerManager manager = console.Set("admin", "secret", "127.0.0.1", Db.Port, RmConnect.Connect);
+            manager.Connect();
+            try
+            {
+                Db.Remote().ServicePause();
+                Db.Remote().ServiceContinue();
+
+                DateTime until = DateTime.UtcNow.AddSeconds(20);
+                while (DateTime.UtcNow < until && !seen.Contains(4))
+                {
+                    System.Threading.Thread.Sleep(200);
+                }
+                lock (seen) Assert.Equal(new[] { 3, 4 }, seen.Where(id => id == 3 || id == 4));
+            }
+            finally
+            {
+                manager.Disconnect();
+                console.End();
+            }
         }
 
         [Fact]
