@@ -190,6 +190,25 @@ namespace ZenvoNor.WebConnector.Tests
         }
 
         [Fact]
+        public void RequestWithoutBodyOrOfTheWrongShapeIsAnsweredWithA400()
+        {
+            Assert.Equal("{\"Code\":400,\"Message\":\"Missing request body.\"}", host.Send("POST", "jobs/startup", json: "").Item3);
+            Assert.Equal("{\"Code\":400,\"Message\":\"Missing request body.\"}", host.Send("PUT", "groups/g").Item3);
+            Assert.Equal(HttpStatusCode.BadRequest, host.Send("POST", "jobs/startup", json: "{\"Hosts\":5}").Item1);
+            var query = host.Send("GET", "console/screenshots/g/h?width=abc");
+            Assert.Equal(HttpStatusCode.BadRequest, query.Item1);
+            Assert.Contains("format", query.Item3);
+        }
+
+        [Fact]
+        public void QueryValuesChooseTheTemplateThatNamesThem()
+        {
+            var response = host.Send("GET", "resourcepools?group=none-" + Guid.NewGuid().ToString("N"));
+            Assert.Equal(HttpStatusCode.NotFound, response.Item1);
+            Assert.Contains("Group not found", response.Item3);
+        }
+
+        [Fact]
         public void WildcardPathBindsOnlyItsVariable()
         {
             // "groups/{*group}" with nothing after "groups/" leaves the group blank.

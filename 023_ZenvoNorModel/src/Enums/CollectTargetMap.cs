@@ -7,9 +7,10 @@ namespace ZenvoNor
     public enum CollectTargetMap
     {
         None = 0,
-        MachineBasicSets = 0x1,
-        Software = 0x2,
-        CurrentSensor = 0x4,
-        MachineAllSets = MachineBasicSets | Software | CurrentSensor
+        // The web connector casts its WebCollectTarget (Basic 99, Sensor 8, Software 16, All 127) to this type.
+        MachineBasicSets = 99,
+        Software = 16,
+        CurrentSensor = 8,
+        MachineAllSets = 127
     }
 }
