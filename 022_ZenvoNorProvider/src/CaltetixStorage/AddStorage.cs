@@ -17,6 +17,8 @@ using DiskArrayWrapper = ZenvoNor.Provider.CaltetixStorage.Wrapper.DiskArray;
 using DiskArray = ZenvoNor.Model.DiskArray;
 using DiskController = ZenvoNor.Model.DiskController;
 using Manager = ZenvoNor.Model.Manager;
+using MachineProfile = ZenvoNor.Model.MachineProfile;
+using Parts = ZenvoNor.Model.Parts;
 using SystemProvisioning;
 
 namespace ZenvoNor.Provider.CaltetixStorage
@@ -108,7 +110,7 @@ namespace ZenvoNor.Provider.CaltetixStorage
                         // With no storage profile, disktype stays 0. Otherwise only the Service
                         // bits of the first profile's DiskType are kept, and that value is passed
                         // to every AddLD call below.
-                        if (1 <= machineProfile.StorageProfiles.Count)
+                        if (1 <= machineProfile.StorageProfiles.Length)
                         {
                             disktype = machineProfile.StorageProfiles[0].DiskType & DiskType.Service;
                         }
@@ -943,7 +945,7 @@ namespace ZenvoNor.Provider.CaltetixStorage
                     ManagerDao managerDao = transaction.GetDao<ManagerDao>();
                     // Only storage subsystem managers are enumerated, and only those with
                     // RefreshAllTarget equal to true are collected.
-                    foreach (Manager manager in managerDao.Enumerate(ManagerType.StorageSubsystem))
+                    foreach (Manager manager in managerDao.Enumerate(ManagerType.STORAGE))
                     {
                         if (manager.RefreshAllTarget != true)
                         {

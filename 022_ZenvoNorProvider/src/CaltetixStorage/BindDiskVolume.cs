@@ -428,7 +428,7 @@ namespace ZenvoNor.Provider.CaltetixStorage
                             }
 
                             // IO性能の設定
-                            if ((diskArray.UsesCapability & DiskArrayCapability.ControlDiskArrayPerformance) == DiskArrayCapability.ControlDiskArrayPerformance
+                            if ((diskArray.UsesCapability & StorageCapability.IOPS) == StorageCapability.IOPS
                                 && cmdbStoragePool != null)
                             {
                                 StorageUtility.UpdateIOPS(transaction, diskArray, cmdbStoragePool.Identifier, diskVolume.ElementId, delegate(DLevel lvl, string message, Exception e) { CaltetixStorageProviderLog.DebugLog(MethodBase.GetCurrentMethod().ReflectedType.Name, lvl, message, e); });

@@ -55,7 +55,7 @@ namespace ZenvoNor.Provider.CaltetixStorage
 				//QoS(I/O優先制御)機能をサポートしているか
 				if ((((int)diskArray.UsesCapability & 1) != 1) ||
 				//I/O優先制御未サポートであるか
-					ZenvoNor.Provider.Storage.StorageUtility.GetManufacturer(diskArray.Manufacturer) != ManufacturerId.CALTETIXStorage)
+					ZenvoNor.Provider.StorageUtility.GetManufacturer(diskArray.Manufacturer) != ManufacturerId.CALTETIXStorage)
 					return false;
 			}
 			return true;

@@ -59,7 +59,7 @@ namespace ZenvoNor.Provider.CaltetixStorage
             {
                 // Any stored manager of this type blocks adding another, including a manager that
                 // is already being registered.
-                if (ManagerType.CaltetixStorage == managerdb.Type)
+                if (ManagerType.STORAGE == managerdb.Type)
                 {
                     CaltetixStorageProviderLog.DebugLog(
                         System.Reflection.MethodBase.GetCurrentMethod().ReflectedType.Name, 
@@ -1537,6 +1537,11 @@ namespace ZenvoNor.Provider.CaltetixStorage
             }
 
             return null;
+        }
+
+        protected static LDExp GetLDByNumber(LDExp[] ldExps, Int32 diskVolumeNumber)
+        {
+            return (LDExp)GetLDByNumber((LD[])ldExps, diskVolumeNumber);
         }
 
         protected static DiskVolume GetLDByNumber(List<DiskVolume> diskVolumeDBList, int ldNum)

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using ZenvoNor.Model;
 using SystemProvisioning;
@@ -29,14 +30,14 @@ namespace ZenvoNor.Provider.CaltetixStorage
                            String.Format(Resources.TraceConfigureStorage, Resources.Start));
 
                 //ボリューム作成で使用するMachineProfile情報
-                MachineProfile addmachineProfile = new MachineProfile();
+                MachineProfile addmachineProfile = new MachineProfile { StorageProfiles = new StorageProfile[0] };
                 // The new ComputerSystemProfile is overwritten at once, so both derived profiles
                 // share the caller's ComputerSystemProfile instance.
                 addmachineProfile.ComputerSystemProfile = new ComputerSystemProfile();
                 addmachineProfile.ComputerSystemProfile = this.machineProfile.ComputerSystemProfile;
 
                 //ボリューム削除で使用するMachineProfile情報
-                MachineProfile removemachineProfile = new MachineProfile();
+                MachineProfile removemachineProfile = new MachineProfile { StorageProfiles = new StorageProfile[0] };
                 removemachineProfile.ComputerSystemProfile = new ComputerSystemProfile();
                 removemachineProfile.ComputerSystemProfile = this.machineProfile.ComputerSystemProfile;
 
@@ -47,11 +48,11 @@ namespace ZenvoNor.Provider.CaltetixStorage
                     // skipped; it does not stop the other requests.
                     if (sp.Request.Equals(ProfileRequest.ADD))
                     {
-                        addmachineProfile.StorageProfiles.Add(sp);
+                        addmachineProfile.StorageProfiles = addmachineProfile.StorageProfiles.Concat(new[] { sp }).ToArray();
                     }
                     else if (sp.Request.Equals(ProfileRequest.DELETE))
                     {
-                        removemachineProfile.StorageProfiles.Add(sp);
+                        removemachineProfile.StorageProfiles = removemachineProfile.StorageProfiles.Concat(new[] { sp }).ToArray();
                     }
                     else
                     {
@@ -62,7 +63,7 @@ namespace ZenvoNor.Provider.CaltetixStorage
                 }
 
                 //ボリューム作成処理
-                if (0 < addmachineProfile.StorageProfiles.Count)
+                if (0 < addmachineProfile.StorageProfiles.Length)
                 {
                     AddStorage addstorage = new AddStorage(this.Manager, addmachineProfile);
                     addstorage.CopyNotifiedEvents(this);
@@ -74,7 +75,7 @@ namespace ZenvoNor.Provider.CaltetixStorage
                 }
 
                 //ボリューム削除処理
-                if (0 < removemachineProfile.StorageProfiles.Count)
+                if (0 < removemachineProfile.StorageProfiles.Length)
                 {
                     RemoveStorage removestorage = new RemoveStorage(this.Manager, removemachineProfile);
                     removestorage.CopyNotifiedEvents(this);

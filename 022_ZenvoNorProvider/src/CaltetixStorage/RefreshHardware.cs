@@ -80,7 +80,7 @@ namespace ZenvoNor.Provider.CaltetixStorage
 							// Only the first iSM_C manager found is used. If none is registered,
 							// iSMCmanager stays null and storage manager errors caught below are
 							// swallowed instead of rethrown.
-							if (manager.Type == ZenvoNor.ManagerType.iSM_C)
+							if (manager.Type == ZenvoNor.ManagerType.STORAGE)
 							{
 								iSMCmanager = manager;
 								//データベースに存在しない場合があるため、ループを抜ける
@@ -202,7 +202,7 @@ namespace ZenvoNor.Provider.CaltetixStorage
 							// IOPS are collected only when the array has the IOPS capability bit
 							// set, and inside the same transaction so they commit with the
 							// inventory.
-							if ((diskArray.UsesCapability & Model.DiskArray.Capability.IOPS) == Model.DiskArray.Capability.IOPS)
+							if ((diskArray.UsesCapability & StorageCapability.IOPS) == StorageCapability.IOPS)
 							{
                                 StorageUtility.CollectIOPS(t, diskArray, (lvl, msg, e) => CaltetixStorageProviderLog.DebugLog(MethodBase.GetCurrentMethod().ReflectedType.Name, lvl, msg, e), (level, msgFormat) => NotifyMessage(level, msgFormat));
 							}

@@ -262,7 +262,7 @@ namespace ZenvoNor.Provider.CaltetixStorage
                                             }
 
                                             // UsesCapabilityがIOPSに対応している場合はiOPS指標を更新する
-                                            if ((diskArray.UsesCapability & UsesCapability.Iops) == UsesCapability.Iops)
+                                            if ((diskArray.UsesCapability & StorageCapability.IOPS) == StorageCapability.IOPS)
                                             {
                                                 // An empty Guid is passed as the fourth argument.
                                                 // Log output is routed through the provider log with
@@ -316,7 +316,7 @@ namespace ZenvoNor.Provider.CaltetixStorage
             {
                 // Every exception, including OperationException thrown above, is passed through
                 // ParseException before leaving the worker.
-                throw CaltetixStorageProviderBase.ParseException(this.Name, e);
+                throw ParseException(this.Name, e);
             }
             return;
         }

@@ -21,6 +21,12 @@ namespace ZenvoNor.Provider.Storage
             StorageProfile = storageProfile;
         }
 
+        protected SetIOPSOperationBase(Manager manager, StorageProfile storageProfile, object opeLock, object addDel, object collect, Action<string, DLevel, string, Exception> logging)
+            : base(manager, opeLock, addDel, collect, logging)
+        {
+            StorageProfile = storageProfile;
+        }
+
         protected abstract string TraceFormat { get; }
 
         /// <summary>Sends the settings; hands back the pool to read again.</summary>

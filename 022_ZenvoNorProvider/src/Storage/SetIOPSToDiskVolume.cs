@@ -17,6 +17,11 @@ namespace ZenvoNor.Provider.Storage
         {
         }
 
+        public SetIOPSToDiskVolume(Manager manager, StorageProfile storageProfile, object opeLock, object addDel, object collect, Action<string, DLevel, string, Exception> logging)
+            : base(manager, storageProfile, opeLock, addDel, collect, logging)
+        {
+        }
+
         protected override string TraceFormat { get { return Resources.TraceSetIOPSToDiskVolume; } }
 
         protected override Model.StoragePool Apply(Transaction session, DiskArray diskArray, iSMCLISshConnection connection)

@@ -18,6 +18,11 @@ namespace ZenvoNor.Provider.Storage
         {
         }
 
+        public SetIOPSToStoragePool(Manager manager, StorageProfile storageProfile, object opeLock, object addDel, object collect, Action<string, DLevel, string, Exception> logging)
+            : base(manager, storageProfile, opeLock, addDel, collect, logging)
+        {
+        }
+
         protected override string TraceFormat { get { return Resources.TraceSetIOPSToStoragePool; } }
 
         protected override Model.StoragePool Apply(Transaction session, DiskArray diskArray, iSMCLISshConnection connection)

@@ -8,6 +8,8 @@ namespace ZenvoNor
         Unknown = 0,
         CALTETIX = 1,
         Manufacturer_CALTETIX = CALTETIX,
+        // The maker's iStorage arrays, as the iStorage provider names them.
+        CALTETIXStorage = CALTETIX,
         // An array the SMI-S provider reads from its maker's CIM server (the SMI-S provider names it SMIS and EMC).
         EMC = 2,
         SMIS = EMC
