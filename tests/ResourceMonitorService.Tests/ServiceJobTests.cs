@@ -396,6 +396,16 @@ namespace ResourceMonitorService.Tests
         }
 
         [Fact]
+        public void TheCommandLinesLogonWithNoUserIsTheLocalAdministratorsAndAConsolesIsRefused()
+        {
+            RemoteServerServiceInterface remote = Db.Remote();
+            byte[] none = Cryptography.EncodeCryptoString("");
+
+            Assert.True(remote.Logon(none, none));
+            Assert.False(remote.Logon(none, none, "console-host"));
+        }
+
+        [Fact]
         public void AConsolePausesAndContinuesTheService()
         {
             RemoteServerServiceInterface remote = Db.Remote();
