@@ -14,8 +14,10 @@ namespace ProviderExample
     /// The management server's part for the provider modules (the storage providers, 022, and the
     /// DPM provider, 004), and no more: it finds the provider classes by their ModuleAttribute, loads
     /// those its licence covers (this host holds none, as the management server stand-in answers),
-    /// picks the loaded provider responsible for the manager named on the command line (read from
-    /// the configuration DB that 010 sets up) and has it remove that manager.
+    /// picks the loaded provider responsible for the manager named on the command line by its address
+    /// or, for a manager without one (the iSM manager), its type (read from the configuration DB that
+    /// 010 sets up) and has it run the job named after it: remove the manager (the default), collect
+    /// its arrays, or bind a disk volume of the given pool and size (MB) on its first array.
     /// </summary>
     internal static class Program
     {
@@ -45,25 +47,49 @@ namespace ProviderExample
             }
 
             Manager manager;
+            DiskArray diskArray;
+            IPAddress address;
+            ManagerType managerType = ManagerType.Unknown;
+            bool byAddress = (args[0].Contains(".") || args[0].Contains(":")) && IPAddress.TryParse(args[0], out address);
+            if (!byAddress && !Enum.TryParse(args[0], true, out managerType))
+            {
+                Console.WriteLine("usage: ProviderExample [manager-address|manager-type [remove | collect | bind pool-id size-MB [name]]]");
+                return 1;
+            }
             using (Transaction transaction = Cmdb.Default.GetTransaction())
             {
-                manager = transaction.GetDao<Dao.Manager>().Enumerate().FirstOrDefault(m => m.IpAddress != null && m.IpAddress.Equals(IPAddress.Parse(args[0])));
+                manager = transaction.GetDao<Dao.Manager>().Enumerate().FirstOrDefault(m => byAddress ? m.IpAddress != null && m.IpAddress.Equals(IPAddress.Parse(args[0])) : m.Type == managerType);
+                diskArray = manager == null ? null : transaction.GetDao<Dao.DiskArray>().Enumerate(manager).FirstOrDefault();
             }
             if (manager == null)
             {
                 Console.WriteLine("no manager at {0}", args[0]);
                 return 1;
             }
+            string job = args.Length > 1 ? args[1] : "remove";
             ProviderBase responsible = providers.FirstOrDefault(p => p.IsResponsible(manager));
-            IRemoveManager remove = responsible == null ? null : (responsible as IRemoveManagerFactory)?.RemoveManager(manager);
-            if (remove == null)
+            IOperation operation = null;
+            if (job == "remove")
             {
-                Console.WriteLine("no loaded provider removes the {0} manager at {1}", manager.Type, args[0]);
+                operation = (responsible as IRemoveManagerFactory)?.RemoveManager(manager);
+            }
+            else if (job == "collect")
+            {
+                operation = (responsible as ICollectManagerFactory)?.CollectManager(manager);
+            }
+            else if (job == "bind" && args.Length > 3 && diskArray != null)
+            {
+                var profile = new StorageProfile { TargetGuid = diskArray.Identifier, PoolId = args[2], Size = int.Parse(args[3]), Number = -1, Name = args.Length > 4 ? args[4] : null };
+                operation = (responsible as IBindDiskVolumeFactory)?.BindDiskVolume(manager, profile);
+            }
+            if (operation == null)
+            {
+                Console.WriteLine("no loaded provider runs {0} for the {1} manager {2}", job, manager.Type, args[0]);
                 return 1;
             }
-            remove.Invoke();
-            Console.WriteLine("{0}: manager {1} removed{2}", responsible.Name, args[0], remove.Exception == null ? "" : " failed: " + remove.Exception.Message);
-            return remove.Exception == null ? 0 : 1;
+            operation.Invoke();
+            Console.WriteLine("{0}: {1} on manager {2} {3}", responsible.Name, job, args[0], operation.Exception == null ? "done" : "failed: " + operation.Exception.Message);
+            return operation.Exception == null ? 0 : 1;
         }
     }
 }
