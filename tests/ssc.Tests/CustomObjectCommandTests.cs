@@ -1,11 +1,14 @@
 using System;
+using System.IO;
+using System.Runtime.Serialization;
 using Xunit;
+using ZenvoNor.Model;
 
 namespace ZenvoNor.Tools.Tests
 {
     /// <summary>
-    /// The custom object commands' checks before they reach the management server (its
-    /// stand-in serves no custom object operation; ssc connects to it first).
+    /// The custom object and custom property commands against the management server's stand-in,
+    /// and their checks before they reach it.
     /// </summary>
     [Collection("console")]
     public sealed class CustomObjectCommandTests : IDisposable
@@ -55,6 +58,61 @@ namespace ZenvoNor.Tools.Tests
         {
             Assert.Equal(string.Format(Resource.NotOmissible2, "-type", "-name"), Refused("show", "object", "-type", "all"));
             Assert.Equal(string.Format(Resource.InvalidValueError, "-type", "rack"), Refused("object", "show", "-name", "co", "-type", "rack"));
+        }
+
+        private string Run(params string[] args)
+        {
+            string output, error;
+            Assert.True(Program.Success == Ssc.Run(ssc, out output, out error, args), string.Join(" ", args) + ": " + error);
+            return output;
+        }
+
+        [Fact]
+        public void AnObjectIsCreatedFromItsDefinitionShownAndDeleted()
+        {
+            string name = "ups-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string file = Path.GetTempFileName();
+            try
+            {
+                // The definition: a custom object as the management server's contract writes it.
+                using (FileStream stream = File.Create(file))
+                {
+                    new DataContractSerializer(typeof(Model.CustomObject)).WriteObject(stream, new Model.CustomObject { Type = "UPS", ProductName = "power-1000" });
+                }
+                Run("object", "create", file, "-name", name, "-id", "10.20.30.40");
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+
+            string shown = Run("show", "object", "-name", name, "-vertical");
+            Assert.Contains(name, shown);
+            Assert.Contains("UPS", shown);
+            Assert.Contains("power-1000", shown);
+            Assert.Contains("10.20.30.40", shown);
+
+            Run("object", "delete", "-name", name);
+            Assert.Equal(string.Format(Resource.NotFound3, name), Refused("show", "object", "-name", name));
+        }
+
+        [Fact]
+        public void AGroupTakesCustomPropertiesShowsThemAndLosesThem()
+        {
+            var group = new ServerGroup { Identifier = Guid.NewGuid(), Name = "props-" + Guid.NewGuid().ToString("N"), Type = ServerGroupType.General, OperatingSystemType = OperatingSystemType.Linux };
+            server.Client.CreateGroup(group);
+
+            Run("customproperty", "add", "group", group.Name, "-property", "rack", "r-12");
+            Run("customproperty", "add", "group", group.Name, "-property", "owner", "ops");
+            Assert.Equal(string.Format(Resource.AlreadyDefined, "Name", "RACK"), Refused("customproperty", "add", "group", group.Name, "-property", "RACK", "r-13"));
+            string shown = Run("customproperty", "show", "group", group.Name);
+            Assert.Contains("rack,r-12", shown);
+            Assert.Contains("owner,ops", shown);
+
+            Run("customproperty", "delete", "group", group.Name, "-property", "rack");
+            shown = Run("customproperty", "show", "group", group.Name);
+            Assert.DoesNotContain("rack", shown);
+            Assert.Contains("owner,ops", shown);
         }
     }
 }

@@ -1,0 +1,203 @@
+// Part of the management-server stand-in: the custom objects (TBL_CustomObject, with the policies set on
+// them and their relations in TBL_CustomObjectRelation) and the custom properties of elements
+// (TBL_CustomProperty).
+using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using System.IO;
+using System.Linq;
+using System.ServiceModel;
+using ZenvoNor;
+using ZenvoNor.Model;
+using ZenvoNor.UniversalConnector;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
+using Transaction = ZenvoNor.ConfigurationManagement.Transaction;
+
+namespace ManagementServer
+{
+    public partial class UniversalConnectorServer
+    {
+        private static CustomObject WithPolicies(Transaction t, CustomObject customObject)
+        {
+            customObject.Policies = t.GetDao<Dao.Policy>().EnumerateAssigned(customObject.Identifier).ToArray();
+            return customObject;
+        }
+
+        private static CustomObject[] CustomObjects(Transaction t)
+        {
+            return t.GetDao<Dao.CustomObject>().Enumerate().ToList().Select(c => WithPolicies(t, c)).ToArray();
+        }
+
+        public CustomObject[] EnumerateCustomObject()
+        {
+            return Read(CustomObjects);
+        }
+
+        public CustomObject[] EnumerateCustomObjectAll()
+        {
+            return Read(CustomObjects);
+        }
+
+        /// <summary>The custom objects of the names given (every one without names).</summary>
+        public CustomObject[] FetchCustomObject(FetchCustomObjectSpec spec)
+        {
+            string[] names = spec == null ? null : spec.Names;
+            return Read(t => CustomObjects(t).Where(c => names == null || names.Any(n => string.Equals(n, c.Name, StringComparison.OrdinalIgnoreCase))).ToArray());
+        }
+
+        /// <summary>
+        /// Creates the custom object that the definition file holds (a custom object as the contract
+        /// serializes it), under the name and address (unique id) the spec gives, where it gives them.
+        /// </summary>
+        public void CreateCustomObject(CreateCustomObjectSpec spec)
+        {
+            CustomObject customObject;
+            try
+            {
+                customObject = FromXml<CustomObject>(File.ReadAllText(spec.FilePath));
+            }
+            catch (Exception e)
+            {
+                if (e is IOException || e is UnauthorizedAccessException || e is System.Runtime.Serialization.SerializationException || e is System.Xml.XmlException)
+                {
+                    ArgumentException argument = new ArgumentException("The custom object definition cannot be read: " + e.Message);
+                    throw new FaultException<ArgumentException>(argument, argument.Message);
+                }
+                throw;
+            }
+            if (!string.IsNullOrEmpty(spec.Name))
+            {
+                customObject.Name = spec.Name;
+            }
+            if (!string.IsNullOrEmpty(spec.UniqueId))
+            {
+                customObject.IPAddress = System.Net.IPAddress.Parse(spec.UniqueId);
+            }
+            Change(t =>
+            {
+                if (string.IsNullOrEmpty(customObject.Name) || t.GetDao<Dao.CustomObject>().Enumerate().Any(c => string.Equals(c.Name, customObject.Name, StringComparison.OrdinalIgnoreCase)))
+                {
+                    string message = "A custom object needs a name no other one has: " + customObject.Name;
+                    throw new FaultException<ArgumentException>(new ArgumentException(message), message);
+                }
+                customObject.Identifier = Guid.NewGuid();
+                t.GetDao<Dao.CustomObject>().Create(customObject);
+            });
+        }
+
+        /// <summary>Deletes the custom object of the name with its relations, its policy settings and its custom properties.</summary>
+        public void DeleteCustomObject(DeleteCustomObjectSpec spec)
+        {
+            Change(t =>
+            {
+                CustomObject customObject = t.GetDao<Dao.CustomObject>().Enumerate().FirstOrDefault(c => string.Equals(c.Name, spec.Name, StringComparison.OrdinalIgnoreCase));
+                if (customObject == null)
+                {
+                    throw NotFound("Custom object", spec.Name);
+                }
+                // The relation table names the object ObjectId, not the CustomObjectId the Dao's Delete takes away.
+                foreach (string text in new[] { "DELETE FROM TBL_CustomObjectRelation WHERE ObjectId = @Id OR TargetId = @Id", "DELETE FROM TBL_PolicyRelation WHERE TargetId = @Id", "DELETE FROM TBL_CustomProperty WHERE TargetId = @Id", "DELETE FROM TBL_CustomObject WHERE Identifier = @Id" })
+                {
+                    using (SqlCommand command = new SqlCommand(text, t.Connection, t.DbTransaction))
+                    {
+                        command.Parameters.AddWithValue("@Id", customObject.Identifier);
+                        command.ExecuteNonQuery();
+                    }
+                }
+                t.GetDao<Dao.ExtendedParameter>().Delete(customObject.Identifier);
+            });
+        }
+
+        /// <summary>The name of the element of the identifier (a machine, group, rack or custom object), or null.</summary>
+        private static string ElementName(Transaction t, Guid id)
+        {
+            Machine machine = t.GetDao<Dao.Machine>().Read(id);
+            if (machine != null)
+            {
+                return machine.Name;
+            }
+            PhysicalGroup group = t.GetDao<Dao.PhysicalGroup>().Read(id);
+            if (group != null)
+            {
+                return group.Name;
+            }
+            CustomObject customObject = t.GetDao<Dao.CustomObject>().Read(id);
+            return customObject == null ? null : customObject.Name;
+        }
+
+        /// <summary>The custom object with its relations (TBL_CustomObjectRelation); it keeps no nodes of its own.</summary>
+        public CustomObjectDetail QueryCustomObjectDetail(Guid customObjectId)
+        {
+            return Read(t =>
+            {
+                CustomObject customObject = t.GetDao<Dao.CustomObject>().Read(customObjectId);
+                if (customObject == null)
+                {
+                    throw NotFound("Custom object", customObjectId);
+                }
+                List<RelationSetting> relations = new List<RelationSetting>();
+                using (SqlCommand command = new SqlCommand("SELECT TargetId, TargetType FROM TBL_CustomObjectRelation WHERE ObjectId = @Id", t.Connection, t.DbTransaction))
+                {
+                    command.Parameters.AddWithValue("@Id", customObjectId);
+                    using (SqlDataReader reader = command.ExecuteReader())
+                    {
+                        while (reader.Read())
+                        {
+                            relations.Add(new RelationSetting
+                            {
+                                Identifier = reader.GetGuid(0),
+                                ParentId = customObjectId,
+                                RelationType = reader.IsDBNull(1) ? default(IntegratedTopologyNodeType) : (IntegratedTopologyNodeType)reader.GetInt32(1),
+                            });
+                        }
+                    }
+                }
+                relations.ForEach(r => r.RelationName = ElementName(t, r.Identifier));
+                return new CustomObjectDetail
+                {
+                    CustomObject = WithPolicies(t, customObject),
+                    NodeDetailList = new CustomObjectNodeDetail[0],
+                    RelationSetting = relations.ToArray(),
+                };
+            });
+        }
+
+        /// <summary>A node of a custom object: the stand-in keeps none, so every identifier names none.</summary>
+        public CustomObjectNodeDetail QueryCustomObjectNodeDetail(Guid nodeId)
+        {
+            throw NotFound("Custom object node", nodeId);
+        }
+
+        public CustomProperty[] EnumerateCustomProperty(Guid targetId)
+        {
+            return Read(t => t.GetDao<Dao.CustomProperty>().Enumerate(targetId).ToArray());
+        }
+
+        public CustomProperty[] EnumerateCustomPropertyByType(Guid targetId, CustomPropertyType type)
+        {
+            return Read(t => t.GetDao<Dao.CustomProperty>().Enumerate(targetId).Where(p => p.Type == type).ToArray());
+        }
+
+        /// <summary>
+        /// Each target named in the list has exactly the properties listed for it (an entry without a
+        /// name, as the commands send for a target left with none, adds no property).
+        /// </summary>
+        public void UpdateCustomProperty(CustomProperty[] customPropertyList)
+        {
+            Change(t =>
+            {
+                Dao.CustomProperty dao = t.GetDao<Dao.CustomProperty>();
+                foreach (IGrouping<Guid, CustomProperty> target in (customPropertyList ?? new CustomProperty[0]).GroupBy(p => p.TargetId))
+                {
+                    dao.Delete(dao.Enumerate(target.Key).ToList());
+                    foreach (CustomProperty property in target.Where(p => !string.IsNullOrEmpty(p.Name)))
+                    {
+                        property.Identifier = Guid.NewGuid();
+                        property.ExtendedParameters.Clear();
+                        dao.Create(property);
+                    }
+                }
+            });
+        }
+    }
+}
