@@ -38,10 +38,16 @@ namespace ManagementServer
         /// <summary>The ids that TBL_&lt;relation&gt;Relation relates to the target (the upper ends).</summary>
         private static List<Guid> RelatedIds(Transaction t, string relation, Guid targetId)
         {
+            return Ids(t, string.Format("SELECT {0}Id FROM TBL_{0}Relation WHERE TargetId = @Id", relation), targetId);
+        }
+
+        /// <summary>The ids the query (with the parameter @Id) answers in its first column.</summary>
+        private static List<Guid> Ids(Transaction t, string text, Guid id)
+        {
             List<Guid> ids = new List<Guid>();
-            using (SqlCommand command = new SqlCommand(string.Format("SELECT {0}Id FROM TBL_{0}Relation WHERE TargetId = @TargetId", relation), t.Connection, t.DbTransaction))
+            using (SqlCommand command = new SqlCommand(text, t.Connection, t.DbTransaction))
             {
-                command.Parameters.AddWithValue("@TargetId", targetId);
+                command.Parameters.AddWithValue("@Id", id);
                 using (SqlDataReader reader = command.ExecuteReader())
                 {
                     while (reader.Read())
@@ -54,6 +60,16 @@ namespace ManagementServer
                 }
             }
             return ids;
+        }
+
+        /// <summary>Runs the statement with the parameter @Id.</summary>
+        private static void Execute(Transaction t, string text, Guid id)
+        {
+            using (SqlCommand command = new SqlCommand(text, t.Connection, t.DbTransaction))
+            {
+                command.Parameters.AddWithValue("@Id", id);
+                command.ExecuteNonQuery();
+            }
         }
 
         /// <summary>Relates the target to the upper element in TBL_&lt;relation&gt;Relation, or takes the relation away.</summary>

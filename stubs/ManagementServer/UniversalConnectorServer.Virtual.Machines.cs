@@ -1,0 +1,420 @@
+// Part of the management-server stand-in: the jobs on VMs and VM servers. The stand-in commands no
+// hypervisor: each job checks its targets, leaves in pvminf what its end leaves there (a VM made,
+// moved to another VM server, deleted; a VM server added, moved, connected) and is recorded as
+// finished in the job history.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.ServiceModel;
+using ZenvoNor;
+using ZenvoNor.Model;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
+using Transaction = ZenvoNor.ConfigurationManagement.Transaction;
+
+namespace ManagementServer
+{
+    public partial class UniversalConnectorServer
+    {
+        /// <summary>The VM server's machine, refused when it is none.</summary>
+        private static Machine ReadVMServer(Transaction t, Guid id)
+        {
+            Machine vms = ReadMachine(t, id);
+            if ((vms.Type & MachineType.VMServer) != MachineType.VMServer)
+            {
+                throw NotFound("VM server", id);
+            }
+            return vms;
+        }
+
+        /// <summary>Relates the VM to the VM server's manager and its virtual manager (and no other ones), and to the datastore that holds it.</summary>
+        private static void PlaceVM(Transaction t, Machine vm, Machine vms, Guid datastoreId)
+        {
+            Manager vmsManager = VMServerManager(t, vms.Identifier);
+            Manager virtualManager = VirtualManagerOf(t, vms.Identifier) ?? (vmsManager == null ? null : VirtualManagerOf(t, vmsManager.Identifier));
+            foreach (Manager manager in RelatedManagers(t, vm.Identifier).Where(m => VMServerManagerTypes.Contains(m.Type) || IsVirtualManager(m)))
+            {
+                SetRelation(t, "Manager", manager.Identifier, vm.Identifier, false);
+            }
+            foreach (Manager manager in new[] { vmsManager, virtualManager }.Where(m => m != null))
+            {
+                SetRelation(t, "Manager", manager.Identifier, vm.Identifier, true);
+            }
+            if (datastoreId != Guid.Empty)
+            {
+                foreach (DiskPartition datastore in PartitionsOf(t, vm.Identifier).Where(p => (p.Type & DiskType.DataStore) == DiskType.DataStore))
+                {
+                    SetRelation(t, "DiskPartition", datastore.Identifier, vm.Identifier, false);
+                }
+                SetRelation(t, "DiskPartition", datastoreId, vm.Identifier, true);
+            }
+        }
+
+        /// <summary>Makes the VM on the VM server (the hypervisor's kind taken from it), named uniquely among its VMs.</summary>
+        private static Machine CreateVM(Transaction t, Machine vm, Machine vms, Guid datastoreId)
+        {
+            if (string.IsNullOrEmpty(vm.Name) || VMsOf(t, vms.Identifier).Any(m => string.Equals(m.Name, vm.Name, StringComparison.OrdinalIgnoreCase)))
+            {
+                string message = "A VM of that name cannot be made on the VM server: " + vm.Name;
+                throw new FaultException<ArgumentException>(new ArgumentException(message), message);
+            }
+            if (datastoreId != Guid.Empty && !DatastoresOf(t, vms.Identifier).Any(d => d.Identifier == datastoreId))
+            {
+                throw NotFound("Datastore", datastoreId);
+            }
+            vm.Identifier = vm.Identifier == Guid.Empty ? Guid.NewGuid() : vm.Identifier;
+            vm.Uuid = vm.Uuid == Guid.Empty ? Guid.NewGuid() : vm.Uuid;
+            vm.Type = MachineType.VirtualMachine | (vms.Type & (MachineType.VMware | MachineType.HyperV | MachineType.Xen | MachineType.Kvm));
+            vm.ManagedStatus = ManagedStatus.Managed;
+            t.GetDao<Dao.Machine>().Create(vm);
+            PlaceVM(t, vm, vms, datastoreId);
+            return vm;
+        }
+
+        /// <summary>The VM runs as each host: the host is assigned the VM and belongs to the group.</summary>
+        private static void AssignHosts(Transaction t, Machine vm, Guid groupId, Guid[] hostIds)
+        {
+            foreach (Guid hostId in hostIds ?? new Guid[0])
+            {
+                ServerDefinition host = ReadHost(t, hostId);
+                if (groupId != Guid.Empty && host.OwnerGroupId != groupId)
+                {
+                    throw NotFound("Host of the group", hostId);
+                }
+                if (host.MachineId != Guid.Empty)
+                {
+                    string message = "The host already runs a machine: " + host.HostName;
+                    throw new FaultException<ArgumentException>(new ArgumentException(message), message);
+                }
+                host.MachineId = vm.Identifier;
+                t.GetDao<Dao.ServerDefinition>().Update(host);
+            }
+        }
+
+        /// <summary>Deletes the VM with what hangs on it: its hosts are released, its relations and snapshots removed.</summary>
+        private static void DeleteVM(Transaction t, Machine vm)
+        {
+            ServerDefinition host = t.GetDao<Dao.ServerDefinition>().Read(vm);
+            if (host != null)
+            {
+                host.MachineId = Guid.Empty;
+                t.GetDao<Dao.ServerDefinition>().Update(host);
+            }
+            Execute(t, "DELETE FROM TBL_ManagerRelation WHERE TargetId = @Id", vm.Identifier);
+            Execute(t, "DELETE FROM TBL_DiskPartitionRelation WHERE TargetId = @Id", vm.Identifier);
+            Execute(t, "DELETE FROM TBL_ScenarioImageRelation WHERE MachineId = @Id", vm.Identifier);
+            t.GetDao<Dao.ExtendedParameter>().Delete(vm.Identifier);
+            t.GetDao<Dao.Machine>().Delete(vm);
+        }
+
+        public string CreateVirtualMachine(Machine machineVM, Guid serverGroupIdentifier, Guid machineVmsIdentifier, Guid vmfsIdentifier, Guid[] hostIds, Guid resourcePoolId)
+        {
+            string job = null;
+            Change(t =>
+            {
+                Machine vm = CreateVM(t, machineVM, ReadVMServer(t, machineVmsIdentifier), vmfsIdentifier);
+                AssignHosts(t, vm, serverGroupIdentifier, hostIds);
+                job = RecordJob(t, "CreateVirtualMachine", vm.Identifier, vm.Name);
+            });
+            return job;
+        }
+
+        /// <summary>Makes a VM with the machine profile given (its configuration recorded as the VM's machine profile).</summary>
+        public string CreateEmptyVirtualMachine(Machine vm, Guid vmsId, MachineProfile profile, int osCode)
+        {
+            string job = null;
+            Change(t =>
+            {
+                Machine created = CreateVM(t, vm, ReadVMServer(t, vmsId), Guid.Empty);
+                if (profile != null)
+                {
+                    profile.Identifier = Guid.Empty;
+                    t.GetDao<Dao.MachineProfile>().Create(profile);
+                    Relate(t, "MachineProfile", "TargetId", created.Identifier, profile.Identifier);
+                }
+                job = RecordJob(t, "CreateEmptyVirtualMachine", created.Identifier, created.Name);
+            });
+            return job;
+        }
+
+        /// <summary>Makes a VM from the template's default image on the VM server and datastore.</summary>
+        public string CloneVirtualMachine(string machineName, Guid templateIdentifier, Guid vmsMachineIdentifier, Guid vmfsIdentifier)
+        {
+            string job = null;
+            Change(t =>
+            {
+                Scenario template = ReadSoftware(t, templateIdentifier);
+                Machine vm = CreateVM(t, new Machine { Name = machineName }, ReadVMServer(t, vmsMachineIdentifier), vmfsIdentifier);
+                if (template.ScenarioImageId != Guid.Empty)
+                {
+                    using (var command = new System.Data.SqlClient.SqlCommand("INSERT INTO TBL_ScenarioImageRelation (Identifier, MachineId, ScenarioImageId, LastUpdateDate) VALUES (@Identifier, @MachineId, @ImageId, @Now)", t.Connection, t.DbTransaction))
+                    {
+                        command.Parameters.AddWithValue("@Identifier", Guid.NewGuid());
+                        command.Parameters.AddWithValue("@MachineId", vm.Identifier);
+                        command.Parameters.AddWithValue("@ImageId", template.ScenarioImageId);
+                        command.Parameters.AddWithValue("@Now", DateTime.Now);
+                        command.ExecuteNonQuery();
+                    }
+                }
+                job = RecordJob(t, "CloneVirtualMachine", vm.Identifier, vm.Name);
+            });
+            return job;
+        }
+
+        /// <summary>Copies the source VM (its description and kind) as a new VM on the VM server and datastore.</summary>
+        public string CopyVirtualMachine(Machine copyMahine, Guid sourceMachineId, Guid vmsMachineId, Guid datastoreId)
+        {
+            string job = null;
+            Change(t =>
+            {
+                Machine source = ReadVM(t, sourceMachineId);
+                copyMahine.Description = copyMahine.Description ?? source.Description;
+                Machine vm = CreateVM(t, copyMahine, ReadVMServer(t, vmsMachineId), datastoreId);
+                job = RecordJob(t, "CopyVirtualMachine", vm.Identifier, vm.Name);
+            });
+            return job;
+        }
+
+        public string DeleteVirtualMachine(Guid[] machineIdentifierList, bool deleteDisk)
+        {
+            string job = null;
+            Change(t =>
+            {
+                List<Machine> vms = (machineIdentifierList ?? new Guid[0]).Select(id => ReadVM(t, id)).ToList();
+                vms.ForEach(vm => DeleteVM(t, vm));
+                job = RecordJob(t, "DeleteVirtualMachine", vms.Count == 1 ? vms[0].Identifier : Guid.Empty, string.Join(",", vms.Select(v => v.Name).ToArray()));
+            });
+            return job;
+        }
+
+        /// <summary>Deletes the VMs that the group's hosts run (every host of the group when none is named).</summary>
+        public string DeleteRunningVirtualMachines(Guid groupId, Guid[] hostIdList, bool deleteDisk)
+        {
+            string job = null;
+            Change(t =>
+            {
+                ServerGroup group = ReadGroup(t, groupId);
+                List<ServerDefinition> hosts = t.GetDao<Dao.ServerDefinition>().Enumerate(group).ToList();
+                if (hostIdList != null && hostIdList.Length > 0)
+                {
+                    hosts = hostIdList.Select(id => hosts.FirstOrDefault(h => h.Identifier == id) ?? (ServerDefinition)null).ToList();
+                    if (hosts.Contains(null))
+                    {
+                        throw NotFound("Host of the group", string.Join(",", hostIdList.Select(i => i.ToString()).ToArray()));
+                    }
+                }
+                foreach (ServerDefinition host in hosts.Where(h => h.MachineId != Guid.Empty))
+                {
+                    Machine vm = t.GetDao<Dao.Machine>().Read(host.MachineId);
+                    if (vm != null && (vm.Type & MachineType.VirtualMachine) == MachineType.VirtualMachine)
+                    {
+                        DeleteVM(t, vm);
+                    }
+                }
+                job = RecordJob(t, "DeleteRunningVirtualMachines", group.Identifier, group.Name);
+            });
+            return job;
+        }
+
+        /// <summary>Moves (migrates, fails over) the VMs from the source VM server to the destination, onto the datastore given.</summary>
+        public string MoveVirtualMachine(Guid sourceVMServerIdentifier, Guid destinationVMServerIdentifier, Guid[] machineIdentifierList, Guid vmfsIdentifier,
+            bool isMigrate, bool isMove, bool isFailover, bool autoPowerOn, bool isMigrateWithSuspend, bool isMoveWithShutdown, bool isMoveOnlySystemDisk, bool ignorePlacementRule)
+        {
+            string job = null;
+            Change(t =>
+            {
+                Machine destination = ReadVMServer(t, destinationVMServerIdentifier);
+                if (vmfsIdentifier != Guid.Empty && !DatastoresOf(t, destination.Identifier).Any(d => d.Identifier == vmfsIdentifier))
+                {
+                    throw NotFound("Datastore", vmfsIdentifier);
+                }
+                foreach (Guid id in machineIdentifierList ?? new Guid[0])
+                {
+                    Machine vm = ReadVM(t, id);
+                    Machine source = VMServerOfVM(t, vm.Identifier);
+                    if (sourceVMServerIdentifier != Guid.Empty && (source == null || source.Identifier != sourceVMServerIdentifier))
+                    {
+                        throw NotFound("VM of the source VM server", id);
+                    }
+                    PlaceVM(t, vm, destination, vmfsIdentifier);
+                    if (autoPowerOn)
+                    {
+                        vm.PowerStatus = PowerStatus.On;
+                        t.GetDao<Dao.Machine>().Update(vm);
+                    }
+                }
+                job = RecordJob(t, isFailover ? "Failover" : isMigrate ? "Migrate" : "Move", destination.Identifier, destination.Name);
+            });
+            return job;
+        }
+
+        /// <summary>Moves every VM of the source VM server (the running ones unless moveAll) to the destination.</summary>
+        public string FailoverVMServer(Guid sourceVMServerIdentifier, Guid destinationVMServerIdentifier, bool doMigration, bool doMove, bool doFailover,
+            bool moveAll, bool isMigrateWithSuspend, bool isMoveWithShutdown, bool rebootRequest)
+        {
+            Guid[] vms = Read(t =>
+            {
+                ReadVMServer(t, sourceVMServerIdentifier);
+                return VMsOf(t, sourceVMServerIdentifier).Where(vm => moveAll || vm.PowerStatus == PowerStatus.On).Select(vm => vm.Identifier).ToArray();
+            });
+            if (destinationVMServerIdentifier == Guid.Empty)
+            {
+                string message = "No VM server to move the VMs to.";
+                throw new FaultException<ArgumentException>(new ArgumentException(message), message);
+            }
+            return MoveVirtualMachine(sourceVMServerIdentifier, destinationVMServerIdentifier, vms, Guid.Empty, doMigration, doMove, doFailover, false, isMigrateWithSuspend, isMoveWithShutdown, false, true);
+        }
+
+        /// <summary>Exports the VM: the stand-in reaches no VM server, so the job records the VM's export.</summary>
+        public string ExportVirtualMachine(Guid machineId, FileExtensionType type, string folderFullPath, string fileDownloadTicket)
+        {
+            string job = null;
+            Change(t =>
+            {
+                Machine vm = ReadVM(t, machineId);
+                job = RecordJob(t, "ExportVirtualMachine", vm.Identifier, folderFullPath);
+            });
+            return job;
+        }
+
+        public string ImportVirtualMachine(Machine vm, Guid vmServerMachineId, DirectoryContents dirContents, FileContents[] fileContents,
+            FileExtensionType type, MachineProfile machineProfile, string fileUploadTicket)
+        {
+            return ImportVirtualMachineToGroup(vm, Guid.Empty, vmServerMachineId, Guid.Empty, null, Guid.Empty, dirContents, fileContents, type, fileUploadTicket);
+        }
+
+        public string ImportVirtualMachineToGroup(Machine vm, Guid serverGroupId, Guid vmServerMachineId, Guid datastoreId, Guid[] serverDefinitionIds,
+            Guid resourcePoolId, DirectoryContents dirContents, FileContents[] fileContents, FileExtensionType type, string fileUploadTicket)
+        {
+            string job = null;
+            Change(t =>
+            {
+                Machine created = CreateVM(t, vm, ReadVMServer(t, vmServerMachineId), datastoreId);
+                AssignHosts(t, created, serverGroupId, serverDefinitionIds);
+                job = RecordJob(t, "ImportVirtualMachine", created.Identifier, created.Name);
+            });
+            return job;
+        }
+
+        /// <summary>Restores the machines from their images: the job, recorded per machine that exists.</summary>
+        public string RestoreMachineWithImage(Guid[] machineIds, Dictionary<string, int> info, Dictionary<string, string> restoreInfo)
+        {
+            string job = null;
+            Change(t =>
+            {
+                List<Machine> machines = (machineIds ?? new Guid[0]).Select(id => ReadMachine(t, id)).ToList();
+                job = RecordJob(t, "RestoreMachine", machines.Count == 1 ? machines[0].Identifier : Guid.Empty, string.Join(",", machines.Select(m => m.Name).ToArray()));
+            });
+            return job;
+        }
+
+        /// <summary>Adds the VM server (its manager, of the given type) to the datacenter: its machine is made, related to the datacenter, and the manager installed on it.</summary>
+        public string AddVMServer(Manager vmsManager, Guid dataCenterIdentifier)
+        {
+            string job = null;
+            Change(t =>
+            {
+                PhysicalGroup datacenter = t.GetDao<Dao.PhysicalGroup>().Read(dataCenterIdentifier);
+                if (datacenter == null)
+                {
+                    throw NotFound("Datacenter", dataCenterIdentifier);
+                }
+                string name = string.IsNullOrEmpty(vmsManager.HostName) ? Convert.ToString(vmsManager.IpAddress) : vmsManager.HostName;
+                if (t.GetDao<Dao.Manager>().Enumerate().Any(m => VMServerManagerTypes.Contains(m.Type) && string.Equals(m.HostName, vmsManager.HostName, StringComparison.OrdinalIgnoreCase)))
+                {
+                    string message = "The VM server is already added: " + name;
+                    throw new FaultException<ArgumentException>(new ArgumentException(message), message);
+                }
+                Manager virtualManager = VirtualManagerOf(t, datacenter.Identifier);
+                MachineType kind = virtualManager == null ? MachineType.None
+                    : virtualManager.Type == ManagerType.HyperVManager || virtualManager.Type == ManagerType.HyperVCluster ? MachineType.HyperV
+                    : virtualManager.Type == ManagerType.XenManager ? MachineType.Xen : virtualManager.Type == ManagerType.KvmManager ? MachineType.Kvm : MachineType.VMware;
+                Machine vms = new Machine { Name = name, Type = MachineType.VMServer | kind, ManagedStatus = ManagedStatus.Managed, Uuid = Guid.NewGuid() };
+                t.GetDao<Dao.Machine>().Create(vms);
+                SetRelation(t, "PhysicalGroup", datacenter.Identifier, vms.Identifier, true);
+                if (vmsManager.Type == ManagerType.Unknown)
+                {
+                    vmsManager.Type = kind == MachineType.HyperV ? ManagerType.HyperVHost : kind == MachineType.Xen ? ManagerType.XenHost : kind == MachineType.Kvm ? ManagerType.KvmHost : ManagerType.Esx;
+                }
+                vmsManager.InstalledMachineId = vms.Identifier;
+                vmsManager.Identifier = Guid.Empty;
+                t.GetDao<Dao.Manager>().Create(vmsManager);
+                job = RecordJob(t, "AddVMServer", vms.Identifier, name);
+            });
+            return job;
+        }
+
+        /// <summary>Removes the VM servers: their managers, datacenter relations and the VMs' relations to them, and their machines when no host runs them.</summary>
+        public string DeleteVMServers(Guid[] vmsMachineIdentifierList)
+        {
+            string job = null;
+            Change(t =>
+            {
+                foreach (Guid id in vmsMachineIdentifierList ?? new Guid[0])
+                {
+                    Machine vms = ReadVMServer(t, id);
+                    Manager manager = VMServerManager(t, vms.Identifier);
+                    if (manager != null)
+                    {
+                        Execute(t, "DELETE FROM TBL_ManagerRelation WHERE ManagerId = @Id", manager.Identifier);
+                        t.GetDao<Dao.Manager>().Delete(manager.Identifier);
+                    }
+                    Execute(t, "DELETE FROM TBL_PhysicalGroupRelation WHERE TargetId = @Id", vms.Identifier);
+                    if (t.GetDao<Dao.ServerDefinition>().Read(vms) == null)
+                    {
+                        Execute(t, "DELETE FROM TBL_DiskPartitionRelation WHERE TargetId = @Id", vms.Identifier);
+                        t.GetDao<Dao.Machine>().Delete(vms);
+                    }
+                    job = RecordJob(t, "DeleteVMServer", vms.Identifier, vms.Name);
+                }
+            });
+            return job;
+        }
+
+        /// <summary>Moves the VM servers from the source datacenter to the destination.</summary>
+        public string MoveVMServers(Guid[] vmsMachineIdentifierList, Guid sourceDataCenterIdentifier, Guid destinationDataCenterIdentifier)
+        {
+            string job = null;
+            Change(t =>
+            {
+                if (t.GetDao<Dao.PhysicalGroup>().Read(destinationDataCenterIdentifier) == null)
+                {
+                    throw NotFound("Datacenter", destinationDataCenterIdentifier);
+                }
+                foreach (Guid id in vmsMachineIdentifierList ?? new Guid[0])
+                {
+                    Machine vms = ReadVMServer(t, id);
+                    if (!RelatedIds(t, "PhysicalGroup", vms.Identifier).Contains(sourceDataCenterIdentifier))
+                    {
+                        throw NotFound("VM server of the datacenter", id);
+                    }
+                    SetRelation(t, "PhysicalGroup", sourceDataCenterIdentifier, vms.Identifier, false);
+                    SetRelation(t, "PhysicalGroup", destinationDataCenterIdentifier, vms.Identifier, true);
+                }
+                job = RecordJob(t, "MoveVMServer", destinationDataCenterIdentifier, null);
+            });
+            return job;
+        }
+
+        /// <summary>Connects the VM servers again: their managers are recorded connected.</summary>
+        public string ConnectVirtualMachineServer(Guid[] vmsMachineIds)
+        {
+            string job = null;
+            Change(t =>
+            {
+                foreach (Guid id in vmsMachineIds ?? new Guid[0])
+                {
+                    Machine vms = ReadVMServer(t, id);
+                    Manager manager = VMServerManager(t, vms.Identifier);
+                    if (manager == null)
+                    {
+                        throw NotFound("Manager of the VM server", id);
+                    }
+                    manager.ConnectionStatus = ConnectionStatus.Connected;
+                    t.GetDao<Dao.Manager>().Update(manager, false);
+                    job = RecordJob(t, "ConnectVMServer", vms.Identifier, vms.Name);
+                }
+            });
+            return job;
+        }
+    }
+}
