@@ -41,6 +41,30 @@ namespace ZenvoNor.WebConnector.Api.Jobs
 
         #region 保護されたメソッド / 非公開なメソッド
 
+        protected override string ExecuteJob()
+        {
+            if (Request == null)
+            {
+                throw new HttpBadRequestException("Missing request body.");
+            }
+
+            // validation
+            Models.Validator.CloneHostValidator.Validate(Request);
+
+            // log input
+            this.Logger.Info("Host = {0}", Request.Host);
+            this.Logger.Info("VMName = {0}", Request.VMName);
+            this.Logger.Info("HostSystem = {0}", Request.HostSystem);
+            this.Logger.Info("Datastore = {0}", Request.Datastore);
+
+            // the source VM, the VM server and the datastore of the clone
+            var source = LogicFactory.Get<Logics.IHostLogic>().GetVMByHostDesignator(Request.Host);
+            var vms = GetVMServer();
+            var datastore = LogicFactory.Get<Logics.IDatastoreLogic>().GetDatastore(vms, Request.Datastore);
+
+            return Client.CopyVirtualMachine(new Machine { Name = Request.VMName }, source.Machine.Identifier, vms.Identifier, datastore.Identifier);
+        }
+
         /// <summary>
         /// Looks up the VM server named by HostSystem; no blank check is made here, unlike
         /// CreateHost4.GetVMServer.

@@ -1,0 +1,86 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.ServiceModel;
+using Xunit;
+using ZenvoNor.ConfigurationManagement;
+using ZenvoNor.UniversalConnector;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
+
+namespace ZenvoNor.WebConnector.Tests
+{
+    /// <summary>
+    /// The jobs that place a host's VM on a VM server (clone, move), through the host over HTTP, on two VM servers of
+    /// a vCenter's datacenter, each with a datastore, that the management server's stand-in added.
+    /// </summary>
+    [Collection(HostCollection.Name)]
+    public class VMServerJobTests
+    {
+        private readonly HostFixture host;
+        private readonly UniversalConnectorServerClient client;
+        private readonly string name = Guid.NewGuid().ToString("N");
+        private readonly Model.Machine vm;
+
+        public VMServerJobTests(HostFixture host)
+        {
+            this.host = host;
+            client = new UniversalConnectorServerClient(new BasicHttpBinding(), new EndpointAddress(host.ManagementServer.Address));
+            client.CreateManager(new Model.Manager { HostName = "vc-" + name, Type = ManagerType.VirtualCenter }, Guid.NewGuid());
+            var vcenter = client.EnumerateManagerByType(ManagerType.VirtualCenter).Single(m => m.HostName == "vc-" + name);
+            client.CreateDataCenter(new Model.PhysicalGroup { Name = "dc-" + name }, vcenter.Identifier);
+            var datacenter = client.EnumerateDataCenterByManagerId(vcenter.Identifier).Single();
+            foreach (string server in new[] { "esx1-", "esx2-" })
+            {
+                client.AddVMServer(new Model.Manager { HostName = server + name }, datacenter.Identifier);
+                client.CreateDatastore(VMServer(server).Identifier, new Model.StorageProfile { Name = "ds-" + server + name, Size = 100 });
+            }
+            client.CreateEmptyVirtualMachine(new Model.Machine { Name = "vm-" + name }, VMServer("esx1-").Identifier, null, 0);
+            var group = GroupTests.CreateGroup("grp", ServerGroupType.General, GroupTests.CreateGroup("cat-" + name, ServerGroupType.Category, Guid.Empty).Identifier);
+            using (var transaction = Cmdb.Default.GetTransaction())
+            {
+                vm = transaction.GetDao<Dao.Machine>().Enumerate().Single(m => m.Name == "vm-" + name);
+                transaction.GetDao<Dao.ServerDefinition>().Create(new Model.ServerDefinition { HostName = "h1", OwnerGroupId = group.Identifier, MachineId = vm.Identifier });
+                transaction.Commit();
+            }
+        }
+
+        private Model.Machine VMServer(string server)
+        {
+            using (var transaction = Cmdb.Default.GetTransaction())
+            {
+                return transaction.GetDao<Dao.Machine>().Enumerate().Single(m => m.Name == server + name);
+            }
+        }
+
+        private void AssertFinished(Tuple<HttpStatusCode, string, string> response)
+        {
+            Assert.True(response.Item1 == HttpStatusCode.OK || response.Item1 == HttpStatusCode.Accepted, response.Item3);
+            string id = System.Text.RegularExpressions.Regex.Match(response.Item3, "\"Id\":\"([^\"]+)\"").Groups[1].Value;
+            Assert.Contains("\"Completed\":true", host.Send("GET", "jobs/" + id).Item3);
+        }
+
+        [Fact]
+        public void CloneHostMakesTheNamedVMOnTheVMServer()
+        {
+            AssertFinished(host.Send("POST", "jobs/clonehost", json: "{\"Host\":\"cat-" + name + "/grp/h1\",\"VMName\":\"clone-" + name + "\",\"HostSystem\":\"esx2-" + name + "\",\"Datastore\":\"ds-esx2-" + name + "\"}"));
+
+            var clone = client.EnumerateMachineByVMServerMachineId(VMServer("esx2-").Identifier).Single();
+            Assert.Equal("clone-" + name, clone.Name);
+        }
+
+        [Fact]
+        public void MoveHostPutsItsVMOnTheDestinationVMServer()
+        {
+            AssertFinished(host.Send("POST", "jobs/movehost", json: "{\"SourceHosts\":[\"cat-" + name + "/grp/h1\"],\"DestinationHostSystem\":\"esx2-" + name + "\",\"DestinationDatastore\":\"ds-esx2-" + name + "\",\"Migration\":true}"));
+
+            Assert.Equal("esx2-" + name, client.GetVMServerMachineByVMMachineId(vm.Identifier).Machine.Name);
+        }
+
+        [Fact]
+        public void ADatastoreThatTheVMServerLacksIsNotFound()
+        {
+            var response = host.Send("POST", "jobs/clonehost", json: "{\"Host\":\"cat-" + name + "/grp/h1\",\"VMName\":\"c\",\"HostSystem\":\"esx2-" + name + "\",\"Datastore\":\"ds-esx1-" + name + "\"}");
+            Assert.Equal(HttpStatusCode.NotFound, response.Item1);
+        }
+    }
+}
