@@ -174,6 +174,22 @@ namespace ManagementServer
             {
                 targetIdentifier = Guid.Empty;
             }
+            if (viewType == ViewType.ResourceView && targetIdentifier != Guid.Empty && targetIdentifier != FixedNode(NodeType.StorageGroupTop) && targetIdentifier != FixedNode(NodeType.NetworkGroupTop))
+            {
+                // The console opens the resource tree node by node: what a physical group holds, read alone.
+                return Read(t =>
+                {
+                    if (t.GetDao<Dao.PhysicalGroup>().Read(targetIdentifier) == null)
+                    {
+                        return new TreeNodeItem[0];
+                    }
+                    List<Guid> held = Relations(t, "PhysicalGroup").Where(r => r.Key == targetIdentifier).Select(r => r.Value).ToList();
+                    return t.GetDao<Dao.PhysicalGroup>().Enumerate(held).ToList()
+                        .Select(g => new TreeNodeItem(targetIdentifier, g.Name, g.Identifier, g.Description, g.Type, null))
+                        .Concat(t.GetDao<Dao.Machine>().Enumerate(held).Where(m => (m.Type & MachineType.VirtualMachine) == 0).ToList()
+                            .Select(m => MachineNode(targetIdentifier, m))).ToArray();
+                });
+            }
             return EnumerateTreeNodeItemAll(viewType).Where(i => i.ParentId == targetIdentifier).ToArray();
         }
 

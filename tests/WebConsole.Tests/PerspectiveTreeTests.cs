@@ -1,0 +1,78 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Web.Script.Serialization;
+using Xunit;
+using ZenvoNor;
+using ZenvoNor.Model;
+
+namespace WebConsole.Tests
+{
+    /// <summary>
+    /// The Virtual and Portal perspectives' trees through the site, from the management server
+    /// stand-in's tree nodes of their views; a rack added through the resource page is read back.
+    /// </summary>
+    public class PerspectiveTreeTests : IClassFixture<ServedSiteFixture>
+    {
+        private readonly ServedSiteFixture site;
+
+        public PerspectiveTreeTests(ServedSiteFixture site)
+        {
+            this.site = site;
+        }
+
+        private string Read(string path, CookieContainer cookies)
+        {
+            using (StreamReader reader = new StreamReader(site.Get(path, cookies).GetResponseStream()))
+            {
+                return reader.ReadToEnd();
+            }
+        }
+
+        /// <summary>The texts of the perspective's tree nodes, at every depth.</summary>
+        private List<string> Tree(string perspective, CookieContainer cookies)
+        {
+            string top = Read("Common/MainPage/Action/TopAction.aspx?PerspectiveName=" + perspective, cookies);
+            Assert.True(top == " ", top);
+            var answer = (Dictionary<string, object>)new JavaScriptSerializer().DeserializeObject(Read("Common/MainPage/Action/BodyAction.aspx?action=RefreshTree", cookies));
+            var texts = new List<string>();
+            var nodes = new Stack<Dictionary<string, object>>();
+            nodes.Push((Dictionary<string, object>)((Dictionary<string, object>)answer["tree"])["rootnode"]);
+            while (nodes.Count > 0)
+            {
+                var node = nodes.Pop();
+                texts.Add((string)node["text"]);
+                object children;
+                foreach (Dictionary<string, object> child in node.TryGetValue("children", out children) && children is object[] ? (object[])children : new object[0])
+                {
+                    nodes.Push(child);
+                }
+            }
+            return texts;
+        }
+
+        [Fact]
+        public void VirtualAndPortalTrees_ShowTheirViewsNodes_AndAnAddedRackIsReadBack()
+        {
+            CookieContainer cookies = new CookieContainer();
+            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies));
+            var data = new ManagementServer.UniversalConnectorServer();
+            Manager manager = data.EnumerateManager().Single(m => m.HostName == site.HyperVManagerName);
+            string datacenter = "dc-" + Guid.NewGuid().ToString("N");
+            data.CreateDataCenter(new PhysicalGroup { Name = datacenter }, manager.Identifier);
+            string rack = "rack-" + Guid.NewGuid().ToString("N");
+            Read("Resource/Machine/Action/ResourceGroupSettingAction.aspx?submit=true&action=addrack&name=" + rack + "&description=r&id=" + new Guid(1, 0, 0, new byte[8]).ToString("N"), cookies);
+
+            List<string> virtualTree = Tree("Virtual", cookies);
+            Assert.Contains(site.HyperVManagerName, virtualTree);
+            Assert.Contains(datacenter, virtualTree);
+            Assert.Contains(site.GroupName, Tree("Portal", cookies));
+
+            // The rack is read back through its page.
+            Guid rackId = data.EnumerateTreeNodeItemTop(ZenvoNor.DataAccess.ViewType.ResourceView).Single(i => i.Name == rack && i.PhysicalGroupType == PhysicalGroupType.Rack).Guid;
+            Assert.Contains("\"name\":\"" + rack + "\"", Read("Resource/Machine/Action/ResourceGroupSettingAction.aspx?action=editrack&id=" + rackId.ToString("N"), cookies));
+        }
+    }
+}
