@@ -21,22 +21,22 @@ namespace System.Management
     {
         public ManagementScope(string path, ConnectionOptions options)
         {
-            Path = path;
+            Path = new ManagementPath(path);
             Options = options ?? new ConnectionOptions();
         }
 
-        public string Path { get; private set; }
+        public ManagementPath Path { get; private set; }
         public ConnectionOptions Options { get; private set; }
         public bool IsConnected { get { return Namespace != null; } }
         internal WmiNamespace Namespace { get; private set; }
 
         public void Connect()
         {
-            WmiNamespace ns = ManagementInventory.Find(Path);
-            if (ns == null)
+            WmiNamespace ns = ManagementInventory.Find(Path.Path);
+            if (ns == null || ns.Down)
             {
-                string host = Path.StartsWith(@"\\") ? Path.Substring(2).Split('\\')[0] : ".";
-                if (!ManagementInventory.HostExists(host))
+                string host = Path.Server == "" ? "." : Path.Server;
+                if (ns != null || !ManagementInventory.HostExists(host))
                 {
                     throw new COMException("The RPC server is unavailable.", unchecked((int)0x800706BA));
                 }
