@@ -43,16 +43,18 @@ namespace ManagementServer
             }
         }
 
-        /// <summary>The name is unique among the groups of the same parent.</summary>
-        private static void CheckResourceName(Transaction t, PhysicalGroup group, Guid parentId)
+        /// <summary>The name is unique among the groups of the same parent (a manager's: among its datacenters).</summary>
+        private static void CheckResourceName(Transaction t, PhysicalGroup group, Guid parentId, Guid managerId = default(Guid))
         {
             if (string.IsNullOrEmpty(group.Name))
             {
                 throw new FaultException<ArgumentException>(new ArgumentException("A resource group needs a name."), "A resource group needs a name.");
             }
-            HashSet<Guid> siblings = new HashSet<Guid>(parentId == Guid.Empty
-                ? t.GetDao<Dao.PhysicalGroup>().Enumerate().Select(g => g.Identifier).Where(id => ParentResource(t, id) == null)
-                : Relations(t, "PhysicalGroup").Where(r => r.Key == parentId).Select(r => r.Value));
+            List<KeyValuePair<Guid, Guid>> managed = Relations(t, "Manager");
+            List<KeyValuePair<Guid, Guid>> held = Relations(t, "PhysicalGroup");
+            HashSet<Guid> siblings = new HashSet<Guid>(managerId != Guid.Empty ? managed.Where(r => r.Key == managerId).Select(r => r.Value)
+                : parentId == Guid.Empty ? t.GetDao<Dao.PhysicalGroup>().Enumerate().Select(g => g.Identifier).Where(id => !held.Concat(managed).Any(r => r.Value == id))
+                : held.Where(r => r.Key == parentId).Select(r => r.Value));
             if (t.GetDao<Dao.PhysicalGroup>().Enumerate().Any(g => siblings.Contains(g.Identifier) && g.Identifier != group.Identifier && string.Equals(g.Name, group.Name, StringComparison.OrdinalIgnoreCase)))
             {
                 string message = "A resource group of that name already exists there: " + group.Name;
@@ -71,7 +73,7 @@ namespace ManagementServer
                 {
                     throw NotFound("Manager", managerIdentifier);
                 }
-                CheckResourceName(t, physicalGroup, physicalGroupIdentifier);
+                CheckResourceName(t, physicalGroup, physicalGroupIdentifier, managerIdentifier);
                 Guid given = physicalGroup.Identifier;
                 t.GetDao<Dao.PhysicalGroup>().Create(physicalGroup);
                 if (given != Guid.Empty && given != physicalGroup.Identifier)
@@ -119,7 +121,8 @@ namespace ManagementServer
             {
                 ReadResource(t, physicalGroup.Identifier);
                 PhysicalGroup parent = ParentResource(t, physicalGroup.Identifier);
-                CheckResourceName(t, physicalGroup, parent == null ? Guid.Empty : parent.Identifier);
+                Guid manager = Relations(t, "Manager").Where(r => r.Value == physicalGroup.Identifier).Select(r => r.Key).FirstOrDefault();
+                CheckResourceName(t, physicalGroup, parent == null ? Guid.Empty : parent.Identifier, manager);
                 t.GetDao<Dao.PhysicalGroup>().Update(physicalGroup);
             });
         }
