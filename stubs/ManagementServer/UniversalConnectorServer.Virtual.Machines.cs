@@ -26,18 +26,19 @@ namespace ManagementServer
             return vms;
         }
 
-        /// <summary>Relates the VM to the VM server's manager and its virtual manager (and no other ones), and to the datastore that holds it.</summary>
+        /// <summary>Relates the VM to its VM server (TBL_MachineRelation, as the virtual view reads it) and the VM server's manager (and to no other), and to the datastore that holds it.</summary>
         private static void PlaceVM(Transaction t, Machine vm, Machine vms, Guid datastoreId)
         {
             Manager vmsManager = VMServerManager(t, vms.Identifier);
-            Manager virtualManager = VirtualManagerOf(t, vms.Identifier) ?? (vmsManager == null ? null : VirtualManagerOf(t, vmsManager.Identifier));
-            foreach (Manager manager in RelatedManagers(t, vm.Identifier).Where(m => VMServerManagerTypes.Contains(m.Type) || IsVirtualManager(m)))
+            foreach (Manager manager in RelatedManagers(t, vm.Identifier).Where(m => VMServerManagerTypes.Contains(m.Type)))
             {
                 SetRelation(t, "Manager", manager.Identifier, vm.Identifier, false);
             }
-            foreach (Manager manager in new[] { vmsManager, virtualManager }.Where(m => m != null))
+            Execute(t, "DELETE FROM TBL_MachineRelation WHERE TargetId = @Id", vm.Identifier);
+            SetRelation(t, "Machine", vms.Identifier, vm.Identifier, true);
+            if (vmsManager != null)
             {
-                SetRelation(t, "Manager", manager.Identifier, vm.Identifier, true);
+                SetRelation(t, "Manager", vmsManager.Identifier, vm.Identifier, true);
             }
             if (datastoreId != Guid.Empty)
             {
@@ -100,6 +101,7 @@ namespace ManagementServer
                 t.GetDao<Dao.ServerDefinition>().Update(host);
             }
             Execute(t, "DELETE FROM TBL_ManagerRelation WHERE TargetId = @Id", vm.Identifier);
+            Execute(t, "DELETE FROM TBL_MachineRelation WHERE TargetId = @Id", vm.Identifier);
             Execute(t, "DELETE FROM TBL_DiskPartitionRelation WHERE TargetId = @Id", vm.Identifier);
             Execute(t, "DELETE FROM TBL_ScenarioImageRelation WHERE MachineId = @Id", vm.Identifier);
             t.GetDao<Dao.ExtendedParameter>().Delete(vm.Identifier);

@@ -115,18 +115,22 @@ namespace ManagementServer
             return RelatedManagers(t, vmId).FirstOrDefault(m => VMServerManagerTypes.Contains(m.Type));
         }
 
+        /// <summary>The VM server of the VM: the machine of its VM server's manager, else the VM server it is related to in TBL_MachineRelation.</summary>
         private static Machine VMServerOfVM(Transaction t, Guid vmId)
         {
             Manager manager = VMServerManagerOfVM(t, vmId);
-            return manager == null ? null : t.GetDao<Dao.Machine>().Read(manager.InstalledMachineId);
+            return manager != null ? t.GetDao<Dao.Machine>().Read(manager.InstalledMachineId)
+                : t.GetDao<Dao.Machine>().Enumerate(Ids(t, "SELECT MachineId FROM TBL_MachineRelation WHERE TargetId = @Id", vmId))
+                    .FirstOrDefault(m => (m.Type & MachineType.VMServer) == MachineType.VMServer);
         }
 
-        /// <summary>The VMs on the VM server.</summary>
+        /// <summary>The VMs on the VM server: those of its manager and those related to it in TBL_MachineRelation (as the virtual view shows them).</summary>
         private static List<Machine> VMsOf(Transaction t, Guid vmsMachineId)
         {
             Manager manager = VMServerManager(t, vmsMachineId);
-            return manager == null ? new List<Machine>()
-                : t.GetDao<Dao.Machine>().Enumerate(manager).Where(m => (m.Type & MachineType.VirtualMachine) == MachineType.VirtualMachine).ToList();
+            List<Machine> vms = manager == null ? new List<Machine>() : t.GetDao<Dao.Machine>().Enumerate(manager).ToList();
+            vms.AddRange(t.GetDao<Dao.Machine>().Enumerate(Ids(t, "SELECT TargetId FROM TBL_MachineRelation WHERE MachineId = @Id", vmsMachineId)).Where(m => !vms.Any(v => v.Identifier == m.Identifier)));
+            return vms.Where(m => (m.Type & MachineType.VirtualMachine) == MachineType.VirtualMachine).ToList();
         }
 
         /// <summary>The virtual manager of the target (a VM, a VM server's manager or machine, a datacenter), or null.</summary>
@@ -164,7 +168,11 @@ namespace ManagementServer
 
         public Manager GetVirtualManagerByVMMachineId(Guid vmMachineIdentifier)
         {
-            return Read(t => VirtualManagerOf(t, ReadVM(t, vmMachineIdentifier).Identifier));
+            return Read(t =>
+            {
+                Machine vms = VMServerOfVM(t, ReadVM(t, vmMachineIdentifier).Identifier);
+                return VirtualManagerOf(t, vmMachineIdentifier) ?? (vms == null ? null : VirtualManagerOf(t, vms.Identifier));
+            });
         }
 
         public Manager GetVirtualManagerByVMServerMachineId(Guid vmServerMachineIdentifier)

@@ -1,0 +1,82 @@
+using System;
+using System.Data.SqlClient;
+using Xunit;
+using ZenvoNor.ConfigurationManagement;
+using ZenvoNor.Model;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
+
+namespace ZenvoNor.Tools.Tests
+{
+    /// <summary>
+    /// The snapshot commands against the management server's stand-in, on a VM that pvminf holds
+    /// (made through the Dao layer) under a vCenter, its datacenter and VM server, as the virtual
+    /// view shows it.
+    /// </summary>
+    [Collection("console")]
+    public class VirtualCommandTests
+    {
+        private readonly CommandTable ssc = new CommandTable();
+
+        /// <summary>Runs the change in a unit of work of its own (outside the in-process service's ambient transaction).</summary>
+        internal static void Change(Action<Transaction> change)
+        {
+            using (new System.Transactions.TransactionScope(System.Transactions.TransactionScopeOption.Suppress))
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                change(transaction);
+                transaction.Commit();
+            }
+        }
+
+        /// <summary>Inserts the relation row (upper, target) into TBL_&lt;relation&gt;Relation.</summary>
+        internal static void Relate(Transaction t, string relation, Guid upperId, Guid targetId)
+        {
+            using (var command = new SqlCommand(string.Format("INSERT INTO TBL_{0}Relation (Identifier, {0}Id, TargetId) VALUES (@Id, @Upper, @Target)", relation), t.Connection, t.DbTransaction))
+            {
+                command.Parameters.AddWithValue("@Id", Guid.NewGuid());
+                command.Parameters.AddWithValue("@Upper", upperId);
+                command.Parameters.AddWithValue("@Target", targetId);
+                command.ExecuteNonQuery();
+            }
+        }
+
+        /// <summary>A VMware VM on an ESXi server of a datacenter that a vCenter manages; answers its virtual view path.</summary>
+        private static string CreateVM()
+        {
+            string name = Guid.NewGuid().ToString("N").Substring(0, 8);
+            Change(t =>
+            {
+                var vcenter = new Manager { Type = ManagerType.VirtualCenter, HostName = "vc-" + name };
+                t.GetDao<Dao.Manager>().Create(vcenter);
+                var datacenter = new PhysicalGroup { Name = "dc" };
+                t.GetDao<Dao.PhysicalGroup>().Create(datacenter);
+                var vms = new Model.Machine { Name = "esx-" + name, Type = MachineType.VMServer | MachineType.VMware, ManagedStatus = ManagedStatus.Managed };
+                var vm = new Model.Machine { Name = "vm-" + name, Type = MachineType.VirtualMachine | MachineType.VMware, ManagedStatus = ManagedStatus.Managed };
+                t.GetDao<Dao.Machine>().Create(vms);
+                t.GetDao<Dao.Machine>().Create(vm);
+                Relate(t, "Manager", vcenter.Identifier, datacenter.Identifier);
+                Relate(t, "PhysicalGroup", datacenter.Identifier, vms.Identifier);
+                Relate(t, "Machine", vms.Identifier, vm.Identifier);
+            });
+            return string.Format("vc-{0}\\dc\\esx-{0}\\vm-{0}", name);
+        }
+
+        [Fact]
+        public void ASnapshotTakenIsRenamedThroughTheListAndDeleted()
+        {
+            using (new ManagementServer())
+            {
+                string vm = CreateVM();
+                string output, error;
+                Assert.Equal(Program.Success, Ssc.Run(ssc, out output, out error, "snapshot", "create", "before", vm));
+                Assert.Equal(Program.Success, Ssc.Run(ssc, out output, out error, "snapshot", "update", vm, "before", "-newname", "base"));
+
+                Assert.Equal(Program.Error, Ssc.Run(ssc, out output, out error, "snapshot", "update", vm, "before", "-newname", "other"));
+                Assert.Equal(string.Format(Resource.NotFound, "SnapshotName", "before"), error.Trim());
+                Assert.Equal(Program.Success, Ssc.Run(ssc, out output, out error, "snapshot", "delete", vm, "base"));
+                Assert.Equal(Program.Error, Ssc.Run(ssc, out output, out error, "snapshot", "update", vm, "base", "-newname", "other"));
+                Assert.Equal(string.Format(Resource.NotFound, "SnapshotName", "base"), error.Trim());
+            }
+        }
+    }
+}
