@@ -42,5 +42,26 @@ namespace ZenvoNor.WebConnector.Logics
         /// 指定のディスクプールの情報一覧を返す
         /// </summary>
         StoragePool GetStoragePool(string diskArrayName, string serialNumber, string storagePool);
+
+        /// <summary>
+        /// The one disk array of that name (and serial number, when given).
+        /// </summary>
+        mod.DiskArray FindDiskArray(string diskArrayName, string serialNumber);
+
+        /// <summary>
+        /// The storage pool of the disk array by name.
+        /// </summary>
+        mod.StoragePool FindStoragePool(mod.DiskArray array, string storagePool);
+
+        /// <summary>
+        /// The disk volumes of the disk array by names and numbers.
+        /// </summary>
+        System.Collections.Generic.IList<mod.DiskVolume> FindDiskVolumes(mod.DiskArray array, System.Collections.Generic.IEnumerable<string> names, System.Collections.Generic.IEnumerable<int> numbers);
+
+        /// <summary>
+        /// The machine profiles that connect (or disconnect) the disk volumes to the hosts' machines.
+        /// </summary>
+        mod.MachineProfile[] CreateDiskVolumeMachineProfiles(System.Collections.Generic.IEnumerable<HostModels> hosts, mod.DiskArray array, System.Collections.Generic.IList<mod.DiskVolume> volumes,
+            ProfileRequest request, DiskType osType, int lun, System.Collections.Generic.IEnumerable<int> hbaNumbers, string exportIPAddress, System.Collections.Generic.IDictionary<string, string> parameters);
     }
 }

@@ -81,7 +81,7 @@ namespace ZenvoNor.WebConnector.Logics
         /// <summary>
         /// The one disk array of that name (and serial number, when given).
         /// </summary>
-        internal mod.DiskArray FindDiskArray(string diskArrayName, string serialNumber)
+        public mod.DiskArray FindDiskArray(string diskArrayName, string serialNumber)
         {
             var arrays = Client.EnumerateDiskArray().AsSafeEnumerable()
                 .Where(e => e.Name == diskArrayName && (serialNumber.IsBlank() || e.SerialNumber == serialNumber))

@@ -1,3 +1,5 @@
+using ZenvoNor.WebConnector.Base.Extensions;
+using System.Linq;
 using ZenvoNor.WebConnector.Base;
 using ZenvoNor.WebConnector.Base.ModelExtensions;
 using ZenvoNor.WebConnector.Models.Requests.Jobs.v20141225;
@@ -37,6 +39,26 @@ namespace ZenvoNor.WebConnector.Api.Jobs
 
             // Empty name entries are dropped up front, so later steps see only real names.
             Request.Names.RemoveEmpty();
+        }
+
+        #endregion
+
+        #region 保護されたメソッド
+
+        protected override string ExecuteJob()
+        {
+            // validation
+            Models.Validator.DeleteDiskVolumeValidator.Validate(Request);
+
+            // log input
+            this.Logger.Info("DiskArray = {0}, SerialNumber = {1}", Request.DiskArray, Request.SerialNumber);
+            this.Logger.Info("Names = [{0}], Numbers = [{1}]", Request.Names.Join(", "), Request.Numbers.Join(", "));
+
+            var storageLogic = LogicFactory.Get<Logics.IStorageLogic>();
+            var array = storageLogic.FindDiskArray(Request.DiskArray, Request.SerialNumber);
+            var volumes = storageLogic.FindDiskVolumes(array, Request.Names, Request.Numbers);
+
+            return Client.DeleteDiskVolume(array.Identifier, volumes.Select(e => e.Identifier).ToArray());
         }
 
         #endregion

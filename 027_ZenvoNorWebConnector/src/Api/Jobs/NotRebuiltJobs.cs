@@ -4,13 +4,8 @@ namespace ZenvoNor.WebConnector.Api.Jobs
 {
     // The jobs whose classes the first commit holds without their ExecuteJob: the request is
     // answered 501 Not Implemented.
-    partial class AssignDiskVolume { protected override string ExecuteJob() { throw NotRebuilt.Job(this); } }
-    partial class CreateDiskVolume { protected override string ExecuteJob() { throw NotRebuilt.Job(this); } }
     partial class CreateTemplate { protected override string ExecuteJob() { throw NotRebuilt.Job(this); } }
-    partial class DeleteDiskVolume { protected override string ExecuteJob() { throw NotRebuilt.Job(this); } }
     partial class DeleteTemplate { protected override string ExecuteJob() { throw NotRebuilt.Job(this); } }
-    partial class ReleaseDiskVolume { protected override string ExecuteJob() { throw NotRebuilt.Job(this); } }
-    partial class UpdateDiskVolume { protected override string ExecuteJob() { throw NotRebuilt.Job(this); } }
 
     internal static class NotRebuilt
     {
