@@ -57,27 +57,75 @@ namespace ManagementServer
             return written;
         }
 
+        private const string MonitoringSettingsKey = "MonitoringSettings";
+
+        /// <summary>Keeps the profile's monitoring settings (no table holds them) among its extended parameters.</summary>
+        private static MonitoringProfile KeepSettings(MonitoringProfile profile)
+        {
+            profile.ExtendedParameters[MonitoringSettingsKey] = ToXml(profile.MonitoringSettings ?? new MonitoringSetting[0]);
+            return profile;
+        }
+
+        /// <summary>The profile with the monitoring settings kept with it (null stays null).</summary>
+        private static MonitoringProfile WithSettings(MonitoringProfile profile)
+        {
+            string xml;
+            if (profile != null && profile.ExtendedParameters.TryGetValue(MonitoringSettingsKey, out xml))
+            {
+                profile.MonitoringSettings = string.IsNullOrEmpty(xml) ? new MonitoringSetting[0] : FromXml<MonitoringSetting[]>(xml);
+                profile.ExtendedParameters.Remove(MonitoringSettingsKey);
+            }
+            return profile;
+        }
+
+        /// <summary>The names of the monitoring settings the profiles hold, each with its metric's id.</summary>
+        public Dictionary<string, int> EnumerateMonitoringSettingNames()
+        {
+            Dictionary<string, int> names = new Dictionary<string, int>();
+            foreach (MonitoringSetting setting in EnumerateReferenceMonitoringProfile().SelectMany(p => p.MonitoringSettings ?? new MonitoringSetting[0]))
+            {
+                if (!string.IsNullOrEmpty(setting.Name))
+                {
+                    names[setting.Name] = setting.MetricId;
+                }
+            }
+            return names;
+        }
+
+        /// <summary>The named monitoring profiles a group or host may take: those of no tenant and those of its group's tenant.</summary>
+        public MonitoringProfile[] EnumerateAvailableMonitoringProfile(Guid targetId, ElementType targetType)
+        {
+            return Read(t =>
+            {
+                ServerGroup group = targetType == ElementType.ServerDefinition ? ReadGroup(t, ReadHost(t, targetId).OwnerGroupId) : ReadGroup(t, targetId);
+                return t.GetDao<Dao.MonitoringProfile>().Enumerate().ToList()
+                    .Where(p => !string.IsNullOrEmpty(p.Name) && (string.IsNullOrEmpty(p.TenantId) || p.TenantId == group.TenantId))
+                    .Select(WithSettings).ToArray();
+            });
+        }
+
         /// <summary>The monitoring profile of the group or host, or null.</summary>
         public MonitoringProfile GetMonitoringProfile(ElementType type, Guid targetId)
         {
-            return Read(t => t.GetDao<Dao.MonitoringProfile>().ReadByTargetId(targetId));
+            return WithSettings(Read(t => t.GetDao<Dao.MonitoringProfile>().ReadByTargetId(targetId)));
         }
 
         public MonitoringProfile SetMonitoringProfile(ElementType type, Guid targetId, MonitoringProfile monitorProfile)
         {
             MonitoringProfile written = null;
-            Change(t => written = SetProfile<MonitoringProfile, Dao.MonitoringProfile>(t, targetId, monitorProfile));
-            return written;
+            Change(t => written = SetProfile<MonitoringProfile, Dao.MonitoringProfile>(t, targetId, KeepSettings(monitorProfile)));
+            return WithSettings(written);
         }
 
         public MonitoringProfile CreateMonitoringProfile(MonitoringProfile monitorProfile)
         {
-            return CreateProfile<MonitoringProfile, Dao.MonitoringProfile>(monitorProfile);
+            return WithSettings(CreateProfile<MonitoringProfile, Dao.MonitoringProfile>(KeepSettings(monitorProfile)));
         }
 
+        /// <summary>The named monitoring profiles (those a group or host takes a copy of).</summary>
         public MonitoringProfile[] EnumerateReferenceMonitoringProfile()
         {
-            return Read(t => t.GetDao<Dao.MonitoringProfile>().Enumerate().ToArray());
+            return Read(t => t.GetDao<Dao.MonitoringProfile>().Enumerate().Where(p => !string.IsNullOrEmpty(p.Name)).Select(WithSettings).ToArray());
         }
 
         public void DeleteMonitoringProfile(Guid[] monitorProfileIdList)
@@ -178,12 +226,12 @@ namespace ManagementServer
 
         public MonitoringProfile QueryMonitoringProfile(Guid targetProfileId)
         {
-            return QueryProfile<MonitoringProfile, Dao.MonitoringProfile>(targetProfileId);
+            return WithSettings(QueryProfile<MonitoringProfile, Dao.MonitoringProfile>(targetProfileId));
         }
 
         public MonitoringProfile UpdateMonitoringProfile(MonitoringProfile monitorProfile)
         {
-            return UpdateProfile<MonitoringProfile, Dao.MonitoringProfile>(monitorProfile);
+            return WithSettings(UpdateProfile<MonitoringProfile, Dao.MonitoringProfile>(KeepSettings(monitorProfile)));
         }
 
         /// <summary>Keeps the options among the group's extended parameters, where the group's readers look for them.</summary>
