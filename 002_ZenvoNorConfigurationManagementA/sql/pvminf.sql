@@ -1477,3 +1477,17 @@ CREATE TABLE [dbo].[TBL_ServerDependency] (
     CONSTRAINT [PK_TBL_ServerDependency] PRIMARY KEY CLUSTERED ([Identifier])
 )
 GO
+-- The OS services of a machine (MachineId) and whether a start waits for each to run.
+IF OBJECT_ID('dbo.TBL_OsServiceSetting') IS NULL
+CREATE TABLE [dbo].[TBL_OsServiceSetting] (
+    [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
+    [MachineId] uniqueidentifier NULL,
+    [Name] nvarchar(max) NULL,
+    [DisplayName] nvarchar(max) NULL,
+    [StartupType] int NULL,
+    [WaitForStartup] bit NULL,
+    [ThreadId] nvarchar(max) NULL,
+    [LastUpdateDate] datetime NULL,
+    CONSTRAINT [PK_TBL_OsServiceSetting] PRIMARY KEY CLUSTERED ([Identifier])
+)
+GO

@@ -27,7 +27,7 @@ namespace VMwareExample
             Console.WriteLine("module {0} {1}: loaded {2}", provider.Name, provider.Version, provider.Load());
             if (args.Length < 2)
             {
-                Console.WriteLine("usage: VMwareExample.exe <vcenter-host-name> <vm-name>");
+                Console.WriteLine("usage: VMwareExample.exe <vcenter-host-name> <vm-name> [startup|reboot]");
                 return 1;
             }
 
@@ -52,7 +52,8 @@ namespace VMwareExample
             foreach (Machine vm in vms)
             {
                 vcenter.Add("VirtualMachine", vm.Identifier.ToString(), "name", vm.Name, "config.uuid", vm.Uuid.ToString(),
-                    "runtime.powerState", VirtualMachinePowerState.poweredOn, "guest.guestState", "running", "guest.toolsStatus", VirtualMachineToolsStatus.toolsOk);
+                    "runtime.powerState", VirtualMachinePowerState.poweredOn, "guest.guestState", "running", "guest.toolsStatus", VirtualMachineToolsStatus.toolsOk,
+                    "guest.ipAddress", "192.0.2." + (vms.IndexOf(vm) + 10));
             }
             VimInventory.Hosts[(manager.Url ?? new Uri("https://" + manager.HostName + "/sdk")).Host] = vcenter;
 
@@ -61,6 +62,10 @@ namespace VMwareExample
             {
                 Console.WriteLine("no VM {0} on {1}", args[1], args[0]);
                 return 1;
+            }
+            if (args.Length > 2)
+            {
+                return RunJob(provider, manager, machine, args[2]);
             }
             var status = ((IGetOperatingSystemStatusFactory)provider).GetOperatingSystemStatus(manager, machine);
             status.Invoke();
@@ -74,6 +79,36 @@ namespace VMwareExample
             status.Invoke();
             Console.WriteLine("{0}: OS {1}", machine.Name, status.Exception == null ? status.OperatingSystemStatus.ToString() : "failed: " + status.Exception.Message);
             return suspend.Exception == null ? 0 : 1;
+        }
+
+        /// <summary>
+        /// Runs the job named on the VM, as the management server does: it asks the module for the
+        /// operation, invokes it and reads its outcome.
+        /// </summary>
+        private static int RunJob(ProviderBase provider, Manager manager, Machine machine, string job)
+        {
+            IOperation operation;
+            switch (job.ToLowerInvariant())
+            {
+                case "startup":
+                    operation = ((IStartupFactory)provider).Startup(manager, machine);
+                    break;
+                case "reboot":
+                    operation = ((IRebootFactory)provider).Reboot(manager, machine);
+                    break;
+                default:
+                    Console.WriteLine("unknown job {0}", job);
+                    return 1;
+            }
+            var op = (OperationBase)operation;
+            op.Invoke();
+            Console.WriteLine("{0}: {1} {2}", machine.Name, job, op.Exception == null ? "done" : "failed: " + op.Exception.Message);
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                Machine recorded = transaction.GetDao<Dao.Machine>().Read(machine.Identifier);
+                Console.WriteLine("{0}: power {1}, OS {2}", machine.Name, recorded.PowerStatus, recorded.OperatingSystemStatus);
+            }
+            return op.Exception == null ? 0 : 1;
         }
     }
 }

@@ -6,7 +6,7 @@ namespace ZenvoNor.Provider.VM.VMware
     /// <summary>
     /// The configuration DB reads and writes the VMware operations make.
     /// </summary>
-    internal static class DbUtil
+    internal static partial class DbUtil
     {
         /// <summary>
         /// The model of the given id, read through its DAO; null when there is none. A failure of

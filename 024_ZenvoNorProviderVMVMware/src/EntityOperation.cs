@@ -104,20 +104,22 @@ namespace ZenvoNor.Provider.VM.VMware
         }
 
         /// <summary>
-        /// The VM's host must be connected.
+        /// The VM's host must be connected. Answers the host's VM server manager in the
+        /// configuration DB (null when it holds none).
         /// </summary>
-        protected void CheckAssociatedEsxState(VirtualMachine vm)
+        protected Manager CheckAssociatedEsxState(VirtualMachine vm)
         {
             if (vm.Host == null)
             {
-                return;
+                return null;
             }
             HostSystem host = vm.Conn.CreateHostSystem(vm.Host);
-            host.Refresh(HostSystem.PROP_ConnectionState);
+            host.Refresh(new string[] { HostSystem.PROP_Name, HostSystem.PROP_ConnectionState });
             if (host.ConnectionState != HostSystemConnectionState.connected)
             {
                 throw new InvalidVMServerException(string.Format(Resource.VMServerNotConnected, host.Name));
             }
+            return DbUtil.GetVMServerManager(host.Name);
         }
 
         /// <summary>
@@ -132,6 +134,73 @@ namespace ZenvoNor.Provider.VM.VMware
                 return System.Array.Exists(VirtualMachineSnapshotObject.CreateSnapshotObject(vm.Conn, vm.Snapshot) ?? new VirtualMachineSnapshotObject[0],
                     s => s.Tree.name == snapshot.Name && (s.Tree.description ?? "") == (snapshot.Description ?? ""));
             }));
+        }
+
+        protected static bool IsHostConnected(HostSystem host)
+        {
+            return host.RefreshConnectionState() == HostSystemConnectionState.connected;
+        }
+
+        /// <summary>
+        /// Waits on the watcher (on this thread) until it ends.
+        /// </summary>
+        internal void OperationWait(IWatcher watcher)
+        {
+            this.OperationSuspend(watcher, (canceled, exception) => { });
+        }
+
+        /// <summary>
+        /// Waits for the condition within the milliseconds given; TimeoutException when they run
+        /// out first.
+        /// </summary>
+        protected void WaitFor(IWatcherHelper watcher, int timeout)
+        {
+            if (!this.WaitCondition(watcher, timeout))
+            {
+                throw new TimeoutException(string.Format(Resource.OperationTimeout, this.OperationName));
+            }
+        }
+
+        /// <summary>
+        /// Waits for the VM (as WaitFor(watcher, time left)).
+        /// </summary>
+        protected void WaitFor(VirtualMachine vm, IWatcherHelper watcher)
+        {
+            this.WaitFor(watcher, this.TimeLeft);
+        }
+
+        /// <summary>
+        /// Waits for a rebooted host's own service (a standalone ESX) to answer again: first, while
+        /// waitDown, for it to stop answering, then for a new connection with the manager's
+        /// account, tried every sleepTimeSpan seconds while time is left.
+        /// </summary>
+        protected void WaitForVMwareAgentService(ref Connection conn, int sleepTimeSpan, bool waitDown)
+        {
+            Uri url = conn.Url;
+            string user = conn.User;
+            string pass = conn.Pass;
+            if (waitDown)
+            {
+                this.WaitCondition(new StateWatcher(() => !HostSystem.IsAlive(url.ToString())), this.TimeLeft);
+            }
+            conn.Disconnect();
+            while (true)
+            {
+                try
+                {
+                    conn = Connection.Get(url, user, pass, RegistryUtility.TryGetDword("VimServiceTimeout", 0));
+                    return;
+                }
+                catch (Exception ex)
+                {
+                    VMwareOperation.Trace.Log(ex.Message);
+                    if (this.TimeLeft <= 0)
+                    {
+                        throw new TimeoutException(string.Format(Resource.OperationTimeout, this.OperationName), ex);
+                    }
+                }
+                System.Threading.Thread.Sleep(sleepTimeSpan * 1000);
+            }
         }
 
         /// <summary>

@@ -273,7 +273,7 @@ namespace ZenvoNor.Provider.VM.VMware
                 {
                     string msg = string.Format(Resource.VMwareToolsNotInstalled, this.Machine.Name);
                     Logger.Out.Trace1(msg);
-                    this.NotifyMessage(EventHistoryLevel.Warn, msg);
+                    this.NotifyMessage(EventHistoryLevel.Warning, msg);
                     this.ProgressPercentage = 100;
                     VMwareOperation.Trace.Log("ok : " + this.Machine.Name);
                 }

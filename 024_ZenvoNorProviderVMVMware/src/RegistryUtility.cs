@@ -42,6 +42,23 @@ namespace ZenvoNor.Provider.VM.VMware
             return value is int ? (int)value : defaultValue;
         }
 
+        /// <summary>The guest's command interpreter on Windows (setting "WinCmdExePath").</summary>
+        public static string WinCmdExePath
+        {
+            get { return TryGetSz("WinCmdExePath", @"C:\Windows\System32\cmd.exe"); }
+        }
+
+        /// <summary>Its arguments around a command line (setting "WinCmdArgFormat": command, output redirection, error redirection).</summary>
+        public static string WinCmdArgFormat
+        {
+            get { return TryGetSz("WinCmdArgFormat", "/c {0}{1}{2}"); }
+        }
+
+        public static string TryGetSz(string name, string defaultValue)
+        {
+            return Read(name) as string ?? defaultValue;
+        }
+
         public static string TryGetRegistryValue(string name, string defaultValue)
         {
             object value = Read(name);

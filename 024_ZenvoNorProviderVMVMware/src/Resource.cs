@@ -22,5 +22,19 @@ namespace ZenvoNor.Provider.VM.VMware
         internal static string SnapshotNotFound { get { return "The virtual machine {0} has no snapshot {1}."; } }
         internal static string SnapshotNameDuplicated { get { return "The virtual machine {0} already has a snapshot {1}."; } }
         internal static string TemplatConvertedError { get { return "{0} is no longer a template."; } }
+        internal static string OperationTimeout { get { return "The operation {0} did not end in time."; } }
+        internal static string ActiveVMExists { get { return "The VM server {0} has running virtual machines."; } }
+        internal static string CannotRebootEsx { get { return "The VM server {0} is not connected and cannot be rebooted."; } }
+        internal static string RebootNotSupported { get { return "The VM server {0} does not support a reboot."; } }
+        internal static string InternalError { get { return "Internal error."; } }
+        internal static string FailedWaitForOsServiceStarted { get { return "Waiting for the OS services of {0} to start failed: {1}"; } }
+        internal static string NotFoundGuestOsAuthentication { get { return "No guest OS account of {0} was found."; } }
+        internal static string ServiceStartupConfirmStart { get { return "Waiting for the OS services of {0} to start: {1}"; } }
+        internal static string VMwareToolsNotInstalled { get { return "VMware Tools are not installed on {0}; its OS services are not checked."; } }
+        internal static string VMwareToolsNotRunning { get { return "VMware Tools are not running on {0}; it is powered off."; } }
+        internal static string GuestProgramTimeout { get { return "The program {0} in the guest of {1} did not end in time."; } }
+        internal static string VMIsSuspended { get { return "The virtual machine {0} is suspended."; } }
+        internal static string HttpRequestFailed { get { return "The request {0} failed: {1} {2}"; } }
+        internal static string OsServiceNotRunning { get { return "The OS services {1} of {0} are not running."; } }
     }
 }

@@ -213,7 +213,7 @@ namespace ZenvoNor.Provider.VM.VMware
             {
                 string message = string.Format(Resource.VMwareToolsNotInstalled, Machine.Name);
                 ZenvoNor.Provider.VM.VMware.Logger.Out.Trace1(message);
-                NotifyMessage(EventHistoryLevel.Informational, message);
+                NotifyMessage(EventHistoryLevel.Information, message);
 
                 ProgressPercentage = 100;
                 VMwareOperation.Trace.Log("ok : " + Machine.Name);

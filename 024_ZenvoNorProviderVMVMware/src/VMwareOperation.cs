@@ -66,18 +66,124 @@ namespace ZenvoNor.Provider.VM.VMware
         /// </summary>
         internal Logger Logger { get; set; }
 
-        protected abstract void WorkerImpl();
+        /// <summary>
+        /// The operation's work. An operation in phases leaves this as it is and writes
+        /// WorkerImpl(phase): phase 1 runs first; a phase that suspends the operation on a condition
+        /// (SuspendUntil) has the next phase run once the condition holds, and a phase that does not
+        /// ends the operation.
+        /// </summary>
+        protected virtual void WorkerImpl()
+        {
+            for (int phase = 1; ; phase++)
+            {
+                if (phase > 1)
+                {
+                    this.ResumeWorkerLog();
+                }
+                this.suspendedOn = null;
+                this.WorkerImpl(phase);
+                if (this.suspendedOn == null)
+                {
+                    return;
+                }
+                IWatcherHelper watcher = this.suspendedOn;
+                int timeout = this.suspendTimeout;
+                bool reached;
+                try
+                {
+                    reached = timeout < 0 ? this.WaitCondition(watcher) : this.WaitCondition(watcher, timeout);
+                }
+                catch (Exception ex)
+                {
+                    throw this.MapException(ex);
+                }
+                if (!reached)
+                {
+                    throw this.MapException(new TimeoutException(string.Format(Resource.OperationTimeout, this.OperationName)));
+                }
+            }
+        }
+
+        protected virtual void WorkerImpl(int phase)
+        {
+        }
+
+        private IWatcherHelper suspendedOn;
+        private int suspendTimeout = -1;
+        private Func<Exception, bool> exceptionMatch;
+        private Type exceptionType;
+
+        /// <summary>
+        /// Ends this phase: the next one runs when the condition holds (within the time left, or
+        /// the milliseconds given).
+        /// </summary>
+        protected void SuspendUntil(IWatcherHelper watcher, int timeout = -1)
+        {
+            this.suspendedOn = watcher;
+            this.suspendTimeout = timeout;
+        }
+
+        /// <summary>
+        /// From now on, a failure of a suspended wait that the match accepts is raised as an
+        /// exception of the type given (its message, the failure as its inner exception).
+        /// </summary>
+        protected void SetExceptionMap(Func<Exception, bool> match, Type type)
+        {
+            this.exceptionMatch = match;
+            this.exceptionType = type;
+        }
+
+        private Exception MapException(Exception ex)
+        {
+            if (this.exceptionMatch == null || !this.exceptionMatch(ex) || this.exceptionType.IsInstanceOfType(ex))
+            {
+                return ex;
+            }
+            return (Exception)Activator.CreateInstance(this.exceptionType, ex.Message, ex);
+        }
+
+        /// <summary>
+        /// The operation's name in its log: its class name.
+        /// </summary>
+        protected string OperationName
+        {
+            get { return this.GetType().Name; }
+        }
+
+        /// <summary>
+        /// Logs that a suspended operation goes on with its next phase.
+        /// </summary>
+        protected virtual void ResumeWorkerLog()
+        {
+            Trace.Log("resume : " + this.OperationName);
+        }
+
+        /// <summary>
+        /// Runs when the operation ends, done or failed: releases what it holds.
+        /// </summary>
+        protected virtual void CleanUpOperation()
+        {
+        }
 
         protected override void Worker()
         {
             try
             {
                 this.WorkerImpl();
+                this.CleanUpOperation();
                 this.OperationCompleted(false);
             }
             catch (Exception ex)
             {
                 (this.Logger ?? Trace).Log(ex.ToString());
+                try
+                {
+                    this.CleanUpOperation();
+                }
+                catch (Exception cleanUp)
+                {
+                    Trace.Log(cleanUp.ToString());
+                }
                 this.OperationCompleted(false, ex);
             }
         }
@@ -188,10 +294,21 @@ namespace ZenvoNor.Provider.VM.VMware
         /// </summary>
         internal bool WaitCondition(IWatcherHelper watcher)
         {
+            return this.WaitCondition(watcher, System.Threading.Timeout.Infinite);
+        }
+
+        /// <summary>
+        /// As WaitCondition(watcher), within the milliseconds given as well (Timeout.Infinite: no
+        /// more than the time left).
+        /// </summary>
+        internal bool WaitCondition(IWatcherHelper watcher, int timeout)
+        {
             int interval = RegistryUtility.TryGetDword("TaskPollingInterval", 1);
+            DateTime start = DateTime.Now;
             while (!watcher.Check(this))
             {
-                if (this.Timeout != System.Threading.Timeout.Infinite && this.TimeLeft <= 0)
+                if ((this.Timeout != System.Threading.Timeout.Infinite && this.TimeLeft <= 0)
+                    || (timeout != System.Threading.Timeout.Infinite && (DateTime.Now - start).TotalMilliseconds >= timeout))
                 {
                     return false;
                 }

@@ -8,7 +8,7 @@ namespace ZenvoNor.Provider.VM.VMware
     /// for vCenter servers and standalone ESX hosts, and makes their operations.
     /// </summary>
     [Module("VMwareProvider")]
-    public class VMwareProvider : ProviderBase, IRemoveManagerFactory, IModifyManagerFactory, ISuspendFactory, IGetOperatingSystemStatusFactory, IDeleteTemplateFactory, IModifyTemplateFactory, IMoveTemplateFactory, IGetMachineStatusFactory, IModifyVMServerFactory, IDeleteAllSnapshotsFactory, IResetFactory, ICreateSnapshotFactory, IDeleteSnapshotFactory, IRevertVMFactory, IGetSnapshotsFactory, IModifySnapshotFactory, IConnectVMServerFactory, IMoveVMServerFactory
+    public class VMwareProvider : ProviderBase, IRemoveManagerFactory, IModifyManagerFactory, ISuspendFactory, IGetOperatingSystemStatusFactory, IDeleteTemplateFactory, IModifyTemplateFactory, IMoveTemplateFactory, IGetMachineStatusFactory, IModifyVMServerFactory, IDeleteAllSnapshotsFactory, IResetFactory, ICreateSnapshotFactory, IDeleteSnapshotFactory, IRevertVMFactory, IGetSnapshotsFactory, IModifySnapshotFactory, IConnectVMServerFactory, IMoveVMServerFactory, IStartupFactory, IRebootFactory
     {
         public override bool IsResponsible(Manager manager)
         {
@@ -23,6 +23,16 @@ namespace ZenvoNor.Provider.VM.VMware
         public IModifyManager ModifyManager(Manager manager, bool updatePassword)
         {
             return new ModifyManager(manager, updatePassword);
+        }
+
+        public IStartup Startup(Manager manager, Machine machine)
+        {
+            return new Startup(manager, machine);
+        }
+
+        public IReboot Reboot(Manager manager, Machine machine)
+        {
+            return new Reboot(manager, machine);
         }
 
         public ISuspend Suspend(Manager manager, Machine machine)

@@ -197,6 +197,8 @@ namespace VimApi
 			{
 				if (_Host == null)
 					throw new VimFault("NotAuthenticated");
+				if (_Host.DownUntil > DateTime.Now)
+					throw new System.Net.WebException("Unable to connect to the remote server " + new Uri(Url).Host);
 				return _Host;
 			}
 		}
@@ -207,7 +209,7 @@ namespace VimApi
 			VimHost host;
 			lock (VimInventory.Hosts)
 			{
-				if (!VimInventory.Hosts.TryGetValue(name, out host))
+				if (!VimInventory.Hosts.TryGetValue(name, out host) || host.DownUntil > DateTime.Now)
 					throw new System.Net.WebException("Unable to connect to the remote server " + name);
 			}
 			if (host.UserName != userName || host.Password != password)

@@ -164,7 +164,7 @@ namespace VimApi
 				VimHost host;
 				lock (VimInventory.Hosts)
 				{
-					if (!VimInventory.Hosts.TryGetValue(new Uri(Url).Host, out host))
+					if (!VimInventory.Hosts.TryGetValue(new Uri(Url).Host, out host) || host.DownUntil > DateTime.Now)
 						throw new WebException("Unable to connect to the remote server " + new Uri(Url).Host);
 				}
 				return host;
@@ -179,6 +179,12 @@ namespace VimApi
 		public ServiceContent RetrieveServiceContent(ManagedObjectReference serviceInstance)
 		{
 			VimHost host = Endpoint;
+			lock (host.Objects)
+			{
+				if (!host.Objects.ContainsKey("guestOperationsManager"))
+					host.Add("GuestOperationsManager", "guestOperationsManager", "authManager", Mor("GuestAuthManager", "guestAuthManager"),
+						"fileManager", Mor("GuestFileManager", "guestFileManager"), "processManager", Mor("GuestProcessManager", "guestProcessManager"));
+			}
 			return new ServiceContent
 			{
 				about = host.About,

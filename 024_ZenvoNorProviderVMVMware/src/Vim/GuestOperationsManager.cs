@@ -19,5 +19,15 @@ namespace ZenvoNor.Provider.VM.VMware
         {
             this.UpdateProperties(oc.propSet);
         }
+
+        public const string PROP_AuthManager = "authManager";
+        public const string PROP_FileManager = "fileManager";
+        public const string PROP_ProcessManager = "processManager";
+
+        internal ManagedObjectReference AuthManager { get { return this.GetProperty(PROP_AuthManager) as ManagedObjectReference; } }
+
+        internal ManagedObjectReference FileManager { get { return this.GetProperty(PROP_FileManager) as ManagedObjectReference; } }
+
+        internal ManagedObjectReference ProcessManager { get { return this.GetProperty(PROP_ProcessManager) as ManagedObjectReference; } }
     }
 }

@@ -19,5 +19,20 @@ namespace ZenvoNor.Provider.VM.VMware
         {
             this.UpdateProperties(oc.propSet);
         }
+
+        internal long StartProgramInGuest(VirtualMachine vm, GuestAuthentication auth, GuestProgramSpec spec)
+        {
+            return this.InvokeMethod(() => this.Conn.VimService.StartProgramInGuest(this.Self, vm.Self, auth, spec));
+        }
+
+        internal string[] ReadEnvironmentVariableInGuest(VirtualMachine vm, GuestAuthentication auth, string[] names)
+        {
+            return this.InvokeMethod(() => this.Conn.VimService.ReadEnvironmentVariableInGuest(this.Self, vm.Self, auth, names));
+        }
+
+        internal GuestProcessInfo[] ListProcessesInGuest(VirtualMachine vm, GuestAuthentication auth, long[] pids)
+        {
+            return this.InvokeMethod(() => this.Conn.VimService.ListProcessesInGuest(this.Self, vm.Self, auth, pids));
+        }
     }
 }
