@@ -56,7 +56,7 @@ namespace ZenvoNor.Provider.VM.HyperV
 				Debug.Log("IP Address: {0}", vmServerManager.IpAddress);
 				Debug.Log("User Name: {0} ({1})", vmServerManager.UserId, UserID);
 
-                vmServerManager.Type = PublicModel::ManagerType.VMHostManager;
+                vmServerManager.Type = ManagerType.VMHostManager;
                 CheckNotAlreadyExists(vmServerManager);
                 ProgressPercentage = 20;
 

@@ -44,7 +44,7 @@ namespace ZenvoNor.Provider.VM.HyperV
                     // A host that was not Normal before and now answers gets its VMs' status
                     // adjusted on recovery.
                     if (previousStatus != ConnectionStatus.Normal &&
-                            Manager.Type == PublicModel::ManagerType.VMManager)
+                            Manager.Type == ManagerType.VMManager)
                     {
                         AdjustVMStatusStart();
                     }

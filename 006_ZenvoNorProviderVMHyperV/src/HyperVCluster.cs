@@ -40,6 +40,7 @@ namespace ZenvoNor.Provider.VM.HyperV
         /// <summary>Drops what was read from the cluster, so the next call reconnects.</summary>
         public void Clear()
         {
+            scope = null;
         }
     }
 }

@@ -114,6 +114,39 @@ namespace ZenvoNor.Provider.VM.HyperV
             }
         }
 
+        internal const string REGISTRY_PATH = @"SOFTWARE\CALTETIX\PVM\Provider\HyperV";
+
+        /// <summary>A setting of the provider (HKLM\SOFTWARE\CALTETIX\PVM\Provider\HyperV), else the default.</summary>
+        internal static int GetRegistryInt(string name, int defaultValue)
+        {
+            try
+            {
+                using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(REGISTRY_PATH))
+                {
+                    object value = key == null ? null : key.GetValue(name);
+                    return value is int ? (int)value : defaultValue;
+                }
+            }
+            catch (Exception e)
+            {
+                Debug.Log("Registry {0}: {1}", name, e.Message);
+                return defaultValue;
+            }
+        }
+
+        /// <summary>A timeout in seconds (the setting of that name, else the default).</summary>
+        internal static int GetTimeout(string name, int defaultValue)
+        {
+            return GetRegistryInt(name, defaultValue);
+        }
+
+        /// <summary>Records a host manager's connection status.</summary>
+        internal static void UpdateManagerConnectionStatus(Manager manager, ConnectionStatus status)
+        {
+            manager.ConnectionStatus = status;
+            CmdbUtility.UpdateManager(manager, false);
+        }
+
         /// <summary>Logs what WMI answered to a failed call.</summary>
         protected void ManagementErrorException(string message, Exception e)
         {

@@ -41,7 +41,7 @@ namespace ZenvoNor.Provider.VM.HyperV
         /// </summary>
         public override bool IsResponsible(PublicModel::Manager manager)
         {
-            return manager.Type == PublicModel::ManagerType.VMManager;
+            return manager.Type == ManagerType.VMManager;
         }
 
         #region ICollectGroupFactory Members
@@ -112,7 +112,7 @@ namespace ZenvoNor.Provider.VM.HyperV
         /// </summary>
         public IGetProtocols GetProtocols(PublicModel::Machine machine, ConnectType connectType)
         {
-            return GetProtocols(machine, connectType, PublicModel::ManagerType.VMManager);
+            return GetProtocols(machine, connectType, ManagerType.VMManager);
         }
         #endregion
 
@@ -122,7 +122,7 @@ namespace ZenvoNor.Provider.VM.HyperV
             PublicModel::Manager manager, PublicModel::Machine machine,
             PublicModel::MachineAccount account, PublicModel::Protocol protocol)
         {
-            return CheckProtocol(manager, machine, account, protocol, PublicModel::ManagerType.VMManager);
+            return CheckProtocol(manager, machine, account, protocol, ManagerType.VMManager);
         }
         #endregion
     }

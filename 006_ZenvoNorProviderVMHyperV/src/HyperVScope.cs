@@ -40,10 +40,5 @@ namespace ZenvoNor.Provider.VM.HyperV
             }
             password = string.IsNullOrEmpty(Manager.Password) ? null : ZenvoNor.Encoding.Decode(Manager.Password);
         }
-
-        /// <summary>Drops what was read from the host, so the next call reconnects.</summary>
-        public void Clear()
-        {
-        }
     }
 }

@@ -19,9 +19,13 @@ namespace ZenvoNor.Provider.VM.HyperV
             get { return instance; }
         }
 
-        /// <summary>The host's cached scope, made on first use.</summary>
+        /// <summary>The host's cached scope, made on first use (a host not stored yet gets one of its own until Rekey).</summary>
         public HyperVScope GetScope(Manager host)
         {
+            if (host.Identifier == Guid.Empty)
+            {
+                return new HyperVScope(host);
+            }
             lock (scopes)
             {
                 HyperVScope scope;
@@ -57,6 +61,37 @@ namespace ZenvoNor.Provider.VM.HyperV
             {
                 HyperVCluster found;
                 return clusters.TryGetValue(cluster.Identifier, out found) ? found : null;
+            }
+        }
+
+        /// <summary>The cluster's cached connection, made on first use.</summary>
+        public HyperVCluster GetCluster(Manager manager)
+        {
+            lock (clusters)
+            {
+                HyperVCluster found;
+                if (!clusters.TryGetValue(manager.Identifier, out found))
+                {
+                    found = new HyperVCluster { Manager = manager };
+                    clusters.Add(manager.Identifier, found);
+                }
+                return found;
+            }
+        }
+
+        /// <summary>Keeps the scope under its manager's identifier (given once the manager is stored).</summary>
+        public void Rekey(HyperVScope scope)
+        {
+            lock (scopes)
+            {
+                foreach (KeyValuePair<Guid, HyperVScope> entry in new List<KeyValuePair<Guid, HyperVScope>>(scopes))
+                {
+                    if (entry.Value == scope)
+                    {
+                        scopes.Remove(entry.Key);
+                    }
+                }
+                scopes[scope.Manager.Identifier] = scope;
             }
         }
 

@@ -17,15 +17,7 @@ namespace ZenvoNor.Provider.VM.HyperV.Tests
     [Collection("pvminf")]
     public class ManagerTests
     {
-        private readonly HyperVProviderBase provider = new Module();
-
-        private class Module : HyperVProviderBase
-        {
-            public override bool IsResponsible(Manager manager)
-            {
-                return manager.Type == ManagerType.VMManager;
-            }
-        }
+        private readonly HyperVProviderBase provider = new HyperVProvider();
 
         private static T Run<T>(T operation) where T : IOperation
         {
