@@ -9,6 +9,7 @@ using ZenvoNor.Provider;
 using Microsoft.Win32;
 using PvmLogWrapper;
 using DataONTAP.Netapp;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
 using SystemProvisioning;
 
 namespace ZenvoNor.Provider.NetApp
@@ -128,7 +129,7 @@ namespace ZenvoNor.Provider.NetApp
 
                         // The manufacturer is stored as the numeric value of Vendor.NetApp written
                         // as a string, not as the enum name.
-                        diskArray.Manufacturer = ((int)Vendor.NetApp).ToString();
+                        diskArray.Manufacturer = ((int)ManufacturerId.NetApp).ToString();
 
                         string SerialNumber = "";
                         try
@@ -684,7 +685,7 @@ namespace ZenvoNor.Provider.NetApp
                 // When the thread is aborted, completion is still reported. The runtime rethrows
                 // ThreadAbortException automatically when this catch block ends.
                 NetAppProviderLog.DebugLog(this.Name, (DLevel)PvmLogType.TRACE, string.Format(Resources.TraceOperationCanceled, this.Name));
-                OperationCompleted();
+                OperationCompleted(true);
             }
             catch (Exception e)
             {

@@ -12,6 +12,8 @@ namespace ZenvoNor
         CALTETIXStorage = CALTETIX,
         // An array the SMI-S provider reads from its maker's CIM server (the SMI-S provider names it SMIS and EMC).
         EMC = 2,
-        SMIS = EMC
+        SMIS = EMC,
+        // A NetApp filer (the NetApp provider).
+        NetApp = 3
     }
 }

@@ -20,7 +20,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
     }
 
     /// <summary>TBL_DiskVolume: the volumes of the arrays; TBL_DiskVolumeRelation binds a volume to controllers with its LUN.</summary>
-    public class DiskVolume : TableDaoBase<Model.DiskVolume>
+    public partial class DiskVolume : TableDaoBase<Model.DiskVolume>
     {
         internal override Adapter.ElementTableAdapterBase<Model.DiskVolume> CreateAdapter()
         {
