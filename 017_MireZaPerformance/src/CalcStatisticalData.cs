@@ -74,6 +74,10 @@ namespace MireZa.Performance
         /// 重み合計
         /// </summary>
         public float WeightTotal;
+        /// <summary>
+        /// The last value added (of a summary block, its average); values come in time order.
+        /// </summary>
+        public float Latest;
 
         /// <summary>
         /// 計測値を足し込む
@@ -134,6 +138,7 @@ namespace MireZa.Performance
         /// <param name="data">計測値</param>
         private void Add(Data data, ServerNode node)
         {
+            this.Latest = data.Value;
             // The first value seeds minimum and maximum directly; starting them at zero would
             // wrongly cap the minimum at 0 for all-positive data.
             if (this.Num == 0)
@@ -193,6 +198,7 @@ namespace MireZa.Performance
         /// <param name="data">汇总测量器</param>
         private void Add(SummaryData data, ServerNode node)
         {
+            this.Latest = RmMath.Average(data.Total, data.Num);
             // A summary block stands for data.Num values, so counts and sums are added whole
             // rather than as one sample.
             if (this.Num == 0)

@@ -130,7 +130,7 @@ namespace MireZa.Performance
 				CalcStatisticalData statData = (CalcStatisticalData)this._CalcStatDatas[count];
 				ret[count].Time = statData.Central;
 
-				// Any other method leaves the value at its default.
+				// Any other method (Anomaly, Prediction) leaves the value at its default.
 				switch (this._StatisticalMethod)
 				{
 					case StatisticalMethod.Maximum:
@@ -155,6 +155,15 @@ namespace MireZa.Performance
 						break;
 					case StatisticalMethod.Sum:
 						ret[count].Value = statData.Summation;
+						break;
+					case StatisticalMethod.Latest:
+						ret[count].Value = statData.Latest;
+						break;
+					case StatisticalMethod.Count:
+						ret[count].Value = statData.Num;
+						break;
+					case StatisticalMethod.Cumulative:
+						ret[count].Value = statData.Total;
 						break;
 				}
 			}

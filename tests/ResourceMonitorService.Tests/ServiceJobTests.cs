@@ -31,7 +31,7 @@ namespace ResourceMonitorService.Tests
             return setting;
         }
 
-        private int AddGroupAndServer(string group, string server, string user, string password, OSType os = OSType.Linux)
+        private int AddGroupAndServer(string group, string server, string user, string password, OSType os = OSType.Linux, bool groupSettings = true)
         {
             ResourceManagerInterface resources = Db.Remote().GetResources();
             resources.AddServerGroup(new ServerGroupNode { Name = group }, false);
@@ -43,6 +43,7 @@ namespace ResourceMonitorService.Tests
                 OSType = os,
                 GetConnectionRule = AcquireConnectionSettingRule.ConnectionSetting,
                 ConnectionSettingInformation = Accounts(user, password),
+                SucceedFlag = groupSettings,
             }, false);
             return groupID;
         }
@@ -142,15 +143,10 @@ namespace ResourceMonitorService.Tests
         [Fact]
         public void ALinuxServersIndicatorIsGatheredIntoTheDatabase()
         {
-            AddGroupAndServer("gather", "self", "rmlinux", "rmlinux");
+            AddGroupAndServer("gather", "self", "rmlinux", "rmlinux", groupSettings: false);
             RemoteServerServiceInterface remote = Db.Remote();
             int serverID = (int)Db.Rows("SELECT ServerID FROM RM_Server WHERE ServerName = 'self'").Single()[0];
-            ClientPerformanceSetting indicators = (ClientPerformanceSetting)remote.GetPerformanceSetting().GetSetting();
-            PerformanceInformation memory = new PerformanceInformation("gathered memory", PerformanceInformationSettingType.Built_in);
-            memory.Add(new BuiltinPerformanceInformation(2, (int)BuiltinPerformanceIndexID.CMDI_TYPE_MEMORY_USED_PERCENT, ""));
-            indicators.Add(memory);
-            remote.GetPerformanceSetting().SetSetting(indicators);
-            int counterID = ((ClientPerformanceSetting)remote.GetPerformanceSetting().GetSetting()).Find("gathered memory").ID;
+            int counterID = ((ClientPerformanceSetting)remote.GetPerformanceSetting().GetSetting()).Find("Physical Memory Space Ratio (%)").ID;
             ClientPerformanceCollectSetting collect = (ClientPerformanceCollectSetting)remote.GetPerformanceCollectSetting().GetSetting();
             collect.AddTarget(new PerformanceCollectTarget { PerformanceInformationID = counterID, NodeID = serverID, NodeType = RmTargetNodeLevel.Server, GatheringTimeSpan = TimeSpan.FromMinutes(1) });
 
@@ -186,12 +182,7 @@ namespace ResourceMonitorService.Tests
         {
             int groupID = AddGroupAndServer("grouped", "added", "rmlinux", "rmlinux");
             RemoteServerServiceInterface remote = Db.Remote();
-            ClientPerformanceSetting indicators = (ClientPerformanceSetting)remote.GetPerformanceSetting().GetSetting();
-            PerformanceInformation memory = new PerformanceInformation("group memory", PerformanceInformationSettingType.Built_in);
-            memory.Add(new BuiltinPerformanceInformation(2, (int)BuiltinPerformanceIndexID.CMDI_TYPE_MEMORY_USED_PERCENT, ""));
-            indicators.Add(memory);
-            remote.GetPerformanceSetting().SetSetting(indicators);
-            int counterID = ((ClientPerformanceSetting)remote.GetPerformanceSetting().GetSetting()).Find("group memory").ID;
+            int counterID = ((ClientPerformanceSetting)remote.GetPerformanceSetting().GetSetting()).Find("Physical Memory Space Ratio (%)").ID;
             ClientPerformanceCollectSetting collect = (ClientPerformanceCollectSetting)remote.GetPerformanceCollectSetting().GetSetting();
             collect.AddTarget(new PerformanceCollectTarget { PerformanceInformationID = counterID, NodeID = groupID, NodeType = RmTargetNodeLevel.ServerGroup, GatheringTimeSpan = TimeSpan.FromMinutes(1) });
 
@@ -212,12 +203,7 @@ namespace ResourceMonitorService.Tests
             int groupID = AddGroupAndServer("thr", "hot", "rmlinux", "rmlinux");
             RemoteServerServiceInterface remote = Db.Remote();
             int serverID = (int)Db.Rows("SELECT ServerID FROM RM_Server WHERE ServerName = 'hot'").Single()[0];
-            ClientPerformanceSetting indicators = (ClientPerformanceSetting)remote.GetPerformanceSetting().GetSetting();
-            PerformanceInformation cpu = new PerformanceInformation("watched cpu", PerformanceInformationSettingType.Built_in);
-            cpu.Add(new BuiltinPerformanceInformation(1, (int)BuiltinPerformanceIndexID.CMDI_TYPE_CPU_TOTAL, ""));
-            indicators.Add(cpu);
-            remote.GetPerformanceSetting().SetSetting(indicators);
-            cpu = ((ClientPerformanceSetting)remote.GetPerformanceSetting().GetSetting()).Find("watched cpu");
+            PerformanceInformation cpu = ((ClientPerformanceSetting)remote.GetPerformanceSetting().GetSetting()).Find("CPU Usage (%)");
             ClientThresholdSetting thresholds = (ClientThresholdSetting)remote.GetThresholdSetting().GetSetting();
             ThresholdMethod method = new ThresholdMethod { MethodName = "cpu high", PerformanceInformation = cpu, CheckCount = 1, OverCount = 1 };
             method.Thresholds.Add(new Threshold { CheckDir = CheckDirection.Upper, ErrorLevel = ErrorLevel.Error, Value = 80f });
@@ -307,12 +293,7 @@ namespace ResourceMonitorService.Tests
             int groupID = AddGroupAndServer("graph", "g01", "rmlinux", "rmlinux");
             RemoteServerServiceInterface remote = Db.Remote();
             int serverID = (int)Db.Rows("SELECT ServerID FROM RM_Server WHERE ServerName = 'g01'").Single()[0];
-            ClientPerformanceSetting indicators = (ClientPerformanceSetting)remote.GetPerformanceSetting().GetSetting();
-            PerformanceInformation net = new PerformanceInformation("graphed", PerformanceInformationSettingType.Built_in);
-            net.Add(new BuiltinPerformanceInformation(6, (int)BuiltinPerformanceIndexID.CMDI_TYPE_NIC_TOTAL_BYTES, ""));
-            indicators.Add(net);
-            remote.GetPerformanceSetting().SetSetting(indicators);
-            int counterID = ((ClientPerformanceSetting)remote.GetPerformanceSetting().GetSetting()).Find("graphed").ID;
+            int counterID = ((ClientPerformanceSetting)remote.GetPerformanceSetting().GetSetting()).Find("Network Transfer Rate (Byte/sec)").ID;
             DateTime start = new DateTime(DateTime.UtcNow.Ticks / TimeSpan.TicksPerHour * TimeSpan.TicksPerHour).AddHours(-2);
             foreach (int minute in new[] { 1, 2, 11 })
             {
@@ -321,11 +302,15 @@ namespace ResourceMonitorService.Tests
             }
             PerformanceStateManagerInterface graph = remote.GetPerformanceStateManager("localhost");
 
-            graph.ChangeSetting(new ArrayList { new GraphTarget("localhost\\graph\\g01", "graphed", StatisticalMethod.Average, true, true, 1, null) },
+            StatisticalMethod[] methods = { StatisticalMethod.Average, StatisticalMethod.Latest, StatisticalMethod.Count, StatisticalMethod.Cumulative };
+            graph.ChangeSetting(new ArrayList(methods.Select(m => new GraphTarget("localhost\\graph\\g01", "Network Transfer Rate (Byte/sec)", m, true, true, 1, null)).ToArray()),
                 start, TimeSpan.FromMinutes(20), TimeSpan.FromMinutes(10), true);
-            Data[] plots = (Data[])graph.GetData()[0];
+            ArrayList plots = graph.GetData();
 
-            Assert.Equal(new[] { 15f, 110f }, plots.Select(d => d.Value).Take(2));
+            Assert.Equal(new[] { 15f, 110f }, ((Data[])plots[0]).Select(d => d.Value).Take(2));
+            Assert.Equal(new[] { 20f, 110f }, ((Data[])plots[1]).Select(d => d.Value).Take(2));
+            Assert.Equal(new[] { 2f, 1f }, ((Data[])plots[2]).Select(d => d.Value).Take(2));
+            Assert.Equal(new[] { 30f, 110f }, ((Data[])plots[3]).Select(d => d.Value).Take(2));
             graph.End();
         }
 
