@@ -342,6 +342,20 @@ namespace ZenvoNor.Provider.Storage.Tests
         }
 
         [Fact]
+        public void ModifyDiskArrayTurnsBlockIopsOnWhenTheArraysIoLoadManagerIsAvailable()
+        {
+            DiskArray diskArray = Collect();
+            IsmArray.Set(serial, "available");
+
+            Invoke(provider.ModifyDiskArray(new DiskArray { Identifier = diskArray.Identifier, UsesCapability = StorageCapability.BlockIOPS }, false));
+
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                Assert.Equal(StorageCapability.BlockIOPS, transaction.GetDao<Dao.DiskArray>().Read(diskArray.Identifier).UsesCapability);
+            }
+        }
+
+        [Fact]
         public void ModifyManagerKeepsTheManagerAnIsmManagerWithoutAddress()
         {
             manager.HostName = "ism-host";
