@@ -1,7 +1,8 @@
 // Part of the management-server stand-in: templates (TBL_Scenario of a template type, related to
 // their manager in TBL_ManagerRelation) and their images (TBL_ScenarioImage by ScenarioId; the
 // template's default image is its ScenarioImageId; a VM made from an image is related to it in
-// TBL_ScenarioImageRelation). The jobs are recorded as finished.
+// TBL_ScenarioImageRelation). The jobs are recorded as finished. Also the action templates'
+// export to and import from a file of this machine.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -343,6 +344,55 @@ namespace ManagementServer
                 job = RecordJob(t, "ImportTemplate", scenario.Identifier, scenario.Name);
             });
             return job;
+        }
+
+        /// <summary>Writes the action templates of the descriptions, each with its parameters, to the file.</summary>
+        public void ExportActionTemplateToXml(string[] templateDescription, string exportFileName)
+        {
+            ZenvoNor.DataAccess.PolicyActionOrder[] templates = ZenvoNor.DataAccess.Policy.EnumerateTemplateOrder();
+            List<ZenvoNor.DataAccess.PolicyActionOrder> export = new List<ZenvoNor.DataAccess.PolicyActionOrder>();
+            foreach (string description in templateDescription ?? new string[0])
+            {
+                ZenvoNor.DataAccess.PolicyActionOrder template = templates.FirstOrDefault(o => o.PolicyAction.Description == description);
+                if (template == null)
+                {
+                    throw NotFound("Action template", description);
+                }
+                export.Add(template);
+            }
+            System.IO.File.WriteAllText(exportFileName, ToXml(export));
+        }
+
+        /// <summary>Creates the action templates of the file; a description another template has refuses the whole file.</summary>
+        public void ImportActionTemplateFromXml(string importFileName)
+        {
+            List<ZenvoNor.DataAccess.PolicyActionOrder> import;
+            try
+            {
+                import = FromXml<List<ZenvoNor.DataAccess.PolicyActionOrder>>(System.IO.File.ReadAllText(importFileName));
+            }
+            catch (Exception e)
+            {
+                if (e is System.IO.IOException || e is UnauthorizedAccessException || e is System.Runtime.Serialization.SerializationException || e is System.Xml.XmlException)
+                {
+                    throw new FaultException<ArgumentException>(new ArgumentException(e.Message), "The action templates cannot be read: " + e.Message);
+                }
+                throw;
+            }
+            foreach (ZenvoNor.DataAccess.PolicyActionOrder order in import)
+            {
+                order.PolicyAction.Identifier = Guid.Empty;
+                if (!ZenvoNor.DataAccess.Policy.IsUnique(order.PolicyAction))
+                {
+                    string message = "An action template of that description exists already: " + order.PolicyAction.Description;
+                    throw new FaultException<ArgumentException>(new ArgumentException(message), message);
+                }
+            }
+            foreach (ZenvoNor.DataAccess.PolicyActionOrder order in import)
+            {
+                order.Parameters.ForEach(p => p.Identifier = Guid.Empty);
+                ZenvoNor.DataAccess.Policy.CreateTemplateOrder(order);
+            }
         }
     }
 }

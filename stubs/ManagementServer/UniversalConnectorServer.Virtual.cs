@@ -318,6 +318,12 @@ namespace ManagementServer
             throw new FaultException("The console of the machine cannot be shown: the management-server stand-in reaches no VM server.");
         }
 
+        /// <summary>The VM's custom properties (TBL_CustomProperty by TargetId).</summary>
+        public CustomProperty[] EnumerateCustomPropertyOfVirtualMachine(Guid vmId)
+        {
+            return Read(t => t.GetDao<Dao.CustomProperty>().Enumerate(ReadVM(t, vmId).Identifier).ToArray());
+        }
+
         // ---- snapshots ----
 
         private static char SnapshotSeparator(Machine vm)
