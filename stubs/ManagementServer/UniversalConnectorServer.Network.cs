@@ -43,30 +43,6 @@ namespace ManagementServer
             }
         }
 
-        /// <summary>
-        /// Records a job of the stand-in in the event history, finished as it is accepted (the stand-in
-        /// commands no device), and answers its number.
-        /// </summary>
-        private static string FinishedNetworkJob(Transaction t, Guid targetId, string target, string message)
-        {
-            DateTime now = DateTime.Now;
-            string number = now.ToString("yyyyMMddHHmmssfff", System.Globalization.CultureInfo.InvariantCulture);
-            t.GetDao<Dao.EventHistory>().Create(new EventHistory
-            {
-                Identifier = Guid.NewGuid(),
-                EventNumber = number,
-                JobNumber = number,
-                AcceptDate = now,
-                OccurredDate = now,
-                JobUpdateDate = now,
-                Situation = "Completed",
-                Message = message,
-                TargetId = targetId,
-                TargetInformation = target,
-            });
-            return number;
-        }
-
         #region firewall profiles
 
         private static FirewallProfile WithRules(Transaction t, FirewallProfile profile)
@@ -391,7 +367,7 @@ namespace ManagementServer
                 t.GetDao<Dao.Vlan>().Create(deviceVlan);
                 t.GetDao<Dao.Vlan>().Relate(deviceVlan.Identifier, device.Identifier);
                 RelatePorts(t, deviceVlan.Identifier, portList);
-                job = FinishedNetworkJob(t, device.Identifier, device.Name, "Create VLAN " + deviceVlan.Name);
+                job = RecordJob(t, "Create VLAN " + deviceVlan.Name, device.Identifier, device.Name);
             });
             return job;
         }
@@ -421,7 +397,7 @@ namespace ManagementServer
                 }
                 t.GetDao<Dao.Vlan>().Update(deviceVlan);
                 RelatePorts(t, deviceVlan.Identifier, portList);
-                job = FinishedNetworkJob(t, device.Identifier, device.Name, "Update VLAN " + deviceVlan.Name);
+                job = RecordJob(t, "Update VLAN " + deviceVlan.Name, device.Identifier, device.Name);
             });
             return job;
         }
@@ -438,7 +414,7 @@ namespace ManagementServer
                     names.Add(ReadVlan(t, id).Name);
                     t.GetDao<Dao.Vlan>().Delete(id);
                 }
-                job = FinishedNetworkJob(t, switchIdentifier, string.Join(",", names.ToArray()), "Delete VLAN");
+                job = RecordJob(t, "Delete VLAN", switchIdentifier, string.Join(",", names.ToArray()));
             });
             return job;
         }
@@ -482,7 +458,7 @@ namespace ManagementServer
                 {
                     t.GetDao<Dao.Vlan>().Unrelate(vlanId, port);
                 }
-                job = FinishedNetworkJob(t, vlanId, vlan.Name, "Disconnect VLAN ports");
+                job = RecordJob(t, "Disconnect VLAN ports", vlanId, vlan.Name);
             });
             return job;
         }

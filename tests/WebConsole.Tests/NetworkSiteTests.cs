@@ -1,0 +1,62 @@
+using System;
+using System.IO;
+using System.Net;
+using Xunit;
+using ZenvoNor;
+using ZenvoNor.Model;
+
+namespace WebConsole.Tests
+{
+    /// <summary>The network pages of the site in front of the management server's stand-in.</summary>
+    public class NetworkSiteTests : IClassFixture<ServedSiteFixture>
+    {
+        private readonly ServedSiteFixture site;
+
+        public NetworkSiteTests(ServedSiteFixture site)
+        {
+            this.site = site;
+        }
+
+        private string Read(string path, CookieContainer cookies)
+        {
+            using (StreamReader reader = new StreamReader(site.Get(path, cookies).GetResponseStream()))
+            {
+                return reader.ReadToEnd();
+            }
+        }
+
+        [Fact]
+        public void LoadBalancerGroupDetail_ListsTheHostsOfTheGroupsUsingIt_UntilOneIsReleased()
+        {
+            var data = new ManagementServer.UniversalConnectorServer();
+            var loadBalancer = new NetworkDevice { Identifier = Guid.NewGuid(), Name = "lb-" + Guid.NewGuid().ToString("N"), Type = NetworkDeviceType.LoadBalancer };
+            var machine = new Machine { Identifier = Guid.NewGuid(), Name = "m-" + Guid.NewGuid().ToString("N"), ManagedStatus = ManagedStatus.Managed };
+            using (new System.Transactions.TransactionScope(System.Transactions.TransactionScopeOption.Suppress))
+            using (ZenvoNor.ConfigurationManagement.Transaction transaction = ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.NetworkDevice>().Create(loadBalancer);
+                transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.Machine>().Create(machine);
+                transaction.Commit();
+            }
+            var lbGroup = new LoadBalancerGroup { Name = "web", VirtualPort = 8080, VirtualIpAddress = IPAddress.Parse("10.9.0.100") };
+            data.CreateLoadBalancerGroup(lbGroup, loadBalancer.Identifier);
+            var group = new ServerGroup { Name = "lbg-" + Guid.NewGuid().ToString("N"), Type = ServerGroupType.General, ParentGroupId = site.CategoryId };
+            data.CreateGroup(group);
+            string hostName = "real-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            data.CreateHost(group.Identifier, new ServerDefinition { HostName = hostName, MachineId = machine.Identifier }, 1, new IpAddressDefinition { IpAddress = IPAddress.Parse("10.9.0.11"), NicNumber = 1 }, null);
+            data.UpdateServerGroupLoadBalancerGroupSetting(group.Identifier, new[] { lbGroup.Identifier });
+            Guid hostId = data.EnumerateServerDefinitionOfGroup(group.Identifier)[0].Identifier;
+
+            CookieContainer cookies = new CookieContainer();
+            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies));
+            string page = "Resource/Network/Action/LoadBalancerGroupDetailAction.aspx?id=" + lbGroup.Identifier.ToString("N");
+            string shown = Read(page + "&action=show&lbid=" + loadBalancer.Identifier.ToString("N"), cookies);
+            Assert.Contains("10.9.0.100", shown);
+            Assert.Contains(hostName, shown);
+            Assert.Contains("10.9.0.11", shown);
+
+            string released = Read(page + "&action=deleterealserver&selectedIds=" + hostId.ToString("N"), cookies);
+            Assert.DoesNotContain(hostName, released);
+        }
+    }
+}
