@@ -98,16 +98,65 @@ namespace ZenvoNor.WebConnector.Host
             string template = get != null ? get.UriTemplate : invoke != null ? invoke.UriTemplate : null;
             int star = template == null ? -1 : template.IndexOf("{*", StringComparison.Ordinal);
             int index = -1;
+            var parts = operation.Messages[0].Body.Parts;
             if (star >= 0)
             {
                 string name = template.Substring(star + 2, template.IndexOf('}', star) - star - 2);
-                var parts = operation.Messages[0].Body.Parts;
                 for (int i = 0; i < parts.Count; i++)
                 {
                     if (string.Equals(parts[i].Name, name, StringComparison.OrdinalIgnoreCase)) index = i;
                 }
             }
+            var uriTemplate = template == null ? null : new UriTemplate(template);
+            var bodies = parts.Where(p => uriTemplate != null && !uriTemplate.PathSegmentVariableNames.Concat(uriTemplate.QueryValueVariableNames)
+                .Contains(p.Name, StringComparer.OrdinalIgnoreCase)).ToList();
+            if (invoke != null && uriTemplate.QueryValueVariableNames.Count > 0 && bodies.Count == 1 && bodies[0].Type != typeof(System.IO.Stream))
+            {
+                formatter = new QueryAndBodyFormatter(uriTemplate, endpoint.Address.Uri, parts.Select(p => p.Name).ToArray(), parts.Select(p => p.Type).ToArray(), bodies[0].Index);
+            }
             return new MonoFormatter(formatter, star >= 0 ? template.Substring(0, star) : null, index, false);
+        }
+
+        /// <summary>
+        /// Mono reads a PUT's query values as part of its body ("serialNumber" of "diskvolumes/{diskArray}/{diskVolume}?serialNumber={serialNumber}"):
+        /// for such a template the values are bound from the request's URI and the one other parameter is read from its JSON body.
+        /// </summary>
+        private class QueryAndBodyFormatter : IDispatchMessageFormatter
+        {
+            private readonly UriTemplate template;
+            private readonly Uri baseAddress;
+            private readonly string[] names;
+            private readonly Type[] types;
+            private readonly int body;
+
+            public QueryAndBodyFormatter(UriTemplate template, Uri baseAddress, string[] names, Type[] types, int body)
+            {
+                this.template = template;
+                this.baseAddress = baseAddress;
+                this.names = names;
+                this.types = types;
+                this.body = body;
+            }
+
+            public void DeserializeRequest(Message message, object[] parameters)
+            {
+                var match = template.Match(baseAddress, message.Headers.To);
+                var converter = new QueryStringConverter();
+                for (int i = 0; i < names.Length; i++)
+                {
+                    string value = i == body || match == null ? null : match.BoundVariables[names[i]] ?? match.QueryParameters[names[i]];
+                    parameters[i] = value == null ? null : converter.ConvertStringToValue(value, types[i]);
+                }
+                if (!message.IsEmpty)
+                {
+                    parameters[body] = new DataContractJsonSerializer(types[body]).ReadObject(message.GetReaderAtBodyContents());
+                }
+            }
+
+            public Message SerializeReply(MessageVersion messageVersion, object[] parameters, object result)
+            {
+                throw new NotSupportedException();
+            }
         }
 
         /// <summary>

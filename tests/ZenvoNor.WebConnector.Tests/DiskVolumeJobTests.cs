@@ -23,8 +23,8 @@ namespace ZenvoNor.WebConnector.Tests
         {
             this.host = host;
             var client = new UniversalConnectorServerClient(new BasicHttpBinding(), new EndpointAddress(host.ManagementServer.Address));
-            client.CreateManager(new Model.Manager { HostName = "mgr-" + array, Type = ManagerType.Storage }, Guid.NewGuid());
-            var manager = client.EnumerateManagerByType(ManagerType.Storage).Single(m => m.HostName == "mgr-" + array);
+            client.CreateManager(new Model.Manager { HostName = "mgr-" + array, Type = ManagerType.StorageSubsystem }, Guid.NewGuid());
+            var manager = client.EnumerateManagerByType(ManagerType.StorageSubsystem).Single(m => m.HostName == "mgr-" + array);
             client.CreateDiskArray(new Model.DiskArray { Name = array, SerialNumber = "0000000001", Type = "Storage" }, manager.Identifier);
             using (var transaction = Cmdb.Default.GetTransaction())
             {
@@ -58,6 +58,21 @@ namespace ZenvoNor.WebConnector.Tests
 
             AssertFinished(host.Send("POST", "jobs/deletediskvolume", json: "{\"Names\":[\"vol2\"],\"DiskArray\":\"" + array + "\"}"));
             Assert.DoesNotContain("vol2", Volumes());
+        }
+
+        [Fact]
+        public void APoolsTagsAndAVolumesSharedFlagAndTagsAreSet()
+        {
+            AssertFinished(host.Send("POST", "jobs/creatediskvolume", json: "{\"Name\":\"vol1\",\"DiskArray\":\"" + array + "\",\"StoragePool\":\"pool0\",\"Size\":1}"));
+
+            var pool = host.Send("PUT", "storagepools/" + array + "/pool0", json: "{\"Tags\":[\"gold\"]}");
+            var volume = host.Send("PUT", "diskvolumes/" + array + "/vol1", json: "{\"Shared\":true,\"Tags\":[\"fast\"]}");
+
+            Assert.True(pool.Item1 == HttpStatusCode.OK, pool.Item3);
+            Assert.Contains("\"Tags\":[\"gold\"]", pool.Item3);
+            Assert.Equal(HttpStatusCode.OK, volume.Item1);
+            Assert.Contains("\"Shared\":true", volume.Item3);
+            Assert.Contains("\"Tags\":[\"fast\"]", Volumes());
         }
 
         [Fact]

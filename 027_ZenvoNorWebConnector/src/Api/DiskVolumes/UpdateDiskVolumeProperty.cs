@@ -1,4 +1,6 @@
+using System.Linq;
 using ZenvoNor.WebConnector.Base;
+using ZenvoNor.WebConnector.Base.Extensions;
 using ZenvoNor.WebConnector.Models.Requests.Storages.v20141225;
 using ZenvoNor.WebConnector.Models.Responses.Storages.v20141225;
 
@@ -26,6 +28,22 @@ namespace ZenvoNor.WebConnector.Api.DiskVolumes
 			DiskVolume = diskVolume;
 			SerialNumber = serialNumber;
 			Request = req;
+		}
+
+		/// <summary>
+		/// Sets the volume's shared flag and tags and answers the volume as it is then.
+		/// </summary>
+		internal override Models.Responses.Storages.v20141225.DiskVolume InvokeImpl()
+		{
+			if (Request == null)
+			{
+				throw new HttpBadRequestException("Missing request body.");
+			}
+			var storageLogic = LogicFactory.Get<Logics.IStorageLogic>();
+			var volume = storageLogic.FindDiskVolumes(storageLogic.FindDiskArray(DiskArray, SerialNumber), new[] { DiskVolume }, null).Single();
+			Client.ChangeDiskVolumeSharedFlag(Request.Shared, new[] { volume.Identifier });
+			Client.SetTagByDiskVolumeId(volume.Identifier, Request.Tags.NormalizeTag());
+			return storageLogic.GetDiskVolume2(DiskArray, SerialNumber, DiskVolume);
 		}
 	}
 }

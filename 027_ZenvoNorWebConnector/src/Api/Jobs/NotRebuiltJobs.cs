@@ -15,19 +15,3 @@ namespace ZenvoNor.WebConnector.Api.Jobs
         }
     }
 }
-
-namespace ZenvoNor.WebConnector.Api.StoragePools
-{
-    partial class UpdateStoragePoolProperty
-    {
-        internal override Models.Responses.Storages.v20130406.StoragePool InvokeImpl() { throw Jobs.NotRebuilt.Job(this); }
-    }
-}
-
-namespace ZenvoNor.WebConnector.Api.DiskVolumes
-{
-    partial class UpdateDiskVolumeProperty
-    {
-        internal override Models.Responses.Storages.v20141225.DiskVolume InvokeImpl() { throw Jobs.NotRebuilt.Job(this); }
-    }
-}

@@ -1,5 +1,6 @@
 using ZenvoNor.WebConnector.Base;
 using ZenvoNor.WebConnector.Logics;
+using ZenvoNor.WebConnector.Base.Extensions;
 using UpdateStoragePoolPropertyReq = ZenvoNor.WebConnector.Models.Requests.Storages.v20141225.UpdateStoragePoolProperty;
 using ZenvoNor.WebConnector.Models.Responses.Storages.v20130406;
 
@@ -31,6 +32,21 @@ namespace ZenvoNor.WebConnector.Api.StoragePools
             SerialNumber = serialNumber;
 
             Request = req;
+        }
+
+        /// <summary>
+        /// Sets the pool's tags and answers the pool as it is then.
+        /// </summary>
+        internal override StoragePool InvokeImpl()
+        {
+            if (Request == null)
+            {
+                throw new HttpBadRequestException("Missing request body.");
+            }
+            var storageLogic = LogicFactory.Get<IStorageLogic>();
+            var pool = storageLogic.FindStoragePool(storageLogic.FindDiskArray(DiskArray, SerialNumber), StoragePool);
+            Client.SetTagByStoragePoolId(pool.Identifier, Request.Tags.NormalizeTag());
+            return storageLogic.GetStoragePool(DiskArray, SerialNumber, StoragePool);
         }
     }
 }

@@ -8,6 +8,9 @@ namespace ZenvoNor.WebConnector.Models.Requests.Storages.v20141225
     [DataContract(Namespace = "ZenvoNor.WebConnector.Models.Requests.Storages.v20141225")]
     public partial class UpdateStoragePoolProperty
     {
+        /// <summary>The pool's tags (as its StoragePool answer lists them).</summary>
+        [DataMember]
+        public ZenvoNor.WebConnector.Models.Base.StringCollection Tags { get; set; }
     }
 
 }
