@@ -8,7 +8,8 @@ namespace MireZa.Performance
 	/// The collect targets of one node (the indicators gathered for it and their intervals). The
 	/// dialog edits a copy of the management server's collect setting: the definition dialog adds
 	/// targets to it, Remove drops the selected one, and OK sends the copy to the service
-	/// (ClientPerformanceCollectSetting.SetSetting).
+	/// (ClientPerformanceCollectSetting.SetSetting). A group or server may instead follow its
+	/// parent's targets (SucceedFlag); a change of that is sent as the setting's changed node.
 	/// </summary>
 	public class CollectDataSetDlg : Form
 	{
@@ -18,6 +19,7 @@ namespace MireZa.Performance
 		private ListView lvTargets;
 		private Button btnAdd;
 		private Button btnRemove;
+		private CheckBox chkSucceed;
 		private Button btnOK;
 		private Button btnCancel;
 
@@ -29,6 +31,12 @@ namespace MireZa.Performance
 			this._Setting = manager.CollectSetting.Copy();
 			this.Text = String.Format(RmConsole.CollectDataSetDlgTitle, node.Name);
 			this.SetListView(node);
+			if (node is ServerGroupNode)
+				this.chkSucceed.Checked = ((ServerGroupNode)node).SucceedFlag;
+			else if (node is ServerNode)
+				this.chkSucceed.Checked = ((ServerNode)node).SucceedFlag;
+			else
+				this.chkSucceed.Visible = false;
 		}
 
 		private void InitializeComponent()
@@ -36,6 +44,7 @@ namespace MireZa.Performance
 			this.lvTargets = new ListView();
 			this.btnAdd = new Button();
 			this.btnRemove = new Button();
+			this.chkSucceed = new CheckBox();
 			this.btnOK = new Button();
 			this.btnCancel = new Button();
 			this.SuspendLayout();
@@ -55,6 +64,9 @@ namespace MireZa.Performance
 			this.btnRemove.Size = new Size(90, 23);
 			this.btnRemove.Text = RmConsole.RemoveNode;
 			this.btnRemove.Click += new EventHandler(this.btnRemove_Click);
+			this.chkSucceed.Location = new Point(12, 300);
+			this.chkSucceed.Size = new Size(290, 20);
+			this.chkSucceed.Text = RmConsole.SucceedFlag;
 			this.btnOK.Location = new Point(316, 300);
 			this.btnOK.Size = new Size(75, 23);
 			this.btnOK.Text = RmConsole.OK;
@@ -67,7 +79,7 @@ namespace MireZa.Performance
 			this.AcceptButton = this.btnOK;
 			this.CancelButton = this.btnCancel;
 			this.ClientSize = new Size(484, 335);
-			this.Controls.AddRange(new Control[] { this.lvTargets, this.btnAdd, this.btnRemove, this.btnOK, this.btnCancel });
+			this.Controls.AddRange(new Control[] { this.lvTargets, this.btnAdd, this.btnRemove, this.chkSucceed, this.btnOK, this.btnCancel });
 			this.FormBorderStyle = FormBorderStyle.FixedDialog;
 			this.MaximizeBox = false;
 			this.MinimizeBox = false;
@@ -115,6 +127,15 @@ namespace MireZa.Performance
 		{
 			try
 			{
+				Node changed = this._Node.Copy();
+				if (changed is ServerGroupNode && ((ServerGroupNode)changed).SucceedFlag != this.chkSucceed.Checked)
+					((ServerGroupNode)changed).SucceedFlag = this.chkSucceed.Checked;
+				else if (changed is ServerNode && ((ServerNode)changed).SucceedFlag != this.chkSucceed.Checked)
+					((ServerNode)changed).SucceedFlag = this.chkSucceed.Checked;
+				else
+					changed = null;
+				if (changed != null)
+					this._Setting.ChangedNodes = new System.Collections.Generic.List<Node> { changed };
 				this._Manager.CollectSetting.SetSetting(this._Setting);
 			}
 			catch (Exception ex)

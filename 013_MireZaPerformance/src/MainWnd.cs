@@ -124,15 +124,19 @@ namespace MireZa.Performance
 
 			MenuItem fileMenu = new MenuItem(RmConsole.File);
 			fileMenu.MenuItems.Add(RmConsole.ExportEvents, new EventHandler(this.menuExport_Click));
+			fileMenu.MenuItems.Add(RmConsole.ServiceSettings, new EventHandler(this.menuServiceConfig_Click));
 			fileMenu.MenuItems.Add(RmConsole.Pause, new EventHandler(this.menuPause_Click));
 			fileMenu.MenuItems.Add(RmConsole.Continue, new EventHandler(this.menuContinue_Click));
 			fileMenu.MenuItems.Add(RmConsole.Exit, new EventHandler(this.menuExit_Click));
 			MenuItem nodeMenu = new MenuItem(RmClient.ServerGroup);
 			nodeMenu.MenuItems.Add(RmConsole.AddServerGroup, new EventHandler(this.menuAddGroup_Click));
 			nodeMenu.MenuItems.Add(RmConsole.ChangeServerGroup, new EventHandler(this.menuChangeGroup_Click));
+			nodeMenu.MenuItems.Add(RmConsole.AddServer, new EventHandler(this.menuAddServer_Click));
+			nodeMenu.MenuItems.Add(RmConsole.ChangeServer, new EventHandler(this.menuChangeServer_Click));
 			nodeMenu.MenuItems.Add(RmConsole.RemoveNode, new EventHandler(this.menuRemove_Click));
 			nodeMenu.MenuItems.Add(RmConsole.PerformanceIndicators, new EventHandler(this.menuPfmInfo_Click));
 			nodeMenu.MenuItems.Add(RmConsole.CollectSettings, new EventHandler(this.menuCollect_Click));
+			nodeMenu.MenuItems.Add(RmConsole.ThresholdSettings, new EventHandler(this.menuThreshold_Click));
 			nodeMenu.MenuItems.Add(RmConsole.ReflectPvm, new EventHandler(this.menuReflectPvm_Click));
 			this.mainMenu = new MainMenu(new MenuItem[] { fileMenu, nodeMenu });
 			this.Menu = this.mainMenu;
@@ -339,6 +343,34 @@ namespace MireZa.Performance
 			}
 		}
 
+		private void menuAddServer_Click(object sender, EventArgs e)
+		{
+			ServerGroupNode group = this.SelectedNode as ServerGroupNode;
+			if (group == null)
+			{
+				RmGuiMsg.Show(RmConsole.MsgNoSelectNode, MsgLevel.Error);
+				return;
+			}
+			using (ServerSetDlg dlg = new ServerSetDlg(this.SelectedManager, group))
+			{
+				dlg.ShowDialog(this);
+			}
+		}
+
+		private void menuChangeServer_Click(object sender, EventArgs e)
+		{
+			ServerNode server = this.SelectedNode as ServerNode;
+			if (server == null)
+			{
+				RmGuiMsg.Show(RmConsole.MsgNoSelectNode, MsgLevel.Error);
+				return;
+			}
+			using (ServerSetDlg dlg = new ServerSetDlg(this.SelectedManager, server))
+			{
+				dlg.ShowDialog(this);
+			}
+		}
+
 		private void menuRemove_Click(object sender, EventArgs e)
 		{
 			Node node = this.SelectedNode;
@@ -390,6 +422,20 @@ namespace MireZa.Performance
 			}
 		}
 
+		private void menuThreshold_Click(object sender, EventArgs e)
+		{
+			Node node = this.SelectedNode;
+			if (!(node is ServerGroupNode) && !(node is ServerNode))
+			{
+				RmGuiMsg.Show(RmConsole.MsgNoSelectNode, MsgLevel.Error);
+				return;
+			}
+			using (ThresholdSetDlg dlg = new ThresholdSetDlg(this.SelectedManager, node))
+			{
+				dlg.ShowDialog(this);
+			}
+		}
+
 		private void menuReflectPvm_Click(object sender, EventArgs e)
 		{
 			ManagementServerManager manager = this.SelectedManager;
@@ -410,6 +456,20 @@ namespace MireZa.Performance
 		#endregion
 
 		#region service menus
+		private void menuServiceConfig_Click(object sender, EventArgs e)
+		{
+			ManagementServerManager manager = this.SelectedManager;
+			if (manager == null)
+			{
+				RmGuiMsg.Show(RmConsole.MsgNotConnected, MsgLevel.Error);
+				return;
+			}
+			using (ServiceConfigDlg dlg = new ServiceConfigDlg(manager))
+			{
+				dlg.ShowDialog(this);
+			}
+		}
+
 		private void menuPause_Click(object sender, EventArgs e)
 		{
 			ManagementServerManager manager = this.SelectedManager;

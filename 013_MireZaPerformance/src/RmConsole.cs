@@ -272,5 +272,200 @@ namespace MireZa.Performance
 		{
 			get { return Str(67); }
 		}
+
+		public static string AddServer
+		{
+			get { return Str(70); }
+		}
+
+		public static string ChangeServer
+		{
+			get { return Str(71); }
+		}
+
+		public static string ThresholdSettings
+		{
+			get { return Str(72); }
+		}
+
+		public static string ServiceSettings
+		{
+			get { return Str(73); }
+		}
+
+		public static string Graph
+		{
+			get { return Str(74); }
+		}
+
+		public static string ServiceMenu
+		{
+			get { return Str(75); }
+		}
+
+		public static string ServerSetDlgTitle
+		{
+			get { return Str(76); }
+		}
+
+		public static string ThresholdSetDlgTitle
+		{
+			get { return Str(77); }
+		}
+
+		public static string ServiceConfigDlgTitle
+		{
+			get { return Str(78); }
+		}
+
+		public static string OS
+		{
+			get { return Str(79); }
+		}
+
+		public static string Weight
+		{
+			get { return Str(80); }
+		}
+
+		public static string GatheringFlag
+		{
+			get { return Str(81); }
+		}
+
+		public static string SucceedFlag
+		{
+			get { return Str(82); }
+		}
+
+		public static string OwnAccount
+		{
+			get { return Str(83); }
+		}
+
+		public static string WindowsAccount
+		{
+			get { return Str(84); }
+		}
+
+		public static string SshAccount
+		{
+			get { return Str(85); }
+		}
+
+		public static string ThresholdMethods
+		{
+			get { return Str(86); }
+		}
+
+		public static string MethodName
+		{
+			get { return Str(87); }
+		}
+
+		public static string Statistic
+		{
+			get { return Str(88); }
+		}
+
+		public static string CheckCount
+		{
+			get { return Str(89); }
+		}
+
+		public static string OverCount
+		{
+			get { return Str(90); }
+		}
+
+		public static string UpperError
+		{
+			get { return Str(91); }
+		}
+
+		public static string UpperWarning
+		{
+			get { return Str(92); }
+		}
+
+		public static string LowerError
+		{
+			get { return Str(93); }
+		}
+
+		public static string LowerWarning
+		{
+			get { return Str(94); }
+		}
+
+		public static string AddMethod
+		{
+			get { return Str(95); }
+		}
+
+		public static string Watch
+		{
+			get { return Str(96); }
+		}
+
+		public static string StopWatching
+		{
+			get { return Str(97); }
+		}
+
+		public static string WatchedBy
+		{
+			get { return Str(98); }
+		}
+
+		public static string DBSizeWarning
+		{
+			get { return Str(99); }
+		}
+
+		public static string DebugLogLevel
+		{
+			get { return Str(100); }
+		}
+
+		public static string DebugLogFileSize
+		{
+			get { return Str(101); }
+		}
+
+		public static string DebugLogFileCount
+		{
+			get { return Str(102); }
+		}
+
+		public static string ReflectPvmEvery
+		{
+			get { return Str(103); }
+		}
+
+		public static string Renotify
+		{
+			get { return Str(104); }
+		}
+
+		public static string MsgNullMethodName
+		{
+			get { return Str(105); }
+		}
+
+		public static string MsgIllegalNumber
+		{
+			get { return Str(106); }
+		}
+
+		public static string MsgNoThreshold
+		{
+			get { return Str(107); }
+		}
+
+		public static string MsgNullServerName
+		{
+			get { return Str(108); }
+		}
 	}
 }
