@@ -14,8 +14,9 @@ namespace VMwareExample
     /// The management server's part for the VMware provider (024), and no more: it loads the module
     /// found by its ModuleAttribute, reads the vCenter manager named on the command line and its VMs
     /// from the configuration DB (set up as for 002), stands the vCenter up in the VimApi stand-in
-    /// from those records (each VM powered on, its guest running), and has the provider read a VM's
-    /// OS status, suspend it and read the status again.
+    /// from those records (each VM powered on, its guest running, unless recorded off; CPU and memory hot add enabled), and has the
+    /// provider read a VM's OS status, suspend it and read the status again; or run the job named
+    /// by a third argument on the VM.
     /// </summary>
     internal static class Program
     {
@@ -27,7 +28,7 @@ namespace VMwareExample
             Console.WriteLine("module {0} {1}: loaded {2}", provider.Name, provider.Version, provider.Load());
             if (args.Length < 2)
             {
-                Console.WriteLine("usage: VMwareExample.exe <vcenter-host-name> <vm-name> [startup|reboot]");
+                Console.WriteLine("usage: VMwareExample.exe <vcenter-host-name> <vm-name> [startup|reboot|modifyvm <cpus> <memory-MB>]");
                 return 1;
             }
 
@@ -52,8 +53,9 @@ namespace VMwareExample
             foreach (Machine vm in vms)
             {
                 vcenter.Add("VirtualMachine", vm.Identifier.ToString(), "name", vm.Name, "config.uuid", vm.Uuid.ToString(),
-                    "runtime.powerState", VirtualMachinePowerState.poweredOn, "guest.guestState", "running", "guest.toolsStatus", VirtualMachineToolsStatus.toolsOk,
-                    "guest.ipAddress", "192.0.2." + (vms.IndexOf(vm) + 10));
+                    "runtime.powerState", vm.PowerStatus == PowerStatus.Off ? VirtualMachinePowerState.poweredOff : VirtualMachinePowerState.poweredOn,
+                    "guest.guestState", vm.PowerStatus == PowerStatus.Off ? "notRunning" : "running", "guest.toolsStatus", VirtualMachineToolsStatus.toolsOk,
+                    "guest.ipAddress", "192.0.2." + (vms.IndexOf(vm) + 10), "config.cpuHotAddEnabled", true, "config.memoryHotAddEnabled", true);
             }
             VimInventory.Hosts[(manager.Url ?? new Uri("https://" + manager.HostName + "/sdk")).Host] = vcenter;
 
@@ -65,7 +67,14 @@ namespace VMwareExample
             }
             if (args.Length > 2)
             {
-                return RunJob(provider, manager, machine, args[2]);
+                int result = RunJob(provider, manager, machine, args[2], args.Skip(3).ToArray());
+                var config = vcenter.Objects[machine.Identifier.ToString()].Properties.ContainsKey("summary.config")
+                    ? (VirtualMachineConfigSummary)vcenter.Objects[machine.Identifier.ToString()].Properties["summary.config"] : null;
+                if (config != null)
+                {
+                    Console.WriteLine("{0}: {1} CPUs, {2} MB", machine.Name, config.numCpu, config.memorySizeMB);
+                }
+                return result;
             }
             var status = ((IGetOperatingSystemStatusFactory)provider).GetOperatingSystemStatus(manager, machine);
             status.Invoke();
@@ -85,7 +94,7 @@ namespace VMwareExample
         /// Runs the job named on the VM, as the management server does: it asks the module for the
         /// operation, invokes it and reads its outcome.
         /// </summary>
-        private static int RunJob(ProviderBase provider, Manager manager, Machine machine, string job)
+        private static int RunJob(ProviderBase provider, Manager manager, Machine machine, string job, string[] options)
         {
             IOperation operation;
             switch (job.ToLowerInvariant())
@@ -95,6 +104,13 @@ namespace VMwareExample
                     break;
                 case "reboot":
                     operation = ((IRebootFactory)provider).Reboot(manager, machine);
+                    break;
+                case "modifyvm":
+                    operation = ((IModifyVMFactory)provider).ModifyVM(manager, machine, new MachineProfile
+                    {
+                        CpuProfile = new ResourceAllocationBase { VirtualQuantity = int.Parse(options[0]) },
+                        MemoryProfile = new ResourceAllocationBase { VirtualQuantity = int.Parse(options[1]) },
+                    });
                     break;
                 default:
                     Console.WriteLine("unknown job {0}", job);

@@ -35,6 +35,8 @@ namespace ZenvoNor.Provider.VM.VMware
         internal static string GuestProgramTimeout { get { return "The program {0} in the guest of {1} did not end in time."; } }
         internal static string VMIsSuspended { get { return "The virtual machine {0} is suspended."; } }
         internal static string HttpRequestFailed { get { return "The request {0} failed: {1} {2}"; } }
+        internal static string NicNotFound { get { return "The virtual machine {0} has no network adapter {1}."; } }
+        internal static string NotSupportedColdAddNic { get { return "A network adapter cannot be added to a powered-off virtual machine."; } }
         internal static string OsServiceNotRunning { get { return "The OS services {1} of {0} are not running."; } }
     }
 }

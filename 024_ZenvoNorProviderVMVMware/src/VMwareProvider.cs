@@ -8,7 +8,7 @@ namespace ZenvoNor.Provider.VM.VMware
     /// for vCenter servers and standalone ESX hosts, and makes their operations.
     /// </summary>
     [Module("VMwareProvider")]
-    public class VMwareProvider : ProviderBase, IRemoveManagerFactory, IModifyManagerFactory, ISuspendFactory, IGetOperatingSystemStatusFactory, IDeleteTemplateFactory, IModifyTemplateFactory, IMoveTemplateFactory, IGetMachineStatusFactory, IModifyVMServerFactory, IDeleteAllSnapshotsFactory, IResetFactory, ICreateSnapshotFactory, IDeleteSnapshotFactory, IRevertVMFactory, IGetSnapshotsFactory, IModifySnapshotFactory, IConnectVMServerFactory, IMoveVMServerFactory, IStartupFactory, IRebootFactory
+    public class VMwareProvider : ProviderBase, IRemoveManagerFactory, IModifyManagerFactory, ISuspendFactory, IGetOperatingSystemStatusFactory, IDeleteTemplateFactory, IModifyTemplateFactory, IMoveTemplateFactory, IGetMachineStatusFactory, IModifyVMServerFactory, IDeleteAllSnapshotsFactory, IResetFactory, ICreateSnapshotFactory, IDeleteSnapshotFactory, IRevertVMFactory, IGetSnapshotsFactory, IModifySnapshotFactory, IConnectVMServerFactory, IMoveVMServerFactory, IStartupFactory, IRebootFactory, IModifyVMFactory
     {
         public override bool IsResponsible(Manager manager)
         {
@@ -33,6 +33,13 @@ namespace ZenvoNor.Provider.VM.VMware
         public IReboot Reboot(Manager manager, Machine machine)
         {
             return new Reboot(manager, machine);
+        }
+
+        public IModifyVM ModifyVM(Manager manager, Machine machine, MachineProfile machineProfile)
+        {
+            return manager.Type == ManagerType.StandaloneEsxManager
+                ? (IModifyVM)new StandaloneEsx.ModifyVM(manager, machine, machineProfile)
+                : new ModifyVM(manager, machine, machineProfile);
         }
 
         public ISuspend Suspend(Manager manager, Machine machine)

@@ -6,6 +6,13 @@ namespace VimApi
 	public class VirtualDevice
 	{
 		public int key;
+		public Description deviceInfo;
+	}
+
+	public class Description
+	{
+		public string label;
+		public string summary;
 	}
 
 	public class VirtualEthernetCard : VirtualDevice

@@ -52,10 +52,6 @@ namespace VimApi
 	{
 	}
 
-	public class VirtualMachineConfigSpec
-	{
-		public OptionValue[] extraConfig;
-	}
 
 	public class OptionValue
 	{
