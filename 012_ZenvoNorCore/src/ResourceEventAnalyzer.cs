@@ -1215,7 +1215,7 @@ namespace ZenvoNor.Core
 						string logmsg = String.Format(CultureInfo.CurrentCulture, Resource.PolicyInformation,
 																		   policy.Name, ps.Description);
 						// ManagementLog登録
-						PutManagementLog(EventHistoryLevel.INFORMATION, logmsg);
+						PutManagementLog(EventHistoryLevel.Information, logmsg);
 						ResourceEventListener.Logger(DLevel.INFO,String.Format("[{0}] {1}",
 								                                               	resourceEvents[0].EventNumber, logmsg));
 						// Only the first matching setting of the first matching policy produces

@@ -462,7 +462,7 @@ namespace ZenvoNor.Core
                         if (1 < machineList.Count)
                         {
                             EventManagerLog.OperationLog(fData.TrimmedArgs, string.Format(SNMPTrapReceiver.Resource.CannotDetermineMachine, checkString, machineList.Count),
-                                EventHistoryProviderIdType.SNMPEventLogService, EventHistoryLevel.Undefined);
+                                EventHistoryProviderIdType.SNMPEventLogService, EventHistoryLevel.None);
 
                             EventManagerLog.DebugLog("VSR.specifyMachine", DLevel.WARN, machineList.Count.ToString() + " machines are detected. Check following machines' location.");
                             foreach (Machine m in machineList)

@@ -130,7 +130,7 @@ namespace ZenvoNor.Provider.VM.VMware {
           // The script log is written before the exit code is checked, so a failed run still
           // leaves its output.
           var exitCode = exec.GetOutput(TimeLeft / 1000);
-          exec.OutputScriptLog(JobId, customProperties, NotifyMessage, EventHistoryLevel.Unknow);
+          exec.OutputScriptLog(JobId, customProperties, NotifyMessage, EventHistoryLevel.None);
           if (exitCode != 0)
           {
             throw new OperationException(string.Format(Resource.FailedToExecuteScript, this.Machine.Name, this.Scenario.Name, exitCode));

@@ -43,7 +43,7 @@ public partial class Operating_Action_AddPoolMachineAction : SSCPage
             // The first menu item's action starts with the 32-digit hex id of the first model, so
             // its first 32 characters give the model whose machines are listed first. If only the
             // container or no group exists, that first item is the not-assigning entry with the
-            // container id, or an empty string when there is no container.
+            // container id, or the group's own id when there is no container.
             Guid modelId = SSCUtility.StringToGuid(CreateModelSelectCombBox(groupList).menuitems[0].action.Substring(0, 32));
 
             //initialize model machine list
@@ -97,7 +97,7 @@ public partial class Operating_Action_AddPoolMachineAction : SSCPage
     {
         SSCMenu node = new SSCMenu();
         node.id = "modelcombobox";
-        string noCheckedAction = string.Empty;
+        string noCheckedAction = SSCUtility.GuidToString(SSCUtility.StringToGuid(Request["id"]));
         if (null != modelList)
         {
             for (int i = 0; i < modelList.Count; i++)

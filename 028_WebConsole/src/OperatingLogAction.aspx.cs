@@ -68,7 +68,7 @@ public partial class Monitor_Action_OperatingLogAction : SSCPage, IRequiresSessi
 	private void initLogHistoryPage(Hashtable serializerData)
 	{
 		serializerData.Add("nodepath", SSCUtility.GetNodepath(Request["id"], Resources.Messages.TreeNode_Monitor_OperatingLog, "javascript:void(0);"));
-		serializerData.Add("loglevelcombobox", CreateLogLevelComboBox(EventHistoryLevel.Normal));
+		serializerData.Add("loglevelcombobox", CreateLogLevelComboBox(EventHistoryLevel.Information));
 
 		initLogListTable(serializerData);
 	}
@@ -78,7 +78,7 @@ public partial class Monitor_Action_OperatingLogAction : SSCPage, IRequiresSessi
 		string logLevel = Request["loglevelcombobox"];
 
 		EventHistoryLevel selectedLevel = string.IsNullOrEmpty(logLevel)
-												? EventHistoryLevel.Normal
+												? EventHistoryLevel.Information
 												: ((EventHistoryLevel)Enum.Parse(typeof(EventHistoryLevel), logLevel, true));
 
 		Guid machineId = SSCUtility.StringToGuid(Request["id"]);
@@ -293,7 +293,7 @@ public partial class Monitor_Action_OperatingLogAction : SSCPage, IRequiresSessi
 	{
 		serializerData.Add("nodepath", SSCUtility.GetNodepath(Request["id"]));
 		serializerData.Add("initSearchDateTime", DateTime.UtcNow);
-		serializerData.Add("loglevelcombobox", CreateLogLevelComboBox(EventHistoryLevel.Normal));
+		serializerData.Add("loglevelcombobox", CreateLogLevelComboBox(EventHistoryLevel.Information));
 
 		ManagementLogHistoryCollection logHistories = GetDefaultLogList();
 
@@ -540,7 +540,7 @@ public partial class Monitor_Action_OperatingLogAction : SSCPage, IRequiresSessi
 		filter.Add("SearchKey", "");
 
 		IJobLogManager manager = SSCUtility.GetManagerByType(typeof(IJobLogManager).Name) as IJobLogManager;
-		ManagementLogHistoryCollection logHistories = manager.EnumerateLogHistory(Guid.Empty, DateTime.MaxValue, logDays, EventHistoryLevel.Normal, filter);
+		ManagementLogHistoryCollection logHistories = manager.EnumerateLogHistory(Guid.Empty, DateTime.MaxValue, logDays, EventHistoryLevel.Information, filter);
 
 		return logHistories;
 	}

@@ -21,7 +21,7 @@ namespace WebConsole.Tests
         [Fact]
         public void LogLevel_IsNamedByItsKind_AnyOfItsSpellings()
         {
-            Assert.Equal(Messages.Text_LogLevel_Warning, JobLogUtility.GetGlobalizedLogLevel(new ManagementLogHistory { LogLevel = "WARN" }));
+            Assert.Equal(Messages.Text_LogLevel_Warning, JobLogUtility.GetGlobalizedLogLevel(new ManagementLogHistory { LogLevel = "warning" }));
             Assert.Equal(Messages.Text_LogLevel_Normal, JobLogUtility.GetGlobalizedLogLevel(EventHistoryLevel.Notice));
             Assert.Equal("Audit", JobLogUtility.GetGlobalizedLogLevel(new ManagementLogHistory { LogLevel = "Audit" }));
         }

@@ -206,5 +206,14 @@ namespace WebConsole.Tests
             Assert.NotNull(category);
             Assert.Equal("Operation/CategoryDetail.aspx", category["action"]);
         }
+
+        [Fact]
+        public void Labels_ComeFromTheGlobalResources_AndThePagesOwn()
+        {
+            CookieContainer cookies = LogIn();
+
+            Assert.Contains("Registers and shows the licenses.", Read("Control/Action/ControlInfoAction.aspx?action=show", cookies));
+            Assert.Contains("Error Request Url NULL", Read("Common/MainPage/Action/DetailAction.aspx?action=show&id=" + site.CategoryId.ToString("N"), cookies));
+        }
     }
 }

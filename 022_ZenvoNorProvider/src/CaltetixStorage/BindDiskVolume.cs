@@ -471,7 +471,7 @@ namespace ZenvoNor.Provider.CaltetixStorage
                             // Progress is reported here only on the path without a name; on the
                             // named path, the modify operation sends its own notifications.
                             this.ProgressPercentage = 99;
-                            this.NotifyMessage(EventHistoryLevel.VERBOSE, Resources.TraceDiskVolumeBound,
+                            this.NotifyMessage(EventHistoryLevel.Debug, Resources.TraceDiskVolumeBound,
                                 diskVolume.Name, diskVolume.Number);
                         }
                     }

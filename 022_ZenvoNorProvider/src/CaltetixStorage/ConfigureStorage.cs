@@ -58,7 +58,7 @@ namespace ZenvoNor.Provider.CaltetixStorage
                     {
                         CaltetixStorageProviderLog.DebugLog(MethodBase.GetCurrentMethod().ReflectedType.Name, SystemProvisioning.DLevel.ERROR,
                                                     String.Format(Resources.ErrorInvalidSettingDiskVolume, sp.Name));
-                        this.NotifyMessage(EventHistoryLevel.ERROR, string.Format(Resources.ErrorInvalidSettingDiskVolume, sp.Name));
+                        this.NotifyMessage(EventHistoryLevel.Error, string.Format(Resources.ErrorInvalidSettingDiskVolume, sp.Name));
                     }
                 }
 

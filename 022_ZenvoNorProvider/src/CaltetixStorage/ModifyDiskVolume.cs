@@ -118,7 +118,7 @@ namespace ZenvoNor.Provider.CaltetixStorage
                 if (fromBindFlag)
                 {
                     ProgressPercentage = 99;
-                    NotifyMessage(EventHistoryLevel.VERBOSE, Resources.TraceDiskVolumeBound, storageProfile.Name, storageProfile.Number);
+                    NotifyMessage(EventHistoryLevel.Debug, Resources.TraceDiskVolumeBound, storageProfile.Name, storageProfile.Number);
                 }
                 CaltetixStorageProviderLog.DebugLog(Name, DLevel.TRACE, string.Format(Resources.TraceModifyDiskVolume, Resources.End));
             }

@@ -72,11 +72,11 @@ namespace ZenvoNor.Provider.CaltetixStorage
                         Dictionary<Parts, List<diskVolumeInfo>> hbaInfo = CreateHbaInfo(this.Manager, machineProfile, ref deleteTargetDa, tran);
                         
                         if (HBAIsDeletePendingList.Count != 0) {
-                            NotifyMessage(EventHistoryLevel.INFORMATION,
+                            NotifyMessage(EventHistoryLevel.Information,
                                 string.Format(Resources.TraceDeletePending, Resources.HBA, CreateHBADeletePendingMsg()));
                         }
                         if (DiskVolumeIsDeletePendingList.Count != 0) {
-                            NotifyMessage(EventHistoryLevel.INFORMATION,
+                            NotifyMessage(EventHistoryLevel.Information,
                                 string.Format(Resources.TraceDeletePending, Resources.DiskVolume, CreateDiskVolumeDeletePendingMsg()));
                         }
 
@@ -200,7 +200,7 @@ namespace ZenvoNor.Provider.CaltetixStorage
                                 {
                                     CaltetixStorageProviderLog.DebugLog(MethodBase.GetCurrentMethod().ReflectedType.Name, DLevel.ERROR,
                                             string.Format(Resources.ErroriSMOperationFailed, Resources.IsNotConnectedIB));
-                                    NotifyMessage(EventHistoryLevel.INFORMATION, string.Format(Resources.ErroriSMOperationFailed,
+                                    NotifyMessage(EventHistoryLevel.Information, string.Format(Resources.ErroriSMOperationFailed,
                                     Resources.IsNotConnectedIB));
                                     // Thrown before the try whose finally releases the API lock,
                                     // so that release runs only after the lock was taken.
@@ -283,7 +283,7 @@ namespace ZenvoNor.Provider.CaltetixStorage
                                             {
                                                 CaltetixStorageProviderLog.DebugLog(MethodBase.GetCurrentMethod().ReflectedType.Name, DLevel.ERROR,
                                                     string.Format(Resources.ErroriSMOperationFailed, Resources.ErrorStorageDisconnectionIsRetryOver));
-                                                NotifyMessage(EventHistoryLevel.INFORMATION, string.Format(Resources.ErroriSMOperationFailed, Resources.ErrorStorageDisconnectionIsRetryOver));
+                                                NotifyMessage(EventHistoryLevel.Information, string.Format(Resources.ErroriSMOperationFailed, Resources.ErrorStorageDisconnectionIsRetryOver));
                                                 throw new OperationException(string.Format(Resources.ErroriSMOperationFailed, Resources.ErrorStorageDisconnectionIsRetryOver));
                                             }
                                         }
@@ -310,7 +310,7 @@ namespace ZenvoNor.Provider.CaltetixStorage
                         CaltetixStorageProviderLog.DebugLog(MethodBase.GetCurrentMethod().ReflectedType.Name, DLevel.ERROR,
                             string.Format(Resources.ErroriSMOperationFailed, string.Format(error.GetMessage(ex.IsmErrorCode),
                             ex.IsmErrorCode, ex.IsmApi, ex.Resource)));
-                        NotifyMessage(EventHistoryLevel.INFORMATION, string.Format(Resources.ErroriSMOperationFailed,
+                        NotifyMessage(EventHistoryLevel.Information, string.Format(Resources.ErroriSMOperationFailed,
                             string.Format(error.GetMessage(ex.IsmErrorCode), ex.IsmErrorCode, ex.IsmApi, ex.Resource)));
                         throw new OperationException(string.Format(Resources.ErroriSMOperationFailed, string.Format(error.GetMessage(ex.IsmErrorCode),
                             ex.IsmErrorCode, ex.IsmApi)));
@@ -429,7 +429,7 @@ namespace ZenvoNor.Provider.CaltetixStorage
                         if (!ret) // 解除応答確認タイムアウト
                         {
                             CaltetixStorageProviderLog.DebugLog(MethodBase.GetCurrentMethod().ReflectedType.Name, DLevel.WARNING, Resources.WarningConfirmTimeoutAccessControl);
-                            NotifyMessage(EventHistoryLevel.INFORMATION, Resources.WarningConfirmTimeoutAccessControl);
+                            NotifyMessage(EventHistoryLevel.Information, Resources.WarningConfirmTimeoutAccessControl);
                         }
                     }
                     finally

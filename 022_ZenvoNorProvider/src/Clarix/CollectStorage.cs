@@ -264,7 +264,7 @@ namespace ZenvoNor.Provider.Clarix
                     string message = StorageUtility.CreateWarningSettingMessage(ManagerType.Clarix);
                     if (!String.IsNullOrEmpty(message))
                     {
-                        NotifyMessage(EventHistoryLevel.WARNING, Resources.WarningUnabletoAccessControl, message);
+                        NotifyMessage(EventHistoryLevel.Warning, Resources.WarningUnabletoAccessControl, message);
                     }
                 }
 

@@ -84,7 +84,7 @@ namespace ZenvoNor.Provider.Clarix
                                             MethodBase.GetCurrentMethod().ReflectedType.Name,
                                             DLevel.ERROR,
                                             string.Format(Resources.ErrorInvalidSettingDiskVolume, sp.Name));
-                        NotifyMessage(EventHistoryLevel.ERROR, string.Format(Resources.ErrorInvalidSettingDiskVolume,sp.Name));
+                        NotifyMessage(EventHistoryLevel.Error, string.Format(Resources.ErrorInvalidSettingDiskVolume,sp.Name));
                     }
                 }
 

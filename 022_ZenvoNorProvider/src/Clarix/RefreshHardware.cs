@@ -246,7 +246,7 @@ namespace ZenvoNor.Provider.Clarix
                         string message = StorageUtility.CreateWarningSettingMessage(diskArray);
                         if (!String.IsNullOrEmpty(message))
                         {
-                            NotifyMessage(EventHistoryLevel.WARNING, Resources.WarningUnabletoAccessControl, message);
+                            NotifyMessage(EventHistoryLevel.Warning, Resources.WarningUnabletoAccessControl, message);
                         }
                     }
                 }

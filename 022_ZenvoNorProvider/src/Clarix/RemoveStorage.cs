@@ -62,10 +62,10 @@ namespace ZenvoNor.Provider.Clarix
 					Dictionary<Parts, List<diskVolumeInfo>> hbaInfoList = CreateHbaInfo (Manager, machineProfile, ref referenceDiskArrays, tran);
 
 					if (0 != HBAIsDeletePendingList.Count) {
-						NotifyMessage (EventHistoryLevel.INFORMATION, string.Format (Resources.TraceDeletePending, Resources.HBA, CreateHBADeletePendingMsg ()));
+						NotifyMessage (EventHistoryLevel.Information, string.Format (Resources.TraceDeletePending, Resources.HBA, CreateHBADeletePendingMsg ()));
 					}
 					if (0 != DiskVolumeIsDeletePendingList.Count) {
-						NotifyMessage (EventHistoryLevel.INFORMATION, string.Format (Resources.TraceDeletePending, Resources.DiskVolume, CreateDiskVolumeDeletePendingMsg ()));
+						NotifyMessage (EventHistoryLevel.Information, string.Format (Resources.TraceDeletePending, Resources.DiskVolume, CreateDiskVolumeDeletePendingMsg ()));
 					}
 
 					// Every managed array gets an empty list up front. Arrays left with no
@@ -320,7 +320,7 @@ namespace ZenvoNor.Provider.Clarix
 	                                errmes = string.Format (Resources.ErrorID, e.ErrId);
 				}
 				ClarixProviderLog.DebugLog(MethodBase.GetCurrentMethod ().ReflectedType.Name, DLevel.ERROR, string.Format (Resources.ErrorNavicliOperationFailed, errmes));
-				NotifyMessage (EventHistoryLevel.INFORMATION, string.Format (Resources.ErrorNavicliOperationFailed, errmes));
+				NotifyMessage (EventHistoryLevel.Information, string.Format (Resources.ErrorNavicliOperationFailed, errmes));
 				// Each CLI failure is logged, sent as an event, and rethrown as
 				// OperationException. The outer catch then passes it through ParseException.
 				throw new OperationException(string.Format (Resources.ErrorNavicliOperationFailed, errmes));

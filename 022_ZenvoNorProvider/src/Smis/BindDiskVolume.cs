@@ -468,7 +468,7 @@ namespace ZenvoNor.Provider.Smis
                         SmisProviderLog.DebugLog(this.Name, DLevel.INFO, string.Format(Resources.TraceDiskVolumeBound,
                             storageVolume.Name, storageVolume.DeviceID));
 
-                        this.NotifyMessage(EventHistoryLevel.INFO,
+                        this.NotifyMessage(EventHistoryLevel.Information,
                             Resources.TraceDiskVolumeBound, diskVolume.Name, diskVolume.Number);
 
                         // Commit is the last step inside the lock; any exception above leaves the

@@ -148,7 +148,7 @@ namespace ZenvoNor.Provider.Smis
                                 catch (Exception)
                                 {
                                     NotifyMessage(
-                                        EventHistoryLevel.WARN,
+                                        EventHistoryLevel.Warning,
                                         Resources.ErrorManagerConnectFailed, targetManager.Url);
                                     continue;
                                 }
@@ -1082,7 +1082,7 @@ namespace ZenvoNor.Provider.Smis
                         }
                         if (!String.IsNullOrEmpty(settingList))
                         {
-                            NotifyMessage(EventHistoryLevel.WARN,
+                            NotifyMessage(EventHistoryLevel.Warning,
                             Resources.WarningUnabletoAccessControl, settingList);
                         }
                     }

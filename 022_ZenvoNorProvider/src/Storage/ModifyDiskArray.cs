@@ -113,7 +113,7 @@ namespace ZenvoNor.Provider.Storage
                 {
                     diskArray.UsesCapability &= ~(StorageCapability.BlockIOPS);
                     Logging(Name, DLevel.DEBUG, string.Format(Resources.InformatinFunctionUsesSuspended, diskArray.Name, StorageCapability.BlockIOPS.ToString()));
-                    NotifyMessage(EventHistoryLevel.INFO, Resources.InformatinFunctionUsesSuspended, new object[] { diskArray.Name, StorageCapability.BlockIOPS.ToString() });
+                    NotifyMessage(EventHistoryLevel.Information, Resources.InformatinFunctionUsesSuspended, new object[] { diskArray.Name, StorageCapability.BlockIOPS.ToString() });
                 }
                 else
                 {
@@ -135,13 +135,13 @@ namespace ZenvoNor.Provider.Storage
                         {
                             diskArray.UsesCapability &= ~(StorageCapability.BlockIOPS);
                             Logging(Name, DLevel.WARN, string.Format(Resources.WarningFunctioNotSupported, diskArray.Name, StorageCapability.BlockIOPS.ToString()));
-                            NotifyMessage(EventHistoryLevel.WARN, string.Format(Resources.WarningFunctioNotSupported, diskArray.Name, StorageCapability.BlockIOPS.ToString()));
+                            NotifyMessage(EventHistoryLevel.Warning, string.Format(Resources.WarningFunctioNotSupported, diskArray.Name, StorageCapability.BlockIOPS.ToString()));
                         }
                         else if (ismview.CapabilityOfIops == iSMview.CapabilityOfIOPS.Unavailable)
                         {
                             diskArray.UsesCapability &= ~(StorageCapability.BlockIOPS);
                             Logging(Name, DLevel.WARN, string.Format(Resources.WarningFunctionLicenseInvalid, diskArray.Name, StorageCapability.BlockIOPS.ToString()));
-                            NotifyMessage(EventHistoryLevel.WARN, string.Format(Resources.WarningFunctionLicenseInvalid, diskArray.Name, StorageCapability.BlockIOPS.ToString()));
+                            NotifyMessage(EventHistoryLevel.Warning, string.Format(Resources.WarningFunctionLicenseInvalid, diskArray.Name, StorageCapability.BlockIOPS.ToString()));
                         }
                         else
                         {

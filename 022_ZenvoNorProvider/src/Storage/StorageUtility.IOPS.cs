@@ -44,7 +44,7 @@ namespace ZenvoNor.Provider
             catch (Exception e)
             {
                 log(DLevel.WARN, e.Message, e);
-                notify(EventHistoryLevel.WARN, string.Format(Resources.WarningIOPSNotCollected, diskArray.Name, e.Message));
+                notify(EventHistoryLevel.Warning, string.Format(Resources.WarningIOPSNotCollected, diskArray.Name, e.Message));
             }
         }
 

@@ -135,7 +135,7 @@ namespace ZenvoNor.Provider.Symmetrix {
                 if (0 != unabletoConnectHBACheckInCollect) {
                     string warningManager = StorageUtility.CreateWarningSettingMessage(ManagerType.EMC_SYMMETRIX);
                     if (!string.IsNullOrEmpty(warningManager)) {
-                        NotifyMessage(EventHistoryLevel.NONE, Resources.WarningUnabletoAccessControl, warningManager);
+                        NotifyMessage(EventHistoryLevel.None, Resources.WarningUnabletoAccessControl, warningManager);
                     }
                 }
                 SymmetrixProviderLog.DebugLog(MethodBase.GetCurrentMethod().ReflectedType.Name, DLevel.INFO, string.Format(Resources.TraceCollectStorage, Resources.End));

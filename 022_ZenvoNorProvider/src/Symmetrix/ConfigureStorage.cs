@@ -52,7 +52,7 @@ namespace ZenvoNor.Provider.Symmetrix {
                     } else {
                         SymmetrixProviderLog.DebugLog(MethodBase.GetCurrentMethod().ReflectedType.Name, DLevel.FATAL,
                         string.Format(Resources.ErrorInvalidSettingDiskVolume, storageProfile.Name));
-                        NotifyMessage(EventHistoryLevel.NONE, string.Format(Resources.ErrorInvalidSettingDiskVolume, storageProfile.Name));
+                        NotifyMessage(EventHistoryLevel.None, string.Format(Resources.ErrorInvalidSettingDiskVolume, storageProfile.Name));
                     }
                 }
                 // AddStorage runs only when at least one ADD entry exists. If it fails, its

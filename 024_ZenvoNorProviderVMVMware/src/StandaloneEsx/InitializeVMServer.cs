@@ -127,7 +127,7 @@ namespace ZenvoNor.Provider.VM.VMware.StandaloneEsx
                 catch (Exception ex)
                 {
                     String message = String.Format(Resource.ConfigureEsxLicenseFailed, ex.Message);
-                    NotifyMessage(EventHistoryLevel.NOTICE, message);
+                    NotifyMessage(EventHistoryLevel.Notice, message);
                     VMwareOperation.Trace.Log(message);
                     // 出来なくても諦めて続行
                 }
