@@ -7,7 +7,7 @@ here=$(cd "$(dirname "$0")" && pwd)
 id ismadmin >/dev/null 2>&1 || useradd -m -s /bin/bash ismadmin
 echo ismadmin:ismadmin | chpasswd
 echo 'PS1="\u@\h! "' > /home/ismadmin/.bashrc
-ln -sf "$here/iSMview" /usr/local/bin/iSMview
+for command in iSMview iSMioc iSMcfg; do ln -sf "$here/$command" /usr/local/bin/$command; done
 mkdir -p /run/sshd
 ssh-keygen -A >/dev/null
 (exec 3<>/dev/tcp/127.0.0.1/2222) 2>/dev/null || /usr/sbin/sshd -p 2222 -o ListenAddress=127.0.0.1 -o PasswordAuthentication=yes

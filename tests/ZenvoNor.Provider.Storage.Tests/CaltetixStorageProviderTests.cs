@@ -356,6 +356,33 @@ namespace ZenvoNor.Provider.Storage.Tests
         }
 
         [Fact]
+        public void SetIopsToStoragePoolAndToDiskVolumeSetTheIoLoadControlAndStoreIt()
+        {
+            DiskArray diskArray = Collect();
+            IsmArray.SetPool(serial, "pool0", 0, 1);
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                diskArray.UsesCapability = StorageCapability.IOPS;
+                transaction.GetDao<Dao.DiskArray>().Update(diskArray);
+                transaction.Commit();
+            }
+            var pool = new StorageProfile { TargetGuid = diskArray.Identifier, PoolId = "0" };
+            pool.ExtendedParameters["LimitEnable"] = "true";
+            pool.ExtendedParameters["LimitDefault"] = "500";
+
+            Invoke(provider.SetIOPSToStoragePool(manager, pool));
+            Invoke(provider.SetIOPSToDiskVolume(manager, new StorageProfile { TargetGuid = diskArray.Identifier, Number = 1, Limit = 300 }));
+
+            Assert.Contains("\"1\": {\"upperlimit\": \"300\"", IsmArray.Inventory());
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                StoragePool stored = transaction.GetDao<Dao.StoragePool>().Enumerate(diskArray).Single();
+                Assert.Equal(new object[] { true, 500L, 300L }, new object[] { stored.LimitEnable, stored.LimitDefault, stored.TotalLimit });
+                Assert.Equal(300, Volumes(diskArray)[1].Limit);
+            }
+        }
+
+        [Fact]
         public void ModifyManagerKeepsTheManagerAnIsmManagerWithoutAddress()
         {
             manager.HostName = "ism-host";

@@ -33,6 +33,18 @@ namespace ZenvoNor.Provider.Storage.Tests
             }
         }
 
+        /// <summary>An array whose I/O load manager is available, with one pool holding the logical disks (decimal numbers), none of them limited.</summary>
+        public static void SetPool(string serial, string pool, params int[] lds)
+        {
+            File.WriteAllText(InventoryPath, "{\"name\": \"ism-1\", \"serial\": \"" + serial + "\", \"ioload\": \"available\", \"pools\": {\"" + pool + "\": {\"lds\": {"
+                + string.Join(", ", Array.ConvertAll(lds, ld => "\"" + ld + "\": {}")) + "}}}}");
+        }
+
+        public static string Inventory()
+        {
+            return File.ReadAllText(InventoryPath);
+        }
+
         /// <summary>Sets what the array reports; a null serial removes the array.</summary>
         public static void Set(string serial, string ioLoad)
         {
