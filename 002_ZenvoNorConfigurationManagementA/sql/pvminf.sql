@@ -1491,3 +1491,26 @@ CREATE TABLE [dbo].[TBL_OsServiceSetting] (
     CONSTRAINT [PK_TBL_OsServiceSetting] PRIMARY KEY CLUSTERED ([Identifier])
 )
 GO
+-- The restriction groups of a group (hosts that placement rules name together) and their members.
+IF OBJECT_ID('dbo.TBL_RestrictionGroup') IS NULL
+CREATE TABLE [dbo].[TBL_RestrictionGroup] (
+    [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
+    [Name] nvarchar(max) NULL,
+    [ParentGroupId] uniqueidentifier NULL,
+    [Type] int NULL,
+    [Description] nvarchar(max) NULL,
+    [ThreadId] nvarchar(max) NULL,
+    [LastUpdateDate] datetime NULL,
+    CONSTRAINT [PK_TBL_RestrictionGroup] PRIMARY KEY CLUSTERED ([Identifier])
+)
+GO
+IF OBJECT_ID('dbo.TBL_RestrictionGroupRelation') IS NULL
+CREATE TABLE [dbo].[TBL_RestrictionGroupRelation] (
+    [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
+    [RestrictionGroupId] uniqueidentifier NULL,
+    [TargetId] uniqueidentifier NULL,
+    [ThreadId] nvarchar(max) NULL,
+    [LastUpdateDate] datetime NULL,
+    CONSTRAINT [PK_TBL_RestrictionGroupRelation] PRIMARY KEY CLUSTERED ([Identifier])
+)
+GO

@@ -1,0 +1,59 @@
+using System;
+using System.Linq;
+using Xunit;
+using ZenvoNor.Model;
+
+namespace ZenvoNor.Tools.Tests
+{
+    /// <summary>The placement rule and restriction group commands against the management server's stand-in.</summary>
+    [Collection("console")]
+    public sealed class PlacementRuleCommandTests : IDisposable
+    {
+        private readonly CommandTable ssc = new CommandTable();
+
+        private readonly ManagementServer server = new ManagementServer();
+
+        public void Dispose()
+        {
+            this.server.Dispose();
+        }
+
+        private string Run(params string[] args)
+        {
+            string output, error;
+            Assert.True(Program.Success == Ssc.Run(ssc, out output, out error, args), string.Join(" ", args) + ": " + error);
+            return output;
+        }
+
+        [Fact]
+        public void ARestrictionGroupTakesHostsAndARuleUntilItIsDeleted()
+        {
+            string prefix = Guid.NewGuid().ToString("N").Substring(0, 8);
+            var vms = new ServerGroup { Identifier = Guid.NewGuid(), Name = "vms-" + prefix, Type = ServerGroupType.General };
+            var vmsModel = new ServerGroup { Identifier = Guid.NewGuid(), Name = "model", Type = ServerGroupType.VMServer, SubType = ServerGroupSubType.Container };
+            server.Client.CreateGroupAndModel(vms, vmsModel);
+            var group = new ServerGroup { Identifier = Guid.NewGuid(), Name = "web-" + prefix, Type = ServerGroupType.General };
+            var model = new ServerGroup { Identifier = Guid.NewGuid(), Name = "model", Type = ServerGroupType.VM, SubType = ServerGroupSubType.Container };
+            server.Client.CreateGroupAndModel(group, model);
+            server.Client.CreateHost(group.Identifier, new ServerDefinition { HostName = "web1" }, 1, null, null);
+            server.Client.CreateHost(group.Identifier, new ServerDefinition { HostName = "web2" }, 1, null, null);
+            string restrictionGroupName = "rg-" + prefix;
+
+            Run("vmop", "create-group", group.Name, restrictionGroupName);
+            Run("vmop", "add-member", group.Name, restrictionGroupName, "web1", "web2");
+            RestrictionGroup restrictionGroup = server.Client.EnumerateRestrictionGroup(group.Identifier, RestrictionGroupType.None).Single();
+            Assert.Equal(restrictionGroupName, restrictionGroup.Name);
+            Assert.Equal(new[] { "web1", "web2" }, server.Client.EnumerateServerDefinitionByRestrictionGroup(restrictionGroup.Identifier).Select(h => h.HostName).OrderBy(n => n));
+
+            // The two web hosts run on one VM server.
+            Run("vmop", "set-rule", vms.Name, "(" + restrictionGroupName + ")", "-type", "eq");
+            PlacementRestrictionDetail rule = server.Client.EnumeratePlacementRestrictionDetailByGroupId(vmsModel.Identifier).Single();
+            Assert.Equal(restrictionGroupName, rule.SourceHostName);
+            Assert.Equal(RestrictionType.Equal, rule.Type);
+
+            Run("vmop", "delete-group", group.Name, restrictionGroupName);
+            Assert.Empty(server.Client.EnumerateRestrictionGroup(group.Identifier, RestrictionGroupType.None));
+            Assert.Empty(server.Client.EnumeratePlacementRestrictionDetailByGroupId(vmsModel.Identifier));
+        }
+    }
+}
