@@ -211,16 +211,21 @@ namespace ManagementServer
             });
         }
 
-        /// <summary>Sets the machines' managed status.</summary>
+        /// <summary>Sets the machines' managed status; a machine registered (managed) into a rack or user group is put there.</summary>
         public void ChangeMachinesManagedStatus(Guid[] machineIds, Guid physicalGroupId, ManagedStatus managedStatus)
         {
             Change(t =>
             {
+                PhysicalGroup into = managedStatus == ManagedStatus.Managed && physicalGroupId != Guid.Empty ? t.GetDao<Dao.PhysicalGroup>().Read(physicalGroupId) : null;
                 foreach (Guid id in machineIds ?? new Guid[0])
                 {
                     Machine machine = ReadMachine(t, id);
                     machine.ManagedStatus = managedStatus;
                     t.GetDao<Dao.Machine>().Update(machine);
+                    if (into != null)
+                    {
+                        MoveResource(t, machine.Identifier, into.Identifier);
+                    }
                 }
             });
         }

@@ -12,15 +12,23 @@ namespace WebConsole.Tests
 {
     /// <summary>
     /// The Virtual and Portal perspectives' trees through the site, from the management server
-    /// stand-in's tree nodes of their views; a rack added through the resource page is read back.
+    /// stand-in's tree nodes of their views; a rack added through the resource page is read back;
+    /// the machine list of the delete page and its deletion.
     /// </summary>
-    public class PerspectiveTreeTests : IClassFixture<ServedSiteFixture>
+    public class ResourcePagesTests : IClassFixture<ServedSiteFixture>
     {
         private readonly ServedSiteFixture site;
 
-        public PerspectiveTreeTests(ServedSiteFixture site)
+        public ResourcePagesTests(ServedSiteFixture site)
         {
             this.site = site;
+        }
+
+        private CookieContainer LogIn()
+        {
+            CookieContainer cookies = new CookieContainer();
+            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies));
+            return cookies;
         }
 
         private string Read(string path, CookieContainer cookies)
@@ -56,8 +64,7 @@ namespace WebConsole.Tests
         [Fact]
         public void VirtualAndPortalTrees_ShowTheirViewsNodes_AndAnAddedRackIsReadBack()
         {
-            CookieContainer cookies = new CookieContainer();
-            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies));
+            CookieContainer cookies = LogIn();
             var data = new ManagementServer.UniversalConnectorServer();
             Manager manager = data.EnumerateManager().Single(m => m.HostName == site.HyperVManagerName);
             string datacenter = "dc-" + Guid.NewGuid().ToString("N");
@@ -73,6 +80,25 @@ namespace WebConsole.Tests
             // The rack is read back through its page.
             Guid rackId = data.EnumerateTreeNodeItemTop(ZenvoNor.DataAccess.ViewType.ResourceView).Single(i => i.Name == rack && i.PhysicalGroupType == PhysicalGroupType.Rack).Guid;
             Assert.Contains("\"name\":\"" + rack + "\"", Read("Resource/Machine/Action/ResourceGroupSettingAction.aspx?action=editrack&id=" + rackId.ToString("N"), cookies));
+        }
+
+        [Fact]
+        public void DeletePage_ListsTheMachinesNoHostUses_AndDeletesTheSelectedOne()
+        {
+            CookieContainer cookies = LogIn();
+            var machine = new Machine { Identifier = Guid.NewGuid(), Name = "spare-" + Guid.NewGuid().ToString("N"), ManagedStatus = ManagedStatus.Managed };
+            using (new System.Transactions.TransactionScope(System.Transactions.TransactionScopeOption.Suppress))
+            using (ZenvoNor.ConfigurationManagement.Transaction transaction = ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.Machine>().Create(machine);
+                transaction.Commit();
+            }
+            string machinesNode = new Guid(1, 0, 0, new byte[8]).ToString("N");
+
+            Assert.Contains(machine.Name, Read("Resource/Machine/Action/MachineDeleteAction.aspx?id=" + machinesNode, cookies));
+            Read("Resource/Machine/Action/MachineDeleteAction.aspx?action=delete&id=" + machinesNode + "&selected=" + machine.Identifier.ToString("N"), cookies);
+            Assert.DoesNotContain(machine.Name, Read("Resource/Machine/Action/MachineDeleteAction.aspx?id=" + machinesNode, cookies));
+            Assert.DoesNotContain(new ManagementServer.UniversalConnectorServer().EnumerateMachine(), m => m.Identifier == machine.Identifier);
         }
     }
 }
