@@ -51,6 +51,14 @@ namespace ZenvoNor.Model
             }
         }
 
+        /// <summary>The scenario deployed (TBL_DeployHistory.ScenarioId).</summary>
+        [DataMember]
+        public Guid ScenarioId { get; set; }
+
+        /// <summary>The generation of the deployment (TBL_DeployHistory.CurrentNumber).</summary>
+        [DataMember]
+        public int GenerationNumber { get; set; }
+
         [DataMember]
         public ScenarioType ScenarioType
         {

@@ -14,7 +14,7 @@ namespace ZenvoNor.Model
         private string m_Owner;
         private string m_Organization;
         private string m_ProductId;
-        private int m_TimezoneCustomCode;
+        private string m_TimezoneCustomCode;
         private LicenseMode m_LicenseMode;
         private int m_MaxConnection;
         private ProfileSource m_Source;
@@ -67,13 +67,13 @@ namespace ZenvoNor.Model
         }
 
         [DataMember]
-        public int TimezoneCustomCode
+        public string TimezoneCustomCode
         {
             get { return m_TimezoneCustomCode; }
             set
             {
                 m_TimezoneCustomCode = value;
-                if (this.IgnoreDiffFlag == false) AddDiff("TimezoneCustomCode", this.m_TimezoneCustomCode.GetType().FullName, this.m_TimezoneCustomCode);
+                if (this.IgnoreDiffFlag == false) AddDiff("TimezoneCustomCode", "System.String", this.m_TimezoneCustomCode);
             }
         }
 

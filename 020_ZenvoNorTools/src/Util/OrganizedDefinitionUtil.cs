@@ -76,7 +76,7 @@ namespace ZenvoNor.Tools.Util
                     error = string.Format(CultureInfo.CurrentCulture, Resource.IllegalValueError, "-timezone", display);
                     return false;
                 }
-                definition.TimezoneCustomCode = code;
+                definition.TimezoneCustomCode = code.ToString(CultureInfo.InvariantCulture);
             }
             if (options.ContainsKey("-productkey"))
             {

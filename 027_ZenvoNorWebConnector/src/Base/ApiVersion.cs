@@ -58,5 +58,13 @@ namespace ZenvoNor.WebConnector.Base
         /// 最も新しいリビジョンを示します。
         /// </summary>
         Newest = 20151201 ,
+        /// <summary>
+        /// API 2.0: the revision of 2013-10-13 (IPv6 address definitions).
+        /// </summary>
+        v2_0 = v20131013 ,
+        /// <summary>
+        /// API 3.0: the revision of 2014-04-10 (first-logon commands).
+        /// </summary>
+        v3_0 = v20140410 ,
     }
 }

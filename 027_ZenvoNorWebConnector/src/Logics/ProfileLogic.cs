@@ -366,7 +366,7 @@ namespace ZenvoNor.WebConnector.Logics
                 Logger.Trace("Network definition not found. use network configuration instead: Index={0}", configuration.IndexId);
                 // The configuration entry object itself is re-tagged as Host and reused, which
                 // also changes it inside baseMachineConfiguration.
-                configuration.Source = ZenvoNor.Model.ProfileSource.Host;
+                configuration.Source = ZenvoNor.ProfileSource.Host;
                 newProfiles.Add(configuration);
             }
             // The result is driven by the configuration list. Profile entries whose IndexId is
@@ -540,7 +540,7 @@ namespace ZenvoNor.WebConnector.Logics
                 var baseDisk = basePMap.SafeGetValue(key);
                 var modifyRequest = modifyMap.SafeGetValue(key);
                 // A slot with no request, or with request None, keeps the base disk as it is.
-                if (modifyRequest == null || modifyRequest.Request == ZenvoNor.Model.ProfileRequest.None)
+                if (modifyRequest == null || modifyRequest.Request == ZenvoNor.ProfileRequest.None)
                 {
                     if (baseDisk != null)
                     {
@@ -658,7 +658,7 @@ namespace ZenvoNor.WebConnector.Logics
                 var modifyRequest = modifyMap.SafeGetValue(key);
                 // A NIC with no request, or with request None, keeps its base profile unchanged.
                 // If it has no base profile, it is dropped.
-                if (modifyRequest == null || modifyRequest.Request == ZenvoNor.Model.ProfileRequest.None)
+                if (modifyRequest == null || modifyRequest.Request == ZenvoNor.ProfileRequest.None)
                 {
                     if (baseProfile != null)
                     {

@@ -24,8 +24,6 @@ using ZenvoNor.WebConnector.Models.Base.v20151201;
 using ZenvoNor.WebConnector.Models.Responses.Softwares.v20120624;
 using ZenvoNor.WebConnector.Models.Responses.Softwares.v20121020;
 using ZenvoNor.WebConnector.Models.Responses.Softwares.v20140410;
-using ZenvoNor.WebConnector.UniversalConnector;
-using ZenvoNor.WebConnector.UniversalConnector.V3;
 
 using PackageOption = ZenvoNor.WebConnector.Models.Base.v20140410.PackageOption;
 using v20121020 = ZenvoNor.WebConnector.Models.Responses.Softwares.v20121020;

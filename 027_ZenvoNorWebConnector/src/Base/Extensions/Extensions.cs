@@ -80,6 +80,8 @@ namespace ZenvoNor.WebConnector.Base.Extensions
 
         public static int ToInt32(this string s, int fromBase) { return Convert.ToInt32(s, fromBase); }
 
+        public static string ToString(this int i, int toBase) { return Convert.ToString(i, toBase); }
+
         /// <summary>
         /// The enum value named by s, the case ignored ("enable", "Enable"); a blank or unknown
         /// name is a bad request.
@@ -150,6 +152,32 @@ public static bool IsIPv4(this System.Net.IPAddress address)
             return address.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork;
         }
 
+        public static bool IsIPv6(this System.Net.IPAddress address)
+        {
+            return address.AddressFamily == System.Net.Sockets.AddressFamily.InterNetworkV6;
+        }
+
+        /// <summary>
+        /// As ToIPAddress, and the address must be of the IP version given.
+        /// </summary>
+        public static IPAddress ToIPAddress(this string s, string paramName, IpVersionType version)
+        {
+            IPAddress address = s.ToIPAddress(paramName);
+            if (address.IsIPv6() != (version == IpVersionType.IPv6))
+            {
+                throw new HttpInvalidArgumentException(string.Format("Invalid {0}: {1}", paramName, s));
+            }
+            return address;
+        }
+
+        /// <summary>
+        /// null for a blank value, else as ToIPAddress with the IP version.
+        /// </summary>
+        public static IPAddress SafeToIPAddress(this string s, string paramName, IpVersionType version)
+        {
+            return s.IsBlank() ? null : s.ToIPAddress(paramName, version);
+        }
+
         public static string SafeToString(this object o) { return o == null ? null : o.ToString(); }
 
         // tags: a comma-separated list of names
@@ -169,6 +197,11 @@ public static bool IsIPv4(this System.Net.IPAddress address)
         public static string ToLowerString<T>(this T value) where T : struct
         {
             return value.ToString().ToLowerInvariant();
+        }
+
+        public static string ToUpperString<T>(this T value) where T : struct
+        {
+            return value.ToString().ToUpperInvariant();
         }
 
         /// <summary>
@@ -240,6 +273,22 @@ public static bool IsIPv4(this System.Net.IPAddress address)
                 collection.Add(item);
             }
             return collection;
+        }
+
+        /// <summary>
+        /// The items by key (an empty dictionary for null); of items with the same key, the first.
+        /// </summary>
+        public static Dictionary<TKey, T> SafeToDictionary<TKey, T>(this IEnumerable<T> items, Func<T, TKey> key)
+        {
+            var result = new Dictionary<TKey, T>();
+            foreach (var item in items ?? Enumerable.Empty<T>())
+            {
+                if (!result.ContainsKey(key(item)))
+                {
+                    result.Add(key(item), item);
+                }
+            }
+            return result;
         }
 
         public static TValue SafeGetValue<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key)

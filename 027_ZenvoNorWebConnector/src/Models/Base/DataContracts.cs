@@ -43,6 +43,13 @@ namespace ZenvoNor.WebConnector.Models.Base
     [DataContract(Namespace = "ZenvoNor.WebConnector.Models.Base")]
     public partial class InstalledSoftware
     {
+        /// <summary>The names of the applications installed.</summary>
+        [DataMember]
+        public StringCollection Applications { get; set; }
+
+        /// <summary>The names of the patches installed.</summary>
+        [DataMember]
+        public StringCollection Patches { get; set; }
     }
 
 }

@@ -25,5 +25,29 @@ namespace ZenvoNor.WebConnector.Logics.Impl.v20121020
 			// Later versions override this to return their own template detail type.
 			return new TemplateDetail();
 		}
+
+		/// <summary>
+		/// The template's detail from the management server's model: its master VM, its image (where it is, VM
+		/// mode, when it was made) and its host profile.
+		/// </summary>
+		internal virtual TemplateDetailBase CreateTemplateDetailFromCmdbModel(ZenvoNor.DataAccess.SoftwareDetail model)
+		{
+			var r = CreateTemplateDetail();
+			r.Name = model.Name;
+			r.Cost = model.Cost;
+			r.MasterVM = model.MachineName;
+			if (model.ScenarioImage != null)
+			{
+				r.Image = model.ScenarioImage.Name;
+				r.HostSystem = model.ScenarioImage.HostName;
+				r.EnableVMMode = model.ScenarioImage.VmMode;
+				r.CreateTime = model.ScenarioImage.CreateTime.ToString("s");
+			}
+			if (model.CustomProfile != null)
+			{
+				r.HostProfile = LogicFactory.Get<IProfileLogic>().CreateTemplateHostProfileFromCmdbModel(model.CustomProfile);
+			}
+			return r;
+		}
 	}
 }

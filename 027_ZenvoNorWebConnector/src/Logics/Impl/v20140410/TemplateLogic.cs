@@ -26,5 +26,18 @@ namespace ZenvoNor.WebConnector.Logics.Impl.v20140410
             // Created through the factory so shared fill code can serve every version.
             return new Models.Responses.Softwares.v20140410.TemplateDetail();
         }
+
+        /// <summary>
+        /// The detail of the previous version, with the template's machine profile.
+        /// </summary>
+        internal override TemplateDetailBase CreateTemplateDetailFromCmdbModel(ZenvoNor.DataAccess.SoftwareDetail model)
+        {
+            var r = (Models.Responses.Softwares.v20140410.TemplateDetail)base.CreateTemplateDetailFromCmdbModel(model);
+            if (model.MachineProfile != null)
+            {
+                r.MachineProfile = LogicFactory.Get<IProfileLogic>().CreateTemplateMachineProfileFromCmdbModel(model.MachineProfile, null, null);
+            }
+            return r;
+        }
     }
 }
