@@ -18,6 +18,7 @@ namespace ZenvoNor.Model
         private string m_RoleKey;
         private DateTime m_StartDate;
         private string m_Summary;
+        private int m_ProgressRate;
 
         [DataMember]
         public override Guid ElementId
@@ -107,6 +108,18 @@ namespace ZenvoNor.Model
             {
                 m_Summary = value;
                 if (this.IgnoreDiffFlag == false) AddDiff("Summary", "System.String", this.m_Summary);
+            }
+        }
+
+        /// <summary>How far a running action has come, out of 100 (the dashboard's progress bar).</summary>
+        [DataMember]
+        public int ProgressRate
+        {
+            get { return m_ProgressRate; }
+            set
+            {
+                m_ProgressRate = value;
+                if (this.IgnoreDiffFlag == false) AddDiff("ProgressRate", this.m_ProgressRate.GetType().FullName, this.m_ProgressRate);
             }
         }
     }

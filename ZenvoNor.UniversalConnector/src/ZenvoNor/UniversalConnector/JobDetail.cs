@@ -30,6 +30,6 @@ namespace ZenvoNor.UniversalConnector
         public string TargetInformation { get; set; }
 
         [DataMember]
-        public EventAction[] EventActionList { get; set; }
+        public EventActionCollection EventActionList { get; set; }
     }
 }

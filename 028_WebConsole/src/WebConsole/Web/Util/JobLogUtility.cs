@@ -35,5 +35,36 @@ namespace WebConsole.Web.Util
                     return level.ToString();
             }
         }
+
+        /// <summary>A job action's state (EventActionStatus) as text.</summary>
+        public static string GetGlobalizedActionStatus(EventAction action)
+        {
+            switch (action.ActionStatus)
+            {
+                case EventActionStatus.Unexcuted:
+                    return Messages.Text_ActionStatus_BeforeStart;
+                case EventActionStatus.InProcess:
+                    return Messages.Text_ActionStatus_Inprocess;
+                case EventActionStatus.Success:
+                case EventActionStatus.Completed:
+                    return Messages.Text_ActionStatus_Success;
+                case EventActionStatus.CompletedWithErrors:
+                    return Messages.Text_ActionStatus_Warning;
+                case EventActionStatus.Failure:
+                    return Messages.Text_ActionStatus_Failure;
+                case EventActionStatus.QueueError:
+                    return Messages.Text_ActionStatus_AbnormalTermination;
+                case EventActionStatus.Cancel:
+                    return Messages.Text_ActionStatus_Cancel;
+                default:
+                    return Messages.Text_ActionStatus_Unknown;
+            }
+        }
+
+        /// <summary>A job action's summary, as the management server wrote it.</summary>
+        public static string GetSummaryText(EventAction action)
+        {
+            return action.Summary;
+        }
     }
 }

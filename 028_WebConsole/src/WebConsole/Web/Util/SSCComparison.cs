@@ -23,5 +23,23 @@ namespace WebConsole.Web.Util
         {
             return x.DiskIndex.CompareTo(y.DiskIndex);
         }
+
+        /// <summary>Job messages in the order they occurred (last update first to last).</summary>
+        public static int CompareJobDetailByOccurredDate(ZenvoNor.UniversalConnector.JobDetail x, ZenvoNor.UniversalConnector.JobDetail y)
+        {
+            return x.JobUpdateDate.CompareTo(y.JobUpdateDate);
+        }
+
+        /// <summary>Jobs newest first, by the time they were accepted.</summary>
+        public static int CompareJobDetailByAcceptDate(ZenvoNor.UniversalConnector.JobDetail x, ZenvoNor.UniversalConnector.JobDetail y)
+        {
+            return y.AcceptDate.CompareTo(x.AcceptDate);
+        }
+
+        /// <summary>Machines by name, as the culture orders text, case ignored.</summary>
+        public static int CompareMachineDetailByMachineName(MachineDetail x, MachineDetail y)
+        {
+            return string.Compare(x.Machine.Name, y.Machine.Name, StringComparison.CurrentCultureIgnoreCase);
+        }
     }
 }

@@ -1,0 +1,44 @@
+using System.Net;
+using System.IO;
+using Xunit;
+
+namespace WebConsole.Tests
+{
+    /// <summary>One job of each area of the console, through the site in front of the management server's stand-in.</summary>
+    public class AreaSiteTests : IClassFixture<ServedSiteFixture>
+    {
+        private readonly ServedSiteFixture site;
+
+        public AreaSiteTests(ServedSiteFixture site)
+        {
+            this.site = site;
+        }
+
+        private string Read(string path, CookieContainer cookies)
+        {
+            using (StreamReader reader = new StreamReader(site.Get(path, cookies).GetResponseStream()))
+            {
+                return reader.ReadToEnd();
+            }
+        }
+
+        private CookieContainer LogIn()
+        {
+            CookieContainer cookies = new CookieContainer();
+            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies).Trim());
+            return cookies;
+        }
+
+        [Fact]
+        public void Dashboard_TellsTheMessagesOfTheJobsSinceItsLastLook()
+        {
+            CookieContainer cookies = LogIn();
+            Assert.Equal("{\"jobmessage\":[]}", Read("Operating/Action/DashboardAction.aspx?action=message", cookies));
+            Read("Control/Action/ControlInfoAction.aspx?action=collectAll", cookies);
+
+            string answer = Read("Operating/Action/DashboardAction.aspx?action=message", cookies);
+
+            Assert.Contains(site.HyperVManagerName, answer);
+        }
+    }
+}
