@@ -137,6 +137,7 @@ namespace MireZa.Performance
 			nodeMenu.MenuItems.Add(RmConsole.PerformanceIndicators, new EventHandler(this.menuPfmInfo_Click));
 			nodeMenu.MenuItems.Add(RmConsole.CollectSettings, new EventHandler(this.menuCollect_Click));
 			nodeMenu.MenuItems.Add(RmConsole.ThresholdSettings, new EventHandler(this.menuThreshold_Click));
+			nodeMenu.MenuItems.Add(RmConsole.Graph, new EventHandler(this.menuGraph_Click));
 			nodeMenu.MenuItems.Add(RmConsole.ReflectPvm, new EventHandler(this.menuReflectPvm_Click));
 			this.mainMenu = new MainMenu(new MenuItem[] { fileMenu, nodeMenu });
 			this.Menu = this.mainMenu;
@@ -434,6 +435,23 @@ namespace MireZa.Performance
 			{
 				dlg.ShowDialog(this);
 			}
+		}
+
+		/// <summary>
+		/// A graph window of the selected node, drawn once its settings are made.
+		/// </summary>
+		private void menuGraph_Click(object sender, EventArgs e)
+		{
+			Node node = this.SelectedNode;
+			if (!(node is ServerGroupNode) && !(node is ServerNode))
+			{
+				RmGuiMsg.Show(RmConsole.MsgNoSelectNode, MsgLevel.Error);
+				return;
+			}
+			GraphWnd wnd = new GraphWnd(node.Path);
+			wnd.Show(this);
+			if (wnd.ShowSettings() != DialogResult.OK)
+				wnd.Close();
 		}
 
 		private void menuReflectPvm_Click(object sender, EventArgs e)

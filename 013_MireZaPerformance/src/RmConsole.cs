@@ -467,5 +467,10 @@ namespace MireZa.Performance
 		{
 			get { return Str(108); }
 		}
+
+		public static string GraphSettings
+		{
+			get { return Str(109); }
+		}
 	}
 }

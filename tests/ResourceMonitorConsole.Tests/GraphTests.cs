@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Linq;
+using System.Windows.Forms;
 using MireZa.Performance;
 using Xunit;
 
@@ -95,6 +96,52 @@ namespace ResourceMonitorConsole.Tests
             data.RemoveData(t.AddMinutes(3));
             Assert.Empty(data.DataArray);
             Assert.Equal(0, data.Maximum);
+        }
+
+        [Fact]
+        public void GraphWindowDrawsTheLinesItsSettingsDialogChooses()
+        {
+            _Host.Service.StateManager.Values = new float[] { 10, 40, 25 };
+            using (GraphWnd wnd = new GraphWnd(@"127.0.0.1\web\web01"))
+            {
+                wnd.Show();
+                using (GraphSetupDlg2 dlg = new GraphSetupDlg2(wnd.Setting, @"127.0.0.1\web\web01"))
+                {
+                    dlg.Show();
+                    Assert.Equal(new[] { RmConsole.MsgNoSelectPerformanceInformation }, FormDriver.Click(dlg, "btOK_Click"));
+                    CheckedListBox indicators = FormDriver.Get<CheckedListBox>(dlg, "chkListBox_pfmInfo");
+                    indicators.SetItemChecked(indicators.Items.IndexOf("Physical Memory Space Ratio (%)"), true);
+                    // Only the list chosen to hold several lines keeps more than one item checked.
+                    CheckedListBox statistics = FormDriver.Get<CheckedListBox>(dlg, "chkdListBox_calcMethod");
+                    statistics.SetItemChecked(1, true);
+                    Assert.Equal(new[] { 1 }, statistics.CheckedIndices.Cast<int>());
+                    statistics.SetItemChecked(0, true);
+                    FormDriver.Get<RadioButton>(dlg, "radioStatisMthd").Checked = true;
+                    statistics.SetItemChecked(1, true);
+                    // The last ten seconds, so the service's three values spread over the graph.
+                    FormDriver.Get<NumericUpDown>(dlg, "nudTermDistVal").Value = 10;
+                    FormDriver.Get<ComboBox>(dlg, "coboxTermUnit").SelectedIndex = 0;
+                    FormDriver.Get<ComboBox>(dlg, "coboxPlotDistVal").SelectedIndex = 0;
+                    Assert.Empty(FormDriver.Click(dlg, "btOK_Click"));
+                    wnd.ApplySetting(dlg.GraphData);
+                }
+                // Average and Max of the indicator on the node, each a line of the service's data.
+                Assert.Equal(new[] { StatisticalMethod.Average, StatisticalMethod.Maximum }, wnd.Setting.Lines.Select(l => l.Target.StatMethod).ToArray());
+                Assert.Equal(@"127.0.0.1\web\web01", ((GraphTarget)_Host.Service.StateManager.Targets[1]).NodePath);
+                ClientGraphData data = (ClientGraphData)wnd.GraphManager.GraphDatas[0];
+                Assert.Equal(3, data.DataArray.Count);
+                using (System.Drawing.Bitmap shot = new System.Drawing.Bitmap(wnd.Width, wnd.Height))
+                {
+                    wnd.DrawToBitmap(shot, new System.Drawing.Rectangle(0, 0, wnd.Width, wnd.Height));
+                    System.Drawing.Color first = wnd.Setting.Lines.Last().Color;
+                    bool drawn = false;
+                    // Within the graph area, above the legend.
+                    for (int x = 60; x < shot.Width - 20 && !drawn; x++)
+                        for (int y = 20; y < wnd.ClientSize.Height - 80 && !drawn; y++)
+                            drawn = shot.GetPixel(x, y).ToArgb() == first.ToArgb();
+                    Assert.True(drawn);
+                }
+            }
         }
 
         public void Dispose()
