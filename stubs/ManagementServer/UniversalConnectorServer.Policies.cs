@@ -10,6 +10,7 @@ using System.ServiceModel;
 using ZenvoNor;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
+using ZenvoNor.UniversalConnector;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
 using Policies = ZenvoNor.DataAccess.Policy;
 using Policy = ZenvoNor.Model.Policy;
@@ -181,6 +182,32 @@ namespace ManagementServer
             PolicyCollection policies = new PolicyCollection();
             policies.AddRange(Read(t => t.GetDao<Dao.Policy>().EnumerateAssigned(targetId).ToList()));
             return policies;
+        }
+
+        /// <summary>Writes the group and sets on it exactly the policies named (none when the list is empty).</summary>
+        public void UpdateServerGroupAndPolicies(ServerGroupPolicyDetail serverGroupPolicyDetail)
+        {
+            ServerGroup group = serverGroupPolicyDetail.ServerGroup;
+            UpdateGroup(group, false);
+            Change(t =>
+            {
+                List<Policy> policies = new List<Policy>();
+                foreach (string name in serverGroupPolicyDetail.PolicyNameList ?? new string[0])
+                {
+                    Policy policy = t.GetDao<Dao.Policy>().Read(name);
+                    if (policy == null)
+                    {
+                        throw NotFound("Policy", name);
+                    }
+                    policies.Add(policy);
+                }
+                using (System.Data.SqlClient.SqlCommand command = new System.Data.SqlClient.SqlCommand("DELETE FROM TBL_PolicyRelation WHERE TargetId = @Target", t.Connection, t.DbTransaction))
+                {
+                    command.Parameters.AddWithValue("@Target", group.Identifier);
+                    command.ExecuteNonQuery();
+                }
+                policies.ForEach(p => t.GetDao<Dao.Policy>().Assign(p, group.Identifier));
+            });
         }
 
         /// <summary>The action templates (the actions no event setting orders).</summary>

@@ -58,5 +58,22 @@ namespace ZenvoNor.Tools.Tests
             Assert.Equal("wait", action.Parameters.Single().Parameter);
             server.Client.DeletePolicy(imported);
         }
+
+        [Fact]
+        public void AGroupIsGivenAPolicyAndLosesIt()
+        {
+            string name = "policy-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            server.Client.CreatePolicy(new Model.Policy { Name = name }, null);
+            var group = new ServerGroup { Identifier = Guid.NewGuid(), Name = "pol-" + Guid.NewGuid().ToString("N"), Type = ServerGroupType.General, OperatingSystemType = OperatingSystemType.Linux };
+            server.Client.CreateGroupAndModel(group, new ServerGroup { Identifier = Guid.NewGuid(), Name = "model", Type = ServerGroupType.VM, SubType = ServerGroupSubType.Container });
+            string output, error;
+
+            Assert.True(Program.Success == Ssc.Run(ssc, out output, out error, "update", "group", group.Name, "-policy", name, "-priority", "4"), error);
+            Assert.Equal(name, server.Client.EnumeratePolicyOfGroup(group.Identifier).Single().Name);
+            Assert.Equal(4, server.Client.QueryGroup(group.Identifier).Priority);
+
+            Assert.True(Program.Success == Ssc.Run(ssc, out output, out error, "update", "group", group.Name, "-policy"), error);
+            Assert.Empty(server.Client.EnumeratePolicyOfGroup(group.Identifier));
+        }
     }
 }
