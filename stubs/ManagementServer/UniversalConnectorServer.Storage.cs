@@ -99,9 +99,10 @@ namespace ManagementServer
             return ReadMachine(t, string.IsNullOrEmpty(target) ? machineId : new Guid(target));
         }
 
-        /// <summary>Binds (or unbinds) each volume of the profile to the array's controller of the machine, with the machine's HBAs the profile names (every HBA when it names none).</summary>
+        /// <summary>Binds (or unbinds) each volume of the profile (one profile a volume and HBA) to the array's controller of the machine, with the machine's HBAs the profile names (every HBA when it names none).</summary>
         private static void Assign(Transaction t, Machine machine, MachineProfile profile, bool connect)
         {
+            HashSet<Guid> released = new HashSet<Guid>();
             foreach (StorageProfile storage in profile.StorageProfiles ?? new StorageProfile[0])
             {
                 DiskArray array = ReadDiskArray(t, storage.TargetGuid);
@@ -109,6 +110,10 @@ namespace ManagementServer
                 DiskController controller = ControllerOf(t, array, machine, connect);
                 if (!connect)
                 {
+                    if (!released.Add(volume.Identifier))
+                    {
+                        continue;
+                    }
                     if (controller == null || !t.GetDao<Dao.DiskVolume>().EnumerateBelong(controller).Any(v => v.Identifier == volume.Identifier))
                     {
                         throw Refused(string.Format("The disk volume {0} is not assigned to {1}.", volume.Name, machine.Name));

@@ -166,12 +166,13 @@ namespace ManagementServer
             return Read(t => VMServerManager(t, ReadMachine(t, vmServerMachineIdentifier).Identifier));
         }
 
+        /// <summary>The VM's virtual manager; an empty one (no identifier) for a machine that has none, as ssc's release diskvolume reads it.</summary>
         public Manager GetVirtualManagerByVMMachineId(Guid vmMachineIdentifier)
         {
             return Read(t =>
             {
-                Machine vms = VMServerOfVM(t, ReadVM(t, vmMachineIdentifier).Identifier);
-                return VirtualManagerOf(t, vmMachineIdentifier) ?? (vms == null ? null : VirtualManagerOf(t, vms.Identifier));
+                Machine vms = VMServerOfVM(t, ReadMachine(t, vmMachineIdentifier).Identifier);
+                return VirtualManagerOf(t, vmMachineIdentifier) ?? (vms == null ? null : VirtualManagerOf(t, vms.Identifier)) ?? new Manager();
             });
         }
 
