@@ -511,6 +511,10 @@ CREATE TABLE [dbo].[TBL_MachineAccount] (
     [Hostname] nvarchar(max) NULL,
     [ParentId] uniqueidentifier NULL,
     [Type] int NULL,
+    [HostnameType] int NULL,
+    [UserName] nvarchar(max) NULL,
+    [Password] nvarchar(max) NULL,
+    [UrlAccess] bit NULL,
     [ThreadId] nvarchar(max) NULL,
     [LastUpdateDate] datetime NULL,
     CONSTRAINT [PK_TBL_MachineAccount] PRIMARY KEY CLUSTERED ([Identifier])
@@ -841,6 +845,10 @@ CREATE TABLE [dbo].[TBL_Protocol] (
     [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
     [AccountProtocol] int NULL,
     [ParentId] uniqueidentifier NULL,
+    [ConnectStatus] int NULL,
+    [MonitoringEnable] bit NULL,
+    [PortNo] int NULL,
+    [TimeOfLastChange] datetime NULL,
     [ThreadId] nvarchar(max) NULL,
     [LastUpdateDate] datetime NULL,
     CONSTRAINT [PK_TBL_Protocol] PRIMARY KEY CLUSTERED ([Identifier])

@@ -44,7 +44,8 @@ namespace ManagementServer
 
         /// <summary>
         /// Records a job the stand-in accepted (it commands no machine) as finished in the job
-        /// history (TBL_EventHistory) and answers its number.
+        /// history (TBL_EventHistory), with its entry in the operation log (TBL_ManagementLogHistory),
+        /// and answers its number.
         /// </summary>
         protected static string RecordJob(Transaction t, string job, Guid targetId, string targetInformation)
         {
@@ -54,6 +55,11 @@ namespace ManagementServer
             {
                 EventNumber = number, JobNumber = number, TargetId = targetId, TargetInformation = targetInformation, Message = job,
                 Situation = ZenvoNor.EventHistorySituation.Completed.ToString(), AcceptDate = now, JobUpdateDate = now, OccurredDate = now,
+            });
+            t.GetDao<ZenvoNor.ConfigurationManagement.Dao.ManagementLogHistory>().Create(new ZenvoNor.Model.ManagementLogHistory
+            {
+                EntryDate = now, JobNumber = number, EventIndividualNumber = number, TargetId = targetId, TargetInformation = targetInformation,
+                LogLevel = ZenvoNor.EventHistoryLevel.Information.ToString(), Message = job + ": " + ZenvoNor.EventHistorySituation.Completed,
             });
             return number;
         }

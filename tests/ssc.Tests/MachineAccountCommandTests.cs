@@ -1,0 +1,45 @@
+using System;
+using System.Linq;
+using Xunit;
+using ZenvoNor.Model;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
+
+namespace ZenvoNor.Tools.Tests
+{
+    /// <summary>machine-account create and delete against the management server's stand-in, on a machine found by its resource-view path.</summary>
+    [Collection("console")]
+    public class MachineAccountCommandTests
+    {
+        private readonly CommandTable ssc = new CommandTable();
+
+        [Fact]
+        public void AnAccountIsCreatedOncePerTypeAndDeleted()
+        {
+            using (var server = new ManagementServer())
+            {
+                var machine = new Model.Machine { Identifier = Guid.NewGuid(), Name = "bmc-" + Guid.NewGuid().ToString("N"), Type = MachineType.Server, ManagedStatus = ManagedStatus.Managed };
+                using (ConfigurationManagement.Transaction transaction = ConfigurationManagement.Cmdb.Default.GetTransaction())
+                {
+                    transaction.GetDao<Dao.Machine>().Create(machine);
+                    transaction.Commit();
+                }
+                string output, error;
+
+                Assert.True(Program.Success == Ssc.Run(ssc, out output, out error, "machine-account", "create", "-machine", machine.Name, "-type", "oob", "-ip", "10.0.0.9", "-u", "admin", "-p", "secret"), error);
+                MachineAccount account = server.Client.EnumerateMachineAccountByParentId(machine.Identifier).Single();
+                Assert.Equal("admin", account.UserName);
+                Assert.Equal("10.0.0.9", account.Hostname);
+                Assert.Equal(AccountProtocolType.IPMI, server.Client.EnumerateTargetProtocolByAccount(machine.Identifier, ConnectType.OOB).Single().Key.AccountProtocol);
+                using (ConfigurationManagement.Transaction transaction = ConfigurationManagement.Cmdb.Default.GetTransaction())
+                {
+                    // The password is kept encoded, as the providers read it.
+                    Assert.Equal("secret", ZenvoNor.Encoding.Decode(transaction.GetDao<Dao.MachineAccount>().Enumerate(machine).Single().Password));
+                }
+                Assert.Equal(Program.Error, Ssc.Run(ssc, out output, out error, "machine-account", "create", "-machine", machine.Name, "-type", "oob", "-ip", "10.0.0.9", "-u", "root"));
+
+                Assert.True(Program.Success == Ssc.Run(ssc, out output, out error, "machine-account", "delete", "-machine", machine.Name, "-type", "oob"), error);
+                Assert.Empty(server.Client.EnumerateMachineAccountByParentId(machine.Identifier));
+            }
+        }
+    }
+}
