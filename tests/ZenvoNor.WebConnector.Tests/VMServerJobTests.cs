@@ -20,6 +20,7 @@ namespace ZenvoNor.WebConnector.Tests
         private readonly UniversalConnectorServerClient client;
         private readonly string name = Guid.NewGuid().ToString("N");
         private readonly Model.Machine vm;
+        private readonly Model.ServerGroup group;
 
         public VMServerJobTests(HostFixture host)
         {
@@ -35,7 +36,7 @@ namespace ZenvoNor.WebConnector.Tests
                 client.CreateDatastore(VMServer(server).Identifier, new Model.StorageProfile { Name = "ds-" + server + name, Size = 100 });
             }
             client.CreateEmptyVirtualMachine(new Model.Machine { Name = "vm-" + name }, VMServer("esx1-").Identifier, null, 0);
-            var group = GroupTests.CreateGroup("grp", ServerGroupType.General, GroupTests.CreateGroup("cat-" + name, ServerGroupType.Category, Guid.Empty).Identifier);
+            group = GroupTests.CreateGroup("grp", ServerGroupType.General, GroupTests.CreateGroup("cat-" + name, ServerGroupType.Category, Guid.Empty).Identifier);
             using (var transaction = Cmdb.Default.GetTransaction())
             {
                 vm = transaction.GetDao<Dao.Machine>().Enumerate().Single(m => m.Name == "vm-" + name);
@@ -74,6 +75,21 @@ namespace ZenvoNor.WebConnector.Tests
             AssertFinished(host.Send("POST", "jobs/movehost", json: "{\"SourceHosts\":[\"cat-" + name + "/grp/h1\"],\"DestinationHostSystem\":\"esx2-" + name + "\",\"DestinationDatastore\":\"ds-esx2-" + name + "\",\"Migration\":true}"));
 
             Assert.Equal("esx2-" + name, client.GetVMServerMachineByVMMachineId(vm.Identifier).Machine.Name);
+        }
+
+        [Fact]
+        public void AVMServersSearchListsItsVMsByTheirVirtualViewPath()
+        {
+            using (var transaction = Cmdb.Default.GetTransaction())
+            {
+                transaction.GetDao<Dao.ServerDefinition>().Create(new Model.ServerDefinition { HostName = "esx1", OwnerGroupId = group.Identifier, MachineId = VMServer("esx1-").Identifier });
+                transaction.Commit();
+            }
+
+            var response = host.Send("GET", "hosts?q=hostsystem:cat-" + name + "/grp/esx1");
+
+            Assert.True(response.Item1 == HttpStatusCode.OK, response.Item3);
+            Assert.Contains("\"VirtualViewPath\":\"virtual:vc-" + name + "\\/dc-" + name + "\\/esx1-" + name + "\\/vm-" + name + "\"", response.Item3);
         }
 
         [Fact]

@@ -197,7 +197,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
     }
 
     /// <summary>TBL_PhysicalGroup, through its table adapter.</summary>
-    public class PhysicalGroup : TableDaoBase<Model.PhysicalGroup>
+    public partial class PhysicalGroup : TableDaoBase<Model.PhysicalGroup>
     {
         internal override Adapter.ElementTableAdapterBase<Model.PhysicalGroup> CreateAdapter()
         {
