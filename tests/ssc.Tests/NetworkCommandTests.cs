@@ -26,7 +26,7 @@ namespace ZenvoNor.Tools.Tests
         private string Run(int expected, params string[] args)
         {
             string output, error;
-            Assert.Equal(expected, Ssc.Run(ssc, out output, out error, args));
+            Assert.True(expected == Ssc.Run(ssc, out output, out error, args), string.Join(" ", args) + ": " + error + output);
             return expected == Program.Success ? output : error.Trim();
         }
 
@@ -98,6 +98,35 @@ namespace ZenvoNor.Tools.Tests
 
             Run(Program.Success, "vlan", "delete", vlan);
             Assert.Empty(server.Client.EnumerateVLANBySwitchId(device.Identifier));
+        }
+
+        [Fact]
+        public void ADistributedSwitchOfADatacenterTakesAPrivateVlanAndLosesIt()
+        {
+            var manager = new Manager { Identifier = Guid.NewGuid(), Type = ManagerType.VirtualCenter, HostName = NewName("vc") };
+            var datacenter = new PhysicalGroup { Identifier = Guid.NewGuid(), Name = NewName("dc"), Type = PhysicalGroupType.Datacenter };
+            var dvs = new NetworkDevice { Identifier = Guid.NewGuid(), Name = NewName("dvs"), Type = NetworkDeviceType.DistributedVirtualSwitch, ManagedStatus = ManagedStatus.Managed };
+            // The datacenter of a vCenter with its distributed switch, as collecting the vCenter leaves them.
+            using (new System.Transactions.TransactionScope(System.Transactions.TransactionScopeOption.Suppress))
+            using (ConfigurationManagement.Transaction transaction = ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                transaction.GetDao<ConfigurationManagement.Dao.Manager>().Create(manager);
+                transaction.GetDao<ConfigurationManagement.Dao.PhysicalGroup>().Create(datacenter);
+                transaction.GetDao<ConfigurationManagement.Dao.NetworkDevice>().Create(dvs);
+                transaction.GetDao<ConfigurationManagement.Dao.PhysicalGroup>().Connect(manager, new[] { datacenter });
+                transaction.GetDao<ConfigurationManagement.Dao.NetworkDevice>().Connect(datacenter, new[] { dvs });
+                transaction.Commit();
+            }
+            string path = manager.HostName + "\\" + datacenter.Name;
+
+            Run(Program.Success, "privatevlan", "create", dvs.Name, path, "100", "101", "isolated");
+            string shown = Run(Program.Success, "portgroup", "show", path, dvs.Name, "-private");
+            Assert.Contains("101", shown);
+            Assert.Contains("Isolated", shown);
+            Assert.Equal(string.Format(Resource.AlreadyDefined, "PrivateVLAN ID", "100,101"), Run(Program.Error, "privatevlan", "create", dvs.Name, path, "100", "101", "isolated"));
+
+            Run(Program.Success, "privatevlan", "delete", dvs.Name, path, "100", "101");
+            Assert.Empty(server.Client.EnumeratePrivateVlanBydvSwitchId(dvs.Identifier));
         }
     }
 }
