@@ -329,10 +329,11 @@ namespace ManagementServer
             return vlan;
         }
 
+        /// <summary>The VLANs (port groups) among them; the private VLANs of distributed switches are listed apart.</summary>
         private static DeviceVlanCollection Vlans(IEnumerable<DeviceVlan> vlans)
         {
             DeviceVlanCollection collection = new DeviceVlanCollection();
-            foreach (DeviceVlan vlan in vlans)
+            foreach (DeviceVlan vlan in vlans.Where(v => v.Type != VlanType.Private))
             {
                 vlan.ExtendedParameters.Remove(TrafficShapingKey);
                 collection.Add(vlan);
