@@ -1208,6 +1208,9 @@ GO
 IF OBJECT_ID('dbo.TBL_VirtualNetworkScope') IS NULL
 CREATE TABLE [dbo].[TBL_VirtualNetworkScope] (
     [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
+    [Name] nvarchar(max) NULL,
+    [Description] nvarchar(max) NULL,
+    [ExternalId] nvarchar(max) NULL,
     [ThreadId] nvarchar(max) NULL,
     [LastUpdateDate] datetime NULL,
     CONSTRAINT [PK_TBL_VirtualNetworkScope] PRIMARY KEY CLUSTERED ([Identifier])

@@ -128,5 +128,34 @@ namespace ZenvoNor.Tools.Tests
             Run(Program.Success, "privatevlan", "delete", dvs.Name, path, "100", "101");
             Assert.Empty(server.Client.EnumeratePrivateVlanBydvSwitchId(dvs.Identifier));
         }
+
+        [Fact]
+        public void AVxlanMadeInAScopeOfADatacenterIsShownAndDeleted()
+        {
+            var manager = new Manager { Identifier = Guid.NewGuid(), Type = ManagerType.VirtualCenter, HostName = NewName("vc") };
+            var datacenter = new PhysicalGroup { Identifier = Guid.NewGuid(), Name = NewName("dc"), Type = PhysicalGroupType.Datacenter };
+            var scope = new VirtualNetworkScope { Identifier = Guid.NewGuid(), Name = NewName("scope") };
+            // A VXLAN scope of the datacenter, as collecting the vCenter leaves it.
+            using (new System.Transactions.TransactionScope(System.Transactions.TransactionScopeOption.Suppress))
+            using (ConfigurationManagement.Transaction transaction = ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                transaction.GetDao<ConfigurationManagement.Dao.Manager>().Create(manager);
+                transaction.GetDao<ConfigurationManagement.Dao.PhysicalGroup>().Create(datacenter);
+                transaction.GetDao<ConfigurationManagement.Dao.VxlanScope>().Create(scope);
+                transaction.GetDao<ConfigurationManagement.Dao.PhysicalGroup>().Connect(manager, new[] { datacenter });
+                transaction.GetDao<ConfigurationManagement.Dao.VxlanScope>().Connect(datacenter, new[] { scope });
+                transaction.Commit();
+            }
+            string path = manager.HostName + "\\" + datacenter.Name;
+            string vxlan = NewName("vx");
+            // As the web console's VXLAN scope page adds one.
+            Assert.False(string.IsNullOrEmpty(server.Client.CreateVxlan(new OverlayVlanSetting { Name = vxlan, Description = "tenant a", TargetId = scope.Identifier })));
+
+            Assert.Contains(vxlan, Run(Program.Success, "portgroup", "show", path, "-vxlan"));
+            Assert.Equal(scope.Name, server.Client.EnumerateVxlanScope(manager.Identifier).Single().Name);
+
+            Run(Program.Success, "portgroup", "delete", vxlan, scope.Name, path, "-vxlan");
+            Assert.Empty(server.Client.QueryVirtualNetworkScope(scope.Identifier).VxlanList);
+        }
     }
 }

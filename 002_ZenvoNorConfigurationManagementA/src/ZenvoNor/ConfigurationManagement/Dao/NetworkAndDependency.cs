@@ -39,6 +39,9 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         }
     }
 
+    /// <summary>TBL_VirtualNetworkScope (named VxlanScope, as the Model.VirtualNetworkScope that the adapters name stays unambiguous): the VXLAN scopes of a manager (TBL_ManagerRelation).</summary>
+    public class VxlanScope : TableDaoBase<Model.VirtualNetworkScope> { }
+
     /// <summary>TBL_FirewallProfile.</summary>
     public class FirewallProfile : TableDaoBase<Model.FirewallProfile> { }
 
