@@ -18,6 +18,7 @@ namespace ZenvoNor.Tools.Tests
             using (var server = new ManagementServer())
             {
                 var machine = new Model.Machine { Identifier = Guid.NewGuid(), Name = "bmc-" + Guid.NewGuid().ToString("N"), Type = MachineType.Server, ManagedStatus = ManagedStatus.Managed };
+                using (new System.Transactions.TransactionScope(System.Transactions.TransactionScopeOption.Suppress))
                 using (ConfigurationManagement.Transaction transaction = ConfigurationManagement.Cmdb.Default.GetTransaction())
                 {
                     transaction.GetDao<Dao.Machine>().Create(machine);
@@ -30,6 +31,7 @@ namespace ZenvoNor.Tools.Tests
                 Assert.Equal("admin", account.UserName);
                 Assert.Equal("10.0.0.9", account.Hostname);
                 Assert.Equal(AccountProtocolType.IPMI, server.Client.EnumerateTargetProtocolByAccount(machine.Identifier, ConnectType.OOB).Single().Key.AccountProtocol);
+                using (new System.Transactions.TransactionScope(System.Transactions.TransactionScopeOption.Suppress))
                 using (ConfigurationManagement.Transaction transaction = ConfigurationManagement.Cmdb.Default.GetTransaction())
                 {
                     // The password is kept encoded, as the providers read it.

@@ -21,6 +21,7 @@ namespace ZenvoNor.Tools.Tests
                 server.Client.CreateGroup(group);
                 server.Client.CreateHost(group.Identifier, new ServerDefinition { HostName = "h" }, 1, null, null);
                 var machine = new Model.Machine { Identifier = Guid.NewGuid(), Name = "pm-" + Guid.NewGuid().ToString("N"), Type = MachineType.Server, ManagedStatus = ManagedStatus.Managed };
+                using (new System.Transactions.TransactionScope(System.Transactions.TransactionScopeOption.Suppress))
                 using (ConfigurationManagement.Transaction transaction = ConfigurationManagement.Cmdb.Default.GetTransaction())
                 {
                     transaction.GetDao<Dao.Machine>().Create(machine);

@@ -1,5 +1,4 @@
 using System;
-using System.Data.SqlClient;
 using System.Linq;
 using Xunit;
 using ZenvoNor.Model;
@@ -8,35 +7,40 @@ using Dao = ZenvoNor.ConfigurationManagement.Dao;
 namespace ZenvoNor.Tools.Tests
 {
     /// <summary>
-    /// Commands that find their target in the management server's views: a VM server by its path
-    /// in the virtual view (manager\datacenter\server), a group of VM servers in the group view.
+    /// Commands that find their target in the management server's views: a VM server or VM by its
+    /// path in the virtual view (manager\datacenter\server\vm), a group of VM servers in the group view.
     /// </summary>
     [Collection("console")]
     public class VirtualViewCommandTests
     {
         private readonly CommandTable ssc = new CommandTable();
 
+        /// <summary>A vCenter with its datacenter DC1 holding the VM server esx1 (capacity 10).</summary>
+        private static Model.Machine CreateVMServer(ManagementServer server, out string vcenter)
+        {
+            vcenter = "vc-" + Guid.NewGuid().ToString("N");
+            Guid managerId = Guid.NewGuid();
+            server.Client.CreateManager(new Manager { Type = ManagerType.VirtualCenter, HostName = vcenter }, managerId);
+            server.Client.CreateDataCenter(new PhysicalGroup { Name = "DC1" }, managerId);
+            PhysicalGroup datacenter = server.Client.EnumerateDataCenterByManagerId(managerId).Single();
+            var vmServer = new Model.Machine { Identifier = Guid.NewGuid(), Name = "esx1", Type = MachineType.VMServer, Capacity = 10 };
+            using (new System.Transactions.TransactionScope(System.Transactions.TransactionScopeOption.Suppress))
+            using (ConfigurationManagement.Transaction transaction = ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                transaction.GetDao<Dao.Machine>().Create(vmServer);
+                VirtualCommandTests.Relate(transaction, "PhysicalGroup", datacenter.Identifier, vmServer.Identifier);
+                transaction.Commit();
+            }
+            return vmServer;
+        }
+
         [Fact]
         public void UpdateVMServerSetsTheCapacityOfTheServerAtItsVirtualViewPath()
         {
             using (var server = new ManagementServer())
             {
-                string vcenter = "vc-" + Guid.NewGuid().ToString("N");
-                Guid managerId = Guid.NewGuid();
-                server.Client.CreateManager(new Manager { Type = ManagerType.VirtualCenter, HostName = vcenter }, managerId);
-                server.Client.CreateDataCenter(new PhysicalGroup { Name = "DC1" }, managerId);
-                PhysicalGroup datacenter = server.Client.EnumerateDataCenterByManagerId(managerId).Single();
-                var vmServer = new Model.Machine { Identifier = Guid.NewGuid(), Name = "esx1", Type = MachineType.VMServer, Capacity = 10 };
-                using (ConfigurationManagement.Transaction transaction = ConfigurationManagement.Cmdb.Default.GetTransaction())
-                {
-                    transaction.GetDao<Dao.Machine>().Create(vmServer);
-                    var relate = new SqlCommand("INSERT INTO TBL_PhysicalGroupRelation (Identifier, PhysicalGroupId, TargetId) VALUES (@Id, @Group, @Target)", transaction.Connection, transaction.DbTransaction);
-                    relate.Parameters.AddWithValue("@Id", Guid.NewGuid());
-                    relate.Parameters.AddWithValue("@Group", datacenter.Identifier);
-                    relate.Parameters.AddWithValue("@Target", vmServer.Identifier);
-                    relate.ExecuteNonQuery();
-                    transaction.Commit();
-                }
+                string vcenter;
+                Model.Machine vmServer = CreateVMServer(server, out vcenter);
                 string output, error;
 
                 Assert.Equal(Program.Success, Ssc.Run(ssc, out output, out error, "update", "vmserver", vcenter + "\\DC1\\esx1", "-capacity", "50"));
@@ -61,6 +65,31 @@ namespace ZenvoNor.Tools.Tests
                 Assert.Equal(Guid.Empty, created.ParentId);
                 // The group keeps the identifier given to it.
                 Assert.Equal(group.Name, server.Client.QueryGroup(group.Identifier).Name);
+            }
+        }
+
+        [Fact]
+        public void OsServiceShowAndUpdateTheServicesOfAVMAtItsVirtualViewPath()
+        {
+            using (var server = new ManagementServer())
+            {
+                string vcenter;
+                Model.Machine vmServer = CreateVMServer(server, out vcenter);
+                var vm = new Model.Machine { Identifier = Guid.NewGuid(), Name = "vm1", Type = MachineType.VirtualMachine };
+                using (new System.Transactions.TransactionScope(System.Transactions.TransactionScopeOption.Suppress))
+                using (ConfigurationManagement.Transaction transaction = ConfigurationManagement.Cmdb.Default.GetTransaction())
+                {
+                    transaction.GetDao<Dao.Machine>().Create(vm);
+                    VirtualCommandTests.Relate(transaction, "Machine", vmServer.Identifier, vm.Identifier);
+                    transaction.GetDao<Dao.OsServiceSetting>().Create(new OsServiceSetting { MachineId = vm.Identifier, Name = "W3SVC", DisplayName = "World Wide Web", StartupType = ServiceStartupType.Auto });
+                    transaction.Commit();
+                }
+                string path = vcenter + "\\DC1\\esx1\\vm1", output, error;
+
+                Assert.True(Program.Success == Ssc.Run(ssc, out output, out error, "osservice", "show", "-name", path), error);
+                Assert.Contains("W3SVC", output);
+                Assert.True(Program.Success == Ssc.Run(ssc, out output, out error, "osservice", "update", "World Wide Web", "-name", path, "-waitforstartup", "true"), error);
+                Assert.True(server.Client.EnumerateOsServiceSettingByMachineId(vm.Identifier).Single().WaitForStartup);
             }
         }
     }

@@ -1,0 +1,144 @@
+// Part of the management-server stand-in: the machines' parts (TBL_Parts, related to the machine in
+// TBL_MachineRelation or through its parts groups, TBL_PartsGroupRelation), their logical and physical
+// machines (TBL_LogicalMachineRelation), their OS services, and the reset and setting of their statuses.
+using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using System.Linq;
+using System.ServiceModel;
+using ZenvoNor;
+using ZenvoNor.Model;
+using ZenvoNor.UniversalConnector;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
+using Transaction = ZenvoNor.ConfigurationManagement.Transaction;
+
+namespace ManagementServer
+{
+    public partial class UniversalConnectorServer
+    {
+        /// <summary>The parts groups that hold the machine.</summary>
+        private static List<PartsGroup> PartsGroupsOf(Transaction t, Guid machineId)
+        {
+            return t.GetDao<Dao.PartsGroup>().Enumerate(Relations(t, "PartsGroup").Where(r => r.Value == machineId).Select(r => r.Key).ToList()).ToList();
+        }
+
+        /// <summary>The machine's parts: those related to it and those of its parts groups.</summary>
+        private static List<Parts> PartsOf(Transaction t, Machine machine)
+        {
+            HashSet<Guid> groups = new HashSet<Guid>(PartsGroupsOf(t, machine.Identifier).Select(g => g.Identifier));
+            List<Guid> ids = Relations(t, "PartsGroup").Where(r => groups.Contains(r.Key)).Select(r => r.Value).ToList();
+            return t.GetDao<Dao.Parts>().Enumerate(machine).Concat(t.GetDao<Dao.Parts>().Enumerate(ids))
+                .GroupBy(p => p.Identifier).Select(g => g.First()).ToList();
+        }
+
+        public Dictionary<Guid, Parts[]> EnumeratePartsByMachineIds(Guid[] machineIds)
+        {
+            return Read(t => (machineIds ?? new Guid[0]).Distinct().ToDictionary(id => id, id => PartsOf(t, ReadMachine(t, id)).ToArray()));
+        }
+
+        /// <summary>Each machine's processors with the parts group (its sockets, cores and threads) that holds it.</summary>
+        public Dictionary<Guid, MachineProcessor> GetMachinesSocketInfo(Guid[] machineIds)
+        {
+            return Read(t => (machineIds ?? new Guid[0]).Distinct().ToDictionary(id => id, id => new MachineProcessor
+            {
+                PartsGroup = PartsGroupsOf(t, id).OrderByDescending(g => g.CpuSockets).FirstOrDefault(),
+                Processors = PartsOf(t, ReadMachine(t, id)).Where(p => p.Type == PartsType.Processor).ToArray(),
+            }));
+        }
+
+        /// <summary>The address of the machine's first NIC (by location), or null when it has none.</summary>
+        public string GetMachinePrimaryMacAddress(Guid machineIdentifier)
+        {
+            return Read(t => PartsOf(t, ReadMachine(t, machineIdentifier)).Where(p => p.Type == PartsType.Nic && !string.IsNullOrEmpty(p.Address))
+                .OrderBy(p => p.Location, StringComparer.Ordinal).Select(p => p.Address).FirstOrDefault());
+        }
+
+        private static Machine RelatedMachine(Guid id, string known, string wanted)
+        {
+            return Read(t =>
+            {
+                ReadMachine(t, id);
+                using (SqlCommand command = new SqlCommand(string.Format("SELECT {0} FROM TBL_LogicalMachineRelation WHERE {1} = @Id", wanted, known), t.Connection, t.DbTransaction))
+                {
+                    command.Parameters.AddWithValue("@Id", id);
+                    object related = command.ExecuteScalar();
+                    return related == null || related is DBNull ? null : t.GetDao<Dao.Machine>().Read((Guid)related);
+                }
+            });
+        }
+
+        /// <summary>The logical machine the physical machine stands for, or null.</summary>
+        public Machine GetLogicalMachine(Guid physicalMachineId)
+        {
+            return RelatedMachine(physicalMachineId, "PhysicalMachineId", "LogicalMachineId");
+        }
+
+        /// <summary>The physical machine behind the logical machine, or null.</summary>
+        public Machine GetPhysicalMachine(Guid logicalMachineId)
+        {
+            return RelatedMachine(logicalMachineId, "LogicalMachineId", "PhysicalMachineId");
+        }
+
+        /// <summary>The OS services of the machine (as its collect recorded them).</summary>
+        public OsServiceSetting[] EnumerateOsServiceSettingByMachineId(Guid machineId)
+        {
+            return Read(t => t.GetDao<Dao.OsServiceSetting>().Enumerate(ReadMachine(t, machineId)).OrderBy(s => s.Name).ToArray());
+        }
+
+        /// <summary>Writes the OS service's setting (whether a start waits for it).</summary>
+        public void UpdateOsServiceSetting(OsServiceSetting setting)
+        {
+            Change(t =>
+            {
+                if (t.GetDao<Dao.OsServiceSetting>().Read(setting.Identifier) == null)
+                {
+                    throw NotFound("OS service", setting.Name);
+                }
+                t.GetDao<Dao.OsServiceSetting>().Update(setting);
+            });
+        }
+
+        /// <summary>Resets the hardware status of the machines (or of another kind's objects) to Ready (a job).</summary>
+        public string ResetObjectHardwareStatus(Guid[] targetIds, ElementType type)
+        {
+            string number = null;
+            Change(t =>
+            {
+                List<Machine> machines = (targetIds ?? new Guid[0]).Select(id => ReadMachine(t, id)).ToList();
+                foreach (Machine machine in machines)
+                {
+                    machine.HardwareStatus = HardwareStatus.Ready;
+                    t.GetDao<Dao.Machine>().Update(machine);
+                }
+                number = RecordJob(t, "ResetObjectHardwareStatus", machines.Select(m => m.Identifier).ToList(), machines.Select(m => m.Name));
+            });
+            return number;
+        }
+
+        /// <summary>
+        /// Sets statuses of the machines: each mode names a value of one of the machine's status
+        /// kinds, as "Kind=Value" (HardwareStatus=Faulted, MaintenanceStatus=On...) or, for the
+        /// hardware status, its value alone; a mode that names none is refused.
+        /// </summary>
+        public void ChangeMachineStatus(Guid[] machineIds, string mode)
+        {
+            Change(t =>
+            {
+                List<Machine> machines = (machineIds ?? new Guid[0]).Select(id => ReadMachine(t, id)).ToList();
+                foreach (string word in (mode ?? string.Empty).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+                {
+                    string[] pair = word.Split('=');
+                    System.Reflection.PropertyInfo property = typeof(Machine).GetProperty(pair.Length == 2 ? pair[0] : "HardwareStatus",
+                        System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.IgnoreCase);
+                    string value = pair[pair.Length - 1];
+                    if (property == null || !property.PropertyType.IsEnum || !property.Name.EndsWith("Status") || !Enum.GetNames(property.PropertyType).Any(n => string.Equals(n, value, StringComparison.OrdinalIgnoreCase)))
+                    {
+                        throw new FaultException<ArgumentException>(new ArgumentException("Unknown status: " + word), "Unknown status: " + word);
+                    }
+                    machines.ForEach(m => property.SetValue(m, Enum.Parse(property.PropertyType, value, true), null));
+                }
+                machines.ForEach(m => t.GetDao<Dao.Machine>().Update(m));
+            });
+        }
+    }
+}
