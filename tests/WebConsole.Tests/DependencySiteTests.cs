@@ -1,0 +1,41 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using Xunit;
+
+namespace WebConsole.Tests
+{
+    /// <summary>The dependency settings page of the site in front of the management server's stand-in.</summary>
+    public class DependencySiteTests : IClassFixture<ServedSiteFixture>
+    {
+        private readonly ServedSiteFixture site;
+
+        public DependencySiteTests(ServedSiteFixture site)
+        {
+            this.site = site;
+        }
+
+        private string Read(string path, CookieContainer cookies)
+        {
+            using (StreamReader reader = new StreamReader(site.Get(path, cookies).GetResponseStream()))
+            {
+                return reader.ReadToEnd();
+            }
+        }
+
+        [Fact]
+        public void DependencyList_AddsASettingListsItAndDeletesIt()
+        {
+            CookieContainer cookies = new CookieContainer();
+            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies));
+            string name = "order-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+
+            Assert.Contains(name, Read("Operating/Action/DependencyListAction.aspx?action=add&dependname=" + name, cookies));
+            Assert.Contains(name, Read("Operating/Action/DependencyListAction.aspx?action=show", cookies));
+
+            Guid id = new ManagementServer.UniversalConnectorServer().EnumerateDependencySetting().Single(s => s.Name == name).Identifier;
+            Assert.DoesNotContain(name, Read("Operating/Action/DependencyListAction.aspx?action=delete&deleteids=" + id.ToString("N"), cookies));
+        }
+    }
+}
