@@ -20,7 +20,7 @@ namespace ZenvoNor.Model
         private Guid m_ResourcePoolCompoundId;
         private string m_ResourcePoolName;
         private int m_Revision;
-        private DateTime m_RevisionStart;
+        private DateTime? m_RevisionStart;
         private DateTime m_RevisionEnd;
         private DateTime m_ServiceStart;
         private DateTime m_ServiceEnd;
@@ -154,13 +154,13 @@ namespace ZenvoNor.Model
         }
 
         [DataMember]
-        public DateTime RevisionStart
+        public DateTime? RevisionStart
         {
             get { return m_RevisionStart; }
             set
             {
                 m_RevisionStart = value;
-                if (this.IgnoreDiffFlag == false) AddDiff("RevisionStart", this.m_RevisionStart.GetType().FullName, this.m_RevisionStart);
+                if (this.IgnoreDiffFlag == false) AddDiff("RevisionStart", "System.DateTime?", this.m_RevisionStart);
             }
         }
 

@@ -1,4 +1,7 @@
+using System;
 using System.Net;
+using ZenvoNor.ConfigurationManagement;
+using ZenvoNor.Model;
 using System.IO;
 using Xunit;
 
@@ -39,6 +42,27 @@ namespace WebConsole.Tests
             string answer = Read("Operating/Action/DashboardAction.aspx?action=message", cookies);
 
             Assert.Contains(site.HyperVManagerName, answer);
+        }
+
+        [Fact]
+        public void MachineHistory_ListsTheRevisionsOfTheMachine_NotYetCharged()
+        {
+            Guid machineId = Guid.NewGuid();
+            string name = "history-" + Guid.NewGuid().ToString("N");
+            using (new System.Transactions.TransactionScope(System.Transactions.TransactionScopeOption.Suppress))
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.MachineAccessHistory>().Create(new MachineAccessHistory
+                {
+                    MachineId = machineId, MachineName = name, Revision = 7, Entry = DateTime.UtcNow, RevisionStart = DateTime.UtcNow,
+                });
+                transaction.Commit();
+            }
+
+            string answer = Read("Operating/Action/GroupTabAction/MachineHistoryListAction.aspx?action=show&id=" + machineId.ToString("N"), LogIn());
+
+            Assert.Contains(name, answer);
+            Assert.Contains("\"text\":\"7\"", answer);
         }
     }
 }

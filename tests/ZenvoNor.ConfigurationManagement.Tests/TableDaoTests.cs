@@ -94,7 +94,7 @@ namespace ZenvoNor.ConfigurationManagement.Tests
 
                 Model.MachineAccessHistory read = dao.Read(history.Identifier);
                 Assert.Equal("m", read.MachineName);
-                Assert.Equal(DateTime.MinValue, read.RevisionStart);
+                Assert.Null(read.RevisionStart);
                 Assert.Null(read.DeleteMachine);
                 Assert.Equal(before + 1, dao.EnumerateSummary().Single(s => s.Type == "History").Available);
             }
