@@ -162,6 +162,17 @@ namespace ManagementServer
             });
         }
 
+        /// <summary>The custom objects' kinds, each a node holding the nodes of the objects of that kind.</summary>
+        public SSCNode[] EnumerateCustomObjectTreeNode()
+        {
+            return Read(t => t.GetDao<Dao.CustomObject>().Enumerate().ToList().GroupBy(c => c.Type ?? string.Empty).OrderBy(g => g.Key).Select(g => new SSCNode
+            {
+                Name = g.Key,
+                NodeType = NodeType.CustomObjectGroupTop,
+                ChildNodes = g.Select(c => new SSCNode { Identifier = c.Identifier, Name = c.Name, NodeType = NodeType.Unknown }).ToArray(),
+            }).ToArray());
+        }
+
         /// <summary>A node of a custom object: the stand-in keeps none, so every identifier names none.</summary>
         public CustomObjectNodeDetail QueryCustomObjectNodeDetail(Guid nodeId)
         {

@@ -268,6 +268,55 @@ namespace ManagementServer
             });
         }
 
+        /// <summary>The view of a smart group under the parent: a group of the operations view, else the resource view.</summary>
+        private static string ViewOfParent(Transaction t, Guid parentGroupId)
+        {
+            return parentGroupId != Guid.Empty && t.GetDao<Dao.ServerGroup>().Read(parentGroupId) != null ? "operations" : "resource";
+        }
+
+        /// <summary>Creates the smart group with its condition under the parent (the resource view's top when empty).</summary>
+        public void CreateSmartGroup(Guid parentGroupId, PhysicalGroup smartGroup, SmartGroupCondition smartGroupCondition)
+        {
+            Change(t =>
+            {
+                smartGroup.Identifier = smartGroup.Identifier == Guid.Empty ? Guid.NewGuid() : smartGroup.Identifier;
+                CreateSmartGroupUnder(t, ViewOfParent(t, parentGroupId), parentGroupId, smartGroup, smartGroupCondition);
+            });
+        }
+
+        /// <summary>Writes the smart group's name, description and condition.</summary>
+        public void UpdateSmartGroup(Guid parentGroupId, PhysicalGroup smartGroup, SmartGroupCondition smartGroupCondition)
+        {
+            Change(t =>
+            {
+                SmartGroupEntry entry = SmartGroups(t).FirstOrDefault(e => e.Group.Identifier == smartGroup.Identifier);
+                if (entry == null)
+                {
+                    throw NotFound("Smart group", smartGroup.Identifier);
+                }
+                if (SmartGroups(t).Any(e => e.Group.Identifier != smartGroup.Identifier && e.View == entry.View && e.ParentId == entry.ParentId && string.Equals(e.Group.Name, smartGroup.Name, StringComparison.OrdinalIgnoreCase)))
+                {
+                    throw SmartGroupRefused("A smart group needs a name no other one has there: " + smartGroup.Name);
+                }
+                entry.Group.Name = smartGroup.Name;
+                entry.Group.Description = smartGroup.Description;
+                entry.Group.ExtendedParameters[SmartGroupConditionKey] = smartGroupCondition == null ? null : ToXml(smartGroupCondition);
+                t.GetDao<Dao.PhysicalGroup>().Update(entry.Group);
+            });
+        }
+
+        public void DeleteSmartGroup(Guid smartGroupId)
+        {
+            Change(t =>
+            {
+                if (!SmartGroups(t).Any(e => e.Group.Identifier == smartGroupId))
+                {
+                    throw NotFound("Smart group", smartGroupId);
+                }
+                DeleteSmartGroupRow(t, smartGroupId);
+            });
+        }
+
         /// <summary>Deletes the smart group at the path (with isLump, every smart group at or under it).</summary>
         public void DeleteSmartGroupEx(string groupPath, bool isLump)
         {

@@ -1,0 +1,57 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Runtime.Serialization;
+using Xunit;
+using ZenvoNor.Model;
+
+namespace WebConsole.Tests
+{
+    /// <summary>The custom object pages of the site in front of the management server's stand-in.</summary>
+    public class CustomObjectSiteTests : IClassFixture<ServedSiteFixture>
+    {
+        private readonly ServedSiteFixture site;
+
+        public CustomObjectSiteTests(ServedSiteFixture site)
+        {
+            this.site = site;
+        }
+
+        private string Read(string path, CookieContainer cookies)
+        {
+            using (StreamReader reader = new StreamReader(site.Get(path, cookies).GetResponseStream()))
+            {
+                return reader.ReadToEnd();
+            }
+        }
+
+        [Fact]
+        public void CustomObjectPages_ListTheObjectsAndShowOneWithItsAddress()
+        {
+            var data = new ManagementServer.UniversalConnectorServer();
+            string name = "ups-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string file = Path.GetTempFileName();
+            try
+            {
+                using (FileStream stream = File.Create(file))
+                {
+                    new DataContractSerializer(typeof(CustomObject)).WriteObject(stream, new CustomObject { Type = "UPS", ProductName = "power-1000" });
+                }
+                data.CreateCustomObject(new ZenvoNor.UniversalConnector.CreateCustomObjectSpec { FilePath = file, Name = name, UniqueId = "10.20.30.41" });
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+            Guid id = data.EnumerateCustomObject().Single(c => c.Name == name).Identifier;
+            CookieContainer cookies = new CookieContainer();
+            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies));
+
+            Assert.Contains(name, Read("Resource/CustomObject/Action/CustomObjectListAction.aspx?action=show&id=" + new Guid(6, 0, 0, new byte[8]).ToString("N"), cookies));
+            string detail = Read("Resource/CustomObject/Action/CustomObjectDetailAction.aspx?action=show&id=" + id.ToString("N"), cookies);
+            Assert.Contains(name, detail);
+            Assert.Contains("10.20.30.41", detail);
+        }
+    }
+}
