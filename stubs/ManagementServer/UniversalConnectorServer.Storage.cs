@@ -228,7 +228,7 @@ namespace ManagementServer
                 DiskVolume volume = new DiskVolume
                 {
                     Name = name, Number = number, Size = storageProfile.Size, DiskArrayId = place.Array.Identifier, StoragePoolId = place.Pool.Identifier,
-                    ManagedStatus = ManagedStatus.Managed, SharedFlag = shared == bool.TrueString, UniqueId = Guid.NewGuid().ToString("N").ToUpperInvariant(),
+                    ManagedStatus = ManagedStatus.Managed, SharedFlag = string.Equals(shared, bool.TrueString, StringComparison.OrdinalIgnoreCase), UniqueId = Guid.NewGuid().ToString("N").ToUpperInvariant(),
                     Limit = storageProfile.Limit, Reservation = storageProfile.Reservation,
                 };
                 t.GetDao<Dao.DiskVolume>().Create(volume);

@@ -109,16 +109,18 @@ namespace ManagementServer
             return t.GetDao<Dao.Manager>().Enumerate().FirstOrDefault(m => m.InstalledMachineId == vmsMachineId && VMServerManagerTypes.Contains(m.Type));
         }
 
-        /// <summary>The manager of the VM's VM server, or null.</summary>
+        /// <summary>The manager of the VM's VM server (related to the VM, else installed on the VM server it is related to), or null.</summary>
         private static Manager VMServerManagerOfVM(Transaction t, Guid vmId)
         {
-            return RelatedManagers(t, vmId).FirstOrDefault(m => VMServerManagerTypes.Contains(m.Type));
+            return RelatedManagers(t, vmId).FirstOrDefault(m => VMServerManagerTypes.Contains(m.Type))
+                ?? t.GetDao<Dao.Machine>().Enumerate(Ids(t, "SELECT MachineId FROM TBL_MachineRelation WHERE TargetId = @Id", vmId))
+                    .Where(m => (m.Type & MachineType.VMServer) == MachineType.VMServer).Select(m => VMServerManager(t, m.Identifier)).FirstOrDefault(m => m != null);
         }
 
         /// <summary>The VM server of the VM: the machine of its VM server's manager, else the VM server it is related to in TBL_MachineRelation.</summary>
         private static Machine VMServerOfVM(Transaction t, Guid vmId)
         {
-            Manager manager = VMServerManagerOfVM(t, vmId);
+            Manager manager = RelatedManagers(t, vmId).FirstOrDefault(m => VMServerManagerTypes.Contains(m.Type));
             return manager != null ? t.GetDao<Dao.Machine>().Read(manager.InstalledMachineId)
                 : t.GetDao<Dao.Machine>().Enumerate(Ids(t, "SELECT MachineId FROM TBL_MachineRelation WHERE TargetId = @Id", vmId))
                     .FirstOrDefault(m => (m.Type & MachineType.VMServer) == MachineType.VMServer);

@@ -85,6 +85,93 @@ namespace WebConsole.Tests
             return host;
         }
 
+        /// <summary>Relates the target to the upper element in TBL_&lt;relation&gt;Relation.</summary>
+        private static void Relate(ZenvoNor.ConfigurationManagement.Transaction transaction, string relation, Guid upperId, Guid targetId)
+        {
+            using (var command = new SqlCommand(string.Format("INSERT INTO TBL_{0}Relation (Identifier, {0}Id, TargetId) VALUES (@Id, @Upper, @Target)", relation), transaction.Connection, transaction.DbTransaction))
+            {
+                command.Parameters.AddWithValue("@Id", Guid.NewGuid());
+                command.Parameters.AddWithValue("@Upper", upperId);
+                command.Parameters.AddWithValue("@Target", targetId);
+                command.ExecuteNonQuery();
+            }
+        }
+
+        /// <summary>A VMware VM on an ESXi server (with its manager, reached as esx-name) of a vCenter's datacenter.</summary>
+        private static Machine CreateVM(string name)
+        {
+            Machine vm = null;
+            Change(t =>
+            {
+                var vcenter = new Manager { Type = ManagerType.VirtualCenter, HostName = "vc-" + name };
+                t.GetDao<Dao.Manager>().Create(vcenter);
+                var datacenter = new PhysicalGroup { Name = "dc" };
+                t.GetDao<Dao.PhysicalGroup>().Create(datacenter);
+                var vms = new Machine { Name = "esx-" + name, Type = MachineType.VMServer | MachineType.VMware, ManagedStatus = ManagedStatus.Managed };
+                vm = new Machine { Name = "vm-" + name, Type = MachineType.VirtualMachine | MachineType.VMware, ManagedStatus = ManagedStatus.Managed, Uuid = Guid.NewGuid() };
+                t.GetDao<Dao.Machine>().Create(vms);
+                t.GetDao<Dao.Machine>().Create(vm);
+                t.GetDao<Dao.Manager>().Create(new Manager { Type = ManagerType.Esx, HostName = "esx-" + name, PortNo = 443, UserId = "root", InstalledMachineId = vms.Identifier });
+                Relate(t, "Manager", vcenter.Identifier, datacenter.Identifier);
+                Relate(t, "PhysicalGroup", datacenter.Identifier, vms.Identifier);
+                Relate(t, "Machine", vms.Identifier, vm.Identifier);
+            });
+            return vm;
+        }
+
+        [Fact]
+        public void SnapshotTakenByItsPage_IsListedByTheManager_UntilDeletedThere()
+        {
+            Machine vm = CreateVM(Guid.NewGuid().ToString("N").Substring(0, 8));
+            CookieContainer cookies = LogIn();
+            string manager = "Virtual/Action/SnapshotManagerAction.aspx?id=" + vm.Identifier.ToString("N");
+
+            Read("Virtual/Action/SnapshotSettingAction.aspx?action=take&vmidlist=" + vm.Identifier.ToString("N") + "&snapshotname=before-patch&description=made+by+the+test", cookies);
+            string listed = Read(manager + "&action=list", cookies);
+            string deleted = Read(manager + "&action=delete&snapshotname=before-patch", cookies);
+
+            Assert.Contains("before-patch", listed);
+            Assert.DoesNotContain("before-patch", deleted);
+            Assert.Contains("snapshotlist", deleted);
+        }
+
+        [Fact]
+        public void ConsoleInfo_OfAVM_IsThatOfItsVMServersManager()
+        {
+            string name = Guid.NewGuid().ToString("N").Substring(0, 8);
+            Machine vm = CreateVM(name);
+
+            string answer = Read("Common/ConsolePageAction/MachineConsoleAction.aspx?action=getconsoleinfo&id=" + vm.Identifier.ToString("N"), LogIn());
+
+            Assert.Contains("\"Type\":\"VMwareMks\"", answer);
+            Assert.Contains("\"HostName\":\"esx-" + name + "\"", answer);
+            Assert.Contains("\"MachineName\":\"vm-" + name + "\"", answer);
+        }
+
+        [Fact]
+        public void DiskVolumeCreatedByItsPage_IsInTheArraysTopologyTree()
+        {
+            string name = Guid.NewGuid().ToString("N").Substring(0, 8);
+            DiskArray array = new DiskArray { Name = "istorage-" + name, Type = "iStorage", ManagedStatus = ManagedStatus.Managed, SerialNumber = name };
+            StoragePool pool = null;
+            Change(t =>
+            {
+                t.GetDao<Dao.DiskArray>().Create(array);
+                pool = new StoragePool { DiskArrayId = array.Identifier, PoolId = "0001", Name = "pool1", Size = 8192 };
+                t.GetDao<Dao.StoragePool>().Create(pool);
+            });
+            CookieContainer cookies = LogIn();
+            string id = array.Identifier.ToString("N");
+
+            Read("Resource/Storage/Action/CreateDiskVolumeAction.aspx?action=show&parentId=" + id, cookies);
+            Read("Resource/Storage/Action/CreateDiskVolumeAction.aspx?action=createvolume&id=" + id + "&diskarraytype=iStorage&volumename=web-" + name
+                + "&volumesize=2&ostypelistcombobox=lx&storagepoolortagcombobox=poolname_" + pool.Identifier.ToString("N") + "_0001", cookies);
+            string tree = Read("Resource/Storage/Action/DiskArrayDetailAction.aspx?action=treetopology&id=" + id, cookies);
+
+            Assert.Contains("web-" + name, tree);
+            Assert.Contains("pool1", tree);
+        }
+
         [Fact]
         public void HostDatastoreSetting_StoredByThePage_IsReadBackByIt()
         {
