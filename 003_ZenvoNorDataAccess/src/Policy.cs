@@ -225,7 +225,7 @@ namespace ZenvoNor.DataAccess
             return actions.OrderBy(a => a.ActionIndex).Select(a => new PolicyActionOrder()
             {
                 PolicyAction = a,
-                Parameters = parameters.Enumerate(a).OrderBy(p => p.ParameterIndex).ThenBy(p => p.SubIndex).ToList()
+                Parameters = new Model.PolicyParametersCollection(parameters.Enumerate(a).OrderBy(p => p.ParameterIndex).ThenBy(p => p.SubIndex))
             }).ToArray();
         }
 

@@ -11,15 +11,15 @@ namespace ZenvoNor.DataAccess
     [DataContract]
     public class PolicyActionOrder
     {
-        private List<Model.PolicyParameters> parameters = new List<Model.PolicyParameters>();
+        private Model.PolicyParametersCollection parameters = new Model.PolicyParametersCollection();
 
         [DataMember]
         public Model.PolicyAction PolicyAction { get; set; }
 
         [DataMember]
-        public List<Model.PolicyParameters> Parameters
+        public Model.PolicyParametersCollection Parameters
         {
-            get { if (parameters == null) parameters = new List<Model.PolicyParameters>(); return parameters; }
+            get { if (parameters == null) parameters = new Model.PolicyParametersCollection(); return parameters; }
             set { parameters = value; }
         }
     }

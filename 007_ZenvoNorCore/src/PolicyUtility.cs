@@ -61,14 +61,14 @@ namespace ZenvoNor.Core
                     Condition = order.Condition,
                     ConditionLabel = order.ConditionLabel
                 },
-                Parameters = (order.Parameters ?? new PolicyParametersXml[0]).Select(p => new Model.PolicyParameters()
+                Parameters = new Model.PolicyParametersCollection((order.Parameters ?? new PolicyParametersXml[0]).Select(p => new Model.PolicyParameters()
                 {
                     Description = p.Description,
                     Parameter = p.Parameter,
                     ParameterIndex = p.ParameterIndex,
                     SubIndex = p.SubIndex,
                     Type = p.Type
-                }).ToList()
+                }))
             }).ToArray();
         }
 

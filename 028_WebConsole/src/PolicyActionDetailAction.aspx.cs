@@ -11,6 +11,7 @@ using WebConsole.Perspective.Resource;
 using WebConsole.Business;
 using WebConsole.Perspective.Resource;
 using ZenvoNor.DataAccess;
+using Policy = ZenvoNor.Model.Policy;
 using WebConsole.Serialize;
 using WebConsole.Web.Util;
 

@@ -14,6 +14,7 @@ using WebConsole.Perspective.Resource;
 using WebConsole.Serialize;
 using ZenvoNor.ProvisioningService.Wcf.Behavior;
 using ZenvoNor.DataAccess;
+using Policy = ZenvoNor.Model.Policy;
 using ZenvoNor.UniversalConnector;
 using ZenvoNor;
 

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Web.UI.WebControls;
 using log4net;
 using ZenvoNor.DataAccess;
+using Policy = ZenvoNor.Model.Policy;
 using ZenvoNor.Model;
 using WebConsole.Business;
 using WebConsole.Perspective.Resource;

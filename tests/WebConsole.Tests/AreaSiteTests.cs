@@ -64,5 +64,23 @@ namespace WebConsole.Tests
             Assert.Contains(name, answer);
             Assert.Contains("\"text\":\"7\"", answer);
         }
+
+        [Fact]
+        public void PolicyAdded_IsListedAsAGroupsPolicy_AndDeletedFromTheList()
+        {
+            CookieContainer cookies = LogIn();
+            string name = "policy-" + Guid.NewGuid().ToString("N");
+            Read("Control/Action/PolicyAddAction.aspx?action=add&defaultpolicylist=New&policyDiscription=made+by+the+test&policyname=" + name, cookies);
+
+            string list = Read("Control/Action/PolicyListAction.aspx?action=show", cookies);
+
+            int at = list.IndexOf(name);
+            Assert.True(at > 0, list);
+            string row = list.Substring(list.LastIndexOf("\"rowId\"", at), 2000);
+            Assert.Contains("made by the test", row);
+            Assert.Contains("\"Group\"", row);
+            string id = row.Substring(row.IndexOf(':') + 2, 32);
+            Assert.DoesNotContain(name, Read("Control/Action/PolicyListAction.aspx?action=delete&policyId=" + id, cookies));
+        }
     }
 }

@@ -59,7 +59,7 @@ namespace ZenvoNor.Core.Tests
                 new PolicyActionOrder
                 {
                     PolicyAction = new Model.PolicyAction { ActionIndex = 0, Action = "RebootMachine", Description = "reboot", Type = PolicyActionType.Machine },
-                    Parameters = new List<Model.PolicyParameters>
+                    Parameters = new Model.PolicyParametersCollection
                     {
                         new Model.PolicyParameters { ParameterIndex = 0, SubIndex = 0, Description = "Machine", Type = PolicyParametersType.String, Parameter = "Machine" },
                         new Model.PolicyParameters { ParameterIndex = 1, SubIndex = 1, Description = "Force", Type = PolicyParametersType.Boolean, Parameter = "TRUE" }

@@ -217,6 +217,18 @@ namespace WebConsole.Web.Util
             info.Add("isupdate", changed);
             return info;
         }
+        /// <summary>The node's path, then one item a pair of the list (its name, its action).</summary>
+        public static SSCMenu GetNodepath(string nodeId, List<List<string>> namesAndActions)
+        {
+            List<string> flat = new List<string>();
+            foreach (List<string> item in namesAndActions)
+            {
+                flat.Add(item[0]);
+                flat.Add(item.Count > 1 ? item[1] : null);
+            }
+            return GetNodepath(nodeId, flat.ToArray());
+        }
+
 
         /// <summary>
         /// The path to a node of the current perspective's tree, root first, then the given items
