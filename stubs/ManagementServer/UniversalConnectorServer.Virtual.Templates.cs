@@ -1,7 +1,7 @@
 // Part of the management-server stand-in: templates (TBL_Scenario of a template type, related to
 // their manager in TBL_ManagerRelation) and their images (TBL_ScenarioImage by ScenarioId; the
-// template's default image is its ScenarioImageId; a VM made from an image is related to it in
-// TBL_ScenarioImageRelation). The jobs are recorded as finished. Also the action templates'
+// template's default image is its ScenarioImageId, its custom profile the one whose TargetId it is; a VM
+// made from an image is related to it in TBL_ScenarioImageRelation). The jobs are recorded as finished. Also the action templates'
 // export to and import from a file of this machine.
 using System;
 using System.Collections.Generic;
@@ -56,7 +56,7 @@ namespace ManagementServer
             Machine machine = scenario.MachineId == Guid.Empty ? null : t.GetDao<Dao.Machine>().Read(scenario.MachineId);
             detail.MachineName = machine == null ? null : machine.Name;
             detail.ScenarioImage = scenario.ScenarioImageId == Guid.Empty ? null : t.GetDao<Dao.ScenarioImage>().Read(scenario.ScenarioImageId);
-            detail.CustomProfile = t.GetDao<Dao.CustomProfile>().Enumerate().FirstOrDefault(p => RelatedIds(t, "CustomProfile", scenario.Identifier).Contains(p.Identifier));
+            detail.CustomProfile = t.GetDao<Dao.CustomProfile>().ReadByTargetId(scenario.Identifier);
             return detail;
         }
 
@@ -241,7 +241,7 @@ namespace ManagementServer
                 if (customProfile != null)
                 {
                     t.GetDao<Dao.CustomProfile>().Create(customProfile);
-                    SetRelation(t, "CustomProfile", customProfile.Identifier, template.Identifier, true);
+                    Relate(t, "CustomProfile", "TargetId", template.Identifier, customProfile.Identifier);
                 }
                 if (!string.IsNullOrEmpty(scenarioImageName))
                 {
@@ -274,9 +274,10 @@ namespace ManagementServer
                     {
                         SetRelation(t, "Manager", managerId, id, false);
                     }
-                    foreach (Guid profileId in RelatedIds(t, "CustomProfile", id))
+                    CustomProfile profile = t.GetDao<Dao.CustomProfile>().ReadByTargetId(id);
+                    if (profile != null)
                     {
-                        SetRelation(t, "CustomProfile", profileId, id, false);
+                        t.GetDao<Dao.CustomProfile>().Delete(profile.Identifier);
                     }
                     t.GetDao<Dao.Scenario>().Delete(id);
                     job = RecordJob(t, "DeleteTemplate", id, scenario.Name);

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Data.SqlClient;
 using Xunit;
 using ZenvoNor.ConfigurationManagement;
@@ -59,6 +60,36 @@ namespace ZenvoNor.Tools.Tests
                 Relate(t, "Machine", vms.Identifier, vm.Identifier);
             });
             return string.Format("vc-{0}\\dc\\esx-{0}\\vm-{0}", name);
+        }
+
+        [Fact]
+        public void TemplatesOfAVMServerAreThoseOfItsVCenter_DeletedFromItsList()
+        {
+            using (new ManagementServer())
+            {
+                string vm = CreateVM();
+                string name = vm.Substring(3, 8);
+                Change(t =>
+                {
+                    Manager vcenter = t.GetDao<Dao.Manager>().Enumerate().Single(m => m.HostName == "vc-" + name);
+                    Model.Machine vms = t.GetDao<Dao.Machine>().Enumerate().Single(m => m.Name == "esx-" + name);
+                    t.GetDao<Dao.Manager>().Create(new Manager { Type = ManagerType.Esx, HostName = "esx-" + name, InstalledMachineId = vms.Identifier });
+                    var template = new Scenario { Name = "tpl-" + name, Type = ScenarioType.Template };
+                    t.GetDao<Dao.Scenario>().Create(template);
+                    Relate(t, "Manager", vcenter.Identifier, template.Identifier);
+                    var other = new Manager { Type = ManagerType.VirtualCenter, HostName = "other-" + name };
+                    t.GetDao<Dao.Manager>().Create(other);
+                    var elsewhere = new Scenario { Name = "elsewhere-" + name, Type = ScenarioType.Template };
+                    t.GetDao<Dao.Scenario>().Create(elsewhere);
+                    Relate(t, "Manager", other.Identifier, elsewhere.Identifier);
+                });
+                string output, error;
+
+                Assert.Equal(Program.Error, Ssc.Run(ssc, out output, out error, "delete", "template", "elsewhere-" + name, "-vmserver", "esx-" + name));
+                Assert.Equal(string.Format(Resource.NotFound, "TemplateName", "elsewhere-" + name), error.Trim());
+                Assert.Equal(Program.Success, Ssc.Run(ssc, out output, out error, "delete", "template", "tpl-" + name, "-vmserver", "esx-" + name));
+                Assert.Equal(Program.Error, Ssc.Run(ssc, out output, out error, "delete", "template", "tpl-" + name, "-vmserver", "esx-" + name));
+            }
         }
 
         [Fact]
