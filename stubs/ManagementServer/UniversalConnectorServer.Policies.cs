@@ -230,6 +230,13 @@ namespace ManagementServer
             Policies.UpdateTemplateOrder(order);
         }
 
+        /// <summary>The standard policies: the policy templates of the configuration folder (policy\template\&lt;name&gt;.xml).</summary>
+        public string[] GetStandardPolicyNames()
+        {
+            DirectoryInfo folder = new DirectoryInfo(Path.Combine(Path.Combine(ZenvoNor.Utility.GetConfDirectoryPath(), "policy"), "template"));
+            return folder.Exists ? folder.GetFiles("*.xml").Select(f => Path.GetFileNameWithoutExtension(f.Name)).OrderBy(n => n).ToArray() : new string[0];
+        }
+
         /// <summary>Writes the named policies, each with its events and their actions, to the file.</summary>
         public void ExportPolicyToXml(string[] policyNames, string exportFileName)
         {

@@ -220,6 +220,56 @@ namespace ManagementServer
                 string.Join(",", t.GetDao<Dao.Scenario>().Enumerate().Where(s => (s.Type & type) != 0).Select(s => s.Name).ToArray())));
         }
 
+        /// <summary>
+        /// The number of software of each kind the web console lists: OS images, templates, backup
+        /// and restore tasks, other deployment manager software, scripts, files to deploy, the rest.
+        /// </summary>
+        public Dictionary<string, string> GetSoftwareSummary()
+        {
+            return Read(t =>
+            {
+                Func<ScenarioType, string> kind = type =>
+                    (type & TemplateTypes) != 0 ? "Template"
+                    : (type & ScenarioType.Backup) != 0 ? "CreateBackup"
+                    : (type & ScenarioType.Restore) != 0 ? "BackupImage"
+                    : (type & ScenarioType.IncludeOSImage) != 0 ? "OSImage"
+                    : (type & ScenarioType.DeploymentManager) != 0 ? "DPM(Other)"
+                    : (type & (ScenarioType.Script | ScenarioType.LocalScript)) != 0 ? "Script"
+                    : (type & ScenarioType.DeployFile) != 0 ? "DeployFile"
+                    : "Other";
+                Dictionary<string, string> summary = new[] { "OSImage", "Template", "CreateBackup", "BackupImage", "DPM(Other)", "Script", "DeployFile", "Other" }.ToDictionary(k => k, k => "0");
+                foreach (IGrouping<string, Scenario> group in t.GetDao<Dao.Scenario>().Enumerate().ToList().GroupBy(s => kind(s.Type)))
+                {
+                    summary[group.Key] = group.Count().ToString(System.Globalization.CultureInfo.InvariantCulture);
+                }
+                return summary;
+            });
+        }
+
+        /// <summary>
+        /// Takes the machines out of the deployment manager (their relations to deployment manager
+        /// servers and their deployed history); answers the job's number.
+        /// </summary>
+        public string DeleteDpmInformationOfMachines(Guid[] machineIds, bool clear, bool force, Dictionary<string, int> info)
+        {
+            return DeployJob(t =>
+            {
+                HashSet<Guid> dpm = new HashSet<Guid>(t.GetDao<Dao.Manager>().Enumerate()
+                    .Where(m => m.Type == ManagerType.DpmServer || m.Type == ManagerType.DpmWinLinux || m.Type == ManagerType.DpmHpux).Select(m => m.Identifier));
+                List<string> names = new List<string>();
+                foreach (Guid id in machineIds ?? new Guid[0])
+                {
+                    names.Add(ReadMachine(t, id).Name);
+                    foreach (Guid manager in dpm)
+                    {
+                        SoftwareCommand(t, "DELETE FROM TBL_ManagerRelation WHERE ManagerId = @Manager AND TargetId = @Machine", P("@Manager", manager), P("@Machine", id)).ExecuteNonQuery();
+                    }
+                    SoftwareCommand(t, "DELETE FROM TBL_DeployHistory WHERE MachineId = @Machine", P("@Machine", id)).ExecuteNonQuery();
+                }
+                return RecordJob(t, "Delete deployment manager information", (machineIds ?? new Guid[0]).Length == 1 ? machineIds[0] : Guid.Empty, string.Join(",", names.ToArray()));
+            });
+        }
+
         /// <summary>Deletes the deployed history of the machines (of the hosts' or groups' machines; of every machine with none given).</summary>
         public void DeleteDeployHistory(ElementType targetType, Guid[] targetIds)
         {

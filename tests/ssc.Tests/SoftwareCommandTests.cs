@@ -19,7 +19,7 @@ namespace ZenvoNor.Tools.Tests
         }
 
         [Fact]
-        public void SoftwareIsShownAndDeployedToAHostAsAFinishedJob()
+        public void SoftwareIsShownAndDeployedToAHostAsAFinishedJob_AndTheMachineLeavesTheDeploymentManager()
         {
             string prefix = Guid.NewGuid().ToString("N").Substring(0, 8);
             var software = new Scenario { Identifier = Guid.NewGuid(), Name = "app-" + prefix, Type = ScenarioType.DeploymentManager };
@@ -45,6 +45,11 @@ namespace ZenvoNor.Tools.Tests
             var finished = server.Client.EnumerateJobDetailLastUpdate(before).Single(j => j.JobNumber == job);
             Assert.Contains(software.Name, finished.Message);
             Assert.Contains(machine.Name, finished.TargetInformation);
+
+            // The machine leaves the deployment manager, as a job of its own.
+            Assert.True(Program.Success == Ssc.Run(ssc, out output, out error, "dpminformation", "delete", "-machine", machine.Name), error);
+            job = output.Trim().Split('\n').Last().Trim();
+            Assert.Contains(machine.Name, server.Client.EnumerateJobDetailLastUpdate(before).Single(j => j.JobNumber == job).TargetInformation);
         }
     }
 }
