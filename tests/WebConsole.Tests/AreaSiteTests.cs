@@ -82,5 +82,27 @@ namespace WebConsole.Tests
             string id = row.Substring(row.IndexOf(':') + 2, 32);
             Assert.DoesNotContain(name, Read("Control/Action/PolicyListAction.aspx?action=delete&policyId=" + id, cookies));
         }
+
+        [Fact]
+        public void FirewallProfileAdded_IsListedWithItsRules_UntilDeleted()
+        {
+            CookieContainer cookies = LogIn();
+            string name = "fw-" + Guid.NewGuid().ToString("N");
+            string source = "10.0." + new Random().Next(1, 255) + "." + new Random().Next(1, 255);
+            Read("Resource/Network/Action/FirewallProfileAddAction.aspx?action=submitProfile&description=d&rownumbers=1&protocolvalues=1"
+                + "&sourIps=" + source + "&sourports=1024&destIps=10.0.0.2&destports=22&traffichandlevalues=1&fwprofilename=" + name, cookies);
+
+            string list = Read("Resource/Network/Action/FirewallListAction.aspx?action=show", cookies);
+
+            int at = list.IndexOf(name);
+            Assert.True(at > 0, list);
+            string id = list.Substring(list.IndexOf("\"rowId\":\"", at) + 9, 32);
+            int ruleAt = list.IndexOf(source);
+            Assert.True(ruleAt > 0, list);
+            string rule = list.Substring(Math.Max(0, ruleAt - 1000), Math.Min(4000, list.Length - Math.Max(0, ruleAt - 1000)));
+            Assert.Contains("\"TCP\"", rule);
+            Assert.Contains("\"Drop\"", rule);
+            Assert.DoesNotContain(name, Read("Resource/Network/Action/FirewallListAction.aspx?action=deletefwProfile&fwprofileIds=" + id, cookies));
+        }
     }
 }

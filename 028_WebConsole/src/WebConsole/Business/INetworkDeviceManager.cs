@@ -40,5 +40,11 @@ namespace WebConsole.Business
         string UpdateVLAN(ZenvoNor.Model.DeviceVlan deviceVlan, ZenvoNor.Model.DevicePort[] portList, System.Guid switchIdentifier, ZenvoNor.Model.TrafficShapingPolicy trafficshappingPolicy);
         void UpdateNetworkDevice(ZenvoNor.Model.NetworkDevice[] networkDevice);
         void CreateFireWall(ZenvoNor.Model.NetworkDevice networkDevice);
+        /// <summary>The firewall profiles (the service's EnumerateFirewallProfile).</summary>
+        ZenvoNor.Model.FirewallProfile[] EnumerateFireWallProfile();
+        /// <summary>Deletes the firewall profiles (the service's DeleteFirewallProfile).</summary>
+        object DeleteFireWallProfile(System.Guid[] firewallProfileIds);
+        /// <summary>The managed network devices of the kinds given.</summary>
+        ZenvoNor.Model.NetworkDevice[] EnumerateManagedNetworkDeviceByType(ZenvoNor.NetworkDeviceType[] types);
     }
 }

@@ -365,5 +365,42 @@ namespace WebConsole.Business
                 throw new SSCException(e);
             }
         }
+
+        public ZenvoNor.Model.FirewallProfile[] EnumerateFireWallProfile()
+        {
+            try
+            {
+                return WcfClient.EnumerateFirewallProfile();
+            }
+            catch (FaultException e)
+            {
+                throw new SSCException(e);
+            }
+        }
+
+        public object DeleteFireWallProfile(System.Guid[] firewallProfileIds)
+        {
+            try
+            {
+                return WcfClient.DeleteFirewallProfile(firewallProfileIds);
+            }
+            catch (FaultException e)
+            {
+                throw new SSCException(e);
+            }
+        }
+
+        public ZenvoNor.Model.NetworkDevice[] EnumerateManagedNetworkDeviceByType(ZenvoNor.NetworkDeviceType[] types)
+        {
+            List<ZenvoNor.Model.NetworkDevice> devices = new List<ZenvoNor.Model.NetworkDevice>();
+            foreach (ZenvoNor.Model.NetworkDevice device in EnumerateNetworkDevice())
+            {
+                if (device.ManagedStatus == ManagedStatus.Managed && Array.IndexOf(types, device.Type) >= 0)
+                {
+                    devices.Add(device);
+                }
+            }
+            return devices.ToArray();
+        }
     }
 }

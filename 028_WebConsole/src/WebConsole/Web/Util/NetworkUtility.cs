@@ -56,5 +56,17 @@ namespace WebConsole.Web.Util
             INetworkDeviceManager manager = SSCUtility.GetManagerByType(typeof(INetworkDeviceManager).Name) as INetworkDeviceManager;
             return manager.QueryLoadBalancerGroup(loadBalancerGroupId);
         }
+
+        /// <summary>A packet filter's protocol: all, else its name in capitals (TCP, UDP, ICMP).</summary>
+        public static string GetProtocolType(ProtocolType protocol)
+        {
+            return protocol == ProtocolType.All ? Messages.Text_All : protocol.ToString().ToUpperInvariant();
+        }
+
+        /// <summary>A packet filter's handling: accept what it allows, drop what it denies.</summary>
+        public static string GetHandleType(TrafficHandlingType handling)
+        {
+            return handling == TrafficHandlingType.Allow ? Messages.Text_Accept : Messages.Text_Drop;
+        }
     }
 }

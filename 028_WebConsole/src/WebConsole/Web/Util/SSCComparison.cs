@@ -41,5 +41,11 @@ namespace WebConsole.Web.Util
         {
             return string.Compare(x.Machine.Name, y.Machine.Name, StringComparison.CurrentCultureIgnoreCase);
         }
+
+        /// <summary>Firewall profiles by name, as the culture orders text, case ignored.</summary>
+        public static int CompareFwprofileByName(FirewallProfile x, FirewallProfile y)
+        {
+            return string.Compare(x.Name, y.Name, StringComparison.CurrentCultureIgnoreCase);
+        }
     }
 }
