@@ -6,6 +6,7 @@ using log4net;
 using WebConsole.Business;
 using WebConsole.Serialize;
 using WebConsole.Web.Util;
+using AccountType = ZenvoNor.UserAccountType;
 
 /// <summary>
 ///  CN:License画面Actionコントローラ　

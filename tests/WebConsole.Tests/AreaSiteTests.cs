@@ -104,5 +104,18 @@ namespace WebConsole.Tests
             Assert.Contains("\"Drop\"", rule);
             Assert.DoesNotContain(name, Read("Resource/Network/Action/FirewallListAction.aspx?action=deletefwProfile&fwprofileIds=" + id, cookies));
         }
+
+        [Fact]
+        public void Licences_ShowTheSummaryOfNone_AndAKeyAddedIsRefused()
+        {
+            CookieContainer cookies = LogIn();
+
+            string summary = Read("Control/Action/LicenseAction.aspx?action=show", cookies);
+            HttpWebResponse added = site.Get("Control/Action/LicenseAction.aspx?action=addlicense&licensekey=ABCD-1234", cookies);
+
+            Assert.Contains("managenumbertable", summary);
+            Assert.Contains("\"isVpcc\":false", summary);
+            Assert.Equal(HttpStatusCode.InternalServerError, added.StatusCode);
+        }
     }
 }

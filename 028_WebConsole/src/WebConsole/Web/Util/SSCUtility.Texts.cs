@@ -50,5 +50,18 @@ namespace WebConsole.Web.Util
         {
             return new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc).AddMilliseconds(long.Parse(milliseconds ?? string.Empty, System.Globalization.CultureInfo.InvariantCulture));
         }
+
+        /// <summary>A hardware licence's kind as text (Text_HWType_ and its name), else its name.</summary>
+        public static string GetHardwareLicense(HardwareLicense type)
+        {
+            return Messages.ResourceManager.GetString("Text_HWType_" + type) ?? type.ToString();
+        }
+
+        /// <summary>An OS licence's kind as text (Text_OSType_ and its name), else its name.</summary>
+        public static string GetLicenseStringOperatingSystemType(OperatingSystemType type)
+        {
+            string name = type == OperatingSystemType.Linux ? "Linux" : type.ToString();
+            return Messages.ResourceManager.GetString("Text_OSType_" + name) ?? name;
+        }
     }
 }
