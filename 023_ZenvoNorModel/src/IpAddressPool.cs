@@ -14,9 +14,9 @@ namespace ZenvoNor.Model
         private string m_Name;
         private Guid m_NetworkId;
         private IpVersionType m_IpVersion;
-        private string m_SubnetMask;
+        private System.Net.IPAddress m_SubnetMask;
         private int m_SubnetPrefixLength;
-        private string m_Gateway;
+        private System.Net.IPAddress m_Gateway;
         private IpAddressRange[] m_IpAddressRanges;
 
         [DataMember]
@@ -67,13 +67,13 @@ namespace ZenvoNor.Model
         }
 
         [DataMember]
-        public string SubnetMask
+        public System.Net.IPAddress SubnetMask
         {
             get { return m_SubnetMask; }
             set
             {
                 m_SubnetMask = value;
-                if (this.IgnoreDiffFlag == false) AddDiff("SubnetMask", "System.String", this.m_SubnetMask);
+                if (this.IgnoreDiffFlag == false) AddDiff("SubnetMask", "System.Net.IPAddress", this.m_SubnetMask);
             }
         }
 
@@ -89,13 +89,13 @@ namespace ZenvoNor.Model
         }
 
         [DataMember]
-        public string Gateway
+        public System.Net.IPAddress Gateway
         {
             get { return m_Gateway; }
             set
             {
                 m_Gateway = value;
-                if (this.IgnoreDiffFlag == false) AddDiff("Gateway", "System.String", this.m_Gateway);
+                if (this.IgnoreDiffFlag == false) AddDiff("Gateway", "System.Net.IPAddress", this.m_Gateway);
             }
         }
 

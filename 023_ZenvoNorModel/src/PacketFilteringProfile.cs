@@ -12,7 +12,7 @@ namespace ZenvoNor.Model
     {
         private string m_DestinationIpAddress;
         private int m_DestinationPort;
-        private int m_Handling;
+        private TrafficHandlingType m_Handling;
         private Guid m_Identifier;
         private int m_Number;
         private ProtocolType m_Protocol;
@@ -49,7 +49,7 @@ namespace ZenvoNor.Model
         }
 
         [DataMember]
-        public int Handling
+        public TrafficHandlingType Handling
         {
             get { return m_Handling; }
             set

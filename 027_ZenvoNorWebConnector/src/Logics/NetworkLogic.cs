@@ -437,7 +437,7 @@ namespace ZenvoNor.WebConnector.Logics {
 
       // *** IPアドレスプール ***
 
-      if (ApiVersion.V20140410 <= ver) {
+      if (ApiVersion.v20140410 <= ver) {
         if (req.IPAddressPool != null && req.IPAddressPools.IsEmpty()) {
           throw new HttpInvalidNetworkSettingException("IPAddressPool is obsolete, use IPAddressPools instead.");
         }
@@ -451,7 +451,7 @@ namespace ZenvoNor.WebConnector.Logics {
 
       // *** ファイアウォール設定 ***
 
-      if (ApiVersion.V20130406 <= ver) {
+      if (ApiVersion.v20130406 <= ver) {
         setting.FirewallSettings = CreateFirewallSettingsFromWebModel(setting, req.FirewallSetting);
       }
 
@@ -484,7 +484,7 @@ namespace ZenvoNor.WebConnector.Logics {
       WebSwitchType switchType = WebSwitchType.VirtualSwitch;
       NetworkDevice sw = null;
       // Before 2013-10-13 the switch type is not read and is always treated as a virtual switch.
-      if (ApiVersion.V20131013 <= ver) {
+      if (ApiVersion.v20131013 <= ver) {
         switchType = req.SwitchType.ToEnum<WebSwitchType>("PortGroup.SwitchType");
         if (switchType == WebSwitchType.PhysicalSwitch || switchType == WebSwitchType.DistributedVirtualSwitch) {
           // Switch 接続型のポートグループなら、切り替える
@@ -575,7 +575,7 @@ namespace ZenvoNor.WebConnector.Logics {
 
       // Before 2013-10-13 every pool is IPv4 and the pool name is not set.
       IpVersionType ipVer = IpVersionType.IPv4;
-      if (ApiVersion.V20131013 <= ver) {
+      if (ApiVersion.v20131013 <= ver) {
         ipVer = req.IPVersion.ToEnum<IpVersionType>(parentJsonKey + ".IPVersion");
       }
 
@@ -590,7 +590,7 @@ namespace ZenvoNor.WebConnector.Logics {
       }
       pool.IpVersion = ipVer;
 
-      if (ver < ApiVersion.V20131013) {
+      if (ver < ApiVersion.v20131013) {
         pool.SubnetMask = req.SubnetMask.ToIPAddress(parentJsonKey + ".SubnetMask", null);
       } else {
         pool.Name = req.Name;

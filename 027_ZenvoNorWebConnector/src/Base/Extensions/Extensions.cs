@@ -158,12 +158,12 @@ public static bool IsIPv4(this System.Net.IPAddress address)
         }
 
         /// <summary>
-        /// As ToIPAddress, and the address must be of the IP version given.
+        /// As ToIPAddress, and the address must be of the IP version given (any when null).
         /// </summary>
-        public static IPAddress ToIPAddress(this string s, string paramName, IpVersionType version)
+        public static IPAddress ToIPAddress(this string s, string paramName, IpVersionType? version)
         {
             IPAddress address = s.ToIPAddress(paramName);
-            if (address.IsIPv6() != (version == IpVersionType.IPv6))
+            if (version != null && address.IsIPv6() != (version == IpVersionType.IPv6))
             {
                 throw new HttpInvalidArgumentException(string.Format("Invalid {0}: {1}", paramName, s));
             }

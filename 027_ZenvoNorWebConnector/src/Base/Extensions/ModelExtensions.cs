@@ -161,6 +161,13 @@ namespace ZenvoNor.WebConnector.Base.ModelExtensions
 
         public static bool IsIPv6(this IpVersionType type) { return type == IpVersionType.IPv6; }
 
+        public static bool IsIPv4(this IpVersionType type) { return type == IpVersionType.IPv4; }
+
+        /// <summary>
+        /// TCP and UDP, the protocols whose rules carry ports.
+        /// </summary>
+        public static bool IsTransportLayer(this ProtocolType type) { return type == ProtocolType.Tcp || type == ProtocolType.Udp; }
+
         /// <summary>
         /// The web API's name of a group's OS type (the model's type names several values alike).
         /// </summary>

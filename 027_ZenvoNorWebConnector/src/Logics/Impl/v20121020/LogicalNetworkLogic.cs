@@ -5,6 +5,7 @@ using ZenvoNor.WebConnector.Models.Responses.LogicalNetworks.v20121020;
 using ZenvoNor.WebConnector.Base.Extensions;
 using ZenvoNor.Model;
 using LogicalNetworkBase = ZenvoNor.WebConnector.Models.Responses.LogicalNetworks.v20120304.LogicalNetworkBase;
+using LogicalNetwork = ZenvoNor.WebConnector.Models.Responses.LogicalNetworks.v20121020.LogicalNetwork;
 using ZenvoNor.WebConnector.Base.Exceptions;
 
 namespace ZenvoNor.WebConnector.Logics.Impl.v20121020
@@ -15,7 +16,7 @@ namespace ZenvoNor.WebConnector.Logics.Impl.v20121020
 	/// <remarks>上位互換性を担保するためのクラスです。
 	/// 実際の利用では、このクラスを継承して実装してください。
 	/// </remarks>
-	public class LogicalNetworkLogic : ZenvoNor.WebConnector.Logics.Impl.v20120304.LogicalNetworkLogic
+	public partial class LogicalNetworkLogic : ZenvoNor.WebConnector.Logics.Impl.v20120304.LogicalNetworkLogic
 	{
 		/// <summary>
 		///  LogicalNetwork情報の格納用インスタンスを生成します。

@@ -1,5 +1,6 @@
 using ZenvoNor.WebConnector.Models.Responses.LogicalNetworks.v20120304;
 using ZenvoNor.WebConnector.Models.Responses.LogicalNetworks.v20130406;
+using LogicalNetwork = ZenvoNor.WebConnector.Models.Responses.LogicalNetworks.v20130406.LogicalNetwork;
 
 namespace ZenvoNor.WebConnector.Logics.Impl.v20130406
 {

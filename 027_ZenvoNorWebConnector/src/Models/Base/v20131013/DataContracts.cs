@@ -50,6 +50,8 @@ namespace ZenvoNor.WebConnector.Models.Base.v20131013
     [DataContract(Namespace = "ZenvoNor.WebConnector.Models.Base.v20131013")]
     public partial class PortGroupDetail : ZenvoNor.WebConnector.Models.Base.v20121020.PortGroupDetail
     {
+        [DataMember(EmitDefaultValue = false)]
+        public string SwitchType { get; set; }
     }
 
     [CollectionDataContract(Namespace = "ZenvoNor.WebConnector.Models.Base.v20131013", ItemName = "IPAddressDefinition")]

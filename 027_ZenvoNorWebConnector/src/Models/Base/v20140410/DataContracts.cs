@@ -40,8 +40,6 @@ namespace ZenvoNor.WebConnector.Models.Base.v20140410
     [DataContract(Namespace = "ZenvoNor.WebConnector.Models.Base.v20140410")]
     public partial class PortGroupDetail : ZenvoNor.WebConnector.Models.Base.v20131013.PortGroupDetail
     {
-        [DataMember(EmitDefaultValue = false)]
-        public string SwitchType { get; set; }
     }
 
     [CollectionDataContract(Namespace = "ZenvoNor.WebConnector.Models.Base.v20140410", ItemName = "PortGroupDetail")]

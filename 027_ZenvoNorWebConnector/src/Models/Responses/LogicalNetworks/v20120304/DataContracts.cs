@@ -8,6 +8,8 @@ namespace ZenvoNor.WebConnector.Models.Responses.LogicalNetworks.v20120304
     [DataContract(Namespace = "ZenvoNor.WebConnector.Models.Responses.LogicalNetworks.v20120304")]
     public partial class LogicalNetwork : LogicalNetworkBase
     {
+        [DataMember(EmitDefaultValue = false)]
+        public string VLANID { get; set; }
     }
 
     [CollectionDataContract(Namespace = "ZenvoNor.WebConnector.Models.Responses.LogicalNetworks.v20120304", ItemName = "LogicalNetwork")]
