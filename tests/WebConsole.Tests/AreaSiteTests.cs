@@ -117,5 +117,18 @@ namespace WebConsole.Tests
             Assert.Contains("\"isVpcc\":false", summary);
             Assert.Equal(HttpStatusCode.InternalServerError, added.StatusCode);
         }
+
+        [Fact]
+        public void OperatingLog_OffersEachLevelOnce_TheNormalOneSelected()
+        {
+            string answer = Read("Monitor/Action/OperatingLogAction.aspx?action=show", LogIn());
+
+            string levels = answer.Substring(answer.IndexOf("loglevelcombobox"));
+            foreach (string level in Enum.GetNames(typeof(ZenvoNor.EventHistoryLevel)))
+            {
+                Assert.Equal(1, levels.Split(new[] { "\"level" + level + "\"" }, StringSplitOptions.None).Length - 1);
+            }
+            Assert.DoesNotContain("\"levelNormal\"", levels);
+        }
     }
 }

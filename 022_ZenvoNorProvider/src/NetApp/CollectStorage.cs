@@ -673,7 +673,7 @@ namespace ZenvoNor.Provider.NetApp
                 // cannot be reached.
                 if (!string.IsNullOrEmpty(unableAccess))
                 {
-                    NotifyMessage(EventHistoryLevel.WARNING, Resources.WarningUnabletoAccessControl, unableAccess);
+                    NotifyMessage(EventHistoryLevel.Warning, Resources.WarningUnabletoAccessControl, unableAccess);
                 }
             }
             }

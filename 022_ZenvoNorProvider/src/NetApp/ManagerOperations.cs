@@ -185,7 +185,7 @@ namespace ZenvoNor.Provider.NetApp
                 foreach (StorageProfile profile in machineProfile.StorageProfiles.Where(p => p.Request != ProfileRequest.ADD && p.Request != ProfileRequest.DELETE))
                 {
                     NetAppProviderLog.DebugLog(Name, DLevel.ERROR, string.Format(Resources.ErrorInvalidSettingDiskVolume, profile.Name));
-                    NotifyMessage(EventHistoryLevel.ERROR, Resources.ErrorInvalidSettingDiskVolume, profile.Name);
+                    NotifyMessage(EventHistoryLevel.Error, Resources.ErrorInvalidSettingDiskVolume, profile.Name);
                 }
                 foreach (ProfileRequest request in new[] { ProfileRequest.ADD, ProfileRequest.DELETE })
                 {

@@ -1,7 +1,7 @@
 namespace ZenvoNor
 {
     /// <summary>
-    /// EventHistoryLevel of the model. Names that stand for another member are the spellings callers use for that same value.
+    /// EventHistoryLevel of the model: one name a value.
     /// </summary>
     public enum EventHistoryLevel
     {
@@ -10,9 +10,7 @@ namespace ZenvoNor
         Information = 2,
         Notice = 3,
         Warning = 4,
-        WARNING = Warning,
         Error = 5,
-        ERROR = Error,
         Critical = 6,
         MessageOnly = 7,
         Application = 8,
