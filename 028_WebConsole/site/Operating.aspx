@@ -1,1 +1,8 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="Operating" %>
+<div class="view" data-action="Operating/Action/OperationAction.aspx" data-params="action=show">
+<h2>Operating</h2>
+<p data-key="nodepath"></p>
+<p>Rows a page: <span data-key="pagesizescombobox"></span></p>
+<table data-key="categorygrouplist" data-columns="Name|Type|Machines|Description" data-check></table>
+<button type="button" data-act="deletegroup" data-table="categorygrouplist" data-ids="groupid" data-confirm="Delete the selected groups?" data-tree>Delete</button>
+</div>

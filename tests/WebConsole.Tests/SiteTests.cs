@@ -168,7 +168,7 @@ namespace WebConsole.Tests
             CookieContainer cookies = new CookieContainer();
             HttpWebResponse login = site.Get("Login.aspx", cookies);
             Assert.Equal(HttpStatusCode.OK, login.StatusCode);
-            Assert.Equal("", Body(login));
+            Assert.Contains("name=\"password\"", Body(login));
 
             HttpWebResponse top = site.Get("Common/MainPage/Action/TopAction.aspx?PerspectiveName=Virtual", cookies);
             Assert.Equal(HttpStatusCode.InternalServerError, top.StatusCode);

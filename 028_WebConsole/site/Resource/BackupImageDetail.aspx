@@ -1,1 +1,5 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="Resource_BackupImageDetail" %>
+<div class="view" data-action="Resource/Action/BackupImageDetailAction.aspx" data-params="action=show">
+<h2>Backup Image Detail</h2>
+<p data-key="nodepath"></p>
+</div>

@@ -1,3 +1,5 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="Common_ErrorPage_401" %>
-<!DOCTYPE html>
-<html><head><title>401</title></head><body><h1>401</h1></body></html>
+<div class="errorpage">
+<h3>401</h3>
+<div><%= Resources.Messages.Msg_Error_401 %></div>
+</div>

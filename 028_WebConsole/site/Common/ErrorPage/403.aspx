@@ -1,3 +1,5 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="Common_ErrorPage_403" %>
-<!DOCTYPE html>
-<html><head><title>403</title></head><body><h1>403</h1></body></html>
+<div class="errorpage">
+<h3>403</h3>
+<div><%= Resources.Messages.Msg_Error_403 %></div>
+</div>

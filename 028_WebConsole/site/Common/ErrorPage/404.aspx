@@ -1,3 +1,5 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="Common_ErrorPage_404" %>
-<!DOCTYPE html>
-<html><head><title>404</title></head><body><h1>404</h1></body></html>
+<div class="errorpage">
+<h3>404</h3>
+<div><%= Resources.Messages.Msg_Error_404 %></div>
+</div>

@@ -1,1 +1,5 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="Resource_Software_SoftwareList" %>
+<div class="view" data-action="Resource/Software/Action/SoftwareListAction.aspx" data-params="action=show">
+<h2>Software List</h2>
+<p data-key="nodepath"></p>
+</div>

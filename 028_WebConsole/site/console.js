@@ -1,0 +1,469 @@
+// The web console's one script: every page's markup names its action and what it shows (data-*
+// attributes); this script calls the actions, renders their JSON (tables, menus, forms, the tree)
+// and holds the functions the actions' JSON names (openDetailView, openSettingView, ...).
+// Paths are relative to the site's root: the main page sets <base> to it.
+
+var nodes = {};          // tree nodes by id
+var currentNodeId = null;
+var currentTab = null;   // the tab body a tab page opens in
+
+function encodeParams(params) {
+    var parts = [];
+    for (var name in params) {
+        if (params[name] !== undefined && params[name] !== null) {
+            parts.push(encodeURIComponent(name) + "=" + encodeURIComponent(params[name]));
+        }
+    }
+    return parts.join("&");
+}
+
+function decodeParams(text) {
+    var params = {};
+    if (text) {
+        text.split("&").forEach(function (pair) {
+            var at = pair.indexOf("=");
+            if (at > 0) { params[decodeURIComponent(pair.substring(0, at))] = decodeURIComponent(pair.substring(at + 1)); }
+        });
+    }
+    return params;
+}
+
+function merge() {
+    var result = {};
+    for (var i = 0; i < arguments.length; i++) {
+        for (var name in arguments[i] || {}) { result[name] = arguments[i][name]; }
+    }
+    return result;
+}
+
+// Posts the parameters to url; done gets the answer's text (JSON parsed when it is JSON).
+// An error answer (the actions' JSON list of messages) is shown; a lost session opens the login page.
+function request(url, params, done) {
+    var xhr = new XMLHttpRequest();
+    xhr.open("POST", url, true);
+    xhr.setRequestHeader("Content-Type", "application/x-www-form-urlencoded");
+    xhr.setRequestHeader("x-prototype-version", "1.0");
+    xhr.onreadystatechange = function () {
+        if (xhr.readyState != 4) { return; }
+        var answer = xhr.responseText, json = null;
+        try { json = JSON.parse(answer); } catch (e) { json = null; }
+        if (xhr.status != 200) {
+            if (xhr.status == 401 || /unauthorized/i.test(answer)) { location.href = "Login.aspx"; return; }
+            showError(json || [{ Message: xhr.status + " " + xhr.statusText }], xhr.status);
+            return;
+        }
+        clearError();
+        if (done) { done(json !== null ? json : answer); }
+    };
+    xhr.send(encodeParams(params || {}));
+}
+
+// The error page of the status (Common/ErrorPage: 403, 404, else 500 with the messages) shows in
+// the error area of the page.
+function showError(errors, status) {
+    var box = document.getElementById("error");
+    if (!box) { alert(errors.map(function (e) { return e.Message; }).join("\n")); return; }
+    var page = status == 403 || status == 404 ? status : 500;
+    request("Common/ErrorPage/" + page + ".aspx", { error: JSON.stringify(errors) }, function (html) { box.innerHTML = html; });
+}
+
+function clearError() {
+    var box = document.getElementById("error");
+    if (box) { box.innerHTML = ""; }
+}
+
+function escapeHtml(text) {
+    return String(text === null || text === undefined ? "" : text)
+        .replace(/&/g, "&amp;").replace(/</g, "&lt;").replace(/>/g, "&gt;").replace(/"/g, "&quot;");
+}
+
+// ---- Login page ----
+
+function login(form) {
+    request("Login.aspx", { action: "login", userName: form.userName.value, password: form.password.value }, function (answer) {
+        if (answer && answer.access) {
+            location.href = "Common/MainPage/Body.aspx";
+        } else {
+            document.getElementById("loginerror").style.display = "block";
+        }
+    });
+    return false;
+}
+
+function logout() {
+    request("Login.aspx", { action: "logout" }, function () { location.href = "Login.aspx"; });
+}
+
+// ---- Main page: perspectives (Top), tree (BodyAction), detail area (DetailAction) ----
+
+function openMainPage() {
+    loadTop();
+    loadTree(true);
+}
+
+function loadTop() {
+    request("Common/MainPage/Top.aspx", {}, function (html) { document.getElementById("top").innerHTML = html; });
+}
+
+function changePerspective(name, then) {
+    request("Common/MainPage/Action/TopAction.aspx", { PerspectiveName: name }, function () {
+        loadTop();
+        loadTree(!then, then);
+    });
+}
+
+function changePerspectiveAndOpenDetailView(name, id, open, refresh, options) {
+    changePerspective(name, function () { (open || openDetailView)(id, null, refresh, options); });
+}
+
+function loadTree(openSelected, then) {
+    request("Common/MainPage/Action/BodyAction.aspx", { action: "RefreshTree" }, function (answer) {
+        nodes = {};
+        var tree = answer.tree;
+        var box = document.getElementById("tree");
+        box.innerHTML = "<ul>" + renderNode(tree.rootnode) + "</ul>";
+        currentNodeId = tree.selected;
+        if (openSelected && tree.selected) { openDetailView(tree.selected); }
+        if (then) { then(); }
+    });
+}
+
+function renderNode(node) {
+    nodes[node.id] = node;
+    var html = "<li><a id=\"node_" + node.id + "\" href=\"javascript:openDetailView('" + node.id + "')\""
+        + (node.title ? " title=\"" + escapeHtml(node.title) + "\"" : "") + ">"
+        + (node.icon ? "<img src=\"" + escapeHtml(node.icon) + "\" alt=\"\" />" : "") + escapeHtml(node.text) + "</a>";
+    if (node.children && node.children.length) {
+        html += "<ul>" + node.children.map(renderNode).join("") + "</ul>";
+    }
+    return html + "</li>";
+}
+
+function markSelected(id) {
+    var old = document.querySelector("#tree a.selected");
+    if (old) { old.className = ""; }
+    var link = document.getElementById("node_" + id);
+    if (link) { link.className = "selected"; }
+}
+
+// Opens a node's detail: DetailAction hands on to the page the node opens (its own, or url), which
+// then calls its action for the node.
+function openDetailView(id, url, refresh, options) {
+    var node = nodes[id];
+    currentNodeId = id;
+    markSelected(id);
+    var params = { action: "show", requestUrl: "true", id: id, openUrl: url || (node ? node.action : null) };
+    request("Common/MainPage/Action/DetailAction.aspx", params, function (html) {
+        showView(document.getElementById("detail"), html, null, merge({ id: id }, options));
+    });
+}
+
+function openHostDetailView(groupId, url, refresh, options) {
+    openDetailView(options && options.hostId && nodes[options.hostId] ? options.hostId : groupId, url, refresh);
+}
+
+// A page and its action in the detail area (options.parameters go to the action).
+function openSettingView(url, actionUrl, options) {
+    openView(document.getElementById("detail"), url, actionUrl, options);
+}
+
+// A page and its action in the tab area it was called from.
+function openTabPage(url, actionUrl, options) {
+    openView(currentTab || document.getElementById("detail"), url, actionUrl, options);
+}
+
+function openView(box, url, actionUrl, options) {
+    request(url, {}, function (html) {
+        showView(box, html, actionUrl, merge({ id: currentNodeId }, options && options.parameters));
+    });
+}
+
+// Puts a page's markup in the box and runs its view: the action it names (or actionUrl) with its
+// parameters and the given ones.
+function showView(box, html, actionUrl, params) {
+    box.innerHTML = html;
+    var view = box.querySelector(".view");
+    if (!view) { return; }
+    if (actionUrl) { view.setAttribute("data-action", actionUrl); }
+    // data-params: the action's own values; "{name}" stands for the value of that name given here (e.g. vmsId={id}).
+    var own = decodeParams(view.getAttribute("data-params"));
+    for (var name in own) {
+        own[name] = own[name].replace(/\{(\w+)\}/g, function (all, given) { return params && params[given] || ""; });
+    }
+    view.params = merge(params, own);
+    bindView(view);
+    var tabs = view.querySelector(".tabs");
+    if (tabs) { openTab(tabs.querySelector("a")); }
+    if (view.getAttribute("data-action")) { runAction(view, {}); }
+}
+
+function viewOf(element) {
+    while (element && !(element.className && /\bview\b/.test(element.className))) { element = element.parentNode; }
+    return element;
+}
+
+// Calls the view's action with its parameters and the extra ones, and renders the answer.
+function runAction(view, extra, after) {
+    var params = merge(view.params, extra);
+    request(view.getAttribute("data-action"), params, function (answer) {
+        if (answer && typeof answer == "object") { render(view, answer); }
+        if (after) { after(answer); }
+    });
+}
+
+// ---- Tabs: each link names its page (data-view); the page names its action ----
+
+function openTab(link) {
+    if (!link) { return; }
+    var tabs = link.parentNode, view = viewOf(tabs);
+    var links = tabs.querySelectorAll("a");
+    for (var i = 0; i < links.length; i++) {
+        links[i].className = links[i] == link ? "selected" : "";
+        if (links[i] == link && tabs.getAttribute("data-tagcloud")) {
+            request("Common/MainPage/Action/SaveSelectedTabPageIdAction.aspx", { action: "saveSelectedIndex",
+                selectedTabpageId: i, tagcloudId: tabs.getAttribute("data-tagcloud"), nodeId: view.params.id });
+        }
+    }
+    currentTab = view.querySelector(".tabbody");
+    var params = merge(view.params);
+    delete params.action;
+    openView(currentTab, link.getAttribute("data-view"), link.getAttribute("data-action"), { parameters: params });
+}
+
+// ---- Buttons and forms of a view: data-act names the action value they send ----
+
+function bindView(view) {
+    var tabLinks = view.querySelectorAll(".tabs a");
+    for (var t = 0; t < tabLinks.length; t++) {
+        tabLinks[t].onclick = function () { openTab(this); return false; };
+    }
+    var buttons = view.querySelectorAll("button[data-act]");
+    for (var i = 0; i < buttons.length; i++) {
+        buttons[i].onclick = function () { act(this); return false; };
+    }
+    var forms = view.querySelectorAll("form[data-act]");
+    for (var j = 0; j < forms.length; j++) {
+        forms[j].onsubmit = function () { act(this); return false; };
+    }
+}
+
+// Sends the button's action value, with the checked rows of its table (data-table, as data-ids
+// names them, "selected" by default) and the fields of its form.
+function act(element) {
+    var view = viewOf(element), extra = { action: element.getAttribute("data-act") };
+    var tableKey = element.getAttribute("data-table");
+    if (tableKey) {
+        var ids = checkedRows(view, tableKey);
+        if (!ids.length) { alert("Select one or more rows."); return; }
+        extra[element.getAttribute("data-ids") || "selected"] = ids.join(",");
+    }
+    var form = element.tagName == "FORM" ? element : element.form;
+    if (form) { extra = merge(formValues(form), extra); }
+    if (element.getAttribute("data-confirm") && !confirm(element.getAttribute("data-confirm"))) { return; }
+    // The answer is shown (the actions answer their lists as they are after the change); data-show
+    // asks the view's own action again, data-tree the tree.
+    runAction(view, extra, function () {
+        if (element.hasAttribute("data-show")) { runAction(view, {}); }
+        if (element.hasAttribute("data-tree")) { loadTree(false); }
+    });
+}
+
+function formValues(form) {
+    var values = {};
+    for (var i = 0; i < form.elements.length; i++) {
+        var field = form.elements[i];
+        if (!field.name || field.disabled) { continue; }
+        if ((field.type == "checkbox" || field.type == "radio") && !field.checked) { continue; }
+        values[field.name] = values[field.name] !== undefined ? values[field.name] + "," + field.value : field.value;
+    }
+    return values;
+}
+
+function checkedRows(view, key) {
+    var ids = [];
+    var boxes = view.querySelectorAll("[data-key='" + key + "'] input.rowcheck");
+    for (var i = 0; i < boxes.length; i++) {
+        if (boxes[i].checked) { ids.push(boxes[i].value); }
+    }
+    return ids;
+}
+
+// ---- Rendering an action's JSON ----
+
+// Each value goes to the element of the view that names its key (data-key); tables, property
+// tables and menus that the markup does not name are shown after the others.
+function render(view, answer) {
+    for (var key in answer) {
+        var value = answer[key];
+        var target = view.querySelector("[data-key='" + key + "']");
+        if (!target) {
+            if (!value || typeof value != "object" || !(value.tableModel || value.menuitems)) { continue; }
+            var rest = view.querySelector(".rest");
+            if (!rest) { rest = document.createElement("div"); rest.className = "rest"; view.appendChild(rest); }
+            target = document.createElement(value.menuitems ? "div" : "table");
+            target.setAttribute("data-key", key);
+            rest.appendChild(target);
+        }
+        renderValue(target, key, value);
+    }
+}
+
+function renderValue(target, key, value) {
+    if (value && value.tableModel) {
+        target.table = value;
+        target.page = 0;
+        renderTable(target);
+    } else if (value && typeof value == "object" && "menuitems" in value && key == "nodepath") {
+        // The node's path: its items from the root, then its own name.
+        target.innerHTML = escapeHtml((value.menuitems || []).map(function (item) { return item.name; }).concat(value.name ? [value.name] : []).join(" / "));
+    } else if (value && typeof value == "object" && "menuitems" in value) {
+        target.innerHTML = renderMenu(value, target.getAttribute("data-name") || value.id || key);
+        var select = target.querySelector("select");
+        if (select) { select.onchange = function () { var extra = {}; extra[this.name] = this.value; runAction(viewOf(this), extra); }; }
+    } else if (target.tagName == "INPUT" || target.tagName == "TEXTAREA") {
+        target.value = value === null ? "" : value;
+    } else {
+        target.innerHTML = escapeHtml(value);
+    }
+}
+
+function renderMenu(menu, name) {
+    return "<select name=\"" + escapeHtml(name) + "\">" + (menu.menuitems || []).map(function (item) {
+        return "<option value=\"" + escapeHtml(item.action !== null ? item.action : item.id) + "\"" + (item.selected ? " selected" : "")
+            + (item.enable === false ? " disabled" : "") + ">" + escapeHtml(item.name) + "</option>";
+    }).join("") + "</select>";
+}
+
+// A table: its columns' titles from the markup (data-columns, "|" between them; a click sorts),
+// a checkbox per row where the markup asks (data-check), maxRows rows a page.
+function renderTable(target) {
+    var table = target.table, rows = table.tableModel.rows || [];
+    var columns = target.getAttribute("data-columns");
+    var check = target.hasAttribute("data-check");
+    var html = "";
+    if (columns) {
+        html += "<tr>" + (check ? "<th><input type=\"checkbox\" class=\"allcheck\" /></th>" : "");
+        columns.split("|").forEach(function (title, i) {
+            html += "<th data-column=\"" + i + "\">" + escapeHtml(title)
+                + (target.sortColumn === i ? (target.ascending ? " &#9650;" : " &#9660;") : "") + "</th>";
+        });
+        html += "</tr>";
+    }
+    var size = table.maxRows > 0 ? table.maxRows : rows.length || 1;
+    var pages = Math.max(1, Math.ceil(rows.length / size));
+    if (target.page >= pages) { target.page = pages - 1; }
+    rows.slice(target.page * size, target.page * size + size).forEach(function (row) {
+        html += renderRow(row, check, 0);
+    });
+    if (!rows.length && columns) {
+        html += "<tr><td colspan=\"" + (columns.split("|").length + (check ? 1 : 0)) + "\" class=\"empty\">(none)</td></tr>";
+    }
+    target.innerHTML = html;
+    if (pages > 1) {
+        var pager = document.createElement("caption");
+        pager.className = "pager";
+        pager.innerHTML = "<a href=\"#\" data-page=\"-1\">&lt;</a> " + (target.page + 1) + " / " + pages + " <a href=\"#\" data-page=\"1\">&gt;</a>";
+        target.insertBefore(pager, target.firstChild);
+        var links = pager.querySelectorAll("a");
+        for (var i = 0; i < links.length; i++) {
+            links[i].onclick = function () {
+                target.page = Math.min(pages - 1, Math.max(0, target.page + Number(this.getAttribute("data-page"))));
+                renderTable(target);
+                return false;
+            };
+        }
+    }
+    var heads = target.querySelectorAll("th[data-column]");
+    for (var h = 0; h < heads.length; h++) {
+        heads[h].onclick = function () { sortTable(target, Number(this.getAttribute("data-column"))); };
+    }
+    var all = target.querySelector("input.allcheck");
+    if (all) {
+        all.onclick = function () {
+            var boxes = target.querySelectorAll("input.rowcheck");
+            for (var b = 0; b < boxes.length; b++) { if (!boxes[b].disabled) { boxes[b].checked = all.checked; } }
+        };
+    }
+}
+
+function renderRow(row, check, depth) {
+    var html = "<tr>";
+    if (check) {
+        html += "<td>" + (row.showCheckbox ? "<input type=\"checkbox\" class=\"rowcheck\" value=\"" + escapeHtml(row.rowId) + "\""
+            + (row.selected ? " checked" : "") + (row.isDisable ? " disabled" : "") + " />" : "") + "</td>";
+    }
+    (row.cells || []).forEach(function (cell, i) {
+        html += "<td" + (cell && cell.colSpan ? " colspan=\"" + cell.colSpan + "\"" : "")
+            + (cell && cell.rowsSpan ? " rowspan=\"" + cell.rowsSpan + "\"" : "")
+            + (i === 0 && depth ? " style=\"padding-left:" + depth * 1.5 + "em\"" : "") + ">" + renderCell(cell) + "</td>";
+    });
+    html += "</tr>";
+    (row.childNodes || []).forEach(function (child) { html += renderRow(child, check, depth + 1); });
+    return html;
+}
+
+function attr(name, value) {
+    return value === null || value === undefined || value === "" ? "" : " " + name + "=\"" + escapeHtml(value) + "\"";
+}
+
+// One cell by its type (SSCTableCellType).
+function renderCell(cell) {
+    if (!cell) { return ""; }
+    var text = cell.text !== null && cell.text !== undefined ? cell.text : (cell.displayValue || "");
+    var common = attr("title", cell.title) + attr("id", cell.id);
+    var image = cell.src ? "<img src=\"" + escapeHtml(cell.src) + "\"" + attr("alt", cell.alt || "") + attr("title", cell.title) + " />" : "";
+    switch (cell.type) {
+        case "link":
+            return "<a" + attr("href", cell.href || "#") + attr("onclick", cell.onclick) + attr("target", cell.target) + common + ">"
+                + image + escapeHtml(text) + "</a>";
+        case "image":
+            return image;
+        case "imageText":
+            return cell.isTextOnRight === "false" ? escapeHtml(text) + image : image + escapeHtml(text);
+        case "checkBox":
+        case "radioButton":
+            return "<input type=\"" + (cell.type == "checkBox" ? "checkbox" : "radio") + "\"" + attr("name", cell.name) + attr("value", cell.value)
+                + (cell.selected ? " checked" : "") + (cell.disabled ? " disabled" : "") + attr("onclick", cell.onclick) + common + " />"
+                + escapeHtml(cell.label || text);
+        case "button":
+            return "<button type=\"button\"" + attr("onclick", cell.onclick || (cell.href ? cell.href.replace(/^javascript:/, "") : null))
+                + (cell.disabled ? " disabled" : "") + common + ">" + escapeHtml(text || cell.value) + "</button>";
+        case "combobox":
+            return cell.menu ? renderMenu(cell.menu, cell.name || cell.menu.id) : escapeHtml(text);
+        case "menu":
+            return cell.menu ? cell.menu.menuitems.map(function (item) {
+                return "<a" + attr("href", item.action) + ">" + escapeHtml(item.name) + "</a>";
+            }).join(" ") : escapeHtml(text);
+        case "progressBar":
+            return "<span class=\"progress\"><span style=\"width:" + escapeHtml(cell.progressBarWidth || "0") + "\"></span></span> " + escapeHtml(text);
+        case "container":
+            return (cell.cells || []).map(renderCell).join(" ");
+        case "input":
+        case "validInput":
+            return "<input" + attr("name", cell.name || cell.id) + attr("value", cell.value !== null ? cell.value : text)
+                + (cell.disabled ? " disabled" : "") + common + " />";
+        case "textarea":
+            return "<textarea" + attr("name", cell.name || cell.id) + common + ">" + escapeHtml(cell.value || text) + "</textarea>";
+        case "breakLine":
+            return "<br />";
+        default:
+            return image + escapeHtml(text);
+    }
+}
+
+function sortTable(target, column) {
+    target.ascending = target.sortColumn === column ? !target.ascending : true;
+    target.sortColumn = column;
+    var value = function (row) {
+        var cell = row.cells[column];
+        var v = cell ? (cell.sortValue !== null && cell.sortValue !== undefined ? cell.sortValue : cell.text) : "";
+        return v === null || v === undefined ? "" : v;
+    };
+    target.table.tableModel.rows.sort(function (a, b) {
+        var x = value(a), y = value(b);
+        var result = !isNaN(x) && !isNaN(y) && x !== "" && y !== "" ? Number(x) - Number(y) : String(x).localeCompare(String(y));
+        return target.ascending ? result : -result;
+    });
+    target.page = 0;
+    renderTable(target);
+}
