@@ -46,7 +46,7 @@ namespace ManagementServer
 
         /// <summary>
         /// The jobs accepted in the days from the time (before it when days is negative, after it
-        /// else; DateTime.MaxValue is now), beyond the job of the id when one is given, newest first.
+        /// else; from DateTime.MaxValue, the last days up to now), beyond the job of the id when one is given, newest first.
         /// </summary>
         public JobDetail[] EnumerateJobDetail(Guid guid, DateTime dateTime, int days, Dictionary<string, string> search)
         {
@@ -55,7 +55,7 @@ namespace ManagementServer
                 List<EventHistory> jobs = Jobs(t).ToList();
                 EventHistory from = jobs.FirstOrDefault(e => e.Identifier == guid);
                 DateTime start = from != null ? from.AcceptDate : dateTime == DateTime.MaxValue ? DateTime.Now : dateTime;
-                DateTime end = start.AddDays(days);
+                DateTime end = start.AddDays(dateTime == DateTime.MaxValue ? -Math.Abs(days) : days);
                 DateTime low = days < 0 ? end : start, high = days < 0 ? start : end;
                 return jobs.Where(e => e.AcceptDate >= low && e.AcceptDate <= high && e != from)
                     .OrderByDescending(e => e.AcceptDate).Select(e => Job(t, e)).ToArray();
@@ -113,16 +113,17 @@ namespace ManagementServer
 
         /// <summary>
         /// The operation log at the level or above in the days from the time (before it when days
-        /// is negative, after it else; DateTime.MaxValue is now), beyond the entry of the id, oldest first.
+        /// is negative, after it else; from DateTime.MaxValue, the last days up to now), beyond the entry of the id, from the time on.
         /// </summary>
         public ManagementLogHistoryCollection EnumerateLogHistory(Guid guid, DateTime dateTime, int days, EventHistoryLevel level, Dictionary<string, string> search)
         {
             return Read(t =>
             {
                 DateTime start = dateTime == DateTime.MaxValue ? DateTime.Now : dateTime;
-                DateTime end = start.AddDays(days);
+                DateTime end = start.AddDays(dateTime == DateTime.MaxValue ? -Math.Abs(days) : days);
                 ManagementLogHistoryCollection logs = new ManagementLogHistoryCollection();
-                logs.AddRange(t.GetDao<Dao.ManagementLogHistory>().Enumerate(level, days < 0 ? start : end, days < 0 ? end : start, SortOrder.Ascending)
+                bool back = end < start;
+                logs.AddRange(t.GetDao<Dao.ManagementLogHistory>().Enumerate(level, back ? start : end, back ? end : start, back ? SortOrder.Descending : SortOrder.Ascending)
                     .Where(l => l.Identifier != guid));
                 return logs;
             });

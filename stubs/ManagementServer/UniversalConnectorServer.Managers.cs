@@ -63,5 +63,12 @@ namespace ManagementServer
             });
             return managerIdentifier.ToString();
         }
+
+        /// <summary>The managers whose connection failed (disconnected, in error, refused, not responding or invalid).</summary>
+        public Manager[] EnumerateFailureManager()
+        {
+            ConnectionStatus[] failed = { ConnectionStatus.Disconnected, ConnectionStatus.Error, ConnectionStatus.Invalid, ConnectionStatus.NotAuthenticate, ConnectionStatus.NotResponding };
+            return EnumerateManager().Where(m => failed.Contains(m.ConnectionStatus)).ToArray();
+        }
     }
 }

@@ -13,7 +13,7 @@ namespace WebConsole.Tests
     /// <summary>
     /// The Virtual and Portal perspectives' trees through the site, from the management server
     /// stand-in's tree nodes of their views; a rack added through the resource page is read back;
-    /// the machine list of the delete page and its deletion.
+    /// the machine list of the delete page and its deletion; a finished job on the dashboard and in the log.
     /// </summary>
     public class ResourcePagesTests : IClassFixture<ServedSiteFixture>
     {
@@ -99,6 +99,28 @@ namespace WebConsole.Tests
             Read("Resource/Machine/Action/MachineDeleteAction.aspx?action=delete&id=" + machinesNode + "&selected=" + machine.Identifier.ToString("N"), cookies);
             Assert.DoesNotContain(machine.Name, Read("Resource/Machine/Action/MachineDeleteAction.aspx?id=" + machinesNode, cookies));
             Assert.DoesNotContain(new ManagementServer.UniversalConnectorServer().EnumerateMachine(), m => m.Identifier == machine.Identifier);
+        }
+
+        [Fact]
+        public void AFinishedPowerJob_IsInTheDashboardsMessages_AndInTheOperatingLog()
+        {
+            CookieContainer cookies = LogIn();
+            var data = new ManagementServer.UniversalConnectorServer();
+            var machine = new Machine { Identifier = Guid.NewGuid(), Name = "power-" + Guid.NewGuid().ToString("N"), ManagedStatus = ManagedStatus.Managed, PowerStatus = PowerStatus.Off };
+            using (new System.Transactions.TransactionScope(System.Transactions.TransactionScopeOption.Suppress))
+            using (ZenvoNor.ConfigurationManagement.Transaction transaction = ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.Machine>().Create(machine);
+                transaction.Commit();
+            }
+            // The first poll of the messages marks the time from which the next one lists jobs.
+            Read("Operating/Action/DashboardAction.aspx?action=message", cookies);
+            string job = data.StartupMachine(new[] { machine.Identifier });
+
+            string messages = Read("Operating/Action/DashboardAction.aspx?action=message", cookies);
+            Assert.Contains(job, messages);
+            Assert.Contains("Completed", messages);
+            Assert.Contains(job, Read("Monitor/Action/OperatingLogAction.aspx?action=show", cookies));
         }
     }
 }
