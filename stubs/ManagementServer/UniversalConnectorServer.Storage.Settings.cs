@@ -128,11 +128,11 @@ namespace ManagementServer
 
         // ---- LUNs of VM servers ----
 
-        /// <summary>The machine's partitions on disk volumes, as LUN settings with their volume's array and tags.</summary>
+        /// <summary>The machine's partitions on disk volumes (the datastores made on them aside), as LUN settings with their volume's array and tags.</summary>
         private static List<LunSetting> Luns(Transaction t, Guid machineId)
         {
             List<LunSetting> luns = new List<LunSetting>();
-            foreach (DiskPartition partition in PartitionsOf(t, machineId).Where(p => p.DiskVolumeId != Guid.Empty))
+            foreach (DiskPartition partition in PartitionsOf(t, machineId).Where(p => p.DiskVolumeId != Guid.Empty && (p.Type & DiskType.DataStore) != DiskType.DataStore))
             {
                 DiskVolume volume = t.GetDao<Dao.DiskVolume>().Read(partition.DiskVolumeId);
                 DiskArray array = volume == null ? null : t.GetDao<Dao.DiskArray>().Read(volume.DiskArrayId);

@@ -99,7 +99,12 @@ namespace ManagementServer
             return ReadMachine(t, string.IsNullOrEmpty(target) ? machineId : new Guid(target));
         }
 
-        /// <summary>Binds (or unbinds) each volume of the profile (one profile a volume and HBA) to the array's controller of the machine, with the machine's HBAs the profile names (every HBA when it names none).</summary>
+        /// <summary>
+        /// Binds (or unbinds) each volume of the profile (one profile a volume and HBA) to the array's
+        /// controller of the machine, with the machine's HBAs the profile names (every HBA when it
+        /// names none); the machine then sees the volume as a LUN, a partition of its own (gone when
+        /// released, a datastore on it aside).
+        /// </summary>
         private static void Assign(Transaction t, Machine machine, MachineProfile profile, bool connect)
         {
             HashSet<Guid> released = new HashSet<Guid>();
@@ -119,6 +124,11 @@ namespace ManagementServer
                         throw Refused(string.Format("The disk volume {0} is not assigned to {1}.", volume.Name, machine.Name));
                     }
                     t.GetDao<Dao.DiskVolume>().Disconnect(controller, new[] { volume });
+                    foreach (DiskPartition lun in PartitionsOf(t, machine.Identifier).Where(p => p.DiskVolumeId == volume.Identifier && (p.Type & DiskType.DataStore) != DiskType.DataStore))
+                    {
+                        SetRelation(t, "DiskPartition", lun.Identifier, machine.Identifier, false);
+                        t.GetDao<Dao.DiskPartition>().Delete(lun.Identifier);
+                    }
                     continue;
                 }
                 List<Parts> hbas = t.GetDao<Dao.Parts>().Enumerate(machine, PartsType.Hba)
@@ -136,6 +146,12 @@ namespace ManagementServer
                 {
                     int lun = storage.IndexId >= 0 ? storage.IndexId : Enumerable.Range(0, bound.Count + 1).First(l => !bound.Any(v => (t.GetDao<Dao.DiskVolumeRelation>().Read(v.Identifier, controller.Identifier) ?? new DiskVolumeRelation()).Lun == l));
                     t.GetDao<Dao.DiskVolume>().Connect(controller, volume, lun);
+                }
+                if (!PartitionsOf(t, machine.Identifier).Any(p => p.DiskVolumeId == volume.Identifier))
+                {
+                    DiskPartition lun = new DiskPartition { Name = volume.Name, DiskVolumeId = volume.Identifier, Type = storage.DiskType, Size = volume.Size, LunStatus = LunStatus.Clean };
+                    t.GetDao<Dao.DiskPartition>().Create(lun);
+                    SetRelation(t, "DiskPartition", lun.Identifier, machine.Identifier, true);
                 }
                 List<Parts> connected = t.GetDao<Dao.Parts>().Enumerate(controller).ToList();
                 t.GetDao<Dao.Parts>().Connect(controller, hbas.Where(h => !connected.Any(c => c.Identifier == h.Identifier)));

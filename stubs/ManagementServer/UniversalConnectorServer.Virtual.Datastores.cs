@@ -178,10 +178,10 @@ namespace ManagementServer
         public Dictionary<Guid, StorageProfile[]> EnumerateDatastoreProfile(Guid[] machineIdList)
         {
             return Read(t => (machineIdList ?? new Guid[0]).Distinct().ToDictionary(id => id, id => DatastoresOf(t, ReadMachine(t, id).Identifier)
-                .Select(d => new StorageProfile { Name = d.Name, DiskPartitionId = d.Identifier, Size = (int)(d.Size / 1024), PhysicalSize = d.Capacity, MountPoint = d.MountPoint, TargetGuid = id }).ToArray()));
+                .Select(d => new StorageProfile { Name = d.Name, DiskPartitionId = d.Identifier, Size = (int)d.Size, PhysicalSize = d.Capacity, MountPoint = d.MountPoint, TargetGuid = id }).ToArray()));
         }
 
-        /// <summary>Makes the datastore on the VM server (the profile's name, size in MB and disk volume's LUN).</summary>
+        /// <summary>Makes the datastore on the VM server's LUN that the profile names (by its volume's unique id or LUN number; an NFS datastore on none), sized as the LUN (MB); the LUN is then in use.</summary>
         public string CreateDatastore(Guid vmsMachineId, StorageProfile storageProfile)
         {
             string job = null;
@@ -193,12 +193,27 @@ namespace ManagementServer
                     string message = "A datastore of that name already exists: " + storageProfile.Name;
                     throw new System.ServiceModel.FaultException<ArgumentException>(new ArgumentException(message), message);
                 }
+                // The LUN the datastore is made on: the VM server's partition on the volume of the unique id, else at the LUN number.
+                DiskPartition lun = PartitionsOf(t, vms.Identifier).Where(p => p.DiskVolumeId != Guid.Empty && (p.Type & DiskType.DataStore) != DiskType.DataStore)
+                    .FirstOrDefault(p => !string.IsNullOrEmpty(storageProfile.UniqueId) ? t.GetDao<Dao.DiskVolume>().Read(p.DiskVolumeId).UniqueId == storageProfile.UniqueId
+                        : Ids(t, "SELECT TargetId FROM TBL_DiskVolumeRelation WHERE DiskVolumeId = @Id", p.DiskVolumeId)
+                            .Any(c => (t.GetDao<Dao.DiskVolumeRelation>().Read(p.DiskVolumeId, c) ?? new DiskVolumeRelation()).Lun == storageProfile.IndexId));
+                if (lun == null && storageProfile.FileSystemType != FileSystemType.Nfs)
+                {
+                    throw NotFound("LUN", string.IsNullOrEmpty(storageProfile.UniqueId) ? storageProfile.IndexId.ToString() : storageProfile.UniqueId);
+                }
                 DiskPartition datastore = new DiskPartition
                 {
-                    Name = storageProfile.Name, Type = DiskType.DataStore, Size = (long)storageProfile.Size * 1024, Capacity = (long)storageProfile.Size * 1024,
-                    FileSystem = storageProfile.FileSystemType.ToString(), DiskVolumeId = storageProfile.TargetGuid,
+                    Name = storageProfile.Name, Type = DiskType.DataStore, Size = lun == null ? storageProfile.Size : lun.Size, Capacity = lun == null ? storageProfile.Size : lun.Size,
+                    FileSystem = storageProfile.FileSystemType.ToString(), DiskVolumeId = lun == null ? Guid.Empty : lun.DiskVolumeId,
+                    MountPoint = storageProfile.MountPoint, DeviceFilePath = storageProfile.RemoteHostName,
                 };
                 t.GetDao<Dao.DiskPartition>().Create(datastore);
+                if (lun != null)
+                {
+                    lun.LunStatus = LunStatus.InUse;
+                    t.GetDao<Dao.DiskPartition>().Update(lun);
+                }
                 SetRelation(t, "DiskPartition", datastore.Identifier, vms.Identifier, true);
                 job = RecordJob(t, "CreateDatastore", vms.Identifier, datastore.Name);
             });
