@@ -1,5 +1,6 @@
 using System;
 using System.Net;
+using ZenvoNor;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
 using System.IO;
@@ -129,6 +130,38 @@ namespace WebConsole.Tests
                 Assert.Equal(1, levels.Split(new[] { "\"level" + level + "\"" }, StringSplitOptions.None).Length - 1);
             }
             Assert.DoesNotContain("\"levelNormal\"", levels);
+        }
+
+        [Fact]
+        public void VMServerMove_OffersTheOtherDatacentersOfItsVCenter()
+        {
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 8);
+            PhysicalGroup from = new PhysicalGroup { Name = "dc-from-" + tag, Type = PhysicalGroupType.Datacenter };
+            PhysicalGroup to = new PhysicalGroup { Name = "dc-to-" + tag, Type = PhysicalGroupType.Datacenter };
+            using (new System.Transactions.TransactionScope(System.Transactions.TransactionScopeOption.Suppress))
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                Manager vcenter = new Manager { Type = ManagerType.VirtualCenter, HostName = "vc-" + tag };
+                transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.Manager>().Create(vcenter);
+                foreach (PhysicalGroup datacenter in new[] { from, to })
+                {
+                    transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.PhysicalGroup>().Create(datacenter);
+                    using (var command = new System.Data.SqlClient.SqlCommand("INSERT INTO TBL_ManagerRelation (Identifier, ManagerId, TargetId) VALUES (@Id, @Upper, @Target)", transaction.Connection, transaction.DbTransaction))
+                    {
+                        command.Parameters.AddWithValue("@Id", Guid.NewGuid());
+                        command.Parameters.AddWithValue("@Upper", vcenter.Identifier);
+                        command.Parameters.AddWithValue("@Target", datacenter.Identifier);
+                        command.ExecuteNonQuery();
+                    }
+                }
+                transaction.Commit();
+            }
+
+            string answer = Read("Virtual/Action/VMServerMoveAction.aspx?action=show&id=" + from.Identifier.ToString("N"), LogIn());
+
+            Assert.Contains("\"originalDataCenter\":\"" + from.Name + "\"", answer);
+            Assert.Contains("vc-" + tag, answer);
+            Assert.Contains("\"id\":\"" + to.Identifier.ToString("N") + "\"", answer);
         }
     }
 }
