@@ -188,21 +188,18 @@ namespace ManagementServer
             return job;
         }
 
-        /// <summary>Deletes the VMs that the group's hosts run (every host of the group when none is named).</summary>
+        /// <summary>Deletes the VMs that the hosts run: those named (of the group, when one is given), else every host of the group.</summary>
         public string DeleteRunningVirtualMachines(Guid groupId, Guid[] hostIdList, bool deleteDisk)
         {
             string job = null;
             Change(t =>
             {
-                ServerGroup group = ReadGroup(t, groupId);
-                List<ServerDefinition> hosts = t.GetDao<Dao.ServerDefinition>().Enumerate(group).ToList();
-                if (hostIdList != null && hostIdList.Length > 0)
+                ServerGroup group = groupId == Guid.Empty ? null : ReadGroup(t, groupId);
+                List<ServerDefinition> hosts = hostIdList != null && hostIdList.Length > 0 ? hostIdList.Select(id => ReadHost(t, id)).ToList()
+                    : group == null ? new List<ServerDefinition>() : t.GetDao<Dao.ServerDefinition>().Enumerate(group).ToList();
+                if (group != null && hosts.Any(h => h.OwnerGroupId != group.Identifier))
                 {
-                    hosts = hostIdList.Select(id => hosts.FirstOrDefault(h => h.Identifier == id) ?? (ServerDefinition)null).ToList();
-                    if (hosts.Contains(null))
-                    {
-                        throw NotFound("Host of the group", string.Join(",", hostIdList.Select(i => i.ToString()).ToArray()));
-                    }
+                    throw NotFound("Host of the group", string.Join(",", hosts.Where(h => h.OwnerGroupId != group.Identifier).Select(h => h.HostName).ToArray()));
                 }
                 foreach (ServerDefinition host in hosts.Where(h => h.MachineId != Guid.Empty))
                 {
@@ -212,7 +209,7 @@ namespace ManagementServer
                         DeleteVM(t, vm);
                     }
                 }
-                job = RecordJob(t, "DeleteRunningVirtualMachines", group.Identifier, group.Name);
+                job = RecordJob(t, "DeleteRunningVirtualMachines", group == null ? Guid.Empty : group.Identifier, string.Join(",", hosts.Select(h => h.HostName).ToArray()));
             });
             return job;
         }
@@ -249,21 +246,32 @@ namespace ManagementServer
             return job;
         }
 
-        /// <summary>Moves every VM of the source VM server (the running ones unless moveAll) to the destination.</summary>
+        /// <summary>
+        /// Moves every VM of the source VM server (the running ones unless moveAll) to the
+        /// destination, or, when none is named, to another VM server of its datacenter.
+        /// </summary>
         public string FailoverVMServer(Guid sourceVMServerIdentifier, Guid destinationVMServerIdentifier, bool doMigration, bool doMove, bool doFailover,
             bool moveAll, bool isMigrateWithSuspend, bool isMoveWithShutdown, bool rebootRequest)
         {
+            Guid destination = destinationVMServerIdentifier;
             Guid[] vms = Read(t =>
             {
                 ReadVMServer(t, sourceVMServerIdentifier);
+                if (destination == Guid.Empty)
+                {
+                    destination = RelatedIds(t, "PhysicalGroup", sourceVMServerIdentifier)
+                        .SelectMany(dc => Ids(t, "SELECT TargetId FROM TBL_PhysicalGroupRelation WHERE PhysicalGroupId = @Id", dc))
+                        .Where(id => id != sourceVMServerIdentifier).Select(id => t.GetDao<Dao.Machine>().Read(id))
+                        .Where(m => m != null && (m.Type & MachineType.VMServer) == MachineType.VMServer).Select(m => m.Identifier).FirstOrDefault();
+                }
                 return VMsOf(t, sourceVMServerIdentifier).Where(vm => moveAll || vm.PowerStatus == PowerStatus.On).Select(vm => vm.Identifier).ToArray();
             });
-            if (destinationVMServerIdentifier == Guid.Empty)
+            if (destination == Guid.Empty)
             {
                 string message = "No VM server to move the VMs to.";
                 throw new FaultException<ArgumentException>(new ArgumentException(message), message);
             }
-            return MoveVirtualMachine(sourceVMServerIdentifier, destinationVMServerIdentifier, vms, Guid.Empty, doMigration, doMove, doFailover, false, isMigrateWithSuspend, isMoveWithShutdown, false, true);
+            return MoveVirtualMachine(sourceVMServerIdentifier, destination, vms, Guid.Empty, doMigration, doMove, doFailover, false, isMigrateWithSuspend, isMoveWithShutdown, false, true);
         }
 
         /// <summary>Exports the VM: the stand-in reaches no VM server, so the job records the VM's export.</summary>

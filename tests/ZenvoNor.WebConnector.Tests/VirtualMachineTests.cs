@@ -1,4 +1,6 @@
 using System;
+using System.Data.SqlClient;
+using System.Linq;
 using System.Net;
 using Xunit;
 using ZenvoNor.ConfigurationManagement;
@@ -49,6 +51,73 @@ namespace ZenvoNor.WebConnector.Tests
             Assert.Contains("JOB-", taken.Item3);
             Assert.True(deleted.Item1 == HttpStatusCode.OK || deleted.Item1 == HttpStatusCode.Accepted, deleted.Item3);
             Assert.Equal(HttpStatusCode.NoContent, again.Item1);
+        }
+
+        [Fact]
+        public void DeletingAHostThatRunsAVMDeletesTheVMAndFreesTheHost()
+        {
+            Model.Machine vm;
+            string path = CreateVMHost(out vm);
+            Guid definition;
+            using (var transaction = Cmdb.Default.GetTransaction())
+            {
+                definition = transaction.GetDao<Dao.ServerDefinition>().Read(vm).Identifier;
+            }
+
+            var deleted = host.Send("POST", "jobs/deletehost", json: "{\"Hosts\":[\"" + path + "\"]}");
+
+            Assert.True(deleted.Item1 == HttpStatusCode.OK || deleted.Item1 == HttpStatusCode.Accepted, deleted.Item3);
+            using (var transaction = Cmdb.Default.GetTransaction())
+            {
+                Assert.Null(transaction.GetDao<Dao.Machine>().Read(vm.Identifier));
+                Assert.Equal(Guid.Empty, transaction.GetDao<Dao.ServerDefinition>().Read(definition).MachineId);
+            }
+        }
+
+        [Fact]
+        public void EvacuatingAVMServerMovesItsRunningVMsToTheOtherServerOfItsDatacenter()
+        {
+            string name = Guid.NewGuid().ToString("N").Substring(0, 8);
+            Model.Machine source = null, destination = null, vm = null;
+            using (var transaction = Cmdb.Default.GetTransaction())
+            {
+                var datacenter = new Model.PhysicalGroup { Name = "dc-" + name };
+                transaction.GetDao<Dao.PhysicalGroup>().Create(datacenter);
+                foreach (string server in new[] { "esx1-", "esx2-" })
+                {
+                    var machine = new Model.Machine { Name = server + name, Type = MachineType.VMServer | MachineType.VMware, ManagedStatus = ManagedStatus.Managed };
+                    transaction.GetDao<Dao.Machine>().Create(machine);
+                    transaction.GetDao<Dao.Manager>().Create(new Model.Manager { Type = ManagerType.Esx, HostName = server + name, InstalledMachineId = machine.Identifier });
+                    Relate(transaction, "PhysicalGroup", datacenter.Identifier, machine.Identifier);
+                    source = source ?? machine;
+                    destination = machine;
+                }
+                vm = new Model.Machine { Name = "vm-" + name, Type = MachineType.VirtualMachine | MachineType.VMware, ManagedStatus = ManagedStatus.Managed, PowerStatus = PowerStatus.On };
+                transaction.GetDao<Dao.Machine>().Create(vm);
+                Relate(transaction, "Machine", source.Identifier, vm.Identifier);
+                transaction.Commit();
+            }
+
+            var evacuated = host.Send("POST", "jobs/evacuatehost", json: "{\"SourceHostSystem\":\"esx1-" + name + "\"}");
+
+            Assert.True(evacuated.Item1 == HttpStatusCode.OK || evacuated.Item1 == HttpStatusCode.Accepted, evacuated.Item3);
+            using (var transaction = Cmdb.Default.GetTransaction())
+            using (var command = new SqlCommand("SELECT MachineId FROM TBL_MachineRelation WHERE TargetId = @Id", transaction.Connection, transaction.DbTransaction))
+            {
+                command.Parameters.AddWithValue("@Id", vm.Identifier);
+                Assert.Equal(destination.Identifier, (Guid)command.ExecuteScalar());
+            }
+        }
+
+        internal static void Relate(Transaction transaction, string relation, Guid upperId, Guid targetId)
+        {
+            using (var command = new SqlCommand(string.Format("INSERT INTO TBL_{0}Relation (Identifier, {0}Id, TargetId) VALUES (@Id, @Upper, @Target)", relation), transaction.Connection, transaction.DbTransaction))
+            {
+                command.Parameters.AddWithValue("@Id", Guid.NewGuid());
+                command.Parameters.AddWithValue("@Upper", upperId);
+                command.Parameters.AddWithValue("@Target", targetId);
+                command.ExecuteNonQuery();
+            }
         }
     }
 }
