@@ -200,7 +200,7 @@ public partial class Virtual_Action_VXLANScopeDetailAction : System.Web.UI.Page,
                     String virtualNetwork = "";
                     if (data != null)
                     {
-                        if (data.PortGroupList != null && data.PortGroupList.Length > 0)
+                        if (data.PortGroupList != null && data.PortGroupList.Count > 0)
                         {
                             foreach (DeviceVlan item in data.PortGroupList)
                             {

@@ -163,5 +163,26 @@ namespace WebConsole.Tests
             Assert.Contains("vc-" + tag, answer);
             Assert.Contains("\"id\":\"" + to.Identifier.ToString("N") + "\"", answer);
         }
+
+        [Fact]
+        public void LoadBalancerReleased_LeavesTheListOfManagedOnes()
+        {
+            NetworkDevice balancer = new NetworkDevice { Name = "lb-" + Guid.NewGuid().ToString("N"), Type = NetworkDeviceType.LoadBalancer, ManagedStatus = ManagedStatus.Managed };
+            using (new System.Transactions.TransactionScope(System.Transactions.TransactionScopeOption.Suppress))
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.NetworkDevice>().Create(balancer);
+                transaction.Commit();
+            }
+            CookieContainer cookies = LogIn();
+            string page = "Resource/Network/Action/LoadBalancerListAction.aspx?action=";
+
+            string listed = Read(page + "show", cookies);
+            string released = Read(page + "releaseloadbalancer&selected=" + balancer.Identifier.ToString("N"), cookies);
+
+            Assert.Contains(balancer.Name, listed);
+            Assert.Contains("Images/Img_LoadBalancer.png", listed);
+            Assert.DoesNotContain(balancer.Name, released);
+        }
     }
 }

@@ -284,6 +284,11 @@ namespace WebConsole.Business
             }
         }
 
+        public string ModifyRunningMachine(System.Guid[] machineIds, ModifyMachineType modifyType)
+        {
+            return ModifyRunningMachine(machineIds, modifyType, new System.Collections.Generic.Dictionary<string, int>());
+        }
+
         public string ModifyRunningMachine(System.Guid[] machineIds, ModifyMachineType modifyType, System.Collections.Generic.Dictionary<string, int> info)
         {
             try

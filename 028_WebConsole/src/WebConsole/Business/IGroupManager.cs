@@ -38,6 +38,8 @@ namespace WebConsole.Business
         ZenvoNor.UniversalConnector.HostDiskInformation GetServerGroupDiskSettingByDiskVolumeId(System.Guid diskvolumeId, System.Guid targetId);
         string GetTagByHostId(System.Guid hostIdentifier);
         string ModifyRunningMachine(System.Guid[] machineIds, ModifyMachineType modifyType, System.Collections.Generic.Dictionary<string, int> info);
+        /// <summary>ModifyRunningMachine with no more information.</summary>
+        string ModifyRunningMachine(System.Guid[] machineIds, ModifyMachineType modifyType);
         void MoveTreeNode(ZenvoNor.DataAccess.ViewType viewType, System.Guid targetIdentifier, System.Guid destinationIdentifier);
         void MoveTreeNodes(ZenvoNor.DataAccess.ViewType viewType, System.Guid[] targetIdentifierList, System.Guid destinationIdentifier);
         ZenvoNor.Model.ServerDefinition[] QueryHosts(System.Guid[] hostIds);

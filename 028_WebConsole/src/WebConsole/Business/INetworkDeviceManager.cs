@@ -46,5 +46,9 @@ namespace WebConsole.Business
         object DeleteFireWallProfile(System.Guid[] firewallProfileIds);
         /// <summary>The managed network devices of the kinds given.</summary>
         ZenvoNor.Model.NetworkDevice[] EnumerateManagedNetworkDeviceByType(ZenvoNor.NetworkDeviceType[] types);
+        /// <summary>The managed load balancers.</summary>
+        ZenvoNor.Model.NetworkDevice[] EnumerateManagedLoadBalancer();
+        string CollectLoadBalancer();
+        string CollectSwitch();
     }
 }

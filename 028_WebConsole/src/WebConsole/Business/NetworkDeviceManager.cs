@@ -402,5 +402,34 @@ namespace WebConsole.Business
             }
             return devices.ToArray();
         }
+
+        public ZenvoNor.Model.NetworkDevice[] EnumerateManagedLoadBalancer()
+        {
+            return EnumerateManagedNetworkDeviceByType(new ZenvoNor.NetworkDeviceType[] { ZenvoNor.NetworkDeviceType.LoadBalancer });
+        }
+
+        public string CollectLoadBalancer()
+        {
+            try
+            {
+                return WcfClient.CollectLoadBalancer();
+            }
+            catch (FaultException e)
+            {
+                throw new SSCException(e);
+            }
+        }
+
+        public string CollectSwitch()
+        {
+            try
+            {
+                return WcfClient.CollectSwitch();
+            }
+            catch (FaultException e)
+            {
+                throw new SSCException(e);
+            }
+        }
     }
 }

@@ -68,5 +68,59 @@ namespace WebConsole.Web.Util
         {
             return handling == TrafficHandlingType.Allow ? Messages.Text_Accept : Messages.Text_Drop;
         }
+
+        /// <summary>Whether a ProgrammableFlow controller is registered (the pages then offer its virtual networks).</summary>
+        public static bool IsPFCExist()
+        {
+            ILinkManagerManager manager = SSCUtility.GetManagerByType(typeof(ILinkManagerManager).Name) as ILinkManagerManager;
+            ManagerCollection controllers = manager.EnumerateManagerByType(ManagerType.ProgrammableFlowController);
+            return controllers != null && controllers.Count > 0;
+        }
+
+        /// <summary>A switch's or load balancer's icon (a firewall's, else a switch's, for other devices).</summary>
+        public static string GetSwitchAndLoadBalanceIcon(NetworkDevice device)
+        {
+            switch (device.Type)
+            {
+                case NetworkDeviceType.LoadBalancer:
+                    return Images.Img_LoadBalancer;
+                case NetworkDeviceType.Firewall:
+                    return Images.Img_Firewall;
+                default:
+                    return Images.Img_Switch;
+            }
+        }
+
+        /// <summary>Releases the selected network devices (ids as the page sends them): they are no longer managed and may be registered again.</summary>
+        public static void ReleaseNwDevice(string selected)
+        {
+            Guid[] ids = SSCUtility.StringToGuidArray(selected);
+            if (ids.Length == 0)
+            {
+                return;
+            }
+            INetworkDeviceManager manager = SSCUtility.GetManagerByType(typeof(INetworkDeviceManager).Name) as INetworkDeviceManager;
+            NetworkDeviceCollection devices = manager.QueryNetworkDevice(ids);
+            foreach (NetworkDevice device in devices)
+            {
+                device.ManagedStatus = ManagedStatus.Discovered;
+            }
+            manager.UpdateNetworkDevice(devices.ToArray());
+        }
+
+        /// <summary>Collects the network devices of the page's action: load balancers, switches, else firewalls.</summary>
+        public static string CollectNetworkDevice(string action)
+        {
+            INetworkDeviceManager manager = SSCUtility.GetManagerByType(typeof(INetworkDeviceManager).Name) as INetworkDeviceManager;
+            switch (action)
+            {
+                case "collectloadbalancer":
+                    return manager.CollectLoadBalancer();
+                case "collectswitch":
+                    return manager.CollectSwitch();
+                default:
+                    return manager.CollectFirewall();
+            }
+        }
     }
 }

@@ -59,11 +59,11 @@ namespace WebConsole.Web.Util
         }
 
         /// <summary>A combo box of the page sizes a table offers, the current one selected.</summary>
-        public static SSCMenu CreatePageSizeSelectComboBox(string id, string current, string section, string key)
+        public static SSCMenu CreatePageSizeSelectComboBox(string id, string pageSize, string screenName, string propertyName)
         {
             SSCMenu combo = new SSCMenu();
             combo.id = id;
-            foreach (int size in GetPageSizes(section, key))
+            foreach (int size in GetPageSizes(screenName, propertyName))
             {
                 SSCMenuItem item = new SSCMenuItem();
                 item.id = id + "_" + size.ToString(CultureInfo.InvariantCulture);
@@ -72,7 +72,7 @@ namespace WebConsole.Web.Util
                 item.enable = true;
                 combo.Add(item);
             }
-            combo.SetSelectedItem(GetCurrentPageSize(current, section, key).ToString(CultureInfo.InvariantCulture));
+            combo.SetSelectedItem(GetCurrentPageSize(pageSize, screenName, propertyName).ToString(CultureInfo.InvariantCulture));
             return combo;
         }
 
