@@ -6,6 +6,7 @@
 var nodes = {};          // tree nodes by id
 var currentNodeId = null;
 var currentTab = null;   // the tab body a tab page opens in
+var mainbody = { lefttree: { selected: null } };   // the selected tree node, as the actions' links name it
 
 function encodeParams(params) {
     var parts = [];
@@ -140,6 +141,7 @@ function renderNode(node) {
 }
 
 function markSelected(id) {
+    mainbody.lefttree.selected = nodes[id] || { id: id };
     var old = document.querySelector("#tree a.selected");
     if (old) { old.className = ""; }
     var link = document.getElementById("node_" + id);
@@ -172,10 +174,11 @@ function openTabPage(url, actionUrl, options) {
     openView(currentTab || document.getElementById("detail"), url, actionUrl, options);
 }
 
+// Without a page of its own (url null) the action's answer shows in a plain view.
 function openView(box, url, actionUrl, options) {
-    request(url, {}, function (html) {
-        showView(box, html, actionUrl, merge({ id: currentNodeId }, options && options.parameters));
-    });
+    var params = merge({ id: currentNodeId }, options && options.parameters);
+    if (!url) { showView(box, "<div class=\"view\"></div>", actionUrl, params); return; }
+    request(url, {}, function (html) { showView(box, html, actionUrl, params); });
 }
 
 // Puts a page's markup in the box and runs its view: the action it names (or actionUrl) with its
@@ -467,3 +470,94 @@ function sortTable(target, column) {
     target.page = 0;
     renderTable(target);
 }
+
+// ---- The other functions the actions' JSON names ----
+
+function currentView() {
+    return viewOf((currentTab && currentTab.querySelector(".view")) || document.querySelector("#detail .view"));
+}
+
+// Calls the current view's action with these values and shows the answer in it.
+function actOnCurrentView(extra) {
+    var view = currentView();
+    if (view) { runAction(view, extra); }
+}
+
+function openVMDetail(id) {
+    changePerspectiveAndOpenDetailView("Virtual", id, openDetailView, true);
+}
+
+function showNodeDetailPage(id) {
+    openDetailView(id);
+}
+
+// The events behind a machine's execution or hardware status: its operating log.
+function openCauseEvent(machineId, statusType) {
+    openSettingView("OperatingLog.aspx", null, { parameters: { action: "show", frompage: "machine", id: machineId, statustype: statusType } });
+}
+
+function openStatusDetailPage(machineId) {
+    openSettingView("Operating/StatusDetail.aspx", null, { parameters: { id: machineId } });
+}
+
+function showRelationNodeDetail(id, parentId) {
+    openSettingView(null, "Resource/CustomObject/Action/NodeDetailAction.aspx", { parameters: { action: "show", id: id, parentid: parentId } });
+}
+
+function showRelationPortDetail(id, parentId) {
+    openSettingView("Resource/Network/PortDetail.aspx", "Resource/Network/Action/PortDetailAction.aspx", { parameters: { action: "show", id: id, parentId: parentId } });
+}
+
+// A page opened from a list; when its action fails, options.onDataFailure runs.
+function openSettingPageForErrorDialog(url, actionUrl, options) {
+    var box = document.getElementById("detail");
+    request(url, {}, function (html) {
+        box.innerHTML = html;
+        var view = box.querySelector(".view") || box;
+        view.setAttribute("data-action", actionUrl);
+        view.params = merge(options && options.parameters);
+        var xhr = new XMLHttpRequest();
+        xhr.open("POST", actionUrl, true);
+        xhr.setRequestHeader("Content-Type", "application/x-www-form-urlencoded");
+        xhr.onreadystatechange = function () {
+            if (xhr.readyState != 4) { return; }
+            if (xhr.status == 200) { bindView(view); render(view, JSON.parse(xhr.responseText)); }
+            else if (options && options.onDataFailure) { options.onDataFailure(); }
+        };
+        xhr.send(encodeParams(view.params));
+    });
+}
+
+// A performance graph's scale per item ("title|ON" or "title|OFF|value", as the graph reads them).
+function changeScale(item, status, value) {
+    var view = currentView();
+    if (!view) { return; }
+    view.scales = view.scales || {};
+    var old = view.scales[item] || { status: "ON", value: "1" };
+    view.scales[item] = { status: status || old.status, value: value || old.value };
+    var info = [];
+    for (var name in view.scales) {
+        info.push(name + "|" + view.scales[name].status + (view.scales[name].status == "OFF" ? "|" + view.scales[name].value : ""));
+    }
+    runAction(view, { scaleSettingInfo: info.join(",") });
+}
+
+function onChangeScaleStatusComboBox(item, status) { changeScale(item, status, null); }
+function onChangeScaleValueComboBox(item, value) { changeScale(item, "OFF", value); }
+
+// Editors: the settings page of the object, or the current view's action asked for its edit form.
+function editStoragePool(id) { actOnCurrentView({ action: "editstoragepool", storagepoolid: id }); }
+function editDiskVolume(id) { actOnCurrentView({ action: "editdiskvolume", diskvolumeid: id }); }
+function editStorage(diskVolumeId) { openSettingView("Resource/Storage/DiskVolumeDetail.aspx", null, { parameters: { action: "show", id: diskVolumeId } }); }
+function editDiskArray(id) { openSettingView("Resource/Storage/DiskArrayEdit.aspx", null, { parameters: { action: "showforedit", id: id } }); }
+function editImage(id) { openSettingView("Virtual/ImageSetting.aspx", null, { parameters: { action: "show", templateId: id, parentid: currentNodeId } }); }
+function openSnapshotEditPage(name) { openSettingView("Virtual/SnapshotSetting.aspx", null, { parameters: { action: "showforedit", id: currentNodeId, snapshotname: name, oldname: name } }); }
+function openDatastoreSetting(rowId) { openSettingView("Virtual/DatastoreSetting.aspx", null, { parameters: { action: "show", datastoreId: rowId } }); }
+function editMachineProfile(id) { openSettingView(null, "Resource/Profile/Action/AddMachineProfileAction.aspx", { parameters: { action: "showforedit", profileId: id } }); }
+function editServiceProfile(hostId) { openSettingView(null, "Portal/Action/PortalMainPageAction.aspx", { parameters: { action: "showServiceProfile", id: hostId } }); }
+function vlanEditClick(id) { openSettingView("Resource/Network/VlanSetting.aspx", "Resource/Network/Action/NetworkSettingAction.aspx", { parameters: { action: "showeditvlandialog", id: id } }); }
+function privateVlanEditClick(id) { vlanEditClick(id); }
+function showAddOrEditPortGroupDiv(id) { actOnCurrentView({ action: "editportgroup", portgroupid: id }); }
+function openFirewallProfileEdit(id) { openSettingView("Resource/Network/FirewallProfileAdd.aspx", null, { parameters: { action: "edit", fwProfileId: id } }); }
+function openEditFirewallPage(id) { openSettingView("Resource/Network/FirewallAdd.aspx", null, { parameters: { action: "show", id: id } }); }
+function openEditPacketFilterPage(id) { openSettingView("Resource/Network/NetworkSetting.aspx", null, { parameters: { action: "edit", id: id } }); }

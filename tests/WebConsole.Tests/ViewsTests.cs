@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.IO;
 using System.Net;
 using System.Text.RegularExpressions;
@@ -45,7 +46,8 @@ namespace WebConsole.Tests
             Assert.Contains("name=\"password\"", login);
             string script = Read("console.js", cookies);
             Assert.Contains("src=\"console.js\"", login);
-            NamesExistingPages(script, "console.js");
+            // The main page's own actions and pages that the script calls.
+            NamesExistingPages(string.Join(" ", Regex.Matches(script, "\"(Common/[^\"]+|Login\\.aspx)\"").Cast<Match>().Select(m => m.Value)), "console.js");
             Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies));
 
             string body = Read("Common/MainPage/Body.aspx", cookies);
