@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using VimApi;
 using ZenvoNor;
@@ -14,7 +15,7 @@ namespace VMwareExample
     /// The management server's part for the VMware provider (024), and no more: it loads the module
     /// found by its ModuleAttribute, reads the vCenter manager named on the command line and its VMs
     /// from the configuration DB (set up as for 002), stands the vCenter up in the VimApi stand-in
-    /// from those records (each VM powered on, its guest running, unless recorded off; CPU and memory hot add enabled), and has the
+    /// from those records (its VM servers, each with the datastore datastore1; each VM powered on, its guest running, unless recorded off; CPU and memory hot add enabled), and has the
     /// provider read a VM's OS status, suspend it and read the status again; or run the job named
     /// by a third argument on the VM.
     /// </summary>
@@ -28,7 +29,7 @@ namespace VMwareExample
             Console.WriteLine("module {0} {1}: loaded {2}", provider.Name, provider.Version, provider.Load());
             if (args.Length < 2)
             {
-                Console.WriteLine("usage: VMwareExample.exe <vcenter-host-name> <vm-name> [startup|reboot|modifyvm <cpus> <memory-MB>]");
+                Console.WriteLine("usage: VMwareExample.exe <vcenter-host-name> <vm-name> [startup|reboot|modifyvm <cpus> <memory-MB>|copyvm <new-name> <vm-server>|console|removevmserver <vm-server>]");
                 return 1;
             }
 
@@ -43,19 +44,52 @@ namespace VMwareExample
                 return 1;
             }
             VMManagerStructure structure = CmdbUtility.ReadStructure(manager);
-            var vms = structure.DatacenterCollection.SelectMany(d => d.VMServerMachineCollection)
-                .Where(h => h.VMServerManager != null).SelectMany(h => h.VMServerManager.VMCollection).Select(vm => vm.Model).ToList();
+            var hosts = structure.DatacenterCollection.SelectMany(d => d.VMServerMachineCollection).ToList();
+            var vms = hosts.Where(h => h.VMServerManager != null).SelectMany(h => h.VMServerManager.VMCollection).Select(vm => vm.Model).ToList();
 
             var vcenter = new VimHost { UserName = manager.UserId, Password = string.IsNullOrEmpty(manager.Password) ? "" : ZenvoNor.Encoding.Decode(manager.Password) };
-            vcenter.Add("Folder", VimHost.RootFolder, "childEntity", new[] { new ManagedObjectReference { type = "Datacenter", Value = "datacenter-1" } });
-            vcenter.Add("Datacenter", "datacenter-1", "vmFolder", new ManagedObjectReference { type = "Folder", Value = "group-v1" });
-            vcenter.Add("Folder", "group-v1", "childEntity", vms.Select(vm => new ManagedObjectReference { type = "VirtualMachine", Value = vm.Identifier.ToString() }).ToArray());
+            vcenter.Add("Folder", VimHost.RootFolder, "childEntity", new[] { Ref("Datacenter", "datacenter-1") });
+            vcenter.Add("Datacenter", "datacenter-1", "vmFolder", Ref("Folder", "group-v1"), "hostFolder", Ref("Folder", "group-h1"));
+            vcenter.Add("Folder", "group-v1", "childEntity", vms.Select(vm => Ref("VirtualMachine", vm.Identifier.ToString())).ToArray(), "parent", Ref("Datacenter", "datacenter-1"));
+            vcenter.Add("Folder", "group-h1", "childEntity", hosts.Select((h, i) => Ref("ComputeResource", "domain-" + i)).ToArray(), "parent", Ref("Datacenter", "datacenter-1"));
+            vcenter.Add("Datastore", "datastore-1", "name", "datastore1");
+            foreach (var host in hosts)
+            {
+                int i = hosts.IndexOf(host);
+                vcenter.Add("ComputeResource", "domain-" + i, "host", new[] { Ref("HostSystem", "host-" + i) }, "resourcePool", Ref("ResourcePool", "resgroup-" + i),
+                    "datastore", new[] { Ref("Datastore", "datastore-1") }, "parent", Ref("Folder", "group-h1"));
+                var esxAbout = new AboutInfo { name = "VMware ESXi", fullName = "VMware ESXi 6.0.0", version = "6.0.0", build = "1", apiType = "HostAgent" };
+                vcenter.Add("HostSystem", "host-" + i, "name", host.Model.Name, "runtime.connectionState", HostSystemConnectionState.connected,
+                    "runtime.inMaintenanceMode", host.Model.MaintenanceStatus == MaintenanceStatus.On, "config", new HostConfigInfo { product = esxAbout },
+                    "datastore", new[] { Ref("Datastore", "datastore-1") }, "parent", Ref("ComputeResource", "domain-" + i));
+                // The host's own service, with its manager's account (else root and no password) and its VMs.
+                Manager esxManager = host.VMServerManager == null ? null : host.VMServerManager.Model;
+                var esx = new VimHost
+                {
+                    UserName = esxManager == null || string.IsNullOrEmpty(esxManager.UserId) ? "root" : esxManager.UserId,
+                    Password = esxManager == null || string.IsNullOrEmpty(esxManager.Password) ? "" : ZenvoNor.Encoding.Decode(esxManager.Password),
+                    About = esxAbout,
+                };
+                var esxVms = host.VMServerManager == null ? new List<Machine>() : host.VMServerManager.VMCollection.Select(v => v.Model).ToList();
+                esx.Add("Folder", VimHost.RootFolder, "childEntity", new[] { Ref("Datacenter", "ha-datacenter") });
+                esx.Add("Datacenter", "ha-datacenter", "vmFolder", Ref("Folder", "ha-folder-vm"));
+                esx.Add("Folder", "ha-folder-vm", "childEntity", esxVms.Select(v => Ref("VirtualMachine", v.Identifier.ToString())).ToArray());
+                foreach (Machine vm in esxVms)
+                {
+                    esx.Add("VirtualMachine", vm.Identifier.ToString(), "name", vm.Name, "config.uuid", vm.Uuid.ToString(),
+                        "config.files.vmPathName", "[datastore1] " + vm.Name + "/" + vm.Name + ".vmx");
+                }
+                VimInventory.Hosts[host.Model.Name] = esx;
+            }
             foreach (Machine vm in vms)
             {
+                int host = hosts.FindIndex(h => h.VMServerManager != null && h.VMServerManager.VMCollection.Any(v => v.Model.Identifier == vm.Identifier));
                 vcenter.Add("VirtualMachine", vm.Identifier.ToString(), "name", vm.Name, "config.uuid", vm.Uuid.ToString(),
                     "runtime.powerState", vm.PowerStatus == PowerStatus.Off ? VirtualMachinePowerState.poweredOff : VirtualMachinePowerState.poweredOn,
                     "guest.guestState", vm.PowerStatus == PowerStatus.Off ? "notRunning" : "running", "guest.toolsStatus", VirtualMachineToolsStatus.toolsOk,
-                    "guest.ipAddress", "192.0.2." + (vms.IndexOf(vm) + 10), "config.cpuHotAddEnabled", true, "config.memoryHotAddEnabled", true);
+                    "guest.ipAddress", "192.0.2." + (vms.IndexOf(vm) + 10), "config.cpuHotAddEnabled", true, "config.memoryHotAddEnabled", true,
+                    "runtime.host", Ref("HostSystem", "host-" + host), "parent", Ref("Folder", "group-v1"),
+                    "config.files.vmPathName", "[datastore1] " + vm.Name + "/" + vm.Name + ".vmx");
             }
             VimInventory.Hosts[(manager.Url ?? new Uri("https://" + manager.HostName + "/sdk")).Host] = vcenter;
 
@@ -90,6 +124,11 @@ namespace VMwareExample
             return suspend.Exception == null ? 0 : 1;
         }
 
+        private static ManagedObjectReference Ref(string type, string value)
+        {
+            return new ManagedObjectReference { type = type, Value = value };
+        }
+
         /// <summary>
         /// Runs the job named on the VM, as the management server does: it asks the module for the
         /// operation, invokes it and reads its outcome.
@@ -112,6 +151,30 @@ namespace VMwareExample
                         MemoryProfile = new ResourceAllocationBase { VirtualQuantity = int.Parse(options[1]) },
                     });
                     break;
+                case "copyvm":
+                    Machine vmServer;
+                    Manager vmServerManager;
+                    using (Transaction transaction = Cmdb.Default.GetTransaction())
+                    {
+                        vmServer = CmdbUtility.ReadStructure(manager).DatacenterCollection.SelectMany(d => d.VMServerMachineCollection)
+                            .Select(h => h.Model).First(h => h.Name == options[1]);
+                        vmServerManager = transaction.GetDao<Dao.Manager>().Enumerate(ManagerType.Esx).First(m => m.HostName == options[1]);
+                    }
+                    operation = ((ICopyVMFactory)provider).CopyVM(manager, new Machine { Name = options[0] }, machine, vmServerManager, vmServer, new DiskPartition { Name = "datastore1" });
+                    break;
+                case "console":
+                    operation = ((IGetConsoleInfoFactory)provider).GetConsoleInfo(manager, machine);
+                    break;
+                case "removevmserver":
+                    Machine removed = CmdbUtility.ReadStructure(manager).DatacenterCollection.SelectMany(d => d.VMServerMachineCollection)
+                        .Select(h => h.Model).First(h => h.Name == options[0]);
+                    Manager removedManager;
+                    using (Transaction transaction = Cmdb.Default.GetTransaction())
+                    {
+                        removedManager = transaction.GetDao<Dao.Manager>().Enumerate(ManagerType.Esx).First(m => m.HostName == options[0]);
+                    }
+                    operation = ((IRemoveVMServerFactory)provider).RemoveVMServer(manager, removedManager, removed);
+                    break;
                 default:
                     Console.WriteLine("unknown job {0}", job);
                     return 1;
@@ -119,6 +182,17 @@ namespace VMwareExample
             var op = (OperationBase)operation;
             op.Invoke();
             Console.WriteLine("{0}: {1} {2}", machine.Name, job, op.Exception == null ? "done" : "failed: " + op.Exception.Message);
+            var console = op as IGetConsoleInfo;
+            if (console != null && op.Exception == null)
+            {
+                Console.WriteLine("{0}: console {1} on {2}:{3}, target {4} ({5}), ticket {6}, version {7}", machine.Name, console.ConsoleInfo.Type,
+                    console.ConsoleInfo.HostName, console.ConsoleInfo.PortNo, console.ConsoleInfo.Target, console.ConsoleInfo.TargetId, console.ConsoleInfo.Account, console.ConsoleInfo.Version);
+            }
+            var clone = op as ZenvoNor.Provider.VM.VMware.CloneOperation;
+            if (clone != null && op.Exception == null)
+            {
+                Console.WriteLine("{0}: recorded as {1}, UUID {2}", clone.VM.Name, clone.VM.Identifier, clone.VM.Uuid);
+            }
             using (Transaction transaction = Cmdb.Default.GetTransaction())
             {
                 Machine recorded = transaction.GetDao<Dao.Machine>().Read(machine.Identifier);

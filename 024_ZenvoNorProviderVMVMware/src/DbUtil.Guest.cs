@@ -76,6 +76,71 @@ namespace ZenvoNor.Provider.VM.VMware
         }
 
         /// <summary>
+        /// The VM server (ESX) manager the VM is on.
+        /// </summary>
+        public static Manager FindManagerByVirtualMachine(Machine vm)
+        {
+            return Read(transaction => transaction.GetDao<ConfigurationManagement.Dao.RelatedManager>().Enumerate(vm).FirstOrDefault(m => m.Type == ManagerType.Esx));
+        }
+
+        /// <summary>
+        /// The template of the VM UUID; null when there is none.
+        /// </summary>
+        public static Scenario FindTemplate(string uuid)
+        {
+            Guid id;
+            if (!Guid.TryParse(uuid, out id))
+            {
+                return null;
+            }
+            return Read(transaction => transaction.GetDao<ConfigurationManagement.Dao.Scenario>().Enumerate().FirstOrDefault(s => s.Uuid == id));
+        }
+
+        /// <summary>
+        /// Records the machine's power and OS status.
+        /// </summary>
+        public static void UpdateMachineStatus(Machine machine, PowerStatus powerStatus, OperatingSystemStatus osStatus)
+        {
+            machine.PowerStatus = powerStatus;
+            machine.OperatingSystemStatus = osStatus;
+            CmdbUtility.UpdateMachine(machine);
+        }
+
+        /// <summary>
+        /// Records the machine's event policy status: the first given (the one of a move with the
+        /// VM shut down) unless it holds the second (a move of the running VM) already.
+        /// </summary>
+        public static void UpdateEventPolicyStatus(Machine machine, EventPolicyStatus status, EventPolicyStatus otherwise)
+        {
+            if (machine.EventPolicyStatus != otherwise)
+            {
+                machine.EventPolicyStatus = status;
+                CmdbUtility.UpdateMachine(machine);
+            }
+        }
+
+        /// <summary>
+        /// The datastores (disk partitions) of the VM server of the names given.
+        /// </summary>
+        public static List<DiskPartition> GetPartitions(Machine vmServer, string[] names)
+        {
+            return Read(transaction => transaction.GetDao<ConfigurationManagement.Dao.DiskPartition>().Enumerate(vmServer)
+                .Where(p => names.Contains(p.Name, StringComparer.OrdinalIgnoreCase)).ToList());
+        }
+
+        /// <summary>Whether the VM is a differential (linked) clone of another.</summary>
+        public static bool IsDiffVirtualMachine(Machine vm)
+        {
+            return (vm.MachineSubType & (MachineSubType.DiffClone | MachineSubType.LinkedClone | MachineSubType.VmwareLinkedClone)) != 0;
+        }
+
+        /// <summary>Whether the VM is a replica that differential clones are made from.</summary>
+        public static bool IsDiffCloneReplica(Machine vm)
+        {
+            return (vm.MachineSubType & (MachineSubType.Replica | MachineSubType.VmwareReplica)) != 0;
+        }
+
+        /// <summary>
         /// The manager installed on the machine (a VM server's ESX manager, by its host name).
         /// </summary>
         public static Manager GetInstalledManager(Machine machine)

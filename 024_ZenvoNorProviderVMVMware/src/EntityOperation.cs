@@ -8,7 +8,7 @@ namespace ZenvoNor.Provider.VM.VMware
     /// Base of the operations on one inventory entity (a VM, a host): finds it and checks that it
     /// can be operated on.
     /// </summary>
-    public abstract class EntityOperation : VMwareOperation
+    public abstract partial class EntityOperation : VMwareOperation
     {
         /// <summary>
         /// The account a VM server (ESX) is tried with when its manager holds none (as EsxOsAuth
@@ -134,6 +134,45 @@ namespace ZenvoNor.Provider.VM.VMware
                 return System.Array.Exists(VirtualMachineSnapshotObject.CreateSnapshotObject(vm.Conn, vm.Snapshot) ?? new VirtualMachineSnapshotObject[0],
                     s => s.Tree.name == snapshot.Name && (s.Tree.description ?? "") == (snapshot.Description ?? ""));
             }));
+        }
+
+        /// <summary>
+        /// A connection of its own to a VM server (ESX): with its manager's account, else the
+        /// default user and the (encoded) default password.
+        /// </summary>
+        protected Connection TryGetConnection(Manager vmServerManager, Machine vmServerMachine, string defaultUser, string defaultPassword)
+        {
+            string address = vmServerManager.IpAddress != null ? vmServerManager.IpAddress.ToString()
+                : (vmServerManager.HostName ?? (vmServerMachine == null ? null : vmServerMachine.Name));
+            Uri url = vmServerManager.Url ?? new Uri("https://" + address + "/sdk");
+            string user = !string.IsNullOrEmpty(vmServerManager.UserId) ? vmServerManager.UserId : defaultUser;
+            string cipher = !string.IsNullOrEmpty(vmServerManager.Password) ? vmServerManager.Password : defaultPassword;
+            return Connection.GetUnmanagedConnection(url, user, string.IsNullOrEmpty(cipher) ? "" : Encoding.Decode(cipher));
+        }
+
+        /// <summary>
+        /// A template the removed host held, registered again (by its configuration file) on
+        /// another host of the manager: its record is related to that host's manager.
+        /// </summary>
+        protected void ReregisterTemplate(VirtualMachine template, HostSystem removed, Manager removedManager)
+        {
+            Connection conn = removed.Conn;
+            foreach (ObjectContent oc in conn.RetrieveVirtualMachine(new string[] { VirtualMachine.PROP_ConfigFile, VirtualMachine.PROP_Host, VirtualMachine.PROP_Uuid }))
+            {
+                VirtualMachine vm = conn.CreateVirtualMachine(oc);
+                if (vm.ConfigFile != template.ConfigFile || vm.Host == null)
+                {
+                    continue;
+                }
+                HostSystem host = conn.CreateHostSystem(vm.Host);
+                host.Refresh(HostSystem.PROP_Name);
+                Manager manager = DbUtil.GetVMServerManager(host.Name);
+                Scenario scenario = DbUtil.FindTemplate(vm.Uuid);
+                if (manager != null && scenario != null)
+                {
+                    DbUtil.ExchangeScenarioRelatedManager(scenario, manager);
+                }
+            }
         }
 
         protected static bool IsHostConnected(HostSystem host)

@@ -5,7 +5,6 @@ using ZenvoNor;
 using ZenvoNor.Provider;
 using ZenvoNor.Provider.VM.VMware;
 using ZenvoNor.Model;
-using ZenvoNor.Provider.VM.VMware.Logger;
 
 
 namespace ZenvoNor.Provider.VM.VMware

@@ -37,6 +37,24 @@ namespace ZenvoNor.Provider.VM.VMware
         internal static string HttpRequestFailed { get { return "The request {0} failed: {1} {2}"; } }
         internal static string NicNotFound { get { return "The virtual machine {0} has no network adapter {1}."; } }
         internal static string NotSupportedColdAddNic { get { return "A network adapter cannot be added to a powered-off virtual machine."; } }
+        internal static string VMNameInUse { get { return "A virtual machine named {0} exists already."; } }
+        internal static string StartCloneVM { get { return "Copying the virtual machine: {0}"; } }
+        internal static string DatastoreNotSpecified { get { return "No datastore is specified."; } }
+        internal static string DatastoreNotFound { get { return "The datastore {0} was not found."; } }
+        internal static string EsxConnectionFailed { get { return "The VM server is not connected ({0})."; } }
+        internal static string PowerStatusNotOn { get { return "The virtual machine {0} is not powered on."; } }
+        internal static string OperationReason { get { return "The operation failed: {0}"; } }
+        internal static string VMServerHasDvSwitch { get { return "The VM server {0} is a member of the distributed switch {1}."; } }
+        internal static string WaitForReregisterTemplateFailed { get { return "The templates of the removed VM server were not registered again: {0}"; } }
+        internal static string NotSuportVm { get { return "The virtual machine {0} cannot be shut down for its move."; } }
+        internal static string SscLinkedVM { get { return "The virtual machine {0} is a linked clone and cannot be moved to another datacenter."; } }
+        internal static string SscReplicaVM { get { return "The virtual machine {0} is a replica and cannot be moved."; } }
+        internal static string CanNotMoveOverDatacenterWithPowerOn { get { return "A powered-on virtual machine cannot be moved to another datacenter."; } }
+        internal static string VMServerNotSupportedVMotion { get { return "The VM server {0} does not support vMotion."; } }
+        internal static string VMServerCannotAccessDatastore { get { return "The VM server {0} cannot access the datastore {1}."; } }
+        internal static string VMHasRawDisk { get { return "The virtual machine {0} has a raw device mapping disk and cannot be relocated."; } }
+        internal static string NoDatastoreForVM { get { return "The VM server {0} has no accessible datastore."; } }
+        internal static string ResourcePoolNotFound { get { return "The resource pool {0} was not found."; } }
         internal static string OsServiceNotRunning { get { return "The OS services {1} of {0} are not running."; } }
     }
 }

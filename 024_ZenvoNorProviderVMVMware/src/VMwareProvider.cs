@@ -8,7 +8,7 @@ namespace ZenvoNor.Provider.VM.VMware
     /// for vCenter servers and standalone ESX hosts, and makes their operations.
     /// </summary>
     [Module("VMwareProvider")]
-    public class VMwareProvider : ProviderBase, IRemoveManagerFactory, IModifyManagerFactory, ISuspendFactory, IGetOperatingSystemStatusFactory, IDeleteTemplateFactory, IModifyTemplateFactory, IMoveTemplateFactory, IGetMachineStatusFactory, IModifyVMServerFactory, IDeleteAllSnapshotsFactory, IResetFactory, ICreateSnapshotFactory, IDeleteSnapshotFactory, IRevertVMFactory, IGetSnapshotsFactory, IModifySnapshotFactory, IConnectVMServerFactory, IMoveVMServerFactory, IStartupFactory, IRebootFactory, IModifyVMFactory
+    public class VMwareProvider : ProviderBase, IRemoveManagerFactory, IModifyManagerFactory, ISuspendFactory, IGetOperatingSystemStatusFactory, IDeleteTemplateFactory, IModifyTemplateFactory, IMoveTemplateFactory, IGetMachineStatusFactory, IModifyVMServerFactory, IDeleteAllSnapshotsFactory, IResetFactory, ICreateSnapshotFactory, IDeleteSnapshotFactory, IRevertVMFactory, IGetSnapshotsFactory, IModifySnapshotFactory, IConnectVMServerFactory, IMoveVMServerFactory, IStartupFactory, IRebootFactory, IModifyVMFactory, ICopyVMFactory, IGetConsoleInfoFactory, IRemoveVMServerFactory, IMoveVMFactory
     {
         public override bool IsResponsible(Manager manager)
         {
@@ -40,6 +40,28 @@ namespace ZenvoNor.Provider.VM.VMware
             return manager.Type == ManagerType.StandaloneEsxManager
                 ? (IModifyVM)new StandaloneEsx.ModifyVM(manager, machine, machineProfile)
                 : new ModifyVM(manager, machine, machineProfile);
+        }
+
+        public ICopyVM CopyVM(Manager manager, Machine vm, Machine masterVM, Manager vmServerManager, Machine vmServerMachine, DiskPartition datastore)
+        {
+            return new CopyVM(manager, vm, masterVM, vmServerManager, vmServerMachine, datastore);
+        }
+
+        public IGetConsoleInfo GetConsoleInfo(Manager manager, Machine machine)
+        {
+            return manager.Type == ManagerType.StandaloneEsxManager
+                ? (IGetConsoleInfo)new StandaloneEsx.GetConsoleInfo(manager, machine)
+                : new GetConsoleInfo(manager, machine);
+        }
+
+        public IRemoveVMServer RemoveVMServer(Manager manager, Manager vmServerManager, Machine vmServerMachine)
+        {
+            return new RemoveVMServer(manager, vmServerManager, vmServerMachine);
+        }
+
+        public IMoveVM MoveVM(Manager manager, Machine vm, Manager vmServerManager, Machine vmServerMachine, DiskPartition datastore, bool withShutdown, bool onlySystemDisk)
+        {
+            return new MoveVM(manager, vm, vmServerManager, vmServerMachine, datastore, withShutdown, onlySystemDisk);
         }
 
         public ISuspend Suspend(Manager manager, Machine machine)

@@ -137,6 +137,7 @@ namespace VimApi
 		public string name;
 		public long capacity;
 		public long freeSpace;
+		public bool accessible;
 	}
 
 	public class HostDatastoreConnectInfo

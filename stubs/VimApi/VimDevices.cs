@@ -7,6 +7,11 @@ namespace VimApi
 	{
 		public int key;
 		public Description deviceInfo;
+		public VirtualDeviceBackingInfo backing;
+	}
+
+	public class VirtualDeviceBackingInfo
+	{
 	}
 
 	public class Description

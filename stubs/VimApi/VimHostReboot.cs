@@ -12,6 +12,19 @@ namespace VimApi
 	{
 		public bool rebootSupported;
 		public bool shutdownSupported;
+		public bool vmotionSupported;
+		public bool vmotionWithStorageVMotionSupported;
+	}
+
+	public class AutoStartPowerInfo
+	{
+		public ManagedObjectReference key;
+		public int startOrder;
+		public int startDelay;
+		public string waitForHeartbeat;
+		public string startAction;
+		public int stopDelay;
+		public string stopAction;
 	}
 
 	public partial class VimHost

@@ -44,6 +44,10 @@ namespace VimApi
 	{
 		private static int taskCount;
 
+		/// <summary>What the method running as a task answers (its TaskInfo.result).</summary>
+		[System.ThreadStatic]
+		private static object currentTaskResult;
+
 		/// <summary>
 		/// Runs a method on one inventory object and answers its task: a fault the change throws
 		/// becomes the task's error.
@@ -56,7 +60,11 @@ namespace VimApi
 			try
 			{
 				lock (host.Objects)
+				{
+					currentTaskResult = null;
 					change(obj);
+					info.result = currentTaskResult;
+				}
 			}
 			catch (VimMethodFault fault)
 			{

@@ -72,13 +72,20 @@ namespace VimApi
 		}
 
 		/// <summary>
-		/// Removes the VM from the inventory and from its folder.
+		/// Removes the entity (a VM; a host or a compute resource with its hosts, RemoveHost) from
+		/// the inventory and from its folder.
 		/// </summary>
 		public ManagedObjectReference Destroy_Task(ManagedObjectReference entity)
 		{
 			VimHost host = Host;
-			return RunTask("VirtualMachine.destroy", entity, o =>
+			return RunTask(entity.type + ".destroy", entity, o =>
 			{
+				object hosts;
+				if (o.Type == "HostSystem")
+					RemoveHost(host, o);
+				else if (o.Properties.TryGetValue("host", out hosts) && hosts is ManagedObjectReference[])
+					foreach (ManagedObjectReference h in (ManagedObjectReference[])hosts)
+						RemoveHost(host, host.Find(h));
 				host.Objects.Remove(o.Value);
 				RemoveFromFolders(host, o.Value);
 			});

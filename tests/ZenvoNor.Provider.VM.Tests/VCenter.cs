@@ -27,7 +27,11 @@ namespace ZenvoNor.Provider.VM.Tests
             Host.Add("HostSystem", "host-1", "name", "esx-" + Name, "runtime.connectionState", HostSystemConnectionState.connected, "parent", Ref("ComputeResource", "domain-s1"));
             Host.Add("ComputeResource", "domain-s2", "host", new[] { Ref("HostSystem", "host-2") }, "parent", Ref("Folder", "group-h1"));
             Host.Add("HostSystem", "host-2", "name", "esx2-" + Name, "runtime.connectionState", HostSystemConnectionState.connected, "parent", Ref("ComputeResource", "domain-s2"));
-            Host.Add("Folder", "group-v1", "childEntity", vmNames.Select(n => Ref("VirtualMachine", n)).ToArray());
+            Host.Add("Folder", "group-v1", "childEntity", vmNames.Select(n => Ref("VirtualMachine", n)).ToArray(), "parent", Ref("Datacenter", "datacenter-1"));
+            Host.Add("Datastore", "datastore-1", "name", "ds1");
+            Host.Objects["domain-s2"].Properties["datastore"] = new[] { Ref("Datastore", "datastore-1") };
+            Host.Objects["domain-s2"].Properties["resourcePool"] = Ref("ResourcePool", "resgroup-2");
+            Host.Objects["host-2"].Properties["datastore"] = new[] { Ref("Datastore", "datastore-1") };
 
             var manager = new VMManagerStructure(new Manager
             {
@@ -43,7 +47,7 @@ namespace ZenvoNor.Provider.VM.Tests
             foreach (string vm in vmNames)
             {
                 Guid uuid = Guid.NewGuid();
-                Host.Add("VirtualMachine", vm, "name", vm, "config.uuid", uuid.ToString(), "runtime.powerState", VirtualMachinePowerState.poweredOn, "runtime.host", Ref("HostSystem", "host-1"));
+                Host.Add("VirtualMachine", vm, "name", vm, "config.uuid", uuid.ToString(), "runtime.powerState", VirtualMachinePowerState.poweredOn, "runtime.host", Ref("HostSystem", "host-1"), "parent", Ref("Folder", "group-v1"));
                 host.VMServerManager.VMCollection.Add(new VMStructure(new Machine { Name = vm, Type = MachineType.VM, Uuid = uuid, PowerStatus = PowerStatus.On }));
             }
             datacenter.VMServerMachineCollection.Add(host);
@@ -84,6 +88,13 @@ namespace ZenvoNor.Provider.VM.Tests
         {
             return CmdbUtility.ReadStructure(Manager).DatacenterCollection.Single().VMServerMachineCollection
                 .SelectMany(host => host.VMServerManager.VMCollection).Single(vm => vm.Model.Name == name).Model;
+        }
+
+        /// <summary>A VM server of the vCenter as the configuration DB holds it.</summary>
+        public Machine VMServer(string hostName)
+        {
+            return CmdbUtility.ReadStructure(Manager).DatacenterCollection.Single().VMServerMachineCollection
+                .Single(host => host.Model.Name == hostName).Model;
         }
 
         /// <summary>The manager of a VM server of the vCenter as the configuration DB holds it.</summary>

@@ -74,5 +74,165 @@ namespace ZenvoNor.Provider.VM.Tests
             Assert.IsType<InvalidVMException>(op.Exception);
             Assert.Single((VirtualDevice[])vc.VM("vm-1").Properties["config.hardware.device"]);
         }
+
+        [Fact]
+        public void CopyVMClonesTheMasterOntoTheVMServerAndDatastoreAndRecordsIt()
+        {
+            VCenter vc = PoweredOff("vm-1");
+            var copy = new Machine { Name = "vm-copy" };
+            string esx2 = "esx2-" + vc.Name;
+
+            OperationBase op = Run(new VMwareProvider().CopyVM(vc.Manager, copy, vc.Machine("vm-1"), vc.VMServerManager(esx2), vc.VMServer(esx2), new DiskPartition { Name = "ds1" }));
+
+            Assert.Null(op.Exception);
+            VimObject created = vc.Host.Objects.Values.Single(o => o.Type == "VirtualMachine" && (string)o.Properties["name"] == "vm-copy");
+            Assert.Equal("host-2", ((ManagedObjectReference)created.Properties["runtime.host"]).Value);
+            Assert.Equal("[ds1] vm-copy/vm-copy.vmx", created.Properties["config.files.vmPathName"]);
+            Assert.NotEqual(vc.VM("vm-1").Properties["config.uuid"], created.Properties["config.uuid"]);
+            Assert.Equal("00:50:56:00:00:01", ((VirtualDevice[])created.Properties["config.hardware.device"]).OfType<VirtualEthernetCard>().Single().macAddress);
+            Machine recorded = CmdbUtility.ReadStructure(vc.Manager).DatacenterCollection.Single().VMServerMachineCollection
+                .Single(h => h.Model.Name == esx2).VMServerManager.VMCollection.Single().Model;
+            Assert.Equal(((CloneOperation)op).VM.Identifier, recorded.Identifier);
+            Assert.Equal(Guid.Parse((string)created.Properties["config.uuid"]), recorded.Uuid);
+            Assert.Equal(ManagedStatus.Managed, recorded.ManagedStatus);
+        }
+
+        [Fact]
+        public void CopyVMRefusesANameInUseAndADatastoreTheVMServerDoesNotHave()
+        {
+            VCenter vc = PoweredOff("vm-1", "vm-2");
+            string esx2 = "esx2-" + vc.Name;
+            var provider = new VMwareProvider();
+
+            OperationBase op = Run(provider.CopyVM(vc.Manager, new Machine { Name = "vm-2" }, vc.Machine("vm-1"), vc.VMServerManager(esx2), vc.VMServer(esx2), new DiskPartition { Name = "ds1" }));
+            Assert.IsType<DuplicateNameException>(op.Exception);
+
+            op = Run(provider.CopyVM(vc.Manager, new Machine { Name = "vm-3" }, vc.Machine("vm-1"), vc.VMServerManager(esx2), vc.VMServer(esx2), new DiskPartition { Name = "ds9" }));
+            Assert.IsType<OperationException>(op.Exception);
+            Assert.Equal(2, vc.Host.Objects.Values.Count(o => o.Type == "VirtualMachine"));
+        }
+
+        [Fact]
+        public void GetConsoleInfoAnswersATicketOfTheVMsConsoleOnItsHost()
+        {
+            var vc = new VCenter("vm-1");
+            vc.VM("vm-1").Properties["config.files.vmPathName"] = "[ds1] vm-1/vm-1.vmx";
+            vc.Host.Objects["host-1"].Properties["config"] = new HostConfigInfo { product = new AboutInfo { version = "6.0.0", apiType = "HostAgent" } };
+            // The host's own service, which the console connects to directly, with the default account.
+            var esx = new VimHost { UserName = "root", Password = "", About = new AboutInfo { version = "6.0.0", apiType = "HostAgent" } };
+            esx.Add("Folder", VimHost.RootFolder, "childEntity", new[] { VCenter.Ref("Datacenter", "ha-datacenter") });
+            esx.Add("Datacenter", "ha-datacenter", "vmFolder", VCenter.Ref("Folder", "ha-folder-vm"));
+            esx.Add("Folder", "ha-folder-vm", "childEntity", new[] { VCenter.Ref("VirtualMachine", "12") });
+            esx.Add("VirtualMachine", "12", "name", "vm-1", "config.uuid", vc.VM("vm-1").Properties["config.uuid"], "config.files.vmPathName", "[ds1] vm-1/vm-1.vmx",
+                "runtime.powerState", VirtualMachinePowerState.poweredOn);
+            lock (VimInventory.Hosts)
+                VimInventory.Hosts["esx-" + vc.Name] = esx;
+
+            var op = (IGetConsoleInfo)new VMwareProvider().GetConsoleInfo(vc.Manager, vc.Machine("vm-1"));
+            Run(op);
+
+            Assert.Null(((OperationBase)op).Exception);
+            Assert.Equal(ConsoleType.VMware, op.ConsoleInfo.Type);
+            Assert.Equal("esx-" + vc.Name, op.ConsoleInfo.HostName);
+            Assert.Equal("[ds1] vm-1/vm-1.vmx", op.ConsoleInfo.Target);
+            Assert.Equal("12", op.ConsoleInfo.TargetId);
+            Assert.Contains(op.ConsoleInfo.Account, esx.CloneTickets);
+            Assert.Equal("6.0.0", op.ConsoleInfo.Version);
+        }
+
+        [Fact]
+        public void GetConsoleInfoRefusesAVMThatIsOffOrOnADisconnectedHost()
+        {
+            var vc = new VCenter("vm-1");
+            vc.Host.Objects["host-1"].Properties["config"] = new HostConfigInfo { product = new AboutInfo { version = "6.0.0", apiType = "HostAgent" } };
+            vc.VM("vm-1").Properties["runtime.powerState"] = VirtualMachinePowerState.poweredOff;
+            var provider = new VMwareProvider();
+
+            var op = provider.GetConsoleInfo(vc.Manager, vc.Machine("vm-1"));
+            Assert.IsType<InvalidStateException>(Run(op).Exception);
+            Assert.Null(op.ConsoleInfo);
+
+            vc.VM("vm-1").Properties["runtime.powerState"] = VirtualMachinePowerState.poweredOn;
+            vc.Host.Objects["host-1"].Properties["runtime.connectionState"] = HostSystemConnectionState.disconnected;
+            op = provider.GetConsoleInfo(vc.Manager, vc.Machine("vm-1"));
+            Assert.IsType<InvalidStateException>(Run(op).Exception);
+            Assert.Null(op.ConsoleInfo);
+        }
+
+        [Fact]
+        public void RemoveVMServerTakesTheHostOutOfTheVCenterAndTheConfigurationDB()
+        {
+            var vc = new VCenter("vm-1");
+            string esx2 = "esx2-" + vc.Name;
+            vc.Host.Objects["host-2"].Properties["runtime.inMaintenanceMode"] = true;
+
+            OperationBase op = Run(new VMwareProvider().RemoveVMServer(vc.Manager, vc.VMServerManager(esx2), vc.VMServer(esx2)));
+
+            Assert.Null(op.Exception);
+            Assert.False(vc.Host.Objects.ContainsKey("host-2"));
+            Assert.False(vc.Host.Objects.ContainsKey("domain-s2"));
+            Assert.DoesNotContain((ManagedObjectReference[])vc.Host.Objects["group-h1"].Properties["childEntity"], c => c.Value == "domain-s2");
+            Assert.DoesNotContain(CmdbUtility.ReadStructure(vc.Manager).DatacenterCollection.Single().VMServerMachineCollection, h => h.Model.Name == esx2);
+        }
+
+        [Fact]
+        public void RemoveVMServerRefusesAHostNotInMaintenanceOrInADistributedSwitch()
+        {
+            var vc = new VCenter("vm-1");
+            string esx2 = "esx2-" + vc.Name;
+            var provider = new VMwareProvider();
+
+            Assert.IsType<VmwareSdkException>(Run(provider.RemoveVMServer(vc.Manager, vc.VMServerManager(esx2), vc.VMServer(esx2))).Exception);
+            Assert.True(vc.Host.Objects.ContainsKey("host-2"));
+
+            vc.Host.Objects["host-2"].Properties["runtime.inMaintenanceMode"] = true;
+            vc.Host.Add("Folder", "group-n1", "childEntity", new[] { VCenter.Ref("VmwareDistributedVirtualSwitch", "dvs-1") });
+            vc.Host.Objects["datacenter-1"].Properties["networkFolder"] = VCenter.Ref("Folder", "group-n1");
+            vc.Host.Add("VmwareDistributedVirtualSwitch", "dvs-1", "name", "dvSwitch", "uuid", "50 1a");
+            vc.Host.Objects["host-2"].Properties["config.network"] = new HostNetworkInfo { proxySwitch = new[] { new HostProxySwitch { dvsUuid = "50 1a", dvsName = "dvSwitch" } } };
+            OperationBase op = Run(provider.RemoveVMServer(vc.Manager, vc.VMServerManager(esx2), vc.VMServer(esx2)));
+            Assert.IsType<OperationException>(op.Exception);
+            Assert.Contains("dvSwitch", op.Exception.Message);
+            Assert.True(vc.Host.Objects.ContainsKey("host-2"));
+            Assert.Contains(CmdbUtility.ReadStructure(vc.Manager).DatacenterCollection.Single().VMServerMachineCollection, h => h.Model.Name == esx2);
+        }
+
+        [Fact]
+        public void MoveVMRelocatesItToTheHostAndDatastoreAndRecordsItThere()
+        {
+            VCenter vc = PoweredOff("vm-1");
+            string esx2 = "esx2-" + vc.Name;
+            vc.Host.Add("Datastore", "datastore-0", "name", "local1");
+            vc.Host.Objects["host-1"].Properties["datastore"] = new[] { VCenter.Ref("Datastore", "datastore-0") };
+            VimObject vm = vc.VM("vm-1");
+            vm.Properties["datastore"] = new[] { VCenter.Ref("Datastore", "datastore-0") };
+            vm.Properties["config.files.vmPathName"] = "[local1] vm-1/vm-1.vmx";
+            vm.Properties["config.hardware.device"] = new VirtualDevice[] { new VirtualDisk { key = 2000, backing = new VirtualDiskFlatVer2BackingInfo { fileName = "[local1] vm-1/vm-1.vmdk", datastore = VCenter.Ref("Datastore", "datastore-0") } } };
+
+            OperationBase op = Run(new VMwareProvider().MoveVM(vc.Manager, vc.Machine("vm-1"), vc.VMServerManager(esx2), vc.VMServer(esx2), new DiskPartition { Name = "ds1" }, false, false));
+
+            Assert.Null(op.Exception);
+            Assert.Equal("host-2", ((ManagedObjectReference)vm.Properties["runtime.host"]).Value);
+            Assert.Equal("[ds1] vm-1/vm-1.vmx", vm.Properties["config.files.vmPathName"]);
+            Assert.Equal("[ds1] vm-1/vm-1.vmdk", ((VirtualDeviceFileBackingInfo)((VirtualDevice[])vm.Properties["config.hardware.device"])[0].backing).fileName);
+            Assert.Contains(CmdbUtility.ReadStructure(vc.Manager).DatacenterCollection.Single().VMServerMachineCollection.Single(h => h.Model.Name == esx2).VMServerManager.VMCollection,
+                v => v.Model.Name == "vm-1");
+        }
+
+        [Fact]
+        public void MoveVMRefusesARunningVMWithoutVMotionAndADatastoreTheHostDoesNotMount()
+        {
+            var vc = new VCenter("vm-1");
+            string esx2 = "esx2-" + vc.Name;
+            var provider = new VMwareProvider();
+
+            OperationBase op = Run(provider.MoveVM(vc.Manager, vc.Machine("vm-1"), vc.VMServerManager(esx2), vc.VMServer(esx2), null, false, false));
+            Assert.IsType<OperationException>(op.Exception);
+            Assert.Contains("vMotion", op.Exception.Message);
+
+            op = Run(provider.MoveVM(vc.Manager, vc.Machine("vm-1"), vc.VMServerManager(esx2), vc.VMServer(esx2), new DiskPartition { Name = "ds9" }, false, false));
+            Assert.IsType<OperationException>(op.Exception);
+            Assert.Equal("host-1", ((ManagedObjectReference)vc.VM("vm-1").Properties["runtime.host"]).Value);
+        }
     }
 }

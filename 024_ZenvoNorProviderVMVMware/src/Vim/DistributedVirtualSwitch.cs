@@ -5,7 +5,7 @@ namespace ZenvoNor.Provider.VM.VMware
     /// <summary>
     /// The VIM managed object DistributedVirtualSwitch, read and called through its connection.
     /// </summary>
-    public partial class DistributedVirtualSwitch : ManagedObject
+    public partial class DistributedVirtualSwitch : DistributedVirtualSwitchBase
     {
         public static new string CLASS { get { return "DistributedVirtualSwitch"; } }
 

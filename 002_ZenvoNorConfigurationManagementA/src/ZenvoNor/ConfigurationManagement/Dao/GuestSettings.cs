@@ -30,4 +30,13 @@ namespace ZenvoNor.ConfigurationManagement.Dao
             return accounts;
         }
     }
+
+    /// <summary>TBL_Manager through TBL_ManagerRelation: the managers a machine is related to (a VM's VM server manager and its vCenter).</summary>
+    public class RelatedManager : TableDaoBase<Model.Manager>
+    {
+        public IEnumerable<Model.Manager> Enumerate(Model.Machine machine)
+        {
+            return Query("Identifier IN (SELECT ManagerId FROM TBL_ManagerRelation WHERE TargetId = @p0)", machine.Identifier);
+        }
+    }
 }

@@ -1,0 +1,7 @@
+namespace ZenvoNor.Provider
+{
+    public interface IGetConsoleInfo : IOperation
+    {
+        ConsoleInfo ConsoleInfo { get; }
+    }
+}
