@@ -448,7 +448,7 @@ namespace MireZa.Performance
 				RmGuiMsg.Show(RmConsole.MsgNoSelectNode, MsgLevel.Error);
 				return;
 			}
-			GraphWnd wnd = new GraphWnd(node.Path);
+			GraphWnd wnd = new GraphWnd(this.SelectedManager.Resources.GetPath(node));
 			wnd.Show(this);
 			if (wnd.ShowSettings() != DialogResult.OK)
 				wnd.Close();

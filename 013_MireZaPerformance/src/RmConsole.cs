@@ -472,5 +472,10 @@ namespace MireZa.Performance
 		{
 			get { return Str(109); }
 		}
+
+		public static string MessageShowFlag
+		{
+			get { return Str(110); }
+		}
 	}
 }

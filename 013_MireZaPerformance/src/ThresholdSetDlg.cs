@@ -8,8 +8,8 @@ namespace MireZa.Performance
 	/// <summary>
 	/// The threshold settings of one node. The dialog edits a copy of the management server's
 	/// threshold setting: a method names an indicator, the statistic checked, how many of the
-	/// last checked values must be over a threshold, and its upper and lower error and warning
-	/// thresholds; the node is watched by the methods it is a target of. OK sends the copy to the
+	/// last checked values must be over a threshold, its upper and lower error and warning
+	/// thresholds and whether their events are shown on the consoles; the node is watched by the methods it is a target of. OK sends the copy to the
 	/// service (ClientThresholdSetting.SetSetting), which checks the node and raises the events.
 	/// </summary>
 	public class ThresholdSetDlg : Form
@@ -31,6 +31,7 @@ namespace MireZa.Performance
 		private NumericUpDown nudOverCount;
 		private CheckBox[] chkThresholds;
 		private TextBox[] tbThresholds;
+		private CheckBox chkMessageShow;
 		private Button btnAddMethod;
 		private Button btnRemoveMethod;
 		private Button btnWatch;
@@ -124,6 +125,11 @@ namespace MireZa.Performance
 				this.tbThresholds[i].Location = new Point(502, 197 + i * 26);
 				this.tbThresholds[i].Size = new Size(70, 20);
 			}
+			this.chkMessageShow = new CheckBox();
+			this.chkMessageShow.Location = new Point(240, 301);
+			this.chkMessageShow.Size = new Size(216, 20);
+			this.chkMessageShow.Text = RmConsole.MessageShowFlag;
+			this.chkMessageShow.Checked = true;
 			this.btnAddMethod.Location = new Point(462, 301);
 			this.btnAddMethod.Size = new Size(110, 23);
 			this.btnAddMethod.Text = RmConsole.AddMethod;
@@ -155,7 +161,7 @@ namespace MireZa.Performance
 			this.ClientSize = new Size(584, 525);
 			this.Controls.AddRange(new Control[] { lblMethods, this.lvMethods, this.btnRemoveMethod, this.btnWatch });
 			this.Controls.AddRange(editLabels);
-			this.Controls.AddRange(new Control[] { this.tbMethodName, this.cbIndicator, this.cbStatistic, this.nudCheckCount, this.nudOverCount, this.btnAddMethod });
+			this.Controls.AddRange(new Control[] { this.tbMethodName, this.cbIndicator, this.cbStatistic, this.nudCheckCount, this.nudOverCount, this.chkMessageShow, this.btnAddMethod });
 			this.Controls.AddRange(this.chkThresholds);
 			this.Controls.AddRange(this.tbThresholds);
 			this.Controls.AddRange(new Control[] { lblTargets, this.lvTargets, this.btnStopWatching, this.btnOK, this.btnCancel });
@@ -230,6 +236,7 @@ namespace MireZa.Performance
 					threshold.CheckDir = Directions[i];
 					threshold.ErrorLevel = Levels[i];
 					threshold.Value = value;
+					threshold.MessageShowFlag = this.chkMessageShow.Checked;
 					method.Thresholds.Add(threshold);
 				}
 				if (method.Thresholds.Count == 0)

@@ -502,9 +502,9 @@ namespace MireZa.Performance
                         continue;
                     foreach (Node group in manager.Resources.Root.Nodes)
                     {
-                        paths.Add(group.Path);
+                        paths.Add(manager.Resources.GetPath(group));
                         foreach (Node server in ((GroupNode)group).Nodes)
-                            paths.Add(server.Path);
+                            paths.Add(manager.Resources.GetPath(server));
                     }
                 }
             }

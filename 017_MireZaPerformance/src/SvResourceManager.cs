@@ -319,9 +319,15 @@ namespace MireZa.Performance
 			throw new SvResourceException(RmServer.ErrNotExistNode + " [ServerID:" + serverID + "]");
 		}
 
+		/// <summary>
+		/// The group with its servers, as the consoles read it.
+		/// </summary>
 		public ServerGroupNode ServerGroupNode(int serverGroupID)
 		{
-			return ToClient(SvServerGroupNode(serverGroupID));
+			lock (this)
+			{
+				return ToClientWithServers(SvServerGroupNode(serverGroupID));
+			}
 		}
 
 		public ServerNode ServerNode(int serverID)
@@ -504,12 +510,7 @@ namespace MireZa.Performance
 				setting.Root.Type = Root.Type;
 				setting.Root.ConnectionSettingInformation = ToClient(Root.ConnectionSettingInformation);
 				foreach (Node g in Root.Nodes)
-				{
-					ServerGroupNode group = ToClient((SvServerGroupNode)g);
-					foreach (Node s in ((GroupNode)g).Nodes)
-						group.Add(ToClient((SvServerNode)s));
-					setting.Root.Add(group);
-				}
+					setting.Root.Add(ToClientWithServers((SvServerGroupNode)g));
 				setting.RemovedServersSet(RemovedServersForClient);
 				return setting;
 			}
@@ -529,10 +530,18 @@ namespace MireZa.Performance
 		private static ServerGroupNode ToClient(SvServerGroupNode node)
 		{
 			ServerGroupNode ret = new ServerGroupNode();
-			ret.Set(node);
+			ret.SetSettings(node);
 			ret.ID = node.ID;
 			ret.ConnectionSettingInformation = ToClient(node.ConnectionSettingInformation);
 			return ret;
+		}
+
+		private static ServerGroupNode ToClientWithServers(SvServerGroupNode node)
+		{
+			ServerGroupNode group = ToClient(node);
+			foreach (Node s in node.Nodes)
+				group.Add(ToClient((SvServerNode)s));
+			return group;
 		}
 
 		private static ServerNode ToClient(SvServerNode node)

@@ -12,6 +12,15 @@ namespace MireZa.Performance
 		public int ThresholdWarnings;
 		public int ThresholdErrors;
 
+		/// <summary>
+		/// Takes the settings of a group a console or the management server sends; the servers
+		/// the service holds stay.
+		/// </summary>
+		public new void Set(ServerGroupNode node)
+		{
+			SetSettings(node);
+		}
+
 		public RmThresholdStatus ThreStatus
 		{
 			get

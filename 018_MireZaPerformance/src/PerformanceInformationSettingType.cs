@@ -13,9 +13,10 @@ namespace MireZa.Performance
 		BUILTIN = Builtin,
 		Built_in = Builtin,
 		Predefined = Builtin,
-		Default = Builtin,
 		Custom = 1,
 		PERFORMANCE_INFORMATION_OBJECT_CUSTOM = Custom,
+		// The kind ssc_perf gives the indicators it adds.
+		Default = Custom,
 		THIRDPARTY = 2
 	}
 }

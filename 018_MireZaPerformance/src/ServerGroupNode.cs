@@ -23,9 +23,22 @@ namespace MireZa.Performance
 		public ConnectionSetting ConnectionSettingInformation = new ConnectionSetting();
 
 		/// <summary>
-		/// Takes the settings of another group; the ID and the servers stay.
+		/// Takes the settings and the servers of another group, as a service sends a group it
+		/// changed; the ID stays.
 		/// </summary>
 		public void Set(ServerGroupNode node)
+		{
+			SetSettings(node);
+			foreach (Node server in this.Nodes)
+				this.Remove(server);
+			foreach (Node server in node.Nodes)
+				this.Add(server);
+		}
+
+		/// <summary>
+		/// Takes the settings of another group; the ID and the servers stay.
+		/// </summary>
+		public void SetSettings(ServerGroupNode node)
 		{
 			this.Name = node.Name;
 			this.Type = node.Type;
