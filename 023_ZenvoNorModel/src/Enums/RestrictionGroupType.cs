@@ -6,9 +6,9 @@ namespace ZenvoNor
     public enum RestrictionGroupType
     {
         None = 0,
-        Host = 1,
-        Model = 2,
-        VM = 3,
-        VMS = 4
+        VM = 1,
+        VMS = 2,
+        Model = VM,
+        Host = VMS
     }
 }

@@ -13,20 +13,6 @@ using PlacementRestrictions = ZenvoNor.WebConnector.Models.Responses.PlacementRe
 
 namespace ZenvoNor.WebConnector.Logics
 {
-    /// <summary>
-    /// Placement restriction operations for one VM server group path; the response shapes are fixed
-    /// to the v20151201 models.
-    /// </summary>
-    public interface IPlacementRestrictionLogic : ILogic
-    {
-        PlacementRestrictions EnumeratePlacementRestrictionList(string groupPath);
-        PlacementRestriction GetPlacementRestriction(RestrictionDesignator designator);
-        void DeletePlacementRestriction(RestrictionDesignator designator, bool deleteAll);
-        void CreatePlacementRestriction(RestrictionDesignator designator, UpdateOrCreatePlacementRestriction req);
-        void EnablePlacementRestriction(string groupPath);
-        void SetOptimizedPlacement(string groupPath, bool enabled);
-    }
-
     public partial class PlacementRestrictionLogic : LogicBase, IPlacementRestrictionLogic
     {
         #region IPlacementRestriction

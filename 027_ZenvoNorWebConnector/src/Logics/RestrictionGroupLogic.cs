@@ -14,19 +14,6 @@ using RestrictionGroups = ZenvoNor.WebConnector.Models.Responses.RestrictionGrou
 
 namespace ZenvoNor.WebConnector.Logics
 {
-    /// <summary>
-    /// Restriction group operations; creation takes only the name and reads the parent group from
-    /// the request.
-    /// </summary>
-    public interface IRestrictionGroupLogic : ILogic
-    {
-        RestrictionGroups EnumerateRestrictionGroupList(string groupPath);
-        RestrictionGroup GetRestrictionGroup(string groupPath, string restrictionGroupName);
-        void DeleteRestrictionGroup(string groupPath, string restrictionGroupName);
-        void CreateRestrictionGroup(string restrictionGroup, UpdateOrCreateRestrictionGroup req);
-        void UpdateRestrictionGroup(RestrictionGroupModel original, UpdateOrCreateRestrictionGroup req);
-    }
-
     public partial class RestrictionGroupLogic : LogicBase, IRestrictionGroupLogic
     {
         public RestrictionGroups EnumerateRestrictionGroupList(string groupPath)

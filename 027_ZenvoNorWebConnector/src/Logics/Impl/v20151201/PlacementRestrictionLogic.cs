@@ -15,7 +15,7 @@ namespace ZenvoNor.WebConnector.Logics.Impl.v20151201
     /// <summary>
     ///  Web API の配置制限に関するロジッククラス
     /// </summary>
-    internal class PlacementRestrictionLogic
+    internal partial class PlacementRestrictionLogic
         :LogicBase, ILogic
     {
     }

@@ -12,7 +12,7 @@ namespace ZenvoNor.WebConnector.Logics.Impl.v20151201
     /// <summary>
     /// Web API の配置制限グループ操作に関するロジッククラス
     /// </summary>
-    internal class RestrictionGroupLogic
+    internal partial class RestrictionGroupLogic
         : LogicBase, ILogic
     {
     }
