@@ -381,6 +381,22 @@ namespace ResourceMonitorService.Tests
         }
 
         [Fact]
+        public void AScriptIndicatorAsSscPerfAddsItIsStoredAsACustomOne()
+        {
+            RemoteServerServiceInterface remote = Db.Remote();
+            ClientPerformanceSetting indicators = (ClientPerformanceSetting)remote.GetPerformanceSetting().GetSetting();
+            PerformanceInformation users = new PerformanceInformation("logged users", PerformanceInformationSettingType.Default);
+            users.Add(new CustomPerformanceInformation("", "who | wc -l", "", ProviderType.CpiProvider));
+            indicators.Add(users);
+
+            remote.GetPerformanceSetting().SetSetting(indicators);
+
+            PerformanceInformation stored = ((ClientPerformanceSetting)remote.GetPerformanceSetting().GetSetting()).Find("logged users");
+            Assert.Equal(PerformanceInformationSettingType.Custom, stored.Type);
+            Assert.Equal("who | wc -l", ((CustomPerformanceInformation)stored.Entities.Single()).CounterName);
+        }
+
+        [Fact]
         public void TheCommandLinesLogonWithNoUserIsTheLocalAdministratorsAndAConsolesIsRefused()
         {
             RemoteServerServiceInterface remote = Db.Remote();
