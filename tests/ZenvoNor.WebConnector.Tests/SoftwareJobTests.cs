@@ -10,8 +10,9 @@ using Dao = ZenvoNor.ConfigurationManagement.Dao;
 namespace ZenvoNor.WebConnector.Tests
 {
     /// <summary>
-    /// Deploying software and collecting software, switches and load balancers through the host
-    /// over HTTP; the management server's stand-in records each as a finished job.
+    /// Deploying software, collecting software, switches and load balancers, and applying a VM
+    /// server group's placement rules through the host over HTTP; the management server's stand-in
+    /// records each as a finished job.
     /// </summary>
     [Collection(HostCollection.Name)]
     public class SoftwareJobTests
@@ -61,6 +62,18 @@ namespace ZenvoNor.WebConnector.Tests
             {
                 Assert.Contains("\"Completed\":true", Job(host.Send("POST", "jobs/collect", json: "{\"Type\":\"" + type + "\",\"Targets\":[],\"CollectTarget\":\"All\",\"Priority\":\"Default\"}")));
             }
+        }
+
+        [Fact]
+        public void TheRulesOfAGroupOfVMServersAreAppliedAsAFinishedJob()
+        {
+            string name = "cat-" + Guid.NewGuid().ToString("N");
+            var category = GroupTests.CreateGroup(name, ServerGroupType.Category, Guid.Empty);
+            var client = new UniversalConnectorServerClient(new BasicHttpBinding(), new EndpointAddress(host.ManagementServer.Address));
+            client.CreateGroupAndModel(new Model.ServerGroup { Identifier = Guid.NewGuid(), Name = "vms", Type = ServerGroupType.General, ParentGroupId = category.Identifier },
+                new Model.ServerGroup { Identifier = Guid.NewGuid(), Name = "model", Type = ServerGroupType.VMServer, SubType = ServerGroupSubType.Container });
+
+            Assert.Contains("\"Completed\":true", Job(host.Send("POST", "jobs/applyplacementrestriction", json: "{\"Group\":\"" + name + "/vms\"}")));
         }
     }
 }
