@@ -7,6 +7,7 @@ using System.Data.SqlClient;
 using System.Linq;
 using System.ServiceModel;
 using ZenvoNor.Model;
+using ZenvoNor.UniversalConnector;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
 using Transaction = ZenvoNor.ConfigurationManagement.Transaction;
 
@@ -161,6 +162,37 @@ namespace ManagementServer
                     RelatePool(t, pool.Identifier, Guid.Empty);
                     dao.Delete(pool);
                 }
+            });
+        }
+
+        /// <summary>The pools a group may take: those assigned to it or to a group above it, and those assigned to none.</summary>
+        private static ResourcePoolCompound[] AvailablePools(Transaction t, Guid groupId)
+        {
+            HashSet<Guid> owners = new HashSet<Guid> { Guid.Empty };
+            for (ServerGroup group = ReadGroup(t, groupId); group != null; group = group.ParentGroupId == Guid.Empty ? null : t.GetDao<Dao.ServerGroup>().Read(group.ParentGroupId))
+            {
+                owners.Add(group.Identifier);
+            }
+            return t.GetDao<Dao.ResourcePoolCompound>().Enumerate().Where(p => owners.Contains(p.OwnerId)).ToArray();
+        }
+
+        public ResourcePoolCompound[] EnumerateAvailableResourcePool(Guid groupId, bool isCategoryCreate)
+        {
+            return Read(t => AvailablePools(t, groupId));
+        }
+
+        public ResourcePoolCompound[] EnumerateAssignAvailableResourcePool(Guid groupId)
+        {
+            return Read(t => AvailablePools(t, groupId));
+        }
+
+        /// <summary>The pool assigned to the group (a root pool before a sub pool); null when none is.</summary>
+        public ResourcePoolSummary GetResourcePoolSummary(Guid id, bool fullMode)
+        {
+            return Read(t =>
+            {
+                ResourcePoolCompound pool = t.GetDao<Dao.ResourcePoolCompound>().EnumerateAssigned(ReadGroup(t, id)).OrderBy(p => p.ParentId != Guid.Empty).FirstOrDefault();
+                return pool == null ? null : new ResourcePoolSummary { ResourcePoolCompound = pool };
             });
         }
     }

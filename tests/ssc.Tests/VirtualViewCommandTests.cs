@@ -51,7 +51,7 @@ namespace ZenvoNor.Tools.Tests
         }
 
         [Fact]
-        public void ResourcePoolCreateRootMakesARootPoolOfAGroupOfVMServers()
+        public void ResourcePoolCreateRootMakesARootPoolOfAGroupOfVMServersThatACategoryMayTake()
         {
             using (var server = new ManagementServer())
             {
@@ -65,6 +65,12 @@ namespace ZenvoNor.Tools.Tests
                 Assert.Equal(Guid.Empty, created.ParentId);
                 // The group keeps the identifier given to it.
                 Assert.Equal(group.Name, server.Client.QueryGroup(group.Identifier).Name);
+
+                // The pool, assigned to no group, is available to a category.
+                var category = new ServerGroup { Identifier = Guid.NewGuid(), Name = "cat-" + Guid.NewGuid().ToString("N"), Type = ServerGroupType.Category };
+                server.Client.CreateGroup(category);
+                Assert.True(Program.Success == Ssc.Run(ssc, out output, out error, "update", "group", category.Name, "-resource", pool), error);
+                Assert.Equal(created.Identifier, server.Client.QueryGroup(category.Identifier).ResourceGroupId);
             }
         }
 
