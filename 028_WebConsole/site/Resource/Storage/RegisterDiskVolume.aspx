@@ -1,5 +1,8 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="Resource_Storage_RegisterDiskVolume" %>
 <div class="view" data-action="Resource/Storage/Action/RegisterDiskVolumeAction.aspx">
-<h2>Register Disk Volume</h2>
+<h2>Register disk volumes</h2>
 <p data-key="nodepath"></p>
+<p>Rows a page: <span data-key="rowsdata"></span></p>
+<table data-key="diskvolumelist" data-check></table>
+<button type="button" data-act="register" data-table="diskvolumelist" data-ids="diskvolumelist-checkbox">Register</button>
 </div>
