@@ -119,6 +119,8 @@ namespace ResourceMonitorConsole.Tests
                     FormDriver.Get<RadioButton>(dlg, "radioStatisMthd").Checked = true;
                     statistics.SetItemChecked(1, true);
                     // The last ten seconds, so the service's three values spread over the graph.
+                    FormDriver.Get<RadioButton>(dlg, "radioHistory").Checked = true;
+                    FormDriver.Get<CheckBox>(dlg, "chkDontUseStartTime").Checked = true;
                     FormDriver.Get<NumericUpDown>(dlg, "nudTermDistVal").Value = 10;
                     FormDriver.Get<ComboBox>(dlg, "coboxTermUnit").SelectedIndex = 0;
                     FormDriver.Get<ComboBox>(dlg, "coboxPlotDistVal").SelectedIndex = 0;
