@@ -20,11 +20,12 @@ namespace ManagementServer
             return new FaultException<ExecuteException>(new ExecuteException { Message = message }, message);
         }
 
-        /// <summary>The host runs the machine in its group; the machine leaves the pool and runs.</summary>
+        /// <summary>The host runs the machine in its group (and is in use); the machine leaves the pool and runs.</summary>
         private static void Run(Transaction t, ServerDefinition host, Machine machine)
         {
             host.MachineId = machine.Identifier;
             host.RunningGroupId = host.OwnerGroupId;
+            host.UsedFlag = true;
             t.GetDao<Dao.ServerDefinition>().Update(host, false);
             Pool(t, host.OwnerGroupId, machine.Identifier, false);
             machine.RunningStatus = RunningStatus.On;
@@ -37,6 +38,7 @@ namespace ManagementServer
             Machine machine = ReadMachine(t, host.MachineId);
             host.MachineId = Guid.Empty;
             host.RunningGroupId = Guid.Empty;
+            host.UsedFlag = false;
             t.GetDao<Dao.ServerDefinition>().Update(host, false);
             machine.RunningStatus = RunningStatus.Off;
             t.GetDao<Dao.Machine>().Update(machine);

@@ -132,6 +132,50 @@ namespace ManagementServer
             return PowerJob("LedTurnOffMachine", machineIdentifierList, null, null, null);
         }
 
+        /// <summary>Backs the machines' disks up (a job); the backup images are kept by the deployment manager, not in pvminf.</summary>
+        public string BackupMachine(Guid[] machineIds, Dictionary<string, int> info)
+        {
+            return PowerJob("BackupMachine", machineIds, null, null, null);
+        }
+
+        public string BackupMachineWithDescription(Guid[] machineIds, Dictionary<string, int> info, Dictionary<string, string> backupInfo)
+        {
+            return BackupMachine(machineIds, info);
+        }
+
+        /// <summary>Restores the machines' disks from their backup (a job); they are off at its end.</summary>
+        public string RestoreMachine(Guid[] machineIds, Dictionary<string, int> info)
+        {
+            return PowerJob("RestoreMachine", machineIds, null, PowerStatus.Off, OperatingSystemStatus.Off);
+        }
+
+        /// <summary>Changes the running machines' configuration (a job).</summary>
+        public string ModifyRunningMachine(Guid[] machineIds, ModifyMachineType modifyType, Dictionary<string, int> info)
+        {
+            return PowerJob("ModifyRunningMachine " + modifyType, machineIds, null, null, null);
+        }
+
+        /// <summary>Gives the machines the machine profile (a job): it becomes each machine's own profile.</summary>
+        public string ChangeMachineConfiguration(Guid[] machineIds, MachineProfile machineProfile)
+        {
+            string number = PowerJob("ChangeMachineConfiguration", machineIds, null, null, null);
+            Change(t =>
+            {
+                foreach (Guid id in machineIds)
+                {
+                    MachineProfile profile = new MachineProfile();
+                    profile.Copy(machineProfile);
+                    SetProfile<MachineProfile, Dao.MachineProfile>(t, id, profile);
+                }
+            });
+            return number;
+        }
+
+        public string ChangeMachineConfigurationWithInfo(Guid[] machineIds, MachineProfile machineProfile, Dictionary<string, int> info)
+        {
+            return ChangeMachineConfiguration(machineIds, machineProfile);
+        }
+
         /// <summary>Collects the machines' information again (their registration stays as pvminf holds it).</summary>
         public string RefreshMachine(Guid[] machineIdentifierList, CollectTargetMap collectTargetRequest, CollectPriority priority, bool isSync)
         {

@@ -6,7 +6,7 @@ using Dao = ZenvoNor.ConfigurationManagement.Dao;
 
 namespace ZenvoNor.Tools.Tests
 {
-    /// <summary>scaleout and scalein against the management server's stand-in: a machine of the group's pool put to work on its free host, and taken back.</summary>
+    /// <summary>scaleout, machine backup and scalein against the management server's stand-in: a machine of the group's pool put to work on its free host, backed up, and taken back.</summary>
     [Collection("console")]
     public class ScaleCommandTests
     {
@@ -35,6 +35,9 @@ namespace ZenvoNor.Tools.Tests
                 Assert.Equal(RunningStatus.On, server.Client.QueryMachine(machine.Identifier).RunningStatus);
                 // The group has no free host any more.
                 Assert.Equal(Program.Error, Ssc.Run(ssc, out output, out error, "scaleout", group.Name));
+                // The running machine is backed up by its host's name: a finished job.
+                Assert.True(Program.Success == Ssc.Run(ssc, out output, out error, "machine", "backup", group.Name, "-host", "h"), error);
+                Assert.Contains(server.Client.EnumerateJobHistoryByModel(machine.Identifier, machine.Name, ElementType.Machine, Guid.Empty, false, 10), j => j.JobNumber == output.Trim() && j.Situation == "Completed");
 
                 Assert.True(Program.Success == Ssc.Run(ssc, out output, out error, "scalein", group.Name), error);
                 Assert.Equal(Guid.Empty, server.Client.EnumerateServerDefinitionOfGroup(group.Identifier).Single().MachineId);
