@@ -132,17 +132,26 @@ namespace ResourceMonitorConsole.Tests
                 Assert.Equal(@"127.0.0.1\web\web01", ((GraphTarget)_Host.Service.StateManager.Targets[1]).NodePath);
                 ClientGraphData data = (ClientGraphData)wnd.GraphManager.GraphDatas[0];
                 Assert.Equal(3, data.DataArray.Count);
-                using (System.Drawing.Bitmap shot = new System.Drawing.Bitmap(wnd.Width, wnd.Height))
+                System.Drawing.Color first = wnd.Setting.Lines.Last().Color;
+                bool drawn = false;
+                // The window draws its lines as it is painted: it is looked at again for a few seconds until they show.
+                for (int attempt = 0; attempt < 20 && !drawn; attempt++)
                 {
-                    wnd.DrawToBitmap(shot, new System.Drawing.Rectangle(0, 0, wnd.Width, wnd.Height));
-                    System.Drawing.Color first = wnd.Setting.Lines.Last().Color;
-                    bool drawn = false;
-                    // Within the graph area, above the legend.
-                    for (int x = 60; x < shot.Width - 20 && !drawn; x++)
-                        for (int y = 20; y < wnd.ClientSize.Height - 80 && !drawn; y++)
-                            drawn = shot.GetPixel(x, y).ToArgb() == first.ToArgb();
-                    Assert.True(drawn);
+                    System.Windows.Forms.Application.DoEvents();
+                    using (System.Drawing.Bitmap shot = new System.Drawing.Bitmap(wnd.Width, wnd.Height))
+                    {
+                        wnd.DrawToBitmap(shot, new System.Drawing.Rectangle(0, 0, wnd.Width, wnd.Height));
+                        // Within the graph area, above the legend.
+                        for (int x = 60; x < shot.Width - 20 && !drawn; x++)
+                            for (int y = 20; y < wnd.ClientSize.Height - 80 && !drawn; y++)
+                                drawn = shot.GetPixel(x, y).ToArgb() == first.ToArgb();
+                    }
+                    if (!drawn)
+                    {
+                        System.Threading.Thread.Sleep(250);
+                    }
                 }
+                Assert.True(drawn);
             }
         }
 
