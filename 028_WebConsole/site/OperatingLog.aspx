@@ -1,5 +1,16 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="OperatingLog" %>
 <div class="view" data-action="Monitor/Action/OperatingLogAction.aspx" data-params="action=show">
-<h2>Operating Log</h2>
+<h2>Operating log</h2>
 <p data-key="nodepath"></p>
+<form data-act="search">
+<p>Level: <span data-key="loglevelcombobox" data-name="loglevelcombobox"></span>
+<label>Key <input type="text" name="searchkey" data-key="SearchKey" /></label>
+<label>From <input type="text" name="startdatetime" data-key="initSearchDateTime" /></label>
+<label><input type="checkbox" name="systemevent" value="true" checked /> System</label>
+<label><input type="checkbox" name="userevent" value="true" checked /> User</label>
+<label><input type="checkbox" name="policyevent" value="true" checked /> Policy</label>
+<button type="submit">Search</button></p>
+</form>
+<table data-key="loglist" data-check></table>
+<button type="button" data-act="disable" data-table="loglist" data-ids="toBeDisabledLogList">Disable the events</button>
 </div>

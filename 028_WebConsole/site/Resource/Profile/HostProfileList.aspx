@@ -2,4 +2,8 @@
 <div class="view" data-action="Resource/Profile/Action/HostProfileListAction.aspx" data-params="action=show">
 <h2>Host profiles</h2>
 <p data-key="nodepath"></p>
+<table data-key="baseInformation"></table>
+<p>Rows a page: <span data-key="hostProfilePageSize" data-name="maxRows"></span></p>
+<table data-key="hostProfileList" data-columns="Name|Operating system|Resource pool type|Tenant|Property" data-check></table>
+<button type="button" data-act="delete" data-table="hostProfileList" data-confirm="Delete the selected profiles?">Delete</button>
 </div>

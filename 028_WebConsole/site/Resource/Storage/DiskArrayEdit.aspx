@@ -1,5 +1,14 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="Resource_Storage_DiskArrayEdit" %>
 <div class="view" data-action="Resource/Storage/Action/DiskArrayEditAction.aspx" data-params="action=showforedit">
-<h2>Disk Array Edit</h2>
+<h2>Disk array</h2>
 <p data-key="nodepath"></p>
+<form data-act="edit" data-tree>
+<p>Type: <span data-key="diskarraytypeCombobox" data-name="managerType"></span> <span data-key="manufacturer"></span></p>
+<p><label>Address <input type="text" name="ipaddress" data-key="ipaddress" /></label></p>
+<p><label>Scope <input type="text" name="scope" data-key="scope" /></label></p>
+<p><label>User <input type="text" name="username" data-key="username" /></label></p>
+<p><label><input type="checkbox" name="updatepassword" value="true" /> New password</label> <input type="password" name="password" /></p>
+<p><label><input type="checkbox" name="enableiops" value="true" /> IOPS control</label></p>
+<button type="submit">Save</button>
+</form>
 </div>
