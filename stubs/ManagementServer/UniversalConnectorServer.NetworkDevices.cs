@@ -91,10 +91,18 @@ namespace ManagementServer
             return devices;
         }
 
+        /// <summary>The switches of the VM server: those of the machine and those the providers relate to its VM server manager.</summary>
+        private static List<NetworkDevice> SwitchesOfVMServer(Transaction t, Guid vmsMachineId)
+        {
+            Manager manager = VMServerManager(t, ReadMachine(t, vmsMachineId).Identifier);
+            return DevicesOf(t, vmsMachineId).Concat(manager == null ? new List<NetworkDevice>() : DevicesOf(t, manager.Identifier))
+                .GroupBy(d => d.Identifier).Select(g => g.First()).ToList();
+        }
+
         /// <summary>The VM server's virtual switches and the distributed switches it is on.</summary>
         public NetworkDevice[] EnumerateVirtualSwitchByVMServerId(Guid vmsMachineId)
         {
-            return Read(t => DevicesOf(t, ReadMachine(t, vmsMachineId).Identifier)
+            return Read(t => SwitchesOfVMServer(t, vmsMachineId)
                 .Where(d => d.Type == NetworkDeviceType.VirtualSwitch || d.Type == NetworkDeviceType.DistributedVirtualSwitch).ToArray());
         }
 
@@ -125,7 +133,7 @@ namespace ManagementServer
         private static List<VlanDetail> EnumerateVlanDetails(Transaction t, Guid vmsMachineId)
         {
             List<VlanDetail> details = new List<VlanDetail>();
-            foreach (NetworkDevice device in DevicesOf(t, ReadMachine(t, vmsMachineId).Identifier))
+            foreach (NetworkDevice device in SwitchesOfVMServer(t, vmsMachineId))
             {
                 foreach (DeviceVlan vlan in VlansOf(t, device.Identifier))
                 {
