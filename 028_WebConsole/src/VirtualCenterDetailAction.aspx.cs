@@ -331,16 +331,16 @@ public partial class Virtual_Action_VirtualCenterDetailAction : SSCPage
                     // sort value set.
                     if (virnetscope.DatacenterList != null)
                     {
-                        SSCTableCell[] cells = new SSCTableCell[virnetscope.DatacenterList.Length];
-                        for (int i = 0; i < virnetscope.DatacenterList.Length; i++)
+                        SSCTableCell[] cells = new SSCTableCell[virnetscope.DatacenterList.Count];
+                        for (int i = 0; i < virnetscope.DatacenterList.Count; i++)
                         {
                             // The comma goes on every name except the last. For three datacenters
                             // A, B and C, the links read "A," "B," "C".
-                            if (virnetscope.DatacenterList.Length == 1)
+                            if (virnetscope.DatacenterList.Count == 1)
                             {
                                 datacentername = virnetscope.DatacenterList[i].Name;
                             }
-                            else if (i != virnetscope.DatacenterList.Length - 1)
+                            else if (i != virnetscope.DatacenterList.Count - 1)
                             {
                                 datacentername = virnetscope.DatacenterList[i].Name + ",";
                             }

@@ -84,5 +84,13 @@ namespace WebConsole.Business
         string UpdateSnapshot(System.Guid machineId, string oldSnapshotName, ZenvoNor.Model.Snapshot newSnapshot);
         string CollectVirtualManager();
         string CollectVirtualManagerById(Guid managerIdentifier);
+        /// <summary>The templates of a datacenter (the service's EnumerateSoftwareDetailByDataCenterId).</summary>
+        ZenvoNor.DataAccess.SoftwareDetail[] EnumerateTemplateByDatacenterId(System.Guid dataCenterIdentifier);
+        /// <summary>The templates of a virtual manager (the service's EnumerateSoftwareDetailByVirtualManagerId).</summary>
+        ZenvoNor.DataAccess.SoftwareDetail[] EnumerateTemplateByVitualManagerId(System.Guid virtualManagerIdentifier);
+        /// <summary>The templates of a VM server (the service's EnumerateSoftwareDetailByVMServerId).</summary>
+        ZenvoNor.DataAccess.SoftwareDetail[] EnumerateTemplateByVMServerId(System.Guid vmsMachineIdentifier);
+        /// <summary>DeleteTemplate of the templates by their ids as the pages send them.</summary>
+        string DeleteTemplate(string[] scenarioIdentifierList);
     }
 }

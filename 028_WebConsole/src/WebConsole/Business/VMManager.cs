@@ -860,5 +860,46 @@ namespace WebConsole.Business
                 throw new SSCException(e);
             }
         }
+
+        public ZenvoNor.DataAccess.SoftwareDetail[] EnumerateTemplateByDatacenterId(System.Guid dataCenterIdentifier)
+        {
+            try
+            {
+                return WcfClient.EnumerateSoftwareDetailByDataCenterId(dataCenterIdentifier);
+            }
+            catch (FaultException e)
+            {
+                throw new SSCException(e);
+            }
+        }
+
+        public ZenvoNor.DataAccess.SoftwareDetail[] EnumerateTemplateByVitualManagerId(System.Guid virtualManagerIdentifier)
+        {
+            try
+            {
+                return WcfClient.EnumerateSoftwareDetailByVirtualManagerId(virtualManagerIdentifier);
+            }
+            catch (FaultException e)
+            {
+                throw new SSCException(e);
+            }
+        }
+
+        public ZenvoNor.DataAccess.SoftwareDetail[] EnumerateTemplateByVMServerId(System.Guid vmsMachineIdentifier)
+        {
+            try
+            {
+                return WcfClient.EnumerateSoftwareDetailByVMServerId(vmsMachineIdentifier);
+            }
+            catch (FaultException e)
+            {
+                throw new SSCException(e);
+            }
+        }
+
+        public string DeleteTemplate(string[] scenarioIdentifierList)
+        {
+            return DeleteTemplate(Array.ConvertAll(scenarioIdentifierList, SSCUtility.StringToGuid));
+        }
     }
 }

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using WebConsole.Serialize;
+using WebConsole.Business;
+using ZenvoNor;
 using ZenvoNor.DataAccess;
 using ZenvoNor.Model;
 
@@ -55,6 +57,52 @@ namespace WebConsole.Web.Util
             VMServerListTableModelIncludeConnectionStatus model = new VMServerListTableModelIncludeConnectionStatus(7);
             model.SetObjects(vmServers.ToArray(), vmServers.ConvertAll(m => m.Machine.Identifier.ToString("N")).ToArray());
             return SSCUtility.CreateSSCTableView(model);
+        }
+
+        /// <summary>
+        /// The virtual machines among the machines, each with its VM server: [0] those running in a group,
+        /// [1] the unused ones (masters, listed by DispatchVirtualMachineBySubType, in neither).
+        /// </summary>
+        public static VirtualMachineDetailCollection[] DispatchVirtualMachine(MachineDetailCollection machines)
+        {
+            VirtualMachineDetailCollection running = new VirtualMachineDetailCollection();
+            VirtualMachineDetailCollection unused = new VirtualMachineDetailCollection();
+            foreach (VirtualMachineDetail vm in PairWithVMServers(machines))
+            {
+                if ((vm.VM.Machine.MachineSubType & MachineSubType.Master) == 0)
+                {
+                    (vm.VM.ServerGroupId != Guid.Empty ? running : unused).Add(vm);
+                }
+            }
+            return new VirtualMachineDetailCollection[] { running, unused };
+        }
+
+        /// <summary>The virtual machines among the machines of the sub type, each with its VM server.</summary>
+        public static VirtualMachineDetailCollection DispatchVirtualMachineBySubType(MachineDetailCollection machines, MachineSubType subType)
+        {
+            VirtualMachineDetailCollection vms = new VirtualMachineDetailCollection();
+            foreach (VirtualMachineDetail vm in PairWithVMServers(machines))
+            {
+                if ((vm.VM.Machine.MachineSubType & subType) != 0)
+                {
+                    vms.Add(vm);
+                }
+            }
+            return vms;
+        }
+
+        private static VirtualMachineDetailCollection PairWithVMServers(MachineDetailCollection machines)
+        {
+            IVMManager manager = SSCUtility.GetManagerByType(typeof(IVMManager).Name) as IVMManager;
+            VirtualMachineDetailCollection vms = new VirtualMachineDetailCollection();
+            foreach (MachineDetail detail in machines ?? new MachineDetailCollection())
+            {
+                if (detail.Machine != null && (detail.Machine.Type & MachineType.VirtualMachine) != 0)
+                {
+                    vms.Add(new VirtualMachineDetail { VM = detail, VMS = manager.GetVMServerMachineByVMMachineId(detail.Machine.Identifier) });
+                }
+            }
+            return vms;
         }
     }
 }

@@ -35,6 +35,13 @@ namespace WebConsole.Web.Util
             return item.ManagerType == ManagerType.Unknown ? ElementType.Machine : ElementType.Unknown;
         }
 
+        /// <summary>The management server's item behind the node of the current perspective's tree with the id; null when none.</summary>
+        public static TreeNodeItem GetTreeNodeItemByNodeId(string id)
+        {
+            SSCTreeNode node = GetSelectTreeNode(id);
+            return node == null ? null : node.Value as TreeNodeItem;
+        }
+
         /// <summary>The node of the current perspective's tree with the id; null when the tree holds none.</summary>
         public static SSCTreeNode GetSelectTreeNode(string id)
         {
