@@ -96,6 +96,35 @@ namespace ManagementServer
             Policies.Create(policy, orders);
         }
 
+        /// <summary>The name with the smallest number "(n)" after it that no other name in use has.</summary>
+        private static string CopyName(string name, ICollection<string> used)
+        {
+            for (int number = 1; ; number++)
+            {
+                string copy = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}({1})", name, number);
+                if (!used.Contains(copy, StringComparer.OrdinalIgnoreCase))
+                {
+                    return copy;
+                }
+            }
+        }
+
+        /// <summary>Copies the policy with its events and actions under a name of its own.</summary>
+        public void CopyPolicy(string policyName)
+        {
+            Policy source = Policies.GetPolicy(policyName);
+            if (source == null)
+            {
+                throw NotFound("Policy", policyName);
+            }
+            Policy copy = new Policy { Name = CopyName(source.Name, Policies.Enumerate().Select(p => p.Name).ToList()), Description = source.Description, Type = source.Type };
+            foreach (KeyValuePair<string, string> parameter in source.ExtendedParameters)
+            {
+                copy.ExtendedParameters[parameter.Key] = parameter.Value;
+            }
+            Policies.Create(copy, NewOrders(Policies.EnumerateOrder(source)));
+        }
+
         public void UpdatePolicy(Policy policy)
         {
             Change(t =>

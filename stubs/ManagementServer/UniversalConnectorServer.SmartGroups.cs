@@ -305,6 +305,26 @@ namespace ManagementServer
             });
         }
 
+        /// <summary>Copies each smart group beside itself, with its condition, under a name of its own.</summary>
+        public void CopySmartGroup(Guid[] smartGroupIds)
+        {
+            Change(t =>
+            {
+                foreach (Guid id in smartGroupIds ?? new Guid[0])
+                {
+                    List<SmartGroupEntry> entries = SmartGroups(t);
+                    SmartGroupEntry source = entries.FirstOrDefault(e => e.Group.Identifier == id);
+                    if (source == null)
+                    {
+                        throw NotFound("Smart group", id);
+                    }
+                    List<string> used = entries.Where(e => e.View == source.View && e.ParentId == source.ParentId).Select(e => e.Group.Name).ToList();
+                    PhysicalGroup copy = new PhysicalGroup { Identifier = Guid.NewGuid(), Name = CopyName(source.Group.Name, used), Description = source.Group.Description, NodeCapability = source.Group.NodeCapability };
+                    CreateSmartGroupUnder(t, source.View, source.ParentId, copy, source.Condition);
+                }
+            });
+        }
+
         public void DeleteSmartGroup(Guid smartGroupId)
         {
             Change(t =>
