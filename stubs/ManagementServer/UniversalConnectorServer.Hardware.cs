@@ -116,28 +116,36 @@ namespace ManagementServer
         }
 
         /// <summary>
-        /// Sets statuses of the machines: each mode names a value of one of the machine's status
-        /// kinds, as "Kind=Value" (HardwareStatus=Faulted, MaintenanceStatus=On...) or, for the
-        /// hardware status, its value alone; a mode that names none is refused.
+        /// Sets statuses of the element: each mode names a value of one of its status kinds, as
+        /// "Kind=Value" (HardwareStatus=Faulted, MaintenanceStatus=On...) or, for the hardware
+        /// status, its value alone; a mode that names none is refused.
         /// </summary>
+        private static void SetStatuses(ModelBase element, IEnumerable<string> modes)
+        {
+            foreach (string word in modes)
+            {
+                string[] pair = word.Split('=');
+                System.Reflection.PropertyInfo property = element.GetType().GetProperty(pair.Length == 2 ? pair[0] : "HardwareStatus",
+                    System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.IgnoreCase);
+                string value = pair[pair.Length - 1];
+                if (property == null || !property.PropertyType.IsEnum || !property.Name.EndsWith("Status") || !Enum.GetNames(property.PropertyType).Any(n => string.Equals(n, value, StringComparison.OrdinalIgnoreCase)))
+                {
+                    throw new FaultException<ArgumentException>(new ArgumentException("Unknown status: " + word), "Unknown status: " + word);
+                }
+                property.SetValue(element, Enum.Parse(property.PropertyType, value, true), null);
+            }
+        }
+
+        /// <summary>Sets statuses of the machines (see SetStatuses; the modes separated by spaces).</summary>
         public void ChangeMachineStatus(Guid[] machineIds, string mode)
         {
             Change(t =>
             {
-                List<Machine> machines = (machineIds ?? new Guid[0]).Select(id => ReadMachine(t, id)).ToList();
-                foreach (string word in (mode ?? string.Empty).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+                foreach (Machine machine in (machineIds ?? new Guid[0]).Select(id => ReadMachine(t, id)).ToList())
                 {
-                    string[] pair = word.Split('=');
-                    System.Reflection.PropertyInfo property = typeof(Machine).GetProperty(pair.Length == 2 ? pair[0] : "HardwareStatus",
-                        System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.IgnoreCase);
-                    string value = pair[pair.Length - 1];
-                    if (property == null || !property.PropertyType.IsEnum || !property.Name.EndsWith("Status") || !Enum.GetNames(property.PropertyType).Any(n => string.Equals(n, value, StringComparison.OrdinalIgnoreCase)))
-                    {
-                        throw new FaultException<ArgumentException>(new ArgumentException("Unknown status: " + word), "Unknown status: " + word);
-                    }
-                    machines.ForEach(m => property.SetValue(m, Enum.Parse(property.PropertyType, value, true), null));
+                    SetStatuses(machine, (mode ?? string.Empty).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
+                    t.GetDao<Dao.Machine>().Update(machine);
                 }
-                machines.ForEach(m => t.GetDao<Dao.Machine>().Update(m));
             });
         }
     }
