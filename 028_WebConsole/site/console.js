@@ -53,7 +53,6 @@ function request(url, params, done) {
             showError(json || [{ Message: xhr.status + " " + xhr.statusText }], xhr.status);
             return;
         }
-        clearError();
         if (done) { done(json !== null ? json : answer); }
     };
     xhr.send(encodeParams(params || {}));
@@ -63,7 +62,11 @@ function request(url, params, done) {
 // the error area of the page.
 function showError(errors, status) {
     var box = document.getElementById("error");
-    if (!box) { alert(errors.map(function (e) { return e.Message; }).join("\n")); return; }
+    if (!document.getElementById("detail")) {
+        // The login page: no session to show the error page with.
+        box.innerHTML = errors.map(function (e) { return "<div>" + escapeHtml(e.Message) + "</div>"; }).join("");
+        return;
+    }
     var page = status == 403 || status == 404 ? status : 500;
     request("Common/ErrorPage/" + page + ".aspx", { error: JSON.stringify(errors) }, function (html) { box.innerHTML = html; });
 }
@@ -145,7 +148,7 @@ function markSelected(id) {
     var old = document.querySelector("#tree a.selected");
     if (old) { old.className = ""; }
     var link = document.getElementById("node_" + id);
-    if (link) { link.className = "selected"; }
+    if (link) { link.className = "selected"; link.scrollIntoView({ block: "nearest" }); }
 }
 
 // Opens a node's detail: DetailAction hands on to the page the node opens (its own, or url), which
@@ -184,6 +187,7 @@ function openView(box, url, actionUrl, options) {
 // Puts a page's markup in the box and runs its view: the action it names (or actionUrl) with its
 // parameters and the given ones.
 function showView(box, html, actionUrl, params) {
+    clearError();
     box.innerHTML = html;
     var view = box.querySelector(".view");
     if (!view) { return; }
@@ -265,6 +269,7 @@ function act(element) {
     if (element.getAttribute("data-confirm") && !confirm(element.getAttribute("data-confirm"))) { return; }
     // The answer is shown (the actions answer their lists as they are after the change); data-show
     // asks the view's own action again, data-tree the tree.
+    clearError();
     runAction(view, extra, function () {
         if (element.hasAttribute("data-show")) { runAction(view, {}); }
         if (element.hasAttribute("data-tree")) { loadTree(false); }
