@@ -236,6 +236,11 @@ namespace ZenvoNor.WebConnector.Models.Responses.Jobs {
                 this.JobsField = value;
             }
         }
+
+        /// <summary>
+        /// The job's progress in hundredths of a percent (ProgressLogic); not sent.
+        /// </summary>
+        public int PercentNum { get; set; }
     }
 }
 namespace ZenvoNor.WebConnector.Models.Responses.Jobs.v20130406 {
