@@ -19,7 +19,8 @@ namespace ManagementServer
         /// <summary>The partition that stands for the volume in disk settings (made when missing).</summary>
         private static DiskPartition VolumePartition(Transaction t, DiskVolume volume)
         {
-            DiskPartition partition = t.GetDao<Dao.DiskPartition>().Enumerate().FirstOrDefault(p => p.DiskVolumeId == volume.Identifier && p.Type == DiskType.PhysicalDisk);
+            DiskPartition partition = t.GetDao<Dao.DiskPartition>().Enumerate(Ids(t, "SELECT Identifier FROM TBL_DiskPartition WHERE DiskVolumeId = @Id", volume.Identifier))
+                .FirstOrDefault(p => p.Type == DiskType.PhysicalDisk);
             if (partition == null)
             {
                 partition = new DiskPartition { Name = volume.Name, DiskVolumeId = volume.Identifier, Type = DiskType.PhysicalDisk, Size = volume.Size };

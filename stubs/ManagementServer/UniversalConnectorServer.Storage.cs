@@ -64,14 +64,19 @@ namespace ManagementServer
             return machines;
         }
 
+        private static List<DiskController> ControllersOf(Transaction t, Guid arrayId)
+        {
+            return t.GetDao<Dao.DiskController>().Enumerate(Ids(t, "SELECT Identifier FROM TBL_DiskController WHERE DiskArrayId = @Id", arrayId)).ToList();
+        }
+
         /// <summary>The array's controller of the machine (named by it), made when asked to.</summary>
         private static DiskController ControllerOf(Transaction t, DiskArray array, Machine machine, bool create)
         {
-            DiskController controller = t.GetDao<Dao.DiskController>().Enumerate().FirstOrDefault(c => c.DiskArrayId == array.Identifier && c.Name == machine.Name);
+            DiskController controller = ControllersOf(t, array.Identifier).FirstOrDefault(c => c.Name == machine.Name);
             if (controller == null && create)
             {
                 controller = new DiskController { DiskArrayId = array.Identifier, Name = machine.Name,
-                    Number = t.GetDao<Dao.DiskController>().Enumerate().Where(c => c.DiskArrayId == array.Identifier).Select(c => c.Number).DefaultIfEmpty(-1).Max() + 1 };
+                    Number = ControllersOf(t, array.Identifier).Select(c => c.Number).DefaultIfEmpty(-1).Max() + 1 };
                 t.GetDao<Dao.DiskController>().Create(controller);
             }
             return controller;
@@ -382,7 +387,7 @@ namespace ManagementServer
                     DiskArray array = ReadDiskArray(t, id);
                     VolumesOf(t, array).ForEach(v => DeleteVolume(t, v));
                     PoolsOf(t, array).ForEach(p => { t.GetDao<Dao.Tag>().Delete(p.Identifier); t.GetDao<Dao.StoragePool>().Delete(p.Identifier); });
-                    foreach (DiskController controller in t.GetDao<Dao.DiskController>().Enumerate().Where(c => c.DiskArrayId == id).ToList())
+                    foreach (DiskController controller in ControllersOf(t, id))
                     {
                         Execute(t, "DELETE FROM TBL_DiskControllerRelation WHERE DiskControllerId = @Id", controller.Identifier);
                         t.GetDao<Dao.DiskController>().Delete(controller.Identifier);
@@ -557,7 +562,7 @@ namespace ManagementServer
 
         public DiskController[] EnumerateDiskControllerByDiskArrayId(Guid diskArrayId)
         {
-            return Read(t => t.GetDao<Dao.DiskController>().Enumerate().Where(c => c.DiskArrayId == ReadDiskArray(t, diskArrayId).Identifier).OrderBy(c => c.Number).ToArray());
+            return Read(t => ControllersOf(t, ReadDiskArray(t, diskArrayId).Identifier).OrderBy(c => c.Number).ToArray());
         }
 
         public DiskPartitionCollection EnumerateDiskPartitionByMachineId(Guid machineIdentifier)
@@ -714,7 +719,7 @@ namespace ManagementServer
             return Read(t =>
             {
                 DiskArray stored = ReadDiskArray(t, array.Identifier);
-                return t.GetDao<Dao.DiskController>().Enumerate().Where(c => c.DiskArrayId == stored.Identifier).ToList()
+                return ControllersOf(t, stored.Identifier)
                     .SelectMany(c => t.GetDao<Dao.Parts>().Enumerate(c).Select(p => new { Controller = c, Hba = p }))
                     .SelectMany(c => Ids(t, "SELECT MachineId FROM TBL_MachineRelation WHERE TargetId = @Id", c.Hba.Identifier).Select(m => t.GetDao<Dao.Machine>().Read(m)).Where(m => m != null)
                         .Select(m => new DiskArrayPath

@@ -181,7 +181,7 @@ namespace ManagementServer
                 .Select(d => new StorageProfile { Name = d.Name, DiskPartitionId = d.Identifier, Size = (int)d.Size, PhysicalSize = d.Capacity, MountPoint = d.MountPoint, TargetGuid = id }).ToArray()));
         }
 
-        /// <summary>Makes the datastore on the VM server's LUN that the profile names (by its volume's unique id or LUN number; an NFS datastore on none), sized as the LUN (MB); the LUN is then in use.</summary>
+        /// <summary>Makes the datastore on the VM server's LUN that the profile names (by its volume's unique id or LUN number), sized as the LUN (MB), which is then in use; one on no LUN (NFS, or no LUN of that number) takes the profile's size; a unique id that no LUN has is refused.</summary>
         public string CreateDatastore(Guid vmsMachineId, StorageProfile storageProfile)
         {
             string job = null;
@@ -198,9 +198,9 @@ namespace ManagementServer
                     .FirstOrDefault(p => !string.IsNullOrEmpty(storageProfile.UniqueId) ? t.GetDao<Dao.DiskVolume>().Read(p.DiskVolumeId).UniqueId == storageProfile.UniqueId
                         : Ids(t, "SELECT TargetId FROM TBL_DiskVolumeRelation WHERE DiskVolumeId = @Id", p.DiskVolumeId)
                             .Any(c => (t.GetDao<Dao.DiskVolumeRelation>().Read(p.DiskVolumeId, c) ?? new DiskVolumeRelation()).Lun == storageProfile.IndexId));
-                if (lun == null && storageProfile.FileSystemType != FileSystemType.Nfs)
+                if (lun == null && !string.IsNullOrEmpty(storageProfile.UniqueId))
                 {
-                    throw NotFound("LUN", string.IsNullOrEmpty(storageProfile.UniqueId) ? storageProfile.IndexId.ToString() : storageProfile.UniqueId);
+                    throw NotFound("LUN", storageProfile.UniqueId);
                 }
                 DiskPartition datastore = new DiskPartition
                 {

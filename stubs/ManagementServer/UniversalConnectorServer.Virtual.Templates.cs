@@ -33,7 +33,7 @@ namespace ManagementServer
 
         private static List<ScenarioImage> ImagesOf(Transaction t, Guid softwareId)
         {
-            return t.GetDao<Dao.ScenarioImage>().Enumerate().Where(i => i.ScenarioId == softwareId).OrderBy(i => i.GenerationNumber).ToList();
+            return t.GetDao<Dao.ScenarioImage>().Enumerate(Ids(t, "SELECT Identifier FROM TBL_ScenarioImage WHERE ScenarioId = @Id", softwareId)).OrderBy(i => i.GenerationNumber).ToList();
         }
 
         /// <summary>The number of machines made from the image.</summary>
@@ -234,6 +234,8 @@ namespace ManagementServer
                 {
                     template.Type |= ScenarioType.Template;
                 }
+                // A template made of a VM holds its OS image (the connector's hosts are made from such templates).
+                template.Type |= ScenarioType.IncludeOSImage;
                 template.MachineId = vm.Identifier;
                 template.ScenarioImageId = Guid.Empty;
                 t.GetDao<Dao.Scenario>().Create(template);

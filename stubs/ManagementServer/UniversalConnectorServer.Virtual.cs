@@ -106,7 +106,8 @@ namespace ManagementServer
         /// <summary>The manager of the VM server that runs on the machine, or null.</summary>
         private static Manager VMServerManager(Transaction t, Guid vmsMachineId)
         {
-            return t.GetDao<Dao.Manager>().Enumerate().FirstOrDefault(m => m.InstalledMachineId == vmsMachineId && VMServerManagerTypes.Contains(m.Type));
+            return t.GetDao<Dao.Manager>().Enumerate(Ids(t, "SELECT Identifier FROM TBL_Manager WHERE InstalledMachineId = @Id", vmsMachineId))
+                .FirstOrDefault(m => VMServerManagerTypes.Contains(m.Type));
         }
 
         /// <summary>The manager of the VM's VM server (related to the VM, else installed on the VM server it is related to), or null.</summary>
