@@ -165,7 +165,7 @@ namespace WebConsole.Tests
         }
 
         [Fact]
-        public void LoadBalancerReleased_LeavesTheListOfManagedOnes()
+        public void LoadBalancer_ShowsItsGroups_AndReleasedLeavesTheListOfManagedOnes()
         {
             NetworkDevice balancer = new NetworkDevice { Name = "lb-" + Guid.NewGuid().ToString("N"), Type = NetworkDeviceType.LoadBalancer, ManagedStatus = ManagedStatus.Managed };
             using (new System.Transactions.TransactionScope(System.Transactions.TransactionScopeOption.Suppress))
@@ -174,12 +174,16 @@ namespace WebConsole.Tests
                 transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.NetworkDevice>().Create(balancer);
                 transaction.Commit();
             }
+            new ManagementServer.UniversalConnectorServer().CreateLoadBalancerGroup(new LoadBalancerGroup { Name = "web-" + balancer.Name, VirtualPort = 8080 }, balancer.Identifier);
             CookieContainer cookies = LogIn();
             string page = "Resource/Network/Action/LoadBalancerListAction.aspx?action=";
 
             string listed = Read(page + "show", cookies);
+            string detail = Read("Resource/Network/Action/LoadBalancerDetailAction.aspx?action=show&id=" + balancer.Identifier.ToString("N"), cookies);
             string released = Read(page + "releaseloadbalancer&selected=" + balancer.Identifier.ToString("N"), cookies);
 
+            Assert.Contains("web-" + balancer.Name, detail);
+            Assert.Contains("\"text\":\"8080\"", detail);
             Assert.Contains(balancer.Name, listed);
             Assert.Contains("Images/Img_LoadBalancer.png", listed);
             Assert.DoesNotContain(balancer.Name, released);

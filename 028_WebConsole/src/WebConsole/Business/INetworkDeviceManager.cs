@@ -50,5 +50,6 @@ namespace WebConsole.Business
         ZenvoNor.Model.NetworkDevice[] EnumerateManagedLoadBalancer();
         string CollectLoadBalancer();
         string CollectSwitch();
+        ZenvoNor.Model.LoadBalancerGroupCollection EnumerateLoadBalancerGroupByLoadBalancerId(System.Guid loadBalancerIdentifier);
     }
 }

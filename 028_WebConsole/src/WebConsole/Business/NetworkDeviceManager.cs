@@ -431,5 +431,17 @@ namespace WebConsole.Business
                 throw new SSCException(e);
             }
         }
+
+        public ZenvoNor.Model.LoadBalancerGroupCollection EnumerateLoadBalancerGroupByLoadBalancerId(System.Guid loadBalancerIdentifier)
+        {
+            try
+            {
+                return WcfClient.EnumerateLoadBalancerGroupByLoadBalancerId(loadBalancerIdentifier);
+            }
+            catch (FaultException e)
+            {
+                throw new SSCException(e);
+            }
+        }
     }
 }

@@ -122,5 +122,70 @@ namespace WebConsole.Web.Util
                     return manager.CollectFirewall();
             }
         }
+
+        /// <summary>The network device of the id the page sends; null when none.</summary>
+        public static NetworkDevice GetLoadBalancer(string id)
+        {
+            INetworkDeviceManager manager = SSCUtility.GetManagerByType(typeof(INetworkDeviceManager).Name) as INetworkDeviceManager;
+            NetworkDeviceCollection devices = manager.QueryNetworkDevice(new Guid[] { SSCUtility.StringToGuid(id) });
+            return devices == null || devices.Count == 0 ? null : devices[0];
+        }
+
+        /// <summary>The load balancer's groups.</summary>
+        public static System.Collections.Generic.List<LoadBalancerGroup> GetLoadBalancerGroup(Guid loadBalancerId)
+        {
+            INetworkDeviceManager manager = SSCUtility.GetManagerByType(typeof(INetworkDeviceManager).Name) as INetworkDeviceManager;
+            return new System.Collections.Generic.List<LoadBalancerGroup>(manager.EnumerateLoadBalancerGroupByLoadBalancerId(loadBalancerId));
+        }
+
+        /// <summary>
+        /// The load balancer's groups, one row a group (its id the row's), maxRows a page: its name (opening the
+        /// group's detail), virtual server, virtual IP address, port and protocol, load balancing.
+        /// </summary>
+        public static SSCTableView InitLbGroupListTable(System.Collections.Generic.List<LoadBalancerGroup> groups, int maxRows, int columnCount, string loadBalancerId)
+        {
+            System.Collections.Generic.List<string> rowIds = new System.Collections.Generic.List<string>();
+            foreach (LoadBalancerGroup group in groups)
+            {
+                rowIds.Add(group.Identifier.ToString("N"));
+            }
+            LbGroupListTableModel model = new LbGroupListTableModel(columnCount, loadBalancerId);
+            model.SetObjects(groups.ToArray(), rowIds.ToArray());
+            model.Sort(0, true);
+            return SSCUtility.CreateSSCTableView(model, maxRows);
+        }
+
+        private class LbGroupListTableModel : SSCTableModel
+        {
+            private readonly string loadBalancerId;
+
+            public LbGroupListTableModel(int columnCount, string loadBalancerId) : base(columnCount)
+            {
+                this.loadBalancerId = loadBalancerId;
+            }
+
+            public override SSCTableCell ConvertToCell(object obj, int column)
+            {
+                LoadBalancerGroup group = (LoadBalancerGroup)obj;
+                switch (column)
+                {
+                    case 0:
+                        string parameters = "'id':'" + group.Identifier.ToString("N") + "','lbid':'" + loadBalancerId + "'";
+                        return SSCTableCell.CreateLinkCell(group.Name,
+                            "javascript:openSettingView('Resource/Network/LoadBalancerGroupDetail.aspx','Resource/Network/Action/LoadBalancerGroupDetailAction.aspx',{parameters:{"
+                            + parameters + "},actionParameters:{" + parameters + "}});");
+                    case 1:
+                        return SSCTableCell.CreateTextCell(group.VirtualServerName);
+                    case 2:
+                        return SSCTableCell.CreateTextCell(group.VirtualIpAddress == null ? "" : group.VirtualIpAddress.ToString());
+                    case 3:
+                        return SSCTableCell.CreateNumberCell(group.VirtualPort.ToString());
+                    case 4:
+                        return SSCTableCell.CreateTextCell(GetProtocolType(group.VirtualProtocol));
+                    default:
+                        return SSCTableCell.CreateTextCell(group.LoadBalanceType.ToString());
+                }
+            }
+        }
     }
 }

@@ -42,6 +42,13 @@ namespace WebConsole.Web.Util
             return node == null ? null : node.Value as TreeNodeItem;
         }
 
+        /// <summary>The id of the parent of the node of the current perspective's tree with the id; null when none.</summary>
+        public static string GetParentIdFromTree(string id)
+        {
+            SSCTreeNode node = GetSelectTreeNode(id);
+            return node == null || node.Parent == null ? null : node.Parent.id;
+        }
+
         /// <summary>The node of the current perspective's tree with the id; null when the tree holds none.</summary>
         public static SSCTreeNode GetSelectTreeNode(string id)
         {
