@@ -23,5 +23,9 @@ namespace WebConsole.Business
         System.Collections.Generic.Dictionary<string, string> GetSoftwareSummary();
         void UpdateBackupImage(ZenvoNor.Model.ScenarioImage scenarioImage);
         void UpdateSoftwareDetail(ZenvoNor.DataAccess.SoftwareDetail softwareDetail, bool isUpdateRootPassword);
+        /// <summary>Where the software is assigned: the groups, models and hosts that distribute it.</summary>
+        ZenvoNor.Model.ScenarioAssignment[] EnumerateScenarioAssignment(System.Guid targetSoftwareId);
+        /// <summary>Takes the software off the targets of the relations.</summary>
+        void ReleaseSoftware(ZenvoNor.Model.ScenarioRelation[] targetRelationList);
     }
 }

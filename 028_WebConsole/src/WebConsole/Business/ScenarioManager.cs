@@ -160,5 +160,29 @@ namespace WebConsole.Business
                 throw new SSCException(e);
             }
         }
+
+        public ZenvoNor.Model.ScenarioAssignment[] EnumerateScenarioAssignment(System.Guid targetSoftwareId)
+        {
+            try
+            {
+                return WcfClient.EnumerateScenarioAssignment(targetSoftwareId);
+            }
+            catch (FaultException e)
+            {
+                throw new SSCException(e);
+            }
+        }
+
+        public void ReleaseSoftware(ZenvoNor.Model.ScenarioRelation[] targetRelationList)
+        {
+            try
+            {
+                WcfClient.ReleaseSoftware(targetRelationList);
+            }
+            catch (FaultException e)
+            {
+                throw new SSCException(e);
+            }
+        }
     }
 }
