@@ -236,6 +236,8 @@ namespace ManagementServer
                 }
                 // A template made of a VM holds its OS image (the connector's hosts are made from such templates).
                 template.Type |= ScenarioType.IncludeOSImage;
+                // A template made of a VM holds its OS image (the connector's hosts are made from such templates).
+                template.Type |= ScenarioType.IncludeOSImage;
                 template.MachineId = vm.Identifier;
                 template.ScenarioImageId = Guid.Empty;
                 t.GetDao<Dao.Scenario>().Create(template);

@@ -28,6 +28,29 @@ namespace ZenvoNor.WebConnector.Api.Jobs
             this.Request = req;
         }
 
+        /// <summary>
+        /// The master VM's template on its VM server (or the host system named), under the VM
+        /// server's manager, with the image, snapshot and profile its type takes.
+        /// </summary>
+        protected override string ExecuteJob()
+        {
+            this.Request.Validate();
+
+            this.Logger.Info("Name = {0}", this.Request.Name);
+            this.Logger.Info("Type = {0}", this.Request.Type);
+            this.Logger.Info("MasterVM = {0}", this.Request.MasterVM);
+            this.Logger.Info("HostSystem = {0}", this.Request.HostSystem);
+
+            var templateType = GetTemplateType();
+            var masterVM = LogicFactory.Get<IHostLogic>().GetVMByHostDesignator(this.Request.MasterVM).Machine;
+            var vms = GetVMServer(masterVM);
+            var manager = LogicFactory.Get<IManagerLogic>().GetVMServerManagerByVMServer(vms);
+            var template = new Scenario { Name = this.Request.Name, Type = templateType, Cost = this.Request.Cost };
+
+            return Client.CreateTemplate(template, GetProfile(templateType), masterVM, manager == null ? Guid.Empty : manager.Identifier, Guid.Empty,
+                GetSnapshot(templateType, masterVM, vms), GetImage(templateType), GetFixedReplica(templateType), GetEnableVMMode(templateType), null);
+        }
+
         private ScenarioType GetTemplateType()
         {
             // Matching ignores case, so "DiffClone" and "diffclone" select the same type; any

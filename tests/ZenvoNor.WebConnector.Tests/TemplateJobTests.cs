@@ -1,0 +1,67 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.ServiceModel;
+using Xunit;
+using ZenvoNor.ConfigurationManagement;
+using ZenvoNor.UniversalConnector;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
+
+namespace ZenvoNor.WebConnector.Tests
+{
+    /// <summary>
+    /// The template jobs through the host over HTTP, on a VM of a vCenter's VM server that the
+    /// management server's stand-in added, assigned to a host.
+    /// </summary>
+    [Collection(HostCollection.Name)]
+    public class TemplateJobTests
+    {
+        private readonly HostFixture host;
+        private readonly UniversalConnectorServerClient client;
+        private readonly string name = Guid.NewGuid().ToString("N");
+
+        public TemplateJobTests(HostFixture host)
+        {
+            this.host = host;
+            client = new UniversalConnectorServerClient(new BasicHttpBinding(), new EndpointAddress(host.ManagementServer.Address));
+            client.CreateManager(new Model.Manager { HostName = "vc-" + name, Type = ManagerType.VirtualCenter }, Guid.NewGuid());
+            var vcenter = client.EnumerateManagerByType(ManagerType.VirtualCenter).Single(m => m.HostName == "vc-" + name);
+            client.CreateDataCenter(new Model.PhysicalGroup { Name = "dc-" + name }, vcenter.Identifier);
+            client.AddVMServer(new Model.Manager { HostName = "esx-" + name }, client.EnumerateDataCenterByManagerId(vcenter.Identifier).Single().Identifier);
+            using (var transaction = Cmdb.Default.GetTransaction())
+            {
+                var vms = transaction.GetDao<Dao.Machine>().Enumerate().Single(m => m.Name == "esx-" + name);
+                client.CreateEmptyVirtualMachine(new Model.Machine { Name = "vm-" + name }, vms.Identifier, null, 0);
+            }
+            var group = GroupTests.CreateGroup("grp", ServerGroupType.General, GroupTests.CreateGroup("cat-" + name, ServerGroupType.Category, Guid.Empty).Identifier);
+            using (var transaction = Cmdb.Default.GetTransaction())
+            {
+                var vm = transaction.GetDao<Dao.Machine>().Enumerate().Single(m => m.Name == "vm-" + name);
+                transaction.GetDao<Dao.ServerDefinition>().Create(new Model.ServerDefinition { HostName = "master", OwnerGroupId = group.Identifier, MachineId = vm.Identifier });
+                transaction.Commit();
+            }
+        }
+
+        private void AssertFinished(Tuple<HttpStatusCode, string, string> response)
+        {
+            Assert.True(response.Item1 == HttpStatusCode.OK || response.Item1 == HttpStatusCode.Accepted, response.Item3);
+            string id = System.Text.RegularExpressions.Regex.Match(response.Item3, "\"Id\":\"([^\"]+)\"").Groups[1].Value;
+            Assert.Contains("\"Completed\":true", host.Send("GET", "jobs/" + id).Item3);
+        }
+
+        [Fact]
+        public void ATemplateMadeOfTheMasterVMIsListedUntilDeleted()
+        {
+            AssertFinished(host.Send("POST", "jobs/createtemplate", json: "{\"Name\":\"tpl-" + name + "\",\"Type\":\"DiskClone\",\"MasterVM\":\"cat-" + name + "/grp/master\",\"Cost\":1}"));
+            var templates = host.Send("GET", "templates");
+            Assert.Contains("tpl-" + name, templates.Item3);
+
+            var badType = host.Send("POST", "jobs/createtemplate", json: "{\"Name\":\"x-" + name + "\",\"Type\":\"Copy\",\"MasterVM\":\"cat-" + name + "/grp/master\",\"Cost\":1}");
+            Assert.Equal(HttpStatusCode.BadRequest, badType.Item1);
+
+            AssertFinished(host.Send("POST", "jobs/deletetemplate", json: "{\"Template\":\"tpl-" + name + "\"}"));
+            Assert.DoesNotContain("tpl-" + name, host.Send("GET", "templates").Item3);
+            Assert.Equal(HttpStatusCode.NotFound, host.Send("POST", "jobs/deletetemplate", json: "{\"Template\":\"tpl-" + name + "\"}").Item1);
+        }
+    }
+}
