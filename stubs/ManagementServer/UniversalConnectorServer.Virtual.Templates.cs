@@ -2,7 +2,9 @@
 // their manager in TBL_ManagerRelation) and their images (TBL_ScenarioImage by ScenarioId; the
 // template's default image is its ScenarioImageId, its custom profile the one whose TargetId it is; a VM
 // made from an image is related to it in TBL_ScenarioImageRelation). The jobs are recorded as finished. Also the action templates'
-// export to and import from a file of this machine.
+// export to and import from a file of this machine, and the standard policies made again from
+// their templates (the core's PolicyUtility, as the core registers them at its start).
+extern alias core;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -236,8 +238,6 @@ namespace ManagementServer
                 }
                 // A template made of a VM holds its OS image (the connector's hosts are made from such templates).
                 template.Type |= ScenarioType.IncludeOSImage;
-                // A template made of a VM holds its OS image (the connector's hosts are made from such templates).
-                template.Type |= ScenarioType.IncludeOSImage;
                 template.MachineId = vm.Identifier;
                 template.ScenarioImageId = Guid.Empty;
                 t.GetDao<Dao.Scenario>().Create(template);
@@ -398,6 +398,24 @@ namespace ManagementServer
                 order.Parameters.ForEach(p => p.Identifier = Guid.Empty);
                 ZenvoNor.DataAccess.Policy.CreateTemplateOrder(order);
             }
+        }
+
+        /// <summary>Makes the standard policy of the name from its template in the configuration folder (a name in use is refused).</summary>
+        public void CopyDefaultPolicyTemplate(string policyName)
+        {
+            core::ZenvoNor.Core.PolicyXml template;
+            if (string.IsNullOrEmpty(policyName) || !core::ZenvoNor.Core.PolicyUtility.GetPolicyTemplateData().TryGetValue(policyName, out template))
+            {
+                throw NotFound("Policy template", policyName);
+            }
+            if (ZenvoNor.DataAccess.Policy.GetPolicy(policyName) != null)
+            {
+                string message = "A policy of that name exists already: " + policyName;
+                throw new FaultException<ArgumentException>(new ArgumentException(message), message);
+            }
+            ZenvoNor.Model.Policy policy = new ZenvoNor.Model.Policy { Name = policyName };
+            core::ZenvoNor.Core.PolicyUtility.SetDefaultSuppressSettings(policy);
+            core::ZenvoNor.Core.PolicyUtility.MakeStandardPolicy(template, policy);
         }
     }
 }
