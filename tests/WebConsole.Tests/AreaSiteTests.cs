@@ -188,5 +188,14 @@ namespace WebConsole.Tests
             Assert.Contains("Images/Img_LoadBalancer.png", listed);
             Assert.DoesNotContain(balancer.Name, released);
         }
+
+        [Fact]
+        public void UserGroup_OffersTheUsersNotYetInIt()
+        {
+            string answer = Read("Control/User/Action/UserGroupSettingAction.aspx?action=adduser", LogIn());
+
+            Assert.Contains("addusertable", answer);
+            Assert.Contains("\"text\":\"" + ServedSiteFixture.UserName + "\"", answer);
+        }
     }
 }
