@@ -122,10 +122,23 @@ namespace ZenvoNor.Provider.VM.VMware
         /// <summary>
         /// The datastores (disk partitions) of the VM server of the names given.
         /// </summary>
-        public static List<DiskPartition> GetPartitions(Machine vmServer, string[] names)
+        public static List<DiskPartition> GetPartitions(Machine vmServer, params string[] names)
         {
             return Read(transaction => transaction.GetDao<ConfigurationManagement.Dao.DiskPartition>().Enumerate(vmServer)
                 .Where(p => names.Contains(p.Name, StringComparer.OrdinalIgnoreCase)).ToList());
+        }
+
+        /// <summary>
+        /// The machine profile of the machine (its network profiles none when it has none).
+        /// </summary>
+        public static MachineProfile GetMachineProfile(Machine machine)
+        {
+            MachineProfile profile = Read(transaction => transaction.GetDao<ConfigurationManagement.Dao.MachineProfile>().GetMachineProfile(machine)) ?? new MachineProfile();
+            if (profile.NetworkProfiles == null)
+            {
+                profile.NetworkProfiles = new NetworkProfile[0];
+            }
+            return profile;
         }
 
         /// <summary>Whether the VM is a differential (linked) clone of another.</summary>

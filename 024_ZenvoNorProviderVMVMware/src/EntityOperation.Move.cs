@@ -11,6 +11,28 @@ namespace ZenvoNor.Provider.VM.VMware
     /// </summary>
     public abstract partial class EntityOperation
     {
+        /// <summary>
+        /// As CheckAssociatedEsxState(vm), for the machine the VM is.
+        /// </summary>
+        protected Manager CheckAssociatedEsxState(VirtualMachine vm, Machine machine)
+        {
+            return this.CheckAssociatedEsxState(vm);
+        }
+
+        /// <summary>The manager's datastore of the name; null when none.</summary>
+        protected Datastore FindDatastore(Connection conn, string name)
+        {
+            foreach (ObjectContent oc in conn.RetrieveDatastore(new string[] { Datastore.PROP_Name }))
+            {
+                Datastore ds = conn.CreateDatastore(oc);
+                if (string.Equals(ds.Name, name, StringComparison.OrdinalIgnoreCase))
+                {
+                    return ds;
+                }
+            }
+            return null;
+        }
+
         /// <summary>The host a VM leaves must be connected.</summary>
         protected void CheckSourceHostConnection(HostSystem host)
         {

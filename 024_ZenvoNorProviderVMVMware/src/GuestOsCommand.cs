@@ -121,11 +121,70 @@ namespace ZenvoNor.Provider.VM.VMware
         internal const string LinuxArguments = "is-active {0}";
 
         internal readonly OsServiceSetting[] Services;
+        private readonly DeployFile deploy;
+        private readonly EsxOsAuth esxOsAuth;
+        private readonly int outputLevel;
 
         internal GuestOsScript(VirtualMachine vm, GuestOsAuth auth, OsServiceSetting[] services)
             : base(vm, auth, CreateSpec(vm, services))
         {
             this.Services = services;
+        }
+
+        /// <summary>
+        /// A script deployed into the guest (a scenario's), run there by its shell (cmd.exe on
+        /// Windows, /bin/sh elsewhere) with its output written to the log file beside it; the
+        /// output is collected through the ESX host with its account (OutputScriptLog) at the
+        /// level of detail given (the setting "ScriptOutputLogLevel": 0 none, 1 to the job's
+        /// events, 2 also to the debug log).
+        /// </summary>
+        internal GuestOsScript(DeployFile deploy, EsxOsAuth esxOsAuth, int outputLevel)
+            : base(deploy.Vm, deploy.Auth, deploy.FileManager, deploy.ProcessManager)
+        {
+            this.deploy = deploy;
+            this.esxOsAuth = esxOsAuth;
+            this.outputLevel = outputLevel;
+            string script = deploy.TransferFile.DestinationFileFullPath;
+            this.Spec = deploy.TransferFile is WindowsTransferFile
+                ? new GuestProgramSpec { programPath = RegistryUtility.WinCmdExePath, arguments = string.Format(RegistryUtility.WinCmdArgFormat, "\"" + script + "\"", " > \"" + this.LogPath + "\"", " 2>&1") }
+                : new GuestProgramSpec { programPath = "/bin/sh", arguments = "\"" + script + "\" > \"" + this.LogPath + "\" 2>&1" };
+        }
+
+        /// <summary>The guest's file the script's output goes to.</summary>
+        internal string LogPath
+        {
+            get { return this.deploy.TransferFile.DestinationFileFullPath + ".log"; }
+        }
+
+        /// <summary>
+        /// Collects the script's output from the guest and notifies it to the job's events (and
+        /// the debug log) as the output level asks.
+        /// </summary>
+        internal void OutputScriptLog(string jobId, CustomPropertyUtils customProperties, Action<EventHistoryLevel, string, object[]> notify, EventHistoryLevel level)
+        {
+            if (this.outputLevel <= 0)
+            {
+                return;
+            }
+            string local = System.IO.Path.GetTempFileName();
+            try
+            {
+                // The file's destination is this machine's, so its path follows this machine's separator.
+                TransferFile file = TransferFile.Create(System.IO.Path.DirectorySeparatorChar == '\\' ? OperatingSystemType.WindowsServer : OperatingSystemType.LINUX,
+                    this.LogPath, System.IO.Path.GetDirectoryName(local), System.IO.Path.GetFileName(local), 0);
+                new CollectFile(file, this.Vm, this.Auth).Collect(this.esxOsAuth, RegistryUtility.TryGetDword("ScriptOutputTimeout", 60));
+                System.Text.Encoding encoding = FileUtils.GetEncoding(RegistryUtility.TryGetSz("ScriptOutputEncoding", ""), customProperties, this.deploy.TransferFile is WindowsTransferFile);
+                string[] lines = FileUtils.GetScriptOutputLog(local, encoding, RegistryUtility.TryGetDword("ScriptOutputMaxBytes", 1024 * 1024));
+                notify(level, "{0}", new object[] { FileUtils.FormatManagementLog(lines, RegistryUtility.TryGetDword("ScriptOutputLength", 1024)) });
+                if (this.outputLevel > 1)
+                {
+                    Logger.Out.Trace1("[{0}] {1}", jobId, FileUtils.FormatDebugLog(lines));
+                }
+            }
+            finally
+            {
+                System.IO.File.Delete(local);
+            }
         }
 
         private static GuestProgramSpec CreateSpec(VirtualMachine vm, OsServiceSetting[] services)

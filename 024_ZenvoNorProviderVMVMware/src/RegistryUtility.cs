@@ -54,6 +54,12 @@ namespace ZenvoNor.Provider.VM.VMware
             get { return TryGetSz("WinCmdArgFormat", "/c {0}{1}{2}"); }
         }
 
+        /// <summary>How much of a guest script's output is reported (setting "ScriptOutputLogLevel": 0 none, 1 the job's events, 2 also the debug log).</summary>
+        public static int ScriptOutputLogLevel
+        {
+            get { return TryGetDword("ScriptOutputLogLevel", 1); }
+        }
+
         public static string TryGetSz(string name, string defaultValue)
         {
             return Read(name) as string ?? defaultValue;

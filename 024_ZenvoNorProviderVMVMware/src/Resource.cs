@@ -55,6 +55,13 @@ namespace ZenvoNor.Provider.VM.VMware
         internal static string VMHasRawDisk { get { return "The virtual machine {0} has a raw device mapping disk and cannot be relocated."; } }
         internal static string NoDatastoreForVM { get { return "The VM server {0} has no accessible datastore."; } }
         internal static string ResourcePoolNotFound { get { return "The resource pool {0} was not found."; } }
+        internal static string NotSuportVersion { get { return "The manager's version {0} does not support the operation."; } }
+        internal static string FailedToExecuteScript { get { return "The scenario {1} ended with the exit code {2} on {0}."; } }
+        internal static string VimApiTooManySwitches { get { return "The VM server has too many virtual switches."; } }
+        internal static string VimApiTooManyVMkernelPortGroups { get { return "The VM server has too many VMkernel port groups."; } }
+        internal static string VimApiUnexpectedNullError { get { return "The VMware API answered no value."; } }
+        internal static string ConfigureEsxLicenseFailed { get { return "The license of the VM server was not assigned: {0}"; } }
+        internal static string NetworkProfileIndexTwice { get { return "More than one network profile is of the network adapter {0}."; } }
         internal static string OsServiceNotRunning { get { return "The OS services {1} of {0} are not running."; } }
     }
 }

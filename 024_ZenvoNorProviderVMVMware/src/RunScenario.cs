@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
+using VimApi;
 using ZenvoNor.Model;
 
 namespace ZenvoNor.Provider.VM.VMware {
@@ -16,7 +17,7 @@ namespace ZenvoNor.Provider.VM.VMware {
   /// <para>If permission.OperationType is DeployFileType.TransferFilesOnly, only does deploy files.</para>
   /// <para>Another case of permission.OperationType, does execute a scenario.</para>
   /// </remarks>
-  internal class RunScenario : EntityOperation, IRunScenario {
+  internal partial class RunScenario : EntityOperation, IRunScenario {
     private VirtualMachine vm;
     private readonly CustomPropertyUtils customProperties;
 

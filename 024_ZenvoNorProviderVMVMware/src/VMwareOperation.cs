@@ -62,6 +62,11 @@ namespace ZenvoNor.Provider.VM.VMware
         }
 
         /// <summary>
+        /// The management server's job the operation runs for (its events and logs name it).
+        /// </summary>
+        public string JobId { get; set; }
+
+        /// <summary>
         /// The log the operation writes its failure to (the trace unless the operation sets another).
         /// </summary>
         internal Logger Logger { get; set; }

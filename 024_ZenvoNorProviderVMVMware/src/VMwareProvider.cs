@@ -8,7 +8,7 @@ namespace ZenvoNor.Provider.VM.VMware
     /// for vCenter servers and standalone ESX hosts, and makes their operations.
     /// </summary>
     [Module("VMwareProvider")]
-    public class VMwareProvider : ProviderBase, IRemoveManagerFactory, IModifyManagerFactory, ISuspendFactory, IGetOperatingSystemStatusFactory, IDeleteTemplateFactory, IModifyTemplateFactory, IMoveTemplateFactory, IGetMachineStatusFactory, IModifyVMServerFactory, IDeleteAllSnapshotsFactory, IResetFactory, ICreateSnapshotFactory, IDeleteSnapshotFactory, IRevertVMFactory, IGetSnapshotsFactory, IModifySnapshotFactory, IConnectVMServerFactory, IMoveVMServerFactory, IStartupFactory, IRebootFactory, IModifyVMFactory, ICopyVMFactory, IGetConsoleInfoFactory, IRemoveVMServerFactory, IMoveVMFactory
+    public class VMwareProvider : ProviderBase, IRemoveManagerFactory, IModifyManagerFactory, ISuspendFactory, IGetOperatingSystemStatusFactory, IDeleteTemplateFactory, IModifyTemplateFactory, IMoveTemplateFactory, IGetMachineStatusFactory, IModifyVMServerFactory, IDeleteAllSnapshotsFactory, IResetFactory, ICreateSnapshotFactory, IDeleteSnapshotFactory, IRevertVMFactory, IGetSnapshotsFactory, IModifySnapshotFactory, IConnectVMServerFactory, IMoveVMServerFactory, IStartupFactory, IRebootFactory, IModifyVMFactory, ICopyVMFactory, IGetConsoleInfoFactory, IRemoveVMServerFactory, IMoveVMFactory, IRunScenarioFactory, IInitializeVMServerFactory
     {
         public override bool IsResponsible(Manager manager)
         {
@@ -62,6 +62,21 @@ namespace ZenvoNor.Provider.VM.VMware
         public IMoveVM MoveVM(Manager manager, Machine vm, Manager vmServerManager, Machine vmServerMachine, DiskPartition datastore, bool withShutdown, bool onlySystemDisk)
         {
             return new MoveVM(manager, vm, vmServerManager, vmServerMachine, datastore, withShutdown, onlySystemDisk);
+        }
+
+        public IRunScenario RunScenario(Manager manager, Machine machine, Scenario scenario, DeployFilePermission permission, CustomProfile customProfile, ServerGroup serverGroup, ServerDefinition serverDefinition)
+        {
+            return new RunScenario(manager, machine, scenario, permission, customProfile, serverGroup, serverDefinition);
+        }
+
+        public IInitializeVMServer InitializeVMServer(Manager manager, Manager vmServerManager, Machine vmServerMachine, ServerDefinition serverDefinition, CustomProfile customProfile)
+        {
+            return new StandaloneEsx.InitializeVMServer(manager, vmServerManager, vmServerMachine, serverDefinition, customProfile);
+        }
+
+        public IMoveVM MoveVM(Manager manager, Machine vm, Manager anotherManager, Manager vmServerManager, Machine vmServerMachine, DiskPartition datastore, bool withShutdown)
+        {
+            return new MoveVMAcrossVc(manager, vm, anotherManager, vmServerManager, vmServerMachine, datastore, withShutdown);
         }
 
         public ISuspend Suspend(Manager manager, Machine machine)

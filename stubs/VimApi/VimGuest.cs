@@ -4,7 +4,9 @@
 // property "*guest": its accounts, its OS services and whether each runs, the processes started
 // in it). A program started in the guest must be one the guest knows, and answers from the
 // guest's services: "systemctl is-active NAME..." (exit 0 when every service runs, else 3) and
-// PowerShell's "Get-Service -Name 'A','B' ..." (exit: how many of them do not run).
+// PowerShell's "Get-Service -Name 'A','B' ..." (exit: how many of them do not run), and a shell
+// script of the guest's files ("/bin/sh \"script\" > \"log\" 2>&1"), run by this machine's /bin/sh
+// in a folder of its own with the environment given, its output kept as the guest's log file.
 namespace VimApi
 {
 	using System;
@@ -218,7 +220,53 @@ namespace VimApi
 				string[] names = Regex.Matches(match.Groups[1].Value, "'([^']*)'").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
 				return names.Count(n => !IsRunning(guest, n));
 			}
+			Match shell = Regex.Match(arguments, "^\"([^\"]+)\" > \"([^\"]+)\" 2>&1$");
+			if (program == "sh" && shell.Success)
+				return RunScript(guest, shell.Groups[1].Value, shell.Groups[2].Value, spec.envVariables);
 			throw new VimMethodFaultException(new NotFound(), "The program " + spec.programPath + " was not found in the guest.");
+		}
+
+		/// <summary>
+		/// Runs a shell script of the guest's files (by this machine's /bin/sh, in a folder of its
+		/// own, with the environment given) and keeps its output as the guest's file log.
+		/// </summary>
+		private static int RunScript(VimGuest guest, string script, string log, string[] environment)
+		{
+			byte[] text;
+			if (!guest.Files.TryGetValue(script, out text))
+				throw new VimMethodFaultException(new NotFound(), "File " + script + " was not found");
+			string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "vimguest-" + Guid.NewGuid().ToString("N"));
+			System.IO.Directory.CreateDirectory(folder);
+			try
+			{
+				string local = System.IO.Path.Combine(folder, "script.sh");
+				System.IO.File.WriteAllBytes(local, text);
+				var start = new System.Diagnostics.ProcessStartInfo("/bin/sh", "\"" + local + "\"")
+				{
+					WorkingDirectory = folder,
+					UseShellExecute = false,
+					RedirectStandardOutput = true,
+					RedirectStandardError = true,
+				};
+				foreach (string variable in environment ?? new string[0])
+				{
+					int i = variable.IndexOf('=');
+					if (i > 0)
+						start.EnvironmentVariables[variable.Substring(0, i)] = variable.Substring(i + 1);
+				}
+				using (var process = System.Diagnostics.Process.Start(start))
+				{
+					var error = process.StandardError.ReadToEndAsync();
+					string output = process.StandardOutput.ReadToEnd();
+					process.WaitForExit();
+					guest.Files[log] = System.Text.Encoding.UTF8.GetBytes(output + error.Result);
+					return process.ExitCode;
+				}
+			}
+			finally
+			{
+				System.IO.Directory.Delete(folder, true);
+			}
 		}
 
 		private static bool IsRunning(VimGuest guest, string name)

@@ -1,5 +1,6 @@
-// Stand-in for the vSphere Web Services SDK client (VimApi): a host's network (its proxies of
-// distributed switches, "config.network"), the datastores' mounts, and the removal of a host from
+// Stand-in for the vSphere Web Services SDK client (VimApi): a host's network (its virtual
+// switches, port groups, physical and virtual NICs, its proxies of distributed switches,
+// "config.network"), the datastores' mounts, and the removal of a host from
 // its vCenter as the VMware provider (024) asks for it: a host disconnected (DisconnectHost_Task),
 // and a host or a standalone host's compute resource destroyed (Destroy_Task, VimTemplates.cs):
 // a connected host that is not in maintenance mode ("runtime.inMaintenanceMode") is refused
@@ -17,7 +18,86 @@ namespace VimApi
 
 	public class HostNetworkInfo
 	{
+		public HostVirtualSwitch[] vswitch;
+		public HostPortGroup[] portgroup;
+		public PhysicalNic[] pnic;
+		public HostVirtualNic[] vnic;
 		public HostProxySwitch[] proxySwitch;
+	}
+
+	public class HostVirtualSwitchBridge
+	{
+	}
+
+	public class HostVirtualSwitchBondBridge : HostVirtualSwitchBridge
+	{
+		public string[] nicDevice;
+	}
+
+	public class HostVirtualSwitchSimpleBridge : HostVirtualSwitchBridge
+	{
+		public string nicDevice;
+	}
+
+	public class HostVirtualSwitchSpec
+	{
+		public int numPorts;
+		public HostVirtualSwitchBridge bridge;
+	}
+
+	public class HostVirtualSwitch
+	{
+		public string name;
+		public string key;
+		public string[] portgroup;
+		public string[] pnic;
+		public HostVirtualSwitchSpec spec;
+	}
+
+	public enum PortGroupType { host, systemManagement, virtualMachine, unknown }
+
+	public class HostPortGroupSpec
+	{
+		public string name;
+		public int vlanId;
+		public string vswitchName;
+	}
+
+	public class HostPortGroupPort
+	{
+		public string key;
+		public string[] mac;
+		public string type;
+	}
+
+	public class HostPortGroup
+	{
+		public string key;
+		public HostPortGroupPort[] port;
+		public string vswitch;
+		public HostPortGroupSpec spec;
+	}
+
+	public class PhysicalNic
+	{
+		public string key;
+		public string device;
+		public string mac;
+	}
+
+	public class HostVirtualNicSpec
+	{
+		public string mac;
+		public string portgroup;
+	}
+
+	public class HostVirtualNic
+	{
+		public string device;
+		public string key;
+		public string portgroup;
+		public string port;
+		public HostVirtualNicSpec spec;
 	}
 
 	public class DatastoreHostMount

@@ -17,6 +17,7 @@ namespace VimApi
 		public string version;
 		public string build;
 		public string apiType;
+		public string instanceUuid;
 	}
 
 	public class UserSession
@@ -184,6 +185,8 @@ namespace VimApi
 				if (!host.Objects.ContainsKey("guestOperationsManager"))
 					host.Add("GuestOperationsManager", "guestOperationsManager", "authManager", Mor("GuestAuthManager", "guestAuthManager"),
 						"fileManager", Mor("GuestFileManager", "guestFileManager"), "processManager", Mor("GuestProcessManager", "guestProcessManager"));
+				if (!host.Objects.ContainsKey("LicenseManager"))
+					host.Add("LicenseManager", "LicenseManager", "licenseAssignmentManager", Mor("LicenseAssignmentManager", "LicenseAssignmentManager"));
 			}
 			return new ServiceContent
 			{

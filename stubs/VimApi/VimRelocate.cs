@@ -3,7 +3,8 @@
 // relocation to another host, pool and datastore (its configuration file, and each disk a
 // locator does not keep where it is, go to that datastore: their file paths change). The host it
 // goes to must be connected and mount the datastore; a powered-on VM goes to another host only
-// when both hosts support vMotion ("capability").
+// when both hosts support vMotion ("capability"). A relocation with a service locator moves the VM
+// into another vCenter of the inventory (RelocateToService).
 namespace VimApi
 {
 	using System.Linq;
@@ -19,6 +20,28 @@ namespace VimApi
 	public partial class VirtualMachineRelocateSpec
 	{
 		public VirtualMachineRelocateSpecDiskLocator[] disk;
+		public ServiceLocator service;
+		public ManagedObjectReference folder;
+		public VirtualDeviceConfigSpec[] deviceChange;
+	}
+
+	public class ServiceLocatorCredential
+	{
+	}
+
+	public class ServiceLocatorNamePassword : ServiceLocatorCredential
+	{
+		public string username;
+		public string password;
+	}
+
+	/// <summary>Another vCenter a VM is relocated to: its URL, its instance UUID and an account of it.</summary>
+	public class ServiceLocator
+	{
+		public string instanceUuid;
+		public string url;
+		public ServiceLocatorCredential credential;
+		public string sslThumbprint;
 	}
 
 	public class VirtualDisk : VirtualDevice
@@ -59,6 +82,58 @@ namespace VimApi
 			vm.Properties["runtime.host"] = host;
 		}
 
+		/// <summary>
+		/// The move of a VM to another vCenter (the service's endpoint of the inventory, whose
+		/// account and instance UUID must be the locator's): it leaves this inventory and stands in
+		/// the other one's folder, on its host, pool and datastore, its adapters changed as asked.
+		/// </summary>
+		private static void RelocateToService(VimHost source, VimObject vm, VirtualMachineRelocateSpec spec)
+		{
+			VimHost target;
+			lock (VimInventory.Hosts)
+				VimInventory.Hosts.TryGetValue(new System.Uri(spec.service.url).Host, out target);
+			var account = spec.service.credential as ServiceLocatorNamePassword;
+			if (target == null || account == null || account.username != target.UserName || account.password != target.Password)
+				throw new VimMethodFault(new InvalidLogin(), "Cannot complete login due to an incorrect user name or password.");
+			if (spec.service.instanceUuid != target.About.instanceUuid)
+				throw new VimMethodFault(new InvalidState(), "The instance UUID of " + spec.service.url + " does not match.");
+			lock (target.Objects)
+			{
+				VimObject host = target.Find(spec.host);
+				VimObject ds = spec.datastore == null ? null : target.Find(spec.datastore);
+				VimObject folder = target.Find(spec.folder);
+				object value;
+				if (ds != null && !(host.Properties.TryGetValue("datastore", out value) && ((ManagedObjectReference[])value).Any(d => d.Value == ds.Value)))
+					throw new VimMethodFault(new InvalidState(), "The host " + host.Properties["name"] + " cannot access the datastore " + ds.Properties["name"] + ".");
+				VimObject moved = target.Add("VirtualMachine", vm.Value);
+				foreach (var property in vm.Properties)
+					moved.Properties[property.Key] = property.Value;
+				moved.Properties["runtime.host"] = spec.host;
+				moved.Properties["resourcePool"] = spec.pool;
+				moved.Properties["parent"] = spec.folder;
+				if (ds != null)
+				{
+					moved.Properties["datastore"] = new[] { spec.datastore };
+					if (moved.Properties.TryGetValue("config.files.vmPathName", out value) && value is string)
+						moved.Properties["config.files.vmPathName"] = "[" + ds.Properties["name"] + "]" + ((string)value).Substring(((string)value).IndexOf(']') + 1);
+				}
+				if (spec.deviceChange != null)
+				{
+					var devices = (moved.Properties.TryGetValue("config.hardware.device", out value) ? (VirtualDevice[])value : new VirtualDevice[0]).ToList();
+					foreach (VirtualDeviceConfigSpec change in spec.deviceChange)
+					{
+						int i = devices.FindIndex(d => d.key == change.device.key);
+						if (i >= 0)
+							devices[i] = change.device;
+					}
+					moved.Properties["config.hardware.device"] = devices.ToArray();
+				}
+				folder.Properties["childEntity"] = (folder.Properties.TryGetValue("childEntity", out value) ? (ManagedObjectReference[])value : new ManagedObjectReference[0]).Concat(new[] { moved.Ref }).ToArray();
+			}
+			source.Objects.Remove(vm.Value);
+			RemoveFromFolders(source, vm.Value);
+		}
+
 		private static bool VMotion(VimObject host)
 		{
 			object capability;
@@ -80,6 +155,8 @@ namespace VimApi
 		public ManagedObjectReference RelocateVM_Task(ManagedObjectReference vm, VirtualMachineRelocateSpec spec)
 		{
 			VimHost vimHost = Host;
+			if (spec.service != null)
+				return RunTask("VirtualMachine.relocate", vm, o => RelocateToService(vimHost, o, spec));
 			return RunTask("VirtualMachine.relocate", vm, o =>
 			{
 				object value;

@@ -167,5 +167,43 @@ namespace ZenvoNor.Provider.VM.Tests
             Assert.IsType<InvalidVMException>(op.Exception);
             Assert.Equal(VirtualMachinePowerState.suspended, suspended.VM("vm-1").Properties["runtime.powerState"]);
         }
+
+        private static IRunScenario Scenario(VCenter vc, string script)
+        {
+            string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "scenario-" + Guid.NewGuid().ToString("N") + ".sh");
+            System.IO.File.WriteAllText(path, script);
+            var scenario = new Scenario { Name = "hello", Path = path };
+            var permission = new DeployFilePermission { DeployPath = "/root/scenarios", OperationType = DeployFileType.ExecuteScenarioWithDeployFiles, FilePermission = 0x00070505 };
+            return new VMwareProvider().RunScenario(vc.Manager, vc.Machine("vm-1"), scenario, permission, null, null, null);
+        }
+
+        [Fact]
+        public void RunScenarioDeploysTheScriptIntoTheGuestRunsItAndReportsItsOutput()
+        {
+            VCenter vc = LinuxVM(VirtualMachinePowerState.poweredOn, true);
+
+            OperationBase op = Run(Scenario(vc, "echo \"hello from $PVM_MACHINE_NAME\"\nexit 0\n"));
+
+            Assert.Null(op.Exception);
+            string deployed = Guest(vc).Files.Keys.Single(f => f.StartsWith("/root/scenarios/scenario-") && f.EndsWith(".sh"));
+            Assert.Contains("/root/scenarios", Guest(vc).Directories);
+            Assert.Equal("hello from vm-1\n", System.Text.Encoding.UTF8.GetString(Guest(vc).Files[deployed + ".log"]));
+            Assert.Contains(op.NotifiedEvents, e => e.Message.Contains("hello from vm-1"));
+        }
+
+        [Fact]
+        public void RunScenarioFailsWithTheScriptsExitCodeAndOnAVMThatIsOff()
+        {
+            VCenter vc = LinuxVM(VirtualMachinePowerState.poweredOn, true);
+
+            OperationBase op = Run(Scenario(vc, "echo broken\nexit 3\n"));
+            Assert.IsType<OperationException>(op.Exception);
+            Assert.Contains("3", op.Exception.Message);
+            Assert.Contains(op.NotifiedEvents, e => e.Message.Contains("broken"));
+
+            VCenter off = LinuxVM(VirtualMachinePowerState.poweredOff, true);
+            Assert.IsType<InvalidStateException>(Run(Scenario(off, "exit 0\n")).Exception);
+            Assert.Empty(Guest(off).Files);
+        }
     }
 }

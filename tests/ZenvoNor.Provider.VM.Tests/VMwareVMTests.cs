@@ -234,5 +234,60 @@ namespace ZenvoNor.Provider.VM.Tests
             Assert.IsType<OperationException>(op.Exception);
             Assert.Equal("host-1", ((ManagedObjectReference)vc.VM("vm-1").Properties["runtime.host"]).Value);
         }
+
+        [Fact]
+        public void InitializeVMServerAssignsTheProfilesLicenseToAStandaloneHostAndGoesOnWhenItIsRefused()
+        {
+            string name = "esx-" + Guid.NewGuid().ToString("N");
+            var esx = new VimHost { UserName = "root", Password = "secret", About = new AboutInfo { version = "6.0.0", apiType = "HostAgent" } };
+            esx.Add("Folder", VimHost.RootFolder, "childEntity", new[] { VCenter.Ref("Datacenter", "ha-datacenter") });
+            esx.Add("Datacenter", "ha-datacenter", "hostFolder", VCenter.Ref("Folder", "ha-folder-host"));
+            esx.Add("Folder", "ha-folder-host", "childEntity", new[] { VCenter.Ref("ComputeResource", "ha-compute-res") });
+            esx.Add("ComputeResource", "ha-compute-res", "host", new[] { VCenter.Ref("HostSystem", "ha-host") });
+            esx.Add("HostSystem", "ha-host", "name", name, "runtime.connectionState", HostSystemConnectionState.connected);
+            lock (VimInventory.Hosts)
+                VimInventory.Hosts[name] = esx;
+            var manager = new Manager { Type = ManagerType.StandaloneEsxManager, HostName = name, UserId = "root", Password = ZenvoNor.Encoding.Encode("secret") };
+            var host = new Machine { Name = name, Type = MachineType.VmServer };
+            var provider = new VMwareProvider();
+
+            OperationBase op = Run(provider.InitializeVMServer(manager, manager, host, null, new CustomProfile()));
+            Assert.Null(op.Exception);
+            Assert.Empty(op.NotifiedEvents);
+
+            var licensed = new CustomProfile { OrganizedDefinition = new OrganizedDefinition { ProductId = "AAAAA-BBBBB-CCCCC-DDDDD-EEEEE" } };
+            op = Run(provider.InitializeVMServer(manager, manager, host, null, licensed));
+            Assert.Null(op.Exception);
+            Assert.Contains(op.NotifiedEvents, e => e.EventType == (int)EventHistoryLevel.Notice && e.Message.Contains("license"));
+        }
+
+        [Fact]
+        public void MoveVMAcrossVcRelocatesItIntoTheOtherVCenterAndRecordsItThere()
+        {
+            VCenter source = PoweredOff("vm-1");
+            source.VM("vm-1").Properties["config.files.vmPathName"] = "[local1] vm-1/vm-1.vmx";
+            var other = new VCenter();
+            other.Host.About.instanceUuid = Guid.NewGuid().ToString();
+            string esx2 = "esx2-" + other.Name;
+            var provider = new VMwareProvider();
+
+            OperationBase op = Run(provider.MoveVM(source.Manager, source.Machine("vm-1"), other.Manager, other.VMServerManager(esx2), other.VMServer(esx2), new DiskPartition { Name = "ds1" }, false));
+
+            Assert.Null(op.Exception);
+            Assert.False(source.Host.Objects.ContainsKey("vm-1"));
+            VimObject moved = other.VM("vm-1");
+            Assert.Equal("host-2", ((ManagedObjectReference)moved.Properties["runtime.host"]).Value);
+            Assert.Equal("[ds1] vm-1/vm-1.vmx", moved.Properties["config.files.vmPathName"]);
+            Assert.Contains((ManagedObjectReference[])other.Host.Objects["group-v1"].Properties["childEntity"], c => c.Value == "vm-1");
+            Assert.Contains(CmdbUtility.ReadStructure(other.Manager).DatacenterCollection.Single().VMServerMachineCollection.Single(h => h.Model.Name == esx2).VMServerManager.VMCollection,
+                v => v.Model.Name == "vm-1");
+
+            VCenter linked = PoweredOff("vm-4");
+            Machine clone = linked.Machine("vm-4");
+            clone.MachineSubType = MachineSubType.DiffClone;
+            op = Run(provider.MoveVM(linked.Manager, clone, other.Manager, other.VMServerManager(esx2), other.VMServer(esx2), new DiskPartition { Name = "ds1" }, false));
+            Assert.IsType<OperationException>(op.Exception);
+            Assert.True(linked.Host.Objects.ContainsKey("vm-4"));
+        }
     }
 }

@@ -8,7 +8,7 @@ namespace ZenvoNor.Provider.VM.VMware
     /// Base of the distributed virtual switches (of any kind): their name and UUID, and all of the
     /// manager's.
     /// </summary>
-    public abstract class DistributedVirtualSwitchBase : ManagedEntity
+    public abstract partial class DistributedVirtualSwitchBase : ManagedEntity
     {
         public const string PROP_Name = "name";
         public const string PROP_Uuid = "uuid";
@@ -34,7 +34,7 @@ namespace ZenvoNor.Provider.VM.VMware
     {
         internal static DistributedVirtualPortgroup[] FindAll(Connection conn)
         {
-            return conn.RetrieveDistributedVirtualPortgroup(new string[] { "name" }).Select(oc => conn.CreateDistributedVirtualPortgroup(oc)).ToArray();
+            return conn.RetrieveDistributedVirtualPortgroup(new string[] { "name", "config" }).Select(oc => conn.CreateDistributedVirtualPortgroup(oc)).ToArray();
         }
     }
 

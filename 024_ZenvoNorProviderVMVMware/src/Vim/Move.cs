@@ -131,6 +131,17 @@ namespace ZenvoNor.Provider.VM.VMware
         }
     }
 
+    public partial class Datacenter
+    {
+        /// <summary>The datacenter's root folder of VMs, as last read.</summary>
+        internal ManagedObjectReference VmFolder { get { return this.GetProperty(PROP_VmFolder) as ManagedObjectReference; } }
+
+        internal void RefreshVmFolder()
+        {
+            this.Refresh(PROP_VmFolder);
+        }
+    }
+
     public partial class ComputeResource
     {
         /// <summary>The root resource pool, as last read.</summary>
