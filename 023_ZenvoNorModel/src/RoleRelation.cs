@@ -54,6 +54,11 @@ namespace ZenvoNor.Model
         [DataMember]
         public bool IsTakeOverRole { get { return m_IsTakeOverRole; } set { m_IsTakeOverRole = value; } }
 
+        /// <summary>A relation whose members the caller sets (the web console's role change).</summary>
+        public RoleRelation()
+        {
+        }
+
         /// <summary>
         /// 初期化
         /// </summary>

@@ -31,5 +31,7 @@ namespace WebConsole.Business
         ZenvoNor.UniversalConnector.UserGroup QueryUserGroup(System.Guid userGroupId, string culture);
         void UpdateUserAccountSetting(ZenvoNor.Model.UserAccount userAccount, bool updatePassword, System.Guid[] groupIds, ZenvoNor.UniversalConnector.RoleSetting[] roleSettings);
         void UpdateUserGroup(ZenvoNor.UniversalConnector.UserGroup userGroup, System.Guid[] userGroupIds, System.Guid[] roleIds);
+        /// <summary>Every user group.</summary>
+        ZenvoNor.UniversalConnector.UserGroup[] EnumerateUserGroup();
     }
 }

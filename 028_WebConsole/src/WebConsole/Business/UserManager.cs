@@ -256,5 +256,17 @@ namespace WebConsole.Business
                 throw new SSCException(e);
             }
         }
+
+        public ZenvoNor.UniversalConnector.UserGroup[] EnumerateUserGroup()
+        {
+            try
+            {
+                return WcfClient.EnumerateUserGroup();
+            }
+            catch (FaultException e)
+            {
+                throw new SSCException(e);
+            }
+        }
     }
 }

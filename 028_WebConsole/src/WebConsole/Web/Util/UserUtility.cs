@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Web;
 using WebConsole.Business;
 using WebConsole.Serialize;
+using ZenvoNor;
 using ZenvoNor.Model;
 using ZenvoNor.UniversalConnector;
 
@@ -86,6 +87,58 @@ namespace WebConsole.Web.Util
         {
             IUserManager manager = SSCUtility.GetManagerByType(typeof(IUserManager).Name) as IUserManager;
             return manager.EnumerateAvailableRole(id, culture);
+        }
+
+        /// <summary>A user's certification (local user, system LDAP) as text.</summary>
+        public static string CertificationTypeToString(CertificationType type)
+        {
+            return Resources.Messages.ResourceManager.GetString("Text_User_CertificationType_" + type) ?? type.ToString();
+        }
+
+        /// <summary>Every user group.</summary>
+        public static UserGroup[] GetAllUserGroup()
+        {
+            IUserManager manager = SSCUtility.GetManagerByType(typeof(IUserManager).Name) as IUserManager;
+            return manager.EnumerateUserGroup();
+        }
+
+        /// <summary>User groups, one row each (its id the row's): name, description.</summary>
+        public static SSCTableView CreateUserGroupListTableView(UserGroup[] groups)
+        {
+            return CreateBelongedGroupListTableView(groups);
+        }
+
+        /// <summary>The groups a user belongs to, one row each (its id the row's): name, description.</summary>
+        public static SSCTableView CreateBelongedGroupListTableView(UserGroup[] groups)
+        {
+            BelongedGroupListTableModel model = new BelongedGroupListTableModel(2);
+            model.SetObjects(groups ?? new UserGroup[0], GetUserGroupListTableRowId(groups));
+            model.Sort(0, true);
+            return SSCUtility.CreateSSCTableView(model);
+        }
+
+        public static string[] GetUserGroupListTableRowId(UserGroup[] groups)
+        {
+            List<string> rowIds = new List<string>();
+            foreach (UserGroup group in groups ?? new UserGroup[0])
+            {
+                rowIds.Add(group.Identifier.ToString("N"));
+            }
+            return rowIds.ToArray();
+        }
+
+        /// <summary>User groups: name, description.</summary>
+        public class BelongedGroupListTableModel : SSCTableModel
+        {
+            public BelongedGroupListTableModel(int columnCount) : base(columnCount)
+            {
+            }
+
+            public override SSCTableCell ConvertToCell(object obj, int column)
+            {
+                UserGroup group = (UserGroup)obj;
+                return SSCTableCell.CreateTextCell(column == 0 ? group.Name : group.Description);
+            }
         }
 
         private class UserListTableModel : SSCTableModel
