@@ -29,6 +29,7 @@ namespace ZenvoNor.Provider.VM.Tests
             Host.Add("HostSystem", "host-2", "name", "esx2-" + Name, "runtime.connectionState", HostSystemConnectionState.connected, "parent", Ref("ComputeResource", "domain-s2"));
             Host.Add("Folder", "group-v1", "childEntity", vmNames.Select(n => Ref("VirtualMachine", n)).ToArray(), "parent", Ref("Datacenter", "datacenter-1"));
             Host.Add("Datastore", "datastore-1", "name", "ds1");
+            Host.Objects["datacenter-1"].Properties["datastore"] = new[] { Ref("Datastore", "datastore-1") };
             Host.Objects["domain-s2"].Properties["datastore"] = new[] { Ref("Datastore", "datastore-1") };
             Host.Objects["domain-s2"].Properties["resourcePool"] = Ref("ResourcePool", "resgroup-2");
             Host.Objects["host-2"].Properties["datastore"] = new[] { Ref("Datastore", "datastore-1") };
