@@ -82,7 +82,7 @@ namespace ZenvoNor.WebConnector.Tests
         /// <summary>
         /// One request, signed unless sign is false; gives the status and the body.
         /// </summary>
-        public Tuple<HttpStatusCode, string, string> Send(string method, string path, string secret = SecretAccessKey, string version = null, string json = null, bool sign = true, string signedMethod = null, string scheme = "SharedKeyLite")
+        public Tuple<HttpStatusCode, string, string> Send(string method, string path, string secret = SecretAccessKey, string version = null, string json = null, bool sign = true, string signedMethod = null, string scheme = "SharedKeyLite", string contentType = "application/json")
         {
             var request = (HttpWebRequest)WebRequest.Create(new Uri(BaseAddress, path));
             request.Method = method;
@@ -102,7 +102,7 @@ namespace ZenvoNor.WebConnector.Tests
             if (json != null)
             {
                 byte[] body = System.Text.Encoding.UTF8.GetBytes(json);
-                request.ContentType = "application/json";
+                request.ContentType = contentType;
                 request.ContentLength = body.Length;
                 using (var stream = request.GetRequestStream())
                 {

@@ -10,8 +10,8 @@ using Dao = ZenvoNor.ConfigurationManagement.Dao;
 namespace ZenvoNor.WebConnector.Tests
 {
     /// <summary>
-    /// The template jobs through the host over HTTP, on a VM of a vCenter's VM server that the
-    /// management server's stand-in added, assigned to a host.
+    /// The template, export and import jobs through the host over HTTP, on a VM of a vCenter's VM
+    /// server that the management server's stand-in added, assigned to a host.
     /// </summary>
     [Collection(HostCollection.Name)]
     public class TemplateJobTests
@@ -62,6 +62,23 @@ namespace ZenvoNor.WebConnector.Tests
             AssertFinished(host.Send("POST", "jobs/deletetemplate", json: "{\"Template\":\"tpl-" + name + "\"}"));
             Assert.DoesNotContain("tpl-" + name, host.Send("GET", "templates").Item3);
             Assert.Equal(HttpStatusCode.NotFound, host.Send("POST", "jobs/deletetemplate", json: "{\"Template\":\"tpl-" + name + "\"}").Item1);
+        }
+
+        [Fact]
+        public void AVMIsExportedToAFolderAndAnOvfUploadedIsImportedAsAHost()
+        {
+            var export = host.Send("POST", "jobs/exporthost", json: "{\"Host\":\"cat-" + name + "/grp/master\",\"Type\":\"Ovf\"}");
+            AssertFinished(export);
+            Assert.Matches("\"FileID\":\"[^\"]+\"", export.Item3);
+
+            client.CreateGroupAndModel(new Model.ServerGroup { Identifier = Guid.NewGuid(), Name = "imp-" + name, Type = ServerGroupType.General },
+                new Model.ServerGroup { Identifier = Guid.NewGuid(), Name = "model", Type = ServerGroupType.VM, SubType = ServerGroupSubType.Container });
+            var upload = host.Send("POST", "files?fileid=&file=vm.ovf", json: "<Envelope><VirtualHardwareSection><Item><ResourceType>3</ResourceType><VirtualQuantity>2</VirtualQuantity></Item></VirtualHardwareSection></Envelope>", contentType: "application/octet-stream");
+            Assert.True(upload.Item1 == HttpStatusCode.OK || upload.Item1 == HttpStatusCode.Created, upload.Item3);
+            string fileId = System.Text.RegularExpressions.Regex.Match(upload.Item3, "\"FileID\":\"([^\"]+)\"").Groups[1].Value;
+
+            AssertFinished(host.Send("POST", "jobs/importhost", json: "{\"FileID\":\"" + fileId + "\",\"Group\":\"imp-" + name + "\",\"HostName\":\"imported\",\"HostSystem\":\"esx-" + name + "\"}"));
+            Assert.Contains("imported", host.Send("GET", "groups/imp-" + name).Item3);
         }
     }
 }
