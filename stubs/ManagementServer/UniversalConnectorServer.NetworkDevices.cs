@@ -269,11 +269,7 @@ namespace ManagementServer
         private static string CollectDevices(NetworkDeviceType type, string job)
         {
             string number = null;
-            Change(t =>
-            {
-                List<NetworkDevice> devices = t.GetDao<Dao.NetworkDevice>().Enumerate().Where(d => d.Type == type).ToList();
-                number = RecordJob(t, job, Guid.Empty, string.Join(",", devices.Select(d => d.Name).ToArray()));
-            });
+            Change(t => number = RecordJob(t, job, Guid.Empty, type.ToString()));
             return number;
         }
 

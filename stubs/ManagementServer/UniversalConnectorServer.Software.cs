@@ -216,8 +216,7 @@ namespace ManagementServer
         /// <summary>Collects the software of the kind from its managers (a finished job: the stand-in reads no manager).</summary>
         public string CollectSoftware(ScenarioType type)
         {
-            return DeployJob(t => RecordJob(t, "Collect software " + type, Guid.Empty,
-                string.Join(",", t.GetDao<Dao.Scenario>().Enumerate().Where(s => (s.Type & type) != 0).Select(s => s.Name).ToArray())));
+            return DeployJob(t => RecordJob(t, "Collect software", Guid.Empty, type.ToString()));
         }
 
         /// <summary>

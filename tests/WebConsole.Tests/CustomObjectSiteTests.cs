@@ -9,23 +9,8 @@ using ZenvoNor.Model;
 namespace WebConsole.Tests
 {
     /// <summary>The custom object pages of the site in front of the management server's stand-in.</summary>
-    public class CustomObjectSiteTests : IClassFixture<ServedSiteFixture>
+    public partial class StandInPagesTests
     {
-        private readonly ServedSiteFixture site;
-
-        public CustomObjectSiteTests(ServedSiteFixture site)
-        {
-            this.site = site;
-        }
-
-        private string Read(string path, CookieContainer cookies)
-        {
-            using (StreamReader reader = new StreamReader(site.Get(path, cookies).GetResponseStream()))
-            {
-                return reader.ReadToEnd();
-            }
-        }
-
         [Fact]
         public void CustomObjectPages_ListTheObjectsAndShowOneWithItsAddress()
         {

@@ -7,23 +7,8 @@ using Xunit;
 namespace WebConsole.Tests
 {
     /// <summary>The dependency settings page of the site in front of the management server's stand-in.</summary>
-    public class DependencySiteTests : IClassFixture<ServedSiteFixture>
+    public partial class StandInPagesTests
     {
-        private readonly ServedSiteFixture site;
-
-        public DependencySiteTests(ServedSiteFixture site)
-        {
-            this.site = site;
-        }
-
-        private string Read(string path, CookieContainer cookies)
-        {
-            using (StreamReader reader = new StreamReader(site.Get(path, cookies).GetResponseStream()))
-            {
-                return reader.ReadToEnd();
-            }
-        }
-
         [Fact]
         public void DependencyList_AddsASettingListsItAndDeletesIt()
         {

@@ -7,12 +7,15 @@ using ZenvoNor.Model;
 
 namespace WebConsole.Tests
 {
-    /// <summary>The network pages of the site in front of the management server's stand-in.</summary>
-    public class NetworkSiteTests : IClassFixture<ServedSiteFixture>
+    /// <summary>
+    /// The network, dependency, custom object and policy pages of the site in front of the
+    /// management server's stand-in (one site for the four files of the class).
+    /// </summary>
+    public partial class StandInPagesTests : IClassFixture<ServedSiteFixture>
     {
         private readonly ServedSiteFixture site;
 
-        public NetworkSiteTests(ServedSiteFixture site)
+        public StandInPagesTests(ServedSiteFixture site)
         {
             this.site = site;
         }

@@ -8,23 +8,8 @@ using ZenvoNor.Model;
 namespace WebConsole.Tests
 {
     /// <summary>The policy list page of the site in front of the management server's stand-in.</summary>
-    public class PolicySiteTests : IClassFixture<ServedSiteFixture>
+    public partial class StandInPagesTests
     {
-        private readonly ServedSiteFixture site;
-
-        public PolicySiteTests(ServedSiteFixture site)
-        {
-            this.site = site;
-        }
-
-        private string Read(string path, CookieContainer cookies)
-        {
-            using (StreamReader reader = new StreamReader(site.Get(path, cookies).GetResponseStream()))
-            {
-                return reader.ReadToEnd();
-            }
-        }
-
         [Fact]
         public void PolicyList_CopiesAPolicyUnderANameOfItsOwn_AndDeletesTheCopy()
         {
