@@ -80,7 +80,7 @@ namespace ZenvoNor.Provider.VM.VMware
         /// </summary>
         public static Manager FindManagerByVirtualMachine(Machine vm)
         {
-            return Read(transaction => transaction.GetDao<ConfigurationManagement.Dao.RelatedManager>().Enumerate(vm).FirstOrDefault(m => m.Type == ManagerType.Esx));
+            return GetVmsManager(vm);
         }
 
         /// <summary>

@@ -57,9 +57,7 @@ namespace ZenvoNor.Provider.VM.VMware
             {
                 try
                 {
-                    var machines = transaction.GetDao<ConfigurationManagement.Dao.Machine>();
-                    return System.Linq.Enumerable.FirstOrDefault(transaction.GetDao<ConfigurationManagement.Dao.Manager>().Enumerate(ManagerType.Esx),
-                        m => System.Linq.Enumerable.Any(machines.Enumerate(m), machine => machine.Identifier == vm.Identifier));
+                    return System.Linq.Enumerable.FirstOrDefault(transaction.GetDao<ConfigurationManagement.Dao.RelatedManager>().Enumerate(vm), m => m.Type == ManagerType.Esx);
                 }
                 catch (Exception e)
                 {

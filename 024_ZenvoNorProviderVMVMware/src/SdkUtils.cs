@@ -16,5 +16,19 @@ namespace ZenvoNor.Provider.VM.VMware
         {
             ServicePointManager.FindServicePoint(url).ConnectionLimit = RegistryUtility.TryGetDword("ConnectionLimit", 16);
         }
+
+        /// <summary>
+        /// The parts of a datastore path "[datastore] folder/file.vmdk": the datastore's name and
+        /// the path on it.
+        /// </summary>
+        public static string[] GetVmdkPath(string file)
+        {
+            int end = file.IndexOf(']');
+            if (!file.StartsWith("[") || end < 0)
+            {
+                throw new ArgumentException(file, "file");
+            }
+            return new string[] { file.Substring(1, end - 1), file.Substring(end + 1).Trim() };
+        }
     }
 }

@@ -8,7 +8,7 @@ namespace ZenvoNor.Provider.VM.VMware
     /// for vCenter servers and standalone ESX hosts, and makes their operations.
     /// </summary>
     [Module("VMwareProvider")]
-    public class VMwareProvider : ProviderBase, IRemoveManagerFactory, IModifyManagerFactory, ISuspendFactory, IGetOperatingSystemStatusFactory, IDeleteTemplateFactory, IModifyTemplateFactory, IMoveTemplateFactory, IGetMachineStatusFactory, IModifyVMServerFactory, IDeleteAllSnapshotsFactory, IResetFactory, ICreateSnapshotFactory, IDeleteSnapshotFactory, IRevertVMFactory, IGetSnapshotsFactory, IModifySnapshotFactory, IConnectVMServerFactory, IMoveVMServerFactory, IStartupFactory, IRebootFactory, IModifyVMFactory, ICopyVMFactory, IGetConsoleInfoFactory, IRemoveVMServerFactory, IMoveVMFactory, IRunScenarioFactory, IInitializeVMServerFactory
+    public class VMwareProvider : ProviderBase, IRemoveManagerFactory, IModifyManagerFactory, ISuspendFactory, IGetOperatingSystemStatusFactory, IDeleteTemplateFactory, IModifyTemplateFactory, IMoveTemplateFactory, IGetMachineStatusFactory, IModifyVMServerFactory, IDeleteAllSnapshotsFactory, IResetFactory, ICreateSnapshotFactory, IDeleteSnapshotFactory, IRevertVMFactory, IGetSnapshotsFactory, IModifySnapshotFactory, IConnectVMServerFactory, IMoveVMServerFactory, IStartupFactory, IRebootFactory, IModifyVMFactory, ICopyVMFactory, IGetConsoleInfoFactory, IRemoveVMServerFactory, IMoveVMFactory, IRunScenarioFactory, IInitializeVMServerFactory, IGetMachineSummaryFactory
     {
         public override bool IsResponsible(Manager manager)
         {
@@ -77,6 +77,14 @@ namespace ZenvoNor.Provider.VM.VMware
         public IMoveVM MoveVM(Manager manager, Machine vm, Manager anotherManager, Manager vmServerManager, Machine vmServerMachine, DiskPartition datastore, bool withShutdown)
         {
             return new MoveVMAcrossVc(manager, vm, anotherManager, vmServerManager, vmServerMachine, datastore, withShutdown);
+        }
+
+        /// <summary>
+        /// The machines' summaries through their ESX hosts; offered for a standalone ESX manager.
+        /// </summary>
+        public IGetMachineSummary GetMachineSummary(Manager manager, ICollection<Machine> machines, MachineSummaryScope scope)
+        {
+            return manager.Type == ManagerType.StandaloneEsxManager ? new StandaloneEsx.GetMachineSummary(manager, machines, scope) : null;
         }
 
         public ISuspend Suspend(Manager manager, Machine machine)

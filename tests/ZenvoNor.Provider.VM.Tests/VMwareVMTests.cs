@@ -289,5 +289,38 @@ namespace ZenvoNor.Provider.VM.Tests
             Assert.IsType<OperationException>(op.Exception);
             Assert.True(linked.Host.Objects.ContainsKey("vm-4"));
         }
+
+        [Fact]
+        public void GetMachineSummaryReadsAVMsSummaryThroughItsEsxHost()
+        {
+            VCenter vc = PoweredOff("vm-1", "vm-2");
+            string name = "esx-" + vc.Name;
+            var esx = new VimHost { UserName = null, Password = "", About = new AboutInfo { version = "6.0.0", apiType = "HostAgent" } };
+            esx.Add("Folder", VimHost.RootFolder, "childEntity", new[] { VCenter.Ref("Datacenter", "ha-datacenter") });
+            esx.Add("Datacenter", "ha-datacenter", "vmFolder", VCenter.Ref("Folder", "ha-folder-vm"), "datastore", new[] { VCenter.Ref("Datastore", "ds-local") });
+            esx.Add("Folder", "ha-folder-vm", "childEntity", new[] { VCenter.Ref("VirtualMachine", "1") });
+            esx.Add("Datastore", "ds-local", "name", "local1", "summary", new DatastoreSummary { name = "local1", capacity = 100L << 30, freeSpace = 25L << 30, accessible = true });
+            esx.Add("VirtualMachine", "1", "name", "vm-1", "config.uuid", vc.VM("vm-1").Properties["config.uuid"], "runtime.powerState", VirtualMachinePowerState.poweredOn,
+                "summary.config", new VirtualMachineConfigSummary { numCpu = 2, memorySizeMB = 2048 }, "datastore", new[] { VCenter.Ref("Datastore", "ds-local") },
+                "guest.net", new[] { new GuestNicInfo { ipAddress = new[] { "192.0.2.21", "fe80::1" } } });
+            lock (VimInventory.Hosts)
+                VimInventory.Hosts[name] = esx;
+            var manager = new Manager { Type = ManagerType.StandaloneEsxManager, HostName = name };
+            Machine vm1 = vc.Machine("vm-1");
+            Machine vm2 = vc.Machine("vm-2");
+
+            var op = new VMwareProvider().GetMachineSummary(manager, new[] { vm1, vm2 }, MachineSummaryScope.All);
+            Run(op);
+
+            Assert.Null(((OperationBase)op).Exception);
+            MachineSummary summary = op.MachineSummary[vm1.Identifier];
+            Assert.Equal(PowerStatus.On, summary.MachineBasic.PowerStatus);
+            Assert.Equal(2, summary.VirtualCpu.VirtualQuantity);
+            Assert.Equal(2048, summary.Memory.VirtualQuantity);
+            Assert.Contains(System.Net.IPAddress.Parse("192.0.2.21"), summary.IPAddresses);
+            Assert.Equal(75f, summary.Storages.Single(s => s.Name == "local1").Usage);
+            Assert.False(op.MachineSummary.ContainsKey(vm2.Identifier));
+            Assert.Null(new VMwareProvider().GetMachineSummary(vc.Manager, new[] { vm1 }, MachineSummaryScope.All));
+        }
     }
 }

@@ -6,7 +6,7 @@ namespace ZenvoNor.Provider.VM.VMware
     /// <summary>
     /// The VIM managed object HostSystem, read and called through its connection.
     /// </summary>
-    public partial class HostSystem : ManagedObject
+    public partial class HostSystem : ManagedEntity
     {
         public static new string CLASS { get { return "HostSystem"; } }
 

@@ -5,7 +5,7 @@ namespace ZenvoNor.Provider.VM.VMware
     /// <summary>
     /// The VIM managed object VirtualMachine, read and called through its connection.
     /// </summary>
-    public partial class VirtualMachine : ManagedObject
+    public partial class VirtualMachine : ManagedEntity
     {
         public static new string CLASS { get { return "VirtualMachine"; } }
 
