@@ -1,6 +1,7 @@
 // Part of the management-server stand-in: machines put to work in groups and taken back (a host runs
 // the machine: TBL_ServerDefinition.MachineId, RunningGroupId), the groups' pools, hosts moved between
-// groups and what the groups' hosts run.
+// groups and what the groups' hosts run, the deployment manager told where machines run, and the VMs'
+// home positions.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -206,6 +207,82 @@ namespace ManagementServer
                     .ToList().Select(h => t.GetDao<Dao.Machine>().Read(h.MachineId)).Where(m => m != null));
                 return machines;
             });
+        }
+
+        /// <summary>Tells the deployment manager where the group's machines (every group's for Guid.Empty) run: a job over the machines the hosts run.</summary>
+        public string NotifyMachineLocation(Guid targetGroupId)
+        {
+            string number = null;
+            Change(t =>
+            {
+                List<ServerDefinition> hosts = targetGroupId == Guid.Empty ? t.GetDao<Dao.ServerDefinition>().Enumerate().ToList()
+                    : t.GetDao<Dao.ServerDefinition>().Enumerate(ReadGroup(t, targetGroupId)).ToList();
+                List<Machine> machines = hosts.Where(h => h.MachineId != Guid.Empty).Select(h => t.GetDao<Dao.Machine>().Read(h.MachineId)).Where(m => m != null).ToList();
+                number = RecordJob(t, "NotifyMachineLocation", machines.Select(m => m.Identifier).ToList(), machines.Select(m => m.Name));
+            });
+            return number;
+        }
+
+        private const string HomePositionKey = "HomePosition.";
+
+        /// <summary>
+        /// Keeps, under the keyword, the home position of the group's or host's VMs: the VM
+        /// server host they belong on and the host of the datastore (among the environment settings).
+        /// </summary>
+        public object SetHomePosition(Guid groupId, Guid sourceId, Guid targetId, string keyword)
+        {
+            Change(t =>
+            {
+                if (t.GetDao<Dao.ServerGroup>().Read(groupId) == null)
+                {
+                    ReadHost(t, groupId);
+                }
+                SetSetting(t, HomePositionKey + groupId.ToString("N") + "." + keyword, sourceId.ToString("N") + "." + targetId.ToString("N"));
+            });
+            return null;
+        }
+
+        /// <summary>
+        /// Moves the VMs of the group (or of the host given) back to the home position kept under
+        /// the keyword (a job): each VM goes to the VM server that the home host runs.
+        /// </summary>
+        public string ApplyHomePosition(Guid groupId, Guid targetId, string keyword)
+        {
+            string number = null;
+            Change(t =>
+            {
+                GeneralParameter home = t.GetDao<Dao.GeneralParameter>().Read(HomePositionKey + groupId.ToString("N") + "." + keyword)
+                    ?? (targetId == Guid.Empty ? null : t.GetDao<Dao.GeneralParameter>().Read(HomePositionKey + targetId.ToString("N") + "." + keyword));
+                if (home == null)
+                {
+                    throw NotFound("Home position", keyword);
+                }
+                ServerDefinition homeHost = t.GetDao<Dao.ServerDefinition>().Read(new Guid(home.Value.Split('.')[0]));
+                if (homeHost == null || homeHost.MachineId == Guid.Empty)
+                {
+                    throw JobRefused("The home position's VM server runs no machine: " + keyword);
+                }
+                List<ServerDefinition> hosts = t.GetDao<Dao.ServerGroup>().Read(groupId) != null
+                    ? t.GetDao<Dao.ServerDefinition>().Enumerate(ReadGroup(t, groupId)).Where(h => targetId == Guid.Empty || h.Identifier == targetId).ToList()
+                    : new List<ServerDefinition> { ReadHost(t, groupId) };
+                List<Machine> vms = hosts.Where(h => h.MachineId != Guid.Empty).Select(h => ReadMachine(t, h.MachineId)).ToList();
+                foreach (Machine vm in vms)
+                {
+                    foreach (string text in new[] { "DELETE FROM TBL_MachineRelation WHERE TargetId = @Vm", "INSERT INTO TBL_MachineRelation (Identifier, MachineId, TargetId, LastUpdateDate) VALUES (@Identifier, @Server, @Vm, @Now)" })
+                    {
+                        using (System.Data.SqlClient.SqlCommand command = new System.Data.SqlClient.SqlCommand(text, t.Connection, t.DbTransaction))
+                        {
+                            command.Parameters.AddWithValue("@Vm", vm.Identifier);
+                            command.Parameters.AddWithValue("@Server", homeHost.MachineId);
+                            command.Parameters.AddWithValue("@Identifier", Guid.NewGuid());
+                            command.Parameters.AddWithValue("@Now", DateTime.Now);
+                            command.ExecuteNonQuery();
+                        }
+                    }
+                }
+                number = RecordJob(t, "ApplyHomePosition", vms.Select(m => m.Identifier).ToList(), vms.Select(m => m.Name));
+            });
+            return number;
         }
     }
 }

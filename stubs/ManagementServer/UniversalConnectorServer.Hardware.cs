@@ -1,6 +1,7 @@
 // Part of the management-server stand-in: the machines' parts (TBL_Parts, related to the machine in
 // TBL_MachineRelation or through its parts groups, TBL_PartsGroupRelation), their logical and physical
-// machines (TBL_LogicalMachineRelation), their OS services, and the reset and setting of their statuses.
+// machines (TBL_LogicalMachineRelation), their OS services and settings, the reset and setting of their
+// statuses, and the command options of software images on a machine.
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
@@ -146,6 +147,43 @@ namespace ManagementServer
                     SetStatuses(machine, (mode ?? string.Empty).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
                     t.GetDao<Dao.Machine>().Update(machine);
                 }
+            });
+        }
+
+        /// <summary>The machine's settings: its manufacturer's id as its collect recorded it (among its extended parameters; 0 when none was).</summary>
+        public MachineSettings GetMachineSettingsByMachineId(Guid machineId)
+        {
+            return Read(t =>
+            {
+                Machine machine = ReadMachine(t, machineId);
+                string manufacturer;
+                int id;
+                machine.ExtendedParameters.TryGetValue("ManufacturerId", out manufacturer);
+                return new MachineSettings { Identifier = machine.Identifier, ManufacturerId = int.TryParse(manufacturer, out id) ? id : 0 };
+            });
+        }
+
+        /// <summary>The software's images with the command options set for them on the target at that point (none set: no option).</summary>
+        public SoftwareCommandOptionDetail EnumerateCommandOptions(Guid targetId, Guid softwareId, ScenarioPoint scenarioPoint)
+        {
+            return Read(t =>
+            {
+                Scenario software = t.GetDao<Dao.Scenario>().Read(softwareId);
+                if (software == null)
+                {
+                    throw NotFound("Software", softwareId);
+                }
+                return new SoftwareCommandOptionDetail
+                {
+                    SoftwareImageDetailList = t.GetDao<Dao.ScenarioImage>().Enumerate(software).ToList().Select(image =>
+                    {
+                        string option;
+                        image.ExtendedParameters.TryGetValue("CommandOption." + targetId.ToString("N") + "." + scenarioPoint, out option);
+                        SoftwareImageDetail detail = new SoftwareImageDetail { CommandOption = option, EnabledCommandOption = option != null, ScenarioPoint = scenarioPoint };
+                        detail.Copy<ScenarioImage>(image);
+                        return detail;
+                    }).ToArray(),
+                };
             });
         }
     }

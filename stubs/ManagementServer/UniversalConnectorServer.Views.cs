@@ -47,13 +47,15 @@ namespace ManagementServer
         }
 
         /// <summary>
-        /// A group's node; a general group, which holds servers, carries the machine type Server
-        /// (ssc's resourcepool create tests it).
+        /// A group's node; a general group whose model is a group of VM servers carries the machine
+        /// type Server (ssc's resourcepool create -root tests it; other groups carry none, as the
+        /// commands that take a group test).
         /// </summary>
-        private static TreeNodeItem GroupNode(ServerGroup group)
+        private static TreeNodeItem GroupNode(ServerGroup group, List<ServerGroup> groups)
         {
             TreeNodeItem item = new TreeNodeItem(group.ParentGroupId, group.Name, group.Identifier, group.Description, group.Type, group.SubType, null);
-            item.MachineType = group.Type == ServerGroupType.General ? MachineType.Server : MachineType.None;
+            item.MachineType = group.Type == ServerGroupType.General && groups.Any(g => g.ParentGroupId == group.Identifier && g.Type == ServerGroupType.VMServer)
+                ? MachineType.Server : MachineType.None;
             return item;
         }
 
@@ -70,7 +72,8 @@ namespace ManagementServer
             switch (viewType)
             {
                 case ViewType.GroupView:
-                    items.AddRange(t.GetDao<Dao.ServerGroup>().Enumerate().Select(GroupNode));
+                    List<ServerGroup> groups = t.GetDao<Dao.ServerGroup>().Enumerate().ToList();
+                    items.AddRange(groups.Select(g => GroupNode(g, groups)));
                     items.AddRange(t.GetDao<Dao.ServerDefinition>().Enumerate()
                         .Select(d => new TreeNodeItem(d.OwnerGroupId, d.HostName, d.Identifier, d.Description, MachineType.None, MachineSubType.None, SummaryStatus.Normal)));
                     break;
@@ -83,7 +86,8 @@ namespace ManagementServer
                 case ViewType.PortalView:
                 case ViewType.MonitoringView:
                 case ViewType.ControlView:
-                    items.AddRange(t.GetDao<Dao.ServerGroup>().Enumerate().Select(GroupNode));
+                    List<ServerGroup> all = t.GetDao<Dao.ServerGroup>().Enumerate().ToList();
+                    items.AddRange(all.Select(g => GroupNode(g, all)));
                     foreach (ServerDefinition host in t.GetDao<Dao.ServerDefinition>().Enumerate().Where(d => d.MachineId != Guid.Empty).ToList())
                     {
                         Machine machine = t.GetDao<Dao.Machine>().Read(host.MachineId);

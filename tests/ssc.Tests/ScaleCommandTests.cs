@@ -6,7 +6,7 @@ using Dao = ZenvoNor.ConfigurationManagement.Dao;
 
 namespace ZenvoNor.Tools.Tests
 {
-    /// <summary>scaleout, machine backup and scalein against the management server's stand-in: a machine of the group's pool put to work on its free host, backed up, and taken back.</summary>
+    /// <summary>scaleout, machine backup, dpm-location notify and scalein against the management server's stand-in: a machine of the group's pool put to work on its free host, backed up, and taken back.</summary>
     [Collection("console")]
     public class ScaleCommandTests
     {
@@ -38,6 +38,9 @@ namespace ZenvoNor.Tools.Tests
                 // The running machine is backed up by its host's name: a finished job.
                 Assert.True(Program.Success == Ssc.Run(ssc, out output, out error, "machine", "backup", group.Name, "-host", "h"), error);
                 Assert.Contains(server.Client.EnumerateJobHistoryByModel(machine.Identifier, machine.Name, ElementType.Machine, Guid.Empty, false, 10), j => j.JobNumber == output.Trim() && j.Situation == "Completed");
+                // The deployment manager is told where the group's machine runs: a job over it too.
+                Assert.True(Program.Success == Ssc.Run(ssc, out output, out error, "dpm-location", "notify", group.Name), error);
+                Assert.Contains(server.Client.EnumerateJobHistoryByModel(machine.Identifier, machine.Name, ElementType.Machine, Guid.Empty, false, 10), j => j.JobNumber == output.Trim());
 
                 Assert.True(Program.Success == Ssc.Run(ssc, out output, out error, "scalein", group.Name), error);
                 Assert.Equal(Guid.Empty, server.Client.EnumerateServerDefinitionOfGroup(group.Identifier).Single().MachineId);
