@@ -29,7 +29,7 @@ namespace VMwareExample
             Console.WriteLine("module {0} {1}: loaded {2}", provider.Name, provider.Version, provider.Load());
             if (args.Length < 2)
             {
-                Console.WriteLine("usage: VMwareExample.exe <vcenter-host-name> <vm-name> [startup|reboot|modifyvm <cpus> <memory-MB>|copyvm <new-name> <vm-server>|console|removevmserver <vm-server>]");
+                Console.WriteLine("usage: VMwareExample.exe <vcenter-host-name> <vm-name> [startup|reboot|modifyvm <cpus> <memory-MB>|copyvm <new-name> <vm-server>|console|removevmserver <vm-server>|movevm <vm-server>]");
                 return 1;
             }
 
@@ -61,6 +61,7 @@ namespace VMwareExample
                 var esxAbout = new AboutInfo { name = "VMware ESXi", fullName = "VMware ESXi 6.0.0", version = "6.0.0", build = "1", apiType = "HostAgent" };
                 vcenter.Add("HostSystem", "host-" + i, "name", host.Model.Name, "runtime.connectionState", HostSystemConnectionState.connected,
                     "runtime.inMaintenanceMode", host.Model.MaintenanceStatus == MaintenanceStatus.On, "config", new HostConfigInfo { product = esxAbout },
+                    "capability", new HostCapability { rebootSupported = true, vmotionSupported = true, vmotionWithStorageVMotionSupported = true },
                     "datastore", new[] { Ref("Datastore", "datastore-1") }, "parent", Ref("ComputeResource", "domain-" + i));
                 // The host's own service, with its manager's account (else root and no password) and its VMs.
                 Manager esxManager = host.VMServerManager == null ? null : host.VMServerManager.Model;
@@ -89,7 +90,7 @@ namespace VMwareExample
                     "guest.guestState", vm.PowerStatus == PowerStatus.Off ? "notRunning" : "running", "guest.toolsStatus", VirtualMachineToolsStatus.toolsOk,
                     "guest.ipAddress", "192.0.2." + (vms.IndexOf(vm) + 10), "config.cpuHotAddEnabled", true, "config.memoryHotAddEnabled", true,
                     "runtime.host", Ref("HostSystem", "host-" + host), "parent", Ref("Folder", "group-v1"),
-                    "config.files.vmPathName", "[datastore1] " + vm.Name + "/" + vm.Name + ".vmx");
+                    "config.files.vmPathName", "[datastore1] " + vm.Name + "/" + vm.Name + ".vmx", "datastore", new[] { Ref("Datastore", "datastore-1") });
             }
             VimInventory.Hosts[(manager.Url ?? new Uri("https://" + manager.HostName + "/sdk")).Host] = vcenter;
 
@@ -161,6 +162,16 @@ namespace VMwareExample
                         vmServerManager = transaction.GetDao<Dao.Manager>().Enumerate(ManagerType.Esx).First(m => m.HostName == options[1]);
                     }
                     operation = ((ICopyVMFactory)provider).CopyVM(manager, new Machine { Name = options[0] }, machine, vmServerManager, vmServer, new DiskPartition { Name = "datastore1" });
+                    break;
+                case "movevm":
+                    Machine to = CmdbUtility.ReadStructure(manager).DatacenterCollection.SelectMany(d => d.VMServerMachineCollection)
+                        .Select(h => h.Model).First(h => h.Name == options[0]);
+                    Manager toManager;
+                    using (Transaction transaction = Cmdb.Default.GetTransaction())
+                    {
+                        toManager = transaction.GetDao<Dao.Manager>().Enumerate(ManagerType.Esx).First(m => m.HostName == options[0]);
+                    }
+                    operation = ((IMoveVMFactory)provider).MoveVM(manager, machine, toManager, to, null, false, false);
                     break;
                 case "console":
                     operation = ((IGetConsoleInfoFactory)provider).GetConsoleInfo(manager, machine);
