@@ -13,7 +13,8 @@ namespace WebConsole.Tests
     /// <summary>
     /// The Virtual and Portal perspectives' trees through the site, from the management server
     /// stand-in's tree nodes of their views; a rack added through the resource page is read back;
-    /// the machine list of the delete page and its deletion; a finished job on the dashboard and in the log.
+    /// the machine list of the delete page and its deletion; a finished job on the dashboard and in
+    /// the log; a group's integrated topology.
     /// </summary>
     public class ResourcePagesTests : IClassFixture<ServedSiteFixture>
     {
@@ -121,6 +122,31 @@ namespace WebConsole.Tests
             Assert.Contains(job, messages);
             Assert.Contains("Completed", messages);
             Assert.Contains(job, Read("Monitor/Action/OperatingLogAction.aspx?action=show", cookies));
+        }
+
+        [Fact]
+        public void GroupTopology_ShowsTheMachineItsHostRuns_LinkedToTheObjectRelatedToIt()
+        {
+            CookieContainer cookies = LogIn();
+            var data = new ManagementServer.UniversalConnectorServer();
+            var group = new ServerGroup { Identifier = Guid.NewGuid(), Name = "topo-" + Guid.NewGuid().ToString("N"), Type = ServerGroupType.General };
+            data.CreateGroup(group);
+            var machine = new Machine { Identifier = Guid.NewGuid(), Name = "topo-m-" + Guid.NewGuid().ToString("N"), ManagedStatus = ManagedStatus.Managed };
+            var ups = new CustomObject { Identifier = Guid.NewGuid(), Name = "topo-ups-" + Guid.NewGuid().ToString("N"), Type = "UPS" };
+            using (new System.Transactions.TransactionScope(System.Transactions.TransactionScopeOption.Suppress))
+            using (ZenvoNor.ConfigurationManagement.Transaction transaction = ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.Machine>().Create(machine);
+                transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.CustomObject>().Create(ups);
+                transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.ServerDefinition>().Create(new ServerDefinition { HostName = "web1", OwnerGroupId = group.Identifier, MachineId = machine.Identifier });
+                transaction.Commit();
+            }
+            data.ConnectTargetResource(ups.Identifier, machine.Identifier, ElementType.Machine, ObjectDirection.forward);
+
+            string topology = Read("Operating/Action/GroupTabAction/IntegratedTopologyAction.aspx?action=show&id=" + group.Identifier.ToString("N"), cookies);
+            Assert.Contains("web1", topology);
+            Assert.Contains(machine.Name, topology);
+            Assert.Contains(ups.Name, topology);
         }
     }
 }

@@ -1,0 +1,111 @@
+// Part of the management-server stand-in: the integrated topology of the group view (groups, the
+// machines their hosts run, the VM servers of those VMs) with the custom objects' relations as links.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using ZenvoNor;
+using ZenvoNor.Model;
+using ZenvoNor.UniversalConnector;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
+using Transaction = ZenvoNor.ConfigurationManagement.Transaction;
+
+namespace ManagementServer
+{
+    public partial class UniversalConnectorServer
+    {
+        private static NodeStatus NodeStatusOf(SummaryStatus status, ZenvoNor.ManagedStatus managed)
+        {
+            NodeStatus node = status == SummaryStatus.Error ? NodeStatus.Error : status == SummaryStatus.Warning ? NodeStatus.Warning : NodeStatus.Normal;
+            return managed == ZenvoNor.ManagedStatus.Managed ? node | NodeStatus.Managed : node;
+        }
+
+        private static IntegratedTopologyNode GroupTopologyNode(Transaction t, ServerGroup group, List<ServerGroup> groups, List<ServerDefinition> hosts, Dictionary<Guid, Machine> machines, List<Machine> shown)
+        {
+            List<IntegratedTopologyNode> children = groups.Where(g => g.ParentGroupId == group.Identifier)
+                .Select(g => GroupTopologyNode(t, g, groups, hosts, machines, shown)).ToList();
+            foreach (ServerDefinition host in hosts.Where(h => h.OwnerGroupId == group.Identifier && machines.ContainsKey(h.MachineId)))
+            {
+                Machine machine = machines[host.MachineId];
+                shown.Add(machine);
+                children.Add(new IntegratedTopologyNode
+                {
+                    Identifier = machine.Identifier,
+                    Name = host.HostName,
+                    Description = machine.Name,
+                    NodeStatus = NodeStatusOf(machine.SummaryStatus, machine.ManagedStatus),
+                    TopologyNodeType = TopologyTypeOf(t, machine.Identifier),
+                    ChildNodes = new IntegratedTopologyNode[0],
+                });
+            }
+            return new IntegratedTopologyNode
+            {
+                Identifier = group.Identifier,
+                Name = group.Name,
+                Description = group.Description,
+                NodeStatus = NodeStatus.Normal,
+                TopologyNodeType = group.Type == ServerGroupType.Category ? IntegratedTopologyNodeType.Category
+                    : group.Type == ServerGroupType.Tenant ? IntegratedTopologyNodeType.Tenant : IntegratedTopologyNodeType.OperationGroup,
+                ChildNodes = children.ToArray(),
+            };
+        }
+
+        /// <summary>
+        /// The topology below the node: the group (every top group for OperationTop) with its
+        /// groups and the machines its hosts run; links from the VMs shown to their VM servers and
+        /// from the custom objects to the machines shown that they are related to.
+        /// </summary>
+        public IntegratedTopology GetIntegratedTopology(Guid nodeId, IntegratedTopologyNodeType nodeType)
+        {
+            return Read(t =>
+            {
+                List<ServerGroup> groups = t.GetDao<Dao.ServerGroup>().Enumerate().ToList();
+                List<ServerDefinition> hosts = t.GetDao<Dao.ServerDefinition>().Enumerate().Where(h => h.MachineId != Guid.Empty).ToList();
+                Dictionary<Guid, Machine> machines = t.GetDao<Dao.Machine>().Enumerate(hosts.Select(h => h.MachineId).Distinct().ToList()).ToDictionary(m => m.Identifier);
+                List<Machine> shown = new List<Machine>();
+                IEnumerable<ServerGroup> roots = nodeType == IntegratedTopologyNodeType.OperationTop
+                    ? groups.Where(g => g.ParentGroupId == Guid.Empty) : new[] { ReadGroup(t, nodeId) };
+                IntegratedTopologyNode[] nodes = roots.ToList().Select(g => GroupTopologyNode(t, g, groups, hosts, machines, shown)).ToArray();
+
+                HashSet<Guid> ids = new HashSet<Guid>(shown.Select(m => m.Identifier));
+                List<IntegratedTopologyLink> links = new List<IntegratedTopologyLink>();
+                foreach (KeyValuePair<Guid, Guid> relation in Relations(t, "Machine").Where(r => ids.Contains(r.Value)))
+                {
+                    Machine server = t.GetDao<Dao.Machine>().Read(relation.Key);
+                    if (server != null)
+                    {
+                        links.Add(new IntegratedTopologyLink { SourceId = server.Identifier, SourceName = server.Name, TargetId = relation.Value, TargetName = shown.First(m => m.Identifier == relation.Value).Name });
+                    }
+                }
+                foreach (CustomObject customObject in t.GetDao<Dao.CustomObject>().Enumerate().ToList())
+                {
+                    foreach (Guid target in ObjectRelations(t, customObject.Identifier).Where(ids.Contains))
+                    {
+                        links.Add(new IntegratedTopologyLink { SourceId = customObject.Identifier, SourceName = customObject.Name, TargetId = target, TargetName = shown.First(m => m.Identifier == target).Name });
+                    }
+                }
+                return new IntegratedTopology { TopologyNodes = nodes, TopologyLinks = links.ToArray() };
+            });
+        }
+
+        /// <summary>The elements the custom object is related to.</summary>
+        private static List<Guid> ObjectRelations(Transaction t, Guid objectId)
+        {
+            List<Guid> targets = new List<Guid>();
+            using (System.Data.SqlClient.SqlCommand command = new System.Data.SqlClient.SqlCommand("SELECT TargetId FROM TBL_CustomObjectRelation WHERE ObjectId = @Id", t.Connection, t.DbTransaction))
+            {
+                command.Parameters.AddWithValue("@Id", objectId);
+                using (System.Data.SqlClient.SqlDataReader reader = command.ExecuteReader())
+                {
+                    while (reader.Read())
+                    {
+                        if (!reader.IsDBNull(0))
+                        {
+                            targets.Add(reader.GetGuid(0));
+                        }
+                    }
+                }
+            }
+            return targets;
+        }
+    }
+}
