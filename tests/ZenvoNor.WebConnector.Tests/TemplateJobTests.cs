@@ -71,14 +71,36 @@ namespace ZenvoNor.WebConnector.Tests
             AssertFinished(export);
             Assert.Matches("\"FileID\":\"[^\"]+\"", export.Item3);
 
-            client.CreateGroupAndModel(new Model.ServerGroup { Identifier = Guid.NewGuid(), Name = "imp-" + name, Type = ServerGroupType.General },
+            var group = new Model.ServerGroup { Identifier = Guid.NewGuid(), Name = "imp-" + name, Type = ServerGroupType.General };
+            client.CreateGroupAndModel(group,
                 new Model.ServerGroup { Identifier = Guid.NewGuid(), Name = "model", Type = ServerGroupType.VM, SubType = ServerGroupSubType.Container });
             var upload = host.Send("POST", "files?fileid=&file=vm.ovf", json: "<Envelope><VirtualHardwareSection><Item><ResourceType>3</ResourceType><VirtualQuantity>2</VirtualQuantity></Item></VirtualHardwareSection></Envelope>", contentType: "application/octet-stream");
             Assert.True(upload.Item1 == HttpStatusCode.OK || upload.Item1 == HttpStatusCode.Created, upload.Item3);
             string fileId = System.Text.RegularExpressions.Regex.Match(upload.Item3, "\"FileID\":\"([^\"]+)\"").Groups[1].Value;
 
-            AssertFinished(host.Send("POST", "jobs/importhost", json: "{\"FileID\":\"" + fileId + "\",\"Group\":\"imp-" + name + "\",\"HostName\":\"imported\",\"HostSystem\":\"esx-" + name + "\"}"));
+            // The software of the host, with its package's command option and its files' owner.
+            var software = new Model.Scenario { Name = "app-" + name, ManagedName = "app-" + name, Type = ScenarioType.Application };
+            var package = new Model.ScenarioImage { Name = "pkg" };
+            using (var transaction = Cmdb.Default.GetTransaction())
+            {
+                transaction.GetDao<Dao.Scenario>().Create(software);
+                package.ScenarioId = software.Identifier;
+                transaction.GetDao<Dao.ScenarioImage>().Create(package);
+                software.ScenarioImageId = package.Identifier;
+                transaction.GetDao<Dao.Scenario>().Update(software);
+                transaction.Commit();
+            }
+            AssertFinished(host.Send("POST", "jobs/importhost", json: "{\"FileID\":\"" + fileId + "\",\"Group\":\"imp-" + name + "\",\"HostName\":\"imported\",\"HostSystem\":\"esx-" + name + "\","
+                + "\"Softwares\":[{\"Name\":\"app-" + name + "\",\"Point\":\"OnlineHost\",\"Type\":\"Application\",\"SoftwareSetting\":{\"PackageOptions\":[{\"Package\":\"pkg\",\"Option\":\"-q\"}]},"
+                + "\"FilePermissionSetting\":{\"DeployPath\":\"/opt/app\",\"UserName\":\"app\"}}]}"));
             Assert.Contains("imported", host.Send("GET", "groups/imp-" + name).Item3);
+            Model.ServerDefinition imported;
+            using (var transaction = Cmdb.Default.GetTransaction())
+            {
+                imported = transaction.GetDao<Dao.ServerDefinition>().Enumerate().Single(h => h.HostName == "imported" && h.OwnerGroupId == group.Identifier);
+            }
+            Assert.Equal("-q", client.EnumerateCommandOptions(imported.Identifier, software.Identifier, ScenarioPoint.OnlineHost).SoftwareImageDetailList.Single().CommandOption);
+            Assert.Equal("app", client.GetFilePermission(imported.Identifier, software.Identifier, ScenarioPoint.OnlineHost).UserName);
         }
     }
 }
