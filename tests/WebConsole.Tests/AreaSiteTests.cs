@@ -197,5 +197,31 @@ namespace WebConsole.Tests
             Assert.Contains("addusertable", answer);
             Assert.Contains("\"text\":\"" + ServedSiteFixture.UserName + "\"", answer);
         }
+
+        [Fact]
+        public void CreateImage_OffersTheDatastoresOfTheVMServer()
+        {
+            string name = "ds-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            Machine server = new Machine { Name = "esx-" + name, Type = MachineType.VMServer | MachineType.VMware, ManagedStatus = ManagedStatus.Managed };
+            using (new System.Transactions.TransactionScope(System.Transactions.TransactionScopeOption.Suppress))
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.Machine>().Create(server);
+                DiskPartition datastore = new DiskPartition { Name = name, Type = DiskType.DataStore, Size = 1 << 20 };
+                transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.DiskPartition>().Create(datastore);
+                using (var command = new System.Data.SqlClient.SqlCommand("INSERT INTO TBL_DiskPartitionRelation (Identifier, DiskPartitionId, TargetId) VALUES (@Id, @Partition, @Machine)", transaction.Connection, transaction.DbTransaction))
+                {
+                    command.Parameters.AddWithValue("@Id", Guid.NewGuid());
+                    command.Parameters.AddWithValue("@Partition", datastore.Identifier);
+                    command.Parameters.AddWithValue("@Machine", server.Identifier);
+                    command.ExecuteNonQuery();
+                }
+                transaction.Commit();
+            }
+
+            string answer = Read("Virtual/Action/CreateImageAction.aspx?action=updatevmfslist&vmserveridentifier=" + server.Identifier.ToString("N"), LogIn());
+
+            Assert.Contains("\"name\":\"" + name + "\"", answer);
+        }
     }
 }

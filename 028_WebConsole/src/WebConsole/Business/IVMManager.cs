@@ -92,5 +92,7 @@ namespace WebConsole.Business
         ZenvoNor.DataAccess.SoftwareDetail[] EnumerateTemplateByVMServerId(System.Guid vmsMachineIdentifier);
         /// <summary>DeleteTemplate of the templates by their ids as the pages send them.</summary>
         string DeleteTemplate(string[] scenarioIdentifierList);
+        /// <summary>Adds an image of the template (the service's AddImage).</summary>
+        string AddeImage(System.Guid softwareId, ZenvoNor.Model.ScenarioImage scenarioImage, System.Guid diskPartitionId, System.Guid vmsMachineId, System.Guid masterVmId, bool isDefault);
     }
 }

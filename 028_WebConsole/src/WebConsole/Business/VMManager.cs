@@ -901,5 +901,17 @@ namespace WebConsole.Business
         {
             return DeleteTemplate(Array.ConvertAll(scenarioIdentifierList, SSCUtility.StringToGuid));
         }
+
+        public string AddeImage(System.Guid softwareId, ZenvoNor.Model.ScenarioImage scenarioImage, System.Guid diskPartitionId, System.Guid vmsMachineId, System.Guid masterVmId, bool isDefault)
+        {
+            try
+            {
+                return WcfClient.AddImage(softwareId, scenarioImage, diskPartitionId, vmsMachineId, masterVmId, isDefault);
+            }
+            catch (FaultException e)
+            {
+                throw new SSCException(e);
+            }
+        }
     }
 }
