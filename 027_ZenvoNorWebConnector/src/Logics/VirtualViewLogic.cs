@@ -56,9 +56,8 @@ namespace ZenvoNor.WebConnector.Logics
 
         public mod.PhysicalGroup GetDatacenter(Transaction session, mod.Machine vms)
         {
-            var machines = session.GetDao<ConfigurationManagement.Dao.Machine>();
-            var datacenter = session.GetDao<ConfigurationManagement.Dao.PhysicalGroup>().Enumerate()
-                .FirstOrDefault(e => e.Type == PhysicalGroupType.Datacenter && machines.Enumerate(e).Any(m => m.Identifier == vms.Identifier));
+            var datacenter = session.GetDao<ConfigurationManagement.Dao.PhysicalGroup>().EnumerateParents(vms.Identifier)
+                .FirstOrDefault(e => e.Type == PhysicalGroupType.Datacenter);
             if (datacenter == null)
             {
                 throw new HttpDatacenterNotFoundException(vms);
@@ -82,9 +81,8 @@ namespace ZenvoNor.WebConnector.Logics
             {
                 return null;
             }
-            var machines = session.GetDao<ConfigurationManagement.Dao.Machine>();
-            var datacenter = session.GetDao<ConfigurationManagement.Dao.PhysicalGroup>().Enumerate()
-                .FirstOrDefault(e => e.Type == PhysicalGroupType.Datacenter && machines.Enumerate(e).Any(m => m.Identifier == machine.Identifier));
+            var datacenter = session.GetDao<ConfigurationManagement.Dao.PhysicalGroup>().EnumerateParents(machine.Identifier)
+                .FirstOrDefault(e => e.Type == PhysicalGroupType.Datacenter);
             var path = datacenter == null ? null : GetDatacenterVirtualViewPath(session, datacenter);
             return path == null ? null : path + "/" + machine.Name;
         }
