@@ -30,6 +30,7 @@ using ZenvoNor;
 using ZenvoNor.ApplicationService;
 using WebConsole.Serialize;
 using log4net;
+using TargetNodeType = ZenvoNor.TargetNodeType;
 
 /// @addtogroup OperatingScreenGroup
 /// @{

@@ -226,19 +226,19 @@ public class Operating_GraphSummaryView : SSCPage, IRequiresSessionState
     string period = request["period"];
     string periodUnit = request["periodUnit"];
 
-    foreach (PerformanceDataSeries result in dataSeries)
+    foreach (PerformanceDataSeries series in dataSeries)
     {
-      string indicator = result.Indicator;
-      bool isDrive = SysmonPfmUtility.isLunMonitoringPerformance(result.Indicator, lunMonitoringProfile);
+      string indicator = series.Indicator;
+      bool isDrive = SysmonPfmUtility.isLunMonitoringPerformance(series.Indicator, lunMonitoringProfile);
       if (isDrive)
       {
-        indicator = GetLunPerfName(result);
+        indicator = GetLunPerfName(series);
       }
       // Only the series whose display name (the LUN-decorated name for drives) equals
       // perfIndicator is written.
       if (indicator == HttpUtility.UrlDecode(request["perfIndicator"]))
       {
-        foreach (PerformanceData data in result.DataList)
+        foreach (PerformanceData data in series.DataList)
         {
           DateTime time = data.Time.ToLocalTime();
           string timeKey = time.ToString("yyyy/MM/dd HH:mm:ss");
