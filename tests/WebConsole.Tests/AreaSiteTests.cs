@@ -223,5 +223,19 @@ namespace WebConsole.Tests
 
             Assert.Contains("\"name\":\"" + name + "\"", answer);
         }
+
+        [Fact]
+        public void AddPoolMachine_ToAGroupWithNoSubGroup_OffersItsOwnPool()
+        {
+            ServerGroup group = new ServerGroup { Name = "nosub-" + Guid.NewGuid().ToString("N"), Type = ServerGroupType.General, ParentGroupId = site.CategoryId };
+            new ManagementServer.UniversalConnectorServer().CreateGroup(group);
+
+            HttpWebResponse response = site.Get("Operating/Action/AddPoolMachineAction.aspx?action=show&id=" + group.Identifier.ToString("N"), LogIn());
+            string answer = new StreamReader(response.GetResponseStream()).ReadToEnd();
+
+            Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+            Assert.Contains("\"action\":\"" + group.Identifier.ToString("N") + "\"", answer);
+            Assert.Contains("machinelisttable", answer);
+        }
     }
 }
