@@ -5,6 +5,7 @@ using System.Linq;
 using System.ServiceModel;
 using ZenvoNor;
 using ZenvoNor.Model;
+using ZenvoNor.UniversalConnector;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
 
 namespace ManagementServer
@@ -172,6 +173,27 @@ namespace ManagementServer
         {
             UserAccount account = QueryUserAccount(userId);
             return InitRoles.Where(r => account.ExtendedParameters.Values.Contains(r.Identifier.ToString())).ToArray();
+        }
+
+        /// <summary>The roles of the type (ForAll: every role; ForSystem: the initial roles, which are all system roles).</summary>
+        public Role[] EnumerateRoleByType(RoleType type, string culture)
+        {
+            return InitRoles.Where(r => type == RoleType.ForAll || type == RoleType.ForSystem || r.RoleType == type).ToArray();
+        }
+
+        /// <summary>The account's roles as role settings (each over the whole system: no location).</summary>
+        public RoleSetting[] EnumerateRoleSettingByUserId(Guid userId, string culture)
+        {
+            UserAccount account = QueryUserAccount(userId);
+            return EnumerateAllRoleByUserId(userId, culture).Select(r => new RoleSetting { User = account, Role = r }).ToArray();
+        }
+
+        /// <summary>The roles the account does not hold yet, as role settings it could take.</summary>
+        public RoleSetting[] EnumerateAvailableRole(Guid userAccountId, string culture)
+        {
+            UserAccount account = QueryUserAccount(userAccountId);
+            HashSet<Guid> held = new HashSet<Guid>(EnumerateAllRoleByUserId(userAccountId, culture).Select(r => r.Identifier));
+            return InitRoles.Where(r => !held.Contains(r.Identifier)).Select(r => new RoleSetting { User = account, Role = r }).ToArray();
         }
 
         /// <summary>

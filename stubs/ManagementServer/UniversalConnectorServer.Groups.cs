@@ -1,4 +1,4 @@
-// Part of the management-server stand-in: the operation groups (TBL_ServerGroup) and their tree.
+// Part of the management-server stand-in: the operation groups (TBL_ServerGroup), their copies, and their nodes with their hosts.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -198,6 +198,69 @@ namespace ManagementServer
         {
             return Read(t => t.GetDao<Dao.ServerGroup>().Enumerate()
                 .Select(g => new GroupInfo { Identifier = g.Identifier, Name = t.GetDao<Dao.ServerGroup>().GetFullPath(g) }).ToList().AsReadOnly());
+        }
+
+        private static SSCNode GroupAndHostNode(ServerGroup group, List<ServerGroup> groups, List<ServerDefinition> hosts, string[] path)
+        {
+            string[] fullPath = path.Concat(new[] { group.Name }).ToArray();
+            List<SSCNode> children = groups.Where(g => g.ParentGroupId == group.Identifier).Select(g => GroupAndHostNode(g, groups, hosts, fullPath)).ToList();
+            children.AddRange(hosts.Where(h => h.OwnerGroupId == group.Identifier).Select(h => new SSCNode
+            {
+                Identifier = h.Identifier, ParentId = group.Identifier, Name = h.HostName, IsEnable = true,
+                FullPath = fullPath.Concat(new[] { h.HostName }).ToArray(), NodePath = string.Join("\\", fullPath) + "\\" + h.HostName,
+                NodeStatus = NodeStatus.Normal, ChildNodes = new SSCNode[0],
+            }));
+            return new SSCNode
+            {
+                Identifier = group.Identifier, ParentId = group.ParentGroupId, Name = group.Name, IsEnable = true,
+                FullPath = fullPath, NodePath = string.Join("\\", fullPath), NodeStatus = NodeStatus.Normal, ChildNodes = children.ToArray(),
+            };
+        }
+
+        /// <summary>The group view's top groups, each with its groups and hosts below it.</summary>
+        public SSCNode[] EnumerateGroupAndHost()
+        {
+            return Read(t =>
+            {
+                List<ServerGroup> groups = t.GetDao<Dao.ServerGroup>().Enumerate().ToList();
+                List<ServerDefinition> hosts = t.GetDao<Dao.ServerDefinition>().Enumerate().ToList();
+                return groups.Where(g => g.ParentGroupId == Guid.Empty).Select(g => GroupAndHostNode(g, groups, hosts, new string[0])).ToArray();
+            });
+        }
+
+        /// <summary>Copies the group, with the groups (models) below it, beside it under the name given; answers the copy's identifier.</summary>
+        public Guid CopyGroupWithName(Guid serverGroupId, string destinationName)
+        {
+            Guid copyId = Guid.Empty;
+            Change(t =>
+            {
+                ServerGroup source = ReadGroup(t, serverGroupId);
+                List<ServerGroup> groups = t.GetDao<Dao.ServerGroup>().Enumerate().ToList();
+                Func<ServerGroup, Guid, string, Guid> copy = null;
+                copy = (group, parentId, name) =>
+                {
+                    ServerGroup created = new ServerGroup();
+                    created.Copy(group);
+                    created.Identifier = Guid.NewGuid();
+                    created.ParentGroupId = parentId;
+                    created.Name = name;
+                    CheckName(t, created);
+                    CreateGroup(t, created);
+                    foreach (ServerGroup child in groups.Where(g => g.ParentGroupId == group.Identifier))
+                    {
+                        copy(child, created.Identifier, child.Name);
+                    }
+                    return created.Identifier;
+                };
+                copyId = copy(source, source.ParentGroupId, destinationName);
+            });
+            return copyId;
+        }
+
+        /// <summary>Copies the group under the name "Copy of" its name.</summary>
+        public Guid CopyGroup(Guid serverGroupId)
+        {
+            return CopyGroupWithName(serverGroupId, "Copy of " + QueryGroup(serverGroupId).Name);
         }
     }
 }

@@ -17,20 +17,25 @@ namespace ManagementServer
 {
     public partial class UniversalConnectorServer
     {
-        private static JobDetail Job(Transaction t, EventHistory e)
+        /// <summary>The jobs' details, each with its actions (all read at once).</summary>
+        private static JobDetail[] JobDetails(Transaction t, IEnumerable<EventHistory> jobs)
         {
-            EventActionCollection actions = new EventActionCollection();
-            actions.AddRange(t.GetDao<Dao.EventAction>().Enumerate(e));
-            return new JobDetail
+            ILookup<string, EventAction> actions = t.GetDao<Dao.EventAction>().Enumerate().ToLookup(a => a.EventNumber + "\n" + a.JobNumber);
+            return jobs.Select(e =>
             {
-                JobNumber = e.JobNumber,
-                AcceptDate = e.AcceptDate,
-                JobUpdateDate = e.JobUpdateDate,
-                Situation = e.Situation,
-                Message = e.Message,
-                TargetInformation = e.TargetInformation,
-                EventActionList = actions,
-            };
+                EventActionCollection list = new EventActionCollection();
+                list.AddRange(actions[e.EventNumber + "\n" + e.JobNumber]);
+                return new JobDetail
+                {
+                    JobNumber = e.JobNumber,
+                    AcceptDate = e.AcceptDate,
+                    JobUpdateDate = e.JobUpdateDate,
+                    Situation = e.Situation,
+                    Message = e.Message,
+                    TargetInformation = e.TargetInformation,
+                    EventActionList = list,
+                };
+            }).ToArray();
         }
 
         private static IEnumerable<EventHistory> Jobs(Transaction t)
@@ -41,7 +46,7 @@ namespace ManagementServer
         /// <summary>The jobs of the event history updated at or after the time.</summary>
         public JobDetail[] EnumerateJobDetailLastUpdate(DateTime lastUpdateTime)
         {
-            return Read(t => Jobs(t).Where(e => e.JobUpdateDate >= lastUpdateTime).Select(e => Job(t, e)).ToArray());
+            return Read(t => JobDetails(t, Jobs(t).Where(e => e.JobUpdateDate >= lastUpdateTime)));
         }
 
         /// <summary>
@@ -57,16 +62,15 @@ namespace ManagementServer
                 DateTime start = from != null ? from.AcceptDate : dateTime == DateTime.MaxValue ? DateTime.Now : dateTime;
                 DateTime end = start.AddDays(dateTime == DateTime.MaxValue ? -Math.Abs(days) : days);
                 DateTime low = days < 0 ? end : start, high = days < 0 ? start : end;
-                return jobs.Where(e => e.AcceptDate >= low && e.AcceptDate <= high && e != from)
-                    .OrderByDescending(e => e.AcceptDate).Select(e => Job(t, e)).ToArray();
+                return JobDetails(t, jobs.Where(e => e.AcceptDate >= low && e.AcceptDate <= high && e != from).OrderByDescending(e => e.AcceptDate));
             });
         }
 
         /// <summary>The jobs of the target, newest first, older than the base entry when one is given.</summary>
         public JobDetail[] EnumerateJobHistoryByModel(Guid identifier, string name, ElementType type, Guid baseId, bool periodFlag, int maxCount)
         {
-            return Read(t => t.GetDao<Dao.EventHistory>().Enumerate(identifier, type, baseId, SortOrder.Descending, maxCount)
-                .Where(e => !string.IsNullOrEmpty(e.JobNumber)).Take(maxCount > 0 ? maxCount : int.MaxValue).ToList().Select(e => Job(t, e)).ToArray());
+            return Read(t => JobDetails(t, t.GetDao<Dao.EventHistory>().Enumerate(identifier, type, baseId, SortOrder.Descending, maxCount)
+                .Where(e => !string.IsNullOrEmpty(e.JobNumber)).Take(maxCount > 0 ? maxCount : int.MaxValue).ToList()));
         }
 
         /// <summary>The newest job updated within the interval (or since the date given).</summary>

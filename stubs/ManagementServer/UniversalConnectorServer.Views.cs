@@ -101,14 +101,32 @@ namespace ManagementServer
             return items;
         }
 
+        /// <summary>The machines of the identifiers, read in parts.</summary>
+        private static Dictionary<Guid, Machine> MachinesOf(Transaction t, IEnumerable<Guid> ids)
+        {
+            List<Guid> list = ids.Distinct().ToList();
+            Dictionary<Guid, Machine> machines = new Dictionary<Guid, Machine>();
+            for (int index = 0; index < list.Count; index += 500)
+            {
+                foreach (Machine machine in t.GetDao<Dao.Machine>().Enumerate(list.Skip(index).Take(500).ToList()).ToList())
+                {
+                    machines[machine.Identifier] = machine;
+                }
+            }
+            return machines;
+        }
+
         private static void VirtualNodes(Transaction t, List<TreeNodeItem> items)
         {
-            Dictionary<Guid, Machine> machines = t.GetDao<Dao.Machine>().Enumerate().ToDictionary(m => m.Identifier);
-            Dictionary<Guid, PhysicalGroup> groups = t.GetDao<Dao.PhysicalGroup>().Enumerate().ToDictionary(g => g.Identifier);
-            List<KeyValuePair<Guid, Guid>> managed = Relations(t, "Manager");
-            List<KeyValuePair<Guid, Guid>> contained = Relations(t, "PhysicalGroup");
+            List<Manager> managers = t.GetDao<Dao.Manager>().Enumerate().Where(m => VirtualManagerTypes.Contains(m.Type)).ToList();
+            HashSet<Guid> managerIds = new HashSet<Guid>(managers.Select(m => m.Identifier));
+            List<KeyValuePair<Guid, Guid>> managed = Relations(t, "Manager").Where(r => managerIds.Contains(r.Key)).ToList();
+            Dictionary<Guid, PhysicalGroup> groups = t.GetDao<Dao.PhysicalGroup>().Enumerate(managed.Select(r => r.Value).Distinct().ToList()).ToList().ToDictionary(g => g.Identifier);
+            List<KeyValuePair<Guid, Guid>> contained = Relations(t, "PhysicalGroup").Where(r => groups.ContainsKey(r.Key)).ToList();
+            List<KeyValuePair<Guid, Guid>> hosted = Relations(t, "Machine");
+            Dictionary<Guid, Machine> machines = MachinesOf(t, managed.Select(r => r.Value).Concat(contained.Select(r => r.Value)));
             HashSet<Guid> placed = new HashSet<Guid>();
-            foreach (Manager manager in t.GetDao<Dao.Manager>().Enumerate().Where(m => VirtualManagerTypes.Contains(m.Type)).ToList())
+            foreach (Manager manager in managers)
             {
                 items.Add(new TreeNodeItem(Guid.Empty, manager.HostName ?? Convert.ToString(manager.IpAddress), manager.Identifier, manager.Description, manager.Type, null));
                 foreach (Guid target in managed.Where(r => r.Key == manager.Identifier).Select(r => r.Value))
@@ -131,12 +149,11 @@ namespace ManagementServer
                     }
                 }
             }
-            foreach (KeyValuePair<Guid, Guid> relation in Relations(t, "Machine"))
+            List<KeyValuePair<Guid, Guid>> vms = hosted.Where(r => placed.Contains(r.Key)).ToList();
+            Dictionary<Guid, Machine> guests = MachinesOf(t, vms.Select(r => r.Value));
+            foreach (KeyValuePair<Guid, Guid> relation in vms.Where(r => guests.ContainsKey(r.Value)))
             {
-                if (placed.Contains(relation.Key) && machines.ContainsKey(relation.Value))
-                {
-                    items.Add(MachineNode(relation.Key, machines[relation.Value]));
-                }
+                items.Add(MachineNode(relation.Key, guests[relation.Value]));
             }
         }
 
