@@ -22,7 +22,8 @@ namespace WebConsole.Tests
         private readonly string site;
         public readonly string BaseUrl;
 
-        public SiteFixture() : this("127.0.0.1:" + FreePort())
+        // Port 1: no server listens there (a free port found now may be taken by another test's server later).
+        public SiteFixture() : this("127.0.0.1:1")
         {
         }
 
@@ -157,8 +158,9 @@ namespace WebConsole.Tests
             // No management server listens at the address the site's web.config names, so the log-on call fails.
             HttpWebResponse response = site.Get("Login.aspx?action=login&userName=admin&password=secret", new CookieContainer());
             Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
-            object[] errors = (object[])new JavaScriptSerializer().DeserializeObject(Body(response));
-            Assert.Equal(2, errors.Length);
+            string body = Body(response);
+            object[] errors = (object[])new JavaScriptSerializer().DeserializeObject(body);
+            Assert.True(errors.Length == 2, body);
             Assert.False(string.IsNullOrEmpty((string)((IDictionary<string, object>)errors[0])["Message"]));
         }
 
