@@ -14,9 +14,12 @@ namespace ZenvoNor
             return Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(plain));
         }
 
+        /// <summary>
+        /// No stored password (null) is none.
+        /// </summary>
         public static string Decode(string encoded)
         {
-            return System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(encoded));
+            return encoded == null ? null : System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(encoded));
         }
     }
 }

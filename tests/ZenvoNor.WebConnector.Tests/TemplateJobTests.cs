@@ -65,6 +65,24 @@ namespace ZenvoNor.WebConnector.Tests
         }
 
         [Fact]
+        public void AVMServerThatIsAHostIsReadAsAHostSystem()
+        {
+            using (var transaction = Cmdb.Default.GetTransaction())
+            {
+                var vms = transaction.GetDao<Dao.Machine>().Enumerate().Single(m => m.Name == "esx-" + name);
+                var group = transaction.GetDao<Dao.ServerDefinition>().Enumerate().Single(h => h.HostName == "master" && h.MachineId != Guid.Empty
+                    && transaction.GetDao<Dao.Machine>().Read(h.MachineId).Name == "vm-" + name).OwnerGroupId;
+                transaction.GetDao<Dao.ServerDefinition>().Create(new Model.ServerDefinition { HostName = "esx", OwnerGroupId = group, MachineId = vms.Identifier });
+                transaction.Commit();
+            }
+
+            var response = host.Send("GET", "hostsystems/cat-" + name + "/grp/esx");
+
+            Assert.True(response.Item1 == HttpStatusCode.OK, response.Item3);
+            Assert.Contains("esx-" + name, response.Item3);
+        }
+
+        [Fact]
         public void AVMIsExportedToAFolderAndAnOvfUploadedIsImportedAsAHost()
         {
             var export = host.Send("POST", "jobs/exporthost", json: "{\"Host\":\"cat-" + name + "/grp/master\",\"Type\":\"Ovf\"}");

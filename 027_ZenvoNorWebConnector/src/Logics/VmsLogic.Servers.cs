@@ -53,12 +53,13 @@ namespace ZenvoNor.WebConnector.Logics
         }
 
         /// <summary>
-        /// Every VM server, with its host.
+        /// Every VM server that is a host, with its host (the host systems read their host's
+        /// profiles).
         /// </summary>
         internal IEnumerable<HostModels> SearchVMServers()
         {
             var machines = Client.EnumerateMachine().AsSafeEnumerable().Where(e => e.IsVMServer()).ToList();
-            return this.LogicFactory.Get<IHostLogic>().EnumerateHostDetail(machines);
+            return this.LogicFactory.Get<IHostLogic>().EnumerateHostDetail(machines).Where(e => e.ServerDefinition != null);
         }
     }
 }
