@@ -138,6 +138,8 @@ namespace ManagementServer
             network.ExtendedParameters.Remove(NetworkSettingKey);
             setting.Network = network;
             setting.Identifier = network.Identifier;
+            // A network read back has its VLAN definitions, none when it has none.
+            setting.VlanDefinitions = setting.VlanDefinitions ?? new VlanDefinition[0];
             return setting;
         }
 

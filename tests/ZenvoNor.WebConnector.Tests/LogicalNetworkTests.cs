@@ -36,6 +36,9 @@ namespace ZenvoNor.WebConnector.Tests
             Assert.Contains("\"SubnetMask\":\"255.255.255.0\",\"DefaultGateway\":\"10.1.0.1\"", host.Send("GET", "logicalnetworks/" + name, version: "2012-10-20").Item3);
             Assert.Contains("{\"Name\":\"" + name + "\",\"Group\":null,\"VLANID\":\"10\"}", host.Send("GET", "logicalnetworks", version: "2012-03-04").Item3);
 
+            Assert.Equal(HttpStatusCode.OK, host.Send("PUT", "logicalnetworks/" + name, json: "{}").Item1);
+            Assert.Contains("\"PortGroup\":null", host.Send("GET", "logicalnetworks/" + name).Item3);
+
             var rescoped = host.Send("PUT", "logicalnetworks/" + name, json: "{\"Scope\":\"Private\"}");
             Assert.Equal(HttpStatusCode.BadRequest, rescoped.Item1);
             Assert.Contains("Cannot modify LogicalNetwork scope", rescoped.Item3);
