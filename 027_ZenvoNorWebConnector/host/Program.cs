@@ -234,7 +234,7 @@ namespace ZenvoNor.WebConnector.Host
             }
         }
 
-        private const string UnreadRequest = "UnreadRequest";
+        internal const string UnreadRequest = "UnreadRequest";
 
         private class MonoFormatter : IDispatchMessageFormatter
         {
@@ -350,7 +350,8 @@ namespace ZenvoNor.WebConnector.Host
     /// <summary>
     /// Mono's web message encoder ends the process on a POST or PUT without a body (no content type, or
     /// a JSON one with nothing to read): such a request is read here as a message without a body, so the
-    /// operation gets no request and answers with its own check.
+    /// operation gets no request and answers with its own check; a body that is not JSON, which Mono drops
+    /// unanswered, is answered 400.
     /// </summary>
     public class EmptyBodyEncodingElement : MessageEncodingBindingElement
     {
@@ -437,7 +438,21 @@ namespace ZenvoNor.WebConnector.Host
                 var buffered = new System.IO.MemoryStream();
                 stream.CopyTo(buffered);
                 buffered.Position = 0;
-                return buffered.Length == 0 || contentType == null ? Message.CreateMessage(MessageVersion, (string)null) : inner.ReadMessage(buffered, maxSizeOfHeaders, contentType);
+                if (buffered.Length == 0 || contentType == null)
+                {
+                    return Message.CreateMessage(MessageVersion, (string)null);
+                }
+                try
+                {
+                    return inner.ReadMessage(buffered, maxSizeOfHeaders, contentType);
+                }
+                catch (System.Xml.XmlException e)
+                {
+                    // A body that is not JSON: the operation answers it as a request it cannot read (400).
+                    var message = Message.CreateMessage(MessageVersion, (string)null);
+                    message.Properties[ErrorBehavior.UnreadRequest] = e;
+                    return message;
+                }
             }
 
             public override void WriteMessage(Message message, System.IO.Stream stream)

@@ -195,6 +195,7 @@ namespace ZenvoNor.WebConnector.Tests
             Assert.Equal("{\"Code\":400,\"Message\":\"Missing request body.\"}", host.Send("POST", "jobs/startup", json: "").Item3);
             Assert.Equal("{\"Code\":400,\"Message\":\"Missing request body.\"}", host.Send("PUT", "groups/g").Item3);
             Assert.Equal(HttpStatusCode.BadRequest, host.Send("POST", "jobs/startup", json: "{\"Hosts\":5}").Item1);
+            Assert.Equal(HttpStatusCode.BadRequest, host.Send("POST", "jobs/startup", json: "not json").Item1);
             var query = host.Send("GET", "console/screenshots/g/h?width=abc");
             Assert.Equal(HttpStatusCode.BadRequest, query.Item1);
             Assert.Contains("format", query.Item3);
