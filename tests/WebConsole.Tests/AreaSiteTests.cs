@@ -237,5 +237,36 @@ namespace WebConsole.Tests
             Assert.Contains("\"action\":\"" + group.Identifier.ToString("N") + "\"", answer);
             Assert.Contains("machinelisttable", answer);
         }
+
+        [Fact]
+        public void GroupGeneralTab_ListsItsHostWithMachineAndAddress_AndItsTags_NarrowedBySearch()
+        {
+            var data = new ManagementServer.UniversalConnectorServer();
+            Machine machine = new Machine { Identifier = Guid.NewGuid(), Name = "gm-" + Guid.NewGuid().ToString("N"), ManagedStatus = ManagedStatus.Managed, PowerStatus = PowerStatus.On };
+            using (new System.Transactions.TransactionScope(System.Transactions.TransactionScopeOption.Suppress))
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.Machine>().Create(machine);
+                transaction.Commit();
+            }
+            ServerGroup group = new ServerGroup { Name = "general-" + Guid.NewGuid().ToString("N"), Type = ServerGroupType.General, ParentGroupId = site.CategoryId };
+            data.CreateGroup(group);
+            string hostName = "gh-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            data.CreateHost(group.Identifier, new ServerDefinition { HostName = hostName, MachineId = machine.Identifier }, 1, new IpAddressDefinition { IpAddress = IPAddress.Parse("10.8.0.21"), NicNumber = 1 }, null);
+            data.SetTagByHostId(data.EnumerateServerDefinitionOfGroup(group.Identifier)[0].Identifier, "web,blue");
+            CookieContainer cookies = LogIn();
+            string page = "Operating/Action/GroupTabAction/GeneralInfoAction.aspx?id=" + group.Identifier.ToString("N") + "&action=";
+
+            string shown = Read(page + "show", cookies);
+            string tagged = Read(page + "searchbytag&tagcloud.selectedtags=web", cookies);
+            string untagged = Read(page + "searchbytag&tagcloud.selectedtags=red", cookies);
+
+            Assert.Contains("\"text\":\"" + hostName + "\"", shown);
+            Assert.Contains("\"text\":\"10.8.0.21\"", shown);
+            Assert.Contains("\"text\":\"" + machine.Name + "\"", shown);
+            Assert.Contains("\"web\":1", shown);
+            Assert.Contains(hostName, tagged);
+            Assert.DoesNotContain(hostName, untagged);
+        }
     }
 }

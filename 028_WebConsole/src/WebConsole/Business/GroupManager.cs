@@ -18,7 +18,7 @@ namespace WebConsole.Business
     /// Forwards the group, host and pool operations to the management service; a FaultException becomes an
     /// SSCException, other failures pass through.
     /// </summary>
-    public class GroupManager : AbstractManager, IGroupManager
+    public partial class GroupManager : AbstractManager, IGroupManager
     {
         public string AssignResource(System.Guid serverGroupIdentifier, System.Guid machineIdentifier, System.Guid serverDefinitionIdentifier, bool isSoftwareInstall, System.Guid resourcePoolId, bool operationFlag)
         {

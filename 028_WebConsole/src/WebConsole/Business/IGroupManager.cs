@@ -56,5 +56,14 @@ namespace WebConsole.Business
         ServerGroup QueryGroupById(Guid serverGroupIdentifier);
         ServerDefinition QueryServerDefinitionById(Guid serverDefinitionIdentifier);
         Machine GetMachineOfServerDefinition(Guid serverDefinitionIdentifier);
+        /// <summary>Releases the machines from the group (the service's ReleaseResource, as an operation).</summary>
+        string DeleteMachineToPoolGroup(Guid serverGroupIdentifier, Guid[] machineIdentifierList, bool poolFlag, bool isForceRelease, bool isLogicalMachineRelease);
+        string GetMachinePrimaryMacAddress(Guid machineIdentifier);
+        /// <summary>The groups whose pool holds the machine (the service's EnumeratePoolGroupByMachineId).</summary>
+        ServerGroupCollection EnumeratePoolGroupOfMachine(Guid machineIdentifier);
+        /// <summary>The groups directly under the group that are of the type.</summary>
+        ServerGroupCollection EnumerateSubGroupByType(Guid serverGroupIdentifier, ServerGroupType type);
+        /// <summary>The tags of the group's hosts (the service's GetOperationTagCloudClusterByServerGroupId).</summary>
+        TagCloudCluster GetOperationTagCloudClusterByServerGroupId(Guid serverGroupIdentifier);
     }
 }

@@ -13,10 +13,18 @@ namespace WebConsole.Serialize
         private SSCTableRow[] rowsField = new SSCTableRow[0];
         private object[] objects = new object[0];
         private SSCTableRowSorter sorter;
+        private readonly List<int> hideColumn = new List<int>();
 
         protected SSCTableModel(int columnCount)
         {
             this.columnCount = columnCount;
+        }
+
+        /// <summary>hideColumn: the columns whose cells the rows leave empty (null).</summary>
+        protected SSCTableModel(int columnCount, List<int> hideColumn)
+            : this(columnCount)
+        {
+            this.hideColumn.AddRange(hideColumn ?? new List<int>());
         }
 
         [SerializeAttribute(true)]
@@ -93,7 +101,7 @@ namespace WebConsole.Serialize
             SSCTableCell[] cells = new SSCTableCell[columnCount];
             for (int column = 0; column < columnCount; column++)
             {
-                cells[column] = ConvertToCell(obj, column);
+                cells[column] = hideColumn.Contains(column) ? null : ConvertToCell(obj, column);
             }
             row.cells = cells;
             row.rowId = rowId;

@@ -5,7 +5,7 @@ using ZenvoNor.Model;
 namespace WebConsole.Web.Util
 {
     /// <summary>Machine profiles (the Resource perspective's profile list).</summary>
-    public static class MachineProfileUtility
+    public static partial class MachineProfileUtility
     {
         /// <summary>The groups a dedicated profile may belong to, as the management server lists them.</summary>
         public static ServerGroup[] GetAvailableGroup()
