@@ -60,6 +60,9 @@ namespace ZenvoNor.Core
         public string Identifier { get; set; }
         public string ProviderId { get; set; }
         public EventCategory Category { get; set; }
+        /// <summary>The finer categories a provider's event catalog gives the event (SystemProvisioning.AdvancedEventCategory's names).</summary>
+        public string AdvancedCategorySurveillance { get; set; }
+        public string AdvancedCategorySurveillanceSub { get; set; }
         public ITargetIdentifier Target { get; set; }
         public ITargetDeviceIdentifier TargetDevice { get; set; }
         public ResourceEventDetail Detail { get; set; }

@@ -29,7 +29,7 @@ namespace VMwareExample
             Console.WriteLine("module {0} {1}: loaded {2}", provider.Name, provider.Version, provider.Load());
             if (args.Length < 2)
             {
-                Console.WriteLine("usage: VMwareExample.exe <vcenter-host-name> <vm-name> [startup|reboot|modifyvm <cpus> <memory-MB>|copyvm <new-name> <vm-server>|console|removevmserver <vm-server>|movevm <vm-server>]");
+                Console.WriteLine("usage: VMwareExample.exe <vcenter-host-name> <vm-name> [startup|reboot|modifyvm <cpus> <memory-MB>|copyvm <new-name> <vm-server>|console|removevmserver <vm-server>|movevm <vm-server>|events]");
                 return 1;
             }
 
@@ -100,6 +100,10 @@ namespace VMwareExample
                 Console.WriteLine("no VM {0} on {1}", args[1], args[0]);
                 return 1;
             }
+            if (args.Length > 2 && args[2] == "events")
+            {
+                return WatchEvents(provider, manager, machine, vcenter);
+            }
             if (args.Length > 2)
             {
                 int result = RunJob(provider, manager, machine, args[2], args.Skip(3).ToArray());
@@ -128,6 +132,41 @@ namespace VMwareExample
         private static ManagedObjectReference Ref(string type, string value)
         {
             return new ManagedObjectReference { type = type, Value = value };
+        }
+
+        /// <summary>
+        /// The vCenter's event monitoring, which the provider's ModifyManager starts: the VM is then
+        /// powered off in the vCenter, which logs its event, and the resource event the core receives
+        /// of it is shown (the catalog conf/vmware/VMwareEventCatalog.xml in the ConfPath's vmware folder).
+        /// </summary>
+        private static int WatchEvents(ProviderBase provider, Manager manager, Machine machine, VimHost vcenter)
+        {
+            IModifyManager modify = ((IModifyManagerFactory)provider).ModifyManager(manager, false);
+            modify.Invoke();
+            Console.WriteLine("{0}: modifymanager {1}", manager.HostName, modify.Exception == null ? "done" : "failed: " + modify.Exception.Message);
+            VimObject vm = vcenter.Objects[machine.Identifier.ToString()];
+            vm.Properties["runtime.powerState"] = VirtualMachinePowerState.poweredOff;
+            var host = (ManagedObjectReference)vm.Properties["runtime.host"];
+            vcenter.LogEvent(new VmPoweredOffEvent
+            {
+                host = new HostEventArgument { host = host, name = (string)vcenter.Objects[host.Value].Properties["name"] },
+                vm = new VmEventArgument { vm = Ref("VirtualMachine", machine.Identifier.ToString()), name = machine.Name },
+            });
+            var take = typeof(ZenvoNor.Core.ResourceEvent).Assembly.GetType("ZenvoNor.Core.ResourceEventListener")
+                .GetMethod("Take", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+            for (int i = 0; i < 100; i++)
+            {
+                var raised = (ZenvoNor.Core.ResourceEvent)take.Invoke(null, null);
+                if (raised != null)
+                {
+                    Console.WriteLine("resource event of {0}: {1} ({2}, {3}) about {4} ({5}): {6}", raised.ProviderId, raised.Detail.Id, raised.Category,
+                        raised.Detail.Time, raised.Target.LogMessage, raised.Target.Guid, raised.Detail.Messages);
+                    return raised.Target.Guid == machine.Identifier ? 0 : 1;
+                }
+                System.Threading.Thread.Sleep(200);
+            }
+            Console.WriteLine("no resource event");
+            return 1;
         }
 
         /// <summary>

@@ -7,7 +7,7 @@ namespace ZenvoNor.Provider.VM.VMware
     /// <summary>
     /// The event monitors of the managers the provider manages, one per manager.
     /// </summary>
-    internal class EventManage
+    internal class EventManage : VMwareEventManageBase
     {
         public static readonly EventManage Instance = new EventManage();
 
@@ -15,10 +15,17 @@ namespace ZenvoNor.Provider.VM.VMware
 
         public void AddEventMonitor(Manager manager)
         {
+            EventMonitor monitor = new EventMonitor(manager);
             lock (this.monitors)
             {
-                this.monitors[manager.Identifier] = new EventMonitor(manager);
+                EventMonitor old;
+                if (this.monitors.TryGetValue(manager.Identifier, out old))
+                {
+                    old.Stop();
+                }
+                this.monitors[manager.Identifier] = monitor;
             }
+            monitor.Start();
         }
 
         public EventMonitor GetEventMonitor(Guid managerId)
@@ -38,7 +45,12 @@ namespace ZenvoNor.Provider.VM.VMware
             }
             lock (this.monitors)
             {
-                this.monitors.Remove(manager.Identifier);
+                EventMonitor monitor;
+                if (this.monitors.TryGetValue(manager.Identifier, out monitor))
+                {
+                    monitor.Stop();
+                    this.monitors.Remove(manager.Identifier);
+                }
             }
         }
     }

@@ -5,13 +5,11 @@ namespace ZenvoNor.Provider.VM.VMware
     /// <summary>
     /// The event monitor of one manager.
     /// </summary>
-    internal class EventMonitor
+    internal class EventMonitor : VMwareEventMonitorBase
     {
         public EventMonitor(Manager manager)
+            : base(manager)
         {
-            this.Manager = manager;
         }
-
-        public Manager Manager { get; private set; }
     }
 }

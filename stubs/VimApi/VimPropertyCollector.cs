@@ -39,6 +39,9 @@ namespace VimApi
 		public ManagedObjectReference fileManager;
 		public ManagedObjectReference virtualDiskManager;
 		public ManagedObjectReference guestOperationsManager;
+		public ManagedObjectReference eventManager;
+		public ManagedObjectReference alarmManager;
+		public ManagedObjectReference perfManager;
 	}
 
 	public class SelectionSpec
@@ -185,6 +188,7 @@ namespace VimApi
 				if (!host.Objects.ContainsKey("guestOperationsManager"))
 					host.Add("GuestOperationsManager", "guestOperationsManager", "authManager", Mor("GuestAuthManager", "guestAuthManager"),
 						"fileManager", Mor("GuestFileManager", "guestFileManager"), "processManager", Mor("GuestProcessManager", "guestProcessManager"));
+				host.Add("PerformanceManager", "PerfMgr", "perfCounter", host.Counters);
 				if (!host.Objects.ContainsKey("LicenseManager"))
 					host.Add("LicenseManager", "LicenseManager", "licenseAssignmentManager", Mor("LicenseAssignmentManager", "LicenseAssignmentManager"));
 			}
@@ -198,6 +202,9 @@ namespace VimApi
 				fileManager = Mor("FileManager", "FileManager"),
 				virtualDiskManager = Mor("VirtualDiskManager", "virtualDiskManager"),
 				guestOperationsManager = Mor("GuestOperationsManager", "guestOperationsManager"),
+				eventManager = Mor("EventManager", "EventManager"),
+				alarmManager = Mor("AlarmManager", "AlarmManager"),
+				perfManager = Mor("PerformanceManager", "PerfMgr"),
 			};
 		}
 
