@@ -43,7 +43,7 @@ namespace ManagementServer
             return Read(t =>
             {
                 ReadHost(t, hostId);
-                return t.GetDao<Dao.CustomProfile>().ReadByTargetId(hostId) ?? t.GetDao<Dao.CustomProfile>().ReadByTargetId(modelId);
+                return WithOsSetting(t.GetDao<Dao.CustomProfile>().ReadByTargetId(hostId) ?? t.GetDao<Dao.CustomProfile>().ReadByTargetId(modelId));
             });
         }
 

@@ -1,5 +1,5 @@
 // Part of the management-server stand-in: the profiles of groups and hosts (TBL_MachineProfile,
-// TBL_CustomProfile, TBL_MonitoringProfile), a group's optimized-placement options, machines'
+// TBL_CustomProfile with its OS setting, TBL_MonitoringProfile), a group's optimized-placement options, machines'
 // maintenance mode, and the job list (the stand-in runs no jobs).
 using System;
 using System.Collections.Generic;
@@ -44,17 +44,38 @@ namespace ManagementServer
             Change(t => SetProfile<MachineProfile, Dao.MachineProfile>(t, targetId, machineProfile));
         }
 
+        private const string OsCustomSettingKey = "OsCustomSetting";
+
+        /// <summary>Keeps the profile's OS setting (no column holds it) among its extended parameters.</summary>
+        private static CustomProfile KeepOsSetting(CustomProfile profile)
+        {
+            profile.ExtendedParameters[OsCustomSettingKey] = profile.OsCustomSetting == null ? "" : ToXml(profile.OsCustomSetting);
+            return profile;
+        }
+
+        /// <summary>The profile with its OS setting kept with it (null stays null).</summary>
+        private static CustomProfile WithOsSetting(CustomProfile profile)
+        {
+            string xml;
+            if (profile != null && profile.ExtendedParameters.TryGetValue(OsCustomSettingKey, out xml))
+            {
+                profile.OsCustomSetting = string.IsNullOrEmpty(xml) ? null : FromXml<OsCustomSetting>(xml);
+                profile.ExtendedParameters.Remove(OsCustomSettingKey);
+            }
+            return profile;
+        }
+
         /// <summary>The host profile of the group or host, or null.</summary>
         public CustomProfile GetHostProfile(ElementType type, Guid targetId)
         {
-            return Read(t => t.GetDao<Dao.CustomProfile>().ReadByTargetId(targetId));
+            return WithOsSetting(Read(t => t.GetDao<Dao.CustomProfile>().ReadByTargetId(targetId)));
         }
 
         public CustomProfile SetHostProfile(ElementType type, Guid targetId, CustomProfile hostProfile, Dictionary<string, bool> updatePasswords)
         {
             CustomProfile written = null;
-            Change(t => written = SetProfile<CustomProfile, Dao.CustomProfile>(t, targetId, hostProfile));
-            return written;
+            Change(t => written = SetProfile<CustomProfile, Dao.CustomProfile>(t, targetId, KeepOsSetting(hostProfile)));
+            return WithOsSetting(written);
         }
 
         private const string MonitoringSettingsKey = "MonitoringSettings";
@@ -206,17 +227,17 @@ namespace ManagementServer
         /// <summary>The named host profiles (those with a profile name).</summary>
         public CustomProfile[] EnumerateHostProfile()
         {
-            return Read(t => t.GetDao<Dao.CustomProfile>().Enumerate().Where(p => !string.IsNullOrEmpty(p.ProfileName)).ToArray());
+            return Read(t => t.GetDao<Dao.CustomProfile>().Enumerate().Where(p => !string.IsNullOrEmpty(p.ProfileName)).Select(WithOsSetting).ToArray());
         }
 
         public CustomProfile CreateHostProfile(CustomProfile hostProfile, Dictionary<string, bool> updatePasswords)
         {
-            return CreateProfile<CustomProfile, Dao.CustomProfile>(hostProfile);
+            return WithOsSetting(CreateProfile<CustomProfile, Dao.CustomProfile>(KeepOsSetting(hostProfile)));
         }
 
         public CustomProfile UpdateHostProfile(CustomProfile hostProfile, Dictionary<string, bool> updatePasswords)
         {
-            return UpdateProfile<CustomProfile, Dao.CustomProfile>(hostProfile);
+            return WithOsSetting(UpdateProfile<CustomProfile, Dao.CustomProfile>(KeepOsSetting(hostProfile)));
         }
 
         public void DeleteHostProfile(Guid[] hostProfileIdList)

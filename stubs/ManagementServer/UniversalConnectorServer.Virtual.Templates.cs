@@ -58,7 +58,7 @@ namespace ManagementServer
             Machine machine = scenario.MachineId == Guid.Empty ? null : t.GetDao<Dao.Machine>().Read(scenario.MachineId);
             detail.MachineName = machine == null ? null : machine.Name;
             detail.ScenarioImage = scenario.ScenarioImageId == Guid.Empty ? null : t.GetDao<Dao.ScenarioImage>().Read(scenario.ScenarioImageId);
-            detail.CustomProfile = t.GetDao<Dao.CustomProfile>().ReadByTargetId(scenario.Identifier);
+            detail.CustomProfile = WithOsSetting(t.GetDao<Dao.CustomProfile>().ReadByTargetId(scenario.Identifier));
             return detail;
         }
 
@@ -244,7 +244,7 @@ namespace ManagementServer
                 SetRelation(t, "Manager", manager.Identifier, template.Identifier, true);
                 if (customProfile != null)
                 {
-                    t.GetDao<Dao.CustomProfile>().Create(customProfile);
+                    t.GetDao<Dao.CustomProfile>().Create(KeepOsSetting(customProfile));
                     Relate(t, "CustomProfile", "TargetId", template.Identifier, customProfile.Identifier);
                 }
                 if (!string.IsNullOrEmpty(scenarioImageName))

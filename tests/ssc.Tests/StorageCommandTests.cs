@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Xunit;
 using ZenvoNor.Model;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
@@ -46,17 +47,15 @@ namespace ZenvoNor.Tools.Tests
             {
                 string name = Guid.NewGuid().ToString("N").Substring(0, 8);
                 string array = "istorage-" + name;
-                Guid machineId = Guid.Empty, arrayId = Guid.Empty;
+                Guid hostId = Guid.Empty;
                 string hba = "2100000000" + name.Substring(0, 6);
                 VirtualCommandTests.Change(t =>
                 {
                     var created = new DiskArray { Name = array, Type = "iStorage", ManagedStatus = ManagedStatus.Managed, SerialNumber = array };
                     t.GetDao<Dao.DiskArray>().Create(created);
-                    arrayId = created.Identifier;
                     t.GetDao<Dao.StoragePool>().Create(new StoragePool { DiskArrayId = created.Identifier, PoolId = "0000", Name = "pool0", Size = 4096 });
                     var machine = new Model.Machine { Name = "srv-" + name, Type = MachineType.Server, ManagedStatus = ManagedStatus.Managed };
                     t.GetDao<Dao.Machine>().Create(machine);
-                    machineId = machine.Identifier;
                     var port = new Parts { Type = PartsType.Hba, Address = hba, Location = "1" };
                     t.GetDao<Dao.Parts>().Create(port);
                     VirtualCommandTests.Relate(t, "Machine", machine.Identifier, port.Identifier);
@@ -64,17 +63,19 @@ namespace ZenvoNor.Tools.Tests
                     t.GetDao<Dao.ServerGroup>().Create(category);
                     var group = new ServerGroup { Name = "grp", Type = ServerGroupType.General, ParentGroupId = category.Identifier };
                     t.GetDao<Dao.ServerGroup>().Create(group);
-                    t.GetDao<Dao.ServerDefinition>().Create(new ServerDefinition { HostName = "h1", OwnerGroupId = group.Identifier, MachineId = machine.Identifier });
+                    var host = new ServerDefinition { HostName = "h1", OwnerGroupId = group.Identifier, MachineId = machine.Identifier };
+                    t.GetDao<Dao.ServerDefinition>().Create(host);
+                    hostId = host.Identifier;
                 });
                 string output, error;
                 string target = "cat-" + name + "\\grp\\h1";
                 Assert.Equal(Program.Success, Ssc.Run(ssc, out output, out error, "create", "diskvolume", array, "0000", "-capacity", "1", "-name", "data1"));
-                // assign diskvolume stops at the host profile's operating system, which pvminf does
-                // not keep: the volume is assigned as the command asks the server to.
-                server.Client.ConnectDiskVolumeToMachine(machineId, new MachineProfile
-                {
-                    StorageProfiles = new[] { new StorageProfile { Name = "data1", Number = -1, IndexId = 0, Address = hba, TargetGuid = arrayId, DiskType = DiskType.LX } },
-                });
+                // The disk type comes from the OS that the host's profile names: none yet.
+                Assert.Equal(Program.Error, Ssc.Run(ssc, out output, out error, "assign", "diskvolume", target, array, "-name", "data1"));
+                Assert.Contains(string.Format(Resource.NotFound4, "srv-" + name), error);
+                server.Client.SetHostProfile(ElementType.ServerDefinition, hostId,
+                    new CustomProfile { OsCustomSetting = new OsCustomSetting { OperatingSystemType = OperatingSystemType.Linux } }, new Dictionary<string, bool>());
+                Assert.Equal(Program.Success, Ssc.Run(ssc, out output, out error, "assign", "diskvolume", target, array, "-name", "data1"));
 
                 Assert.Equal(Program.Success, Ssc.Run(ssc, out output, out error, "show", "storagetopology", array));
                 Assert.Contains(",data1,srv-" + name + ",", output);
