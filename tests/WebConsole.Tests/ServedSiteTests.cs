@@ -28,6 +28,7 @@ namespace WebConsole.Tests
         public readonly string HyperVManagerName = "hyperv-" + Guid.NewGuid().ToString("N");
         public readonly string MachineName = "machine-" + Guid.NewGuid().ToString("N");
         private readonly ServiceHost server;
+        private static readonly object HostTable = new object();
 
         static ServedSiteFixture()
         {
@@ -68,7 +69,11 @@ namespace WebConsole.Tests
             }
             server = new ServiceHost(ManagementServer.ServiceType.Build());
             server.AddServiceEndpoint(typeof(IUniversalConnectorServer), new BasicHttpBinding { MaxReceivedMessageSize = int.MaxValue }, "http://127.0.0.1:" + port + "/UniversalConnectorServer");
-            server.Open();
+            lock (HostTable)
+            {
+                // Mono's table of HTTP listeners is not safe for hosts opened at once by fixtures of classes run side by side.
+                server.Open();
+            }
             var data = new ManagementServer.UniversalConnectorServer();
             try
             {
@@ -99,7 +104,10 @@ namespace WebConsole.Tests
         public override void Dispose()
         {
             base.Dispose();
-            server.Close();
+            lock (HostTable)
+            {
+                server.Close();
+            }
         }
     }
 
