@@ -34,13 +34,6 @@ namespace ZenvoNor.WebConnector.Tests
             }
         }
 
-        private void AssertFinished(Tuple<HttpStatusCode, string, string> response)
-        {
-            Assert.True(response.Item1 == HttpStatusCode.OK || response.Item1 == HttpStatusCode.Accepted, response.Item3);
-            string id = System.Text.RegularExpressions.Regex.Match(response.Item3, "\"Id\":\"([^\"]+)\"").Groups[1].Value;
-            Assert.Contains("\"Completed\":true", host.Send("GET", "jobs/" + id).Item3);
-        }
-
         private string Volumes()
         {
             return host.Send("GET", "diskvolumes/" + array).Item3;
@@ -49,21 +42,21 @@ namespace ZenvoNor.WebConnector.Tests
         [Fact]
         public void AVolumeIsCreatedRenamedAndDeleted()
         {
-            AssertFinished(host.Send("POST", "jobs/creatediskvolume", json: "{\"Name\":\"vol1\",\"DiskArray\":\"" + array + "\",\"StoragePool\":\"pool0\",\"Size\":2}"));
+            host.AssertJobFinished(host.Send("POST", "jobs/creatediskvolume", json: "{\"Name\":\"vol1\",\"DiskArray\":\"" + array + "\",\"StoragePool\":\"pool0\",\"Size\":2}"));
             Assert.Contains("\"Name\":\"vol1\"", Volumes());
             Assert.Contains("\"Size\":2048", Volumes());
 
-            AssertFinished(host.Send("POST", "jobs/updatediskvolume", json: "{\"Name\":\"vol1\",\"DiskArray\":\"" + array + "\",\"NewName\":\"vol2\"}"));
+            host.AssertJobFinished(host.Send("POST", "jobs/updatediskvolume", json: "{\"Name\":\"vol1\",\"DiskArray\":\"" + array + "\",\"NewName\":\"vol2\"}"));
             Assert.Contains("\"Name\":\"vol2\"", Volumes());
 
-            AssertFinished(host.Send("POST", "jobs/deletediskvolume", json: "{\"Names\":[\"vol2\"],\"DiskArray\":\"" + array + "\"}"));
+            host.AssertJobFinished(host.Send("POST", "jobs/deletediskvolume", json: "{\"Names\":[\"vol2\"],\"DiskArray\":\"" + array + "\"}"));
             Assert.DoesNotContain("vol2", Volumes());
         }
 
         [Fact]
         public void APoolsTagsAndAVolumesSharedFlagAndTagsAreSet()
         {
-            AssertFinished(host.Send("POST", "jobs/creatediskvolume", json: "{\"Name\":\"vol1\",\"DiskArray\":\"" + array + "\",\"StoragePool\":\"pool0\",\"Size\":1}"));
+            host.AssertJobFinished(host.Send("POST", "jobs/creatediskvolume", json: "{\"Name\":\"vol1\",\"DiskArray\":\"" + array + "\",\"StoragePool\":\"pool0\",\"Size\":1}"));
 
             var pool = host.Send("PUT", "storagepools/" + array + "/pool0", json: "{\"Tags\":[\"gold\"]}");
             var volume = host.Send("PUT", "diskvolumes/" + array + "/vol1", json: "{\"Shared\":true,\"Tags\":[\"fast\"]}");

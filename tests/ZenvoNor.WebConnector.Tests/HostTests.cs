@@ -129,6 +129,16 @@ namespace ZenvoNor.WebConnector.Tests
             }
         }
 
+        /// <summary>
+        /// The job the response names was accepted and reads back as completed.
+        /// </summary>
+        public void AssertJobFinished(Tuple<HttpStatusCode, string, string> response)
+        {
+            Assert.True(response.Item1 == HttpStatusCode.OK || response.Item1 == HttpStatusCode.Accepted, response.Item3);
+            string id = System.Text.RegularExpressions.Regex.Match(response.Item3, "\"Id\":\"([^\"]+)\"").Groups[1].Value;
+            Assert.Contains("\"Completed\":true", Send("GET", "jobs/" + id).Item3);
+        }
+
         public void Dispose()
         {
             try { process.Kill(); } catch (InvalidOperationException) { }

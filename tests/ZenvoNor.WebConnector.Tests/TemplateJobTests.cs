@@ -42,24 +42,17 @@ namespace ZenvoNor.WebConnector.Tests
             }
         }
 
-        private void AssertFinished(Tuple<HttpStatusCode, string, string> response)
-        {
-            Assert.True(response.Item1 == HttpStatusCode.OK || response.Item1 == HttpStatusCode.Accepted, response.Item3);
-            string id = System.Text.RegularExpressions.Regex.Match(response.Item3, "\"Id\":\"([^\"]+)\"").Groups[1].Value;
-            Assert.Contains("\"Completed\":true", host.Send("GET", "jobs/" + id).Item3);
-        }
-
         [Fact]
         public void ATemplateMadeOfTheMasterVMIsListedUntilDeleted()
         {
-            AssertFinished(host.Send("POST", "jobs/createtemplate", json: "{\"Name\":\"tpl-" + name + "\",\"Type\":\"DiskClone\",\"MasterVM\":\"cat-" + name + "/grp/master\",\"Cost\":1}"));
+            host.AssertJobFinished(host.Send("POST", "jobs/createtemplate", json: "{\"Name\":\"tpl-" + name + "\",\"Type\":\"DiskClone\",\"MasterVM\":\"cat-" + name + "/grp/master\",\"Cost\":1}"));
             var templates = host.Send("GET", "templates");
             Assert.Contains("tpl-" + name, templates.Item3);
 
             var badType = host.Send("POST", "jobs/createtemplate", json: "{\"Name\":\"x-" + name + "\",\"Type\":\"Copy\",\"MasterVM\":\"cat-" + name + "/grp/master\",\"Cost\":1}");
             Assert.Equal(HttpStatusCode.BadRequest, badType.Item1);
 
-            AssertFinished(host.Send("POST", "jobs/deletetemplate", json: "{\"Template\":\"tpl-" + name + "\"}"));
+            host.AssertJobFinished(host.Send("POST", "jobs/deletetemplate", json: "{\"Template\":\"tpl-" + name + "\"}"));
             Assert.DoesNotContain("tpl-" + name, host.Send("GET", "templates").Item3);
             Assert.Equal(HttpStatusCode.NotFound, host.Send("POST", "jobs/deletetemplate", json: "{\"Template\":\"tpl-" + name + "\"}").Item1);
         }
@@ -86,7 +79,7 @@ namespace ZenvoNor.WebConnector.Tests
         public void AVMIsExportedToAFolderAndAnOvfUploadedIsImportedAsAHost()
         {
             var export = host.Send("POST", "jobs/exporthost", json: "{\"Host\":\"cat-" + name + "/grp/master\",\"Type\":\"Ovf\"}");
-            AssertFinished(export);
+            host.AssertJobFinished(export);
             Assert.Matches("\"FileID\":\"[^\"]+\"", export.Item3);
 
             var group = new Model.ServerGroup { Identifier = Guid.NewGuid(), Name = "imp-" + name, Type = ServerGroupType.General };
@@ -108,7 +101,7 @@ namespace ZenvoNor.WebConnector.Tests
                 transaction.GetDao<Dao.Scenario>().Update(software);
                 transaction.Commit();
             }
-            AssertFinished(host.Send("POST", "jobs/importhost", json: "{\"FileID\":\"" + fileId + "\",\"Group\":\"imp-" + name + "\",\"HostName\":\"imported\",\"HostSystem\":\"esx-" + name + "\","
+            host.AssertJobFinished(host.Send("POST", "jobs/importhost", json: "{\"FileID\":\"" + fileId + "\",\"Group\":\"imp-" + name + "\",\"HostName\":\"imported\",\"HostSystem\":\"esx-" + name + "\","
                 + "\"Softwares\":[{\"Name\":\"app-" + name + "\",\"Point\":\"OnlineHost\",\"Type\":\"Application\",\"SoftwareSetting\":{\"PackageOptions\":[{\"Package\":\"pkg\",\"Option\":\"-q\"}]},"
                 + "\"FilePermissionSetting\":{\"DeployPath\":\"/opt/app\",\"UserName\":\"app\"}}]}"));
             Assert.Contains("imported", host.Send("GET", "groups/imp-" + name).Item3);

@@ -53,17 +53,10 @@ namespace ZenvoNor.WebConnector.Tests
             }
         }
 
-        private void AssertFinished(Tuple<HttpStatusCode, string, string> response)
-        {
-            Assert.True(response.Item1 == HttpStatusCode.OK || response.Item1 == HttpStatusCode.Accepted, response.Item3);
-            string id = System.Text.RegularExpressions.Regex.Match(response.Item3, "\"Id\":\"([^\"]+)\"").Groups[1].Value;
-            Assert.Contains("\"Completed\":true", host.Send("GET", "jobs/" + id).Item3);
-        }
-
         [Fact]
         public void CloneHostMakesTheNamedVMOnTheVMServer()
         {
-            AssertFinished(host.Send("POST", "jobs/clonehost", json: "{\"Host\":\"cat-" + name + "/grp/h1\",\"VMName\":\"clone-" + name + "\",\"HostSystem\":\"esx2-" + name + "\",\"Datastore\":\"ds-esx2-" + name + "\"}"));
+            host.AssertJobFinished(host.Send("POST", "jobs/clonehost", json: "{\"Host\":\"cat-" + name + "/grp/h1\",\"VMName\":\"clone-" + name + "\",\"HostSystem\":\"esx2-" + name + "\",\"Datastore\":\"ds-esx2-" + name + "\"}"));
 
             var clone = client.EnumerateMachineByVMServerMachineId(VMServer("esx2-").Identifier).Single();
             Assert.Equal("clone-" + name, clone.Name);
@@ -72,7 +65,7 @@ namespace ZenvoNor.WebConnector.Tests
         [Fact]
         public void MoveHostPutsItsVMOnTheDestinationVMServer()
         {
-            AssertFinished(host.Send("POST", "jobs/movehost", json: "{\"SourceHosts\":[\"cat-" + name + "/grp/h1\"],\"DestinationHostSystem\":\"esx2-" + name + "\",\"DestinationDatastore\":\"ds-esx2-" + name + "\",\"Migration\":true}"));
+            host.AssertJobFinished(host.Send("POST", "jobs/movehost", json: "{\"SourceHosts\":[\"cat-" + name + "/grp/h1\"],\"DestinationHostSystem\":\"esx2-" + name + "\",\"DestinationDatastore\":\"ds-esx2-" + name + "\",\"Migration\":true}"));
 
             Assert.Equal("esx2-" + name, client.GetVMServerMachineByVMMachineId(vm.Identifier).Machine.Name);
         }
