@@ -3,7 +3,7 @@ namespace ZenvoNor.Provider.VM.VMware
     /// <summary>
     /// The VMware provider's texts.
     /// </summary>
-    internal static class Resource
+    internal static partial class Resource
     {
         internal static string VimApiExecutionError { get { return "The VMware API call failed: {0}"; } }
         internal static string InvalidAccount { get { return "The account or password is not valid."; } }

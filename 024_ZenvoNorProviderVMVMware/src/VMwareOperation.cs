@@ -150,7 +150,7 @@ namespace ZenvoNor.Provider.VM.VMware
         /// <summary>
         /// The operation's name in its log: its class name.
         /// </summary>
-        protected string OperationName
+        protected virtual string OperationName
         {
             get { return this.GetType().Name; }
         }

@@ -8,7 +8,7 @@ namespace ZenvoNor.Provider.VM.VMware
     /// for vCenter servers and standalone ESX hosts, and makes their operations.
     /// </summary>
     [Module("VMwareProvider")]
-    public class VMwareProvider : ProviderBase, IRemoveManagerFactory, IModifyManagerFactory, ISuspendFactory, IGetOperatingSystemStatusFactory, IDeleteTemplateFactory, IModifyTemplateFactory, IMoveTemplateFactory, IGetMachineStatusFactory, IModifyVMServerFactory, IDeleteAllSnapshotsFactory, IResetFactory, ICreateSnapshotFactory, IDeleteSnapshotFactory, IRevertVMFactory, IGetSnapshotsFactory, IModifySnapshotFactory, IConnectVMServerFactory, IMoveVMServerFactory, IStartupFactory, IRebootFactory, IModifyVMFactory, ICopyVMFactory, IGetConsoleInfoFactory, IRemoveVMServerFactory, IMoveVMFactory, IRunScenarioFactory, IInitializeVMServerFactory, IGetMachineSummaryFactory
+    public partial class VMwareProvider : ProviderBase, IRemoveManagerFactory, IModifyManagerFactory, ISuspendFactory, IGetOperatingSystemStatusFactory, IDeleteTemplateFactory, IModifyTemplateFactory, IMoveTemplateFactory, IGetMachineStatusFactory, IModifyVMServerFactory, IDeleteAllSnapshotsFactory, IResetFactory, ICreateSnapshotFactory, IDeleteSnapshotFactory, IRevertVMFactory, IGetSnapshotsFactory, IModifySnapshotFactory, IConnectVMServerFactory, IMoveVMServerFactory, IStartupFactory, IRebootFactory, IModifyVMFactory, ICopyVMFactory, IGetConsoleInfoFactory, IRemoveVMServerFactory, IMoveVMFactory, IRunScenarioFactory, IInitializeVMServerFactory, IGetMachineSummaryFactory
     {
         public override bool IsResponsible(Manager manager)
         {
