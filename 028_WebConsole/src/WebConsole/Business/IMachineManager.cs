@@ -9,7 +9,7 @@ using ZenvoNor.UniversalConnector;
 namespace WebConsole.Business
 {
     /// <summary>The machine operations the pages call, through SSCUtility.GetManagerByType.</summary>
-    public interface IMachineManager
+    public partial interface IMachineManager
     {
         string AcpiShutdownMachine(System.Guid[] machineIdentifierList);
         string BackupMachine(System.Guid[] machineIds, System.Collections.Generic.Dictionary<string, int> info);

@@ -15,7 +15,7 @@ namespace WebConsole.Business
     /// Forwards the machine operations to the management service; a FaultException becomes an
     /// SSCException, other failures pass through.
     /// </summary>
-    public class MachineManager : AbstractManager, IMachineManager
+    public partial class MachineManager : AbstractManager, IMachineManager
     {
         public string AcpiShutdownMachine(System.Guid[] machineIdentifierList)
         {

@@ -21,6 +21,14 @@ namespace WebConsole.Web.Util
         {
             /// <summary>A group of the Operating view: its hosts.</summary>
             operationsGroupNode,
+            /// <summary>The resource view's machines node: every managed machine.</summary>
+            resourceMachineNode,
+            /// <summary>A rack or user group of the resource view: its machines.</summary>
+            resourceGroupNode,
+            /// <summary>A smart group of the resource view: the managed machines its condition selects.</summary>
+            resourceSmartGroup,
+            /// <summary>A physical group of either kind, told by its type.</summary>
+            unKnow,
         }
 
         /// <summary>The hosts of the group; the answer gets the cloud of their tags (none selected).</summary>
@@ -40,7 +48,8 @@ namespace WebConsole.Web.Util
         {
             string[] tags = SSCUtility.StringSplit(selectedTags ?? string.Empty);
             IGroupManager groupManager = SSCUtility.GetManagerByType(typeof(IGroupManager).Name) as IGroupManager;
-            TagCloudCluster cluster = groupManager.GetOperationTagCloudClusterByServerGroupId(id);
+            nodeType = ResolveNodeType(id, nodeType);
+            TagCloudCluster cluster = nodeType == NodeType.operationsGroupNode ? groupManager.GetOperationTagCloudClusterByServerGroupId(id) : GetMachineTagCloudCluster(id, nodeType);
             Hashtable cloud = CreateTagCloud(cluster, tags);
             cloud["maxrows"] = pageSize;
             serializerData[TAGCLOUD_ID] = cloud;
@@ -53,6 +62,10 @@ namespace WebConsole.Web.Util
                     elements = new Guid[0];
                 }
                 tagged = tagged == null ? new List<Guid>(elements) : tagged.FindAll(e => Array.IndexOf(elements, e) >= 0);
+            }
+            if (nodeType != NodeType.operationsGroupNode)
+            {
+                return (List<T>)(object)EnumerateMachines(id, nodeType).FindAll(m => tagged == null || tagged.Contains(m.Identifier));
             }
             return (List<T>)(object)EnumerateHosts(groupManager, id, tagged);
         }
