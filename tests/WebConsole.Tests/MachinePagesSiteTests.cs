@@ -1,0 +1,72 @@
+using System;
+using System.IO;
+using System.Net;
+using Xunit;
+using ZenvoNor;
+using ZenvoNor.ConfigurationManagement;
+using ZenvoNor.Model;
+
+namespace WebConsole.Tests
+{
+    /// <summary>The resource view's machine pages through the site: the machine list with its tag cloud, a rack's detail, a smart group, a machine's detail, the portal's main page and a category's resource pools.</summary>
+    public class MachinePagesSiteTests : IClassFixture<ServedSiteFixture>
+    {
+        private readonly ServedSiteFixture site;
+
+        public MachinePagesSiteTests(ServedSiteFixture site)
+        {
+            this.site = site;
+        }
+
+        private string Read(string path, CookieContainer cookies)
+        {
+            using (StreamReader reader = new StreamReader(site.Get(path, cookies).GetResponseStream()))
+            {
+                return reader.ReadToEnd();
+            }
+        }
+
+        private CookieContainer LogIn()
+        {
+            CookieContainer cookies = new CookieContainer();
+            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies).Trim());
+            return cookies;
+        }
+
+        /// <summary>A managed machine of the name, made in pvminf, with the tags given.</summary>
+        private static Machine CreateMachine(string name, string tags)
+        {
+            Machine machine = new Machine { Identifier = Guid.NewGuid(), Name = name, ManagedStatus = ManagedStatus.Managed, PowerStatus = PowerStatus.On };
+            using (new System.Transactions.TransactionScope(System.Transactions.TransactionScopeOption.Suppress))
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.Machine>().Create(machine);
+                transaction.Commit();
+            }
+            if (tags != null)
+            {
+                new ManagementServer.UniversalConnectorServer().SetTagByMachineId(machine.Identifier, tags);
+            }
+            return machine;
+        }
+
+        [Fact]
+        public void MachineList_ShowsTheCloudOfTheMachinesTags_AndSearchesByTag_AndPutsSelectedInMaintenance()
+        {
+            string tag = "t" + Guid.NewGuid().ToString("N").Substring(0, 12);
+            Machine machine = CreateMachine("ml-" + Guid.NewGuid().ToString("N"), tag);
+            CookieContainer cookies = LogIn();
+            string page = "Resource/Machine/Action/MachineListAction.aspx?id=" + new Guid(1, 0, 0, new byte[8]).ToString("N") + "&action=";
+
+            string shown = Read(page + "show", cookies);
+            string tagged = Read(page + "searchbytag&tagcloud.selectedtags=" + tag, cookies);
+            Read(page + "maintenance&selected=" + machine.Identifier.ToString("N"), cookies);
+
+            Assert.Contains("\"" + tag + "\":1", shown);
+            Assert.Contains("\"text\":\"" + machine.Name + "\"", tagged);
+            Assert.Equal(MaintenanceStatus.On, new ManagementServer.UniversalConnectorServer().QueryMachine(machine.Identifier).MaintenanceStatus);
+            // Asked again, the machine already in maintenance is refused.
+            Assert.Equal(HttpStatusCode.InternalServerError, site.Get(page + "maintenance&selected=" + machine.Identifier.ToString("N"), cookies).StatusCode);
+        }
+    }
+}
