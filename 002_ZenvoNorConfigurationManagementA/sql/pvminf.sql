@@ -1525,3 +1525,39 @@ CREATE TABLE [dbo].[TBL_RestrictionGroupRelation] (
     CONSTRAINT [PK_TBL_RestrictionGroupRelation] PRIMARY KEY CLUSTERED ([Identifier])
 )
 GO
+-- The user groups (name, description) and their members (TargetId: the user account).
+IF OBJECT_ID('dbo.TBL_UserGroup') IS NULL
+CREATE TABLE [dbo].[TBL_UserGroup] (
+    [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
+    [Name] nvarchar(max) NULL,
+    [Description] nvarchar(max) NULL,
+    [ThreadId] nvarchar(max) NULL,
+    [LastUpdateDate] datetime NULL,
+    CONSTRAINT [PK_TBL_UserGroup] PRIMARY KEY CLUSTERED ([Identifier])
+)
+GO
+IF OBJECT_ID('dbo.TBL_UserGroupRelation') IS NULL
+CREATE TABLE [dbo].[TBL_UserGroupRelation] (
+    [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
+    [UserGroupId] uniqueidentifier NULL,
+    [TargetId] uniqueidentifier NULL,
+    [ThreadId] nvarchar(max) NULL,
+    [LastUpdateDate] datetime NULL,
+    CONSTRAINT [PK_TBL_UserGroupRelation] PRIMARY KEY CLUSTERED ([Identifier])
+)
+GO
+-- The roles a user account, or a user group under its identifier, holds at a resource
+-- (TargetResourceId; none: the role over the whole system).
+IF OBJECT_ID('dbo.TBL_RoleRelation') IS NULL
+CREATE TABLE [dbo].[TBL_RoleRelation] (
+    [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),
+    [RoleId] uniqueidentifier NULL,
+    [UserAccountId] uniqueidentifier NULL,
+    [TargetResourceId] uniqueidentifier NULL,
+    [TargetType] nvarchar(max) NULL,
+    [IsTakeOverRole] bit NULL,
+    [ThreadId] nvarchar(max) NULL,
+    [LastUpdateDate] datetime NULL,
+    CONSTRAINT [PK_TBL_RoleRelation] PRIMARY KEY CLUSTERED ([Identifier])
+)
+GO

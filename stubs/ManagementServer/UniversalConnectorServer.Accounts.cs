@@ -74,29 +74,7 @@ namespace ManagementServer
         /// <summary>Creates a local account with the role (none for Guid.Empty); the authority follows the role, the password is stored encoded.</summary>
         public void CreateUserAccount(UserAccount user, Guid roleId)
         {
-            if (Read(t => t.GetDao<Dao.UserAccount>().Enumerate().Any(a => string.Equals(a.Name, user.Name, StringComparison.OrdinalIgnoreCase))))
-            {
-                throw new FaultException<ArgumentException>(new ArgumentException("The user account already exists: " + user.Name), "The user account already exists: " + user.Name);
-            }
-            Dictionary<string, Dictionary<Guid, UserAccountType>> roles = null;
-            if (roleId != Guid.Empty)
-            {
-                Role role = InitRoles.FirstOrDefault(r => r.Identifier == roleId);
-                if (role == null)
-                {
-                    throw NotFound("Role", roleId);
-                }
-                user.Authority = role.RoleType == RoleType.Administrator ? UserAccountType.Administrators
-                    : role.RoleType == RoleType.Operator ? UserAccountType.Operators : UserAccountType.Users;
-                roles = new Dictionary<string, Dictionary<Guid, UserAccountType>> { { roleId.ToString(), new Dictionary<Guid, UserAccountType>() } };
-            }
-            if (user.Type == UserAccountType.Unknown)
-            {
-                // An account made here is a local account (the kind that ssc lists).
-                user.Type = UserAccountType.Local;
-            }
-            user.Password = ZenvoNor.Encoding.Encode(user.Password ?? string.Empty);
-            ZenvoNor.DataAccess.UserAccount.CreateUserAccount(user, roles);
+            CreateUserAccountSetting(user, null, roleId == Guid.Empty ? null : new[] { roleId });
         }
 
         /// <summary>Writes the account (its password only when updatePassword); the roles replace the account's roles when given.</summary>
@@ -139,6 +117,8 @@ namespace ManagementServer
                 {
                     throw NotFound("User account", userId);
                 }
+                Execute(t, "DELETE FROM TBL_UserGroupRelation WHERE TargetId = @Id", userId);
+                t.GetDao<Dao.RoleRelation>().Release(userId);
             });
         }
 
@@ -181,11 +161,12 @@ namespace ManagementServer
             return InitRoles.Where(r => type == RoleType.ForAll || type == RoleType.ForSystem || r.RoleType == type).ToArray();
         }
 
-        /// <summary>The account's roles as role settings (each over the whole system: no location).</summary>
+        /// <summary>The account's role settings: its roles over the whole system (no location), then those at resources.</summary>
         public RoleSetting[] EnumerateRoleSettingByUserId(Guid userId, string culture)
         {
             UserAccount account = QueryUserAccount(userId);
-            return EnumerateAllRoleByUserId(userId, culture).Select(r => new RoleSetting { User = account, Role = r }).ToArray();
+            return EnumerateAllRoleByUserId(userId, culture).Select(r => new RoleSetting { User = account, Role = r })
+                .Concat(Read(t => RoleRelationsOf(t, account))).ToArray();
         }
 
         /// <summary>The roles the account does not hold yet, as role settings it could take.</summary>

@@ -114,6 +114,8 @@ namespace WebConsole.Tests
         {
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(BaseUrl + path);
             request.CookieContainer = cookies;
+            // As a browser sends it: the user pages read the first of Request.UserLanguages.
+            request.Headers[HttpRequestHeader.AcceptLanguage] = "en-US";
             request.Timeout = 120000;
             try
             {
