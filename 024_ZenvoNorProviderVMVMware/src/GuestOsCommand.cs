@@ -170,7 +170,7 @@ namespace ZenvoNor.Provider.VM.VMware
             try
             {
                 // The file's destination is this machine's, so its path follows this machine's separator.
-                TransferFile file = TransferFile.Create(System.IO.Path.DirectorySeparatorChar == '\\' ? OperatingSystemType.WindowsServer : OperatingSystemType.LINUX,
+                TransferFile file = TransferFile.Create(System.IO.Path.DirectorySeparatorChar == '\\' ? OperatingSystemType.WindowsServer : OperatingSystemType.Linux,
                     this.LogPath, System.IO.Path.GetDirectoryName(local), System.IO.Path.GetFileName(local), 0);
                 new CollectFile(file, this.Vm, this.Auth).Collect(this.esxOsAuth, RegistryUtility.TryGetDword("ScriptOutputTimeout", 60));
                 System.Text.Encoding encoding = FileUtils.GetEncoding(RegistryUtility.TryGetSz("ScriptOutputEncoding", ""), customProperties, this.deploy.TransferFile is WindowsTransferFile);

@@ -14,7 +14,7 @@ namespace ZenvoNor.Provider.VM.VMware
         /// </summary>
         private static TransferFile CreateTransferFile(string guestFamily, Scenario scenario, DeployFilePermission permission, bool asScript)
         {
-            OperatingSystemType type = guestFamily == "windowsGuest" ? OperatingSystemType.WindowsServer : OperatingSystemType.LINUX;
+            OperatingSystemType type = guestFamily == "windowsGuest" ? OperatingSystemType.WindowsServer : OperatingSystemType.Linux;
             return TransferFile.Create(type, scenario.Path, permission.DeployPath, System.IO.Path.GetFileName(scenario.Path),
                 permission.FilePermission, permission.DirectoryPermission, permission.UserName, asScript);
         }

@@ -207,7 +207,7 @@ namespace ZenvoNor.Provider.VM.VMware {
     {
       return new DeployFilePermission()
       {
-        OperatingSystemType = OperatingSystemType.NotAvailable,
+        OperatingSystemType = OperatingSystemType.None,
         OperationType = DeployFileType.TransferFilesOnly,
       };
     }

@@ -64,7 +64,7 @@ namespace ZenvoNor.Provider.VM.VMware
         /// </summary>
         public static TransferFile Create(OperatingSystemType osType, string srcPath, string dstPath, string fileName,  int filePermission, int dirPermission = 0, string owner = null, bool asScript = false)
         {
-            if (osType == OperatingSystemType.LINUX)
+            if (osType == OperatingSystemType.Linux)
             {
                 return new LinuxTransferFile(srcPath, dstPath, fileName, dirPermission, filePermission, asScript);
             }

@@ -124,7 +124,7 @@ public partial class Control_Action_LicenseAction : SSCPage
                     {
                         foreach (ZenvoNor.Model.LicenseOS operatingSystemLicense in detailLicense.OSInfo.Values)
                         {
-                            if (operatingSystemLicense.OSType == ZenvoNor.OperatingSystemType.UNKNOWN)
+                            if (operatingSystemLicense.OSType == ZenvoNor.OperatingSystemType.None)
                             {
                                 licenseDetailInfoList.Add(CreateLicenseHashtable(detailLicense.Key,
                                                                optionName,
@@ -220,7 +220,7 @@ public partial class Control_Action_LicenseAction : SSCPage
                     {
                         foreach (ZenvoNor.Model.LicenseOS operatingSystemLicense in detailLicense.OSInfo.Values)
                         {
-                            if (operatingSystemLicense.OSType == ZenvoNor.OperatingSystemType.UNKNOWN)
+                            if (operatingSystemLicense.OSType == ZenvoNor.OperatingSystemType.None)
                             {
                                 licenseDetailInfoList.Add(CreateLicenseHashtable(detailLicense.Key,
                                                                 detailLicense.OptionName,

@@ -65,10 +65,10 @@ namespace ManagementServer
             return profile;
         }
 
-        /// <summary>The host profile of the group or host, or null.</summary>
+        /// <summary>The host profile of the group or host (of type CustomProfile: the named profile itself), or null.</summary>
         public CustomProfile GetHostProfile(ElementType type, Guid targetId)
         {
-            return WithOsSetting(Read(t => t.GetDao<Dao.CustomProfile>().ReadByTargetId(targetId)));
+            return WithOsSetting(Read(t => type == ElementType.CustomProfile ? t.GetDao<Dao.CustomProfile>().Read(targetId) : t.GetDao<Dao.CustomProfile>().ReadByTargetId(targetId)));
         }
 
         public CustomProfile SetHostProfile(ElementType type, Guid targetId, CustomProfile hostProfile, Dictionary<string, bool> updatePasswords)

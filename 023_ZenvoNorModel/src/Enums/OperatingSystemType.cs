@@ -1,17 +1,14 @@
 namespace ZenvoNor
 {
     /// <summary>
-    /// OperatingSystemType of the model. Names that stand for another member are the spellings callers use for that same value.
+    /// OperatingSystemType of the model: one name a value (a flags enum's aliases make its names unreadable under Mono).
     /// </summary>
     [System.Flags]
     public enum OperatingSystemType
     {
         None = 0,
-        UNKNOWN = None,
-        NotAvailable = None,
         WindowsServer = 1,
         Linux = 2,
-        LINUX = Linux,
         Hpux = 4,
         WindowsClient = 8,
         WindowsIpf = 16,
