@@ -159,7 +159,8 @@ namespace ManagementServer
         {
             return Read(t =>
             {
-                Machine vms = VMServerOfVM(t, ReadVM(t, machineIdentifier).Identifier);
+                Machine machine = ReadMachine(t, machineIdentifier);
+                Machine vms = (machine.Type & MachineType.VirtualMachine) != MachineType.VirtualMachine ? null : VMServerOfVM(t, machine.Identifier);
                 return vms == null ? null : Detail(t, vms);
             });
         }

@@ -39,7 +39,7 @@ namespace WebConsole.Tests
         }
 
         /// <summary>Runs the change in a unit of work of its own (outside the site's ambient transaction).</summary>
-        private static void Change(Action<ZenvoNor.ConfigurationManagement.Transaction> change)
+        internal static void Change(Action<ZenvoNor.ConfigurationManagement.Transaction> change)
         {
             using (new System.Transactions.TransactionScope(System.Transactions.TransactionScopeOption.Suppress))
             using (var transaction = ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
@@ -98,7 +98,7 @@ namespace WebConsole.Tests
         }
 
         /// <summary>A VMware VM on an ESXi server (with its manager, reached as esx-name) of a vCenter's datacenter.</summary>
-        private static Machine CreateVM(string name)
+        internal static Machine CreateVM(string name)
         {
             Machine vm = null;
             Change(t =>

@@ -38,6 +38,12 @@ namespace WebConsole.Business
         void UpdateNetworkDevice(ZenvoNor.Model.NetworkDevice[] networkDevice, bool updatePassword);
         ZenvoNor.Model.NetworkSetting UpdateNetworkSetting(ZenvoNor.Model.NetworkSetting networkSetting, string tag);
         string UpdateVLAN(ZenvoNor.Model.DeviceVlan deviceVlan, ZenvoNor.Model.DevicePort[] portList, System.Guid switchIdentifier, ZenvoNor.Model.TrafficShapingPolicy trafficshappingPolicy);
+        /// <summary>A port group's VLAN changed, its traffic shaping kept (the service's UpdateVLAN with none).</summary>
+        string UpdateVLAN(ZenvoNor.Model.DeviceVlan deviceVlan, ZenvoNor.Model.DevicePort[] portList, System.Guid switchIdentifier);
+        /// <summary>The port groups of a VM server (the service's EnumerateVlanDetailByVMServerId).</summary>
+        ZenvoNor.UniversalConnector.VlanDetail[] EnumerateVlanlDetailByVMServerId(System.Guid vmsMachineId);
+        /// <summary>The private VLANs of a distributed switch (the service's EnumeratePrivateVlanBydvSwitchId).</summary>
+        ZenvoNor.Model.PrivateVlan[] EnumeratePrivateVlanBySwitchId(System.Guid dvSwitchId);
         void UpdateNetworkDevice(ZenvoNor.Model.NetworkDevice[] networkDevice);
         void CreateFireWall(ZenvoNor.Model.NetworkDevice networkDevice);
         /// <summary>The firewall profiles (the service's EnumerateFirewallProfile).</summary>

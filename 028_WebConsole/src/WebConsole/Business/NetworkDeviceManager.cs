@@ -15,7 +15,7 @@ namespace WebConsole.Business
     /// Forwards the network device, VLAN and firewall operations to the management service; a FaultException becomes an
     /// SSCException, other failures pass through.
     /// </summary>
-    public class NetworkDeviceManager : AbstractManager, INetworkDeviceManager
+    public partial class NetworkDeviceManager : AbstractManager, INetworkDeviceManager
     {
         public string CollectFirewall()
         {

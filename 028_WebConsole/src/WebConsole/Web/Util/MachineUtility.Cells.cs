@@ -82,9 +82,13 @@ namespace WebConsole.Web.Util
             return Messages.ResourceManager.GetString("Text_RunningStatus_" + status) ?? status.ToString();
         }
 
-        /// <summary>The script link that opens the machine's host (its server definition) in the Operating perspective, under the host's group.</summary>
+        /// <summary>The script link that opens the machine's host (its server definition) in the Operating perspective, under the host's group; none for a machine that is no host.</summary>
         public static string GetHosNametLinkHref(MachineDetail machineDetail, ServerDefinition serverDefinition)
         {
+            if (serverDefinition == null)
+            {
+                return string.Empty;
+            }
             string groupId = serverDefinition.OwnerGroupId.ToString("N");
             return "javascript:changePerspectiveAndOpenDetailView('Operating','" + groupId + "', openHostDetailView, true"
                 + ", {hostId:'" + serverDefinition.Identifier.ToString("N") + "', groupId:'" + groupId + "'})";

@@ -1,0 +1,78 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Web.Script.Serialization;
+using Xunit;
+using ZenvoNor;
+using ZenvoNor.Model;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
+
+namespace WebConsole.Tests
+{
+    /// <summary>
+    /// The VM pages on the served site (a VM server's detail, a VM's detail, edit, creation, import,
+    /// allocation and VM-server groups), on VMs made as VirtualSiteTests makes them, read back through another page.
+    /// </summary>
+    public class VMPagesSiteTests : IClassFixture<ServedSiteFixture>
+    {
+        private readonly ServedSiteFixture site;
+
+        public VMPagesSiteTests(ServedSiteFixture site)
+        {
+            this.site = site;
+        }
+
+        private string Read(string path, CookieContainer cookies)
+        {
+            using (StreamReader reader = new StreamReader(site.Get(path, cookies).GetResponseStream()))
+            {
+                return reader.ReadToEnd();
+            }
+        }
+
+        private CookieContainer LogIn()
+        {
+            CookieContainer cookies = new CookieContainer();
+            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies));
+            return cookies;
+        }
+
+        /// <summary>The part of the page's JSON answer under the key, as JSON.</summary>
+        private static string Part(string answer, string key)
+        {
+            var serializer = new JavaScriptSerializer { MaxJsonLength = int.MaxValue };
+            var parts = serializer.DeserializeObject(answer) as Dictionary<string, object>;
+            Assert.True(parts != null && parts.ContainsKey(key), answer);
+            return serializer.Serialize(parts[key]);
+        }
+
+        /// <summary>A VM (see VirtualSiteTests.CreateVM) that runs as a host of a group of the fixture's category; its VM server's id.</summary>
+        private Guid CreateRunningVM(string name, out Machine vm)
+        {
+            Machine made = VirtualSiteTests.CreateVM(name);
+            VirtualSiteTests.Change(t =>
+            {
+                var group = new ServerGroup { Name = "vms-" + name, Type = ServerGroupType.General, ParentGroupId = site.CategoryId };
+                t.GetDao<Dao.ServerGroup>().Create(group);
+                t.GetDao<Dao.ServerDefinition>().Create(new ServerDefinition { HostName = "host-" + name, OwnerGroupId = group.Identifier, MachineId = made.Identifier });
+            });
+            vm = made;
+            return new ManagementServer.UniversalConnectorServer().GetVMServerMachineByVMMachineId(made.Identifier).Machine.Identifier;
+        }
+
+        [Fact]
+        public void VMServerDetail_ListsItsRunningVMs()
+        {
+            string name = Guid.NewGuid().ToString("N").Substring(0, 8);
+            Machine vm;
+            Guid vmServer = CreateRunningVM(name, out vm);
+
+            string answer = Read("Virtual/Action/VMServerDetailAction.aspx?action=show&id=" + vmServer.ToString("N"), LogIn());
+
+            Assert.Contains("vm-" + name, Part(answer, "RunningVMList"));
+            Assert.DoesNotContain("vm-" + name, Part(answer, "StoppedVMList"));
+            Assert.Contains("Machine Status Normal", Part(answer, "OperationInfoTable"));
+        }
+    }
+}
