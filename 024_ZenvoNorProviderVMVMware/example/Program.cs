@@ -29,7 +29,7 @@ namespace VMwareExample
             Console.WriteLine("module {0} {1}: loaded {2}", provider.Name, provider.Version, provider.Load());
             if (args.Length < 2)
             {
-                Console.WriteLine("usage: VMwareExample.exe <vcenter-host-name> <vm-name> [startup|reboot|modifyvm <cpus> <memory-MB>|copyvm <new-name> <vm-server>|console|removevmserver <vm-server>|movevm <vm-server>|events]");
+                Console.WriteLine("usage: VMwareExample.exe <vcenter-host-name> <vm-name> [startup|reboot|modifyvm <cpus> <memory-MB>|copyvm <new-name> <vm-server>|console|removevmserver <vm-server>|movevm <vm-server>|events|reconstructvm <replica-vm>]");
                 return 1;
             }
 
@@ -90,7 +90,12 @@ namespace VMwareExample
                     "guest.guestState", vm.PowerStatus == PowerStatus.Off ? "notRunning" : "running", "guest.toolsStatus", VirtualMachineToolsStatus.toolsOk,
                     "guest.ipAddress", "192.0.2." + (vms.IndexOf(vm) + 10), "config.cpuHotAddEnabled", true, "config.memoryHotAddEnabled", true,
                     "runtime.host", Ref("HostSystem", "host-" + host), "parent", Ref("Folder", "group-v1"),
-                    "config.files.vmPathName", "[datastore1] " + vm.Name + "/" + vm.Name + ".vmx", "datastore", new[] { Ref("Datastore", "datastore-1") });
+                    "config.files.vmPathName", "[datastore1] " + vm.Name + "/" + vm.Name + ".vmx", "datastore", new[] { Ref("Datastore", "datastore-1") },
+                    "config.hardware.device", new VirtualDevice[]
+                    {
+                        new VirtualDisk { key = 2000, capacityInKB = 16 * 1024 * 1024, backing = new VirtualDiskFlatVer2BackingInfo { fileName = "[datastore1] " + vm.Name + "/" + vm.Name + ".vmdk", datastore = Ref("Datastore", "datastore-1"), diskMode = "persistent" } },
+                        new VirtualE1000 { key = 4000, macAddress = string.Format("00:50:56:00:00:{0:x2}", vms.IndexOf(vm) + 1) },
+                    });
             }
             VimInventory.Hosts[(manager.Url ?? new Uri("https://" + manager.HostName + "/sdk")).Host] = vcenter;
 
@@ -112,6 +117,13 @@ namespace VMwareExample
                 if (config != null)
                 {
                     Console.WriteLine("{0}: {1} CPUs, {2} MB", machine.Name, config.numCpu, config.memorySizeMB);
+                }
+                var properties = vcenter.Objects[machine.Identifier.ToString()].Properties;
+                if (properties.ContainsKey("guest.hostName"))
+                {
+                    Console.WriteLine("{0}: guest host name {1}, domain {2}, SID {3}, disks {4}", machine.Name, properties["guest.hostName"], properties["guest.domain"],
+                        properties.ContainsKey("guest.sid") ? properties["guest.sid"] : "", string.Join(", ", ((VirtualDevice[])properties["config.hardware.device"]).OfType<VirtualDisk>()
+                            .Select(d => (VirtualDiskFlatVer2BackingInfo)d.backing).Select(b => b.fileName + (b.parent == null ? "" : " (child of " + b.parent.fileName + ")"))));
                 }
                 return result;
             }
@@ -224,6 +236,22 @@ namespace VMwareExample
                         removedManager = transaction.GetDao<Dao.Manager>().Enumerate(ManagerType.Esx).First(m => m.HostName == options[0]);
                     }
                     operation = ((IRemoveVMServerFactory)provider).RemoveVMServer(manager, removedManager, removed);
+                    break;
+                case "reconstructvm":
+                    // The VM powered off in the vCenter, then rebuilt on the replica's disks and its guest customized (host name the VM's name).
+                    VimInventory.Hosts.Values.First(h => h.Objects.ContainsKey("group-v1") && h.Objects.ContainsKey(machine.Identifier.ToString()))
+                        .Objects[machine.Identifier.ToString()].Properties["runtime.powerState"] = VirtualMachinePowerState.poweredOff;
+                    var structure = CmdbUtility.ReadStructure(manager).DatacenterCollection.SelectMany(d => d.VMServerMachineCollection).Where(h => h.VMServerManager != null).ToList();
+                    Machine replica = structure.SelectMany(h => h.VMServerManager.VMCollection).Select(v => v.Model).First(v => v.Name == options[0]);
+                    Manager esxOfVm = structure.First(h => h.VMServerManager.VMCollection.Any(v => v.Model.Identifier == machine.Identifier)).VMServerManager.Model;
+                    MachineProfile machineProfile;
+                    using (Transaction transaction = Cmdb.Default.GetTransaction())
+                    {
+                        machineProfile = transaction.GetDao<Dao.MachineProfile>().GetMachineProfile(machine) ?? new MachineProfile { NetworkProfiles = new NetworkProfile[0] };
+                    }
+                    operation = ((IReconstructVMFactory)provider).ReconstructVM(manager, esxOfVm, machine, replica, machineProfile,
+                        new CustomProfile { OsCustomSetting = new OsCustomSetting { HostName = machine.Name }, OsCustomDefinition = new OsCustomDefinition { NetworkName = "WORKGROUP" } },
+                        new Scenario { Name = options[0], ExtendedParameters = new Dictionary<string, string> { { "VMwareCustomize", "true" } } });
                     break;
                 default:
                     Console.WriteLine("unknown job {0}", job);

@@ -4,3 +4,4 @@ namespace ZenvoNor.Plugin { }
 namespace ZenvoNor.Annotation { }
 namespace ZenvoNor.Interface { }
 namespace ZenvoNor.Core { }
+namespace ZenvoNor.Provider.Ovf { }

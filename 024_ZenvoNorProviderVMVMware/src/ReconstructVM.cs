@@ -1,4 +1,5 @@
 using System;
+using ZenvoNor.Model;
 
 using Connection = ZenvoNor.Provider.VM.VMware.Connection;
 using ZenvoNor.Provider.VM.VMware.Configure;

@@ -12,7 +12,7 @@ namespace ZenvoNor.Provider.VM.VMware
     /// its index (IndexId). PrepareObject orders them; a profile whose index another profile has
     /// is reported and makes the model not valid (SuccessValidate).
     /// </summary>
-    internal class NetworkDeviceConfigBuilderModel
+    internal partial class NetworkDeviceConfigBuilderModel
     {
         private readonly NetworkProfile[] repository;
         private readonly bool displayMAC;

@@ -55,7 +55,7 @@ namespace VimApi
 		public ManagedObjectReference datastore;
 	}
 
-	public class VirtualDiskFlatVer2BackingInfo : VirtualDeviceFileBackingInfo
+	public partial class VirtualDiskFlatVer2BackingInfo : VirtualDeviceFileBackingInfo
 	{
 		public string diskMode;
 		public bool thinProvisioned;
