@@ -46,11 +46,8 @@ namespace ManagementServer
         public PerformanceDataSeries[] GetDataFromSysmonPfm(QuerySpec[] querySpec)
         {
             List<PerformanceDataSeries> result = new List<PerformanceDataSeries>();
-            DataBaseSetting setting = new DataBaseSettingFactory().Load(null);
-            using (SqlConnection connection = new SqlConnection(string.Format("server={0}\\{1};database={2};{3}",
-                setting.ServerName, setting.InstanceName, setting.DataBaseName, setting.ConnectOptionString)))
+            using (SqlConnection connection = OpenMonitorDatabase())
             {
-                connection.Open();
                 foreach (QuerySpec spec in querySpec ?? new QuerySpec[0])
                 {
                     TimeSpan interval = spec.Interval > TimeSpan.Zero ? spec.Interval : new TimeSpan(Math.Max(spec.Period.Ticks / 40, TimeSpan.TicksPerMinute));

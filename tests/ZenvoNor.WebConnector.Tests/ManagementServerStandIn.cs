@@ -21,6 +21,9 @@ namespace ZenvoNor.WebConnector.Tests
         private readonly Process process;
         private readonly string folder;
 
+        /// <summary>The stand-in's folder (where it reads the resource monitor's database setting, rm_database.xml).</summary>
+        public string Folder { get { return folder; } }
+
         /// <summary>The stand-in's basicHttpBinding address.</summary>
         public string Address { get; private set; }
 
