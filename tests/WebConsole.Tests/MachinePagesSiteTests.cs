@@ -68,5 +68,25 @@ namespace WebConsole.Tests
             // Asked again, the machine already in maintenance is refused.
             Assert.Equal(HttpStatusCode.InternalServerError, site.Get(page + "maintenance&selected=" + machine.Identifier.ToString("N"), cookies).StatusCode);
         }
+            [Fact]
+        public void RackOpenedFromTheResourceTree_ShowsItsMachinesWithTheirTags_AndItsBaseInformation()
+        {
+            var data = new ManagementServer.UniversalConnectorServer();
+            string tag = "t" + Guid.NewGuid().ToString("N").Substring(0, 12);
+            Machine machine = CreateMachine("rm-" + Guid.NewGuid().ToString("N"), tag);
+            PhysicalGroup rack = new PhysicalGroup { Identifier = Guid.NewGuid(), Name = "rack-" + Guid.NewGuid().ToString("N"), Description = "the test's rack", Type = PhysicalGroupType.Rack, ManagedStatus = ManagedStatus.Managed };
+            data.CreateResource(rack, Guid.Empty, Guid.Empty);
+            data.MoveTreeNode(ZenvoNor.DataAccess.ViewType.ResourceView, machine.Identifier, rack.Identifier);
+            CookieContainer cookies = LogIn();
+            Read("Common/MainPage/Action/TopAction.aspx?PerspectiveName=Resource", cookies);
+            Read("Common/MainPage/Action/BodyAction.aspx?action=RefreshTree", cookies);
+
+            string answer = Read("Common/MainPage/Action/DetailAction.aspx?action=show&requestActionUrl=true&id=" + rack.Identifier.ToString("N"), cookies);
+
+            Assert.Contains("\"text\":\"" + machine.Name + "\"", answer);
+            Assert.Contains("\"" + tag + "\":1", answer);
+            Assert.Contains("the test's rack", answer);
+            Assert.Contains("\"physicalGroupType\":\"Rack\"", answer);
+        }
     }
 }
