@@ -1,0 +1,66 @@
+using System;
+using System.Linq;
+using Xunit;
+using ZenvoNor.Model;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
+
+namespace ZenvoNor.Tools.Tests
+{
+    /// <summary>create template's OS name (-ostype, -osname) against the management server's stand-in, on an OS a machine of pvminf carries.</summary>
+    [Collection("console")]
+    public class TemplateOsNameCommandTests
+    {
+        private readonly CommandTable ssc = new CommandTable();
+
+        [Fact]
+        public void CreateTemplate_TakesAnOsNameOfItsTypeThatAMachineCarries_KeepingItsCode()
+        {
+            using (var server = new ManagementServer())
+            {
+                string name = Guid.NewGuid().ToString("N").Substring(0, 8);
+                string osName = "Windows Server 2019 " + name;
+                var software = new InstalledSoftware { Name = osName, Type = SoftwareType.OperatingSystem };
+                VirtualCommandTests.Change(t =>
+                {
+                    var vcenter = new Manager { Type = ManagerType.VirtualCenter, HostName = "vc-" + name };
+                    var datacenter = new PhysicalGroup { Name = "dc" };
+                    var vms = new Model.Machine { Name = "esx-" + name, Type = MachineType.VMServer | MachineType.VMware, ManagedStatus = ManagedStatus.Managed };
+                    var vm = new Model.Machine { Name = "vm-" + name, Type = MachineType.VirtualMachine | MachineType.VMware, ManagedStatus = ManagedStatus.Managed };
+                    var datastore = new DiskPartition { Name = "ds-" + name, Type = DiskType.DataStore, Size = 1 << 20 };
+                    t.GetDao<Dao.Manager>().Create(vcenter);
+                    t.GetDao<Dao.PhysicalGroup>().Create(datacenter);
+                    t.GetDao<Dao.Machine>().Create(vms);
+                    t.GetDao<Dao.Machine>().Create(vm);
+                    t.GetDao<Dao.DiskPartition>().Create(datastore);
+                    t.GetDao<Dao.Manager>().Create(new Manager { Type = ManagerType.Esx, HostName = "esx-" + name, InstalledMachineId = vms.Identifier });
+                    VirtualCommandTests.Relate(t, "Manager", vcenter.Identifier, datacenter.Identifier);
+                    VirtualCommandTests.Relate(t, "PhysicalGroup", datacenter.Identifier, vms.Identifier);
+                    VirtualCommandTests.Relate(t, "Machine", vms.Identifier, vm.Identifier);
+                    VirtualCommandTests.Relate(t, "DiskPartition", datastore.Identifier, vms.Identifier);
+                    // The VM is a Windows server's host, and carries the OS.
+                    t.GetDao<Dao.ServerDefinition>().Create(new ServerDefinition { HostName = "web-" + name, MachineId = vm.Identifier, OperatingSystem = OperatingSystemType.WindowsServer });
+                    software.TargetId = vm.Identifier;
+                    t.GetDao<Dao.InstalledSoftware>().Create(software);
+                });
+                string path = string.Format("vc-{0}\\dc\\esx-{0}\\vm-{0}", name);
+                string output, error;
+                try
+                {
+                    Assert.Equal(Program.Error, Ssc.Run(ssc, out output, out error, "create", "template", path, "-name", "tpl-" + name, "-cost", "1", "-type", "full",
+                        "-vmserver", "esx-" + name, "-datastore", "ds-" + name, "-ostype", "Linux", "-osname", osName));
+
+                    Assert.True(Program.Success == Ssc.Run(ssc, out output, out error, "create", "template", path, "-name", "tpl-" + name, "-cost", "1", "-type", "full",
+                        "-vmserver", "esx-" + name, "-datastore", "ds-" + name, "-ostype", "WindowsServer", "-osname", osName), error);
+                    Scenario template = null;
+                    VirtualCommandTests.Change(t => template = t.GetDao<Dao.Scenario>().Enumerate().Single(s => s.Name == "tpl-" + name));
+                    OsNameInformation known = server.Client.EnumerateOsNameInformation(OperatingSystemType.WindowsServer).Single(i => i.OsName == osName);
+                    Assert.Equal(known.OsNameCode, server.Client.GetHostProfile(ElementType.Scenario, template.Identifier).OsCustomSetting.OperatingSystemNameCode);
+                }
+                finally
+                {
+                    VirtualCommandTests.Change(t => t.GetDao<Dao.InstalledSoftware>().Delete(software));
+                }
+            }
+        }
+    }
+}
