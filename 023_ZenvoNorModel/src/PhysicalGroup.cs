@@ -16,7 +16,7 @@ namespace ZenvoNor.Model
         private PhysicalGroupType m_Type;
         private Guid m_Uuid;
         private ManagedStatus m_ManagedStatus;
-        private int m_NodeType;
+        private NodeType m_NodeType;
         private NodeCapability m_NodeCapability;
 
         [DataMember]
@@ -89,13 +89,13 @@ namespace ZenvoNor.Model
         }
 
         [DataMember]
-        public int NodeType
+        public NodeType NodeType
         {
             get { return m_NodeType; }
             set
             {
                 m_NodeType = value;
-                if (this.IgnoreDiffFlag == false) AddDiff("NodeType", this.m_NodeType.GetType().FullName, this.m_NodeType);
+                if (this.IgnoreDiffFlag == false) AddDiff("NodeType", "NodeType", this.m_NodeType);
             }
         }
 

@@ -179,7 +179,7 @@ namespace ManagementServer
                 throw SmartGroupRefused("A smart group needs a name no other one has there: " + smartGroup.Name);
             }
             smartGroup.Type = PhysicalGroupType.SmartGroup;
-            smartGroup.NodeType = (int)NodeType.SmartGroup;
+            smartGroup.NodeType = NodeType.SmartGroup;
             smartGroup.ExtendedParameters[SmartGroupViewKey] = view;
             smartGroup.ExtendedParameters[SmartGroupConditionKey] = condition == null ? null : ToXml(condition);
             t.GetDao<Dao.PhysicalGroup>().Create(smartGroup);
