@@ -1,6 +1,7 @@
 // Part of the management-server stand-in: the machine lists of the web console's resource view with
 // their tag clouds: every machine of a managed status, a physical group's machines, a smart group's
-// (the machines of the resource view its condition selects), each machine's keywords from TBL_Tag.
+// (the machines of the resource view its condition selects) and its condition, each machine's keywords
+// from TBL_Tag.
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
@@ -56,6 +57,20 @@ namespace ManagementServer
                 }
             }
             return new TagCloudCluster { Elements = tags.ToDictionary(tag => tag.Key, tag => tag.Value.ToArray()) };
+        }
+
+        /// <summary>The condition the smart group keeps.</summary>
+        public SmartGroupCondition GetSmartGroupCondition(Guid smartGroupId)
+        {
+            return Read(t =>
+            {
+                SmartGroupEntry entry = SmartGroups(t).FirstOrDefault(e => e.Group.Identifier == smartGroupId);
+                if (entry == null)
+                {
+                    throw NotFound("Smart group", smartGroupId);
+                }
+                return entry.Condition;
+            });
         }
 
         public MachineDetail[] EnumerateMachineDetailBySmartGroupIdAndManagedStatus(Guid smartGroupId, ManagedStatus managedStatus)

@@ -87,6 +87,28 @@ namespace WebConsole.Tests
             Assert.Contains("\"" + tag + "\":1", answer);
             Assert.Contains("the test's rack", answer);
             Assert.Contains("\"physicalGroupType\":\"Rack\"", answer);
+            data.DeleteResource(rack.Identifier);
+        }
+            [Fact]
+        public void SmartGroupAdded_ListsTheMachinesItsConditionsSelect_AndIsReadBackForEditing()
+        {
+            string prefix = "sg" + Guid.NewGuid().ToString("N").Substring(0, 12);
+            Machine machine = CreateMachine(prefix + "-web", null);
+            CookieContainer cookies = LogIn();
+            string top = new Guid((int)NodeType.Folder, 0, 0, new byte[8]).ToString("N");
+            string conditions = Uri.EscapeDataString("[{\"target\":\"MachineName\",\"formula\":\"BeginWith\",\"value\":\"" + prefix + "\"}]");
+            string page = "Physical/Action/AddSmartGroupAction.aspx?jointype=And&conditions=" + conditions + "&action=";
+
+            string found = Read(page + "search&id=" + top, cookies);
+            Read(page + "addcomplete&groupname=" + prefix + "&id=" + top, cookies);
+            Guid id = new ManagementServer.UniversalConnectorServer().EnumerateSmartGroup("resource:\\" + prefix)[0].Group.Identifier;
+            string edited = Read("Physical/Action/AddSmartGroupAction.aspx?action=edit&id=" + id.ToString("N"), cookies);
+
+            Assert.Contains("\"text\":\"" + machine.Name + "\"", found);
+            Assert.Contains("\"name\":\"" + prefix + "\"", edited);
+            Assert.Contains("\"formula\":\"BeginWith\"", edited);
+            Assert.Contains("\"value\":\"" + prefix + "\"", edited);
+            new ManagementServer.UniversalConnectorServer().DeleteSmartGroup(id);
         }
     }
 }

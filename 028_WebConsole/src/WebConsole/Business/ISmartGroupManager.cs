@@ -14,7 +14,8 @@ namespace WebConsole.Business
         void CopySmartGroup(System.Guid[] smartGroupIds);
         void CreateSmartGroup(System.Guid parentGroupId, ZenvoNor.Model.PhysicalGroup smartGroup, ZenvoNor.Model.SmartGroupCondition smartGroupCondition);
         void DeleteSmartGroup(System.Guid smartGroupId);
-        ZenvoNor.Model.MachineDetail[] EnumerateMachineDetailBySmartSearchAndManagedStatus(System.Guid parentGroupId, ZenvoNor.Model.SmartGroupCondition smartSearch, ZenvoNor.ManagedStatus managedStatus);
+        ZenvoNor.Model.MachineDetail[] EnumerateMachineDetailBySmartSearchAndManagedStatus(System.Guid parentGroupId, ZenvoNor.Model.SmartGroupCondition smartSearch);
+        ZenvoNor.Model.SmartGroupCondition GetSmartGroupCondition(System.Guid smartGroupId);
         void UpdateSmartGroup(System.Guid parentGroupId, ZenvoNor.Model.PhysicalGroup smartGroup, ZenvoNor.Model.SmartGroupCondition smartGroupCondition);
     }
 }

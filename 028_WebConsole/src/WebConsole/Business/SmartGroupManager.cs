@@ -53,11 +53,24 @@ namespace WebConsole.Business
             }
         }
 
-        public ZenvoNor.Model.MachineDetail[] EnumerateMachineDetailBySmartSearchAndManagedStatus(System.Guid parentGroupId, ZenvoNor.Model.SmartGroupCondition smartSearch, ZenvoNor.ManagedStatus managedStatus)
+        /// <summary>The managed machines below the physical group (all for Guid.Empty) that meet the condition: those a smart group of it would hold.</summary>
+        public ZenvoNor.Model.MachineDetail[] EnumerateMachineDetailBySmartSearchAndManagedStatus(System.Guid parentGroupId, ZenvoNor.Model.SmartGroupCondition smartSearch)
         {
             try
             {
-                return WcfClient.EnumerateMachineDetailBySmartSearchAndManagedStatus(parentGroupId, smartSearch, managedStatus);
+                return WcfClient.EnumerateMachineDetailBySmartSearchAndManagedStatus(parentGroupId, smartSearch, ZenvoNor.ManagedStatus.Managed);
+            }
+            catch (FaultException e)
+            {
+                throw new SSCException(e);
+            }
+        }
+
+        public ZenvoNor.Model.SmartGroupCondition GetSmartGroupCondition(System.Guid smartGroupId)
+        {
+            try
+            {
+                return WcfClient.GetSmartGroupCondition(smartGroupId);
             }
             catch (FaultException e)
             {
