@@ -110,5 +110,32 @@ namespace WebConsole.Tests
             Assert.Contains("\"value\":\"" + prefix + "\"", edited);
             new ManagementServer.UniversalConnectorServer().DeleteSmartGroup(id);
         }
+            [Fact]
+        public void MachineDetail_ShowsItsBaseInformationAndServices_AndItsMaintenanceOnceSet()
+        {
+            Machine machine = new Machine { Identifier = Guid.NewGuid(), Uuid = Guid.NewGuid(), Name = "md-" + Guid.NewGuid().ToString("N"), ProductName = "PX-100", Location = "room 7", ManagedStatus = ManagedStatus.Managed, PowerStatus = PowerStatus.On };
+            string service = "svc-" + Guid.NewGuid().ToString("N");
+            using (new System.Transactions.TransactionScope(System.Transactions.TransactionScopeOption.Suppress))
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.Machine>().Create(machine);
+                transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.OsServiceSetting>().Create(new OsServiceSetting { Identifier = Guid.NewGuid(), MachineId = machine.Identifier, Name = service, DisplayName = "the test's service", StartupType = ServiceStartupType.Manual });
+                transaction.Commit();
+            }
+            CookieContainer cookies = LogIn();
+            string page = "Resource/Machine/Action/MachineDetailAction.aspx?id=" + machine.Identifier.ToString("N") + "&action=";
+
+            string shown = Read(page + "show", cookies);
+            Read(page + "maintenance", cookies);
+
+            Assert.Contains("\"machinename\":\"" + machine.Name + "\"", shown);
+            Assert.Contains(machine.Uuid.ToString().ToUpper(), shown);
+            Assert.Contains("PX-100", shown);
+            Assert.Contains("room 7", shown);
+            Assert.Contains("\"machineType\":\"General\"", shown);
+            Assert.Contains("the test's service", shown);
+            Assert.Contains("\"isMaintenanceOn\":false", shown);
+            Assert.Contains("\"isMaintenanceOn\":true", Read(page + "show", cookies));
+        }
     }
 }
