@@ -21,7 +21,7 @@ namespace ZenvoNor.Model
         private Guid m_DiskVolumeId;
         private string m_MountPoint;
         private string m_DeviceFilePath;
-        private string m_FileSystem;
+        private FileSystemType m_FileSystem;
         private string m_DefaultDirectory;
 
         [DataMember]
@@ -149,13 +149,13 @@ namespace ZenvoNor.Model
         }
 
         [DataMember]
-        public string FileSystem
+        public FileSystemType FileSystem
         {
             get { return m_FileSystem; }
             set
             {
                 m_FileSystem = value;
-                if (this.IgnoreDiffFlag == false) AddDiff("FileSystem", "System.String", this.m_FileSystem);
+                if (this.IgnoreDiffFlag == false) AddDiff("FileSystem", "FileSystemType", this.m_FileSystem);
             }
         }
 

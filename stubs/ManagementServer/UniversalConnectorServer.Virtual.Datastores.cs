@@ -205,7 +205,7 @@ namespace ManagementServer
                 DiskPartition datastore = new DiskPartition
                 {
                     Name = storageProfile.Name, Type = DiskType.DataStore, Size = lun == null ? storageProfile.Size : lun.Size, Capacity = lun == null ? storageProfile.Size : lun.Size,
-                    FileSystem = storageProfile.FileSystemType.ToString(), DiskVolumeId = lun == null ? Guid.Empty : lun.DiskVolumeId,
+                    FileSystem = storageProfile.FileSystemType, DiskVolumeId = lun == null ? Guid.Empty : lun.DiskVolumeId,
                     MountPoint = storageProfile.MountPoint, DeviceFilePath = storageProfile.RemoteHostName,
                 };
                 t.GetDao<Dao.DiskPartition>().Create(datastore);

@@ -74,5 +74,19 @@ namespace WebConsole.Tests
             Assert.DoesNotContain("vm-" + name, Part(answer, "StoppedVMList"));
             Assert.Contains("Machine Status Normal", Part(answer, "OperationInfoTable"));
         }
+
+        [Fact]
+        public void VMDetail_ShowsTheVM_AndTheHostItRunsAs()
+        {
+            string name = Guid.NewGuid().ToString("N").Substring(0, 8);
+            Machine vm;
+            CreateRunningVM(name, out vm);
+
+            string answer = Read("Virtual/Action/VMDetailAction.ashx?action=show&id=" + vm.Identifier.ToString("N"), LogIn());
+
+            Assert.Contains("\"text\":\"vm-" + name + "\"", Part(answer, "vmbasicinfotable"));
+            Assert.Contains("\"text\":\"host-" + name + "\"", Part(answer, "vmoperatinginfotable"));
+            Assert.Contains("Number of CPUs", answer);
+        }
     }
 }

@@ -94,5 +94,8 @@ namespace WebConsole.Business
         string DeleteTemplate(string[] scenarioIdentifierList);
         /// <summary>Adds an image of the template (the service's AddImage).</summary>
         string AddeImage(System.Guid softwareId, ZenvoNor.Model.ScenarioImage scenarioImage, System.Guid diskPartitionId, System.Guid vmsMachineId, System.Guid masterVmId, bool isDefault);
+        /// <summary>The name of the OS installed on the machine (the service's installed software of type OperatingSystem).</summary>
+        string GetOSNameByMachineId(System.Guid machineIdentifier);
+        ZenvoNor.Model.DeployHistory[] EnumerateDeployHistoryByMachineId(System.Guid machineId, bool allFlag);
     }
 }

@@ -17,7 +17,7 @@ namespace WebConsole.Business
     /// Forwards the virtual machine, VM server, template, snapshot and datastore operations to the management service; a FaultException becomes an
     /// SSCException, other failures pass through.
     /// </summary>
-    public class VMManager : AbstractManager, IVMManager
+    public partial class VMManager : AbstractManager, IVMManager
     {
         public void ChangeDefaultImage(System.Guid softwareId, System.Guid scenarioImageId)
         {

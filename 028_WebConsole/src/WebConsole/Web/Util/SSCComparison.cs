@@ -4,7 +4,7 @@ using ZenvoNor.Model;
 namespace WebConsole.Web.Util
 {
     /// <summary>Orders of the model's objects that the pages sort lists by.</summary>
-    public static class SSCComparison
+    public static partial class SSCComparison
     {
         /// <summary>Groups by name, as the culture orders text, case ignored.</summary>
         public static int ServerGroupByName(ServerGroup x, ServerGroup y)

@@ -40,11 +40,12 @@ namespace WebConsole.Web.Util
             return new SSCException(ex.Message, ex.InnerException);
         }
     
-        /// <summary>A table row of the given cells.</summary>
+        /// <summary>A table row of the given cells, which it takes from the list (the pages build each row's cells in one list).</summary>
         public static SSCTableRow CreateSSCTableRow(List<SSCTableCell> cells)
         {
             SSCTableRow row = new SSCTableRow(cells.Count);
             row.cells = cells.ToArray();
+            cells.Clear();
             return row;
         }
     }

@@ -1,0 +1,44 @@
+using System;
+using System.ServiceModel;
+using WebConsole.Web.Util;
+using ZenvoNor;
+using ZenvoNor.Model;
+
+namespace WebConsole.Business
+{
+    /// <summary>A VM's OS name and deployments, for its detail page.</summary>
+    public partial class VMManager
+    {
+        /// <summary>The name of the operating system installed on the machine (the service's installed software of that type), null when none is known.</summary>
+        public string GetOSNameByMachineId(Guid machineIdentifier)
+        {
+            try
+            {
+                foreach (InstalledSoftware software in WcfClient.EnumerateInstalledSoftwareByMachineId(machineIdentifier) ?? new InstalledSoftwareCollection())
+                {
+                    if (software.Type == SoftwareType.OperatingSystem)
+                    {
+                        return software.Name;
+                    }
+                }
+                return null;
+            }
+            catch (FaultException e)
+            {
+                throw new SSCException(e);
+            }
+        }
+
+        public DeployHistory[] EnumerateDeployHistoryByMachineId(Guid machineId, bool allFlag)
+        {
+            try
+            {
+                return WcfClient.EnumerateDeployHistoryByMachineId(machineId, allFlag);
+            }
+            catch (FaultException e)
+            {
+                throw new SSCException(e);
+            }
+        }
+    }
+}
