@@ -169,11 +169,13 @@ namespace ManagementServer
                 .Concat(Read(t => RoleRelationsOf(t, account))).ToArray();
         }
 
-        /// <summary>The roles the account does not hold yet, as role settings it could take.</summary>
+        /// <summary>The roles the account (or the user group, as its page asks) does not hold yet, as role settings it could take.</summary>
         public RoleSetting[] EnumerateAvailableRole(Guid userAccountId, string culture)
         {
-            UserAccount account = QueryUserAccount(userAccountId);
-            HashSet<Guid> held = new HashSet<Guid>(EnumerateAllRoleByUserId(userAccountId, culture).Select(r => r.Identifier));
+            UserGroup group = Read(t => ReadUserGroups(t, "WHERE Identifier = @Id", userAccountId)).FirstOrDefault();
+            UserAccount account = group == null ? QueryUserAccount(userAccountId) : new UserAccount { Identifier = group.Identifier };
+            HashSet<Guid> held = new HashSet<Guid>(group == null ? EnumerateAllRoleByUserId(userAccountId, culture).Select(r => r.Identifier)
+                : group.OwnedRoleSettings.Where(s => s.Role != null).Select(s => s.Role.Identifier));
             return InitRoles.Where(r => !held.Contains(r.Identifier)).Select(r => new RoleSetting { User = account, Role = r }).ToArray();
         }
 

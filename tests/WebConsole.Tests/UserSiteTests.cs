@@ -49,13 +49,20 @@ namespace WebConsole.Tests
                 Read("Control/User/Action/UserGroupSettingAction.aspx?action=save&actiontype=add&usergroupname=team-" + name + "&description=made+by+the+test&userids=" + user.Identifier.ToString("N") + "&roleids=" + Operator, cookies);
                 groupId = Array.Find(data.EnumerateUserGroup(), g => g.Name == "team-" + name).Identifier;
 
-                string group = Read("Control/User/Action/UserGroupSettingAction.aspx?action=edit&id=" + groupId.ToString("N"), cookies);
+                string page = "Control/User/Action/UserGroupSettingAction.aspx?id=" + groupId.ToString("N") + "&action=";
+                string group = Read(page + "edit", cookies);
                 string account = Read("Control/User/Action/AddUserAction.aspx?action=edit&userid=" + user.Identifier.ToString("N"), cookies);
+                string offered = Read(page + "addrole&isAddorEdit=edit", cookies);
+                Read(page + "save&actiontype=edit&description=edited&userids=" + user.Identifier.ToString("N") + "&roleids=" + Observer + site.CategoryId.ToString("N") + "True", cookies);
 
                 Assert.Contains("\"usergroupname\":\"team-" + name + "\"", group);
                 Assert.Contains("\"text\":\"member-" + name + "\"", group);
                 Assert.Contains("\"text\":\"Operator\"", group);
                 Assert.Contains("\"text\":\"team-" + name + "\"", account);
+                Assert.Contains("\"text\":\"Observer\"", offered);
+                Assert.DoesNotContain("\"text\":\"Operator\"", offered);
+                RoleSetting edited = Assert.Single(data.QueryUserGroup(groupId, "en-US").OwnedRoleSettings);
+                Assert.Equal(new object[] { "Observer", site.CategoryId, true }, new object[] { edited.Role.Name, edited.LocationId, edited.IsTakeOver });
             }
             finally
             {
