@@ -29,7 +29,7 @@ namespace VMwareExample
             Console.WriteLine("module {0} {1}: loaded {2}", provider.Name, provider.Version, provider.Load());
             if (args.Length < 2)
             {
-                Console.WriteLine("usage: VMwareExample.exe <vcenter-host-name> <vm-name> [startup|reboot|modifyvm <cpus> <memory-MB>|copyvm <new-name> <vm-server>|console|removevmserver <vm-server>|movevm <vm-server>|events|reconstructvm <replica-vm>]");
+                Console.WriteLine("usage: VMwareExample.exe <vcenter-host-name> <vm-name> [startup|reboot|modifyvm <cpus> <memory-MB>|copyvm <new-name> <vm-server>|console|removevmserver <vm-server>|movevm <vm-server>|events|reconstructvm <replica-vm>|cloneemptyvm <new-name> <vm-server>]");
                 return 1;
             }
 
@@ -53,6 +53,7 @@ namespace VMwareExample
             vcenter.Add("Folder", "group-v1", "childEntity", vms.Select(vm => Ref("VirtualMachine", vm.Identifier.ToString())).ToArray(), "parent", Ref("Datacenter", "datacenter-1"));
             vcenter.Add("Folder", "group-h1", "childEntity", hosts.Select((h, i) => Ref("ComputeResource", "domain-" + i)).ToArray(), "parent", Ref("Datacenter", "datacenter-1"));
             vcenter.Add("Datastore", "datastore-1", "name", "datastore1");
+            vcenter.Add("Network", "network-1", "name", "VM Network");
             foreach (var host in hosts)
             {
                 int i = hosts.IndexOf(host);
@@ -62,7 +63,7 @@ namespace VMwareExample
                 vcenter.Add("HostSystem", "host-" + i, "name", host.Model.Name, "runtime.connectionState", HostSystemConnectionState.connected,
                     "runtime.inMaintenanceMode", host.Model.MaintenanceStatus == MaintenanceStatus.On, "config", new HostConfigInfo { product = esxAbout },
                     "capability", new HostCapability { rebootSupported = true, vmotionSupported = true, vmotionWithStorageVMotionSupported = true },
-                    "datastore", new[] { Ref("Datastore", "datastore-1") }, "parent", Ref("ComputeResource", "domain-" + i));
+                    "datastore", new[] { Ref("Datastore", "datastore-1") }, "network", new[] { Ref("Network", "network-1") }, "parent", Ref("ComputeResource", "domain-" + i));
                 // The host's own service, with its manager's account (else root and no password) and its VMs.
                 Manager esxManager = host.VMServerManager == null ? null : host.VMServerManager.Model;
                 var esx = new VimHost
@@ -94,7 +95,7 @@ namespace VMwareExample
                     "config.hardware.device", new VirtualDevice[]
                     {
                         new VirtualDisk { key = 2000, capacityInKB = 16 * 1024 * 1024, backing = new VirtualDiskFlatVer2BackingInfo { fileName = "[datastore1] " + vm.Name + "/" + vm.Name + ".vmdk", datastore = Ref("Datastore", "datastore-1"), diskMode = "persistent" } },
-                        new VirtualE1000 { key = 4000, macAddress = string.Format("00:50:56:00:00:{0:x2}", vms.IndexOf(vm) + 1) },
+                        new VirtualE1000 { key = 4000, macAddress = string.Format("00:50:56:00:00:{0:x2}", vms.IndexOf(vm) + 1), deviceInfo = new Description { label = "Network adapter 1", summary = "VM Network" } },
                     });
             }
             VimInventory.Hosts[(manager.Url ?? new Uri("https://" + manager.HostName + "/sdk")).Host] = vcenter;
@@ -237,6 +238,19 @@ namespace VMwareExample
                     }
                     operation = ((IRemoveVMServerFactory)provider).RemoveVMServer(manager, removedManager, removed);
                     break;
+                case "cloneemptyvm":
+                    // A new VM of the VM's hardware (empty disks, a NIC on "VM Network", its NVRAM) on that VM server's datastore datastore1.
+                    Machine emptyServer = CmdbUtility.ReadStructure(manager).DatacenterCollection.SelectMany(d => d.VMServerMachineCollection)
+                        .Select(h => h.Model).First(h => h.Name == options[1]);
+                    Manager emptyServerManager;
+                    using (Transaction transaction = Cmdb.Default.GetTransaction())
+                    {
+                        emptyServerManager = transaction.GetDao<Dao.Manager>().Enumerate(ManagerType.Esx).First(m => m.HostName == options[1]);
+                    }
+                    operation = ((ICloneEmptyVMFactory)provider).CloneEmptyVM(manager, new Machine { Name = options[0] }, null, machine,
+                        new MachineProfile { NetworkProfiles = new[] { new NetworkProfile { Name = "VM Network", ActiveState = true } } },
+                        emptyServerManager, emptyServer, new DiskPartition { Name = "datastore1" });
+                    break;
                 case "reconstructvm":
                     // The VM powered off in the vCenter, then rebuilt on the replica's disks and its guest customized (host name the VM's name).
                     VimInventory.Hosts.Values.First(h => h.Objects.ContainsKey("group-v1") && h.Objects.ContainsKey(machine.Identifier.ToString()))
@@ -270,6 +284,13 @@ namespace VMwareExample
             if (clone != null && op.Exception == null)
             {
                 Console.WriteLine("{0}: recorded as {1}, UUID {2}", clone.VM.Name, clone.VM.Identifier, clone.VM.Uuid);
+            }
+            var made = op as ZenvoNor.Provider.VM.VMware.CreateFromVMScenario;
+            if (made != null && op.Exception == null)
+            {
+                VimObject vm = VimInventory.Hosts.Values.SelectMany(h => h.Objects.Values).First(o => o.Type == "VirtualMachine" && (string)o.Properties["name"] == made.VM.Name);
+                Console.WriteLine("{0}: recorded as {1} ({2}), UUID {3}, on {4}: {5}", made.VM.Name, made.VM.Identifier, made.VM.MachineSubType, made.VM.Uuid, vm.Properties["config.files.vmPathName"],
+                    string.Join(", ", ((VirtualDevice[])vm.Properties["config.hardware.device"]).Select(d => d.GetType().Name + " " + (d.backing is VirtualDeviceFileBackingInfo ? ((VirtualDeviceFileBackingInfo)d.backing).fileName : d.deviceInfo == null ? "" : d.deviceInfo.summary))));
             }
             using (Transaction transaction = Cmdb.Default.GetTransaction())
             {

@@ -14,7 +14,7 @@ namespace ZenvoNor.Provider.VM.VMware
         /// The account a VM server (ESX) is tried with when its manager holds none (as EsxOsAuth
         /// names them): the user, and the environment setting of the password and its value.
         /// </summary>
-        protected const string DEFAULT_USER = "root";
+        protected readonly string DEFAULT_USER = "root";
         protected const string PASSWORD_ENV_KEY = "VMSRootPassword";
         protected string DEFAULT_PASSWD;
 

@@ -8,12 +8,16 @@ namespace ZenvoNor.Provider.VM.VMware
 {
     /// <summary>
     /// The kind of a VM's disk for a move: its system disk (the first of its disks) or an
-    /// extended one.
+    /// extended one; and the layout of a disk's file for a copy (unknown: the source's).
     /// </summary>
-    internal enum VirtualDiskType
+    public enum VirtualDiskType
     {
         SYSTEM,
         EXTENDED,
+        unknown,
+        thin,
+        preallocated,
+        eagerZeroedThick,
     }
 
     internal static class VirtualDiskObject

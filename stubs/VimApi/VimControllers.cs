@@ -61,7 +61,7 @@ namespace VimApi
 				VirtualMachineSnapshotInfo info = o.Properties.TryGetValue("snapshot", out value) ? value as VirtualMachineSnapshotInfo : null;
 				info = info ?? new VirtualMachineSnapshotInfo { rootSnapshotList = new VirtualMachineSnapshotTree[0] };
 				string id = "snapshot-" + System.Threading.Interlocked.Increment(ref snapshotCount);
-				Host.Add("VirtualMachineSnapshot", id, "vm", vm);
+				Host.Add("VirtualMachineSnapshot", id, "vm", vm, "config", SnapshotConfig(o));
 				VirtualMachineSnapshotTree node = new VirtualMachineSnapshotTree { snapshot = new ManagedObjectReference { type = "VirtualMachineSnapshot", Value = id }, name = name, description = description, createTime = System.DateTime.Now, state = (VirtualMachinePowerState)o.Properties["runtime.powerState"], childSnapshotList = new VirtualMachineSnapshotTree[0] };
 				VirtualMachineSnapshotTree current = Find(info.rootSnapshotList, info.currentSnapshot);
 				if (current == null)

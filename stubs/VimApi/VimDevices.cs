@@ -3,7 +3,7 @@
 // VM properties ("config.hardware.device", "guest.net", "guest.ipAddress").
 namespace VimApi
 {
-	public class VirtualDevice
+	public partial class VirtualDevice
 	{
 		public int key;
 		public Description deviceInfo;

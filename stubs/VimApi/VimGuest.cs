@@ -134,6 +134,8 @@ namespace VimApi
 
 		partial void ReconfigureHardware(VimObject vm, VirtualMachineConfigSpec spec);
 
+		partial void ReconfigureOptions(VimObject vm, VirtualMachineConfigSpec spec);
+
 		private void Reconfigure(VimObject vm, VirtualMachineConfigSpec spec)
 		{
 			if (spec.extraConfig != null)
@@ -145,6 +147,7 @@ namespace VimApi
 				vm.Properties["config.extraConfig"] = settings.Select(s => new OptionValue { key = s.Key, value = s.Value }).ToArray();
 			}
 			ReconfigureHardware(vm, spec);
+			ReconfigureOptions(vm, spec);
 		}
 
 		private VimGuest Guest(ManagedObjectReference vm, GuestAuthentication auth, out VimObject obj)

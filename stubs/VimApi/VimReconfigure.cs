@@ -12,7 +12,7 @@ namespace VimApi
 
 	public enum VirtualDeviceConfigSpecFileOperation { create, destroy, replace }
 
-	public class VirtualMachineConfigSpec
+	public partial class VirtualMachineConfigSpec
 	{
 		public string name;
 		public int numCPUs;
