@@ -137,5 +137,30 @@ namespace WebConsole.Tests
             Assert.Contains("\"isMaintenanceOn\":false", shown);
             Assert.Contains("\"isMaintenanceOn\":true", Read(page + "show", cookies));
         }
+            [Fact]
+        public void PortalMainPage_OfAGroupOpenedFromThePortalTree_ScalesItOutFromItsPool_AndIn()
+        {
+            var data = new ManagementServer.UniversalConnectorServer();
+            Machine machine = CreateMachine("pm-" + Guid.NewGuid().ToString("N"), null);
+            ServerGroup group = new ServerGroup { Name = "portal-" + Guid.NewGuid().ToString("N"), Type = ServerGroupType.General, ParentGroupId = site.CategoryId, ScaleOutCount = 1, ScaleInCount = 1 };
+            data.CreateGroup(group);
+            data.CreateHost(group.Identifier, new ServerDefinition { HostName = "ph-" + Guid.NewGuid().ToString("N").Substring(0, 8) }, 1, null, null);
+            data.ResourceToGroupPool(group.Identifier, new[] { machine.Identifier });
+            CookieContainer cookies = LogIn();
+            Read("Common/MainPage/Action/TopAction.aspx?PerspectiveName=Portal", cookies);
+            Read("Common/MainPage/Action/BodyAction.aspx?action=RefreshTree", cookies);
+            string id = group.Identifier.ToString("N");
+
+            string shown = Read("Common/MainPage/Action/DetailAction.aspx?action=show&requestActionUrl=true&id=" + id, cookies);
+            Read("Portal/Action/PortalMainPageAction.aspx?action=scaleout&id=" + id, cookies);
+            Guid running = data.EnumerateServerDefinitionOfGroup(group.Identifier)[0].MachineId;
+            Read("Portal/Action/PortalMainPageAction.aspx?action=scalein&id=" + id, cookies);
+
+            Assert.Contains("\"isservergroup\":true", shown);
+            Assert.Contains("\"scaleOutCount\":1", shown);
+            Assert.Equal(machine.Identifier, running);
+            Assert.Equal(Guid.Empty, data.EnumerateServerDefinitionOfGroup(group.Identifier)[0].MachineId);
+            data.DeleteGroup(group.Identifier);
+        }
     }
 }

@@ -20,7 +20,7 @@ namespace WebConsole.Business
     /// </summary>
     public partial class GroupManager : AbstractManager, IGroupManager
     {
-        public string AssignResource(System.Guid serverGroupIdentifier, System.Guid machineIdentifier, System.Guid serverDefinitionIdentifier, bool isSoftwareInstall, System.Guid resourcePoolId, bool operationFlag)
+        public string AssignResource(System.Guid serverGroupIdentifier, System.Guid machineIdentifier, System.Guid serverDefinitionIdentifier, bool isSoftwareInstall, System.Guid resourcePoolId, bool operationFlag = true)
         {
             try
             {

@@ -14,7 +14,7 @@ namespace WebConsole.Business
     /// <summary>The group, host and pool operations the pages call, through SSCUtility.GetManagerByType.</summary>
     public interface IGroupManager
     {
-        string AssignResource(System.Guid serverGroupIdentifier, System.Guid machineIdentifier, System.Guid serverDefinitionIdentifier, bool isSoftwareInstall, System.Guid resourcePoolId, bool operationFlag);
+        string AssignResource(System.Guid serverGroupIdentifier, System.Guid machineIdentifier, System.Guid serverDefinitionIdentifier, bool isSoftwareInstall, System.Guid resourcePoolId, bool operationFlag = true);
         string ChangeResourceGroup(System.Guid sourceServerGroupIdentifier, System.Guid destinationServerGroupIdentifier, System.Guid machineIdentifier);
         /// <summary>The groups directly under the group (the service's EnumerateSubgroup).</summary>
         ServerGroupCollection EnumerateSubGroup(System.Guid serverGroupIdentifier);

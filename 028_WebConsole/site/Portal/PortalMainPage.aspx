@@ -1,0 +1,12 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="SSCPage" %>
+<div class="view" data-action="Portal/Action/PortalMainPageAction.aspx" data-params="action=show">
+<h2>Portal</h2>
+<p>Scale out by <span data-key="scaleOutCount"></span>, scale in by <span data-key="scaleInCount"></span>
+<button data-act="scaleout">Scale out</button> <button data-act="scalein">Scale in</button></p>
+<div class="tabs" data-tagcloud="portalbodytabpanel">
+<a href="#" data-view="Portal/PortalMainPageTab/PortalGeneralInfo.aspx">General</a>
+<a href="#" data-view="Portal/PortalMainPageTab/PortalPerformanceInfo.aspx">Performance</a>
+<a href="#" data-view="Portal/PortalMainPageTab/PortalResourceInfo.aspx">Resources</a>
+</div>
+<div class="tabbody"></div>
+</div>
