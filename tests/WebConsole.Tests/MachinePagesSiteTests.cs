@@ -160,7 +160,6 @@ namespace WebConsole.Tests
             Assert.Contains("\"scaleOutCount\":1", shown);
             Assert.Equal(machine.Identifier, running);
             Assert.Equal(Guid.Empty, data.EnumerateServerDefinitionOfGroup(group.Identifier)[0].MachineId);
-            data.DeleteGroup(group.Identifier);
         }
     }
 }
