@@ -161,5 +161,20 @@ namespace WebConsole.Tests
             Assert.Equal(machine.Identifier, running);
             Assert.Equal(Guid.Empty, data.EnumerateServerDefinitionOfGroup(group.Identifier)[0].MachineId);
         }
+            [Fact]
+        public void CategoryResourcePoolTab_ListsThePoolsAssignedToTheCategory()
+        {
+            var data = new ManagementServer.UniversalConnectorServer();
+            ServerGroup vmServers = new ServerGroup { Name = "vms-" + Guid.NewGuid().ToString("N"), Type = ServerGroupType.VMServer, ParentGroupId = site.CategoryId };
+            data.CreateGroup(vmServers);
+            string name = "pool-" + Guid.NewGuid().ToString("N");
+            data.CreateResourcePool(vmServers.Identifier, new ResourcePoolCompound { Name = name, Description = "the test's pool", ResourcePoolType = ResourcePoolType.Shared }, site.CategoryId);
+
+            string answer = Read("Operating/Action/CategoryTabAction/CategoryResourcePoolAction.aspx?action=show&id=" + site.CategoryId.ToString("N"), LogIn());
+
+            Assert.Contains("\"text\":\"" + name + "\"", answer);
+            Assert.Contains("the test's pool", answer);
+            Assert.Contains("logicNetwork", answer);
+        }
     }
 }

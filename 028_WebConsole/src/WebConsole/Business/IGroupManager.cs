@@ -65,5 +65,6 @@ namespace WebConsole.Business
         ServerGroupCollection EnumerateSubGroupByType(Guid serverGroupIdentifier, ServerGroupType type);
         /// <summary>The tags of the group's hosts (the service's GetOperationTagCloudClusterByServerGroupId).</summary>
         TagCloudCluster GetOperationTagCloudClusterByServerGroupId(Guid serverGroupIdentifier);
+        System.Collections.Generic.Dictionary<ResourcePoolCompound, EstimatedAllocation[]> EnumerateResourcePoolwithEstimated(Guid groupId);
     }
 }

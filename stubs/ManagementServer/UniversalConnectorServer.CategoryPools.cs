@@ -1,0 +1,18 @@
+// Part of the management-server stand-in: the resource pools assigned to a group, as a category's
+// resource pool tab lists them. The stand-in measures no capacity, so it estimates no allocation.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using ZenvoNor.Model;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
+
+namespace ManagementServer
+{
+    public partial class UniversalConnectorServer
+    {
+        public Dictionary<ResourcePoolCompound, EstimatedAllocation[]> EnumerateResourcePoolwithEstimated(Guid groupId)
+        {
+            return Read(t => t.GetDao<Dao.ResourcePoolCompound>().EnumerateAssigned(ReadGroup(t, groupId)).ToList().ToDictionary(p => p, p => new EstimatedAllocation[0]));
+        }
+    }
+}
