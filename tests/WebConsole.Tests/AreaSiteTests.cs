@@ -268,5 +268,36 @@ namespace WebConsole.Tests
             Assert.Contains(hostName, tagged);
             Assert.DoesNotContain(hostName, untagged);
         }
+
+        [Fact]
+        public void GroupGeneralTab_BackupCheck_TellsTheGroupsBackupSoftware_AndRestoreCheckTheDefault()
+        {
+            var data = new ManagementServer.UniversalConnectorServer();
+            Machine machine = new Machine { Identifier = Guid.NewGuid(), Name = "bm-" + Guid.NewGuid().ToString("N"), ManagedStatus = ManagedStatus.Managed };
+            Scenario backup = new Scenario { Name = "bk-" + machine.Name, Type = ScenarioType.Backup, Path = "backupshare" };
+            backup.ExtendedParameters["ManagerName"] = "dpm-" + machine.Name;
+            using (new System.Transactions.TransactionScope(System.Transactions.TransactionScopeOption.Suppress))
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.Machine>().Create(machine);
+                transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.Scenario>().Create(backup);
+                transaction.Commit();
+            }
+            ServerGroup group = new ServerGroup { Name = "backup-" + Guid.NewGuid().ToString("N"), Type = ServerGroupType.General, ParentGroupId = site.CategoryId };
+            data.CreateGroup(group);
+            data.CreateHost(group.Identifier, new ServerDefinition { HostName = "bh", MachineId = machine.Identifier }, 1, null, null);
+            data.SetSoftwareAll(group.Identifier, new ScenarioRelationCollection { new ScenarioRelation { ScenarioId = backup.Identifier, ScenarioPoint = ScenarioPoint.OnBackupImage } });
+            string page = "Operating/Action/GroupTabAction/GeneralInfoAction.aspx?id=" + group.Identifier.ToString("N") + "&action=backuprestore&selected="
+                + data.EnumerateServerDefinitionOfGroup(group.Identifier)[0].Identifier.ToString("N") + "&backuprestoretype=";
+            CookieContainer cookies = LogIn();
+
+            string backupCheck = Read(page + "backup", cookies);
+            string restoreCheck = Read(page + "restore", cookies);
+
+            Assert.Contains("\"profilesource\":\"Group\"", backupCheck);
+            Assert.Contains("\"DPMServerName\":\"dpm-" + machine.Name + "\"", backupCheck);
+            Assert.Contains("\"location\":\"backupshare\"", backupCheck);
+            Assert.Contains("\"profilesource\":\"Profile Source Default\"", restoreCheck);
+        }
     }
 }

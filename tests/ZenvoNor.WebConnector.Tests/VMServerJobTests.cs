@@ -63,6 +63,20 @@ namespace ZenvoNor.WebConnector.Tests
         }
 
         [Fact]
+        public void CreateHostInstalledManuallyMakesAnEmptyVMOnTheVMServerThatTheNewHostRuns()
+        {
+            var vmGroup = new Model.ServerGroup { Identifier = Guid.NewGuid(), Name = "vmgrp", Type = ServerGroupType.General, ParentGroupId = group.ParentGroupId };
+            client.CreateGroupAndModel(vmGroup, new Model.ServerGroup { Identifier = Guid.NewGuid(), Name = "model", Type = ServerGroupType.VM, SubType = ServerGroupSubType.Container });
+
+            host.AssertJobFinished(host.Send("POST", "jobs/createhost", json: "{\"Group\":\"cat-" + name + "/vmgrp\",\"HostName\":\"manual\",\"VMName\":\"empty-" + name + "\","
+                + "\"InstallManually\":true,\"HostSystem\":\"esx2-" + name + "\",\"Datastore\":\"ds-esx2-" + name + "\"}"));
+
+            var empty = client.EnumerateMachineByVMServerMachineId(VMServer("esx2-").Identifier).Single();
+            Assert.Equal("empty-" + name, empty.Name);
+            Assert.Equal(empty.Identifier, client.EnumerateServerDefinitionOfGroup(vmGroup.Identifier).Single(h => h.HostName == "manual").MachineId);
+        }
+
+        [Fact]
         public void MoveHostPutsItsVMOnTheDestinationVMServer()
         {
             host.AssertJobFinished(host.Send("POST", "jobs/movehost", json: "{\"SourceHosts\":[\"cat-" + name + "/grp/h1\"],\"DestinationHostSystem\":\"esx2-" + name + "\",\"DestinationDatastore\":\"ds-esx2-" + name + "\",\"Migration\":true}"));
