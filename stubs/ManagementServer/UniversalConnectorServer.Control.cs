@@ -155,7 +155,7 @@ namespace ManagementServer
             return PowerJob("ModifyRunningMachine " + modifyType, machineIds, null, null, null);
         }
 
-        /// <summary>Gives the machines the machine profile (a job): it becomes each machine's own profile.</summary>
+        /// <summary>Gives the machines the machine profile (a job): it becomes each machine's own profile, with its parts, and sets their processors and memory.</summary>
         public string ChangeMachineConfiguration(Guid[] machineIds, MachineProfile machineProfile)
         {
             string number = PowerJob("ChangeMachineConfiguration", machineIds, null, null, null);
@@ -165,7 +165,8 @@ namespace ManagementServer
                 {
                     MachineProfile profile = new MachineProfile();
                     profile.Copy(machineProfile);
-                    SetProfile<MachineProfile, Dao.MachineProfile>(t, id, profile);
+                    SetProfile<MachineProfile, Dao.MachineProfile>(t, id, KeepParts(profile));
+                    SetConfigurationParts(t, ReadMachine(t, id), machineProfile);
                 }
             });
             return number;

@@ -88,5 +88,34 @@ namespace WebConsole.Tests
             Assert.Contains("\"text\":\"host-" + name + "\"", Part(answer, "vmoperatinginfotable"));
             Assert.Contains("Number of CPUs", answer);
         }
+
+        [Fact]
+        public void VMEdited_CpuMemoryAndSystemDisk_AreReadBackByItsDetailAndEditPages()
+        {
+            string name = Guid.NewGuid().ToString("N").Substring(0, 8);
+            Machine vm;
+            CreateRunningVM(name, out vm);
+            new ManagementServer.UniversalConnectorServer().SetMachineProfile(ElementType.Machine, vm.Identifier, new MachineProfile
+            {
+                ComputerSystemProfile = new ComputerSystemProfile { Name = "vm-" + name, Cost = 1 },
+                CpuProfile = new ResourceAllocationBase { VirtualQuantity = 1 },
+                MemoryProfile = new ResourceAllocationBase { VirtualQuantity = 1024 },
+                StorageProfiles = new[] { new StorageProfile { Type = StorageType.SystemDisk, DiskType = DiskType.Thin, Size = 20, ControllerType = ControllerType.SCSI } },
+                NetworkProfiles = new NetworkProfile[0],
+            });
+            CookieContainer cookies = LogIn();
+            string page = "Virtual/Action/VMEditAction.aspx?id=" + vm.Identifier.ToString("N");
+            string none = ",,,,,,,,,";
+
+            Read(page + "&action=submit&vmname=vm-" + name + "&costvalue=2&cpunumber=4&cpulimit=0&cpureservation=0&memorysize=4096&machinetype=VMware"
+                + "&memorysharevaluecheck=1000&memoryreservation=0&memorylimit=0&systemdisksize=40&networkconnectstatus=" + none + "&networkdeletedinfo=" + none + "&networkstatuschanged=" + none, cookies);
+            string edit = Read(page + "&action=show", cookies);
+            string detail = Part(Read("Virtual/Action/VMDetailAction.ashx?action=show&id=" + vm.Identifier.ToString("N"), cookies), "vmbasicinfotable");
+
+            Assert.Contains("\"cpunumber\":4", edit);
+            Assert.Contains("\"sysdisksize\":40", edit);
+            Assert.Contains("\"text\":\"4\"", detail);
+            Assert.Contains("4096", detail);
+        }
     }
 }

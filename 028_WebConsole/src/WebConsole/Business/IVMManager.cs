@@ -97,5 +97,6 @@ namespace WebConsole.Business
         /// <summary>The name of the OS installed on the machine (the service's installed software of type OperatingSystem).</summary>
         string GetOSNameByMachineId(System.Guid machineIdentifier);
         ZenvoNor.Model.DeployHistory[] EnumerateDeployHistoryByMachineId(System.Guid machineId, bool allFlag);
+        ZenvoNor.Model.DiskPartitionCollection EnumerateDataStoreByMachineId(System.Guid vmsMachineId);
     }
 }

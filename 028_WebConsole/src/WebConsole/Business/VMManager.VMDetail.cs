@@ -6,7 +6,7 @@ using ZenvoNor.Model;
 
 namespace WebConsole.Business
 {
-    /// <summary>A VM's OS name and deployments, for its detail page.</summary>
+    /// <summary>A VM's OS name and deployments, for its detail page, and its VM server's datastores, for its edit page.</summary>
     public partial class VMManager
     {
         /// <summary>The name of the operating system installed on the machine (the service's installed software of that type), null when none is known.</summary>
@@ -34,6 +34,27 @@ namespace WebConsole.Business
             try
             {
                 return WcfClient.EnumerateDeployHistoryByMachineId(machineId, allFlag);
+            }
+            catch (FaultException e)
+            {
+                throw new SSCException(e);
+            }
+        }
+
+        /// <summary>The datastores of the VM server (those of the service's EnumerateDatastoreDetailByVMServerMachineId).</summary>
+        public DiskPartitionCollection EnumerateDataStoreByMachineId(Guid vmsMachineId)
+        {
+            try
+            {
+                DiskPartitionCollection datastores = new DiskPartitionCollection();
+                foreach (ZenvoNor.UniversalConnector.DatastoreDetail detail in WcfClient.EnumerateDatastoreDetailByVMServerMachineId(vmsMachineId) ?? new ZenvoNor.UniversalConnector.DatastoreDetail[0])
+                {
+                    if (detail.Datastore != null)
+                    {
+                        datastores.Add(detail.Datastore);
+                    }
+                }
+                return datastores;
             }
             catch (FaultException e)
             {
