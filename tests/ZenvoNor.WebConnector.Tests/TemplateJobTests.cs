@@ -58,6 +58,33 @@ namespace ZenvoNor.WebConnector.Tests
         }
 
         [Fact]
+        public void ATemplatesOSNameIsOneAMachineOfItsTypeCarries_KeptAsItsCode()
+        {
+            string os = "Windows Server 2016 " + name;
+            using (var transaction = Cmdb.Default.GetTransaction())
+            {
+                // The master VM, a Windows server's host, carries the OS (as a collect records it).
+                var vm = transaction.GetDao<Dao.Machine>().Enumerate().Single(m => m.Name == "vm-" + name);
+                var master = transaction.GetDao<Dao.ServerDefinition>().Enumerate().Single(h => h.MachineId == vm.Identifier);
+                master.OperatingSystem = OperatingSystemType.WindowsServer;
+                transaction.GetDao<Dao.ServerDefinition>().Update(master);
+                transaction.GetDao<Dao.InstalledSoftware>().Create(new Model.InstalledSoftware { Name = os, Type = SoftwareType.OperatingSystem, TargetId = vm.Identifier });
+                transaction.Commit();
+            }
+            string request = "{\"Name\":\"os-" + name + "\",\"Type\":\"DiskClone\",\"MasterVM\":\"cat-" + name + "/grp/master\",\"Cost\":1,\"HostProfile\":{\"OSType\":\"{0}\",\"OSName\":\"" + os + "\"}}";
+
+            Assert.Equal(HttpStatusCode.BadRequest, host.Send("POST", "jobs/createtemplate", json: request.Replace("{0}", "Linux")).Item1);
+            host.AssertJobFinished(host.Send("POST", "jobs/createtemplate", json: request.Replace("{0}", "WindowsServer")));
+
+            int code = client.EnumerateOsNameInformation(OperatingSystemType.WindowsServer).Single(i => i.OsName == os).OsNameCode;
+            using (var transaction = Cmdb.Default.GetTransaction())
+            {
+                var template = transaction.GetDao<Dao.Scenario>().Enumerate().Single(t => t.Name == "os-" + name);
+                Assert.Equal(code, client.GetHostProfile(ElementType.Scenario, template.Identifier).OsCustomSetting.OperatingSystemNameCode);
+            }
+        }
+
+        [Fact]
         public void AVMServerThatIsAHostIsReadAsAHostSystem()
         {
             using (var transaction = Cmdb.Default.GetTransaction())
