@@ -15,5 +15,11 @@ namespace ZenvoNor.Model
         {
             return partitions == null ? null : new List<DiskPartition>(partitions);
         }
+
+        /// <summary>The partitions as an array (the web console sorts the datastores of a VM server this way).</summary>
+        public DiskPartition[] ToArray()
+        {
+            return new List<DiskPartition>(this).ToArray();
+        }
     }
 }

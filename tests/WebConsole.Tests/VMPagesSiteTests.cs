@@ -117,5 +117,25 @@ namespace WebConsole.Tests
             Assert.Contains("\"text\":\"4\"", detail);
             Assert.Contains("4096", detail);
         }
+
+        [Fact]
+        public void VMCreatedFromATemplateOfItsVMServer_IsAFinishedJob_AndAnUnusedVMOfTheVMServer()
+        {
+            string name = Guid.NewGuid().ToString("N").Substring(0, 8);
+            Machine master;
+            Guid vmServer = CreateRunningVM(name, out master);
+            var template = new Scenario { Identifier = Guid.NewGuid(), Name = "tpl-" + name, Type = ScenarioType.Template, MachineId = master.Identifier };
+            VirtualSiteTests.Change(t => t.GetDao<Dao.Scenario>().Create(template));
+            CookieContainer cookies = LogIn();
+            string page = "Virtual/Action/CreateVMbyTemplateAction.ashx?vmsid=" + vmServer.ToString("N");
+            Read("Operating/Action/DashboardAction.aspx?action=message", cookies);
+
+            string shown = Read(page + "&action=show", cookies);
+            Read(page + "&action=clone&vmname=new-" + name + "&templatelist=" + template.Identifier.ToString("N") + "&vmfslist=" + Guid.Empty.ToString("N"), cookies);
+
+            Assert.Contains("tpl-" + name, Part(shown, "templatelist"));
+            Assert.Contains("new-" + name, Read("Operating/Action/DashboardAction.aspx?action=message", cookies));
+            Assert.Contains("new-" + name, Part(Read("Virtual/Action/VMServerDetailAction.aspx?action=show&id=" + vmServer.ToString("N"), cookies), "StoppedVMList"));
+        }
     }
 }
