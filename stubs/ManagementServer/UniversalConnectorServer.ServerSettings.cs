@@ -254,17 +254,6 @@ namespace ManagementServer
             return true;
         }
 
-        /// <summary>The time zone of the display name among this machine's time zones.</summary>
-        public TimeZoneInformation GetTimeZoneByDisplay(string display)
-        {
-            TimeZoneInfo zone = TimeZoneInfo.GetSystemTimeZones().FirstOrDefault(z => z.DisplayName == display || z.Id == display);
-            if (zone == null)
-            {
-                throw NotFound("Time zone", display);
-            }
-            return new TimeZoneInformation { TimeZoneCode = zone.Id, Display = zone.DisplayName };
-        }
-
         /// <summary>The machine's power draw: pvminf records none (it is measured out of band), so it is not known (null).</summary>
         public double? GetWattage(Guid machineIdentifier)
         {

@@ -219,6 +219,19 @@ namespace ManagementServer
             return DeployJob(t => RecordJob(t, "Collect software", Guid.Empty, type.ToString()));
         }
 
+        /// <summary>The kind of software the web console lists a software of the type under.</summary>
+        private static string SoftwareKind(ScenarioType type)
+        {
+            return (type & TemplateTypes) != 0 ? "Template"
+                : (type & ScenarioType.Backup) != 0 ? "CreateBackup"
+                : (type & ScenarioType.Restore) != 0 ? "BackupImage"
+                : (type & ScenarioType.IncludeOSImage) != 0 ? "OSImage"
+                : (type & ScenarioType.DeploymentManager) != 0 ? "DPM(Other)"
+                : (type & (ScenarioType.Script | ScenarioType.LocalScript)) != 0 ? "Script"
+                : (type & ScenarioType.DeployFile) != 0 ? "DeployFile"
+                : "Other";
+        }
+
         /// <summary>
         /// The number of software of each kind the web console lists: OS images, templates, backup
         /// and restore tasks, other deployment manager software, scripts, files to deploy, the rest.
@@ -227,17 +240,8 @@ namespace ManagementServer
         {
             return Read(t =>
             {
-                Func<ScenarioType, string> kind = type =>
-                    (type & TemplateTypes) != 0 ? "Template"
-                    : (type & ScenarioType.Backup) != 0 ? "CreateBackup"
-                    : (type & ScenarioType.Restore) != 0 ? "BackupImage"
-                    : (type & ScenarioType.IncludeOSImage) != 0 ? "OSImage"
-                    : (type & ScenarioType.DeploymentManager) != 0 ? "DPM(Other)"
-                    : (type & (ScenarioType.Script | ScenarioType.LocalScript)) != 0 ? "Script"
-                    : (type & ScenarioType.DeployFile) != 0 ? "DeployFile"
-                    : "Other";
                 Dictionary<string, string> summary = new[] { "OSImage", "Template", "CreateBackup", "BackupImage", "DPM(Other)", "Script", "DeployFile", "Other" }.ToDictionary(k => k, k => "0");
-                foreach (IGrouping<string, Scenario> group in t.GetDao<Dao.Scenario>().Enumerate().ToList().GroupBy(s => kind(s.Type)))
+                foreach (IGrouping<string, Scenario> group in t.GetDao<Dao.Scenario>().Enumerate().ToList().GroupBy(s => SoftwareKind(s.Type)))
                 {
                     summary[group.Key] = group.Count().ToString(System.Globalization.CultureInfo.InvariantCulture);
                 }

@@ -70,13 +70,12 @@ namespace ZenvoNor.Tools.Util
             {
                 string display = Value(options, "-timezone");
                 TimeZoneInformation zone = Context.Instance.Proxy.GetTimeZoneByDisplay(display);
-                int code;
-                if (zone == null || !int.TryParse(zone.TimeZoneCode, NumberStyles.Integer, CultureInfo.InvariantCulture, out code))
+                if (zone == null)
                 {
                     error = string.Format(CultureInfo.CurrentCulture, Resource.IllegalValueError, "-timezone", display);
                     return false;
                 }
-                definition.TimezoneCustomCode = code.ToString(CultureInfo.InvariantCulture);
+                definition.TimezoneCustomCode = zone.TimeZoneCode.ToString(CultureInfo.InvariantCulture);
             }
             if (options.ContainsKey("-productkey"))
             {

@@ -2,4 +2,5 @@
 <div class="view" data-action="Resource/Software/Action/SoftwareListAction.aspx" data-params="action=show">
 <h2>Software List</h2>
 <p data-key="nodepath"></p>
+<table data-key="summaryinformationtable"></table>
 </div>

@@ -13,6 +13,7 @@ namespace WebConsole.Business
     {
         ZenvoNor.DataAccess.TreeNodeItem[] EnumerateChildTreeNodeItem(ZenvoNor.DataAccess.ViewType viewType, System.Guid targetIdentifier);
         ZenvoNor.UniversalConnector.SSCNode[] EnumerateCustomObjectTreeNode();
+        ZenvoNor.UniversalConnector.SSCNode[] EnumerateSoftwareTreeNode();
         ZenvoNor.DataAccess.TreeNodeItem[] EnumerateTreeNodeItemTop(ZenvoNor.DataAccess.ViewType viewType);
         ZenvoNor.DataAccess.TreeNodeItem[] EnumerateTreeNodeItemAll(ZenvoNor.DataAccess.ViewType viewType);
     }

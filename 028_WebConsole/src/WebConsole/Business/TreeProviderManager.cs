@@ -41,6 +41,18 @@ namespace WebConsole.Business
             }
         }
 
+        public ZenvoNor.UniversalConnector.SSCNode[] EnumerateSoftwareTreeNode()
+        {
+            try
+            {
+                return WcfClient.EnumerateSoftwareTreeNode();
+            }
+            catch (FaultException e)
+            {
+                throw new SSCException(e);
+            }
+        }
+
         public ZenvoNor.DataAccess.TreeNodeItem[] EnumerateTreeNodeItemAll(ZenvoNor.DataAccess.ViewType viewType)
         {
             try

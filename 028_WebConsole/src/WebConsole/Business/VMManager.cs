@@ -363,6 +363,18 @@ namespace WebConsole.Business
             }
         }
 
+        public ZenvoNor.TimeZoneInformation[] EnumerateTimeZones()
+        {
+            try
+            {
+                return WcfClient.EnumerateTimeZones();
+            }
+            catch (FaultException e)
+            {
+                throw new SSCException(e);
+            }
+        }
+
         public System.Collections.Generic.Dictionary<ZenvoNor.Model.ScenarioImage, int> EnumerateScenarioImageOfTemplate(System.Guid softwareId)
         {
             try

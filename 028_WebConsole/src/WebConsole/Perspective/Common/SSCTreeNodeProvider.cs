@@ -65,6 +65,19 @@ namespace WebConsole.Perspective.Common
         public void CreateTreeByTreeNode(ViewType viewType, NodeType nodeType, SSCTreeNode node)
         {
             ITreeProviderManager manager = SSCUtility.GetManagerByType(typeof(ITreeProviderManager).Name) as ITreeProviderManager;
+            if (nodeType == NodeType.SoftwareGroupTop)
+            {
+                // The software groups are the server's nodes (SSCNode), as the software pages read them.
+                foreach (ZenvoNor.UniversalConnector.SSCNode group in manager.EnumerateSoftwareTreeNode() ?? new ZenvoNor.UniversalConnector.SSCNode[0])
+                {
+                    SSCTreeNode child = NodeMaker.CreateTreeNode(viewType, SoftwareGroupKind);
+                    child.id = group.Identifier.ToString("N");
+                    child.text = group.Name;
+                    child.Value = group;
+                    node.Add(child);
+                }
+                return;
+            }
             AddItems(manager, viewType, manager.EnumerateChildTreeNodeItem(viewType, new Guid(TreeNodeIdUtility.GetNodeIdByType(nodeType))), node);
         }
 
@@ -119,9 +132,16 @@ namespace WebConsole.Perspective.Common
             {
                 SSCTreeNode child = CreateItemNode(viewType, item);
                 node.Add(child);
-                AddItems(manager, viewType, manager.EnumerateChildTreeNodeItem(viewType, item.Guid), child);
+                if (GetNodeKind(item) != "Machine")
+                {
+                    // A machine holds no node: only groups are asked for theirs.
+                    AddItems(manager, viewType, manager.EnumerateChildTreeNodeItem(viewType, item.Guid), child);
+                }
             }
         }
+
+        /// <summary>The kind of a software group's node (its value an SSCNode).</summary>
+        public const string SoftwareGroupKind = "SoftwareGroup";
 
         /// <summary>
         /// The kind of page an item opens: a category, another group, a physical group, a

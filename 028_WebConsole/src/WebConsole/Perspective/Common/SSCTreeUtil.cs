@@ -11,12 +11,13 @@ namespace WebConsole.Perspective.Common
     {
         /// <summary>
         /// The resource of a node of the view: the kind of the management server's item behind
-        /// it (SSCTreeNodeProvider.GetNodeKind), of a node type (its name), else of the root.
+        /// it (SSCTreeNodeProvider.GetNodeKind), of a node type (its name), of a software group, else of the root.
         /// </summary>
         public static ITreeNodeResource GetTreeResource(ViewType viewType, object nodeValue)
         {
             TreeNodeItem item = nodeValue as TreeNodeItem;
-            string kind = item != null ? SSCTreeNodeProvider.GetNodeKind(item) : nodeValue is Enum ? nodeValue.ToString() : "Root";
+            string kind = item != null ? SSCTreeNodeProvider.GetNodeKind(item) : nodeValue is Enum ? nodeValue.ToString()
+                : nodeValue is ZenvoNor.UniversalConnector.SSCNode ? SSCTreeNodeProvider.SoftwareGroupKind : "Root";
             IApplicationContext context = HttpContext.Current.Application["AppContext"] as IApplicationContext;
             SSCTreeNodeMaker maker = context.GetObject("NodeMaker") as SSCTreeNodeMaker;
             ITreeNodeResource resource;

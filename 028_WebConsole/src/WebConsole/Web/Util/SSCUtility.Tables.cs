@@ -299,13 +299,18 @@ namespace WebConsole.Web.Util
             return null;
         }
     
-        /// <summary>The tree view of the current perspective (the first of its views that is one).</summary>
+        /// <summary>The tree view of the current perspective (the first of its views, or of their views, that is one).</summary>
         public static DefaultTreeView GetDefaultTreeView()
         {
             IPerspectiveManager manager = HttpContext.Current.Session["PerspectiveManager"] as IPerspectiveManager;
-            foreach (IView view in manager.CurrentPerspective.Views.Values)
+            return FindTreeView(manager.CurrentPerspective.Views.Values);
+        }
+
+        private static DefaultTreeView FindTreeView(ICollection<IView> views)
+        {
+            foreach (IView view in views)
             {
-                DefaultTreeView treeView = view as DefaultTreeView;
+                DefaultTreeView treeView = view as DefaultTreeView ?? FindTreeView(view.Views.Values);
                 if (treeView != null)
                 {
                     return treeView;

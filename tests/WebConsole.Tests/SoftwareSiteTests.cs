@@ -1,0 +1,143 @@
+using System;
+using System.IO;
+using System.Net;
+using Xunit;
+using ZenvoNor;
+using ZenvoNor.Model;
+using Cmdb = ZenvoNor.ConfigurationManagement;
+
+namespace WebConsole.Tests
+{
+    /// <summary>The resource tree's software groups and the software pages they open, on the served site.</summary>
+    public class SoftwareSiteTests : IClassFixture<ServedSiteFixture>
+    {
+        private readonly ServedSiteFixture site;
+
+        public SoftwareSiteTests(ServedSiteFixture site)
+        {
+            this.site = site;
+        }
+
+        private string Read(string path, CookieContainer cookies)
+        {
+            using (StreamReader reader = new StreamReader(site.Get(path, cookies).GetResponseStream()))
+            {
+                return reader.ReadToEnd();
+            }
+        }
+
+        private CookieContainer LogIn(string perspective)
+        {
+            CookieContainer cookies = new CookieContainer();
+            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies));
+            string top = Read("Common/MainPage/Action/TopAction.aspx?PerspectiveName=" + perspective, cookies);
+            Assert.True(top == " ", top);
+            return cookies;
+        }
+
+        private static void Change(Action<Cmdb.Transaction> change)
+        {
+            using (new System.Transactions.TransactionScope(System.Transactions.TransactionScopeOption.Suppress))
+            using (Cmdb.Transaction transaction = Cmdb.Cmdb.Default.GetTransaction())
+            {
+                change(transaction);
+                transaction.Commit();
+            }
+        }
+
+        [Fact]
+        public void TemplateGroupOfTheResourceTree_OpensTheTemplateList_AndTheSoftwareSummaryLinksToIt()
+        {
+            var template = new Scenario { Identifier = Guid.NewGuid(), Name = "tpl-" + Guid.NewGuid().ToString("N"), Type = ScenarioType.Template | ScenarioType.FullClone };
+            Change(t => t.GetDao<Cmdb.Dao.Scenario>().Create(template));
+            try
+            {
+                CookieContainer cookies = LogIn("Resource");
+                string tree = Read("Common/MainPage/Action/BodyAction.aspx?action=RefreshTree", cookies);
+                string groupId = new Guid((int)NodeType.TemplateGroup, (short)NodeType.SoftwareGroupTop, 0, new byte[8]).ToString("N");
+                Assert.Contains("\"id\":\"" + groupId + "\"", tree);
+
+                string list = Read("Common/MainPage/Action/DetailAction.aspx?action=show&requestActionUrl=true&id=" + groupId, cookies);
+                string summary = Read("Resource/Software/Action/SoftwareListAction.aspx?action=show&id=" + new Guid(5, 0, 0, new byte[8]).ToString("N"), cookies);
+
+                Assert.Contains("\"scenarioType\":\"Template\"", list);
+                Assert.Contains(template.Name, list);
+                Assert.Contains("openDetailView('" + groupId + "'", summary);
+            }
+            finally
+            {
+                Change(t => t.GetDao<Cmdb.Dao.Scenario>().Delete(template.Identifier));
+            }
+        }
+
+        [Fact]
+        public void TemplateDetail_ListsTheGroupsItIsSetOn_AndReleasesOne()
+        {
+            var template = new Scenario { Identifier = Guid.NewGuid(), Name = "tpl-" + Guid.NewGuid().ToString("N"), Type = ScenarioType.Template };
+            var group = new ServerGroup { Identifier = Guid.NewGuid(), Name = "dest-" + Guid.NewGuid().ToString("N"), Type = ServerGroupType.General };
+            var data = new ManagementServer.UniversalConnectorServer();
+            Change(t => t.GetDao<Cmdb.Dao.Scenario>().Create(template));
+            data.CreateGroup(group);
+            try
+            {
+                data.SetSoftwareAll(group.Identifier, new ScenarioRelationCollection { new ScenarioRelation { ScenarioId = template.Identifier, Priority = 1, ScenarioPoint = ScenarioPoint.PostOnlineHost } });
+                CookieContainer cookies = LogIn("Resource");
+                string page = "Resource/Software/TemplateDetailAction.aspx?id=" + template.Identifier.ToString("N");
+
+                string shown = Read(page + "&action=show", cookies);
+                string released = Read(page + "&action=releasesoftware&valuesReleased=" + group.Identifier.ToString("N") + "_" + (int)ScenarioPoint.PostOnlineHost + "_1", cookies);
+
+                Assert.Contains(template.Name, shown);
+                Assert.Contains(group.Name, shown);
+                Assert.DoesNotContain(group.Name, released);
+                Assert.Empty(data.EnumerateScenarioAssignment(template.Identifier));
+            }
+            finally
+            {
+                data.DeleteGroup(group.Identifier);
+                Change(t => t.GetDao<Cmdb.Dao.Scenario>().Delete(template.Identifier));
+            }
+        }
+
+        [Fact]
+        public void DistributeSoftware_ListsTheSoftwareOfTheKind_AndDeploysThePickedOneToTheMachine()
+        {
+            var software = new Scenario { Identifier = Guid.NewGuid(), Name = "app-" + Guid.NewGuid().ToString("N"), Type = ScenarioType.DeploymentManager };
+            var machine = new Machine { Identifier = Guid.NewGuid(), Name = "m-" + Guid.NewGuid().ToString("N"), ManagedStatus = ManagedStatus.Managed };
+            Change(t =>
+            {
+                t.GetDao<Cmdb.Dao.Scenario>().Create(software);
+                t.GetDao<Cmdb.Dao.Machine>().Create(machine);
+            });
+            try
+            {
+                CookieContainer cookies = LogIn("Operating");
+                string page = "Operating/Action/DistributeSoftwareAction.aspx?groupid=" + site.CategoryId.ToString("N") + "&action=";
+
+                string scripts = Read(page + "softwarefilter&type=" + (int)WebConsole.Web.Util.SoftwareGroupType.Script, cookies);
+                string applications = Read(page + "showpage&type=" + (int)WebConsole.Web.Util.SoftwareGroupType.AppUpdate, cookies);
+                Read(page + "saveselectedoption&selected=" + software.Identifier.ToString("N"), cookies);
+                string options = Read(page + "getcommandoption&softwareId=" + software.Identifier.ToString("N"), cookies);
+                Read(page + "submit&isMachine=true&selected=" + machine.Identifier.ToString("N"), cookies);
+
+                Assert.DoesNotContain(software.Name, scripts);
+                Assert.Contains(software.Name, applications);
+                Assert.Contains(software.Identifier.ToString("N"), options);
+                Assert.Contains(new ManagementServer.UniversalConnectorServer().EnumerateDeployHistoryByMachineId(machine.Identifier, true), h => h.ScenarioId == software.Identifier);
+            }
+            finally
+            {
+                Change(t =>
+                {
+                    using (var command = new System.Data.SqlClient.SqlCommand("DELETE FROM TBL_DeployHistory WHERE MachineId = @Machine", t.Connection, t.DbTransaction))
+                    {
+                        command.Parameters.AddWithValue("@Machine", machine.Identifier);
+                        command.ExecuteNonQuery();
+                    }
+                    t.GetDao<Cmdb.Dao.Machine>().Delete(machine);
+                    t.GetDao<Cmdb.Dao.Scenario>().Delete(software.Identifier);
+                });
+            }
+        }
+    }
+}
