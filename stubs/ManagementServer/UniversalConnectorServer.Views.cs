@@ -68,6 +68,30 @@ namespace ManagementServer
         /// </summary>
         private static List<TreeNodeItem> TreeNodes(Transaction t, ViewType viewType)
         {
+            return NodesRead(t, () => ViewNodes(t, viewType));
+        }
+
+        /// <summary>
+        /// Reads nodes without their records' extended parameters (a node needs none, and the Daos
+        /// would read them with one query a record).
+        /// </summary>
+        private static T NodesRead<T>(Transaction t, Func<T> read)
+        {
+            List<Dao.DaoBase> daos = new Dao.DaoBase[] { t.GetDao<Dao.ServerGroup>(), t.GetDao<Dao.ServerDefinition>(), t.GetDao<Dao.Machine>(), t.GetDao<Dao.Manager>(),
+                t.GetDao<Dao.PhysicalGroup>(), t.GetDao<Dao.DiskArray>(), t.GetDao<Dao.NetworkDevice>() }.Where(d => d.ExtendedParameterFlag).ToList();
+            daos.ForEach(d => d.ExtendedParameterFlag = false);
+            try
+            {
+                return read();
+            }
+            finally
+            {
+                daos.ForEach(d => d.ExtendedParameterFlag = true);
+            }
+        }
+
+        private static List<TreeNodeItem> ViewNodes(Transaction t, ViewType viewType)
+        {
             List<TreeNodeItem> items = new List<TreeNodeItem>();
             switch (viewType)
             {
@@ -88,13 +112,11 @@ namespace ManagementServer
                 case ViewType.ControlView:
                     List<ServerGroup> all = t.GetDao<Dao.ServerGroup>().Enumerate().ToList();
                     items.AddRange(all.Select(g => GroupNode(g, all)));
-                    foreach (ServerDefinition host in t.GetDao<Dao.ServerDefinition>().Enumerate().Where(d => d.MachineId != Guid.Empty).ToList())
+                    List<ServerDefinition> hosts = t.GetDao<Dao.ServerDefinition>().Enumerate().Where(d => d.MachineId != Guid.Empty).ToList();
+                    Dictionary<Guid, Machine> running = MachinesOf(t, hosts.Select(h => h.MachineId));
+                    foreach (ServerDefinition host in hosts.Where(h => running.ContainsKey(h.MachineId)))
                     {
-                        Machine machine = t.GetDao<Dao.Machine>().Read(host.MachineId);
-                        if (machine != null)
-                        {
-                            items.Add(MachineNode(host.OwnerGroupId, machine));
-                        }
+                        items.Add(MachineNode(host.OwnerGroupId, running[host.MachineId]));
                     }
                     break;
             }
@@ -198,18 +220,18 @@ namespace ManagementServer
             if (viewType == ViewType.ResourceView && targetIdentifier != Guid.Empty && targetIdentifier != FixedNode(NodeType.StorageGroupTop) && targetIdentifier != FixedNode(NodeType.NetworkGroupTop))
             {
                 // The console opens the resource tree node by node: what a physical group holds, read alone.
-                return Read(t =>
+                return Read(t => NodesRead(t, () =>
                 {
                     if (t.GetDao<Dao.PhysicalGroup>().Read(targetIdentifier) == null)
                     {
                         return new TreeNodeItem[0];
                     }
-                    List<Guid> held = Relations(t, "PhysicalGroup").Where(r => r.Key == targetIdentifier).Select(r => r.Value).ToList();
+                    List<Guid> held = Ids(t, "SELECT TargetId FROM TBL_PhysicalGroupRelation WHERE PhysicalGroupId = @Id", targetIdentifier);
                     return t.GetDao<Dao.PhysicalGroup>().Enumerate(held).ToList()
                         .Select(g => new TreeNodeItem(targetIdentifier, g.Name, g.Identifier, g.Description, g.Type, null))
                         .Concat(t.GetDao<Dao.Machine>().Enumerate(held).Where(m => (m.Type & MachineType.VirtualMachine) == 0).ToList()
                             .Select(m => MachineNode(targetIdentifier, m))).ToArray();
-                });
+                }));
             }
             return EnumerateTreeNodeItemAll(viewType).Where(i => i.ParentId == targetIdentifier).ToArray();
         }
