@@ -14,6 +14,6 @@ namespace ZenvoNor.Model
         public bool IsConfigurable { get; set; }
 
         [DataMember]
-        public int Type { get; set; }
+        public FileExtensionType Type { get; set; }
     }
 }

@@ -1,6 +1,7 @@
 // Part of the management-server stand-in: a VM's configuration as its reconfiguration leaves it in
 // pvminf (its processor and memory parts), and the disk slots of a VM or of a new VM on a VM server:
-// those of the controllers its hypervisor gives a VM, less the slots its disks take (its machine profile).
+// those of the controllers its hypervisor gives a VM, less the slots its disks take (its machine profile);
+// the formats of the files a VM is imported from.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -50,7 +51,8 @@ namespace ManagementServer
         {
             return Read(t =>
             {
-                Machine machine = ReadMachine(t, machineId);
+                // No machine (a profile of no VM yet): a VM of VMware's controllers.
+                Machine machine = machineId == Guid.Empty ? new Machine { Type = MachineType.VMware } : ReadMachine(t, machineId);
                 List<DeviceSlotInformation> slots = new List<DeviceSlotInformation>();
                 if ((machine.Type & MachineType.VMware) == MachineType.VMware)
                 {
@@ -83,6 +85,12 @@ namespace ManagementServer
                     }
                 }
             }
+        }
+
+        /// <summary>The format of the file kind: OVF and OVA carry a descriptor the VM's profile is read from.</summary>
+        public VirtualMachineFormat GetVirtualMachineFormatByType(FileExtensionType type)
+        {
+            return new VirtualMachineFormat { Type = type, IsConfigurable = type == FileExtensionType.Ovf || type == FileExtensionType.Ova };
         }
     }
 }

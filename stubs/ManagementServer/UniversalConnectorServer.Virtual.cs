@@ -270,11 +270,20 @@ namespace ManagementServer
                 .ToDictionary(d => d, d => new MachineSummary { IPAddresses = d.IpAddress == null ? new System.Net.IPAddress[0] : new[] { d.IpAddress } }));
         }
 
-        /// <summary>The disk formats a VM of the machine's VM server kind can take: thin and thick, configurable where the hypervisor offers the choice (VMware, Hyper-V).</summary>
+        /// <summary>The files a VM of the machine's VM server kind is imported from and exported to: OVF and OVA (whose descriptor gives its configuration) on VMware, VHD on Hyper-V.</summary>
         private static VirtualMachineFormat[] Formats(MachineType type)
         {
-            bool configurable = (type & (MachineType.VMware | MachineType.HyperV)) != 0;
-            return new[] { DiskType.Thin, DiskType.Thick }.Select(d => new VirtualMachineFormat { Type = (int)d, IsConfigurable = configurable }).ToArray();
+            List<VirtualMachineFormat> formats = new List<VirtualMachineFormat>();
+            if ((type & MachineType.VMware) != 0)
+            {
+                formats.Add(new VirtualMachineFormat { Type = FileExtensionType.Ovf, IsConfigurable = true });
+                formats.Add(new VirtualMachineFormat { Type = FileExtensionType.Ova, IsConfigurable = true });
+            }
+            if ((type & MachineType.HyperV) != 0)
+            {
+                formats.Add(new VirtualMachineFormat { Type = FileExtensionType.Vhd });
+            }
+            return formats.ToArray();
         }
 
         public VirtualMachineFormat[] GetVirtualMachineFormatByMachineId(Guid machineId)

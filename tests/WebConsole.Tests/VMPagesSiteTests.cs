@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
+using System.Net.Http;
 using System.Web.Script.Serialization;
 using Xunit;
 using ZenvoNor;
@@ -136,6 +137,36 @@ namespace WebConsole.Tests
             Assert.Contains("tpl-" + name, Part(shown, "templatelist"));
             Assert.Contains("new-" + name, Read("Operating/Action/DashboardAction.aspx?action=message", cookies));
             Assert.Contains("new-" + name, Part(Read("Virtual/Action/VMServerDetailAction.aspx?action=show&id=" + vmServer.ToString("N"), cookies), "StoppedVMList"));
+        }
+
+        [Fact]
+        public void VMImportedFromAnOvfUploaded_IsShownWithItsCpusAndMemory_ThenAFinishedJob_AndAnUnusedVMOfTheVMServer()
+        {
+            string name = Guid.NewGuid().ToString("N").Substring(0, 8);
+            Machine vm;
+            Guid vmServer = CreateRunningVM(name, out vm);
+            CookieContainer cookies = LogIn();
+            string page = "Virtual/Action/VMImportAction.aspx?id=" + vmServer.ToString("N");
+            string ovf = "<Envelope xmlns=\"http://schemas.dmtf.org/ovf/envelope/1\"><VirtualSystem id=\"ovf-" + name + "\"><VirtualHardwareSection>"
+                + "<Item><ResourceType>3</ResourceType><VirtualQuantity>2</VirtualQuantity></Item>"
+                + "<Item><ResourceType>4</ResourceType><VirtualQuantity>3072</VirtualQuantity><AllocationUnits>byte * 2^20</AllocationUnits></Item>"
+                + "</VirtualHardwareSection></VirtualSystem></Envelope>";
+            Read("Operating/Action/DashboardAction.aspx?action=message", cookies);
+
+            Assert.Contains("\"action\":\"Ovf\"", Read(page + "&action=show", cookies));
+            string next;
+            using (var client = new HttpClient(new HttpClientHandler { CookieContainer = cookies }))
+            using (var form = new MultipartFormDataContent())
+            {
+                form.Add(new ByteArrayContent(System.Text.Encoding.UTF8.GetBytes(ovf)), "file", "vm.ovf");
+                next = client.PostAsync(site.BaseUrl + page + "&action=nextstep&importfile=Ovf", form).Result.Content.ReadAsStringAsync().Result;
+            }
+            Read(page + "&action=vmimport&vmname=imported-" + name + "&costvalue=1&systemdisktypeliscombobox=Thin&systemdisksize=10", cookies);
+
+            Assert.Contains("\"cpunumber\":2", next);
+            Assert.Contains("\"memorysize\":3072", next);
+            Assert.Contains("imported-" + name, Read("Operating/Action/DashboardAction.aspx?action=message", cookies));
+            Assert.Contains("imported-" + name, Part(Read("Virtual/Action/VMServerDetailAction.aspx?action=show&id=" + vmServer.ToString("N"), cookies), "StoppedVMList"));
         }
     }
 }

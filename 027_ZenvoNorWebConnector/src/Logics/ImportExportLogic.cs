@@ -34,7 +34,7 @@ namespace ZenvoNor.WebConnector.Logics
         private static VirtualMachineFormat Format(FileExtensionType type)
         {
             // Only an OVF descriptor carries the hardware that a machine profile is made from.
-            return new VirtualMachineFormat { Type = (int)type, IsConfigurable = type == FileExtensionType.Ovf };
+            return new VirtualMachineFormat { Type = type, IsConfigurable = type == FileExtensionType.Ovf };
         }
 
         /// <summary>
@@ -77,7 +77,7 @@ namespace ZenvoNor.WebConnector.Logics
         {
             var profile = LogicFactory.Get<IProfileLogic>().CreateMachineProfileFromWebModel(group, machineProfile, networkProfiles);
             string ovf = (files.RelativeFilePathList ?? new string[0]).FirstOrDefault(e => Path.GetExtension(e).ToLowerInvariant() == ".ovf");
-            if (format.Type != (int)FileExtensionType.Ovf || ovf == null || (profile.CpuProfile != null && profile.MemoryProfile != null))
+            if (format.Type != FileExtensionType.Ovf || ovf == null || (profile.CpuProfile != null && profile.MemoryProfile != null))
             {
                 return profile;
             }

@@ -99,5 +99,8 @@ namespace WebConsole.Business
         string GetOSNameByMachineId(System.Guid machineIdentifier);
         ZenvoNor.Model.DeployHistory[] EnumerateDeployHistoryByMachineId(System.Guid machineId, bool allFlag);
         ZenvoNor.Model.DiskPartitionCollection EnumerateDataStoreByMachineId(System.Guid vmsMachineId);
+        /// <summary>The disk slots a VM of the target may use (the service's EnumerateDeviceSlots).</summary>
+        ZenvoNor.DeviceSlotInformation[] GetDeviceSlotInformation(ZenvoNor.ElementType type, System.Guid targetId, System.Guid modelId);
+        ZenvoNor.Model.VirtualMachineFormat GetVirtualMachineFormatByType(ZenvoNor.FileExtensionType type);
     }
 }

@@ -6,7 +6,7 @@ using ZenvoNor.Model;
 
 namespace WebConsole.Business
 {
-    /// <summary>A VM's OS name and deployments, for its detail page, and its VM server's datastores, for its edit page.</summary>
+    /// <summary>A VM's OS name and deployments, for its detail page, its VM server's datastores, for its edit page, and the files and disk slots of a VM imported.</summary>
     public partial class VMManager
     {
         /// <summary>The name of the operating system installed on the machine (the service's installed software of that type), null when none is known.</summary>
@@ -55,6 +55,24 @@ namespace WebConsole.Business
                     }
                 }
                 return datastores;
+            }
+            catch (FaultException e)
+            {
+                throw new SSCException(e);
+            }
+        }
+
+        /// <summary>The disk slots a VM of the target may use (the service's EnumerateDeviceSlots of the target; of any VM for none).</summary>
+        public DeviceSlotInformation[] GetDeviceSlotInformation(ElementType type, Guid targetId, Guid modelId)
+        {
+            return EnumerateDeviceSlots(targetId);
+        }
+
+        public VirtualMachineFormat GetVirtualMachineFormatByType(FileExtensionType type)
+        {
+            try
+            {
+                return WcfClient.GetVirtualMachineFormatByType(type);
             }
             catch (FaultException e)
             {
