@@ -29,7 +29,7 @@ namespace VMwareExample
             Console.WriteLine("module {0} {1}: loaded {2}", provider.Name, provider.Version, provider.Load());
             if (args.Length < 2)
             {
-                Console.WriteLine("usage: VMwareExample.exe <vcenter-host-name> <vm-name> [startup|reboot|modifyvm <cpus> <memory-MB>|copyvm <new-name> <vm-server>|console|removevmserver <vm-server>|movevm <vm-server>|events|reconstructvm <replica-vm>|cloneemptyvm <new-name> <vm-server>]");
+                Console.WriteLine("usage: VMwareExample.exe <vcenter-host-name> <vm-name> [startup|reboot|modifyvm <cpus> <memory-MB>|copyvm <new-name> <vm-server>|console|removevmserver <vm-server>|movevm <vm-server>|events|reconstructvm <replica-vm>|cloneemptyvm <new-name> <vm-server>|investigate <vm-server>]");
                 return 1;
             }
 
@@ -52,7 +52,9 @@ namespace VMwareExample
             vcenter.Add("Datacenter", "datacenter-1", "vmFolder", Ref("Folder", "group-v1"), "hostFolder", Ref("Folder", "group-h1"));
             vcenter.Add("Folder", "group-v1", "childEntity", vms.Select(vm => Ref("VirtualMachine", vm.Identifier.ToString())).ToArray(), "parent", Ref("Datacenter", "datacenter-1"));
             vcenter.Add("Folder", "group-h1", "childEntity", hosts.Select((h, i) => Ref("ComputeResource", "domain-" + i)).ToArray(), "parent", Ref("Datacenter", "datacenter-1"));
-            vcenter.Add("Datastore", "datastore-1", "name", "datastore1");
+            vcenter.Add("Datastore", "datastore-1", "name", "datastore1", "info", new DatastoreInfo { name = "datastore1" },
+                "summary", new DatastoreSummary { name = "datastore1", type = "VMFS", accessible = true, multipleHostAccess = hosts.Count > 1 },
+                "host", hosts.Select((h, i) => new DatastoreHostMount { key = Ref("HostSystem", "host-" + i), mountInfo = new HostMountInfo { accessMode = "readWrite", accessible = true } }).ToArray());
             vcenter.Add("Network", "network-1", "name", "VM Network");
             foreach (var host in hosts)
             {
@@ -74,7 +76,11 @@ namespace VMwareExample
                 };
                 var esxVms = host.VMServerManager == null ? new List<Machine>() : host.VMServerManager.VMCollection.Select(v => v.Model).ToList();
                 esx.Add("Folder", VimHost.RootFolder, "childEntity", new[] { Ref("Datacenter", "ha-datacenter") });
-                esx.Add("Datacenter", "ha-datacenter", "vmFolder", Ref("Folder", "ha-folder-vm"));
+                esx.Add("Datacenter", "ha-datacenter", "vmFolder", Ref("Folder", "ha-folder-vm"), "hostFolder", Ref("Folder", "ha-folder-host"), "parent", Ref("Folder", VimHost.RootFolder));
+                esx.Add("Folder", "ha-folder-host", "childEntity", new[] { Ref("ComputeResource", "ha-compute-res") }, "parent", Ref("Datacenter", "ha-datacenter"));
+                esx.Add("ComputeResource", "ha-compute-res", "host", new[] { Ref("HostSystem", "ha-host") }, "parent", Ref("Folder", "ha-folder-host"));
+                esx.Add("HostSystem", "ha-host", "name", host.Model.Name, "datastore", new[] { Ref("Datastore", "datastore-1") }, "parent", Ref("ComputeResource", "ha-compute-res"));
+                esx.Add("Datastore", "datastore-1", "name", "datastore1", "summary", new DatastoreSummary { name = "datastore1", type = "VMFS", accessible = true, multipleHostAccess = hosts.Count > 1 });
                 esx.Add("Folder", "ha-folder-vm", "childEntity", esxVms.Select(v => Ref("VirtualMachine", v.Identifier.ToString())).ToArray());
                 foreach (Machine vm in esxVms)
                 {
@@ -251,6 +257,17 @@ namespace VMwareExample
                         new MachineProfile { NetworkProfiles = new[] { new NetworkProfile { Name = "VM Network", ActiveState = true } } },
                         emptyServerManager, emptyServer, new DiskPartition { Name = "datastore1" });
                     break;
+                case "investigate":
+                    // The VM server's investigation: its vCenter, its own service, its shared datastores written to, its alarms.
+                    Machine investigated = CmdbUtility.ReadStructure(manager).DatacenterCollection.SelectMany(d => d.VMServerMachineCollection)
+                        .Select(h => h.Model).First(h => h.Name == options[0]);
+                    Manager investigatedManager;
+                    using (Transaction transaction = Cmdb.Default.GetTransaction())
+                    {
+                        investigatedManager = transaction.GetDao<Dao.Manager>().Enumerate(ManagerType.Esx).First(m => m.HostName == options[0]);
+                    }
+                    operation = ((IInvestigateMachineFactory)provider).InvestigateMachine(manager, investigatedManager, investigated, InvestigateTargetType.All);
+                    break;
                 case "reconstructvm":
                     // The VM powered off in the vCenter, then rebuilt on the replica's disks and its guest customized (host name the VM's name).
                     VimInventory.Hosts.Values.First(h => h.Objects.ContainsKey("group-v1") && h.Objects.ContainsKey(machine.Identifier.ToString()))
@@ -284,6 +301,17 @@ namespace VMwareExample
             if (clone != null && op.Exception == null)
             {
                 Console.WriteLine("{0}: recorded as {1}, UUID {2}", clone.VM.Name, clone.VM.Identifier, clone.VM.Uuid);
+            }
+            var investigation = op as IInvestigateMachine;
+            if (investigation != null && op.Exception == null)
+            {
+                Console.WriteLine("{0}: manager {1}, OS {2}, disks {3} {4}", investigation.Machine.Name, investigation.Result.IsManagerAvailable ? "available" : "not available",
+                    investigation.Result.OSStatusResult, investigation.Result.DiskResult, investigation.Result.ErrorMessage);
+                using (Transaction transaction = Cmdb.Default.GetTransaction())
+                {
+                    Machine recorded = transaction.GetDao<Dao.Machine>().Read(investigation.Machine.Identifier);
+                    Console.WriteLine("{0}: {1}", investigation.Machine.Name, string.Join(", ", recorded.ExtendedParameters.Where(p => p.Key.StartsWith("HardwarePartsStatus.")).Select(p => p.Key.Substring(20) + " " + p.Value)));
+                }
             }
             var made = op as ZenvoNor.Provider.VM.VMware.CreateFromVMScenario;
             if (made != null && op.Exception == null)

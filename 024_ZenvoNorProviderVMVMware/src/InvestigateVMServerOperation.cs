@@ -132,6 +132,7 @@ namespace ZenvoNor.Provider.VM.VMware
             // for both the OS and the disk connection attempts.
             this.defaultPassword = DbUtil.GetEnvironmentValiable(PASSWORD_ENV_KEY, "");
             this.onlySharedStorageDiag = RegistryUtility.TryGetDword(OnlySharedStorageDiag, 1);
+            this.Logger = Logger.Out;
         }
 
         /// <summary>

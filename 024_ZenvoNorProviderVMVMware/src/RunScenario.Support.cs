@@ -36,7 +36,7 @@ namespace ZenvoNor.Provider.VM.VMware
     /// The values a scenario's script is given in its environment: the machine, its group and
     /// definition, and the scenario.
     /// </summary>
-    internal static class DataAccessUtility
+    internal static partial class DataAccessUtility
     {
         internal static Dictionary<string, string> GetPvmVariables(Machine machine, CustomProfile customProfile, ServerGroup serverGroup, ServerDefinition serverDefinition, Scenario scenario)
         {

@@ -5,7 +5,7 @@ namespace ZenvoNor.Provider.VM.VMware
     /// <summary>
     /// The mapping of an ESX host's VMware states to the model's.
     /// </summary>
-    public static class VMwareHostMachine
+    public static partial class VMwareHostMachine
     {
         /// <summary>
         /// A connected host runs; a host that does not respond is lost; a disconnected host is

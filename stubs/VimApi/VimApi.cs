@@ -131,7 +131,7 @@ namespace VimApi
 		public HostListSummaryQuickStats quickStats;
 	}
 
-	public class DatastoreSummary
+	public partial class DatastoreSummary
 	{
 		public ManagedObjectReference datastore;
 		public string name;

@@ -100,7 +100,7 @@ namespace VimApi
 		public HostVirtualNicSpec spec;
 	}
 
-	public class DatastoreHostMount
+	public partial class DatastoreHostMount
 	{
 		public ManagedObjectReference key;
 	}
