@@ -11,7 +11,7 @@ namespace ZenvoNor.Model
     public class VirtualBridgeDefinition : ModelBase
     {
         private Guid m_Identifier;
-        private int m_MappingMode;
+        private NetworkResourceMappingType m_MappingMode;
         private string m_Name;
         private int m_VlanId;
 
@@ -30,7 +30,7 @@ namespace ZenvoNor.Model
         }
 
         [DataMember]
-        public int MappingMode
+        public NetworkResourceMappingType MappingMode
         {
             get { return m_MappingMode; }
             set

@@ -1849,25 +1849,25 @@ public partial class Resource_Network_Action_NetworkSettingAction : SSCPage, Sys
     #endregion
 
     #region "InitIntlistTable"
-    static private SSCTableView InitIntlistTable(ZenvoNor.Model.NetworkProfile[] lsnetworkprofile)
+    static private SSCTableView InitIntlistTable(IList<ZenvoNor.Model.NetworkProfile> lsnetworkprofile)
     {
         SSCTableView tableview = new SSCTableView();
         IntlistTableModel tablemodel = new IntlistTableModel(4);
         if (lsnetworkprofile != null)
         {
-            tablemodel.SetObjects(lsnetworkprofile, GetIntlistRowId(lsnetworkprofile));
+            tablemodel.SetObjects(lsnetworkprofile.ToArray(), GetIntlistRowId(lsnetworkprofile.ToArray()));
         }
         tableview = SSCUtility.CreateSSCTableView(tablemodel);
         return tableview;
     }
 
-    static private SSCTableView InitRoulistTable(ZenvoNor.Model.RoutingDefinition[] lsRoutingDefinition)
+    static private SSCTableView InitRoulistTable(IList<ZenvoNor.Model.RoutingDefinition> lsRoutingDefinition)
     {
         SSCTableView tableview = new SSCTableView();
         RoulistTableModel tablemodel = new RoulistTableModel(3);
         if (lsRoutingDefinition != null)
         {
-            tablemodel.SetObjects(lsRoutingDefinition, GetRoulistRowId(lsRoutingDefinition));
+            tablemodel.SetObjects(lsRoutingDefinition.ToArray(), GetRoulistRowId(lsRoutingDefinition.ToArray()));
         }
         tableview = SSCUtility.CreateSSCTableView(tablemodel);
         return tableview;

@@ -162,6 +162,11 @@ namespace ManagementServer
                 network.Identifier = setting.Identifier != Guid.Empty ? setting.Identifier : Guid.NewGuid();
             }
             setting.Network = null;
+            if (setting.FirewallSettings != null)
+            {
+                // A firewall setting given as none (the console's add without a firewall) is none.
+                setting.FirewallSettings = setting.FirewallSettings.Where(f => f != null).ToArray();
+            }
             network.ExtendedParameters[NetworkSettingKey] = ToXml(setting);
             setting.Network = network;
             setting.Identifier = network.Identifier;

@@ -1,5 +1,5 @@
-// Part of the management-server stand-in: the profiles of groups and hosts (TBL_MachineProfile,
-// TBL_CustomProfile with its OS setting, TBL_MonitoringProfile), a group's optimized-placement options, machines'
+// Part of the management-server stand-in: the profiles of groups and hosts (TBL_MachineProfile with its
+// parts, TBL_CustomProfile with its OS setting, TBL_MonitoringProfile), a group's optimized-placement options, machines'
 // maintenance mode, and the job list (the stand-in runs no jobs).
 using System;
 using System.Collections.Generic;
@@ -33,15 +33,51 @@ namespace ManagementServer
             return profile;
         }
 
+        private const string MachineProfilePartsKey = "MachineProfileParts";
+
+        /// <summary>Keeps the profile's parts (no column holds them) among its extended parameters.</summary>
+        private static MachineProfile KeepParts(MachineProfile profile)
+        {
+            profile.ExtendedParameters[MachineProfilePartsKey] = ToXml(new MachineProfile
+            {
+                ComputerSystemProfile = profile.ComputerSystemProfile, CpuProfile = profile.CpuProfile, MemoryProfile = profile.MemoryProfile,
+                StorageProfiles = profile.StorageProfiles, NetworkProfiles = profile.NetworkProfiles, CustomSettingProfile = profile.CustomSettingProfile,
+            });
+            return profile;
+        }
+
+        /// <summary>The profile with its parts kept with it (null stays null).</summary>
+        private static MachineProfile WithParts(MachineProfile profile)
+        {
+            string xml;
+            if (profile != null && profile.ExtendedParameters.TryGetValue(MachineProfilePartsKey, out xml))
+            {
+                MachineProfile parts = FromXml<MachineProfile>(xml);
+                profile.ComputerSystemProfile = parts.ComputerSystemProfile;
+                profile.CpuProfile = parts.CpuProfile;
+                profile.MemoryProfile = parts.MemoryProfile;
+                profile.StorageProfiles = parts.StorageProfiles;
+                profile.NetworkProfiles = parts.NetworkProfiles;
+                profile.CustomSettingProfile = parts.CustomSettingProfile;
+                profile.ExtendedParameters.Remove(MachineProfilePartsKey);
+            }
+            if (profile != null && profile.ComputerSystemProfile == null && !string.IsNullOrEmpty(profile.ProfileName))
+            {
+                // A named profile's system part names it.
+                profile.ComputerSystemProfile = new ComputerSystemProfile { NamedFlag = true, ProfileName = profile.ProfileName };
+            }
+            return profile;
+        }
+
         /// <summary>The machine profile of the group or host, or null.</summary>
         public MachineProfile GetMachineProfile(ElementType type, Guid targetId, Guid modelId)
         {
-            return Read(t => t.GetDao<Dao.MachineProfile>().ReadByTargetId(targetId));
+            return WithParts(Read(t => t.GetDao<Dao.MachineProfile>().ReadByTargetId(targetId)));
         }
 
         public void SetMachineProfile(ElementType type, Guid targetId, MachineProfile machineProfile)
         {
-            Change(t => SetProfile<MachineProfile, Dao.MachineProfile>(t, targetId, machineProfile));
+            Change(t => SetProfile<MachineProfile, Dao.MachineProfile>(t, targetId, KeepParts(machineProfile)));
         }
 
         private const string OsCustomSettingKey = "OsCustomSetting";
@@ -201,22 +237,22 @@ namespace ManagementServer
         /// <summary>The named machine profiles (those with a profile name).</summary>
         public MachineProfile[] EnumerateNamedMachineProfile()
         {
-            return Read(t => t.GetDao<Dao.MachineProfile>().Enumerate().Where(p => !string.IsNullOrEmpty(p.ProfileName)).ToArray());
+            return Read(t => t.GetDao<Dao.MachineProfile>().Enumerate().Where(p => !string.IsNullOrEmpty(p.ProfileName)).Select(WithParts).ToArray());
         }
 
         public MachineProfile CreateNamedMachineProfile(MachineProfile machineProfile)
         {
-            return CreateProfile<MachineProfile, Dao.MachineProfile>(machineProfile);
+            return WithParts(CreateProfile<MachineProfile, Dao.MachineProfile>(KeepParts(machineProfile)));
         }
 
         public MachineProfile UpdateNamedMachineProfile(MachineProfile machineProfile)
         {
-            return UpdateProfile<MachineProfile, Dao.MachineProfile>(machineProfile);
+            return WithParts(UpdateProfile<MachineProfile, Dao.MachineProfile>(KeepParts(machineProfile)));
         }
 
         public MachineProfile GetNamedMachineProfileById(Guid namedMachineProfileId)
         {
-            return QueryProfile<MachineProfile, Dao.MachineProfile>(namedMachineProfileId);
+            return WithParts(QueryProfile<MachineProfile, Dao.MachineProfile>(namedMachineProfileId));
         }
 
         public void DeleteNamedMachineProfile(Guid[] machineProfileIdList)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using Xunit;
 using ZenvoNor;
@@ -42,6 +43,37 @@ namespace WebConsole.Tests
             {
                 data.DeleteGroup(group.Identifier);
                 data.DeleteHostProfile(new[] { named.Identifier });
+            }
+        }
+        [Fact]
+        public void AddMachineProfile_AddsANamedProfile_ListedWithItsParts_AndEditedByItsPage()
+        {
+            var data = new ManagementServer.UniversalConnectorServer();
+            string name = "mp-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            CookieContainer cookies = new CookieContainer();
+            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies));
+            string page = "Resource/Profile/Action/AddMachineProfileAction.aspx?profilename=" + name;
+            Assert.Contains("selectedProfileCombox", Read(page + "&action=showforadd", cookies));
+
+            Read(page + "&action=addcommit&description=web&cpu=2&memory=4096&disksize=40960&networks=front,back", cookies);
+            MachineProfile added = data.EnumerateNamedMachineProfile().Single(p => p.ProfileName == name);
+            try
+            {
+                Assert.Equal(2, added.CpuProfile.VirtualQuantity);
+                Assert.Equal(new[] { "front", "back" }, added.NetworkProfiles.Select(n => n.ConnectedDevice));
+                string listed = Read("Resource/Profile/Action/MachineProfileListAction.aspx?action=show", cookies);
+                Assert.Contains(name, listed);
+                Assert.Contains("4096", listed);
+                Assert.Equal(400, (int)((HttpWebResponse)site.Get(page + "&action=addcommit", cookies)).StatusCode);
+
+                Read(page + "&action=editcommit&cpu=4&memory=4096&profileId=" + added.Identifier.ToString("N"), cookies);
+                string edited = Read(page + "&action=showforedit&profileId=" + added.Identifier.ToString("N"), cookies);
+                Assert.Contains("\"cpu\":\"4\"", edited);
+                Assert.Contains("\"memory\":\"4096\"", edited);
+            }
+            finally
+            {
+                data.DeleteNamedMachineProfile(new[] { added.Identifier });
             }
         }
     }

@@ -16,13 +16,13 @@ namespace ZenvoNor.Tools.Tests
             using (var server = new ManagementServer())
             {
                 string name = "profile-" + Guid.NewGuid().ToString("N").Substring(0, 8);
-                // The stand-in keeps a named profile's name.
+                // The stand-in keeps a named profile's name, in its system part too (no cost, no resource pool kind).
                 server.Client.CreateNamedMachineProfile(new MachineProfile { ProfileName = name });
                 string output, error;
                 Assert.Equal(Program.Success, Ssc.Run(ssc, out output, out error, "profile", "show", name, "-named"));
                 string[] lines = output.Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
                 Assert.Equal("#" + string.Join(",", Util.ShowUtility.standardMachineProfileList), lines[0]);
-                Assert.Equal(name + new string(',', Util.ShowUtility.standardMachineProfileList.Length - 1), lines[1]);
+                Assert.Equal(name + ",,0,None" + new string(',', Util.ShowUtility.standardMachineProfileList.Length - 4), lines[1]);
 
                 Assert.Equal(Program.Success, Ssc.Run(ssc, out output, out error, "show", "profile", name, "-named", "-type", "ALL", "-vertical"));
                 Assert.Contains("[Machine Profile-1]", output);

@@ -52,6 +52,8 @@ namespace WebConsole.Business
         object DeleteFireWallProfile(System.Guid[] firewallProfileIds);
         /// <summary>The managed network devices of the kinds given.</summary>
         ZenvoNor.Model.NetworkDevice[] EnumerateManagedNetworkDeviceByType(ZenvoNor.NetworkDeviceType[] types);
+        /// <summary>The network devices of the type (the service's EnumerateNetworkDevice, of that type).</summary>
+        ZenvoNor.Model.NetworkDeviceCollection EnumerateNetworkDeviceByType(ZenvoNor.NetworkDeviceType type);
         /// <summary>The managed load balancers.</summary>
         ZenvoNor.Model.NetworkDevice[] EnumerateManagedLoadBalancer();
         string CollectLoadBalancer();

@@ -31,16 +31,17 @@ namespace WebConsole.Web.Util
         /// <summary>The parts of a comma-separated value, without empty ones; none for null.</summary>
         public static string[] StringSplit(string value)
         {
-            return StringSplit(value, ',');
+            return Array.FindAll(StringSplit(value, ','), part => part.Length > 0);
         }
 
+        /// <summary>The fields of a value by the separator, an empty field kept in its place (the pages read them by position); none for null or empty.</summary>
         public static string[] StringSplit(string value, char separator)
         {
             if (string.IsNullOrEmpty(value))
             {
                 return new string[0];
             }
-            return value.Split(new char[] { separator }, StringSplitOptions.RemoveEmptyEntries);
+            return value.Split(separator);
         }
 
         /// <summary>The Guids of a comma-separated list of ids.</summary>

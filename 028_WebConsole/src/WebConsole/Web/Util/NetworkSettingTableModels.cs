@@ -1,0 +1,83 @@
+using Resources;
+using WebConsole.Serialize;
+using ZenvoNor;
+using ZenvoNor.Model;
+
+namespace WebConsole.Web.Util
+{
+    /// <summary>
+    /// A network's VLAN definitions (the network settings page): switch, its kind (the page's own
+    /// texts), VLAN name, VLAN id ("-" for none, "(primary,secondary)" for a private VLAN, as the
+    /// page reads them back when saving) and VLAN type.
+    /// </summary>
+    public class VlanDefinitionListTableModel : SSCTableModel
+    {
+        private readonly SSCPage page;
+
+        public VlanDefinitionListTableModel(SSCPage page, int columnCount) : base(columnCount)
+        {
+            this.page = page;
+        }
+
+        public override SSCTableCell ConvertToCell(object obj, int column)
+        {
+            VlanDefinition vlan = (VlanDefinition)obj;
+            switch (column)
+            {
+                case 0:
+                    return SSCTableCell.CreateTextCell(string.IsNullOrEmpty(vlan.SwitchName) ? Messages.Text_AllPhysicalSwitchItem : vlan.SwitchName);
+                case 1:
+                    string kind = vlan.SwitchType == NetworkDeviceType.VirtualSwitch ? "Text_VirtualSwitchItem"
+                        : vlan.SwitchType == NetworkDeviceType.DistributedVirtualSwitch ? "Text_DistributedVirtualSwitchItem" : "Text_PhysicalSwitchItem";
+                    return SSCTableCell.CreateTextCell((string)page.GetLocalResourceObject(kind));
+                case 2:
+                    return SSCTableCell.CreateTextCell(vlan.Name);
+                case 3:
+                    string id = vlan.Type == VlanType.Private ? "(" + vlan.PrimaryId + "," + vlan.SecondaryId + ")" : vlan.Type == VlanType.None ? "-" : vlan.PrimaryId.ToString();
+                    SSCTableCell cell = SSCTableCell.CreateTextCell(id);
+                    cell.SetSortValue(vlan.PrimaryId);
+                    return cell;
+                default:
+                    return SSCTableCell.CreateTextCell(NetworkUtility.VlanTypeToString(vlan.Type));
+            }
+        }
+    }
+
+    /// <summary>
+    /// An address pool's ranges: name, first and last address, whether the range is left out of the
+    /// pool, and (IPv4) whether its addresses are monitored and the public addresses they translate to.
+    /// </summary>
+    public class IPRangeListTableModel : SSCTableModel
+    {
+        private readonly IpVersionType ipVersion;
+
+        public IPRangeListTableModel(int columnCount, IpVersionType ipVersion) : base(columnCount)
+        {
+            this.ipVersion = ipVersion;
+        }
+
+        public override SSCTableCell ConvertToCell(object obj, int column)
+        {
+            IpAddressRange range = (IpAddressRange)obj;
+            switch (column)
+            {
+                case 0:
+                    return SSCTableCell.CreateTextCell(range.Name);
+                case 1:
+                    return SSCTableCell.CreateTextCell(range.StartAddress == null ? "" : range.StartAddress.ToString());
+                case 2:
+                    return SSCTableCell.CreateTextCell(range.EndAddress == null ? "" : range.EndAddress.ToString());
+                case 3:
+                    return SSCTableCell.CreateTextCell(range.Type == IpAddressRangeType.None ? Messages.Text_Exclude : Messages.Text_Enable);
+                default:
+                    if (ipVersion == IpVersionType.IPv6)
+                    {
+                        return SSCTableCell.CreateTextCell("");
+                    }
+                    string monitored = (range.Type & IpAddressRangeType.Monitoring) == IpAddressRangeType.Monitoring ? Messages.ResourceManager.GetString("Text_ManagedStatus_Managed") : "";
+                    string publicRange = range.PublicStartAddress == null ? "" : range.PublicStartAddress + "-" + range.PublicEndAddress;
+                    return SSCTableCell.CreateTextCell((monitored + " " + publicRange).Trim());
+            }
+        }
+    }
+}
