@@ -82,14 +82,17 @@ namespace ManagementServer
 
         private const string OsCustomSettingKey = "OsCustomSetting";
 
-        /// <summary>Keeps the profile's OS setting (no column holds it) among its extended parameters.</summary>
+        private const string OrganizedDefinitionKey = "OrganizedDefinition";
+
+        /// <summary>Keeps the profile's OS setting and its organization's (no column holds them) among its extended parameters.</summary>
         private static CustomProfile KeepOsSetting(CustomProfile profile)
         {
             profile.ExtendedParameters[OsCustomSettingKey] = profile.OsCustomSetting == null ? "" : ToXml(profile.OsCustomSetting);
+            profile.ExtendedParameters[OrganizedDefinitionKey] = profile.OrganizedDefinition == null ? "" : ToXml(profile.OrganizedDefinition);
             return profile;
         }
 
-        /// <summary>The profile with its OS setting kept with it (null stays null).</summary>
+        /// <summary>The profile with its OS setting and its organization's kept with it (null stays null).</summary>
         private static CustomProfile WithOsSetting(CustomProfile profile)
         {
             string xml;
@@ -97,6 +100,11 @@ namespace ManagementServer
             {
                 profile.OsCustomSetting = string.IsNullOrEmpty(xml) ? null : FromXml<OsCustomSetting>(xml);
                 profile.ExtendedParameters.Remove(OsCustomSettingKey);
+            }
+            if (profile != null && profile.ExtendedParameters.TryGetValue(OrganizedDefinitionKey, out xml))
+            {
+                profile.OrganizedDefinition = string.IsNullOrEmpty(xml) ? null : FromXml<OrganizedDefinition>(xml);
+                profile.ExtendedParameters.Remove(OrganizedDefinitionKey);
             }
             return profile;
         }

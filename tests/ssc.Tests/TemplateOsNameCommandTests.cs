@@ -6,14 +6,14 @@ using Dao = ZenvoNor.ConfigurationManagement.Dao;
 
 namespace ZenvoNor.Tools.Tests
 {
-    /// <summary>create template's OS name (-ostype, -osname) against the management server's stand-in, on an OS a machine of pvminf carries.</summary>
+    /// <summary>create template's OS name (-ostype, -osname) and time zone (-timezone, by its name) against the management server's stand-in, on an OS a machine of pvminf carries.</summary>
     [Collection("console")]
     public class TemplateOsNameCommandTests
     {
         private readonly CommandTable ssc = new CommandTable();
 
         [Fact]
-        public void CreateTemplate_TakesAnOsNameOfItsTypeThatAMachineCarries_KeepingItsCode()
+        public void CreateTemplate_TakesAnOsNameOfItsTypeThatAMachineCarries_KeepingItsCode_AndTheTimeZonesIndex()
         {
             using (var server = new ManagementServer())
             {
@@ -50,11 +50,13 @@ namespace ZenvoNor.Tools.Tests
                         "-vmserver", "esx-" + name, "-datastore", "ds-" + name, "-ostype", "Linux", "-osname", osName));
 
                     Assert.True(Program.Success == Ssc.Run(ssc, out output, out error, "create", "template", path, "-name", "tpl-" + name, "-cost", "1", "-type", "full",
-                        "-vmserver", "esx-" + name, "-datastore", "ds-" + name, "-ostype", "WindowsServer", "-osname", osName), error);
+                        "-vmserver", "esx-" + name, "-datastore", "ds-" + name, "-ostype", "WindowsServer", "-osname", osName, "-timezone", "(UTC+09:00) Osaka, Sapporo, Tokyo"), error);
                     Scenario template = null;
                     VirtualCommandTests.Change(t => template = t.GetDao<Dao.Scenario>().Enumerate().Single(s => s.Name == "tpl-" + name));
                     OsNameInformation known = server.Client.EnumerateOsNameInformation(OperatingSystemType.WindowsServer).Single(i => i.OsName == osName);
-                    Assert.Equal(known.OsNameCode, server.Client.GetHostProfile(ElementType.Scenario, template.Identifier).OsCustomSetting.OperatingSystemNameCode);
+                    CustomProfile profile = server.Client.GetHostProfile(ElementType.Scenario, template.Identifier);
+                    Assert.Equal(known.OsNameCode, profile.OsCustomSetting.OperatingSystemNameCode);
+                    Assert.Equal("235", profile.OrganizedDefinition.TimezoneCustomCode);
                 }
                 finally
                 {
