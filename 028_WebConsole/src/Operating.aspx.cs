@@ -21,7 +21,7 @@ using WebConsole.Serialize;
 /// <summary>
 ///オペレーティング画面ページクラス
 /// </summary>
-public class Operating : SSCPage, IRequiresSessionState
+public partial class Operating : SSCPage, IRequiresSessionState
 {
   /// <summary>
   /// Typed profile of the current request; an invalid cast surfaces here if the profile type

@@ -50,12 +50,14 @@ namespace ManagementServer
                 }
                 parameters = stored.ExtendedParameters;
             }
-            Func<string, List<PolicySetting>> events = key =>
+            Func<string, PolicySettingCollection> events = key =>
             {
                 string text;
                 parameters.TryGetValue(key, out text);
-                return (text ?? string.Empty).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries).Select(e => e.Split(new[] { '|' }, 2))
-                    .Select(pair => new PolicySetting { ProviderId = pair[0], EventId = pair.Length > 1 ? pair[1] : null }).ToList();
+                PolicySettingCollection settings = new PolicySettingCollection();
+                settings.AddRange((text ?? string.Empty).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries).Select(e => e.Split(new[] { '|' }, 2))
+                    .Select(pair => new PolicySetting { ProviderId = pair[0], EventId = pair.Length > 1 ? pair[1] : null }));
+                return settings;
             };
             Func<string, int> number = key =>
             {

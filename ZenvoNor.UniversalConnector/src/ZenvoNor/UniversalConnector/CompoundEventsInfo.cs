@@ -15,10 +15,10 @@ namespace ZenvoNor.UniversalConnector
         public PolicyEventCompositType CompositType { get; set; }
 
         [DataMember]
-        public List<PolicySetting> ResourceEvents { get; set; }
+        public PolicySettingCollection ResourceEvents { get; set; }
 
         [DataMember]
-        public List<PolicySetting> CompoundEvents { get; set; }
+        public PolicySettingCollection CompoundEvents { get; set; }
 
         [DataMember]
         public int HappenedCount { get; set; }
