@@ -29,7 +29,7 @@ namespace VMwareExample
             Console.WriteLine("module {0} {1}: loaded {2}", provider.Name, provider.Version, provider.Load());
             if (args.Length < 2)
             {
-                Console.WriteLine("usage: VMwareExample.exe <vcenter-host-name> <vm-name> [startup|reboot|modifyvm <cpus> <memory-MB>|copyvm <new-name> <vm-server>|console|removevmserver <vm-server>|movevm <vm-server>|events|reconstructvm <replica-vm>|cloneemptyvm <new-name> <vm-server>|investigate <vm-server>]");
+                Console.WriteLine("usage: VMwareExample.exe <vcenter-host-name> <vm-name> [startup|reboot|modifyvm <cpus> <memory-MB>|copyvm <new-name> <vm-server>|console|removevmserver <vm-server>|movevm <vm-server>|events|reconstructvm <replica-vm>|cloneemptyvm <new-name> <vm-server>|investigate <vm-server>|failover <vm-server>]");
                 return 1;
             }
 
@@ -65,7 +65,9 @@ namespace VMwareExample
                 vcenter.Add("HostSystem", "host-" + i, "name", host.Model.Name, "runtime.connectionState", HostSystemConnectionState.connected,
                     "runtime.inMaintenanceMode", host.Model.MaintenanceStatus == MaintenanceStatus.On, "config", new HostConfigInfo { product = esxAbout },
                     "capability", new HostCapability { rebootSupported = true, vmotionSupported = true, vmotionWithStorageVMotionSupported = true },
-                    "datastore", new[] { Ref("Datastore", "datastore-1") }, "network", new[] { Ref("Network", "network-1") }, "parent", Ref("ComputeResource", "domain-" + i));
+                    "datastore", new[] { Ref("Datastore", "datastore-1") }, "network", new[] { Ref("Network", "network-1") }, "parent", Ref("ComputeResource", "domain-" + i),
+                    "configManager", new HostConfigManager { autoStartManager = Ref("HostAutoStartManager", "autostart-" + i) });
+                vcenter.Add("HostAutoStartManager", "autostart-" + i);
                 // The host's own service, with its manager's account (else root and no password) and its VMs.
                 Manager esxManager = host.VMServerManager == null ? null : host.VMServerManager.Model;
                 var esx = new VimHost
@@ -268,6 +270,21 @@ namespace VMwareExample
                     }
                     operation = ((IInvestigateMachineFactory)provider).InvestigateMachine(manager, investigatedManager, investigated, InvestigateTargetType.All);
                     break;
+                case "failover":
+                    // The VM's host goes down (not responding in the vCenter, its own service silent); the VM is failed over to that VM server.
+                    VimHost vc = VimInventory.Hosts.Values.First(h => h.Objects.ContainsKey("group-v1") && h.Objects.ContainsKey(machine.Identifier.ToString()));
+                    VimObject down = vc.Objects[((ManagedObjectReference)vc.Objects[machine.Identifier.ToString()].Properties["runtime.host"]).Value];
+                    down.Properties["runtime.connectionState"] = HostSystemConnectionState.notResponding;
+                    VimInventory.Hosts[(string)down.Properties["name"]].DownUntil = DateTime.Now.AddHours(1);
+                    Machine failoverServer = CmdbUtility.ReadStructure(manager).DatacenterCollection.SelectMany(d => d.VMServerMachineCollection)
+                        .Select(h => h.Model).First(h => h.Name == options[0]);
+                    Manager failoverManager;
+                    using (Transaction transaction = Cmdb.Default.GetTransaction())
+                    {
+                        failoverManager = transaction.GetDao<Dao.Manager>().Enumerate(ManagerType.Esx).First(m => m.HostName == options[0]);
+                    }
+                    operation = ((IFailoverVMFactory)provider).FailoverVM(manager, machine, failoverManager, failoverServer);
+                    break;
                 case "reconstructvm":
                     // The VM powered off in the vCenter, then rebuilt on the replica's disks and its guest customized (host name the VM's name).
                     VimInventory.Hosts.Values.First(h => h.Objects.ContainsKey("group-v1") && h.Objects.ContainsKey(machine.Identifier.ToString()))
@@ -301,6 +318,14 @@ namespace VMwareExample
             if (clone != null && op.Exception == null)
             {
                 Console.WriteLine("{0}: recorded as {1}, UUID {2}", clone.VM.Name, clone.VM.Identifier, clone.VM.Uuid);
+            }
+            if (op is IFailoverVM && op.Exception == null)
+            {
+                VMServerMachineStructure recordedOn = CmdbUtility.ReadStructure(manager).DatacenterCollection.SelectMany(d => d.VMServerMachineCollection)
+                    .First(h => h.VMServerManager != null && h.VMServerManager.VMCollection.Any(v => v.Model.Identifier == machine.Identifier));
+                VimHost center = VimInventory.Hosts.Values.First(h => h.Objects.ContainsKey("group-v1") && h.Objects.ContainsKey(machine.Identifier.ToString()));
+                var runsOn = (ManagedObjectReference)center.Objects[machine.Identifier.ToString()].Properties["runtime.host"];
+                Console.WriteLine("{0}: runs on {1}, recorded on {2}", machine.Name, center.Objects[runsOn.Value].Properties["name"], recordedOn.Model.Name);
             }
             var investigation = op as IInvestigateMachine;
             if (investigation != null && op.Exception == null)

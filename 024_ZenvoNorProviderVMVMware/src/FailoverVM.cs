@@ -8,7 +8,6 @@ using ZenvoNor.Provider;
 using ZenvoNor.Bean;
 using ZenvoNor.Model;
 using ZenvoNor.Provider.VM.VMware;
-using ZenvoNor.Provider.VM.VMware.Logger;
 using VimApi;
 using System.Diagnostics;
 

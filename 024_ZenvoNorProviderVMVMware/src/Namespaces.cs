@@ -5,3 +5,5 @@ namespace ZenvoNor.Annotation { }
 namespace ZenvoNor.Interface { }
 namespace ZenvoNor.Core { }
 namespace ZenvoNor.Provider.Ovf { }
+namespace ResourceControl { }
+namespace ZenvoNor.Bean { }

@@ -124,7 +124,7 @@ namespace VimApi
 		public int overallMemoryUsage;
 	}
 
-	public class HostListSummary
+	public partial class HostListSummary
 	{
 		public ManagedObjectReference host;
 		public HostHardwareSummary hardware;
