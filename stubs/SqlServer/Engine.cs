@@ -62,6 +62,7 @@ namespace SqlServerStub
         public string Database;
         int tranCount;
         long tranId;
+        long journaled = -1;
         bool nocount, fmtOnly, browse;
         long rowCount;
         SqlError lastError;
@@ -87,6 +88,7 @@ namespace SqlServerStub
             if (tranCount > 0) return "USE cannot be run inside a transaction.";
             db?.Dispose();
             db = Open(path);
+            journaled = -1;
             Database = name;
             return null;
         }
@@ -615,7 +617,7 @@ namespace SqlServerStub
         {
             if (tranCount++ == 0)
             {
-                Journal(true);
+                Journal();
                 Out.EnvChangeBytes(8, BitConverter.GetBytes(++tranId), new byte[0]);
             }
             return null;
@@ -626,7 +628,6 @@ namespace SqlServerStub
             if (tranCount == 0) return "The COMMIT TRANSACTION request has no corresponding BEGIN TRANSACTION.";
             if (--tranCount == 0)
             {
-                Journal(false);
                 Out.EnvChangeBytes(9, new byte[0], BitConverter.GetBytes(tranId));
             }
             return null;
@@ -654,7 +655,7 @@ namespace SqlServerStub
         void Abort()
         {
             try { Undo(0); }
-            finally { tranCount = 0; Journal(false); }
+            finally { tranCount = 0; }
         }
 
         // Plays the undo log back from its end down to the entry after mark, in one SQLite transaction.
@@ -681,38 +682,46 @@ namespace SqlServerStub
             catch { Exec(db, "ROLLBACK"); throw; }
         }
 
-        // Starts the undo log (a trigger per table and change) or drops it.
-        void Journal(bool on)
+        // Starts the undo log afresh. Its triggers (one per table and change) stay on the connection between
+        // transactions (making them is what a transaction's start cost) and are made again when the database's
+        // tables have changed since; what they log outside a transaction is dropped at the next start.
+        void Journal()
         {
             var sql = new System.Text.StringBuilder("CREATE TEMP TABLE IF NOT EXISTS sqlstub_undo (seq INTEGER PRIMARY KEY, stmt TEXT); DELETE FROM temp.sqlstub_undo;");
             savepoints.Clear();
             using (var cmd = db.CreateCommand())
             {
-                cmd.CommandText = on
-                    ? "SELECT m.name, p.name FROM main.sqlite_master m JOIN pragma_table_info(m.name) p WHERE m.type = 'table' AND m.name NOT LIKE 'sqlite%' AND m.name <> 'sqlstub_procs' ORDER BY m.name, p.cid"
-                    : "SELECT name, NULL FROM temp.sqlite_master WHERE type = 'trigger' AND name LIKE 'sqlstub_undo_%'";
-                var tables = new List<(string Name, List<string> Cols)>();
-                using (var r = cmd.ExecuteReader())
-                    while (r.Read())
-                    {
-                        if (tables.Count == 0 || tables[^1].Name != r.GetString(0)) tables.Add((r.GetString(0), new List<string>()));
-                        if (!r.IsDBNull(1)) tables[^1].Cols.Add(r.GetString(1));
-                    }
-                foreach (var (name, cols) in tables)
+                cmd.CommandText = "PRAGMA main.schema_version";
+                long version = (long)cmd.ExecuteScalar();
+                if (version != journaled)
                 {
-                    if (!on) { sql.Append("DROP TRIGGER IF EXISTS temp.\"").Append(name).Append("\";"); continue; }
-                    // The SQL that undoes a change, as a string expression over the trigger's OLD/NEW row.
-                    string q(string x) => "'" + x.Replace("'", "''") + "'";
-                    string t = "\"" + name.Replace("\"", "\"\"") + "\"";
-                    var c = cols.Select(x => "\"" + x.Replace("\"", "\"\"") + "\"").ToList();
-                    string Trigger(string kind, string undo) =>
-                        "CREATE TEMP TRIGGER \"sqlstub_undo_" + kind + "_" + name.Replace("\"", "") + "\" AFTER " + kind + " ON main." + t
-                        + " BEGIN INSERT INTO temp.sqlstub_undo (stmt) VALUES (" + undo + "); END;";
-                    sql.Append(Trigger("INSERT", q("DELETE FROM " + t + " WHERE rowid = ") + " || NEW.rowid"));
-                    sql.Append(Trigger("DELETE", q("INSERT INTO " + t + " (rowid, " + string.Join(", ", c) + ") VALUES (") + " || OLD.rowid"
-                        + string.Concat(c.Select(x => " || ', ' || quote(OLD." + x + ")")) + " || ')'"));
-                    sql.Append(Trigger("UPDATE", q("UPDATE " + t + " SET rowid = ") + " || OLD.rowid"
-                        + string.Concat(c.Select(x => " || " + q(", " + x + " = ") + " || quote(OLD." + x + ")")) + " || " + q(" WHERE rowid = ") + " || NEW.rowid"));
+                    cmd.CommandText = "SELECT name FROM temp.sqlite_master WHERE type = 'trigger' AND name LIKE 'sqlstub_undo_%'";
+                    using (var r = cmd.ExecuteReader())
+                        while (r.Read()) sql.Append("DROP TRIGGER IF EXISTS temp.\"").Append(r.GetString(0)).Append("\";");
+                    cmd.CommandText = "SELECT m.name, p.name FROM main.sqlite_master m JOIN pragma_table_info(m.name) p WHERE m.type = 'table' AND m.name NOT LIKE 'sqlite%' AND m.name <> 'sqlstub_procs' ORDER BY m.name, p.cid";
+                    var tables = new List<(string Name, List<string> Cols)>();
+                    using (var r = cmd.ExecuteReader())
+                        while (r.Read())
+                        {
+                            if (tables.Count == 0 || tables[^1].Name != r.GetString(0)) tables.Add((r.GetString(0), new List<string>()));
+                            tables[^1].Cols.Add(r.GetString(1));
+                        }
+                    foreach (var (name, cols) in tables)
+                    {
+                        // The SQL that undoes a change, as a string expression over the trigger's OLD/NEW row.
+                        string q(string x) => "'" + x.Replace("'", "''") + "'";
+                        string t = "\"" + name.Replace("\"", "\"\"") + "\"";
+                        var c = cols.Select(x => "\"" + x.Replace("\"", "\"\"") + "\"").ToList();
+                        string Trigger(string kind, string undo) =>
+                            "CREATE TEMP TRIGGER \"sqlstub_undo_" + kind + "_" + name.Replace("\"", "") + "\" AFTER " + kind + " ON main." + t
+                            + " BEGIN INSERT INTO temp.sqlstub_undo (stmt) VALUES (" + undo + "); END;";
+                        sql.Append(Trigger("INSERT", q("DELETE FROM " + t + " WHERE rowid = ") + " || NEW.rowid"));
+                        sql.Append(Trigger("DELETE", q("INSERT INTO " + t + " (rowid, " + string.Join(", ", c) + ") VALUES (") + " || OLD.rowid"
+                            + string.Concat(c.Select(x => " || ', ' || quote(OLD." + x + ")")) + " || ')'"));
+                        sql.Append(Trigger("UPDATE", q("UPDATE " + t + " SET rowid = ") + " || OLD.rowid"
+                            + string.Concat(c.Select(x => " || " + q(", " + x + " = ") + " || quote(OLD." + x + ")")) + " || " + q(" WHERE rowid = ") + " || NEW.rowid"));
+                    }
+                    journaled = version;
                 }
             }
             Exec(db, sql.ToString());

@@ -77,7 +77,8 @@ namespace WebConsole.Tests
 
             int at = list.IndexOf(name);
             Assert.True(at > 0, list);
-            string row = list.Substring(list.LastIndexOf("\"rowId\"", at), 2000);
+            int start = list.LastIndexOf("\"rowId\"", at);
+            string row = list.Substring(start, Math.Min(2000, list.Length - start));
             Assert.Contains("made by the test", row);
             Assert.Contains("\"Group\"", row);
             string id = row.Substring(row.IndexOf(':') + 2, 32);
