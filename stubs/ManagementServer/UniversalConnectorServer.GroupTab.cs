@@ -32,32 +32,7 @@ namespace ManagementServer
             return Read(t =>
             {
                 List<Guid> hostIds = t.GetDao<Dao.ServerDefinition>().Enumerate(ReadGroup(t, serverGroupId)).Select(h => h.Identifier).ToList();
-                Dictionary<string, List<Guid>> tags = new Dictionary<string, List<Guid>>();
-                if (hostIds.Count > 0)
-                {
-                    using (SqlCommand command = new SqlCommand(string.Empty, t.Connection, t.DbTransaction))
-                    {
-                        for (int i = 0; i < hostIds.Count; i++)
-                        {
-                            command.Parameters.AddWithValue("@Host" + i, hostIds[i]);
-                        }
-                        command.CommandText = "SELECT Keyword, TargetId FROM TBL_Tag WHERE TargetId IN ("
-                            + string.Join(", ", Enumerable.Range(0, hostIds.Count).Select(i => "@Host" + i).ToArray()) + ")";
-                        using (SqlDataReader reader = command.ExecuteReader())
-                        {
-                            while (reader.Read())
-                            {
-                                string keyword = reader.GetString(0);
-                                if (!tags.ContainsKey(keyword))
-                                {
-                                    tags[keyword] = new List<Guid>();
-                                }
-                                tags[keyword].Add(reader.GetGuid(1));
-                            }
-                        }
-                    }
-                }
-                return new TagCloudCluster { Elements = tags.ToDictionary(tag => tag.Key, tag => tag.Value.ToArray()) };
+                return TagCloud(t, hostIds);
             });
         }
     }

@@ -27,36 +27,10 @@ namespace ManagementServer
             return t.GetDao<Dao.Machine>().Enumerate().Where(m => m.ManagedStatus == managedStatus && (m.Type & MachineType.VirtualMachine) == 0 && Selects(condition, m)).ToList();
         }
 
-        /// <summary>The keywords of the machines (TBL_Tag), each with the machines that carry it, read in one query; the spec and the history of selections are not read.</summary>
+        /// <summary>The keywords of the machines (TBL_Tag), each with the machines that carry it; the spec and the history of selections are not read.</summary>
         private static TagCloudCluster MachineTagCloud(Transaction t, IEnumerable<Machine> machines)
         {
-            List<Guid> ids = machines.Select(m => m.Identifier).ToList();
-            Dictionary<string, List<Guid>> tags = new Dictionary<string, List<Guid>>();
-            if (ids.Count > 0)
-            {
-                using (SqlCommand command = new SqlCommand(string.Empty, t.Connection, t.DbTransaction))
-                {
-                    for (int i = 0; i < ids.Count; i++)
-                    {
-                        command.Parameters.AddWithValue("@Machine" + i, ids[i]);
-                    }
-                    command.CommandText = "SELECT Keyword, TargetId FROM TBL_Tag WHERE TargetId IN ("
-                        + string.Join(", ", Enumerable.Range(0, ids.Count).Select(i => "@Machine" + i).ToArray()) + ")";
-                    using (SqlDataReader reader = command.ExecuteReader())
-                    {
-                        while (reader.Read())
-                        {
-                            string keyword = reader.GetString(0);
-                            if (!tags.ContainsKey(keyword))
-                            {
-                                tags[keyword] = new List<Guid>();
-                            }
-                            tags[keyword].Add(reader.GetGuid(1));
-                        }
-                    }
-                }
-            }
-            return new TagCloudCluster { Elements = tags.ToDictionary(tag => tag.Key, tag => tag.Value.ToArray()) };
+            return TagCloud(t, machines.Select(m => m.Identifier).ToList());
         }
 
         /// <summary>The condition the smart group keeps.</summary>

@@ -1,6 +1,8 @@
 // Part of the management-server stand-in: the tags (keywords) of hosts, machines, disk volumes and
 // storage pools (TBL_Tag, one row per keyword), and the machine search.
 using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
 using System.Linq;
 using ZenvoNor;
 using ZenvoNor.Model;
@@ -15,6 +17,37 @@ namespace ManagementServer
         private static string GetTags(Guid targetId)
         {
             return Read(t => string.Join(",", t.GetDao<Dao.Tag>().Enumerate(targetId).Select(g => g.Keyword).ToArray()));
+        }
+
+        /// <summary>The keywords of the elements (TBL_Tag), each with the elements that carry it, read in one query.</summary>
+        private static TagCloudCluster TagCloud(Transaction t, List<Guid> ids)
+        {
+            Dictionary<string, List<Guid>> tags = new Dictionary<string, List<Guid>>();
+            if (ids.Count > 0)
+            {
+                using (SqlCommand command = new SqlCommand(string.Empty, t.Connection, t.DbTransaction))
+                {
+                    for (int i = 0; i < ids.Count; i++)
+                    {
+                        command.Parameters.AddWithValue("@Id" + i, ids[i]);
+                    }
+                    command.CommandText = "SELECT Keyword, TargetId FROM TBL_Tag WHERE TargetId IN ("
+                        + string.Join(", ", Enumerable.Range(0, ids.Count).Select(i => "@Id" + i).ToArray()) + ")";
+                    using (SqlDataReader reader = command.ExecuteReader())
+                    {
+                        while (reader.Read())
+                        {
+                            string keyword = reader.GetString(0);
+                            if (!tags.ContainsKey(keyword))
+                            {
+                                tags[keyword] = new List<Guid>();
+                            }
+                            tags[keyword].Add(reader.GetGuid(1));
+                        }
+                    }
+                }
+            }
+            return new TagCloudCluster { Elements = tags.ToDictionary(tag => tag.Key, tag => tag.Value.ToArray()) };
         }
 
         /// <summary>Replaces the element's keywords with those of the tag (split at ",").</summary>
