@@ -71,13 +71,13 @@ namespace ManagementServer
             return vm;
         }
 
-        /// <summary>The VM runs as each host: the host is assigned the VM and belongs to the group.</summary>
+        /// <summary>The VM runs as each host: the host is assigned the VM and belongs to the group (or to the group whose VM model it is).</summary>
         private static void AssignHosts(Transaction t, Machine vm, Guid groupId, Guid[] hostIds)
         {
             foreach (Guid hostId in hostIds ?? new Guid[0])
             {
                 ServerDefinition host = ReadHost(t, hostId);
-                if (groupId != Guid.Empty && host.OwnerGroupId != groupId)
+                if (groupId != Guid.Empty && host.OwnerGroupId != groupId && host.OwnerGroupId != ReadGroup(t, groupId).ParentGroupId)
                 {
                     throw NotFound("Host of the group", hostId);
                 }

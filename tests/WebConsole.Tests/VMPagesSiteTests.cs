@@ -168,5 +168,79 @@ namespace WebConsole.Tests
             Assert.Contains("imported-" + name, Read("Operating/Action/DashboardAction.aspx?action=message", cookies));
             Assert.Contains("imported-" + name, Part(Read("Virtual/Action/VMServerDetailAction.aspx?action=show&id=" + vmServer.ToString("N"), cookies), "StoppedVMList"));
         }
+
+        /// <summary>A VM server group of the fixture's category whose host runs a VMware VM server (with its manager, in a vCenter's datacenter); the VM server's id.</summary>
+        private Guid CreateVMServerGroup(string name, out ServerGroup vmServers, out ServerDefinition vmServerHost)
+        {
+            ServerGroup group = new ServerGroup { Name = "vmsgroup-" + name, Type = ServerGroupType.VMServer, ParentGroupId = site.CategoryId };
+            ServerDefinition host = null;
+            Machine machine = new Machine { Name = "esx-" + name, Type = MachineType.VMServer | MachineType.VMware, ManagedStatus = ManagedStatus.Managed };
+            VirtualSiteTests.Change(t =>
+            {
+                t.GetDao<Dao.ServerGroup>().Create(group);
+                t.GetDao<Dao.Machine>().Create(machine);
+                t.GetDao<Dao.Manager>().Create(new Manager { Type = ManagerType.Esx, HostName = "esx-" + name, InstalledMachineId = machine.Identifier });
+                var vcenter = new Manager { Type = ManagerType.VirtualCenter, HostName = "vc-" + name };
+                t.GetDao<Dao.Manager>().Create(vcenter);
+                var datacenter = new PhysicalGroup { Name = "dc" };
+                t.GetDao<Dao.PhysicalGroup>().Create(datacenter);
+                VirtualSiteTests.Relate(t, "Manager", vcenter.Identifier, datacenter.Identifier);
+                VirtualSiteTests.Relate(t, "PhysicalGroup", datacenter.Identifier, machine.Identifier);
+                host = new ServerDefinition { HostName = "esxhost-" + name, OwnerGroupId = group.Identifier, MachineId = machine.Identifier };
+                t.GetDao<Dao.ServerDefinition>().Create(host);
+            });
+            vmServers = group;
+            vmServerHost = host;
+            return machine.Identifier;
+        }
+
+        [Fact]
+        public void ResourcesAllocatedToAHostOfAGroup_MakeAVMOnTheVMServerOfTheModelsPool_ThatTheHostRuns()
+        {
+            string name = Guid.NewGuid().ToString("N").Substring(0, 8);
+            ServerGroup vmServers;
+            ServerDefinition esxHost;
+            Guid vmServer = CreateVMServerGroup(name, out vmServers, out esxHost);
+            var group = new ServerGroup { Name = "alloc-" + name, Type = ServerGroupType.General, ParentGroupId = site.CategoryId };
+            var model = new ServerGroup { Name = "model-" + name, Type = ServerGroupType.VM };
+            var host = new ServerDefinition { HostName = "h-" + name };
+            VirtualSiteTests.Change(t =>
+            {
+                t.GetDao<Dao.ServerGroup>().Create(group);
+                model.ParentGroupId = group.Identifier;
+                t.GetDao<Dao.ServerGroup>().Create(model);
+                host.OwnerGroupId = group.Identifier;
+                t.GetDao<Dao.ServerDefinition>().Create(host);
+            });
+            new ManagementServer.UniversalConnectorServer().CreateResourcePool(vmServers.Identifier, new ResourcePoolCompound { Name = "pool-" + name }, model.Identifier);
+            CookieContainer cookies = LogIn();
+            string page = "Operating/Action/AllocateResourceAction.aspx?id=" + group.Identifier.ToString("N") + "&hostid=" + host.Identifier.ToString("N");
+
+            string shown = Read(page + "&action=showpage", cookies);
+            Read(page + "&action=submit&vmname=alloc-vm-" + name + "&vmmodellist=" + model.Identifier.ToString("N") + "&vmserverlist=" + vmServer.ToString("N"), cookies);
+
+            Assert.Contains("esx-" + name, Part(shown, "vmservercombobox"));
+            Assert.Contains("alloc-vm-" + name, Part(Read("Virtual/Action/VMServerDetailAction.aspx?action=show&id=" + vmServer.ToString("N"), cookies), "RunningVMList"));
+        }
+
+        [Fact]
+        public void VMServerGroupAdded_WithTheHostsChosen_IsReadBackWithThem()
+        {
+            string name = Guid.NewGuid().ToString("N").Substring(0, 8);
+            ServerGroup vmServers;
+            ServerDefinition esxHost;
+            CreateVMServerGroup(name, out vmServers, out esxHost);
+            CookieContainer cookies = LogIn();
+            string page = "Operating/Action/AddVMSGroupAction.aspx?id=" + vmServers.Identifier.ToString("N") + "&modelid=" + vmServers.Identifier.ToString("N") + "&type=group";
+
+            string shown = Read(page + "&action=show", cookies);
+            Read(page + "&action=addVMSGroup&groupname=rg-" + name + "&treeItemid=" + vmServers.Identifier.ToString("N") + "," + esxHost.Identifier.ToString("N"), cookies);
+            RestrictionGroup added = Array.Find(new ManagementServer.UniversalConnectorServer().EnumerateRestrictionGroup(vmServers.Identifier, RestrictionGroupType.None), g => g.Name == "rg-" + name);
+            Assert.NotNull(added);
+            string edited = Read(page + "&action=edit&groupname=rg-" + name + "&restrictiongroupid=" + added.Identifier.ToString("N"), cookies);
+
+            Assert.Contains("esxhost-" + name, Part(shown, "tree"));
+            Assert.Contains("esxhost-" + name, Part(edited, "vmsgrouptree"));
+        }
     }
 }

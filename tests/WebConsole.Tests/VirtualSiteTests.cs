@@ -86,7 +86,7 @@ namespace WebConsole.Tests
         }
 
         /// <summary>Relates the target to the upper element in TBL_&lt;relation&gt;Relation.</summary>
-        private static void Relate(ZenvoNor.ConfigurationManagement.Transaction transaction, string relation, Guid upperId, Guid targetId)
+        internal static void Relate(ZenvoNor.ConfigurationManagement.Transaction transaction, string relation, Guid upperId, Guid targetId)
         {
             using (var command = new SqlCommand(string.Format("INSERT INTO TBL_{0}Relation (Identifier, {0}Id, TargetId) VALUES (@Id, @Upper, @Target)", relation), transaction.Connection, transaction.DbTransaction))
             {

@@ -55,6 +55,8 @@ namespace WebConsole.Business
         void UpdateServerGroupDiskSetting(System.Guid serverGroupId, ZenvoNor.UniversalConnector.HostDiskInformation[] hostDiskInformationList);
         ServerGroup QueryGroupById(Guid serverGroupIdentifier);
         ServerDefinition QueryServerDefinitionById(Guid serverDefinitionIdentifier);
+        /// <summary>The VM servers a VM of the model may be put on for the host (the service's EnumerateVMServerByGroupInfo).</summary>
+        MachineCollection EnumerateVMServerOfVMModel(Guid hostIdentifier, Guid vmModelGroupIdentifier, Guid resourcePoolId);
         Machine GetMachineOfServerDefinition(Guid serverDefinitionIdentifier);
         /// <summary>Releases the machines from the group (the service's ReleaseResource, as an operation).</summary>
         string DeleteMachineToPoolGroup(Guid serverGroupIdentifier, Guid[] machineIdentifierList, bool poolFlag, bool isForceRelease, bool isLogicalMachineRelease);

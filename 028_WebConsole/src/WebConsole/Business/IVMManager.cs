@@ -102,5 +102,6 @@ namespace WebConsole.Business
         /// <summary>The disk slots a VM of the target may use (the service's EnumerateDeviceSlots).</summary>
         ZenvoNor.DeviceSlotInformation[] GetDeviceSlotInformation(ZenvoNor.ElementType type, System.Guid targetId, System.Guid modelId);
         ZenvoNor.Model.VirtualMachineFormat GetVirtualMachineFormatByType(ZenvoNor.FileExtensionType type);
+        ZenvoNor.Model.DatastoreFile[] EnumerateISODatastoreFile(System.Guid hostId, System.Guid vmModelId, System.Guid resourcePoolId, System.Guid vmsMachineId);
     }
 }

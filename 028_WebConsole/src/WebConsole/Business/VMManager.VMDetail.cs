@@ -79,5 +79,17 @@ namespace WebConsole.Business
                 throw new SSCException(e);
             }
         }
+
+        public DatastoreFile[] EnumerateISODatastoreFile(Guid hostId, Guid vmModelId, Guid resourcePoolId, Guid vmsMachineId)
+        {
+            try
+            {
+                return WcfClient.EnumerateISODatastoreFile(hostId, vmModelId, resourcePoolId, vmsMachineId);
+            }
+            catch (FaultException e)
+            {
+                throw new SSCException(e);
+            }
+        }
     }
 }

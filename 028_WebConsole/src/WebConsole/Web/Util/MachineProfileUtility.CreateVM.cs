@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using WebConsole.Business;
 using WebConsole.Serialize;
 using ZenvoNor;
 using ZenvoNor.Model;
@@ -82,6 +83,18 @@ namespace WebConsole.Web.Util
                 current = (current & ~flag) | (chosen & flag);
             }
             return current;
+        }
+
+        /// <summary>The ISO images a VM of the host and model may mount (each value its id, 32 digits, then its name URL-encoded).</summary>
+        public static List<SSCMenuItem> GetDevicePathListItemForDatastore(Guid hostId, Guid modelId, Guid resourcePoolId, Guid vmsId)
+        {
+            IVMManager manager = SSCUtility.GetManagerByType(typeof(IVMManager).Name) as IVMManager;
+            List<SSCMenuItem> items = new List<SSCMenuItem>();
+            foreach (DatastoreFile file in manager.EnumerateISODatastoreFile(hostId, modelId, resourcePoolId, vmsId) ?? new DatastoreFile[0])
+            {
+                items.Add(new SSCMenuItem { name = file.Name, action = file.Identifier.ToString("N") + System.Web.HttpUtility.UrlEncode(file.Name) });
+            }
+            return items;
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Web;
 using WebConsole.Business;
+using WebConsole.Serialize;
 using ZenvoNor;
 using ZenvoNor.Model;
 
@@ -36,6 +37,19 @@ namespace WebConsole.Web.Util
                 }
             }
             return files.ToArray();
+        }
+
+        /// <summary>The file kinds (FileExtensionType names) a VM of the model, in the resource pool, is imported from; the first selected.</summary>
+        public static SSCMenu GetVMTypeListCombox(ServerGroup model, Guid resourcePoolId, string id)
+        {
+            IProfileManager manager = SSCUtility.GetManagerByType(typeof(IProfileManager).Name) as IProfileManager;
+            SSCMenu combo = new SSCMenu();
+            combo.id = id;
+            foreach (VirtualMachineFormat format in manager.GetVirtualMachineForamt(model, resourcePoolId) ?? new VirtualMachineFormat[0])
+            {
+                combo.Add(new SSCMenuItem { id = id + "_" + format.Type, name = format.Type.ToString(), action = format.Type.ToString(), enable = true, selected = combo.GetItemCount() == 0 });
+            }
+            return combo;
         }
     }
 }

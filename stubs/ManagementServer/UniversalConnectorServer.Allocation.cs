@@ -1,0 +1,51 @@
+// Part of the management-server stand-in: where a VM of a VM model is put when resources are
+// allocated to a group's hosts: the VM servers of the VM server groups of the resource pool given, or
+// of those assigned to the model or a group above it; and the ISO images it may mount (pvminf records
+// no files of a datastore, so there are none).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using ZenvoNor;
+using ZenvoNor.Model;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
+
+namespace ManagementServer
+{
+    public partial class UniversalConnectorServer
+    {
+        public MachineCollection EnumerateVMServerByGroupInfo(Guid hostIdentifier, Guid vmModelGroupIdentifier, Guid resourcePoolId)
+        {
+            return Read(t =>
+            {
+                HashSet<Guid> owners = new HashSet<Guid>();
+                for (ServerGroup group = ReadGroup(t, vmModelGroupIdentifier); group != null; group = group.ParentGroupId == Guid.Empty ? null : t.GetDao<Dao.ServerGroup>().Read(group.ParentGroupId))
+                {
+                    owners.Add(group.Identifier);
+                }
+                IEnumerable<ResourcePoolCompound> pools = resourcePoolId != Guid.Empty ? new[] { ReadPool(t, resourcePoolId) }
+                    : t.GetDao<Dao.ResourcePoolCompound>().Enumerate().Where(p => owners.Contains(p.OwnerId));
+                MachineCollection vmServers = new MachineCollection();
+                foreach (Guid root in pools.Select(p => p.ParentId == Guid.Empty ? p.Identifier : p.ParentId).Distinct())
+                {
+                    foreach (Guid groupId in Ids(t, "SELECT GroupId FROM TBL_ResourcePoolRelation WHERE ResourceId = @Id", root))
+                    {
+                        foreach (ServerDefinition host in t.GetDao<Dao.ServerDefinition>().Enumerate(ReadGroup(t, groupId)).Where(h => h.MachineId != Guid.Empty))
+                        {
+                            Machine machine = t.GetDao<Dao.Machine>().Read(host.MachineId);
+                            if (machine != null && (machine.Type & MachineType.VMServer) == MachineType.VMServer && !vmServers.Any(m => m.Identifier == machine.Identifier))
+                            {
+                                vmServers.Add(machine);
+                            }
+                        }
+                    }
+                }
+                return vmServers;
+            });
+        }
+
+        public DatastoreFile[] EnumerateISODatastoreFile(Guid hostId, Guid vmModelId, Guid resourcePoolId, Guid vmsMachineId)
+        {
+            return vmsMachineId == Guid.Empty ? new DatastoreFile[0] : EnumerateISODatastoreFileWithVmAgent(hostId, vmModelId, resourcePoolId, vmsMachineId);
+        }
+    }
+}
