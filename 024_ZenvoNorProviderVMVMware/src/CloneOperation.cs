@@ -134,7 +134,7 @@ namespace ZenvoNor.Provider.VM.VMware
         protected void UnmountAllIso(VirtualMachine target)
         {
             target.Refresh(VirtualMachine.PROP_Device);
-            VirtualDeviceConfigSpec[] changes = target.Devices.OfType<VirtualCdrom>()
+            VirtualDeviceConfigSpec[] changes = target.Device.OfType<VirtualCdrom>()
                 .Where(cd => cd.backing is VirtualCdromIsoBackingInfo)
                 .Select(cd => new VirtualDeviceConfigSpec
                 {

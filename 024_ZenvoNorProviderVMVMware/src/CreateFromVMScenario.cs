@@ -342,6 +342,12 @@ namespace ZenvoNor.Provider.VM.VMware
             this.CheckSourceVMState();
             this.CheckDuplicateVmName();
             this.CheckDuplicateVmNameByVC(this.vm);
+            if (this.createdVM != null)
+            {
+                // A VM of the name that the derived class used again (registered and recorded) ends the job.
+                this.ProgressPercentage = 100;
+                return;
+            }
 
             this.dstHost = this.FindHostSystem(this.dstConn, this.vmServerMachine);
             if (!IsHostConnected(this.dstHost))

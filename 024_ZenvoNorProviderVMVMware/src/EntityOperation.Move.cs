@@ -70,7 +70,7 @@ namespace ZenvoNor.Provider.VM.VMware
         /// Whether the VM may be shut down by the provider for a move: not the vCenter appliance
         /// that manages it.
         /// </summary>
-        protected static bool CheckMachineSubTypeIsMgmt(Machine vm)
+        protected bool CheckMachineSubTypeIsMgmt(Machine vm)
         {
             return !vm.IsVCenterApp();
         }

@@ -85,7 +85,7 @@ namespace ZenvoNor.Provider.VM.VMware
                 spec.memoryMB = this.MachineProfile.MemoryProfile.VirtualQuantity;
                 spec.memoryMBSpecified = changed = true;
             }
-            VirtualEthernetCard[] cards = this.targetVM.Devices.OfType<VirtualEthernetCard>().ToArray();
+            VirtualEthernetCard[] cards = this.targetVM.Device.OfType<VirtualEthernetCard>().ToArray();
             var changes = new System.Collections.Generic.List<VirtualDeviceConfigSpec>();
             foreach (NetworkProfile network in this.MachineProfile.NetworkProfiles ?? new NetworkProfile[0])
             {

@@ -20,14 +20,14 @@ namespace ZenvoNor.Provider.VM.VMware
         eagerZeroedThick,
     }
 
-    internal static class VirtualDiskObject
+    internal static partial class VirtualDiskObject
     {
         /// <summary>
         /// The system disk is the VM's first disk (the lowest device key); the others are extended.
         /// </summary>
         internal static VirtualDiskType GetDiskType(VirtualDisk disk, VirtualMachine vm, bool refresh)
         {
-            VirtualDisk[] disks = refresh ? vm.GetVirtualDevicesWithoutSnapshot<VirtualDisk>() : vm.Devices.OfType<VirtualDisk>().ToArray();
+            VirtualDisk[] disks = refresh ? vm.GetVirtualDevicesWithoutSnapshot<VirtualDisk>() : vm.Device.OfType<VirtualDisk>().ToArray();
             return disks.Length > 0 && disks.Min(d => d.key) == disk.key ? VirtualDiskType.SYSTEM : VirtualDiskType.EXTENDED;
         }
     }

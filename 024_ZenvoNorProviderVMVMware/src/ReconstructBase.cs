@@ -150,23 +150,6 @@ namespace ZenvoNor.Provider.VM.VMware
             VMwareOperation.Trace.Log("ok : " + this.vm.Name);
         }
 
-        /// <summary>Waits until the task has ended, and answers it (failed or not).</summary>
-        protected Task WaitForTask(Task task)
-        {
-            this.WaitFor(task, fault => true);
-            return task;
-        }
-
-        /// <summary>The ended task must have succeeded.</summary>
-        protected void CheckTaskResult(Task task)
-        {
-            if (task.State != TaskInfoState.success)
-            {
-                LocalizedMethodFault fault = task.Fault;
-                throw new VmwareSdkException(string.Format(Resource.VimApiExecutionError, fault == null ? task.Info.descriptionId : fault.localizedMessage));
-            }
-        }
-
         /// <summary>The VM a rebuild works on.</summary>
         protected class ReconstructTarget
         {

@@ -30,5 +30,11 @@ namespace ZenvoNor.Provider.VM.VMware
             }
             return new string[] { file.Substring(1, end - 1), file.Substring(end + 1).Trim() };
         }
+
+        /// <summary>The parts of a configuration file's path "[datastore] folder/file.vmx".</summary>
+        public static string[] GetVmxPath(string file)
+        {
+            return GetVmdkPath(file);
+        }
     }
 }

@@ -9,7 +9,7 @@ namespace ZenvoNor.Provider.VM.VMware
     /// Base of the VMware provider's operations: runs WorkerImpl and reports its outcome, connects
     /// to the manager, and waits for the tasks the operation starts.
     /// </summary>
-    public abstract class VMwareOperation : OperationBase
+    public abstract partial class VMwareOperation : OperationBase
     {
         internal static readonly RegistryUtility registry = new RegistryUtility();
 
@@ -164,7 +164,8 @@ namespace ZenvoNor.Provider.VM.VMware
         }
 
         /// <summary>
-        /// Runs when the operation ends, done or failed: releases what it holds.
+        /// Runs when the operation fails: undoes what it did (the rollback) and releases what it
+        /// holds.
         /// </summary>
         protected virtual void CleanUpOperation()
         {
@@ -175,7 +176,6 @@ namespace ZenvoNor.Provider.VM.VMware
             try
             {
                 this.WorkerImpl();
-                this.CleanUpOperation();
                 this.OperationCompleted(false);
             }
             catch (Exception ex)

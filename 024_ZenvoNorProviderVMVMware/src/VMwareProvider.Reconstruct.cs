@@ -6,7 +6,9 @@ namespace ZenvoNor.Provider.VM.VMware
     {
         public IReconstructVM ReconstructVM(Manager manager, Manager vmServerManager, Machine vm, Machine replicaVM, MachineProfile machineProfile, CustomProfile customProfile, Scenario template)
         {
-            return new ReconstructVM(manager, vmServerManager, vm, replicaVM, machineProfile, customProfile, template);
+            return manager.Type == ManagerType.StandaloneEsxManager
+                ? (IReconstructVM)new StandaloneEsx.ReconstructVM(manager, vmServerManager, vm, replicaVM, machineProfile, template)
+                : new ReconstructVM(manager, vmServerManager, vm, replicaVM, machineProfile, customProfile, template);
         }
     }
 }

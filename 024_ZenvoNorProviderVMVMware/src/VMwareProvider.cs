@@ -44,7 +44,9 @@ namespace ZenvoNor.Provider.VM.VMware
 
         public ICopyVM CopyVM(Manager manager, Machine vm, Machine masterVM, Manager vmServerManager, Machine vmServerMachine, DiskPartition datastore)
         {
-            return new CopyVM(manager, vm, masterVM, vmServerManager, vmServerMachine, datastore);
+            return manager.Type == ManagerType.StandaloneEsxManager
+                ? (ICopyVM)new StandaloneEsx.CopyReplicaVM(manager, vm, masterVM, vmServerManager, vmServerMachine, datastore)
+                : new CopyVM(manager, vm, masterVM, vmServerManager, vmServerMachine, datastore);
         }
 
         public IGetConsoleInfo GetConsoleInfo(Manager manager, Machine machine)
@@ -61,7 +63,9 @@ namespace ZenvoNor.Provider.VM.VMware
 
         public IMoveVM MoveVM(Manager manager, Machine vm, Manager vmServerManager, Machine vmServerMachine, DiskPartition datastore, bool withShutdown, bool onlySystemDisk)
         {
-            return new MoveVM(manager, vm, vmServerManager, vmServerMachine, datastore, withShutdown, onlySystemDisk);
+            return manager.Type == ManagerType.StandaloneEsxManager
+                ? (IMoveVM)new StandaloneEsx.MoveVM(manager, vm, vmServerManager, vmServerMachine, datastore, withShutdown, onlySystemDisk)
+                : new MoveVM(manager, vm, vmServerManager, vmServerMachine, datastore, withShutdown, onlySystemDisk);
         }
 
         public IRunScenario RunScenario(Manager manager, Machine machine, Scenario scenario, DeployFilePermission permission, CustomProfile customProfile, ServerGroup serverGroup, ServerDefinition serverDefinition)

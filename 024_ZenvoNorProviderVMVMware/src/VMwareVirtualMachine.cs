@@ -50,7 +50,7 @@ namespace ZenvoNor.Provider.VM.VMware
                 structure.PartsGroup.PartsCollection.Add(new PartsStructure(new Parts { Type = PartsType.Processor, Name = "CPU", Quantity = config.numCpu }));
                 structure.PartsGroup.PartsCollection.Add(new PartsStructure(new Parts { Type = PartsType.Memory, Name = "Memory", Quantity = config.memorySizeMB, Spec = config.memorySizeMB }));
             }
-            VirtualDevice[] devices = vm.Devices;
+            VirtualDevice[] devices = vm.Device;
             foreach (VirtualEthernetCard card in devices.OfType<VirtualEthernetCard>())
             {
                 structure.PartsGroup.PartsCollection.Add(new PartsStructure(new Parts { Type = PartsType.NIC, Name = card.key.ToString(), Address = card.macAddress, VirtualFlag = true }));

@@ -25,6 +25,11 @@ namespace ZenvoNor.Provider.VM.VMware
 
         internal VirtualMachineSnapshot Snapshot { get; private set; }
 
+        internal string Name { get { return this.Tree.name; } }
+
+        /// <summary>The VM's power state when the snapshot was taken.</summary>
+        internal VirtualMachinePowerState PowerState { get { return this.Tree.state; } }
+
         /// <summary>
         /// Every snapshot of the tree, each before those taken after it; null when there is none.
         /// </summary>

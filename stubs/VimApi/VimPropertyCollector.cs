@@ -259,7 +259,7 @@ namespace VimApi
 						{
 							object val;
 							if (obj.Properties.TryGetValue(name, out val))
-								props.Add(new DynamicProperty { name = name, val = val });
+								props.Add(new DynamicProperty { name = name, val = Answer(val) });
 						}
 					}
 					result.Add(new ObjectContent { obj = obj.Ref, propSet = props.ToArray() });

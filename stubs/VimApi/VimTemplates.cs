@@ -52,7 +52,7 @@ namespace VimApi
 			return RunTask("Folder.registerVm", folder, f =>
 			{
 				System.Collections.Generic.Dictionary<string, object> file;
-				if (!vimHost.Files.TryGetValue(path, out file))
+				if (!vimHost.Files.TryGetValue(path, out file) && (file = SharedFile(vimHost, path)) == null)
 					throw new VimMethodFault(new NotFound(), "File " + path + " was not found");
 				VimObject vm = vimHost.Add("VirtualMachine", "vm-" + System.Threading.Interlocked.Increment(ref vmCount) + "-" + System.Guid.NewGuid().ToString("N").Substring(0, 8));
 				foreach (var property in file)
@@ -68,6 +68,7 @@ namespace VimApi
 				list.Add(vm.Ref);
 				f.Properties["childEntity"] = list.ToArray();
 				vimHost.Files.Remove(path);
+				currentTaskResult = vm.Ref;
 			});
 		}
 

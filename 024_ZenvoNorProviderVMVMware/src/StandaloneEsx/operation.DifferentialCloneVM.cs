@@ -8,7 +8,6 @@ using ZenvoNor.Model;
 using ZenvoNor.Provider;
 using ZenvoNor.Provider.VM.VMware;
 
-using DefaultLogger = ZenvoNor.Provider.VM.VMware.StandaloneEsx.Logger;
 using DefaultMutex = ZenvoNor.Provider.VM.VMware.VMwareMutex;
 
 namespace ZenvoNor.Provider.VM.VMware.StandaloneEsx

@@ -3,13 +3,11 @@ using ZenvoNor.Provider;
 using ZenvoNor.Provider.VM.VMware;
 
 using ex = ZenvoNor.Provider.VM.VMware;
-using MachineResource = ZenvoNor.Provider.VM.VMware.StandaloneEsx.Resource;
 
 using ZenvoNor;
 
 using Model = ZenvoNor.Model;
 
-using DefaultLogger = ZenvoNor.Provider.VM.VMware.StandaloneEsx.Logger;
 using VMw = global::VimApi;
 using VimApi;
 
@@ -78,7 +76,7 @@ namespace ZenvoNor.Provider.VM.VMware.StandaloneEsx
             WaitFor(vm, VirtualMachinePowerState.poweredOff);
 
             // CMDB更新
-            DbUtil.UpdateMachineStatus(this.VM, Model.PowerStatus.Stop, Model.OperatingSystemStatus.Nomal);
+            DbUtil.UpdateMachineStatus(this.VM, PowerStatus.Stop, OperatingSystemStatus.Nomal);
         }
 
         protected override void PostPowerControll(VirtualMachine vm)

@@ -12,7 +12,6 @@ using ZenvoNor;
 
 using Model = ZenvoNor.Model;
 
-using DefaultLogger = ZenvoNor.Provider.VM.VMware.StandaloneEsx.Logger;
 
 namespace ZenvoNor.Provider.VM.VMware.StandaloneEsx
 {

@@ -41,7 +41,7 @@ namespace ZenvoNor.Provider.VM.VMware
                 guestId = this.GetProperty(PROP_GuestId) as string,
                 firmware = this.GetProperty(PROP_Firmware) as string,
                 files = new VirtualMachineFileInfo { vmPathName = this.ConfigFile },
-                hardware = new VirtualHardware { numCPU = summary == null ? 1 : summary.numCpu, memoryMB = summary == null ? 0 : summary.memorySizeMB, device = this.Devices },
+                hardware = new VirtualHardware { numCPU = summary == null ? 1 : summary.numCpu, memoryMB = summary == null ? 0 : summary.memorySizeMB, device = this.Device },
             };
         }
 

@@ -250,7 +250,7 @@ namespace ZenvoNor.Provider.VM.VMware
 
         internal VirtualMachineConfigSummary ConfigSummary { get { return this.GetProperty(PROP_CPU) as VirtualMachineConfigSummary; } }
 
-        internal VirtualDevice[] Devices { get { return this.GetProperty(PROP_Device) as VirtualDevice[] ?? new VirtualDevice[0]; } }
+        internal VirtualDevice[] Device { get { return this.GetProperty(PROP_Device) as VirtualDevice[] ?? new VirtualDevice[0]; } }
 
         internal void RefreshSnapshot()
         {

@@ -1,0 +1,151 @@
+using System;
+using System.Linq;
+using VimApi;
+using Xunit;
+using ZenvoNor.Model;
+using ZenvoNor.Provider.VM.VMware;
+
+namespace ZenvoNor.Provider.VM.Tests
+{
+    /// <summary>
+    /// The VMware provider's jobs on the VMs of standalone ESX hosts, each reached through its own
+    /// service: moves between hosts over their shared datastore, failover and rebuild.
+    /// </summary>
+    [Collection("pvminf")]
+    public class VMwareStandaloneTests
+    {
+        private static OperationBase Run(IOperation operation)
+        {
+            var op = (OperationBase)operation;
+            op.Invoke();
+            return op;
+        }
+
+        [Fact]
+        public void MigrateVMSuspendsTheVMRegistersItOnTheOtherHostStartsItAndRecordsItThere()
+        {
+            var hosts = new StandaloneHosts("vm-1");
+
+            OperationBase op = Run(new VMwareProvider().MigrateVM(hosts.Manager, hosts.Machine("vm-1"), hosts.VMServerManager(1), hosts.VMServer(1), true));
+
+            Assert.Null(op.Exception);
+            Assert.Null(hosts.VM(0, "vm-1"));
+            VimObject moved = hosts.VM(1, "vm-1");
+            Assert.Equal(VirtualMachinePowerState.poweredOn, moved.Properties["runtime.powerState"]);
+            Assert.Equal("[shared1] vm-1/vm-1.vmx", moved.Properties["config.files.vmPathName"]);
+            Assert.Contains((OptionValue[])moved.Properties["config.extraConfig"], v => (string)v.value == hosts.VMServer(1).Uuid.ToString());
+            Assert.True(hosts.RecordedOn(1, "vm-1"));
+            Assert.Equal(PowerStatus.On, hosts.Machine("vm-1").PowerStatus);
+        }
+
+        [Fact]
+        public void MigrateVMRefusesARunningVMWithoutSuspendAndAHostThatDoesNotMountItsDatastore()
+        {
+            var hosts = new StandaloneHosts("vm-1");
+            var provider = new VMwareProvider();
+
+            OperationBase op = Run(provider.MigrateVM(hosts.Manager, hosts.Machine("vm-1"), hosts.VMServerManager(1), hosts.VMServer(1), false));
+            Assert.IsType<InvalidVMException>(op.Exception);
+
+            hosts.Hosts[1].Objects["ha-host"].Properties["datastore"] = new ManagedObjectReference[0];
+            op = Run(provider.MigrateVM(hosts.Manager, hosts.Machine("vm-1"), hosts.VMServerManager(1), hosts.VMServer(1), true));
+            Assert.IsType<OperationException>(op.Exception);
+
+            Assert.Equal(VirtualMachinePowerState.poweredOn, hosts.VM(0, "vm-1").Properties["runtime.powerState"]);
+            Assert.Null(hosts.VM(1, "vm-1"));
+            Assert.True(hosts.RecordedOn(0, "vm-1"));
+        }
+
+        [Fact]
+        public void MoveVMShutsTheVMDownAndMovesItToTheOtherHost()
+        {
+            var hosts = new StandaloneHosts("vm-1");
+
+            OperationBase op = Run(new VMwareProvider().MoveVM(hosts.Manager, hosts.Machine("vm-1"), hosts.VMServerManager(1), hosts.VMServer(1), null, true, false));
+
+            Assert.Null(op.Exception);
+            Assert.Null(hosts.VM(0, "vm-1"));
+            Assert.Equal(VirtualMachinePowerState.poweredOff, hosts.VM(1, "vm-1").Properties["runtime.powerState"]);
+            Assert.True(hosts.RecordedOn(1, "vm-1"));
+            Assert.Equal(PowerStatus.Off, hosts.Machine("vm-1").PowerStatus);
+        }
+
+        [Fact]
+        public void MoveVMRefusesARunningVMWithoutShutdownAndAnotherDatastore()
+        {
+            var hosts = new StandaloneHosts("vm-1");
+            var provider = new VMwareProvider();
+
+            OperationBase op = Run(provider.MoveVM(hosts.Manager, hosts.Machine("vm-1"), hosts.VMServerManager(1), hosts.VMServer(1), null, false, false));
+            Assert.IsType<InvalidVMException>(op.Exception);
+
+            op = Run(provider.MoveVM(hosts.Manager, hosts.Machine("vm-1"), hosts.VMServerManager(1), hosts.VMServer(1), new DiskPartition { Name = "local9" }, true, false));
+            Assert.IsType<OperationException>(op.Exception);
+
+            Assert.Equal(VirtualMachinePowerState.poweredOn, hosts.VM(0, "vm-1").Properties["runtime.powerState"]);
+            Assert.True(hosts.RecordedOn(0, "vm-1"));
+        }
+
+        [Fact]
+        public void FailoverVMRegistersTheVMOfAHostThatWentDownOnAnotherAndRecordsItThere()
+        {
+            var hosts = new StandaloneHosts("vm-1");
+            Manager source = hosts.VMServerManager(0);
+            source.ConnectionStatus = ConnectionStatus.Down;
+            CmdbUtility.UpdateManager(source, false);
+            hosts.Hosts[0].DownUntil = DateTime.Now.AddMinutes(10);
+
+            OperationBase op = Run(new VMwareProvider().FailoverVM(hosts.Manager, hosts.Machine("vm-1"), hosts.VMServerManager(1), hosts.VMServer(1)));
+
+            Assert.Null(op.Exception);
+            VimObject registered = hosts.VM(1, "vm-1");
+            Assert.Equal(hosts.Machine("vm-1").Uuid.ToString(), registered.Properties["config.uuid"]);
+            Assert.Contains((OptionValue[])registered.Properties["config.extraConfig"], v => (string)v.value == hosts.VMServer(1).Uuid.ToString());
+            Assert.True(hosts.RecordedOn(1, "vm-1"));
+        }
+
+        [Fact]
+        public void FailoverVMRefusesWhileTheSourceHostIsNotRecordedDownOrStillAnswers()
+        {
+            var hosts = new StandaloneHosts("vm-1");
+            var provider = new VMwareProvider();
+
+            OperationBase op = Run(provider.FailoverVM(hosts.Manager, hosts.Machine("vm-1"), hosts.VMServerManager(1), hosts.VMServer(1)));
+            Assert.IsType<OperationException>(op.Exception);
+
+            Manager source = hosts.VMServerManager(0);
+            source.ConnectionStatus = ConnectionStatus.Down;
+            CmdbUtility.UpdateManager(source, false);
+            op = Run(provider.FailoverVM(hosts.Manager, hosts.Machine("vm-1"), hosts.VMServerManager(1), hosts.VMServer(1)));
+            Assert.IsType<InvalidVMServerException>(op.Exception);
+
+            Assert.Null(hosts.VM(1, "vm-1"));
+            Assert.True(hosts.RecordedOn(0, "vm-1"));
+        }
+
+        [Fact]
+        public void ReconstructVMPutsTheVMOnTheReplicasDisksThroughItsHostAndRefusesAnOldHost()
+        {
+            var hosts = new StandaloneHosts("vm-1", "replica-1");
+            foreach (string name in new[] { "vm-1", "replica-1" })
+            {
+                hosts.VM(0, name).Properties["runtime.powerState"] = VirtualMachinePowerState.poweredOff;
+                hosts.VM(0, name).Properties["config.hardware.device"] = new VirtualDevice[]
+                {
+                    new VirtualDisk { key = 2000, capacityInKB = 1024, backing = new VirtualDiskFlatVer2BackingInfo { fileName = "[shared1] " + name + "/" + name + ".vmdk", datastore = VCenter.Ref("Datastore", "ds-shared") } },
+                };
+            }
+            var provider = new VMwareProvider();
+
+            OperationBase op = Run(provider.ReconstructVM(hosts.Manager, hosts.VMServerManager(0), hosts.Machine("vm-1"), hosts.Machine("replica-1"), null, null, new Scenario { Name = "tpl" }));
+
+            Assert.Null(op.Exception);
+            var backing = (VirtualDiskFlatVer2BackingInfo)((VirtualDevice[])hosts.VM(0, "vm-1").Properties["config.hardware.device"]).OfType<VirtualDisk>().Single().backing;
+            Assert.Equal("[shared1] replica-1/replica-1.vmdk", backing.parent.fileName);
+
+            hosts.Hosts[0].About = new AboutInfo { version = "3.5.0", apiType = "HostAgent" };
+            op = Run(provider.ReconstructVM(hosts.Manager, hosts.VMServerManager(0), hosts.Machine("vm-1"), hosts.Machine("replica-1"), null, null, new Scenario { Name = "tpl" }));
+            Assert.IsType<OperationException>(op.Exception);
+        }
+    }
+}
