@@ -15,5 +15,30 @@ namespace ZenvoNor.Provider.VM.VMware
 
         public static readonly Logger Information = new Logger(DLevel.INFO);
         public static readonly Logger Out = new Logger(DLevel.INFO);
+
+        /// <summary>
+        /// While it lasts, what this thread logs is written that many levels finer (a detail of the
+        /// step that shifts it).
+        /// </summary>
+        internal sealed class LevelShift : System.IDisposable
+        {
+            [System.ThreadStatic]
+            private static int current;
+
+            private readonly int levels;
+
+            internal LevelShift(int levels)
+            {
+                this.levels = levels;
+                current += levels;
+            }
+
+            internal static int Current { get { return current; } }
+
+            public void Dispose()
+            {
+                current -= this.levels;
+            }
+        }
     }
 }

@@ -38,7 +38,8 @@ namespace ZenvoNor.Provider.VM.VMware
         {
             try
             {
-                DebugLog.PutDebugLog("VMwareProvider", this.level, true, "{0}", message);
+                DLevel shifted = (DLevel)System.Math.Min((int)this.level + Logger.LevelShift.Current, (int)DLevel.VERBOSE);
+                DebugLog.PutDebugLog("VMwareProvider", shifted, true, "{0}", message);
             }
             catch (Exception)
             {

@@ -25,5 +25,7 @@ namespace ZenvoNor.Provider.VM.VMware
         internal static string CanNotCreateReplicaFromIndependentDisk { get { return "A replica cannot be made from a virtual machine with an independent disk."; } }
         internal static string VMCannotCopyReplica { get { return "The virtual machine {0} is not a replica."; } }
         internal static string SameBaseNameReplicaExists { get { return "The replica {0} of the same base exists already."; } }
+        internal static string VirtualSwitchAdded { get { return "The virtual switch {0} was made on {1} of {2}."; } }
+        internal static string PortGroupAdded { get { return "The port group {0} was made on the virtual switch {1}."; } }
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using ZenvoNor.Model;
 
 namespace ZenvoNor.Provider.VM.VMware
@@ -5,7 +6,7 @@ namespace ZenvoNor.Provider.VM.VMware
     /// <summary>
     /// The jobs on the VMs of standalone ESX hosts, each reached through its own service.
     /// </summary>
-    public partial class VMwareProvider : IMigrateVMFactory, IFailoverVMFactory, IFullCloneVMFactory, ILinkedCloneVMFactory, ICreateReplicaVMFactory
+    public partial class VMwareProvider : IMigrateVMFactory, IFailoverVMFactory, IFullCloneVMFactory, ILinkedCloneVMFactory, ICreateReplicaVMFactory, IConfigureNetworkFactory
     {
         /// <summary>The VM moved to another standalone host over their shared datastore.</summary>
         public IMigrateVM MigrateVM(Manager manager, Machine vm, Manager vmServerManager, Machine vmServerMachine, bool withSuspend)
@@ -29,6 +30,12 @@ namespace ZenvoNor.Provider.VM.VMware
         public ILinkedCloneVM LinkedCloneVM(Manager manager, Machine vm, Scenario template, Machine sourceVM, MachineProfile machineProfile, Manager vmServerManager, Machine vmServerMachine, DiskPartition datastore)
         {
             return manager.Type == ManagerType.StandaloneEsxManager ? new StandaloneEsx.DifferentialCloneVM(manager, vm, template, sourceVM, machineProfile, vmServerManager, vmServerMachine, datastore) : null;
+        }
+
+        /// <summary>The virtual switch of the network device and a port group of each network profile made on the host; offered for a standalone ESX manager.</summary>
+        public IConfigureNetwork ConfigureNetwork(Manager manager, Manager vmServerManager, Machine vmServerMachine, NetworkDevice networkDevice, PhysicalGroup datacenter, IList<NetworkProfile> networkProfiles)
+        {
+            return manager.Type == ManagerType.StandaloneEsxManager ? new StandaloneEsx.ConfigureNetwork(manager, vmServerManager, vmServerMachine, networkDevice, datacenter, networkProfiles) : null;
         }
 
         /// <summary>A replica of the master's disks (of its snapshot when one is named); offered for a standalone ESX manager.</summary>

@@ -10,7 +10,8 @@ namespace ZenvoNor.Provider.VM.Tests
     /// <summary>
     /// A standalone ESX manager (answering as the first host) with two hosts in the VimApi stand-in,
     /// each its own service (root, no password), sharing the datastore shared1, with the VMs on the
-    /// first host; and the same collected into the configuration DB.
+    /// first host, each with a switch vSwitch0 on the first of its two physical NICs and the port
+    /// group "VM Network"; and the same collected into the configuration DB.
     /// </summary>
     internal class StandaloneHosts
     {
@@ -34,7 +35,15 @@ namespace ZenvoNor.Provider.VM.Tests
                     "datastore", new[] { VCenter.Ref("Datastore", "ds-shared") }, "parent", VCenter.Ref("Folder", "ha-folder-host"));
                 esx.Add("ResourcePool", "ha-root-pool", "name", "Resources", "parent", VCenter.Ref("ComputeResource", "ha-compute-res"));
                 esx.Add("HostSystem", "ha-host", "name", HostName(i), "runtime.connectionState", HostSystemConnectionState.connected,
-                    "datastore", new[] { VCenter.Ref("Datastore", "ds-shared") }, "network", new[] { VCenter.Ref("Network", "network-1") }, "parent", VCenter.Ref("ComputeResource", "ha-compute-res"));
+                    "datastore", new[] { VCenter.Ref("Datastore", "ds-shared") }, "network", new[] { VCenter.Ref("Network", "network-1") }, "parent", VCenter.Ref("ComputeResource", "ha-compute-res"),
+                    "configManager.networkSystem", VCenter.Ref("HostNetworkSystem", "networkSystem"), "config.network", new HostNetworkInfo
+                    {
+                        pnic = new[] { new PhysicalNic { key = "key-vim.host.PhysicalNic-vmnic0", device = "vmnic0" }, new PhysicalNic { key = "key-vim.host.PhysicalNic-vmnic1", device = "vmnic1" } },
+                        vswitch = new[] { new HostVirtualSwitch { name = "vSwitch0", key = "key-vim.host.VirtualSwitch-vSwitch0", pnic = new[] { "key-vim.host.PhysicalNic-vmnic0" },
+                            portgroup = new[] { "key-vim.host.PortGroup-VM Network" }, spec = new HostVirtualSwitchSpec { bridge = new HostVirtualSwitchBondBridge { nicDevice = new[] { "vmnic0" } } } } },
+                        portgroup = new[] { new HostPortGroup { key = "key-vim.host.PortGroup-VM Network", vswitch = "key-vim.host.VirtualSwitch-vSwitch0", spec = new HostPortGroupSpec { name = "VM Network", vswitchName = "vSwitch0" } } },
+                    });
+                esx.Add("HostNetworkSystem", "networkSystem", "host", VCenter.Ref("HostSystem", "ha-host"));
                 esx.Add("Network", "network-1", "name", "VM Network");
                 esx.Add("Datastore", "ds-shared", "name", "shared1", "info", new DatastoreInfo { name = "shared1" }, "summary", new DatastoreSummary { name = "shared1", capacity = 100L << 30, freeSpace = 50L << 30, accessible = true });
                 lock (VimInventory.Hosts)

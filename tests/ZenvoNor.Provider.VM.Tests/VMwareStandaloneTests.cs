@@ -147,5 +147,41 @@ namespace ZenvoNor.Provider.VM.Tests
             op = Run(provider.ReconstructVM(hosts.Manager, hosts.VMServerManager(0), hosts.Machine("vm-1"), hosts.Machine("replica-1"), null, null, new Scenario { Name = "tpl" }));
             Assert.IsType<OperationException>(op.Exception);
         }
+
+        [Fact]
+        public void ConfigureNetworkMakesTheSwitchOnAFreeNicWithAPortGroupOfEachProfileAndRecordsIt()
+        {
+            var hosts = new StandaloneHosts();
+            var profiles = new[] { new NetworkProfile { Name = "VM Network" }, new NetworkProfile { Name = "Backup" } };
+
+            OperationBase op = Run(new VMwareProvider().ConfigureNetwork(hosts.Manager, hosts.VMServerManager(1), hosts.VMServer(1), new NetworkDevice { Name = "vSwitch1" }, new PhysicalGroup { Name = "DC1" }, profiles));
+
+            Assert.Null(op.Exception);
+            var network = (HostNetworkInfo)hosts.Hosts[1].Objects["ha-host"].Properties["config.network"];
+            HostVirtualSwitch added = network.vswitch.Single(s => s.name == "vSwitch1");
+            Assert.Equal(new[] { "key-vim.host.PhysicalNic-vmnic1" }, added.pnic);
+            Assert.Equal(new[] { "vSwitch0", "vSwitch1" }, network.portgroup.Select(p => p.spec.vswitchName));
+            Assert.Equal(new[] { "VM Network", "Backup" }, network.portgroup.Select(p => p.spec.name));
+            Assert.Contains(CmdbUtility.ReadStructure(hosts.Manager).DatacenterCollection.Single().VMServerMachineCollection
+                .Single(h => h.Model.Name == hosts.HostName(1)).VMServerManager.VirtualSwitchCollection, s => s.Model.Name == "vSwitch1");
+        }
+
+        [Fact]
+        public void ConfigureNetworkKeepsASwitchTheHostHasAndRefusesAHostThatIsNotConnected()
+        {
+            var hosts = new StandaloneHosts();
+            var provider = new VMwareProvider();
+
+            OperationBase op = Run(provider.ConfigureNetwork(hosts.Manager, hosts.VMServerManager(1), hosts.VMServer(1), new NetworkDevice { Name = "vSwitch0" }, null, new[] { new NetworkProfile { Name = "Backup" } }));
+            Assert.Null(op.Exception);
+            var network = (HostNetworkInfo)hosts.Hosts[1].Objects["ha-host"].Properties["config.network"];
+            Assert.Single(network.vswitch);
+            Assert.Equal("vSwitch0", network.portgroup.Single(p => p.spec.name == "Backup").spec.vswitchName);
+
+            hosts.Hosts[1].Objects["ha-host"].Properties["runtime.connectionState"] = HostSystemConnectionState.notResponding;
+            op = Run(provider.ConfigureNetwork(hosts.Manager, hosts.VMServerManager(1), hosts.VMServer(1), new NetworkDevice { Name = "vSwitch2" }, null, null));
+            Assert.IsType<InvalidVMServerException>(op.Exception);
+            Assert.Single(network.vswitch);
+        }
     }
 }

@@ -1,0 +1,6 @@
+namespace ZenvoNor.Provider
+{
+    public interface IConfigureNetwork : IOperation
+    {
+    }
+}
