@@ -16,16 +16,8 @@ namespace WebConsole.Web.Util
         /// </summary>
         public static SSCMenu InitDiskTypeListComboBox(string id, DiskType current, DiskType diskKind)
         {
-            DiskType[] types = diskKind == DiskType.ExtendedDisk
-                ? new DiskType[] { DiskType.Thin, DiskType.Thick, DiskType.Raw_Physical, DiskType.Raw_Virtual } : new DiskType[] { DiskType.Thin, DiskType.Thick };
-            SSCMenu menu = new SSCMenu();
-            menu.id = id;
-            menu.name = id;
-            foreach (DiskType type in types)
-            {
-                menu.Add(new SSCMenuItem { action = Enum.GetName(typeof(DiskType), type), name = StorageUtility.GetDiskTypeMessagesByDiskType(type), selected = (current & type) == type });
-            }
-            return menu;
+            return MachineUtility.DiskTypeMenu(id, current, diskKind == DiskType.ExtendedDisk
+                ? new DiskType[] { DiskType.Thin, DiskType.Thick, DiskType.Raw_Physical, DiskType.Raw_Virtual } : new DiskType[] { DiskType.Thin, DiskType.Thick });
         }
 
         /// <summary>The VM server's datastores (each value the datastore's id, 32 digits, then its name), the first selected.</summary>

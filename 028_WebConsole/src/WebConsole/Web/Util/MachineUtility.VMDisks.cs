@@ -47,7 +47,8 @@ namespace WebConsole.Web.Util
                 ? new DiskType[] { DiskType.Thin, DiskType.Thick, DiskType.Raw_Physical, DiskType.Raw_Virtual } : new DiskType[] { DiskType.Thin, DiskType.Thick });
         }
 
-        private static SSCMenu DiskTypeMenu(string id, DiskType current, DiskType[] types)
+        /// <summary>A disk type box of the types given (each value a DiskType name), those the current type has selected.</summary>
+        internal static SSCMenu DiskTypeMenu(string id, DiskType current, DiskType[] types)
         {
             SSCMenu menu = new SSCMenu();
             menu.id = id;
