@@ -13,9 +13,10 @@ namespace VMwareExample
 {
     /// <summary>
     /// The management server's part for the VMware provider (024), and no more: it loads the module
-    /// found by its ModuleAttribute, reads the vCenter manager named on the command line and its VMs
-    /// from the configuration DB (set up as for 002), stands the vCenter up in the VimApi stand-in
-    /// from those records (its VM servers, each with the datastore datastore1; each VM powered on, its guest running, unless recorded off; CPU and memory hot add enabled), and has the
+    /// found by its ModuleAttribute, reads the vCenter (or standalone ESX) manager named on the command
+    /// line and its VMs from the configuration DB (set up as for 002), stands the vCenter up in the
+    /// VimApi stand-in from those records (its VM servers, each with the datastore datastore1, which
+    /// they share, and its own service, which sees the same VMs; each VM powered on, its guest running, unless recorded off; CPU and memory hot add enabled), and has the
     /// provider read a VM's OS status, suspend it and read the status again; or run the job named
     /// by a third argument on the VM.
     /// </summary>
@@ -29,7 +30,7 @@ namespace VMwareExample
             Console.WriteLine("module {0} {1}: loaded {2}", provider.Name, provider.Version, provider.Load());
             if (args.Length < 2)
             {
-                Console.WriteLine("usage: VMwareExample.exe <vcenter-host-name> <vm-name> [startup|reboot|modifyvm <cpus> <memory-MB>|copyvm <new-name> <vm-server>|console|removevmserver <vm-server>|movevm <vm-server>|events|reconstructvm <replica-vm>|cloneemptyvm <new-name> <vm-server>|investigate <vm-server>|failover <vm-server>]");
+                Console.WriteLine("usage: VMwareExample.exe <vcenter-host-name> <vm-name> [startup|reboot|modifyvm <cpus> <memory-MB>|copyvm <new-name> <vm-server>|console|removevmserver <vm-server>|movevm <vm-server>|events|reconstructvm <replica-vm>|cloneemptyvm <new-name> <vm-server>|investigate <vm-server>|failover <vm-server>|migratevm <vm-server>|fullclonevm <new-name> <vm-server>|linkedclonevm <new-name> <vm-server>|createreplicavm <new-name> <vm-server>|configurenetwork <vm-server> <switch> <port-group>]");
                 return 1;
             }
 
@@ -56,6 +57,8 @@ namespace VMwareExample
                 "summary", new DatastoreSummary { name = "datastore1", type = "VMFS", accessible = true, multipleHostAccess = hosts.Count > 1 },
                 "host", hosts.Select((h, i) => new DatastoreHostMount { key = Ref("HostSystem", "host-" + i), mountInfo = new HostMountInfo { accessMode = "readWrite", accessible = true } }).ToArray());
             vcenter.Add("Network", "network-1", "name", "VM Network");
+            // The files of datastore1, which every host mounts: a VM registered on one host has its configuration file there for the others.
+            var datastoreFiles = new Dictionary<string, Dictionary<string, object>>();
             foreach (var host in hosts)
             {
                 int i = hosts.IndexOf(host);
@@ -75,13 +78,26 @@ namespace VMwareExample
                     UserName = esxManager == null || string.IsNullOrEmpty(esxManager.UserId) ? "root" : esxManager.UserId,
                     Password = esxManager == null || string.IsNullOrEmpty(esxManager.Password) ? "" : ZenvoNor.Encoding.Decode(esxManager.Password),
                     About = esxAbout,
+                    Files = datastoreFiles,
                 };
                 var esxVms = host.VMServerManager == null ? new List<Machine>() : host.VMServerManager.VMCollection.Select(v => v.Model).ToList();
                 esx.Add("Folder", VimHost.RootFolder, "childEntity", new[] { Ref("Datacenter", "ha-datacenter") });
                 esx.Add("Datacenter", "ha-datacenter", "vmFolder", Ref("Folder", "ha-folder-vm"), "hostFolder", Ref("Folder", "ha-folder-host"), "parent", Ref("Folder", VimHost.RootFolder));
                 esx.Add("Folder", "ha-folder-host", "childEntity", new[] { Ref("ComputeResource", "ha-compute-res") }, "parent", Ref("Datacenter", "ha-datacenter"));
-                esx.Add("ComputeResource", "ha-compute-res", "host", new[] { Ref("HostSystem", "ha-host") }, "parent", Ref("Folder", "ha-folder-host"));
-                esx.Add("HostSystem", "ha-host", "name", host.Model.Name, "datastore", new[] { Ref("Datastore", "datastore-1") }, "parent", Ref("ComputeResource", "ha-compute-res"));
+                esx.Add("ComputeResource", "ha-compute-res", "host", new[] { Ref("HostSystem", "ha-host") }, "resourcePool", Ref("ResourcePool", "ha-root-pool"),
+                    "datastore", new[] { Ref("Datastore", "datastore-1") }, "parent", Ref("Folder", "ha-folder-host"));
+                esx.Add("ResourcePool", "ha-root-pool", "name", "Resources", "parent", Ref("ComputeResource", "ha-compute-res"));
+                esx.Add("HostSystem", "ha-host", "name", host.Model.Name, "datastore", new[] { Ref("Datastore", "datastore-1") }, "parent", Ref("ComputeResource", "ha-compute-res"),
+                    "runtime.connectionState", HostSystemConnectionState.connected, "network", new[] { Ref("Network", "network-1") },
+                    "configManager.networkSystem", Ref("HostNetworkSystem", "networkSystem"), "config.network", new HostNetworkInfo
+                    {
+                        pnic = new[] { new PhysicalNic { key = "key-vim.host.PhysicalNic-vmnic0", device = "vmnic0" }, new PhysicalNic { key = "key-vim.host.PhysicalNic-vmnic1", device = "vmnic1" } },
+                        vswitch = new[] { new HostVirtualSwitch { name = "vSwitch0", key = "key-vim.host.VirtualSwitch-vSwitch0", pnic = new[] { "key-vim.host.PhysicalNic-vmnic0" },
+                            portgroup = new[] { "key-vim.host.PortGroup-VM Network" }, spec = new HostVirtualSwitchSpec { bridge = new HostVirtualSwitchBondBridge { nicDevice = new[] { "vmnic0" } } } } },
+                        portgroup = new[] { new HostPortGroup { key = "key-vim.host.PortGroup-VM Network", vswitch = "key-vim.host.VirtualSwitch-vSwitch0", spec = new HostPortGroupSpec { name = "VM Network", vswitchName = "vSwitch0" } } },
+                    });
+                esx.Add("HostNetworkSystem", "networkSystem", "host", Ref("HostSystem", "ha-host"));
+                esx.Add("Network", "network-1", "name", "VM Network");
                 esx.Add("Datastore", "datastore-1", "name", "datastore1", "summary", new DatastoreSummary { name = "datastore1", type = "VMFS", accessible = true, multipleHostAccess = hosts.Count > 1 });
                 esx.Add("Folder", "ha-folder-vm", "childEntity", esxVms.Select(v => Ref("VirtualMachine", v.Identifier.ToString())).ToArray());
                 foreach (Machine vm in esxVms)
@@ -102,9 +118,14 @@ namespace VMwareExample
                     "config.files.vmPathName", "[datastore1] " + vm.Name + "/" + vm.Name + ".vmx", "datastore", new[] { Ref("Datastore", "datastore-1") },
                     "config.hardware.device", new VirtualDevice[]
                     {
-                        new VirtualDisk { key = 2000, capacityInKB = 16 * 1024 * 1024, backing = new VirtualDiskFlatVer2BackingInfo { fileName = "[datastore1] " + vm.Name + "/" + vm.Name + ".vmdk", datastore = Ref("Datastore", "datastore-1"), diskMode = "persistent" } },
+                        new VirtualSCSIController { key = 1000 },
+                        new VirtualDisk { key = 2000, controllerKey = 1000, capacityInKB = 16 * 1024 * 1024, backing = new VirtualDiskFlatVer2BackingInfo { fileName = "[datastore1] " + vm.Name + "/" + vm.Name + ".vmdk", datastore = Ref("Datastore", "datastore-1"), diskMode = "persistent" } },
                         new VirtualE1000 { key = 4000, macAddress = string.Format("00:50:56:00:00:{0:x2}", vms.IndexOf(vm) + 1), deviceInfo = new Description { label = "Network adapter 1", summary = "VM Network" } },
                     });
+                if (host >= 0)
+                {
+                    VimInventory.Hosts[hosts[host].Model.Name].Objects[vm.Identifier.ToString()].Properties = vcenter.Objects[vm.Identifier.ToString()].Properties;
+                }
             }
             VimInventory.Hosts[(manager.Url ?? new Uri("https://" + manager.HostName + "/sdk")).Host] = vcenter;
 
@@ -148,6 +169,21 @@ namespace VMwareExample
             status.Invoke();
             Console.WriteLine("{0}: OS {1}", machine.Name, status.Exception == null ? status.OperatingSystemStatus.ToString() : "failed: " + status.Exception.Message);
             return suspend.Exception == null ? 0 : 1;
+        }
+
+        /// <summary>The VM server of the name as the configuration DB holds it under the manager.</summary>
+        private static Machine VMServer(Manager manager, string name)
+        {
+            return CmdbUtility.ReadStructure(manager).DatacenterCollection.SelectMany(d => d.VMServerMachineCollection).Select(h => h.Model).First(h => h.Name == name);
+        }
+
+        /// <summary>The ESX manager of the VM server of the name.</summary>
+        private static Manager EsxManager(string name)
+        {
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                return transaction.GetDao<Dao.Manager>().Enumerate(ManagerType.Esx).First(m => m.HostName == name);
+            }
         }
 
         private static ManagedObjectReference Ref(string type, string value)
@@ -271,11 +307,14 @@ namespace VMwareExample
                     operation = ((IInvestigateMachineFactory)provider).InvestigateMachine(manager, investigatedManager, investigated, InvestigateTargetType.All);
                     break;
                 case "failover":
-                    // The VM's host goes down (not responding in the vCenter, its own service silent); the VM is failed over to that VM server.
+                    // The VM's host goes down (not responding in the vCenter, its own service silent, its manager recorded disconnected); the VM is failed over to that VM server.
                     VimHost vc = VimInventory.Hosts.Values.First(h => h.Objects.ContainsKey("group-v1") && h.Objects.ContainsKey(machine.Identifier.ToString()));
                     VimObject down = vc.Objects[((ManagedObjectReference)vc.Objects[machine.Identifier.ToString()].Properties["runtime.host"]).Value];
                     down.Properties["runtime.connectionState"] = HostSystemConnectionState.notResponding;
                     VimInventory.Hosts[(string)down.Properties["name"]].DownUntil = DateTime.Now.AddHours(1);
+                    Manager downManager = EsxManager((string)down.Properties["name"]);
+                    downManager.ConnectionStatus = ConnectionStatus.Down;
+                    CmdbUtility.UpdateManager(downManager, false);
                     Machine failoverServer = CmdbUtility.ReadStructure(manager).DatacenterCollection.SelectMany(d => d.VMServerMachineCollection)
                         .Select(h => h.Model).First(h => h.Name == options[0]);
                     Manager failoverManager;
@@ -284,6 +323,41 @@ namespace VMwareExample
                         failoverManager = transaction.GetDao<Dao.Manager>().Enumerate(ManagerType.Esx).First(m => m.HostName == options[0]);
                     }
                     operation = ((IFailoverVMFactory)provider).FailoverVM(manager, machine, failoverManager, failoverServer);
+                    break;
+                case "migratevm":
+                    // The VM suspended, registered on that VM server from its configuration file on datastore1, which the hosts share, and started there.
+                    operation = ((IMigrateVMFactory)provider).MigrateVM(manager, machine, EsxManager(options[0]), VMServer(manager, options[0]), true);
+                    break;
+                case "fullclonevm":
+                case "linkedclonevm":
+                case "createreplicavm":
+                    // A new VM of the name on that VM server's datastore datastore1, with a NIC on "VM Network": a copy of each disk of the VM (as
+                    // its template's VM), children of the disks of its snapshot (the VM powered off and a snapshot taken), or a replica of its disks.
+                    Machine cloneServer = VMServer(manager, options[1]);
+                    var cloneProfile = new MachineProfile { NetworkProfiles = new[] { new NetworkProfile { Name = "VM Network", ActiveState = true } } };
+                    if (job == "fullclonevm")
+                    {
+                        operation = ((IFullCloneVMFactory)provider).FullCloneVM(manager, new Machine { Name = options[0] },
+                            new Scenario { Identifier = Guid.NewGuid(), Name = machine.Name, ManagedName = machine.Name, Uuid = machine.Uuid }, machine, cloneProfile,
+                            EsxManager(options[1]), cloneServer, new DiskPartition { Name = "datastore1" });
+                        break;
+                    }
+                    if (job == "createreplicavm")
+                    {
+                        operation = ((ICreateReplicaVMFactory)provider).CreateReplicaVM(manager, new Machine { Name = options[0] }, machine, null, EsxManager(options[1]), cloneServer, new DiskPartition { Name = "datastore1" });
+                        break;
+                    }
+                    VimHost master = VimInventory.Hosts.Values.First(h => h.Objects.ContainsKey("group-v1") && h.Objects.ContainsKey(machine.Identifier.ToString()));
+                    master.Objects[machine.Identifier.ToString()].Properties["runtime.powerState"] = VirtualMachinePowerState.poweredOff;
+                    var service = new VimService { Url = (manager.Url ?? new Uri("https://" + manager.HostName + "/sdk")).ToString() };
+                    service.Login(master.UserName, master.Password);
+                    service.CreateSnapshot_Task(Ref("VirtualMachine", machine.Identifier.ToString()), "base", "", false, false);
+                    operation = ((ILinkedCloneVMFactory)provider).LinkedCloneVM(manager, new Machine { Name = options[0] }, null, machine, cloneProfile, EsxManager(options[1]), cloneServer, new DiskPartition { Name = "datastore1" });
+                    break;
+                case "configurenetwork":
+                    // On that VM server, the virtual switch of the name (made on a physical NIC no switch uses) and a port group of the name on it.
+                    operation = ((IConfigureNetworkFactory)provider).ConfigureNetwork(manager, EsxManager(options[0]), VMServer(manager, options[0]), new NetworkDevice { Name = options[1] }, null,
+                        new[] { new NetworkProfile { Name = options[2] } });
                     break;
                 case "reconstructvm":
                     // The VM powered off in the vCenter, then rebuilt on the replica's disks and its guest customized (host name the VM's name).
@@ -337,6 +411,17 @@ namespace VMwareExample
                     Machine recorded = transaction.GetDao<Dao.Machine>().Read(investigation.Machine.Identifier);
                     Console.WriteLine("{0}: {1}", investigation.Machine.Name, string.Join(", ", recorded.ExtendedParameters.Where(p => p.Key.StartsWith("HardwarePartsStatus.")).Select(p => p.Key.Substring(20) + " " + p.Value)));
                 }
+            }
+            var network = op as ZenvoNor.Provider.VM.VMware.ConfigureNetworkBase;
+            if (network != null && op.Exception == null)
+            {
+                Console.WriteLine("{0}: virtual switches {1}", network.Machine.Name, string.Join(", ", CmdbUtility.ReadStructure(manager).DatacenterCollection.SelectMany(d => d.VMServerMachineCollection)
+                    .First(h => h.Model.Name == network.Machine.Name).VMServerManager.VirtualSwitchCollection.Select(v => v.Model.Name)));
+            }
+            if (op.Exception == null && (op is IMigrateVM || op is IMoveVM))
+            {
+                Console.WriteLine("{0}: recorded on {1}", machine.Name, CmdbUtility.ReadStructure(manager).DatacenterCollection.SelectMany(d => d.VMServerMachineCollection)
+                    .First(h => h.VMServerManager != null && h.VMServerManager.VMCollection.Any(v => v.Model.Identifier == machine.Identifier)).Model.Name);
             }
             var made = op as ZenvoNor.Provider.VM.VMware.CreateFromVMScenario;
             if (made != null && op.Exception == null)

@@ -1,4 +1,3 @@
-using System.Linq;
 using VimApi;
 
 namespace ZenvoNor.Provider.VM.VMware
@@ -74,7 +73,6 @@ namespace ZenvoNor.Provider.VM.VMware
                     {
                         Name = vswitch.name,
                         Type = NetworkDeviceType.VirtualSwitch,
-                        Description = string.Join(",", (network.portgroup ?? new HostPortGroup[0]).Where(p => p.vswitch == vswitch.key && p.spec != null).Select(p => p.spec.name)),
                     }));
                 }
             }
