@@ -18,14 +18,11 @@ namespace WebConsole.Web.Util
             return id.ToString("N");
         }
 
-        /// <summary>The Guid of a request id; none given is Guid.Empty, a malformed one fails.</summary>
+        /// <summary>The Guid of a request id; none given, or a value that is no id (such as an auto-select entry's "vmserverlist_blank"), is Guid.Empty.</summary>
         public static Guid StringToGuid(string id)
         {
-            if (string.IsNullOrEmpty(id))
-            {
-                return Guid.Empty;
-            }
-            return new Guid(id.Trim());
+            Guid guid;
+            return string.IsNullOrEmpty(id) || !Guid.TryParse(id.Trim(), out guid) ? Guid.Empty : guid;
         }
 
         /// <summary>The parts of a comma-separated value, without empty ones; none for null.</summary>
