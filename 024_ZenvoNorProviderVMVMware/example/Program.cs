@@ -30,7 +30,7 @@ namespace VMwareExample
             Console.WriteLine("module {0} {1}: loaded {2}", provider.Name, provider.Version, provider.Load());
             if (args.Length < 2)
             {
-                Console.WriteLine("usage: VMwareExample.exe <vcenter-host-name> <vm-name> [startup|reboot|modifyvm <cpus> <memory-MB>|copyvm <new-name> <vm-server>|console|removevmserver <vm-server>|movevm <vm-server>|events|reconstructvm <replica-vm>|cloneemptyvm <new-name> <vm-server>|investigate <vm-server>|failover <vm-server>|migratevm <vm-server>|fullclonevm <new-name> <vm-server>|linkedclonevm <new-name> <vm-server>|createreplicavm <new-name> <vm-server>|configurenetwork <vm-server> <switch> <port-group>]");
+                Console.WriteLine("usage: VMwareExample.exe <vcenter-host-name> <vm-name> [startup|reboot|modifyvm <cpus> <memory-MB>|copyvm <new-name> <vm-server>|console|removevmserver <vm-server>|movevm <vm-server>|events|reconstructvm <replica-vm>|cloneemptyvm <new-name> <vm-server>|investigate <vm-server>|failover <vm-server>|sysprep <host-name>|migratevm <vm-server>|fullclonevm <new-name> <vm-server>|linkedclonevm <new-name> <vm-server>|createreplicavm <new-name> <vm-server>|configurenetwork <vm-server> <switch> <port-group>]");
                 return 1;
             }
 
@@ -323,6 +323,19 @@ namespace VMwareExample
                         failoverManager = transaction.GetDao<Dao.Manager>().Enumerate(ManagerType.Esx).First(m => m.HostName == options[0]);
                     }
                     operation = ((IFailoverVMFactory)provider).FailoverVM(manager, machine, failoverManager, failoverServer);
+                    break;
+                case "sysprep":
+                    // The VM powered off in the vCenter, given 2 CPUs and 2048 MB, its NIC on "VM Network", its guest customized with the host name given, started and waited for.
+                    VimInventory.Hosts.Values.First(h => h.Objects.ContainsKey("group-v1") && h.Objects.ContainsKey(machine.Identifier.ToString()))
+                        .Objects[machine.Identifier.ToString()].Properties["runtime.powerState"] = VirtualMachinePowerState.poweredOff;
+                    operation = ((ISysprepVMFactory)provider).SysprepVM(manager, machine,
+                        new CustomProfile { OsCustomSetting = new OsCustomSetting { HostName = options[0] }, OsCustomDefinition = new OsCustomDefinition { NetworkName = "WORKGROUP" } },
+                        new MachineProfile
+                        {
+                            CpuProfile = new ResourceAllocationBase { VirtualQuantity = 2 },
+                            MemoryProfile = new ResourceAllocationBase { VirtualQuantity = 2048 },
+                            NetworkProfiles = new[] { new NetworkProfile { Name = "VM Network", IndexId = 0, ActiveState = true } },
+                        });
                     break;
                 case "migratevm":
                     // The VM suspended, registered on that VM server from its configuration file on datastore1, which the hosts share, and started there.

@@ -114,6 +114,8 @@ namespace VimApi
 			}
 			if (spec.firmware != null)
 				vm.Properties["config.firmware"] = spec.firmware;
+			if (spec.numCoresPerSocket > 0)
+				vm.Properties["config.hardware.numCoresPerSocket"] = spec.numCoresPerSocket;
 		}
 
 		public ManagedObjectReference CreateVM_Task(ManagedObjectReference folder, VirtualMachineConfigSpec config, ManagedObjectReference pool, ManagedObjectReference host)

@@ -87,6 +87,9 @@ namespace VimApi
 					o.Properties["runtime.powerState"] = VirtualMachinePowerState.poweredOff;
 				ChangePowerState(o, VirtualMachinePowerState.poweredOff, VirtualMachinePowerState.poweredOn);
 				o.Properties["guest.guestState"] = "running";
+				object tools;
+				o.Properties["guestHeartbeatStatus"] = o.Properties.TryGetValue("guest.toolsStatus", out tools) && tools is VirtualMachineToolsStatus && (VirtualMachineToolsStatus)tools == VirtualMachineToolsStatus.toolsOk
+					? ManagedEntityStatus.green : ManagedEntityStatus.gray;
 				if (o.Properties.ContainsKey("*guest"))
 					o.Properties["guest.guestOperationsReady"] = true;
 			});
@@ -122,6 +125,7 @@ namespace VimApi
 		{
 			o.Properties["guest.guestState"] = "notRunning";
 			o.Properties["guest.guestOperationsReady"] = false;
+			o.Properties["guestHeartbeatStatus"] = ManagedEntityStatus.gray;
 		}
 
 		/// <summary>
