@@ -42,6 +42,8 @@ namespace WebConsole.Tests
 
         private ServedSiteFixture(int port) : base("127.0.0.1:" + port)
         {
+            // Mono's registry drops a key's handle when one fixture closes it, under another fixture writing the same key at once.
+            lock (HostTable)
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\CALTETIX\PVM\Information\SQLServer"))
             {
                 key.SetValue("HostName", "127.0.0.1");
