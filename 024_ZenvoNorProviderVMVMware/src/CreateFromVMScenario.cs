@@ -135,12 +135,12 @@ namespace ZenvoNor.Provider.VM.VMware
         }
 
         /// <summary>
-        /// No VM of the configuration DB may have the new VM's name: true when none has,
+        /// No VM the configuration DB records under the manager may have the new VM's name: true when none has,
         /// DuplicateNameException otherwise (the machine kept as DuplicateNameMachine).
         /// </summary>
         protected virtual bool CheckDuplicateVmName()
         {
-            this.DuplicateNameMachine = DbUtil.FindVMByName(this.vm.Name);
+            this.DuplicateNameMachine = DbUtil.FindVMByName(this.Manager, this.vm.Name);
             if (this.DuplicateNameMachine != null)
             {
                 throw new DuplicateNameException(string.Format(Resource.VMNameInUse, this.vm.Name));
