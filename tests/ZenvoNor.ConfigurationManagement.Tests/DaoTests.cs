@@ -14,6 +14,34 @@ namespace ZenvoNor.ConfigurationManagement.Tests
         }
 
         [Fact]
+        public void ConnectionSettingReadByThreadsAtOnce_IsTheRegistrysForEach()
+        {
+            var wrong = new System.Collections.Concurrent.ConcurrentBag<string>();
+            var threads = Enumerable.Range(0, 8).Select(_ => new System.Threading.Thread(() =>
+            {
+                for (int i = 0; i < 50; i++)
+                {
+                    try
+                    {
+                        string setting = Properties.Settings.Default.pvminfConnectionString;
+                        if (!setting.Contains("Initial Catalog=pvminf") || !setting.Contains("User ID=sa"))
+                        {
+                            wrong.Add(setting);
+                        }
+                    }
+                    catch (Exception e)
+                    {
+                        wrong.Add(e.Message);
+                    }
+                }
+            })).ToList();
+            threads.ForEach(t => t.Start());
+            threads.ForEach(t => t.Join());
+
+            Assert.Empty(wrong);
+        }
+
+        [Fact]
         public void MachineIsCreatedReadUpdatedAndDeleted()
         {
             string name = "machine-" + Guid.NewGuid().ToString("N");

@@ -12,6 +12,8 @@ namespace ZenvoNor.ConfigurationManagement.Properties
     {
         internal const string RegistryKeyName = @"SOFTWARE\CALTETIX\PVM\Information\SQLServer";
 
+        private static readonly object RegistryLock = new object();
+
         private static readonly Settings defaultInstance = new Settings();
 
         public static Settings Default
@@ -31,6 +33,8 @@ namespace ZenvoNor.ConfigurationManagement.Properties
             {
                 string host, instance, account, password;
                 int windowsAuthentication;
+                // One reader at a time: Mono's registry drops a key closed by one thread under another reading it.
+                lock (RegistryLock)
                 using (RegistryKey key = Registry.LocalMachine.OpenSubKey(RegistryKeyName))
                 {
                     if (key == null)
