@@ -187,5 +187,32 @@ namespace WebConsole.Tests
             Assert.Contains("\"destinationvmset\":true", opened);
             Assert.Contains("\"selected\":true,\"id\":\"datastorepriority03\"", opened);
         }
+
+        [Fact]
+        public void DataCenterAndVirtualManagerPages_ListTheTemplatesOfTheirVMServers()
+        {
+            string name = Guid.NewGuid().ToString("N").Substring(0, 8);
+            var vcenter = new Manager { Type = ManagerType.VirtualCenter, HostName = "vc-" + name };
+            var datacenter = new PhysicalGroup { Name = "dc-" + name };
+            var template = new Scenario { Name = "tpl-" + name, Type = ScenarioType.Template | ScenarioType.FullClone };
+            Change(t =>
+            {
+                var vms = new Machine { Name = "esx-" + name, Type = MachineType.VMServer | MachineType.VMware, ManagedStatus = ManagedStatus.Managed };
+                t.GetDao<Dao.Machine>().Create(vms);
+                t.GetDao<Dao.Manager>().Create(vcenter);
+                t.GetDao<Dao.PhysicalGroup>().Create(datacenter);
+                t.GetDao<Dao.Scenario>().Create(template);
+                Relate(t, "Manager", vcenter.Identifier, datacenter.Identifier);
+                Relate(t, "PhysicalGroup", datacenter.Identifier, vms.Identifier);
+                Relate(t, "Manager", vcenter.Identifier, template.Identifier);
+            });
+            CookieContainer cookies = LogIn();
+
+            string datacenterPage = Read("Virtual/Action/DataCenterDetailAction.aspx?action=show&id=" + datacenter.Identifier.ToString("N"), cookies);
+            string managerPage = Read("Virtual/Action/VirtualCenterDetailAction.aspx?action=show&id=" + vcenter.Identifier.ToString("N"), cookies);
+
+            Assert.Contains(template.Name, datacenterPage);
+            Assert.Contains(template.Name, managerPage);
+        }
     }
 }
