@@ -47,7 +47,8 @@ namespace WebConsole.Tests
                 .Replace("127.0.0.1:8080", "127.0.0.1:" + port).Replace("127.0.0.1:9000", "127.0.0.1:" + fastCgiPort));
             fastCgi = Start("fastcgi-mono-server4", "/applications=/:\"" + site + "\" /socket=tcp:127.0.0.1:" + fastCgiPort);
             nginx = Start("nginx", "-p \"" + root + "\" -c nginx.conf -e run/error.log");
-            for (int i = 0; i < 100 && !Listens(port); i++)
+            // Both servers: nginx answers 502 until fastcgi-mono-server4 takes connections (slow to start under load).
+            for (int i = 0; i < 300 && !(Listens(port) && Listens(fastCgiPort)); i++)
             {
                 Thread.Sleep(100);
             }
