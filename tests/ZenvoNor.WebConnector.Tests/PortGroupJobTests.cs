@@ -6,7 +6,7 @@ using Dao = ZenvoNor.ConfigurationManagement.Dao;
 
 namespace ZenvoNor.WebConnector.Tests
 {
-    /// <summary>A port group made on and taken off a VM server's virtual switch through the host over HTTP.</summary>
+    /// <summary>A port group made on, changed and taken off a VM server's virtual switch through the host over HTTP.</summary>
     [Collection(HostCollection.Name)]
     public class PortGroupJobTests
     {
@@ -40,6 +40,8 @@ namespace ZenvoNor.WebConnector.Tests
             var created = host.Send("POST", "jobs/createportgroup", json: body);
             Assert.True(created.Item1 == HttpStatusCode.OK || created.Item1 == HttpStatusCode.Accepted, created.Item3);
             Assert.Equal(HttpStatusCode.Conflict, host.Send("POST", "jobs/createportgroup", json: body).Item1);
+            // The port group made is one of the virtual switch for VMs, which may be changed.
+            host.AssertJobFinished(host.Send("POST", "jobs/updateportgroup", json: body.Replace("\"20\"", "\"30\"")));
 
             var deleted = host.Send("POST", "jobs/deleteportgroup", json: body);
             Assert.True(deleted.Item1 == HttpStatusCode.OK || deleted.Item1 == HttpStatusCode.Accepted, deleted.Item3);

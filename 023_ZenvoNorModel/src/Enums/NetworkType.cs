@@ -9,7 +9,8 @@ namespace ZenvoNor
         None = 0,
         NetworkAdapter = 0x1,
         VirtualMachine = 0x2,
-        VirtualPortGroup = 0x4,
+        // A port group of a virtual switch: with VirtualMachine the 0x10002 that the port group jobs may change.
+        VirtualPortGroup = 0x10000,
         Logical = 0x8
     }
 }
