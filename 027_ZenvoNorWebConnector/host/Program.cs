@@ -179,8 +179,9 @@ namespace ZenvoNor.WebConnector.Host
         }
 
         /// <summary>
-        /// Mono takes the first template whose path matches ("resourcepools" for "resourcepools?group=g"): of the
-        /// templates that match, the one that binds the most of the request's query values is taken.
+        /// Mono takes the first template whose path matches ("resourcepools" for "resourcepools?group=g"), whatever
+        /// its method: of the templates of the request's method that match, the one that binds the most of the
+        /// request's query values is taken; when none does, and Mono's is of another method, the catch-all (405).
         /// </summary>
         protected override WebHttpDispatchOperationSelector GetOperationSelector(ServiceEndpoint endpoint)
         {
@@ -207,12 +208,15 @@ namespace ZenvoNor.WebConnector.Host
                 string method = ((HttpRequestMessageProperty)property).Method;
                 string best = selected;
                 int bestBound = -1;
+                string selectedVerb = null, catchAll = null;
                 foreach (var operation in endpoint.Contract.Operations)
                 {
                     var get = operation.Behaviors.Find<WebGetAttribute>();
                     var invoke = operation.Behaviors.Find<WebInvokeAttribute>();
                     string template = get != null ? get.UriTemplate : invoke != null ? invoke.UriTemplate : null;
                     string verb = get != null ? "GET" : invoke != null ? invoke.Method ?? "POST" : null;
+                    selectedVerb = operation.Name == selected ? verb : selectedVerb;
+                    catchAll = verb == "*" ? operation.Name : catchAll;
                     if (template == null || !string.Equals(verb, method, StringComparison.OrdinalIgnoreCase))
                     {
                         continue;
@@ -229,6 +233,10 @@ namespace ZenvoNor.WebConnector.Host
                         best = operation.Name;
                         bestBound = bound;
                     }
+                }
+                if (bestBound < 0 && selectedVerb != null && selectedVerb != "*" && !string.Equals(selectedVerb, method, StringComparison.OrdinalIgnoreCase))
+                {
+                    return catchAll;
                 }
                 return best;
             }

@@ -109,23 +109,31 @@ namespace ManagementServer
             });
         }
 
-        /// <summary>Deletes the group with its profiles; one that still holds groups or hosts is in use and stays.</summary>
+        /// <summary>
+        /// Deletes the group with its models (its sub-groups of a machine type) and their profiles; one that still holds
+        /// other groups or hosts is in use and stays.
+        /// </summary>
         public void DeleteGroup(Guid serverGroupIdentifier)
         {
             Change(t =>
             {
                 Dao.ServerGroup dao = t.GetDao<Dao.ServerGroup>();
                 ServerGroup group = ReadGroup(t, serverGroupIdentifier);
-                if (dao.Enumerate(group).Any() || t.GetDao<Dao.ServerDefinition>().Enumerate(group).Any())
+                List<ServerGroup> children = dao.Enumerate(group).ToList();
+                List<ServerGroup> models = children.Where(g => g.Type == ServerGroupType.Physical || g.Type == ServerGroupType.VM || g.Type == ServerGroupType.VMServer).ToList();
+                if (children.Count > models.Count || t.GetDao<Dao.ServerDefinition>().Enumerate(group).Any())
                 {
                     string message = string.Format("The group {0} still holds groups or hosts.", group.Name);
                     throw new FaultException<ExecuteException>(new ExecuteException { Message = message }, message);
                 }
-                for (MonitoringProfile profile; (profile = t.GetDao<Dao.MonitoringProfile>().ReadByTargetId(group.Identifier)) != null; )
+                foreach (ServerGroup deleted in models.Concat(new[] { group }))
                 {
-                    t.GetDao<Dao.MonitoringProfile>().Delete(profile);
+                    for (MonitoringProfile profile; (profile = t.GetDao<Dao.MonitoringProfile>().ReadByTargetId(deleted.Identifier)) != null; )
+                    {
+                        t.GetDao<Dao.MonitoringProfile>().Delete(profile);
+                    }
+                    dao.Delete(deleted);
                 }
-                dao.Delete(group);
             });
         }
 

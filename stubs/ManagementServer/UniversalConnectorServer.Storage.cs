@@ -134,6 +134,7 @@ namespace ManagementServer
                         SetRelation(t, "DiskPartition", lun.Identifier, machine.Identifier, false);
                         t.GetDao<Dao.DiskPartition>().Delete(lun.Identifier);
                     }
+                    SetHostUsed(t, volume);
                     continue;
                 }
                 List<Parts> hbas = t.GetDao<Dao.Parts>().Enumerate(machine, PartsType.Hba)
@@ -160,7 +161,15 @@ namespace ManagementServer
                 }
                 List<Parts> connected = t.GetDao<Dao.Parts>().Enumerate(controller).ToList();
                 t.GetDao<Dao.Parts>().Connect(controller, hbas.Where(h => !connected.Any(c => c.Identifier == h.Identifier)));
+                SetHostUsed(t, volume);
             }
+        }
+
+        /// <summary>Records on the volume whether a machine uses it (its extended parameter HostUsedFlag, which the volume lists read).</summary>
+        private static void SetHostUsed(Transaction t, DiskVolume volume)
+        {
+            volume.ExtendedParameters["HostUsedFlag"] = MachinesOfVolume(t, volume.Identifier).Any() ? "1" : "0";
+            t.GetDao<Dao.DiskVolume>().Update(volume);
         }
 
         public string ConnectDiskVolumeToMachine(Guid machineId, MachineProfile machineProfile)

@@ -325,11 +325,17 @@ namespace ManagementServer
             });
         }
 
-        /// <summary>The stand-in holds no VM's screen: a VM that exists gets the fault that its console cannot be shown.</summary>
+        /// <summary>The stand-in reaches no VM's screen: a VM that exists gets a blank PNG of the size asked.</summary>
         public System.IO.Stream GetConsoleThumbnailImage(Guid machineIdentifier, int width, int height, bool refresh)
         {
             Read(t => ReadVM(t, machineIdentifier));
-            throw new FaultException("The console of the machine cannot be shown: the management-server stand-in reaches no VM server.");
+            var stream = new System.IO.MemoryStream();
+            using (var image = new System.Drawing.Bitmap(width, height))
+            {
+                image.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
+            }
+            stream.Position = 0;
+            return stream;
         }
 
         /// <summary>The VM's custom properties (TBL_CustomProperty by TargetId).</summary>

@@ -54,6 +54,28 @@ namespace ZenvoNor.WebConnector.Tests
         }
 
         [Fact]
+        public void AVolumeAssignedToAHostIsUsedUntilReleased()
+        {
+            host.AssertJobFinished(host.Send("POST", "jobs/creatediskvolume", json: "{\"Name\":\"vol1\",\"DiskArray\":\"" + array + "\",\"StoragePool\":\"pool0\",\"Size\":1}"));
+            Model.Machine vm;
+            string path = VirtualMachineTests.CreateVMHost(out vm);
+            using (var transaction = Cmdb.Default.GetTransaction())
+            {
+                var hba = new Model.Parts { Type = PartsType.Hba, Address = "2100" + array.Substring(6, 12), Location = "1" };
+                transaction.GetDao<Dao.Parts>().Create(hba);
+                VirtualMachineTests.Relate(transaction, "Machine", vm.Identifier, hba.Identifier);
+                transaction.Commit();
+            }
+            string volume = "{\"Hosts\":[\"" + path + "\"],\"DiskArray\":\"" + array + "\",\"Names\":[\"vol1\"],\"OSType\":\"LX\"}";
+
+            host.AssertJobFinished(host.Send("POST", "jobs/assigndiskvolume", json: volume));
+            Assert.Contains("\"Used\":true", Volumes());
+
+            host.AssertJobFinished(host.Send("POST", "jobs/releasediskvolume", json: volume));
+            Assert.Contains("\"Used\":false", Volumes());
+        }
+
+        [Fact]
         public void APoolsTagsAndAVolumesSharedFlagAndTagsAreSet()
         {
             host.AssertJobFinished(host.Send("POST", "jobs/creatediskvolume", json: "{\"Name\":\"vol1\",\"DiskArray\":\"" + array + "\",\"StoragePool\":\"pool0\",\"Size\":1}"));

@@ -117,7 +117,7 @@ namespace ZenvoNor.WebConnector.Tests
         }
 
         [Fact]
-        public void PutCreatesAGroupWithItsModel()
+        public void PutCreatesAGroupWithItsModelAndDeleteRemovesBoth()
         {
             string name = "cat-" + Guid.NewGuid().ToString("N");
             CreateGroup(name, ServerGroupType.Category, Guid.Empty);
@@ -127,6 +127,18 @@ namespace ZenvoNor.WebConnector.Tests
             Assert.Equal(HttpStatusCode.Created, created.Item1);
             Assert.Contains("\"MachineType\":\"VM\"", created.Item3);
             Assert.Contains("\"OSType\":\"Linux\"", created.Item3);
+
+            // Its model is no group in use: the empty group is deleted with it.
+            Model.ServerGroup web, model;
+            using (var transaction = Cmdb.Default.GetTransaction())
+            {
+                var groups = transaction.GetDao<Dao.ServerGroup>().Enumerate().ToList();
+                web = groups.Single(g => g.Name == "web" && g.ParentGroupId == groups.Single(c => c.Name == name).Identifier);
+                model = groups.Single(g => g.ParentGroupId == web.Identifier);
+            }
+            Assert.Equal(HttpStatusCode.NoContent, host.Send("DELETE", "groups/" + name + "/web").Item1);
+            Assert.Null(ReadGroup(web.Identifier));
+            Assert.Null(ReadGroup(model.Identifier));
         }
 
         [Fact]

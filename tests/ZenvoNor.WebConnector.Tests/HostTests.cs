@@ -212,6 +212,27 @@ namespace ZenvoNor.WebConnector.Tests
         }
 
         [Fact]
+        public void AKnownRouteAskedWithAnotherMethodIsNotAllowed()
+        {
+            Assert.Equal("{\"Code\":405,\"Message\":\"Method not allowed.\"}", host.Send("PUT", "firewalls").Item3);
+            // "jobs/{jobId}" (GET, DELETE) and "jobs/startup" (POST) match the path, neither the method.
+            Assert.Equal(HttpStatusCode.MethodNotAllowed, host.Send("PUT", "jobs/startup").Item1);
+        }
+
+        [Fact]
+        public void AnUploadedFileIsDownloadedWithOneContentType()
+        {
+            var upload = host.Send("POST", "files?fileid=&file=a.txt", json: "hello", contentType: "application/octet-stream");
+            string id = System.Text.RegularExpressions.Regex.Match(upload.Item3, "\"FileID\":\"([^\"]+)\"").Groups[1].Value;
+
+            var download = host.Send("GET", "files/" + id + "/download?file=a.txt");
+            host.Send("DELETE", "files/" + id);
+
+            Assert.Equal("application/octet-stream", download.Item2);
+            Assert.Equal("hello", download.Item3);
+        }
+
+        [Fact]
         public void QueryValuesChooseTheTemplateThatNamesThem()
         {
             var response = host.Send("GET", "resourcepools?group=none-" + Guid.NewGuid().ToString("N"));

@@ -29,10 +29,14 @@ namespace ZenvoNor.WebConnector.Tests
         [Fact]
         public void GroupCreatedOnALoadBalancerIsListedAndUsedByAGroup()
         {
-            var created = host.Send("PUT", "loadbalancers/" + loadBalancer + "/web", json: "{\"VirtualServer\":{\"IPAddress\":\"192.0.2.5\",\"Port\":\"80\",\"SessionType\":\"Cookie\"},\"RealServer\":{}}");
+            var created = host.Send("PUT", "loadbalancers/" + loadBalancer + "/web", json: "{\"VirtualServer\":{\"IPAddress\":\"192.0.2.5\",\"Port\":\"80\",\"SessionType\":\"Cookie\"},\"RealServer\":{\"NetworkAddress\":\"192.0.2.0\",\"Port\":8080}}");
             Assert.Equal(HttpStatusCode.Created, created.Item1);
             Assert.Contains("\"LoadBalancer\":\"" + loadBalancer + "\"", created.Item3);
-            Assert.Contains("\"Name\":\"web\"", host.Send("GET", "loadbalancers/" + loadBalancer).Item3);
+            string listed = host.Send("GET", "loadbalancers/" + loadBalancer).Item3;
+            Assert.Contains("\"Name\":\"web\"", listed);
+            Assert.Contains("\"VirtualServer\":{\"IPAddress\":\"192.0.2.5\",\"Port\":\"80\"", listed);
+            Assert.Contains("\"SessionType\":\"Cookie\"", listed);
+            Assert.Contains("\"RealServer\":{\"NetworkAddress\":\"192.0.2.0\",\"SubnetMask\":null,\"Port\":8080", listed);
 
             string category = "cat-" + Guid.NewGuid().ToString("N");
             GroupTests.CreateGroup(category, ServerGroupType.Category, Guid.Empty);

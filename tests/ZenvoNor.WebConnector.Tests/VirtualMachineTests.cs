@@ -54,6 +54,20 @@ namespace ZenvoNor.WebConnector.Tests
         }
 
         [Fact]
+        public void AVMsConsoleScreenshotIsAPngOfTheSizeAsked()
+        {
+            Model.Machine vm;
+            string path = CreateVMHost(out vm);
+
+            var screenshot = host.Send("GET", "console/screenshots/" + path + "?width=64&height=48");
+
+            Assert.Equal(HttpStatusCode.OK, screenshot.Item1);
+            Assert.Equal("image/png", screenshot.Item2);
+            // The PNG's header chunk: 64 (0x40) wide, 48 (0x30) high.
+            Assert.Contains("IHDR\0\0\0\u0040\0\0\0\u0030", screenshot.Item3);
+        }
+
+        [Fact]
         public void DeletingAHostThatRunsAVMDeletesTheVMAndFreesTheHost()
         {
             Model.Machine vm;

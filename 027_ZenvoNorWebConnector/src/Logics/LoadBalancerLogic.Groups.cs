@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.Model;
@@ -16,10 +17,13 @@ namespace ZenvoNor.WebConnector.Logics
 {
 	/// <summary>
 	/// The load balancers (the management server's network devices of type LoadBalancer), their
-	/// groups, and the server groups that use them; a group's path is "loadBalancer/group".
+	/// groups, and the server groups that use them; a group's path is "loadBalancer/group". The request's
+	/// real server, which the group's model has no member for, is kept among its extended parameters.
 	/// </summary>
 	public partial class LoadBalancerLogic
 	{
+		private const string RealServerKey = "RealServer";
+
 		public StringCollection EnumerateLoadBalancerGroupPaths(ServerGroup group)
 		{
 			return new StringCollection(Client.EnumerateLoadBalancerGroupByServerGroupId(group.Identifier).AsSafeEnumerable()
@@ -93,6 +97,7 @@ namespace ZenvoNor.WebConnector.Logics
 				group.Name = req.Name;
 			}
 			SetVirtualServer(lbmodels.LoadBalancer, group, req.VirtualServer);
+			if (req.RealServer != null) group.ExtendedParameters[RealServerKey] = Utils.SerializeUtils.ToJson(req.RealServer);
 			Client.UpdateLoadBalancerGroup(group, lbmodels.LoadBalancer.Identifier);
 		}
 
@@ -100,6 +105,7 @@ namespace ZenvoNor.WebConnector.Logics
 		{
 			var group = new ModelLoadBalancerGroup { Name = loadBalancerGroup, SessionType = SessionType.NoSetting };
 			SetVirtualServer(lbmodels.LoadBalancer, group, req.VirtualServer);
+			if (req.RealServer != null) group.ExtendedParameters[RealServerKey] = Utils.SerializeUtils.ToJson(req.RealServer);
 			Client.CreateLoadBalancerGroup(group, lbmodels.LoadBalancer.Identifier);
 		}
 
@@ -205,11 +211,22 @@ namespace ZenvoNor.WebConnector.Logics
 
 		private LoadBalancerGroup ToLoadBalancerGroup(NetworkDevice device, ModelLoadBalancerGroup group)
 		{
+			string realServer;
 			return new LoadBalancerGroup
 			{
 				Name = group.Name,
 				LoadBalancer = device.Name,
 				Groups = new StringCollection(EnumerateUsingGroups(group)),
+				VirtualServer = new Models.Base.v20120304.VirtualServer
+				{
+					IPAddress = group.VirtualIpAddress.SafeToString(),
+					Port = group.VirtualPort.ToString(CultureInfo.InvariantCulture),
+					Protocol = group.VirtualProtocol.ToString(),
+					SessionType = group.SessionType.ToString(),
+					Cookie = group.Cookie,
+				},
+				RealServer = group.ExtendedParameters.TryGetValue(RealServerKey, out realServer)
+					? Utils.SerializeUtils.FromJson<Models.Base.v20120304.RealServer>(realServer) : null,
 			};
 		}
 	}

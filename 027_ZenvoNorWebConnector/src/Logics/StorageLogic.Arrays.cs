@@ -136,7 +136,7 @@ namespace ZenvoNor.WebConnector.Logics
             result.UniqueId = volume.UniqueId;
             result.StoragePool = poolNames.SafeGetValue(volume.StoragePoolId);
             result.Shared = volume.SharedFlag;
-            result.Used = volume.Usage != 0;
+            result.Used = volume.ExtendedParameters.SafeGetValue("HostUsedFlag") == "1";
             result.Size = volume.Size;
             if (withTags)
             {

@@ -15,5 +15,13 @@ namespace ZenvoNor.WebConnector.Utils
                 return System.Text.Encoding.UTF8.GetString(stream.ToArray());
             }
         }
+
+        public static T FromJson<T>(string json)
+        {
+            using (var stream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(json)))
+            {
+                return (T)new DataContractJsonSerializer(typeof(T)).ReadObject(stream);
+            }
+        }
     }
 }

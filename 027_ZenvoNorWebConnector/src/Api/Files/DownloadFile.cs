@@ -63,7 +63,7 @@ namespace ZenvoNor.WebConnector.Api.Files
 			string fullPath = fileLogic.GetFullPath(FileId, file.Path);
 
 			// Headerを更新。
-			OutgoingResponse.Headers[HttpResponseHeader.ContentType] = "application/octet-stream";
+			OutgoingResponse.ContentType = "application/octet-stream";
 			// Content-Length comes from the listed size, and the returned stream is bounded by
 			// that same size.
 			OutgoingResponse.Headers[HttpResponseHeader.ContentLength] = file.Size.ToString();
