@@ -28,6 +28,12 @@ public partial class Control_User_Action_AddUserAction : SSCPage, IRequiresSessi
     /// </summary>
     private Hashtable serializerData;
 
+    /// <summary>The language the request names first; the site's (web.config) when it names none.</summary>
+    private string UserLanguage
+    {
+        get { return Request.UserLanguages != null ? Request.UserLanguages[0] : System.Globalization.CultureInfo.CurrentUICulture.Name; }
+    }
+
     protected void Page_Load(object sender, EventArgs e)
     {
         this.serializerData = new Hashtable();
@@ -223,7 +229,7 @@ public partial class Control_User_Action_AddUserAction : SSCPage, IRequiresSessi
         Role[] roleArray = null;
         try
         {
-            roleArray = manager.EnumerateRoleByType(roleType, Request.UserLanguages[0]);
+            roleArray = manager.EnumerateRoleByType(roleType, this.UserLanguage);
         }
         catch (Exception)
         {
@@ -289,7 +295,7 @@ public partial class Control_User_Action_AddUserAction : SSCPage, IRequiresSessi
     {
         Guid userId = SSCUtility.StringToGuid(Request["userid"]);
         IUserManager manager = SSCUtility.GetManagerByType(typeof(IUserManager).Name) as IUserManager;
-        RoleSetting[] allAvailableRoleArray = manager.EnumerateAvailableRole(userId, Request.UserLanguages[0]);
+        RoleSetting[] allAvailableRoleArray = manager.EnumerateAvailableRole(userId, this.UserLanguage);
         // Roles the user already has are filtered out, so the list offers only roles that can
         // still be added. Null entries and entries without a Role are skipped.
         List<Guid> existRoleId = UserUtility.GetExistRoleId();
@@ -486,7 +492,7 @@ public partial class Control_User_Action_AddUserAction : SSCPage, IRequiresSessi
             manager = SSCUtility.GetManagerByType(typeof(IUserManager).Name) as IUserManager;
             try
             {
-                roleArray = manager.EnumerateRoleSettingByUserId(identifier, Request.UserLanguages[0]);
+                roleArray = manager.EnumerateRoleSettingByUserId(identifier, this.UserLanguage);
             }
             catch (Exception)
             {
@@ -542,7 +548,7 @@ public partial class Control_User_Action_AddUserAction : SSCPage, IRequiresSessi
     private SSCTableView InitRoleListTable()
     {
         IUserManager manager = SSCUtility.GetManagerByType(typeof(IUserManager).Name) as IUserManager;
-        Role[] roleArray = manager.EnumerateInitRole(Request.UserLanguages[0]);
+        Role[] roleArray = manager.EnumerateInitRole(this.UserLanguage);
         SSCTableView tableView = UserUtility.CreateRoleListTableView(roleArray);
         SSCUtility.SaveDetailTableView(tableView, "rolelisttableforadduser");
         return tableView;
@@ -551,7 +557,7 @@ public partial class Control_User_Action_AddUserAction : SSCPage, IRequiresSessi
     private SSCTableView InitBelongedGroupListTable(Guid userIdentifier)
     {
         IUserManager manager = SSCUtility.GetManagerByType(typeof(IUserManager).Name) as IUserManager;
-        UserGroup[] userGroupArray = manager.EnumerateUserGroupByUserAccountId(userIdentifier, Request.UserLanguages[0]);
+        UserGroup[] userGroupArray = manager.EnumerateUserGroupByUserAccountId(userIdentifier, this.UserLanguage);
         SSCTableView tableView = UserUtility.CreateBelongedGroupListTableView(userGroupArray);
         return tableView;
     }
@@ -560,7 +566,7 @@ public partial class Control_User_Action_AddUserAction : SSCPage, IRequiresSessi
     {
         IUserManager manager = SSCUtility.GetManagerByType(typeof(IUserManager).Name) as IUserManager;
         // Guid.Empty is passed as the user id, so the lookup is not tied to one user.
-        UserGroup[] allUserGroupArray = manager.EnumerateAvailableUserGroup(Guid.Empty, Request.UserLanguages[0]);
+        UserGroup[] allUserGroupArray = manager.EnumerateAvailableUserGroup(Guid.Empty, this.UserLanguage);
 
         // Groups already chosen are dropped from the offered list.
         List<Guid> existUserGroupId = UserUtility.GetExistId();

@@ -149,10 +149,10 @@ namespace ManagementServer
             return Read(t => ReadResource(t, physicalGroupIdentifier));
         }
 
-        /// <summary>The group that holds the group, or null at the top.</summary>
+        /// <summary>The group that holds the group; at the top a group of no identifier, which the pages read as the top.</summary>
         public PhysicalGroup GetParentResourceByPhysicalGroupId(Guid physicalGroupIdentifier)
         {
-            return Read(t => ParentResource(t, ReadResource(t, physicalGroupIdentifier).Identifier));
+            return Read(t => ParentResource(t, ReadResource(t, physicalGroupIdentifier).Identifier) ?? new PhysicalGroup());
         }
 
         /// <summary>The groups that hold the machine (its rack or user group, its datacenter).</summary>

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Net;
+using System.Text.RegularExpressions;
 using Xunit;
 using ZenvoNor;
 using ZenvoNor.ConfigurationManagement;
@@ -8,7 +9,7 @@ using ZenvoNor.Model;
 
 namespace WebConsole.Tests
 {
-    /// <summary>The resource view's machine pages through the site: the machine list with its tag cloud, a rack's detail, a smart group, a machine's detail, the portal's main page and a category's resource pools.</summary>
+    /// <summary>The resource view's machine pages through the site: the machine list with its tag cloud, a rack's detail, a smart group, a machine's account page, a machine's detail, the portal's main page and a category's resource pools.</summary>
     public class MachinePagesSiteTests : IClassFixture<ServedSiteFixture>
     {
         private readonly ServedSiteFixture site;
@@ -109,6 +110,28 @@ namespace WebConsole.Tests
             Assert.Contains("\"formula\":\"BeginWith\"", edited);
             Assert.Contains("\"value\":\"" + prefix + "\"", edited);
             new ManagementServer.UniversalConnectorServer().DeleteSmartGroup(id);
+        }
+        [Fact]
+        public void MachineAccountPage_AddsAndShowsTheAccountOfTheMachineItIsOpenedFor()
+        {
+            Machine machine = CreateMachine("acc-" + Guid.NewGuid().ToString("N"), null);
+            string id = machine.Identifier.ToString("N");
+            CookieContainer cookies = LogIn();
+            // The action with the values the page gives it, as the console's script calls it for the machine's node.
+            Match view = Regex.Match(Read("Resource/Machine/MachineAccountSetting.aspx", cookies), "data-action=\"([^\"]+)\" data-params=\"([^\"]+)\"");
+            string page = view.Groups[1].Value + "?id=" + id + "&" + view.Groups[2].Value.Replace("&amp;", "&").Replace("{id}", id);
+            try
+            {
+                Read(page.Replace("action=show", "action=add") + "&accountTypeComboBox=OOB&username=bmc-user&password=pw&hostname=bmc1", cookies);
+                string shown = Read(page + "&type=edit&accountTypeComboBox=OOB", cookies);
+
+                Assert.Contains("\"username\":\"bmc-user\"", shown);
+                Assert.Contains("\"hostname\":\"bmc1\"", shown);
+            }
+            finally
+            {
+                new ManagementServer.UniversalConnectorServer().DeleteMachine(new[] { machine.Identifier });
+            }
         }
             [Fact]
         public void MachineDetail_ShowsItsBaseInformationAndServices_AndItsMaintenanceOnceSet()

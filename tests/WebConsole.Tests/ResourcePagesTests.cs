@@ -13,8 +13,8 @@ namespace WebConsole.Tests
     /// <summary>
     /// The Virtual and Portal perspectives' trees through the site, from the management server
     /// stand-in's tree nodes of their views; a rack added through the resource page is read back;
-    /// the machine list of the delete page and its deletion; a finished job on the dashboard and in
-    /// the log; a group's integrated topology.
+    /// a top group renamed by its page; the machine list of the delete page and its deletion; a
+    /// finished job on the dashboard and in the log; a group's integrated topology.
     /// </summary>
     public class ResourcePagesTests : IClassFixture<ServedSiteFixture>
     {
@@ -81,6 +81,28 @@ namespace WebConsole.Tests
             // The rack is read back through its page.
             Guid rackId = data.EnumerateTreeNodeItemTop(ZenvoNor.DataAccess.ViewType.ResourceView).Single(i => i.Name == rack && i.PhysicalGroupType == PhysicalGroupType.Rack).Guid;
             Assert.Contains("\"name\":\"" + rack + "\"", Read("Resource/Machine/Action/ResourceGroupSettingAction.aspx?action=editrack&id=" + rackId.ToString("N"), cookies));
+        }
+
+        [Fact]
+        public void TopGroupEditedByItsPage_TakesTheNewName_AndStaysAtTheTop()
+        {
+            CookieContainer cookies = LogIn();
+            var data = new ManagementServer.UniversalConnectorServer();
+            string name = "top-" + Guid.NewGuid().ToString("N");
+            string page = "Resource/Machine/Action/ResourceGroupSettingAction.aspx?submit=true&description=d&name=" + name;
+            Read(page + "&action=addgroup&id=" + new Guid(1, 0, 0, new byte[8]).ToString("N"), cookies);
+            Guid id = data.EnumerateTreeNodeItemTop(ZenvoNor.DataAccess.ViewType.ResourceView).Single(i => i.Name == name).Guid;
+            try
+            {
+                Read(page + "-renamed&action=editgroup&id=" + id.ToString("N"), cookies);
+
+                Assert.Equal(name + "-renamed", data.QueryResource(id).Name);
+                Assert.Contains(data.EnumerateTreeNodeItemTop(ZenvoNor.DataAccess.ViewType.ResourceView), i => i.Guid == id);
+            }
+            finally
+            {
+                data.DeleteResource(id);
+            }
         }
 
         [Fact]
