@@ -555,7 +555,11 @@ function editStoragePool(id) { actOnCurrentView({ action: "editstoragepool", sto
 function editDiskVolume(id) { actOnCurrentView({ action: "editdiskvolume", diskvolumeid: id }); }
 function editStorage(diskVolumeId) { openSettingView("Resource/Storage/DiskVolumeDetail.aspx", null, { parameters: { action: "show", id: diskVolumeId } }); }
 function editDiskArray(id) { openSettingView("Resource/Storage/DiskArrayEdit.aspx", null, { parameters: { action: "showforedit", id: id } }); }
-function editImage(id) { openSettingView("Virtual/ImageSetting.aspx", null, { parameters: { action: "show", templateId: id, parentid: currentNodeId } }); }
+// An image of the template whose detail is shown (its view's id and parent), as the template's image links name them.
+function editImage(id) {
+    var template = document.querySelector("#detail .view").params;
+    openSettingView("Virtual/ImageSetting.aspx", null, { parameters: { action: "show", id: id, templateId: template.id, parentid: template.parentid } });
+}
 function openSnapshotEditPage(name) { openSettingView("Virtual/SnapshotSetting.aspx", null, { parameters: { action: "showforedit", id: currentNodeId, snapshotname: name, oldname: name } }); }
 function openDatastoreSetting(rowId) { openSettingView("Virtual/DatastoreSetting.aspx", null, { parameters: { action: "show", datastoreId: rowId } }); }
 function editMachineProfile(id) { openSettingView(null, "Resource/Profile/Action/AddMachineProfileAction.aspx", { parameters: { action: "showforedit", profileId: id } }); }

@@ -175,7 +175,11 @@ namespace ManagementServer
             return Read(t =>
             {
                 ServerGroupCollection groups = new ServerGroupCollection();
-                groups.AddRange(t.GetDao<Dao.ServerGroup>().Enumerate(ReadGroup(t, serverGroupIdentifier)));
+                // A host (its profile tab asks as a group's does) holds no groups.
+                if (t.GetDao<Dao.ServerDefinition>().Read(serverGroupIdentifier) == null)
+                {
+                    groups.AddRange(t.GetDao<Dao.ServerGroup>().Enumerate(ReadGroup(t, serverGroupIdentifier)));
+                }
                 return groups;
             });
         }

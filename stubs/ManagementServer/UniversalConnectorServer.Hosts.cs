@@ -168,10 +168,10 @@ namespace ManagementServer
             });
         }
 
-        /// <summary>The host the machine runs as, or null.</summary>
+        /// <summary>The host the machine runs as, or null; given a host's own identifier (as the host's tabs ask), that host.</summary>
         public ServerDefinition GetServerDefinitionByMachineId(Guid machineIdentifier)
         {
-            return Read(t => t.GetDao<Dao.ServerDefinition>().Read(ReadMachine(t, machineIdentifier)));
+            return Read(t => t.GetDao<Dao.ServerDefinition>().Read(machineIdentifier) ?? t.GetDao<Dao.ServerDefinition>().Read(ReadMachine(t, machineIdentifier)));
         }
 
         /// <summary>The machine that runs as the host, or null.</summary>

@@ -66,6 +66,11 @@ namespace ManagementServer
                 // A named profile's system part names it.
                 profile.ComputerSystemProfile = new ComputerSystemProfile { NamedFlag = true, ProfileName = profile.ProfileName };
             }
+            if (profile != null && profile.ComputerSystemProfile != null)
+            {
+                // The system part is the profile's own record (the profile list names a profile by it).
+                profile.ComputerSystemProfile.Identifier = profile.Identifier;
+            }
             return profile;
         }
 

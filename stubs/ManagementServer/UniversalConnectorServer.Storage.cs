@@ -358,6 +358,11 @@ namespace ManagementServer
                 {
                     throw NotFound("Manager", managerId);
                 }
+                if (string.IsNullOrEmpty(diskArray.Name) && diskArray.IpAddress != null)
+                {
+                    // Added by its address alone (the console's add): no array is asked for its name, so the address names it.
+                    diskArray.Name = diskArray.IpAddress.ToString();
+                }
                 if (t.GetDao<Dao.DiskArray>().Enumerate().Any(a => a.Name == diskArray.Name && a.SerialNumber == diskArray.SerialNumber))
                 {
                     throw Refused("The disk array is already registered: " + diskArray.Name);

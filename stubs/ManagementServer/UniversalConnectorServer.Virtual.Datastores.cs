@@ -111,7 +111,11 @@ namespace ManagementServer
         {
             return Read(t =>
             {
-                DiskPartition datastore = DatastoresOf(t, ReadMachine(t, vmsMachineId).Identifier).FirstOrDefault(d => d.Identifier == datastoreId);
+                // The datastore setting page asks with no VM server: the datastore of the identifier wherever it is mounted.
+                IEnumerable<DiskPartition> datastores = vmsMachineId == Guid.Empty
+                    ? t.GetDao<Dao.DiskPartition>().Enumerate(new[] { datastoreId }).Where(d => (d.Type & DiskType.DataStore) == DiskType.DataStore)
+                    : DatastoresOf(t, ReadMachine(t, vmsMachineId).Identifier);
+                DiskPartition datastore = datastores.FirstOrDefault(d => d.Identifier == datastoreId);
                 return datastore == null ? null : DatastoreDetailOf(t, datastore, null);
             });
         }

@@ -8,7 +8,7 @@ using ZenvoNor.Model;
 
 namespace WebConsole.Tests
 {
-    /// <summary>The profile pages of the site (a group's host profile, the machine profiles) in front of the management server's stand-in.</summary>
+    /// <summary>The profile pages of the site (a group's and a host's host profile, the machine profiles added, listed and deleted) in front of the management server's stand-in.</summary>
     public partial class StandInPagesTests
     {
         [Fact]
@@ -45,6 +45,56 @@ namespace WebConsole.Tests
                 data.DeleteHostProfile(new[] { named.Identifier });
             }
         }
+        [Fact]
+        public void HostProfileTabOfAHost_GivesTheHostANamedProfile_ReadBackByIt()
+        {
+            var data = new ManagementServer.UniversalConnectorServer();
+            string name = "hph-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            CustomProfile named = data.CreateHostProfile(new CustomProfile
+            {
+                ProfileName = name,
+                OsCustomSetting = new OsCustomSetting { OperatingSystemType = OperatingSystemType.Linux, HostName = "web-host" },
+            }, new Dictionary<string, bool>());
+            var host = new ServerDefinition { HostName = "hp-host", OwnerGroupId = site.CategoryId };
+            VirtualSiteTests.Change(t => t.GetDao<ZenvoNor.ConfigurationManagement.Dao.ServerDefinition>().Create(host));
+            CookieContainer cookies = new CookieContainer();
+            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies));
+            // The tab as the host's page opens it: the host's node for the id.
+            string page = "Operating/Action/GroupPropertyTabForm/HostProfileSettingAction.aspx?id=" + host.Identifier.ToString("N") + "&ostype=Linux";
+            try
+            {
+                Read(page + "&action=savehostprofile&hostprofilelistcombox=" + named.Identifier.ToString("N"), cookies);
+
+                Assert.Contains("\"profilename\":\"" + name + "\"", Read(page + "&action=gethostprofile", cookies));
+                Assert.Equal(name, data.GetHostProfile(ElementType.ServerDefinition, host.Identifier).OsCustomSetting.ProfileName);
+            }
+            finally
+            {
+                data.DeleteServerDefinition(host.Identifier);
+                data.DeleteHostProfile(new[] { named.Identifier });
+            }
+        }
+
+        [Fact]
+        public void MachineProfileDeletedFromTheList_IsNoLongerListed()
+        {
+            var data = new ManagementServer.UniversalConnectorServer();
+            string name = "mpd-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            CookieContainer cookies = new CookieContainer();
+            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies));
+            Read("Resource/Profile/Action/AddMachineProfileAction.aspx?action=addcommit&cpu=1&memory=512&disksize=1024&networks=front&profilename=" + name, cookies);
+            string page = "Resource/Profile/Action/MachineProfileListAction.aspx?action=";
+            string listed = Read(page + "show", cookies);
+            int row = listed.LastIndexOf("\"rowId\":\"", listed.IndexOf(name)) + "\"rowId\":\"".Length;
+
+            Read(page + "deleteMachineProfile&profileIds=" + listed.Substring(row, 32), cookies);
+
+            Guid[] left = data.EnumerateNamedMachineProfile().Where(p => p.ProfileName == name).Select(p => p.Identifier).ToArray();
+            data.DeleteNamedMachineProfile(left);
+            Assert.Empty(left);
+            Assert.DoesNotContain(name, Read(page + "show", cookies));
+        }
+
         [Fact]
         public void AddMachineProfile_AddsANamedProfile_ListedWithItsParts_AndEditedByItsPage()
         {

@@ -1,6 +1,7 @@
 using System;
 using System.Data.SqlClient;
 using System.IO;
+using System.Linq;
 using System.Net;
 using Xunit;
 using ZenvoNor;
@@ -12,7 +13,8 @@ namespace WebConsole.Tests
     /// <summary>
     /// The virtual and storage pages on the served site, on VM servers, datastores and arrays of
     /// pvminf made through the Dao layer: a category with a general group (host h1) and a VM
-    /// server group whose host runs a VM server with the datastore ds1.
+    /// server group whose host runs a VM server with the datastore ds1; a datastore's and an image's
+    /// settings; a disk array added.
     /// </summary>
     public class VirtualSiteTests : IClassFixture<ServedSiteFixture>
     {
@@ -183,9 +185,94 @@ namespace WebConsole.Tests
             string opened = Read(page + "&action=openSettingPage&diskname=ds1", cookies);
 
             Assert.Contains("ds1", listed);
+            // The host's datastore tab, opened for the host's node.
+            Assert.Contains("\"hostId\":\"" + host.Identifier.ToString("N") + "\"", Read(page + "&action=showForDatastore&machineId=" + host.Identifier.ToString("N"), cookies));
             Assert.Contains("\"datastorename\":\"ds1\"", opened);
             Assert.Contains("\"destinationvmset\":true", opened);
             Assert.Contains("\"selected\":true,\"id\":\"datastorepriority03\"", opened);
+        }
+
+        [Fact]
+        public void DatastoreSettingOfAVMServersDatastore_IsSavedAndReadBackByItsPage()
+        {
+            var vms = new Machine { Name = "esx-" + Guid.NewGuid().ToString("N"), Type = MachineType.VMServer | MachineType.VMware, ManagedStatus = ManagedStatus.Managed };
+            var datastore = new DiskPartition { Name = "ds-" + Guid.NewGuid().ToString("N"), Type = DiskType.DataStore, Size = 1 << 20 };
+            Change(t =>
+            {
+                t.GetDao<Dao.Machine>().Create(vms);
+                t.GetDao<Dao.DiskPartition>().Create(datastore);
+                Hold(t, datastore, vms);
+            });
+            CookieContainer cookies = LogIn();
+            // As the VM server's datastore table links it.
+            string page = "Virtual/Action/DatastoreSettingAction.aspx?id=" + vms.Identifier.ToString("N") + "&datastoreId=" + datastore.Identifier.ToString("N") + "&action=";
+            try
+            {
+                Read(page + "save&capacityvalue=512&maxunilization=80&tag=gold&defaultDirectoryValue=vms", cookies);
+                string shown = Read(page + "show", cookies);
+
+                Assert.Contains("\"name\":\"" + datastore.Name + "\"", shown);
+                Assert.Contains("\"maxutilization\":80", shown);
+                Assert.Contains("\"tags\":\"gold\"", shown);
+            }
+            finally
+            {
+                Change(t =>
+                {
+                    t.GetDao<Dao.Tag>().Delete(datastore.Identifier);
+                    using (var command = new SqlCommand("DELETE FROM TBL_DiskPartitionRelation WHERE DiskPartitionId = @Id", t.Connection, t.DbTransaction))
+                    {
+                        command.Parameters.AddWithValue("@Id", datastore.Identifier);
+                        command.ExecuteNonQuery();
+                    }
+                    t.GetDao<Dao.DiskPartition>().Delete(datastore.Identifier);
+                    t.GetDao<Dao.Machine>().Delete(vms);
+                });
+            }
+        }
+
+        [Fact]
+        public void ImageSetting_ShowsTheImageWithTheTemplateItIsOf()
+        {
+            string name = Guid.NewGuid().ToString("N").Substring(0, 8);
+            var template = new Scenario { Name = "tpl-" + name, Type = ScenarioType.Template | ScenarioType.FullClone };
+            ScenarioImage image = null;
+            Change(t =>
+            {
+                t.GetDao<Dao.Scenario>().Create(template);
+                image = new ScenarioImage { Name = "img-" + name, ScenarioId = template.Identifier, Location = "ds1" };
+                t.GetDao<Dao.ScenarioImage>().Create(image);
+            });
+            // As the template's image table opens it: the image, and the template whose detail is shown.
+            string shown = Read("Virtual/Action/ImageSettingAction.aspx?action=show&id=" + image.Identifier.ToString("N") + "&templateId=" + template.Identifier.ToString("N"), LogIn());
+            Change(t =>
+            {
+                t.GetDao<Dao.ScenarioImage>().Delete(image.Identifier);
+                t.GetDao<Dao.Scenario>().Delete(template.Identifier);
+            });
+
+            Assert.Contains("\"ImageName\":\"img-" + name + "\"", shown);
+            Assert.Contains("\"TemplateName\":\"tpl-" + name + "\"", shown);
+        }
+
+        [Fact]
+        public void DiskArrayAddedByItsPage_StandsUnderTheResourceTreesStorageNode()
+        {
+            var data = new ManagementServer.UniversalConnectorServer();
+            Guid managerId = Guid.NewGuid();
+            data.CreateManager(new Manager { Type = ManagerType.Clarix, HostName = "clarix-" + managerId.ToString("N") }, managerId);
+            string address = "10.26." + new Random().Next(1, 255) + "." + new Random().Next(1, 255);
+            CookieContainer cookies = LogIn();
+            Read("Common/MainPage/Action/TopAction.aspx?PerspectiveName=Resource", cookies);
+            Read("Common/MainPage/Action/BodyAction.aspx?action=RefreshTree", cookies);
+
+            string answer = Read("Resource/Storage/Action/DiskArrayEditAction.aspx?action=add&managerType=CLARiX&username=admin&password=pw&scope=0&ipaddress=" + address, cookies);
+            Guid[] added = data.EnumerateDiskArray().Where(a => address.Equals(Convert.ToString(a.IpAddress))).Select(a => a.Identifier).ToArray();
+            data.DeleteDiskArray(added);
+            data.DeleteManager(managerId);
+
+            Assert.Contains("\"rootnode\":{\"id\":\"" + new Guid(2, 0, 0, new byte[8]).ToString("N") + "\"", answer);
+            Assert.Contains(Assert.Single(added).ToString("N"), answer);
         }
 
         [Fact]

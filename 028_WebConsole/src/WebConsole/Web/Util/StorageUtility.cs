@@ -35,7 +35,7 @@ namespace WebConsole.Web.Util
         {
             SSCTreeNodeMaker treeMaker = new SSCTreeNodeMaker();
             SSCTreeNode rootNode = treeMaker.CreateTreeNode(ZenvoNor.DataAccess.ViewType.ResourceView, "Storage");
-            rootNode.id = TreeNodeIdUtility.GetNodeIdByType(ZenvoNor.NodeType.StorageTypeTop);
+            rootNode.id = TreeNodeIdUtility.GetNodeIdByType(ResourceTreeNodeType.Storage);
             rootNode.text = Resources.Messages.TreeNode_Resource_Storage;
             ResourceTreeNodeProvider provider = new ResourceTreeNodeProvider();
             provider.NodeMaker = treeMaker;
