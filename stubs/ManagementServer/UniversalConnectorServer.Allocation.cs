@@ -1,6 +1,6 @@
 // Part of the management-server stand-in: where a VM of a VM model is put when resources are
 // allocated to a group's hosts: the VM servers of the VM server groups of the resource pool given, or
-// of those assigned to the model or a group above it; and the ISO images it may mount (pvminf records
+// of those of the model or a group above it; and the ISO images it may mount (pvminf records
 // no files of a datastore, so there are none).
 using System;
 using System.Collections.Generic;
@@ -17,13 +17,8 @@ namespace ManagementServer
         {
             return Read(t =>
             {
-                HashSet<Guid> owners = new HashSet<Guid>();
-                for (ServerGroup group = ReadGroup(t, vmModelGroupIdentifier); group != null; group = group.ParentGroupId == Guid.Empty ? null : t.GetDao<Dao.ServerGroup>().Read(group.ParentGroupId))
-                {
-                    owners.Add(group.Identifier);
-                }
-                IEnumerable<ResourcePoolCompound> pools = resourcePoolId != Guid.Empty ? new[] { ReadPool(t, resourcePoolId) }
-                    : t.GetDao<Dao.ResourcePoolCompound>().Enumerate().Where(p => owners.Contains(p.OwnerId));
+                IEnumerable<ResourcePoolCompound> pools = resourcePoolId != Guid.Empty ? new List<ResourcePoolCompound> { ReadPool(t, resourcePoolId) }
+                    : PoolsOf(t, GroupAndAbove(t, vmModelGroupIdentifier));
                 MachineCollection vmServers = new MachineCollection();
                 foreach (Guid root in pools.Select(p => p.ParentId == Guid.Empty ? p.Identifier : p.ParentId).Distinct())
                 {

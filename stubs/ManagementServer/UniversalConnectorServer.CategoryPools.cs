@@ -1,4 +1,4 @@
-// Part of the management-server stand-in: the resource pools assigned to a group, as a category's
+// Part of the management-server stand-in: the resource pools of a group (made in it or given it), as a category's
 // resource pool tab lists them. The stand-in measures no capacity, so it estimates no allocation.
 using System;
 using System.Collections.Generic;
@@ -12,7 +12,7 @@ namespace ManagementServer
     {
         public Dictionary<ResourcePoolCompound, EstimatedAllocation[]> EnumerateResourcePoolwithEstimated(Guid groupId)
         {
-            return Read(t => t.GetDao<Dao.ResourcePoolCompound>().EnumerateAssigned(ReadGroup(t, groupId)).ToList().ToDictionary(p => p, p => new EstimatedAllocation[0]));
+            return Read(t => PoolsOf(t, new[] { ReadGroup(t, groupId) }).ToDictionary(p => p, p => new EstimatedAllocation[0]));
         }
     }
 }

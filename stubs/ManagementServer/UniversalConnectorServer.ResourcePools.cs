@@ -1,6 +1,7 @@
 // Part of the management-server stand-in: resource pools (TBL_ResourcePoolCompound). A root pool
-// has no parent (ParentId empty) and is related to its VM server group in TBL_ResourcePoolRelation;
-// a sub pool hangs below its root (ParentId); the group a pool is assigned to owns it (OwnerId). The stand-in keeps the pools; it measures no capacity.
+// has no parent (ParentId empty), is owned by the group of VM server groups it is made in (OwnerId) and
+// related to it in TBL_ResourcePoolRelation; a sub pool hangs below its root (ParentId) and has its owner;
+// the group a pool is assigned to is given it (the group's ResourceGroupId). The stand-in keeps the pools; it measures no capacity.
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
@@ -46,15 +47,44 @@ namespace ManagementServer
             }
         }
 
-        private static Dictionary<ResourcePoolCompound, ServerGroup> WritePool(Guid parentId, ResourcePoolCompound pool, Guid ownerId, bool create, Guid vmServerGroupId = default(Guid))
+        /// <summary>The pools of the groups: the root pools made in them (their owner) and the pool each is given.</summary>
+        private static List<ResourcePoolCompound> PoolsOf(Transaction t, IEnumerable<ServerGroup> groups)
+        {
+            Dao.ResourcePoolCompound dao = t.GetDao<Dao.ResourcePoolCompound>();
+            List<ResourcePoolCompound> pools = new List<ResourcePoolCompound>();
+            foreach (ServerGroup group in groups)
+            {
+                pools.AddRange(dao.EnumerateAssigned(group).Where(p => p.ParentId == Guid.Empty));
+                ResourcePoolCompound given = group.ResourceGroupId == Guid.Empty ? null : dao.Read(group.ResourceGroupId);
+                if (given != null)
+                {
+                    pools.Add(given);
+                }
+            }
+            return pools.GroupBy(p => p.Identifier).Select(g => g.First()).ToList();
+        }
+
+        /// <summary>The group and the groups above it.</summary>
+        private static List<ServerGroup> GroupAndAbove(Transaction t, Guid groupId)
+        {
+            List<ServerGroup> groups = new List<ServerGroup>();
+            for (ServerGroup group = ReadGroup(t, groupId); group != null; group = group.ParentGroupId == Guid.Empty ? null : t.GetDao<Dao.ServerGroup>().Read(group.ParentGroupId))
+            {
+                groups.Add(group);
+            }
+            return groups;
+        }
+
+        private static Dictionary<ResourcePoolCompound, ServerGroup> WritePool(Guid parentId, ResourcePoolCompound pool, Guid assignGroupId, bool create, Guid vmServerGroupId = default(Guid))
         {
             Dictionary<ResourcePoolCompound, ServerGroup> written = null;
             Change(t =>
             {
                 Dao.ResourcePoolCompound dao = t.GetDao<Dao.ResourcePoolCompound>();
+                ResourcePoolCompound stored = create ? null : ReadPool(t, pool.Identifier);
                 if (!create)
                 {
-                    parentId = ReadPool(t, pool.Identifier).ParentId;
+                    parentId = stored.ParentId;
                 }
                 if (dao.Enumerate().Any(p => p.ParentId == parentId && p.Identifier != pool.Identifier && string.Equals(p.Name, pool.Name, StringComparison.OrdinalIgnoreCase)))
                 {
@@ -62,7 +92,7 @@ namespace ManagementServer
                     throw new FaultException<ArgumentException>(new ArgumentException(message), message);
                 }
                 pool.ParentId = parentId;
-                pool.OwnerId = ownerId;
+                pool.OwnerId = stored != null ? stored.OwnerId : parentId == Guid.Empty ? vmServerGroupId : ReadPool(t, parentId).OwnerId;
                 if (create)
                 {
                     pool.Identifier = Guid.Empty;
@@ -76,12 +106,16 @@ namespace ManagementServer
                 {
                     dao.Update(pool);
                 }
+                if (assignGroupId != Guid.Empty)
+                {
+                    Relate(t, "ServerGroup", "ResourceGroupId", pool.Identifier, ReadGroup(t, assignGroupId).Identifier);
+                }
                 written = WithOwners(t, new[] { pool });
             });
             return written;
         }
 
-        /// <summary>Creates a root pool of the VM server group, assigned to the group given (none for Guid.Empty).</summary>
+        /// <summary>Creates a root pool of the group of VM server groups, assigned to the group given (none for Guid.Empty).</summary>
         public Dictionary<ResourcePoolCompound, ServerGroup> CreateResourcePool(Guid groupId, ResourcePoolCompound resourcePoolCompound, Guid resourceGroupId)
         {
             Read(t => ReadGroup(t, groupId));
@@ -104,14 +138,15 @@ namespace ManagementServer
             return WritePool(Guid.Empty, subResourcePoolCompound, targetGroupId, false);
         }
 
+        /// <summary>The root pools made in the group (owned by it), as ssc and the web connector ask by the owner group's id.</summary>
         public Dictionary<ResourcePoolCompound, ServerGroup> GetResourcePool(Guid id)
         {
-            return Read(t => WithOwners(t, new[] { ReadPool(t, id) }));
+            return Read(t => WithOwners(t, t.GetDao<Dao.ResourcePoolCompound>().EnumerateAssigned(ReadGroup(t, id)).Where(p => p.ParentId == Guid.Empty)));
         }
 
         public Dictionary<ResourcePoolCompound, ServerGroup> GetSubResourcePool(Guid subResourcePoolCompound)
         {
-            return GetResourcePool(subResourcePoolCompound);
+            return Read(t => WithOwners(t, new[] { ReadPool(t, subResourcePoolCompound) }));
         }
 
         /// <summary>The root pools of the name.</summary>
@@ -146,7 +181,7 @@ namespace ManagementServer
             return Read(t => ReadPool(t, resourcePoolCompoundId));
         }
 
-        /// <summary>Deletes the pools; one that still holds sub pools stays.</summary>
+        /// <summary>Deletes the pools, which the groups given them no longer hold; one that still holds sub pools stays.</summary>
         public void DeleteResourcePool(Guid[] resourcePoolCompoundIdList)
         {
             Change(t =>
@@ -160,20 +195,22 @@ namespace ManagementServer
                         throw new FaultException(string.Format("The resource pool {0} still holds sub pools.", pool.Name));
                     }
                     RelatePool(t, pool.Identifier, Guid.Empty);
+                    foreach (Guid group in Ids(t, "SELECT Identifier FROM TBL_ServerGroup WHERE ResourceGroupId = @Id", pool.Identifier))
+                    {
+                        Relate(t, "ServerGroup", "ResourceGroupId", Guid.Empty, group);
+                    }
                     dao.Delete(pool);
                 }
             });
         }
 
-        /// <summary>The pools a group may take: those assigned to it or to a group above it, and those assigned to none.</summary>
+        /// <summary>The pools a group may take: those of it or of a group above it, and those given to no group.</summary>
         private static ResourcePoolCompound[] AvailablePools(Transaction t, Guid groupId)
         {
-            HashSet<Guid> owners = new HashSet<Guid> { Guid.Empty };
-            for (ServerGroup group = ReadGroup(t, groupId); group != null; group = group.ParentGroupId == Guid.Empty ? null : t.GetDao<Dao.ServerGroup>().Read(group.ParentGroupId))
-            {
-                owners.Add(group.Identifier);
-            }
-            return t.GetDao<Dao.ResourcePoolCompound>().Enumerate().Where(p => owners.Contains(p.OwnerId)).ToArray();
+            List<ResourcePoolCompound> pools = PoolsOf(t, GroupAndAbove(t, groupId));
+            List<Guid> given = Ids(t, "SELECT ResourceGroupId FROM TBL_ServerGroup WHERE ResourceGroupId <> @Id", Guid.Empty);
+            pools.AddRange(t.GetDao<Dao.ResourcePoolCompound>().Enumerate().Where(p => !given.Contains(p.Identifier) && !pools.Any(o => o.Identifier == p.Identifier)).ToList());
+            return pools.ToArray();
         }
 
         public ResourcePoolCompound[] EnumerateAvailableResourcePool(Guid groupId, bool isCategoryCreate)
@@ -186,12 +223,12 @@ namespace ManagementServer
             return Read(t => AvailablePools(t, groupId));
         }
 
-        /// <summary>The pool assigned to the group (a root pool before a sub pool); null when none is.</summary>
+        /// <summary>The pool of the group (a root pool made in it before the one it is given); null when none is.</summary>
         public ResourcePoolSummary GetResourcePoolSummary(Guid id, bool fullMode)
         {
             return Read(t =>
             {
-                ResourcePoolCompound pool = t.GetDao<Dao.ResourcePoolCompound>().EnumerateAssigned(ReadGroup(t, id)).OrderBy(p => p.ParentId != Guid.Empty).FirstOrDefault();
+                ResourcePoolCompound pool = PoolsOf(t, new[] { ReadGroup(t, id) }).FirstOrDefault();
                 return pool == null ? null : new ResourcePoolSummary { ResourcePoolCompound = pool };
             });
         }

@@ -148,9 +148,11 @@ namespace ManagementServer
             return luns;
         }
 
+        /// <summary>The LUNs of the VM server, or (the web connector asks by a resource pool's owner group) of the group's VM servers.</summary>
         public LunSetting[] EnumerateLunSetting(Guid targetId)
         {
-            return Read(t => Luns(t, ReadMachine(t, targetId).Identifier).ToArray());
+            return Read(t => (t.GetDao<Dao.ServerGroup>().Read(targetId) != null ? VMServersOfTarget(t, ElementType.ServerGroup, targetId).Select(m => m.Identifier)
+                : new[] { ReadMachine(t, targetId).Identifier }).SelectMany(id => Luns(t, id)).ToArray());
         }
 
         /// <summary>The VM server's raw device mapping LUNs that no VM holds yet.</summary>

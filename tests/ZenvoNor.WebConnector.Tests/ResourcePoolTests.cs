@@ -1,0 +1,49 @@
+using System;
+using System.Net;
+using Xunit;
+
+namespace ZenvoNor.WebConnector.Tests
+{
+    /// <summary>Root resource pools made, read and changed by their path through the host over HTTP.</summary>
+    [Collection(HostCollection.Name)]
+    public class ResourcePoolTests
+    {
+        private readonly HostFixture host;
+
+        public ResourcePoolTests(HostFixture host)
+        {
+            this.host = host;
+        }
+
+        [Fact]
+        public void ARootPoolOfAGroupOfVMServersIsMadeReadAndChanged()
+        {
+            string name = "rp-" + Guid.NewGuid().ToString("N");
+            host.Send("PUT", "groups/" + name, json: "{\"Type\":\"Category\"}");
+            host.Send("PUT", "groups/" + name + "/vms", json: "{\"Type\":\"Group\",\"MachineType\":\"VMServer\",\"OSType\":\"Linux\"}");
+            host.Send("PUT", "groups/" + name + "-ten", json: "{\"Type\":\"Tenant\",\"TenantID\":\"" + name + "\"}");
+            string body = "{\"ParentGroup\":\"" + name + "/vms\",\"Type\":\"Dedicated\",\"vCPU\":{\"Type\":\"PerCore\",\"Value\":8},\"Group\":\"" + name + "-ten\"}";
+            try
+            {
+                var created = host.Send("PUT", "resourcepools/" + name, json: body);
+                Assert.Equal(HttpStatusCode.Created, created.Item1);
+                Assert.Contains("\"Groups\":[\"\\/" + name + "-ten\"]", created.Item3);
+                Assert.Contains("\"Groups\":[\"\\/" + name + "-ten\"]", host.Send("GET", "resourcepools/" + name).Item3);
+                Assert.Equal(HttpStatusCode.OK, host.Send("PUT", "resourcepools/" + name, json: body.Replace("\"Value\":8", "\"Value\":4")).Item1);
+
+                // A pool given to no group is still its group of VM servers' own.
+                var shared = host.Send("PUT", "resourcepools/" + name + "-shared", json: "{\"ParentGroup\":\"" + name + "/vms\",\"Type\":\"Shared\",\"vCPU\":{\"Type\":\"PerCore\",\"Value\":8}}");
+                Assert.Equal(HttpStatusCode.Created, shared.Item1);
+                Assert.Contains("\"Groups\":[]", host.Send("GET", "resourcepools/" + name + "-shared").Item3);
+            }
+            finally
+            {
+                host.Send("DELETE", "resourcepools/" + name + "-shared");
+                host.Send("DELETE", "resourcepools/" + name);
+                host.Send("DELETE", "groups/" + name + "/vms");
+                host.Send("DELETE", "groups/" + name);
+                host.Send("DELETE", "groups/" + name + "-ten");
+            }
+        }
+    }
+}
