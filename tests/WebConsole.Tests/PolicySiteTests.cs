@@ -28,5 +28,40 @@ namespace WebConsole.Tests
             Assert.DoesNotContain(name + "(1)", left);
             Assert.Contains(name, left);
         }
+
+        [Fact]
+        public void PolicySetting_RenamesThePolicy_TurnsAnEventInvalid_AndDeletesAnother()
+        {
+            var data = new ManagementServer.UniversalConnectorServer();
+            string name = "set-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            data.CreatePolicy(new Policy { Name = name }, null);
+            Guid id = data.EnumeratePolicy().Single(p => p.Name == name).Identifier;
+            data.AddPolicyOrder(id, new PolicySetting { ProviderId = "p", EventId = "e1", Description = "first", ActionOrderDescription = "kept" }, null);
+            data.AddPolicyOrder(id, new PolicySetting { ProviderId = "p", EventId = "e2", Description = "second", ActionOrderDescription = "dropped" }, null);
+            var events = data.GetPolicyActionOrder(id).Keys.ToDictionary(e => e.EventId, e => e.Identifier.ToString("N"));
+            CookieContainer cookies = new CookieContainer();
+            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies));
+            try
+            {
+                // As the policy list's link opens it.
+                string list = Read("Control/Action/PolicyListAction.aspx?action=show", cookies);
+                Assert.Contains("Control/Action/PolicySettingAction.aspx',{parameters:{'action':'showdetail','id':'" + id.ToString("N"), list);
+                string page = "Control/Action/PolicySettingAction.aspx?id=" + id.ToString("N");
+                Assert.Contains("kept", Read(page + "&action=showdetail", cookies));
+
+                Read(page + "&action=edit&policyname=" + name + "-renamed&description=on+failure", cookies);
+                Read(page + "&action=changestatus&eventIds=" + events["e1"], cookies);
+                string left = Read(page + "&action=delete&eventIds=" + events["e2"], cookies);
+
+                Assert.Equal("on failure", data.QueryPolicy(id).Description);
+                Assert.True(data.GetPolicyActionOrder(id).Keys.Single().InvalidFlag);
+                Assert.Contains(name + "-renamed", left);
+                Assert.DoesNotContain("dropped", left);
+            }
+            finally
+            {
+                data.DeletePolicy(data.QueryPolicy(id));
+            }
+        }
     }
 }

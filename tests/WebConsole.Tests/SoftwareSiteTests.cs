@@ -82,7 +82,7 @@ namespace WebConsole.Tests
             {
                 data.SetSoftwareAll(group.Identifier, new ScenarioRelationCollection { new ScenarioRelation { ScenarioId = template.Identifier, Priority = 1, ScenarioPoint = ScenarioPoint.PostOnlineHost } });
                 CookieContainer cookies = LogIn("Resource");
-                string page = "Resource/Software/TemplateDetailAction.aspx?id=" + template.Identifier.ToString("N");
+                string page = "Resource/Software/Action/TemplateDetailAction.aspx?id=" + template.Identifier.ToString("N");
 
                 string shown = Read(page + "&action=show", cookies);
                 string released = Read(page + "&action=releasesoftware&valuesReleased=" + group.Identifier.ToString("N") + "_" + (int)ScenarioPoint.PostOnlineHost + "_1", cookies);
@@ -95,6 +95,32 @@ namespace WebConsole.Tests
             finally
             {
                 data.DeleteGroup(group.Identifier);
+                Change(t => t.GetDao<Cmdb.Dao.Scenario>().Delete(template.Identifier));
+            }
+        }
+
+        [Fact]
+        public void TemplateSetting_ShowsTheTemplatesNameAndCost_AndChangesThem()
+        {
+            var template = new Scenario { Identifier = Guid.NewGuid(), Name = "tpl-" + Guid.NewGuid().ToString("N"), Type = ScenarioType.Template, Cost = 3 };
+            Change(t => t.GetDao<Cmdb.Dao.Scenario>().Create(template));
+            try
+            {
+                CookieContainer cookies = LogIn("Virtual");
+                // As the template lists' property cell opens it.
+                string page = "Virtual/Action/TemplateSettingAction.aspx?id=" + template.Identifier.ToString("N") + "&parentid=&from=vmsdetail";
+
+                string shown = Read(page + "&action=showforedit", cookies);
+                Read(page + "&action=edit&name=" + template.Name + "-2&cost=12&description=web+servers", cookies);
+
+                Assert.Contains("\"cost\":3", shown);
+                Scenario changed = new ManagementServer.UniversalConnectorServer().GetSoftwareDetailBySoftwareId(template.Identifier);
+                Assert.Equal(template.Name + "-2", changed.Name);
+                Assert.Equal(12, changed.Cost);
+                Assert.Equal("web servers", changed.Description);
+            }
+            finally
+            {
                 Change(t => t.GetDao<Cmdb.Dao.Scenario>().Delete(template.Identifier));
             }
         }

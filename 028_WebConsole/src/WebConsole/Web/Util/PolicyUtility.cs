@@ -37,7 +37,9 @@ namespace WebConsole.Web.Util
                 switch (column)
                 {
                     case 0:
-                        string parameters = "'policyid':'" + policy.Identifier.ToString("N") + "'";
+                        // As the policy's handling pages open it: its id, and the policy node it is listed under.
+                        string parameters = "'action':'showdetail','id':'" + policy.Identifier.ToString("N") + "','policynodeid':'"
+                            + WebConsole.Perspective.Resource.ControlTreeNodeUtility.GetNodeIdByType(WebConsole.Perspective.Resource.ControlTreeNodeType.PolicyNode).ToString("N") + "'";
                         return SSCTableCell.CreateLinkCell(policy.Name,
                             "javascript:openSettingView('Control/PolicySetting.aspx','Control/Action/PolicySettingAction.aspx',{parameters:{"
                             + parameters + "},actionParameters:{" + parameters + "}});");
