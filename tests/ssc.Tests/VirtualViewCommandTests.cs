@@ -75,6 +75,29 @@ namespace ZenvoNor.Tools.Tests
         }
 
         [Fact]
+        public void ResourcePoolDeleteFindsASubPoolBelowTheRootPoolOfItsGroup()
+        {
+            using (var server = new ManagementServer())
+            {
+                var group = new ServerGroup { Identifier = Guid.NewGuid(), Name = "vms-" + Guid.NewGuid().ToString("N"), Type = ServerGroupType.General };
+                var model = new ServerGroup { Identifier = Guid.NewGuid(), Name = "model", Type = ServerGroupType.VMServer, SubType = ServerGroupSubType.Container };
+                server.Client.CreateGroupAndModel(group, model);
+                string pool = "pool-" + Guid.NewGuid().ToString("N");
+                string output, error;
+                Assert.Equal(Program.Success, Ssc.Run(ssc, out output, out error, "resourcepool", "create", "-root", group.Name, pool, "8"));
+                Assert.Equal(Program.Success, Ssc.Run(ssc, out output, out error, "resourcepool", "create", pool, "sub"));
+
+                Assert.True(Program.Success == Ssc.Run(ssc, out output, out error, "resourcepool", "delete", group.Name, "sub"), error);
+                Assert.Empty(server.Client.EnumerateSubResourcePool(server.Client.GetResourcePoolByName(pool).Keys.Single().Identifier));
+                Assert.Equal(Program.Error, Ssc.Run(ssc, out output, out error, "resourcepool", "delete", group.Name, "sub"));
+
+                Assert.Equal(Program.Success, Ssc.Run(ssc, out output, out error, "resourcepool", "delete", group.Name, pool));
+                server.Client.DeleteGroup(model.Identifier);
+                server.Client.DeleteGroup(group.Identifier);
+            }
+        }
+
+        [Fact]
         public void OsServiceShowAndUpdateTheServicesOfAVMAtItsVirtualViewPath()
         {
             using (var server = new ManagementServer())
