@@ -49,12 +49,22 @@ namespace ZenvoNor.WebConnector.Tests
             client.CreateManager(new Model.Manager { HostName = "dpm-" + name, Type = ManagerType.DpmServer }, Guid.NewGuid());
             var vcenter = client.EnumerateManagerByType(ManagerType.VirtualCenter).Single(m => m.HostName == "vc-" + name);
             client.CreateDataCenter(new Model.PhysicalGroup { Name = "dc-" + name }, vcenter.Identifier);
+            client.AddVMServer(new Model.Manager { HostName = "esx-" + name }, client.EnumerateDataCenterByManagerId(vcenter.Identifier).Single().Identifier);
+            using (var transaction = Cmdb.Default.GetTransaction())
+            {
+                var vmServer = transaction.GetDao<Dao.Machine>().Enumerate().Single(m => m.Name == "esx-" + name);
+                transaction.GetDao<Dao.ServerDefinition>().Create(new Model.ServerDefinition { HostName = "esx", OwnerGroupId = group.Identifier, MachineId = vmServer.Identifier });
+                transaction.Commit();
+            }
 
             Assert.Contains("\"Completed\":true", Collect("Machine", name + "/grp/h1"));
             Assert.Contains("\"Completed\":true", Collect("Group", name + "/grp"));
             Assert.Contains("\"Completed\":true", Collect("VirtualManager", "vc-" + name));
             Assert.Contains("\"Completed\":true", Collect("Datacenter", "vc-" + name + "/dc-" + name));
             Assert.Contains("\"Completed\":true", Collect("DeploymentManager", "dpm-" + name));
+            // A VM server by its manager's name and by its host's path, through the manager installed on it.
+            Assert.Contains("\"Completed\":true", Collect("VMServer", "esx-" + name));
+            Assert.Contains("\"Completed\":true", Collect("VMServer", name + "/grp/esx"));
         }
 
         [Fact]

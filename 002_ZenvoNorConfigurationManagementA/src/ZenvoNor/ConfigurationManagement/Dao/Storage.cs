@@ -149,10 +149,14 @@ namespace ZenvoNor.ConfigurationManagement.Dao
             return Query("Type = @p0", type);
         }
 
-        /// <summary>The manager that manages the machine, or null.</summary>
+        /// <summary>
+        /// The manager that manages the machine, else the one installed on it (a VM server's manager, which names
+        /// its machine by InstalledMachineId, not by a relation); or null.
+        /// </summary>
         public Model.Manager Find(Model.Machine machine)
         {
-            return Query("Identifier IN (SELECT ManagerId FROM TBL_ManagerRelation WHERE TargetId = @p0)", machine.Identifier).FirstOrDefault();
+            return Query("Identifier IN (SELECT ManagerId FROM TBL_ManagerRelation WHERE TargetId = @p0)", machine.Identifier).FirstOrDefault()
+                ?? Query("InstalledMachineId = @p0", machine.Identifier).FirstOrDefault();
         }
 
         /// <summary>Reads the manager's stored values into the model again.</summary>
