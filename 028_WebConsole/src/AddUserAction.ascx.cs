@@ -28,12 +28,6 @@ public partial class Control_User_Action_AddUserAction : SSCPage, IRequiresSessi
     /// </summary>
     private Hashtable serializerData;
 
-    /// <summary>The language the request names first; the site's (web.config) when it names none.</summary>
-    private string UserLanguage
-    {
-        get { return Request.UserLanguages != null ? Request.UserLanguages[0] : System.Globalization.CultureInfo.CurrentUICulture.Name; }
-    }
-
     protected void Page_Load(object sender, EventArgs e)
     {
         this.serializerData = new Hashtable();
@@ -229,7 +223,7 @@ public partial class Control_User_Action_AddUserAction : SSCPage, IRequiresSessi
         Role[] roleArray = null;
         try
         {
-            roleArray = manager.EnumerateRoleByType(roleType, this.UserLanguage);
+            roleArray = manager.EnumerateRoleByType(roleType, Request.UserLanguages[0]);
         }
         catch (Exception)
         {
@@ -295,7 +289,7 @@ public partial class Control_User_Action_AddUserAction : SSCPage, IRequiresSessi
     {
         Guid userId = SSCUtility.StringToGuid(Request["userid"]);
         IUserManager manager = SSCUtility.GetManagerByType(typeof(IUserManager).Name) as IUserManager;
-        RoleSetting[] allAvailableRoleArray = manager.EnumerateAvailableRole(userId, this.UserLanguage);
+        RoleSetting[] allAvailableRoleArray = manager.EnumerateAvailableRole(userId, Request.UserLanguages[0]);
         // Roles the user already has are filtered out, so the list offers only roles that can
         // still be added. Null entries and entries without a Role are skipped.
         List<Guid> existRoleId = UserUtility.GetExistRoleId();
@@ -492,7 +486,7 @@ public partial class Control_User_Action_AddUserAction : SSCPage, IRequiresSessi
             manager = SSCUtility.GetManagerByType(typeof(IUserManager).Name) as IUserManager;
             try
             {
-                roleArray = manager.EnumerateRoleSettingByUserId(identifier, this.UserLanguage);
+                roleArray = manager.EnumerateRoleSettingByUserId(identifier, Request.UserLanguages[0]);
             }
             catch (Exception)
             {
@@ -548,7 +542,7 @@ public partial class Control_User_Action_AddUserAction : SSCPage, IRequiresSessi
     private SSCTableView InitRoleListTable()
     {
         IUserManager manager = SSCUtility.GetManagerByType(typeof(IUserManager).Name) as IUserManager;
-        Role[] roleArray = manager.EnumerateInitRole(this.UserLanguage);
+        Role[] roleArray = manager.EnumerateInitRole(Request.UserLanguages[0]);
         SSCTableView tableView = UserUtility.CreateRoleListTableView(roleArray);
         SSCUtility.SaveDetailTableView(tableView, "rolelisttableforadduser");
         return tableView;
@@ -557,7 +551,7 @@ public partial class Control_User_Action_AddUserAction : SSCPage, IRequiresSessi
     private SSCTableView InitBelongedGroupListTable(Guid userIdentifier)
     {
         IUserManager manager = SSCUtility.GetManagerByType(typeof(IUserManager).Name) as IUserManager;
-        UserGroup[] userGroupArray = manager.EnumerateUserGroupByUserAccountId(userIdentifier, this.UserLanguage);
+        UserGroup[] userGroupArray = manager.EnumerateUserGroupByUserAccountId(userIdentifier, Request.UserLanguages[0]);
         SSCTableView tableView = UserUtility.CreateBelongedGroupListTableView(userGroupArray);
         return tableView;
     }
@@ -566,7 +560,7 @@ public partial class Control_User_Action_AddUserAction : SSCPage, IRequiresSessi
     {
         IUserManager manager = SSCUtility.GetManagerByType(typeof(IUserManager).Name) as IUserManager;
         // Guid.Empty is passed as the user id, so the lookup is not tied to one user.
-        UserGroup[] allUserGroupArray = manager.EnumerateAvailableUserGroup(Guid.Empty, this.UserLanguage);
+        UserGroup[] allUserGroupArray = manager.EnumerateAvailableUserGroup(Guid.Empty, Request.UserLanguages[0]);
 
         // Groups already chosen are dropped from the offered list.
         List<Guid> existUserGroupId = UserUtility.GetExistId();

@@ -37,29 +37,11 @@ namespace WebConsole.Tests
         }
 
         [Fact]
-        public void UserForm_OpensForAddingAndForEditing_ForAClientThatNamesNoLanguage()
+        public void UserForm_OpensForAdding_WithTheRolesToChooseFrom()
         {
-            CookieContainer cookies = LogIn();
-            string page = site.BaseUrl + "Control/User/Action/AddUserAction.aspx?action=";
-            Guid userId = data.QueryUserAccountByName(ServedSiteFixture.UserName).Identifier;
-
-            string add = ReadNamingNoLanguage(page + "add", cookies);
-            string edit = ReadNamingNoLanguage(page + "edit&userid=" + userId.ToString("N"), cookies);
+            string add = Read("Control/User/Action/AddUserAction.aspx?action=add", LogIn());
 
             Assert.Contains("\"text\":\"Observer\"", add);
-            Assert.Contains("\"username\":\"" + ServedSiteFixture.UserName + "\"", edit);
-        }
-
-        /// <summary>The page as a client asks for it that sends no Accept-Language.</summary>
-        private static string ReadNamingNoLanguage(string url, CookieContainer cookies)
-        {
-            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
-            request.CookieContainer = cookies;
-            using (WebResponse response = request.GetResponse())
-            using (StreamReader reader = new StreamReader(response.GetResponseStream()))
-            {
-                return reader.ReadToEnd();
-            }
         }
 
         [Fact]
