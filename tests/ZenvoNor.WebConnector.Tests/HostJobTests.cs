@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Net;
 using Xunit;
 using ZenvoNor.ConfigurationManagement;
@@ -39,6 +40,28 @@ namespace ZenvoNor.WebConnector.Tests
             {
                 Assert.Null(transaction.GetDao<Dao.ServerDefinition>().Read(definition.Identifier));
             }
+        }
+
+        [Fact]
+        public void AReconfiguredVMShowsItsNewCpusAndMemory()
+        {
+            string category = "cat-" + Guid.NewGuid().ToString("N");
+            host.Send("PUT", "groups/" + category, json: "{\"Type\":\"Category\"}");
+            host.Send("PUT", "groups/" + category + "/web", json: "{\"Type\":\"Group\",\"MachineType\":\"VM\",\"OSType\":\"Linux\"}");
+            var vm = new Model.Machine { Name = "vm-" + category, Uuid = Guid.NewGuid(), Type = MachineType.VirtualMachine | MachineType.VMware, ManagedStatus = ManagedStatus.Managed };
+            using (var transaction = Cmdb.Default.GetTransaction())
+            {
+                var group = transaction.GetDao<Dao.ServerGroup>().Enumerate().Single(g => g.Name == "web" && transaction.GetDao<Dao.ServerGroup>().Read(g.ParentGroupId) != null && transaction.GetDao<Dao.ServerGroup>().Read(g.ParentGroupId).Name == category);
+                transaction.GetDao<Dao.Machine>().Create(vm);
+                transaction.GetDao<Dao.ServerDefinition>().Create(new Model.ServerDefinition { HostName = "h1", OwnerGroupId = group.Identifier, MachineId = vm.Identifier });
+                transaction.Commit();
+            }
+
+            host.AssertJobFinished(host.Send("POST", "jobs/reconfigurehost", json: "{\"Host\":\"" + category + "/web/h1\",\"MachineProfile\":{\"CPU\":{\"Count\":2,\"Share\":\"normal\"},\"Memory\":{\"Size\":2048,\"Share\":\"normal\"}}}"));
+
+            string detail = host.Send("GET", "hosts/" + category + "/web/h1").Item3;
+            Assert.Contains("\"CPU\":{\"Count\":2", detail);
+            Assert.Contains("\"Memory\":{\"Size\":2048", detail);
         }
 
         [Fact]

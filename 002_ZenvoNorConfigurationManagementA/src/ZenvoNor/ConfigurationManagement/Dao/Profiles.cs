@@ -33,7 +33,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
             return Query("TenantId IS NULL OR TenantId = ''");
         }
 
-        public T GetMachineProfile(Model.ModelBase target)
+        public virtual T GetMachineProfile(Model.ModelBase target)
         {
             return ReadByTargetId(target.ElementId);
         }
@@ -45,7 +45,39 @@ namespace ZenvoNor.ConfigurationManagement.Dao
     }
 
     /// <summary>TBL_MachineProfile.</summary>
-    public class MachineProfile : ProfileDaoBase<Model.MachineProfile> { }
+    public class MachineProfile : ProfileDaoBase<Model.MachineProfile>
+    {
+        /// <summary>
+        /// The profile of the target; a machine's with its configuration's CPUs and memory where it holds none: those of
+        /// the machine's processor and memory parts (TBL_Parts keeps their quantity, size, reservation, limit and share).
+        /// </summary>
+        public override Model.MachineProfile GetMachineProfile(Model.ModelBase target)
+        {
+            Model.MachineProfile profile = base.GetMachineProfile(target);
+            Model.Machine machine = target as Model.Machine;
+            if (profile != null && machine != null)
+            {
+                profile.CpuProfile = profile.CpuProfile ?? Allocation(machine, PartsType.Processor, p => p.Quantity);
+                profile.MemoryProfile = profile.MemoryProfile ?? Allocation(machine, PartsType.Memory, p => p.Spec);
+            }
+            return profile;
+        }
+
+        private Model.ResourceAllocationBase Allocation(Model.Machine machine, PartsType type, Func<Model.Parts, int> quantity)
+        {
+            List<Model.Parts> parts = Session.GetDao<Parts>().Enumerate(machine, type).ToList();
+            if (parts.Count == 0)
+            {
+                return null;
+            }
+            int weight;
+            int.TryParse(parts[0].ShareValue, out weight);
+            return new Model.ResourceAllocationBase
+            {
+                VirtualQuantity = parts.Sum(quantity), Reservation = parts[0].Reservation, Limit = parts[0].Limit, Weight = weight, Source = ProfileSource.Machine,
+            };
+        }
+    }
 
     /// <summary>TBL_MonitoringProfile.</summary>
     public class MonitoringProfile : ProfileDaoBase<Model.MonitoringProfile> { }
