@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.ServiceModel;
+using System.Xml.Linq;
 using ZenvoNor;
 using ZenvoNor.Model;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
@@ -274,16 +275,63 @@ namespace ManagementServer
             return MoveVirtualMachine(sourceVMServerIdentifier, destination, vms, Guid.Empty, doMigration, doMove, doFailover, false, isMigrateWithSuspend, isMoveWithShutdown, false, true);
         }
 
-        /// <summary>Exports the VM: the stand-in reaches no VM server, so the job records the VM's export.</summary>
+        /// <summary>
+        /// Exports the VM: the stand-in reaches no VM server and copies no disk, so into the folder of this machine (ssc's and
+        /// the web connector's, which hand no transfer ticket) it writes the VM's description as ConvertToMachineProfileFromFile
+        /// reads it back, an OVF descriptor, alone or in an OVA archive; the job records the export.
+        /// </summary>
         public string ExportVirtualMachine(Guid machineId, FileExtensionType type, string folderFullPath, string fileDownloadTicket)
         {
             string job = null;
             Change(t =>
             {
                 Machine vm = ReadVM(t, machineId);
+                if (fileDownloadTicket == null && (type == FileExtensionType.Ovf || type == FileExtensionType.Ova))
+                {
+                    byte[] ovf = OvfOf(t, vm);
+                    System.IO.File.WriteAllBytes(System.IO.Path.Combine(folderFullPath, vm.Name + (type == FileExtensionType.Ovf ? ".ovf" : ".ova")),
+                        type == FileExtensionType.Ovf ? ovf : Tar(vm.Name + ".ovf", ovf));
+                }
                 job = RecordJob(t, "ExportVirtualMachine", vm.Identifier, folderFullPath);
             });
             return job;
+        }
+
+        /// <summary>The VM's OVF descriptor: its name, and its processor, memory (MB) and disk (MB) parts as the virtual hardware's items.</summary>
+        private static byte[] OvfOf(Transaction t, Machine vm)
+        {
+            XNamespace ovf = "http://schemas.dmtf.org/ovf/envelope/1", rasd = "http://schemas.dmtf.org/wbem/wscim/1/cim-schema/2/CIM_ResourceAllocationSettingData";
+            int cpus = t.GetDao<Dao.Parts>().Enumerate(vm, PartsType.Processor).Sum(p => p.Quantity), memory = t.GetDao<Dao.Parts>().Enumerate(vm, PartsType.Memory).Sum(p => p.Spec);
+            List<DiskPartition> disks = PartitionsOf(t, vm.Identifier).Where(p => (p.Type & DiskType.DataStore) != DiskType.DataStore).ToList();
+            Func<string, string, object, XElement> item = (type, name, more) => new XElement(ovf + "Item", new XElement(rasd + "ElementName", name), more, new XElement(rasd + "ResourceType", type));
+            XElement hardware = new XElement(ovf + "VirtualHardwareSection",
+                cpus > 0 ? item("3", "CPU", new XElement(rasd + "VirtualQuantity", cpus)) : null,
+                memory > 0 ? item("4", "Memory", new XElement(rasd + "VirtualQuantity", memory)) : null,
+                disks.Select((d, i) => item("17", d.Name ?? "Hard disk " + (i + 1), new XElement(rasd + "HostResource", "ovf:/disk/disk" + i))));
+            XDocument document = new XDocument(new XElement(ovf + "Envelope", new XAttribute(XNamespace.Xmlns + "ovf", ovf), new XAttribute(XNamespace.Xmlns + "rasd", rasd),
+                new XElement(ovf + "DiskSection", disks.Select((d, i) => new XElement(ovf + "Disk", new XAttribute(ovf + "diskId", "disk" + i), new XAttribute(ovf + "capacity", d.Size),
+                    new XAttribute(ovf + "capacityAllocationUnits", "byte * 2^20")))),
+                new XElement(ovf + "VirtualSystem", new XAttribute(ovf + "id", vm.Name), new XElement(ovf + "Name", vm.Name), hardware)));
+            using (System.IO.MemoryStream stream = new System.IO.MemoryStream())
+            {
+                document.Save(stream);
+                return stream.ToArray();
+            }
+        }
+
+        /// <summary>A tar archive (an OVA) of the one file.</summary>
+        private static byte[] Tar(string name, byte[] contents)
+        {
+            byte[] archive = new byte[512 + (contents.Length + 511) / 512 * 512 + 1024];
+            System.Text.Encoding ascii = System.Text.Encoding.ASCII;
+            ascii.GetBytes(name, 0, Math.Min(name.Length, 99), archive, 0);
+            string fields = "0000644\0" + "0000000\0" + "0000000\0" + Convert.ToString(contents.Length, 8).PadLeft(11, '0') + "\0"
+                + Convert.ToString(DateTimeOffset.UtcNow.ToUnixTimeSeconds(), 8).PadLeft(11, '0') + "\0" + "        " + "0";
+            ascii.GetBytes(fields, 0, fields.Length, archive, 100);
+            ascii.GetBytes("ustar\0" + "00", 0, 8, archive, 257);
+            ascii.GetBytes(Convert.ToString(archive.Take(512).Sum(b => b), 8).PadLeft(6, '0') + "\0 ", 0, 8, archive, 148);
+            contents.CopyTo(archive, 512);
+            return archive;
         }
 
         public string ImportVirtualMachine(Machine vm, Guid vmServerMachineId, DirectoryContents dirContents, FileContents[] fileContents,

@@ -77,6 +77,23 @@ namespace ZenvoNor.WebConnector.Tests
         }
 
         [Fact]
+        public void AnExportedHostIsImportedFromItsFileOntoAnotherVMServer()
+        {
+            var vmGroup = new Model.ServerGroup { Identifier = Guid.NewGuid(), Name = "vmgrp", Type = ServerGroupType.General, ParentGroupId = group.ParentGroupId };
+            client.CreateGroupAndModel(vmGroup, new Model.ServerGroup { Identifier = Guid.NewGuid(), Name = "model", Type = ServerGroupType.VM, SubType = ServerGroupSubType.Container });
+
+            var exported = host.Send("POST", "jobs/exporthost", json: "{\"Host\":\"cat-" + name + "/grp/h1\",\"Type\":\"Ovf\"}");
+            host.AssertJobFinished(exported);
+            string fileId = System.Text.RegularExpressions.Regex.Match(exported.Item3, "\"FileID\":\"([^\"]+)\"").Groups[1].Value;
+            Assert.Contains("vm-" + name + ".ovf", host.Send("GET", "files/" + fileId).Item3);
+
+            host.AssertJobFinished(host.Send("POST", "jobs/importhost", json: "{\"FileID\":\"" + fileId + "\",\"Group\":\"cat-" + name + "/vmgrp\",\"HostName\":\"imported\","
+                + "\"VMName\":\"imported-" + name + "\",\"HostSystem\":\"esx2-" + name + "\",\"Datastore\":\"ds-esx2-" + name + "\"}"));
+            Assert.Equal("imported-" + name, client.EnumerateMachineByVMServerMachineId(VMServer("esx2-").Identifier).Single().Name);
+            host.Send("DELETE", "files/" + fileId);
+        }
+
+        [Fact]
         public void MoveHostPutsItsVMOnTheDestinationVMServer()
         {
             host.AssertJobFinished(host.Send("POST", "jobs/movehost", json: "{\"SourceHosts\":[\"cat-" + name + "/grp/h1\"],\"DestinationHostSystem\":\"esx2-" + name + "\",\"DestinationDatastore\":\"ds-esx2-" + name + "\",\"Migration\":true}"));
