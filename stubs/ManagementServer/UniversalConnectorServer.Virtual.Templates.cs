@@ -290,7 +290,10 @@ namespace ManagementServer
             return job;
         }
 
-        /// <summary>Exports the template's image: the stand-in reaches no VM server, so the job writes the template's record (XML) into the folder.</summary>
+        /// <summary>
+        /// Exports the template's image: the stand-in reaches no VM server, so the job writes into the folder the template's package
+        /// (&lt;template&gt;.zip, as import template takes it) holding the template's and the image's records (XML).
+        /// </summary>
         public string ExportTemplate(ExportTemplateSpec spec)
         {
             string job = null;
@@ -303,7 +306,8 @@ namespace ManagementServer
                     throw NotFound("Image", spec.ImageId);
                 }
                 System.IO.Directory.CreateDirectory(spec.FolderFullPath);
-                using (var stream = System.IO.File.Create(System.IO.Path.Combine(spec.FolderFullPath, scenario.Name + ".xml")))
+                using (var package = new System.IO.Compression.ZipArchive(System.IO.File.Create(System.IO.Path.Combine(spec.FolderFullPath, scenario.Name + ".zip")), System.IO.Compression.ZipArchiveMode.Create))
+                using (var stream = package.CreateEntry(scenario.Name + ".xml").Open())
                 {
                     new System.Runtime.Serialization.DataContractSerializer(typeof(ImportTemplateSpec)).WriteObject(stream, new ImportTemplateSpec { Scenario = scenario, ScenarioImage = image });
                 }
@@ -312,10 +316,45 @@ namespace ManagementServer
             return job;
         }
 
-        /// <summary>Imports a template with its image under the VM server's manager (a name in use is refused unless Force).</summary>
+        /// <summary>The template and image that the package given (the .zip that ExportTemplate writes) describes; null when none is given.</summary>
+        private static ImportTemplateSpec ReadPackage(DirectoryContents contents)
+        {
+            string file = contents == null ? null : (contents.RelativeFilePathList ?? new string[0]).FirstOrDefault(f => f.EndsWith(".zip", StringComparison.OrdinalIgnoreCase));
+            if (file == null)
+            {
+                return null;
+            }
+            using (var package = new System.IO.Compression.ZipArchive(System.IO.File.OpenRead(System.IO.Path.Combine(contents.BaseFullPath, file))))
+            {
+                var entry = package.Entries.FirstOrDefault(e => e.Name.EndsWith(".xml", StringComparison.OrdinalIgnoreCase));
+                if (entry == null)
+                {
+                    throw NotFound("Template description in the package", file);
+                }
+                using (var stream = entry.Open())
+                {
+                    return (ImportTemplateSpec)new System.Runtime.Serialization.DataContractSerializer(typeof(ImportTemplateSpec)).ReadObject(stream);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Imports a template with its image under the VM server's manager (a name in use is refused unless Force): those its package
+        /// describes, with the names and master VM the caller gives in their place.
+        /// </summary>
         public string ImportTemplate(ImportTemplateSpec spec)
         {
             string job = null;
+            ImportTemplateSpec package = ReadPackage(spec.Contents);
+            if (package != null)
+            {
+                package.Scenario.Name = spec.Scenario == null || spec.Scenario.Name == null ? package.Scenario.Name : spec.Scenario.Name;
+                package.Scenario.ManagedName = spec.Scenario == null || spec.Scenario.ManagedName == null ? package.Scenario.ManagedName : spec.Scenario.ManagedName;
+                package.Scenario.MachineId = spec.Scenario == null || spec.Scenario.MachineId == Guid.Empty ? package.Scenario.MachineId : spec.Scenario.MachineId;
+                package.ScenarioImage.Name = spec.ScenarioImage == null || spec.ScenarioImage.Name == null ? package.ScenarioImage.Name : spec.ScenarioImage.Name;
+                spec.Scenario = package.Scenario;
+                spec.ScenarioImage = package.ScenarioImage;
+            }
             Change(t =>
             {
                 Manager manager = t.GetDao<Dao.Manager>().Read(spec.VmServerManagerId);

@@ -6,7 +6,10 @@ using Dao = ZenvoNor.ConfigurationManagement.Dao;
 
 namespace ZenvoNor.Tools.Tests
 {
-    /// <summary>create template's OS name (-ostype, -osname) and time zone (-timezone, by its name) against the management server's stand-in, on an OS a machine of pvminf carries.</summary>
+    /// <summary>
+    /// create template's OS name (-ostype, -osname) and time zone (-timezone, by its name) against the management server's stand-in, on an OS a machine of pvminf carries;
+    /// a template exported and imported again.
+    /// </summary>
     [Collection("console")]
     public class TemplateOsNameCommandTests
     {
@@ -61,6 +64,58 @@ namespace ZenvoNor.Tools.Tests
                 finally
                 {
                     VirtualCommandTests.Change(t => t.GetDao<Dao.InstalledSoftware>().Delete(software));
+                }
+            }
+        }
+
+        [Fact]
+        public void ExportTemplate_WritesAPackageThatImportTemplateTakesBack()
+        {
+            using (new ManagementServer())
+            {
+                string name = Guid.NewGuid().ToString("N").Substring(0, 8);
+                string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "template-" + name);
+                System.IO.Directory.CreateDirectory(folder);
+                VirtualCommandTests.Change(t =>
+                {
+                    var vcenter = new Manager { Type = ManagerType.VirtualCenter, HostName = "vc-" + name };
+                    var datacenter = new PhysicalGroup { Name = "dc" };
+                    var vms = new Model.Machine { Name = "esx-" + name, Type = MachineType.VMServer | MachineType.VMware, ManagedStatus = ManagedStatus.Managed };
+                    var datastore = new DiskPartition { Name = "ds-" + name, Type = DiskType.DataStore, Size = 1 << 20 };
+                    var esx = new Manager { Type = ManagerType.Esx, HostName = "esx-" + name };
+                    t.GetDao<Dao.Manager>().Create(vcenter);
+                    t.GetDao<Dao.PhysicalGroup>().Create(datacenter);
+                    t.GetDao<Dao.Machine>().Create(vms);
+                    t.GetDao<Dao.DiskPartition>().Create(datastore);
+                    esx.InstalledMachineId = vms.Identifier;
+                    t.GetDao<Dao.Manager>().Create(esx);
+                    VirtualCommandTests.Relate(t, "Manager", vcenter.Identifier, datacenter.Identifier);
+                    VirtualCommandTests.Relate(t, "PhysicalGroup", datacenter.Identifier, vms.Identifier);
+                    VirtualCommandTests.Relate(t, "DiskPartition", datastore.Identifier, vms.Identifier);
+                    var template = new Scenario { Name = "tpl-" + name, Type = ScenarioType.Template, Cost = 7 };
+                    t.GetDao<Dao.Scenario>().Create(template);
+                    VirtualCommandTests.Relate(t, "Manager", esx.Identifier, template.Identifier);
+                    var image = new ScenarioImage { Name = "img-" + name, ScenarioId = template.Identifier };
+                    t.GetDao<Dao.ScenarioImage>().Create(image);
+                    template.ScenarioImageId = image.Identifier;
+                    t.GetDao<Dao.Scenario>().Update(template);
+                });
+                string output, error;
+                try
+                {
+                    Assert.True(Program.Success == Ssc.Run(ssc, out output, out error, "export", "template", "tpl-" + name, "-vmserver", "esx-" + name, "-path", folder), error);
+                    Assert.True(Program.Success == Ssc.Run(ssc, out output, out error, "delete", "template", "tpl-" + name, "-vmserver", "esx-" + name), error);
+
+                    Assert.True(Program.Success == Ssc.Run(ssc, out output, out error, "import", "template", System.IO.Path.Combine(folder, "tpl-" + name + ".zip"), "esx-" + name, "ds-" + name), error);
+                    Scenario imported = null;
+                    VirtualCommandTests.Change(t => imported = t.GetDao<Dao.Scenario>().Enumerate().Single(s => s.Name == "tpl-" + name));
+                    Assert.Equal(7, imported.Cost);
+                    VirtualCommandTests.Change(t => Assert.Equal("img-" + name, t.GetDao<Dao.ScenarioImage>().Read(imported.ScenarioImageId).Name));
+                    Assert.True(Program.Success == Ssc.Run(ssc, out output, out error, "delete", "template", "tpl-" + name, "-vmserver", "esx-" + name), error);
+                }
+                finally
+                {
+                    System.IO.Directory.Delete(folder, true);
                 }
             }
         }
