@@ -117,10 +117,16 @@ namespace ManagementServer
 
         /// <summary>
         /// The operation log at the level or above in the days from the time (before it when days
-        /// is negative, after it else; from DateTime.MaxValue, the last days up to now), beyond the entry of the id, from the time on.
+        /// is negative, after it else; from DateTime.MaxValue, the last days up to now), beyond the entry of the id, from the time on;
+        /// with a search key, the entries whose message holds it (any case).
         /// </summary>
         public ManagementLogHistoryCollection EnumerateLogHistory(Guid guid, DateTime dateTime, int days, EventHistoryLevel level, Dictionary<string, string> search)
         {
+            string key;
+            if (search == null || !search.TryGetValue("SearchKey", out key) || key == null)
+            {
+                key = string.Empty;
+            }
             return Read(t =>
             {
                 DateTime start = dateTime == DateTime.MaxValue ? DateTime.Now : dateTime;
@@ -128,7 +134,7 @@ namespace ManagementServer
                 ManagementLogHistoryCollection logs = new ManagementLogHistoryCollection();
                 bool back = end < start;
                 logs.AddRange(t.GetDao<Dao.ManagementLogHistory>().Enumerate(level, back ? start : end, back ? end : start, back ? SortOrder.Descending : SortOrder.Ascending)
-                    .Where(l => l.Identifier != guid));
+                    .Where(l => l.Identifier != guid && (l.Message ?? string.Empty).IndexOf(key, StringComparison.OrdinalIgnoreCase) >= 0));
                 return logs;
             });
         }

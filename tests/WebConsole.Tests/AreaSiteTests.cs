@@ -134,6 +134,39 @@ namespace WebConsole.Tests
         }
 
         [Fact]
+        public void OperatingLogSearch_WithThePagesForm_FindsTheEntriesOfItsKeyword_InTheDaysBeforeTheDate()
+        {
+            string keyword = "kw" + Guid.NewGuid().ToString("N");
+            ManagementLogHistory found = new ManagementLogHistory { Identifier = Guid.NewGuid(), EntryDate = DateTime.Now.AddHours(-1), LogLevel = "Information", Message = "backup of " + keyword + " done" };
+            ManagementLogHistory other = new ManagementLogHistory { Identifier = Guid.NewGuid(), EntryDate = DateTime.Now.AddHours(-1), LogLevel = "Information", Message = "restore of " + keyword.Substring(2) + " done" };
+            using (new System.Transactions.TransactionScope(System.Transactions.TransactionScopeOption.Suppress))
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.ManagementLogHistory>().Create(found);
+                transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.ManagementLogHistory>().Create(other);
+                transaction.Commit();
+            }
+            CookieContainer cookies = LogIn();
+            // The days and the direction the page's search form sends by default.
+            string form = Read("OperatingLog.aspx", cookies);
+            string days = System.Text.RegularExpressions.Regex.Match(form, "name=\"beforedate\" value=\"([0-9]+)\"").Groups[1].Value;
+            string period = System.Text.RegularExpressions.Regex.Match(form, "<select name=\"period\"><option value=\"(-?[0-9]+)\"").Groups[1].Value;
+
+            string answer = Read("Monitor/Action/OperatingLogAction.aspx?action=search&loglevelcombobox=Information&systemevent=true&userevent=true&policyevent=true&searchkey=" + keyword
+                + "&beforedate=" + days + "&period=" + period + "&startdatetime=" + (long)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalMilliseconds, cookies);
+
+            Assert.Contains(found.Message, answer);
+            Assert.DoesNotContain(other.Message, answer);
+            using (new System.Transactions.TransactionScope(System.Transactions.TransactionScopeOption.Suppress))
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.ManagementLogHistory>().Delete(found.Identifier);
+                transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.ManagementLogHistory>().Delete(other.Identifier);
+                transaction.Commit();
+            }
+        }
+
+        [Fact]
         public void VMServerMove_OffersTheOtherDatacentersOfItsVCenter()
         {
             string tag = Guid.NewGuid().ToString("N").Substring(0, 8);
