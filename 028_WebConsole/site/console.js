@@ -563,7 +563,7 @@ function editImage(id) {
 function openSnapshotEditPage(name) { openSettingView("Virtual/SnapshotSetting.aspx", null, { parameters: { action: "showforedit", id: currentNodeId, snapshotname: name, oldname: name } }); }
 function openDatastoreSetting(rowId) { openSettingView("Virtual/DatastoreSetting.aspx", null, { parameters: { action: "show", datastoreId: rowId } }); }
 function editMachineProfile(id) { openSettingView(null, "Resource/Profile/Action/AddMachineProfileAction.aspx", { parameters: { action: "showforedit", profileId: id } }); }
-function editServiceProfile(hostId) { openSettingView(null, "Portal/Action/PortalMainPageAction.aspx", { parameters: { action: "showServiceProfile", id: hostId } }); }
+function editServiceProfile(hostId) { openSettingView("Portal/ServiceProfile.aspx", "Portal/Action/PortalMainPageAction.aspx", { parameters: { action: "showServiceProfile", hostId: hostId } }); }
 function vlanEditClick(id) { openSettingView("Resource/Network/VlanSetting.aspx", "Resource/Network/Action/NetworkSettingAction.aspx", { parameters: { action: "showeditvlandialog", id: id } }); }
 function privateVlanEditClick(id) { vlanEditClick(id); }
 function showAddOrEditPortGroupDiv(id) { actOnCurrentView({ action: "editportgroup", portgroupid: id }); }

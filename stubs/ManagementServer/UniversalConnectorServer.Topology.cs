@@ -1,5 +1,6 @@
 // Part of the management-server stand-in: the integrated topology of the group view (groups, the
-// machines their hosts run, the VM servers of those VMs) with the custom objects' relations as links.
+// machines their hosts run, the VM servers of those VMs) with the custom objects' relations as links,
+// and that of a custom object (the object and the elements it is related to).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -56,6 +57,10 @@ namespace ManagementServer
         /// </summary>
         public IntegratedTopology GetIntegratedTopology(Guid nodeId, IntegratedTopologyNodeType nodeType)
         {
+            if (nodeType == IntegratedTopologyNodeType.CustomObject)
+            {
+                return Read(t => ObjectTopology(t, nodeId));
+            }
             return Read(t =>
             {
                 List<ServerGroup> groups = t.GetDao<Dao.ServerGroup>().Enumerate().ToList();
@@ -85,6 +90,36 @@ namespace ManagementServer
                 }
                 return new IntegratedTopology { TopologyNodes = nodes, TopologyLinks = links.ToArray() };
             });
+        }
+
+        /// <summary>The custom object's topology: the object and the elements it is related to, each linked from it.</summary>
+        private static IntegratedTopology ObjectTopology(Transaction t, Guid objectId)
+        {
+            CustomObject customObject = t.GetDao<Dao.CustomObject>().Read(objectId);
+            if (customObject == null)
+            {
+                throw NotFound("Custom object", objectId);
+            }
+            List<IntegratedTopologyNode> nodes = new List<IntegratedTopologyNode>
+            {
+                new IntegratedTopologyNode
+                {
+                    Identifier = objectId, Name = customObject.Name, NodeStatus = NodeStatusOf(customObject.SummaryStatus, customObject.ManagedStatus),
+                    TopologyNodeType = IntegratedTopologyNodeType.CustomObject, ChildNodes = new IntegratedTopologyNode[0],
+                },
+            };
+            List<IntegratedTopologyLink> links = new List<IntegratedTopologyLink>();
+            foreach (Guid target in ObjectRelations(t, objectId).Distinct())
+            {
+                string name = ElementName(t, target);
+                if (name == null)
+                {
+                    continue;
+                }
+                nodes.Add(new IntegratedTopologyNode { Identifier = target, Name = name, NodeStatus = NodeStatus.Normal, TopologyNodeType = TopologyTypeOf(t, target), ChildNodes = new IntegratedTopologyNode[0] });
+                links.Add(new IntegratedTopologyLink { SourceId = objectId, SourceName = customObject.Name, TargetId = target, TargetName = name });
+            }
+            return new IntegratedTopology { TopologyNodes = nodes.ToArray(), TopologyLinks = links.ToArray() };
         }
 
         /// <summary>The elements the custom object is related to.</summary>

@@ -38,5 +38,31 @@ namespace WebConsole.Tests
             Assert.Contains(name, detail);
             Assert.Contains("10.20.30.41", detail);
         }
+
+        [Fact]
+        public void CustomObjectTopology_ShowsTheObjectAndTheMachineItIsRelatedTo_LinkedFromIt()
+        {
+            var machine = new Machine { Identifier = Guid.NewGuid(), Name = "co-m-" + Guid.NewGuid().ToString("N"), ManagedStatus = ZenvoNor.ManagedStatus.Managed };
+            var ups = new CustomObject { Identifier = Guid.NewGuid(), Name = "co-ups-" + Guid.NewGuid().ToString("N"), Type = "UPS" };
+            using (new System.Transactions.TransactionScope(System.Transactions.TransactionScopeOption.Suppress))
+            using (ZenvoNor.ConfigurationManagement.Transaction transaction = ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.Machine>().Create(machine);
+                transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.CustomObject>().Create(ups);
+                transaction.Commit();
+            }
+            var data = new ManagementServer.UniversalConnectorServer();
+            data.ConnectTargetResource(ups.Identifier, machine.Identifier, ZenvoNor.ElementType.Machine, ZenvoNor.ObjectDirection.forward);
+            CookieContainer cookies = new CookieContainer();
+            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies));
+
+            string topology = Read("Resource/CustomObject/Action/CustomObjectDetailAction.aspx?action=integratedtopology&id=" + ups.Identifier.ToString("N"), cookies);
+
+            Assert.Contains("\"Name\":\"" + ups.Name + "\"", topology);
+            Assert.Contains("\"Name\":\"" + machine.Name + "\"", topology);
+            Assert.Contains("\"SourceName\":\"" + ups.Name + "\",\"TargetId\":\"" + machine.Identifier + "\"", topology);
+            data.DeleteCustomObject(new ZenvoNor.UniversalConnector.DeleteCustomObjectSpec { Name = ups.Name });
+            data.DeleteMachine(new[] { machine.Identifier });
+        }
     }
 }

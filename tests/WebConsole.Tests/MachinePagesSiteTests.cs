@@ -96,7 +96,8 @@ namespace WebConsole.Tests
             string prefix = "sg" + Guid.NewGuid().ToString("N").Substring(0, 12);
             Machine machine = CreateMachine(prefix + "-web", null);
             CookieContainer cookies = LogIn();
-            string top = new Guid((int)NodeType.Folder, 0, 0, new byte[8]).ToString("N");
+            // Added under the resource tree's machines node, as the tree names it.
+            string top = WebConsole.Perspective.Resource.TreeNodeIdUtility.GetNodeIdByType(WebConsole.Perspective.Resource.ResourceTreeNodeType.Machine);
             string conditions = Uri.EscapeDataString("[{\"target\":\"MachineName\",\"formula\":\"BeginWith\",\"value\":\"" + prefix + "\"}]");
             string page = "Physical/Action/AddSmartGroupAction.aspx?jointype=And&conditions=" + conditions + "&action=";
 
@@ -158,6 +159,7 @@ namespace WebConsole.Tests
             Assert.Contains("\"machineType\":\"General\"", shown);
             Assert.Contains("the test's service", shown);
             Assert.Contains("\"isMaintenanceOn\":false", shown);
+            Assert.Contains("\"text\":\"(Status Detail)\"", shown);
             Assert.Contains("\"isMaintenanceOn\":true", Read(page + "show", cookies));
         }
             [Fact]
@@ -183,6 +185,34 @@ namespace WebConsole.Tests
             Assert.Contains("\"scaleOutCount\":1", shown);
             Assert.Equal(machine.Identifier, running);
             Assert.Equal(Guid.Empty, data.EnumerateServerDefinitionOfGroup(group.Identifier)[0].MachineId);
+        }
+        [Fact]
+        public void PortalServiceProfile_OpenedForAHost_SavesItsFormAndShowsItAgain()
+        {
+            var data = new ManagementServer.UniversalConnectorServer();
+            ServerGroup group = new ServerGroup { Name = "sp-" + Guid.NewGuid().ToString("N"), Type = ServerGroupType.General, ParentGroupId = site.CategoryId };
+            data.CreateGroup(group);
+            string hostName = "sph-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            data.CreateHost(group.Identifier, new ServerDefinition { HostName = hostName }, 1, null, null);
+            string hostId = data.EnumerateServerDefinitionOfGroup(group.Identifier)[0].Identifier.ToString("N");
+            CookieContainer cookies = LogIn();
+            // The portal's edit link opens the page and its action for the host as the action reads it (hostId).
+            Match open = Regex.Match(Read("console.js", cookies), "function editServiceProfile\\(hostId\\) \\{ openSettingView\\(\"([^\"]+)\", \"([^\"]+)\", \\{ parameters: \\{ action: \"showServiceProfile\", hostId: hostId");
+            Assert.True(open.Success);
+            string form = Read(open.Groups[1].Value, cookies);
+            string page = open.Groups[2].Value + "?hostId=" + hostId + "&action=";
+
+            foreach (string field in new[] { "hostname", "tag", "startTime", "endTime", "owner", "actor" })
+            {
+                Assert.Contains("name=\"" + field + "\"", form);
+            }
+            Read(page + Regex.Match(form, "data-act=\"([^\"]+)\"").Groups[1].Value + "&hostname=" + hostName + "&tag=web&startTime=1767225600000&endTime=&owner=alice&actor=bob", cookies);
+            string shown = Read(page + "showServiceProfile", cookies);
+
+            Assert.Contains("\"hostName\":\"" + hostName + "\"", shown);
+            Assert.Contains("\"owner\":\"alice\"", shown);
+            Assert.Contains("\"tag\":\"web\"", shown);
+            Assert.Contains("\"serviceStartDate\":1767225600000", shown);
         }
             [Fact]
         public void CategoryResourcePoolTab_ListsThePoolsAssignedToTheCategory()

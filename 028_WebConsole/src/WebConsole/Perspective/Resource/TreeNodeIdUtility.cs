@@ -25,5 +25,11 @@ namespace WebConsole.Perspective.Resource
         {
             return GetNodeIdByType(Convert.ToInt32(type));
         }
+
+        /// <summary>The id of the node of the model's node type: the folder at the top, where racks and smart groups stand, is the machines node.</summary>
+        public static string GetNodeIdByType(ZenvoNor.NodeType type)
+        {
+            return type == ZenvoNor.NodeType.Folder ? GetNodeIdByType(ResourceTreeNodeType.Machine) : GetNodeIdByType((int)type);
+        }
     }
 }
