@@ -252,6 +252,19 @@ function bindView(view) {
     for (var j = 0; j < forms.length; j++) {
         forms[j].onsubmit = function () { act(this); return false; };
     }
+    var charts = view.querySelectorAll("form[data-chart]");
+    for (var c = 0; c < charts.length; c++) {
+        charts[c].onsubmit = function () { drawCharts(this); return false; };
+    }
+}
+
+// A performance graph form: posted to the chart page it names (data-chart), whose charts (images
+// drawn at the view's width, times in the browser's zone) show in the view's charts area.
+function drawCharts(form) {
+    var view = viewOf(form);
+    var params = merge(formValues(form), { action: "show", graphWidth: view.clientWidth || 640, timezoneOffset: new Date().getTimezoneOffset() });
+    clearError();
+    request(form.getAttribute("data-chart"), params, function (html) { view.querySelector(".charts").innerHTML = html; });
 }
 
 // Sends the button's action value, with the checked rows of its table (data-table, as data-ids

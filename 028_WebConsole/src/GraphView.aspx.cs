@@ -361,6 +361,7 @@ public partial class Operating_GraphView : SSCPage
 			SSCExceptionHandler.GetInstance().Clear();
 
 			string backValue = JsonSerializer.GetInstance().ToJson(exArray);
+			HttpContext.Current.Response.StatusCode = 500;
 			HttpContext.Current.Response.ContentType = "text/html";
 			HttpContext.Current.Response.ContentEncoding = System.Text.Encoding.UTF8;
 			HttpContext.Current.Response.Write(backValue);

@@ -404,6 +404,7 @@ public class Operating_GraphSummaryView : SSCPage, IRequiresSessionState
       // The handler is cleared so the reported errors do not carry over into later requests.
       SSCExceptionHandler.GetInstance().Clear();
       string json = JsonSerializer.GetInstance().ToJson(sscExceptionObjects);
+      HttpContext.Current.Response.StatusCode = 500;
       HttpContext.Current.Response.ContentType = "text/html";
       HttpContext.Current.Response.ContentEncoding = Encoding.UTF8;
       HttpContext.Current.Response.Write(json);

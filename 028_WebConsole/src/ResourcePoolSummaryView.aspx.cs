@@ -294,6 +294,7 @@ public partial class Operating_ResourcePerfmanceGraph_ResourcePoolSummaryView : 
 
         string json = WebConsole.Serialize.JsonSerializer.GetInstance().ToJson(data);
 
+        System.Web.HttpContext.Current.Response.StatusCode = 500;
         System.Web.HttpContext.Current.Response.ContentType = "text/html";
         System.Web.HttpContext.Current.Response.ContentEncoding = System.Text.Encoding.UTF8;
         System.Web.HttpContext.Current.Response.Write(json);

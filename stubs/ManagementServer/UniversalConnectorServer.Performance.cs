@@ -17,11 +17,15 @@ namespace ManagementServer
 {
     public partial class UniversalConnectorServer
     {
-        /// <summary>The monitoring profile of the resource pools: that of the first pool which has one, or null.</summary>
+        /// <summary>
+        /// The monitoring profile of the resource pools: of those set on pools, the first that names
+        /// its resource monitor (the monitor the pools' samples are read from), else the first, or null.
+        /// </summary>
         public MonitoringProfile GetResourcePoolMonitoringProfile()
         {
-            return WithSettings(Read(t => t.GetDao<Dao.ResourcePoolCompound>().Enumerate().ToList()
-                .Select(p => t.GetDao<Dao.MonitoringProfile>().ReadByTargetId(p.Identifier)).FirstOrDefault(p => p != null)));
+            List<MonitoringProfile> profiles = Read(t => t.GetDao<Dao.ResourcePoolCompound>().Enumerate().ToList()
+                .Select(p => t.GetDao<Dao.MonitoringProfile>().ReadByTargetId(p.Identifier)).Where(p => p != null).ToList());
+            return WithSettings(profiles.FirstOrDefault(p => { string monitor; return p.ExtendedParameters.TryGetValue("SysmonPerfManagerName", out monitor) && !string.IsNullOrEmpty(monitor); }) ?? profiles.FirstOrDefault());
         }
 
         private const string PerformanceDataQuery =

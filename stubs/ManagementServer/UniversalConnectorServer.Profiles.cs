@@ -174,10 +174,15 @@ namespace ManagementServer
             });
         }
 
-        /// <summary>The monitoring profile of the group or host, or null.</summary>
+        /// <summary>The monitoring profile of the group or host (a host of none takes over its group's), or null.</summary>
         public MonitoringProfile GetMonitoringProfile(ElementType type, Guid targetId)
         {
-            return WithSettings(Read(t => t.GetDao<Dao.MonitoringProfile>().ReadByTargetId(targetId)));
+            return WithSettings(Read(t =>
+            {
+                MonitoringProfile profile = t.GetDao<Dao.MonitoringProfile>().ReadByTargetId(targetId);
+                ServerDefinition host = profile == null && type == ElementType.ServerDefinition ? t.GetDao<Dao.ServerDefinition>().Read(targetId) : null;
+                return host == null ? profile : t.GetDao<Dao.MonitoringProfile>().ReadByTargetId(host.OwnerGroupId);
+            }));
         }
 
         public MonitoringProfile SetMonitoringProfile(ElementType type, Guid targetId, MonitoringProfile monitorProfile)

@@ -55,28 +55,42 @@ namespace WebConsole.Tests
             return images.Cast<Match>().Select(m => new Bitmap(new MemoryStream(Convert.FromBase64String(m.Groups[1].Value)))).ToList();
         }
 
+        /// <summary>
+        /// A group whose monitoring profile names the resource monitor (its host takes it over): the host's
+        /// charts opened from the group's host list, its node chart, the group's summary and a resource pool's.
+        /// </summary>
         [Fact]
         public void ChartPages_DrawTheMonitorsSamplesOfAHostAndOfAGroup()
         {
             var data = new ManagementServer.UniversalConnectorServer();
             var group = new ServerGroup { Name = "chart-" + Guid.NewGuid().ToString("N").Substring(0, 8), Type = ServerGroupType.General, ParentGroupId = site.CategoryId };
             data.CreateGroup(group);
-            var host = new ServerDefinition { Identifier = Guid.NewGuid(), HostName = "h1", OwnerGroupId = group.Identifier };
+            var machine = new Machine { Identifier = Guid.NewGuid(), Name = "m-" + group.Name, ManagedStatus = ManagedStatus.Managed };
             using (new System.Transactions.TransactionScope(System.Transactions.TransactionScopeOption.Suppress))
             using (ZenvoNor.ConfigurationManagement.Transaction transaction = ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
             {
-                transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.ServerDefinition>().Create(host);
+                transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.Machine>().Create(machine);
                 transaction.Commit();
             }
-            foreach (var target in new[] { Tuple.Create(ElementType.ServerDefinition, host.Identifier), Tuple.Create(ElementType.ServerGroup, group.Identifier) })
+            data.CreateHost(group.Identifier, new ServerDefinition { HostName = "h1", MachineId = machine.Identifier }, 1, new IpAddressDefinition { IpAddress = IPAddress.Parse("10.9.1.1"), NicNumber = 1 }, null);
+            ServerDefinition host = data.EnumerateServerDefinitionOfGroup(group.Identifier).Single();
+            data.SetMonitoringProfile(ElementType.ServerGroup, group.Identifier, new MonitoringProfile
             {
-                data.SetMonitoringProfile(target.Item1, target.Item2, new MonitoringProfile
+                Enabled = true,
+                MonitoringSettings = new[] { new MonitoringSetting { Name = "CPU Usage (%)", MetricId = 1, Enabled = true, Interval = 5 } },
+                ExtendedParameters = new Dictionary<string, string> { { "SysmonPerfManagerName", "127.0.0.1" } },
+            });
+            ResourcePoolCompound pool = data.CreateResourcePool(group.Identifier, new ResourcePoolCompound { Name = "pool-" + group.Name }, Guid.Empty).Keys.Single();
+            data.SetMonitoringProfile(ElementType.Unknown, pool.Identifier, new MonitoringProfile
+            {
+                Enabled = true,
+                MonitoringSettings = new[]
                 {
-                    Enabled = true,
-                    MonitoringSettings = new[] { new MonitoringSetting { Name = "CPU Usage (%)", MetricId = 1, Enabled = true, Interval = 5 } },
-                    ExtendedParameters = new Dictionary<string, string> { { "SysmonPerfManagerName", "127.0.0.1" } },
-                });
-            }
+                    new MonitoringSetting { Name = "Resource Pool CPU Usage (%)", MetricId = 200, Enabled = true, Interval = 5 },
+                    new MonitoringSetting { Name = "Current Power (W)", MetricId = 101, Enabled = true, Interval = 5 },
+                },
+                ExtendedParameters = new Dictionary<string, string> { { "SysmonPerfManagerName", "127.0.0.1" } },
+            });
             var setting = new DataBaseSetting { ServerName = "127.0.0.1", InstanceName = "RM", DataBaseName = "wcc_" + Guid.NewGuid().ToString("N").Substring(0, 8), ConnectOptionString = "User ID=sa;Password=sa;Connect Timeout=10;" };
             Func<string, SqlConnection> open = database =>
             {
@@ -100,6 +114,9 @@ namespace WebConsole.Tests
                         "INSERT INTO RM_Server (GroupID, ServerID, ServerName, ConnectionID) SELECT GroupID, 1, 'h1', 1 FROM RM_ServerGroup",
                         "INSERT INTO RM_PerformanceInformation (Title, DefinitionFlag) VALUES ('CPU Usage (%)', 0)",
                         "INSERT INTO RM_PerformanceData (GroupID, ServerID, CounterID, Datetime, Data) SELECT 1, 1, 1, '2026-01-01 00:05:00', 20 UNION ALL SELECT 1, 1, 1, '2026-01-01 00:20:00', 80 UNION ALL SELECT 1, 1, 1, '2026-01-01 00:35:00', 40",
+                        "INSERT INTO RM_ServerGroup (GroupName, SysPvGroupName, ConnectionID) VALUES ('pools', '', 1)",
+                        "INSERT INTO RM_Server (GroupID, ServerID, ServerName, ConnectionID) VALUES (2, 1, '" + pool.Name + "', 1)",
+                        "INSERT INTO RM_PerformanceData (GroupID, ServerID, CounterID, Datetime, Data) SELECT 2, 1, CounterID, '2026-01-01 00:10:00', 33 FROM RM_PerformanceInformation WHERE Title = 'Resource Pool CPU Usage (%)'",
                     }))
                     {
                         new SqlCommand(batch, db).ExecuteNonQuery();
@@ -115,6 +132,20 @@ namespace WebConsole.Tests
                     { "period", "1" }, { "periodUnit", "2" }, { "startDateTime", "1767225600000" }, { "statInfo", "1" },
                     { "graphWidth", "800" }, { "timezoneOffset", "0" },
                 };
+
+                // The host's performance link of its group's host list, its page's action and the charts its form draws.
+                string hosts = Read("Operating/Action/GroupTabAction/GeneralInfoAction.aspx?action=show&id=" + group.Identifier.ToString("N"), cookies);
+                Assert.Contains("Operating/Action/PerformanceGraphAction.aspx',{parameters:{'mode':'hostSum','hostid':'" + host.Identifier.ToString("N"), hosts);
+                var graphPage = (Dictionary<string, object>)new System.Web.Script.Serialization.JavaScriptSerializer().DeserializeObject(
+                    Read("Operating/Action/PerformanceGraphAction.aspx?mode=hostSum&hostid=" + host.Identifier.ToString("N") + "&groupid=" + group.Identifier.ToString("N"), cookies));
+                var hostForm = new Dictionary<string, string>(form);
+                foreach (string key in new[] { "monitorType", "hostid", "encodeperfnames" })
+                {
+                    hostForm[key] = (string)graphPage[key];
+                }
+                hostForm["action"] = "show";
+                string hostCharts = Post("Operating/GraphSummaryView.aspx", cookies, hostForm);
+                Assert.Equal(new[] { "20", "80", "40" }, Regex.Matches(hostCharts, "<area [^>]*title=\"[^\"]*?([0-9.]+)\"").Cast<Match>().Select(m => m.Groups[1].Value));
 
                 form["monitorType"] = "node";
                 form["perfInfo"] = "CPU Usage (%)";
@@ -132,15 +163,38 @@ namespace WebConsole.Tests
                 form["encodeperfnames"] = WebUtility.UrlEncode("CPU Usage (%)");
                 Bitmap summary = Charts(Post("Operating/GraphSummaryView.aspx?action=show&monitorType=perfsum&modelid=" + form["modelid"] + "&graphWidth=640&encodeperfnames=" + WebUtility.UrlEncode(form["encodeperfnames"]), cookies, form)).Single();
                 Assert.Equal(640, summary.Width);
+
+                form["resourcepoolName"] = pool.Name;
+                form["encodeperfnames"] = WebUtility.UrlEncode("Resource Pool CPU Usage (%)");
+                string poolCharts = Post("Operating/ResourcePerfmanceGraph/ResourcePoolSummaryView.aspx?action=show&graphWidth=640&encodeperfnames=" + WebUtility.UrlEncode(form["encodeperfnames"]), cookies, form);
+                Assert.Single(Charts(poolCharts));
+                Assert.Contains("33", Regex.Match(poolCharts, "<area [^>]*title=\"[^\"]*\"").Value);
             }
             finally
             {
+                data.DeleteResourcePool(new[] { pool.Identifier });
                 File.Delete(file);
                 SqlConnection.ClearAllPools();
                 using (SqlConnection master = open("master"))
                 {
                     new SqlCommand("DROP DATABASE " + setting.DataBaseName, master).ExecuteNonQuery();
                 }
+            }
+        }
+
+        [Fact]
+        public void ChartExport_ThatFails_AnswersItsErrorWithAnErrorStatus()
+        {
+            CookieContainer cookies = new CookieContainer();
+            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies));
+            string export = "monitorType=node&perfInfo=CPU&autoPlotInterval=true&isSpecifiedEndTime=0&graphMode=0&period=1&periodUnit=2&statInfo=0&filetype=csv&hostid=" + Guid.NewGuid().ToString("N");
+
+            HttpWebResponse response = site.Get("Operating/GraphView.aspx?exportParameters=" + WebUtility.UrlEncode(export), cookies);
+
+            Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
+            using (StreamReader reader = new StreamReader(response.GetResponseStream()))
+            {
+                Assert.Contains("Monitoring Profile Specify Not Found", reader.ReadToEnd());
             }
         }
     }
