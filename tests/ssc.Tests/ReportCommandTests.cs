@@ -11,7 +11,8 @@ namespace ZenvoNor.Tools.Tests
 {
     /// <summary>
     /// The report document through ssc and the management server's stand-in: the shipped
-    /// definition (PMGroup) in the report folders that setup names in the registry.
+    /// definition (PMGroup) in the installed layout that the registry's ConfPath and InstallDir
+    /// name (its reportdocument and ReportDocument folders, the module's defaults).
     /// </summary>
     [Collection("console")]
     public sealed class ReportCommandTests : IDisposable
@@ -24,11 +25,11 @@ namespace ZenvoNor.Tools.Tests
 
         public ReportCommandTests()
         {
-            Directory.CreateDirectory(output);
-            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\CALTETIX\PVM\ReportDocument"))
+            Directory.CreateDirectory(Path.Combine(output, "ReportDocument"));
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\CALTETIX\PVM"))
             {
-                key.SetValue("DefinitionDir", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "reportdocument"));
-                key.SetValue("OutputDir", output);
+                key.SetValue("ConfPath", AppDomain.CurrentDomain.BaseDirectory);
+                key.SetValue("InstallDir", output);
             }
         }
 
@@ -57,7 +58,7 @@ namespace ZenvoNor.Tools.Tests
             string stdout, error;
             Assert.True(Program.Success == Ssc.Run(ssc, out stdout, out error, "create", "report", name, "-output", "week.xlsx", "-period", "7.00:00:00"), error);
 
-            string file = Path.Combine(output, "week.xlsx");
+            string file = Path.Combine(output, "ReportDocument", "week.xlsx");
             Assert.Contains(file, stdout);
             using (var workbook = new ClosedXML.Excel.XLWorkbook(file))
             {
@@ -66,7 +67,7 @@ namespace ZenvoNor.Tools.Tests
             }
             // A definition that does not exist writes nothing.
             Assert.Equal(Program.Error, Ssc.Run(ssc, out stdout, out error, "create", "report", name, "-definition", "none", "-output", "none.xlsx"));
-            Assert.False(File.Exists(Path.Combine(output, "none.xlsx")));
+            Assert.False(File.Exists(Path.Combine(output, "ReportDocument", "none.xlsx")));
         }
 
         [Fact]
