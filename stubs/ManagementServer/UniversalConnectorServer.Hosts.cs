@@ -48,9 +48,10 @@ namespace ManagementServer
             });
         }
 
+        /// <summary>The host, or null when the identifier is no host's (ssc's machine-account show asks so of each account's machine).</summary>
         public ServerDefinition QueryServerDefinition(Guid serverDefinitionIdentifier)
         {
-            return Read(t => ReadHost(t, serverDefinitionIdentifier));
+            return Read(t => t.GetDao<Dao.ServerDefinition>().Read(serverDefinitionIdentifier));
         }
 
         /// <summary>

@@ -6,18 +6,18 @@ using Dao = ZenvoNor.ConfigurationManagement.Dao;
 
 namespace ZenvoNor.Tools.Tests
 {
-    /// <summary>machine-account create and delete against the management server's stand-in, on a machine found by its resource-view path.</summary>
+    /// <summary>machine-account create, show and delete against the management server's stand-in, on a machine found by its resource-view path.</summary>
     [Collection("console")]
     public class MachineAccountCommandTests
     {
         private readonly CommandTable ssc = new CommandTable();
 
         [Fact]
-        public void AnAccountIsCreatedOncePerTypeAndDeleted()
+        public void AnAccountIsCreatedOncePerTypeShownAndDeleted()
         {
             using (var server = new ManagementServer())
             {
-                var machine = new Model.Machine { Identifier = Guid.NewGuid(), Name = "bmc-" + Guid.NewGuid().ToString("N"), Type = MachineType.Server, ManagedStatus = ManagedStatus.Managed };
+                var machine = new Model.Machine { Identifier = Guid.NewGuid(), Uuid = Guid.NewGuid(), Name = "bmc-" + Guid.NewGuid().ToString("N"), Type = MachineType.Server, ManagedStatus = ManagedStatus.Managed };
                 using (new System.Transactions.TransactionScope(System.Transactions.TransactionScopeOption.Suppress))
                 using (ConfigurationManagement.Transaction transaction = ConfigurationManagement.Cmdb.Default.GetTransaction())
                 {
@@ -38,9 +38,13 @@ namespace ZenvoNor.Tools.Tests
                     Assert.Equal("secret", ZenvoNor.Encoding.Decode(transaction.GetDao<Dao.MachineAccount>().Enumerate(machine).Single().Password));
                 }
                 Assert.Equal(Program.Error, Ssc.Run(ssc, out output, out error, "machine-account", "create", "-machine", machine.Name, "-type", "oob", "-ip", "10.0.0.9", "-u", "root"));
+                // The machine is no host: its account is shown.
+                Assert.True(Program.Success == Ssc.Run(ssc, out output, out error, "machine-account", "show", "-machine", machine.Name, "-setting"), error);
+                Assert.Contains(machine.Name + "," + machine.Uuid + ",admin,10.0.0.9,", output);
 
                 Assert.True(Program.Success == Ssc.Run(ssc, out output, out error, "machine-account", "delete", "-machine", machine.Name, "-type", "oob"), error);
                 Assert.Empty(server.Client.EnumerateMachineAccountByParentId(machine.Identifier));
+                VirtualCommandTests.Change(t => t.GetDao<Dao.Machine>().Delete(machine));
             }
         }
     }

@@ -110,13 +110,11 @@ namespace WebConsole.Web.Util
             IGroupManager manager = SSCUtility.GetManagerByType(typeof(IGroupManager).Name) as IGroupManager;
             foreach (Guid id in ids ?? new Guid[0])
             {
-                try
+                // not a host (none read): the group's own item
+                ServerDefinition host = manager.QueryServerDefinitionById(id);
+                if (host != null)
                 {
-                    return manager.QueryServerDefinitionById(id).OwnerGroupId;
-                }
-                catch (SSCException)
-                {
-                    // not a host: the group's own item
+                    return host.OwnerGroupId;
                 }
             }
             return Guid.Empty;
