@@ -47,6 +47,10 @@ namespace ZenvoNor.Tools
             this.Disconnect();
             var client = new UniversalConnectorServerClient(EndpointName);
             client.Open();
+            // Mono's service model leaves an ambient transaction on the thread that opened the
+            // client; the commands' own configuration DB sessions would enlist in it and their
+            // writes be rolled back.
+            System.Transactions.Transaction.Current = null;
             this.proxy = client;
         }
 
