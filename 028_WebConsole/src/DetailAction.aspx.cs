@@ -76,7 +76,9 @@ public partial class Common_MainPage_Action_DetailAction : SSCPage
         else
         {   
             SSCTreeNode node = SSCUtility.GetSelectTreeNode(Request["id"]);
-            ITreeNodeResource resource = SSCTreeUtil.GetTreeResource(viewType, node.Value);
+            // An object that the list of the node opened last links to, which the tree holds no node of, opens its rows' page.
+            ITreeNodeResource resource = node != null ? SSCTreeUtil.GetTreeResource(viewType, node.Value)
+                : SSCTreeUtil.GetListItemResource(viewType, SSCUtility.GetSelectTreeNode(Session["selectedTreeNodeId"] as string));
             detailUrl = resource.DetailUrl;
         }
         return detailUrl;
@@ -92,7 +94,9 @@ public partial class Common_MainPage_Action_DetailAction : SSCPage
         else
         {
             SSCTreeNode node = SSCUtility.GetSelectTreeNode(Request["id"]);
-            ITreeNodeResource resource = SSCTreeUtil.GetTreeResource(viewType, node.Value);
+            // An object that the list of the node opened last links to, which the tree holds no node of, opens its rows' page.
+            ITreeNodeResource resource = node != null ? SSCTreeUtil.GetTreeResource(viewType, node.Value)
+                : SSCTreeUtil.GetListItemResource(viewType, SSCUtility.GetSelectTreeNode(Session["selectedTreeNodeId"] as string));
             detailActionUrl = resource.DetailActionUrl;
         }
         return detailActionUrl;

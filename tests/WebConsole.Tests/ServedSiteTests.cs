@@ -5,11 +5,13 @@ using System.Net;
 using System.ServiceModel;
 using System.Web.Script.Serialization;
 using System.Collections.Generic;
+using System.Linq;
 using Caltetix.UniversalConnectorService;
 using Microsoft.Win32;
 using Xunit;
 using ZenvoNor;
 using ZenvoNor.Model;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
 
 namespace WebConsole.Tests
 {
@@ -156,6 +158,104 @@ namespace WebConsole.Tests
 
             Assert.Contains("categorygrouplist", answer);
             Assert.Contains(site.GroupName, answer);
+        }
+
+        /// <summary>The page the node of the id opens in the perspective's tree (its action), the tree built anew.</summary>
+        private string NodePage(string perspective, Guid id, CookieContainer cookies)
+        {
+            Read("Common/MainPage/Action/TopAction.aspx?PerspectiveName=" + perspective, cookies);
+            var answer = (Dictionary<string, object>)new JavaScriptSerializer().DeserializeObject(Read("Common/MainPage/Action/BodyAction.aspx?action=RefreshTree", cookies));
+            var nodes = new Stack<Dictionary<string, object>>();
+            nodes.Push((Dictionary<string, object>)((Dictionary<string, object>)answer["tree"])["rootnode"]);
+            while (nodes.Count > 0)
+            {
+                var node = nodes.Pop();
+                if ((string)node["id"] == id.ToString("N"))
+                {
+                    return (string)node["action"];
+                }
+                foreach (Dictionary<string, object> child in node["children"] as object[] ?? new object[0])
+                {
+                    nodes.Push(child);
+                }
+            }
+            return "no node " + id;
+        }
+
+        [Fact]
+        public void TreeNodes_OpenThePageOfTheirKind_VMServerDiskArrayNetworkDevicesAndDevices()
+        {
+            var data = new ManagementServer.UniversalConnectorServer();
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 8);
+            var datacenter = new PhysicalGroup { Name = "dc-" + tag };
+            data.CreateDataCenter(datacenter, data.EnumerateManager().Single(m => m.HostName == site.HyperVManagerName).Identifier);
+            var vmServer = new Machine { Identifier = Guid.NewGuid(), Name = "hv-" + tag, Type = MachineType.VMServer | MachineType.HyperV, ManagedStatus = ManagedStatus.Managed };
+            var array = new DiskArray { Identifier = Guid.NewGuid(), Name = "array-" + tag, ManagedStatus = ManagedStatus.Managed };
+            var balancer = new NetworkDevice { Identifier = Guid.NewGuid(), Name = "lb-" + tag, Type = NetworkDeviceType.LoadBalancer };
+            var networkSwitch = new NetworkDevice { Identifier = Guid.NewGuid(), Name = "sw-" + tag, Type = NetworkDeviceType.GeneralSwitch };
+            var device = new CustomObject { Identifier = Guid.NewGuid(), Name = "ups-" + tag, Type = "UPS", IPAddress = IPAddress.Parse("10.20.30.42") };
+            VirtualSiteTests.Change(t =>
+            {
+                t.GetDao<Dao.Machine>().Create(vmServer);
+                VirtualSiteTests.Relate(t, "PhysicalGroup", datacenter.Identifier, vmServer.Identifier);
+                t.GetDao<Dao.DiskArray>().Create(array);
+                t.GetDao<Dao.NetworkDevice>().Create(balancer);
+                t.GetDao<Dao.NetworkDevice>().Create(networkSwitch);
+                t.GetDao<Dao.CustomObject>().Create(device);
+            });
+            try
+            {
+                CookieContainer cookies = LogIn();
+
+                Assert.Equal("Virtual/VMServerDetail.aspx", NodePage("Virtual", vmServer.Identifier, cookies));
+                Assert.Contains(vmServer.Name, Read("Common/MainPage/Action/DetailAction.aspx?action=show&requestActionUrl=true&id=" + vmServer.Identifier.ToString("N"), cookies));
+                Assert.Equal("Resource/Storage/DiskArrayDetail.aspx", NodePage("Resource", array.Identifier, cookies));
+                Assert.Equal("Resource/Network/LoadBalancerDetail.aspx", NodePage("Resource", balancer.Identifier, cookies));
+                Assert.Equal("Resource/Network/SwitchDetail.aspx", NodePage("Resource", networkSwitch.Identifier, cookies));
+                Assert.Equal("Resource/CustomObject/CustomObjectList.aspx", NodePage("Resource", new Guid(21, 0, 0, new byte[8]), cookies));
+            }
+            finally
+            {
+                data.DeleteResource(datacenter.Identifier);
+                VirtualSiteTests.Change(t =>
+                {
+                    t.GetDao<Dao.Machine>().Delete(vmServer);
+                    t.GetDao<Dao.DiskArray>().Delete(array.Identifier);
+                    t.GetDao<Dao.NetworkDevice>().Delete(balancer.Identifier);
+                    t.GetDao<Dao.NetworkDevice>().Delete(networkSwitch.Identifier);
+                });
+                data.DeleteCustomObject(new ZenvoNor.UniversalConnector.DeleteCustomObjectSpec { Name = device.Name });
+            }
+        }
+
+        [Fact]
+        public void ARowOfAListThatIsNoTreeNode_OpensThePageOfTheListsRows()
+        {
+            var template = new Scenario { Identifier = Guid.NewGuid(), Name = "tpl-" + Guid.NewGuid().ToString("N"), Type = ScenarioType.Template };
+            var device = new CustomObject { Identifier = Guid.NewGuid(), Name = "ups-" + Guid.NewGuid().ToString("N"), Type = "UPS", IPAddress = IPAddress.Parse("10.20.30.43") };
+            VirtualSiteTests.Change(t =>
+            {
+                t.GetDao<Dao.Scenario>().Create(template);
+                t.GetDao<Dao.CustomObject>().Create(device);
+            });
+            try
+            {
+                CookieContainer cookies = LogIn();
+                string templates = new Guid((int)NodeType.TemplateGroup, (short)NodeType.SoftwareGroupTop, 0, new byte[8]).ToString("N");
+                Assert.Equal("Resource/Software/PartOfSoftList.aspx", NodePage("Resource", new Guid(templates), cookies));
+                string detail = "Common/MainPage/Action/DetailAction.aspx?action=show&requestUrl=true&id=";
+
+                // The template group's list, then a template of it; the device node's list, then an object of it.
+                Read(detail + templates + "&openUrl=Resource/Software/PartOfSoftList.aspx", cookies);
+                Assert.Contains("Resource/Software/Action/TemplateDetailAction.aspx", Read(detail + template.Identifier.ToString("N"), cookies));
+                Read(detail + new Guid(21, 0, 0, new byte[8]).ToString("N") + "&openUrl=Resource/CustomObject/CustomObjectList.aspx", cookies);
+                Assert.Contains("Resource/CustomObject/Action/CustomObjectDetailAction.aspx", Read(detail + device.Identifier.ToString("N"), cookies));
+            }
+            finally
+            {
+                VirtualSiteTests.Change(t => t.GetDao<Dao.Scenario>().Delete(template.Identifier));
+                new ManagementServer.UniversalConnectorServer().DeleteCustomObject(new ZenvoNor.UniversalConnector.DeleteCustomObjectSpec { Name = device.Name });
+            }
         }
 
         [Fact]

@@ -9,6 +9,7 @@ using WebConsole.Serialize;
 using WebConsole.Web.Util;
 using ZenvoNor;
 using ZenvoNor.DataAccess;
+using ZenvoNor.Model;
 
 namespace WebConsole.Perspective.Common
 {
@@ -65,6 +66,8 @@ namespace WebConsole.Perspective.Common
         public void CreateTreeByTreeNode(ViewType viewType, NodeType nodeType, SSCTreeNode node)
         {
             ITreeProviderManager manager = SSCUtility.GetManagerByType(typeof(ITreeProviderManager).Name) as ITreeProviderManager;
+            // The fixed node's value is its type, the kind of the rows its page lists (SSCTreeUtil.GetListItemResource).
+            node.Value = nodeType;
             if (nodeType == NodeType.SoftwareGroupTop)
             {
                 // The software groups are the server's nodes (SSCNode), as the software pages read them.
@@ -74,6 +77,21 @@ namespace WebConsole.Perspective.Common
                     child.id = group.Identifier.ToString("N");
                     child.text = group.Name;
                     child.Value = group;
+                    node.Add(child);
+                }
+                return;
+            }
+            if (nodeType == NodeType.NetworkGroupTop)
+            {
+                // A network device opens the page of its kind, its value the device.
+                INetworkDeviceManager devices = SSCUtility.GetManagerByType(typeof(INetworkDeviceManager).Name) as INetworkDeviceManager;
+                foreach (NetworkDevice device in devices.EnumerateNetworkDevice() ?? new NetworkDeviceCollection())
+                {
+                    SSCTreeNode child = NodeMaker.CreateTreeNode(viewType, GetNodeKind(device));
+                    child.id = device.Identifier.ToString("N");
+                    child.text = device.Name;
+                    child.title = device.Description;
+                    child.Value = device;
                     node.Add(child);
                 }
                 return;
@@ -132,9 +150,9 @@ namespace WebConsole.Perspective.Common
             {
                 SSCTreeNode child = CreateItemNode(viewType, item);
                 node.Add(child);
-                if (GetNodeKind(item) != "Machine")
+                if (item.GroupType != ServerGroupType.Unknown || item.PhysicalGroupType != PhysicalGroupType.Unknown || item.ManagerType != ManagerType.Unknown)
                 {
-                    // A machine holds no node: only groups are asked for theirs.
+                    // A machine or a device holds no node: only groups and managers are asked for theirs.
                     AddItems(manager, viewType, manager.EnumerateChildTreeNodeItem(viewType, item.Guid), child);
                 }
             }
@@ -144,11 +162,15 @@ namespace WebConsole.Perspective.Common
         public const string SoftwareGroupKind = "SoftwareGroup";
 
         /// <summary>
-        /// The kind of page an item opens: a category, another group, a physical group, a
-        /// virtualization manager, else a machine.
+        /// The kind of page an item opens: a disk array (under the storage node), a category, another
+        /// group, a physical group, a virtualization manager, a VM server, else a machine.
         /// </summary>
         public static string GetNodeKind(TreeNodeItem item)
         {
+            if (item.ParentId == new Guid(TreeNodeIdUtility.GetNodeIdByType(NodeType.StorageGroupTop)))
+            {
+                return "DiskArray";
+            }
             if (item.GroupType == ServerGroupType.Category)
             {
                 return "Category";
@@ -165,7 +187,13 @@ namespace WebConsole.Perspective.Common
             {
                 return "Manager";
             }
-            return "Machine";
+            return (item.MachineType & MachineType.VMServer) != 0 ? "VMServer" : "Machine";
+        }
+
+        /// <summary>The kind of page a network device opens: a load balancer's, else a switch's.</summary>
+        public static string GetNodeKind(NetworkDevice device)
+        {
+            return device.Type == NetworkDeviceType.LoadBalancer ? "LoadBalancer" : "Switch";
         }
 
         /// <summary>Removes from under node every node the filter hides, at any depth.</summary>

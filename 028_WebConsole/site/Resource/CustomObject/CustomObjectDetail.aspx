@@ -1,0 +1,9 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="SSCPage" %>
+<div class="view" data-action="Resource/CustomObject/Action/CustomObjectDetailAction.aspx" data-params="action=show">
+<h2>Custom object</h2>
+<p data-key="nodepath"></p>
+<table data-key="baseinfotable"></table>
+<table data-key="relationsettingtable" data-columns="Direction|Relation"></table>
+<table data-key="nodelisttable"></table>
+<table data-key="eventhistorytable"></table>
+</div>
