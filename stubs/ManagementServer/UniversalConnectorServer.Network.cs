@@ -138,8 +138,9 @@ namespace ManagementServer
             network.ExtendedParameters.Remove(NetworkSettingKey);
             setting.Network = network;
             setting.Identifier = network.Identifier;
-            // A network read back has its VLAN definitions, none when it has none.
+            // A network read back has its VLAN definitions and routers, none when it has none.
             setting.VlanDefinitions = setting.VlanDefinitions ?? new VlanDefinition[0];
+            setting.RouterDefinitions = setting.RouterDefinitions ?? new RouterDefinition[0];
             return setting;
         }
 

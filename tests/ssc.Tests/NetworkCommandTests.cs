@@ -101,6 +101,21 @@ namespace ZenvoNor.Tools.Tests
         }
 
         [Fact]
+        public void ANetworkStoredWithoutRoutersTakesOneRouterAndItsInterface()
+        {
+            string network = NewName("net");
+            server.Client.CreateNetworkSetting(new NetworkSetting { Network = new Model.Network { Name = network } }, null);
+
+            Run(Program.Success, "network", "add-router", network, "r1", "10.1.0.1");
+            Assert.Equal(string.Format(Resource.AlreadyRegistered2, "r1", "RouterName", "r2"), Run(Program.Error, "network", "add-router", network, "r2"));
+            Run(Program.Success, "network", "add-router-if", network, "r1", "if1", "10.1.0.1", "255.255.255.0", "-point", "sw1");
+            RouterDefinition router = server.Client.EnumerateNetworkSetting().Single(s => s.Network.Name == network).RouterDefinitions.Single();
+            Assert.Equal("10.1.0.1", router.DefaultGateway.ToString());
+            Assert.Equal("sw1", router.InterfaceList.Single().ConnectedDevice);
+            Run(Program.Success, "network", "delete", network);
+        }
+
+        [Fact]
         public void ADistributedSwitchOfADatacenterTakesAPrivateVlanAndLosesIt()
         {
             var manager = new Manager { Identifier = Guid.NewGuid(), Type = ManagerType.VirtualCenter, HostName = NewName("vc") };

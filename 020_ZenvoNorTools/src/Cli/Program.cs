@@ -62,6 +62,12 @@ namespace ZenvoNor.Tools
                 Logger.DebugLogging(ex.ToString());
                 return Fail(ex.Message);
             }
+            catch (InvalidOperationException ex)
+            {
+                // network add-router refuses a second router of a network so.
+                Logger.DebugLogging(ex.ToString());
+                return Fail(ex.Message);
+            }
             catch (FaultException ex)
             {
                 Logger.DebugLogging(ex.ToString());
