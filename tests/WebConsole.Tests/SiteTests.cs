@@ -57,7 +57,11 @@ namespace WebConsole.Tests
 
         private static Process Start(string program, string arguments)
         {
-            return Process.Start(new ProcessStartInfo(program, arguments) { UseShellExecute = false, RedirectStandardOutput = true });
+            var start = new ProcessStartInfo(program, arguments) { UseShellExecute = false, RedirectStandardOutput = true };
+            // No file watchers: Mono's take an inotify instance each (40 to 65 a site), and the sites of classes run side by
+            // side used up the user's 128, so a page failed with "object_op".
+            start.EnvironmentVariables["MONO_MANAGED_WATCHER"] = "disabled";
+            return Process.Start(start);
         }
 
         private static bool Listens(int port)
