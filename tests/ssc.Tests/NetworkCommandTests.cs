@@ -101,6 +101,20 @@ namespace ZenvoNor.Tools.Tests
         }
 
         [Fact]
+        public void ASwitchFoundByItsAddressAmongDevicesWithoutOneIsManaged()
+        {
+            // A virtual switch has no address, as the VMware provider records it.
+            var virtualSwitch = new NetworkDevice { Identifier = Guid.NewGuid(), Name = NewName("vsw"), Type = NetworkDeviceType.VirtualSwitch, ManagedStatus = ManagedStatus.Managed };
+            string address = "10.254." + new Random().Next(256) + "." + new Random().Next(1, 255);
+            var device = new NetworkDevice { Identifier = Guid.NewGuid(), Name = NewName("sw"), Type = NetworkDeviceType.GeneralSwitch, ManagedStatus = ManagedStatus.Discovered, IpAddress = System.Net.IPAddress.Parse(address) };
+            VirtualCommandTests.Change(t => { t.GetDao<ConfigurationManagement.Dao.NetworkDevice>().Create(virtualSwitch); t.GetDao<ConfigurationManagement.Dao.NetworkDevice>().Create(device); });
+
+            Run(Program.Success, "register", "hardware", "GeneralSwitch", address);
+            Assert.Equal(ManagedStatus.Managed, server.Client.QueryNetworkDevice(new[] { device.Identifier }).Single().ManagedStatus);
+            VirtualCommandTests.Change(t => { t.GetDao<ConfigurationManagement.Dao.NetworkDevice>().Delete(virtualSwitch); t.GetDao<ConfigurationManagement.Dao.NetworkDevice>().Delete(device); });
+        }
+
+        [Fact]
         public void ANetworkStoredWithoutRoutersTakesOneRouterAndItsInterface()
         {
             string network = NewName("net");

@@ -241,10 +241,9 @@ namespace ZenvoNor.Tools.Control
         {
             List<NetworkDevice> deviceList = new List<NetworkDevice>(Context.Instance.Proxy.EnumerateNetworkDevice());
             // A device matches by name, ignoring case, or by IP address, and must also be of the
-            // requested type. If the IP address is null, name-only matching depends on
-            // short-circuit evaluation.
+            // requested type. A device without an address (a virtual switch) matches by name only.
             return deviceList.Find(device => (device.Name.Equals(this.hardwareName, StringComparison.CurrentCultureIgnoreCase) ||
-                                   device.IpAddress.Equals(this.hardwareIp)) && device.Type == this.deviceType);
+                                   (device.IpAddress != null && device.IpAddress.Equals(this.hardwareIp))) && device.Type == this.deviceType);
         }
 
         private void UpdateManagementStatus(NetworkDevice device)
