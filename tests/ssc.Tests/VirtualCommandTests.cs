@@ -93,6 +93,36 @@ namespace ZenvoNor.Tools.Tests
         }
 
         [Fact]
+        public void AVMOffIsDeletedByItsPath_ARunningOneIsCountedFailed()
+        {
+            using (var server = new ManagementServer())
+            {
+                string vm = CreateVM();
+                string name = vm.Substring(vm.LastIndexOf('\\') + 1);
+                Action<RunningStatus> set = status => Change(t =>
+                {
+                    Model.Machine machine = t.GetDao<Dao.Machine>().Enumerate().Single(m => m.Name == name);
+                    machine.RunningStatus = status;
+                    t.GetDao<Dao.Machine>().Update(machine);
+                });
+                string output, error;
+
+                set(RunningStatus.On);
+                Assert.Equal(Program.Success, Ssc.Run(ssc, out output, out error, "delete", "machine", "-path", vm));
+                Assert.Contains(string.Format(Resource.ExecuteExceptionNotAction, name), output);
+                Assert.Contains(Resource.SuccessEnd + " : 0", output);
+                Assert.Contains(Resource.FailureEnd + " : 1", output);
+
+                set(RunningStatus.Off);
+                Assert.True(Program.Success == Ssc.Run(ssc, out output, out error, "delete", "machine", "-path", vm), error);
+                Assert.DoesNotContain(server.Client.EnumerateMachine(), m => m.Name == name);
+                Assert.Equal(Program.Success, Ssc.Run(ssc, out output, out error, "delete", "machine", "-path", vm));
+                Assert.Contains(Resource.SuccessEnd + " : 0", output);
+                Assert.Contains(Resource.FailureEnd + " : 0", output);
+            }
+        }
+
+        [Fact]
         public void ASnapshotTakenIsRenamedThroughTheListAndDeleted()
         {
             using (new ManagementServer())

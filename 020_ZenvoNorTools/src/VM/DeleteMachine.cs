@@ -856,14 +856,14 @@ namespace ZenvoNor.Tools.VM
                     Console.WriteLine();
                 }
 
-                // When nothing is left to delete the run still reports 1 success and 0 failures
-                // and returns without a job.
+                // When nothing is left to delete the run reports no success, the running machines
+                // as failures, and returns without a job.
                 if (deleteIdList.Count < 1)
                 {
                     Logger.DebugLogging(string.Format(this.culture, Resource.ExecuteWarning));
                     Logger.ConsoleWriteLine(string.Format(this.culture, Resource.ExecuteWarning), null);
-                    Logger.ConsoleWriteLine(string.Format(this.culture, Resource.SuccessEnd + " : 1"), null);
-                    Logger.ConsoleWriteLine(string.Format(this.culture, Resource.FailureEnd + " : 0"), null);
+                    Logger.ConsoleWriteLine(string.Format(this.culture, Resource.SuccessEnd + " : {0}", deleteIdList.Count), null);
+                    Logger.ConsoleWriteLine(string.Format(this.culture, Resource.FailureEnd + " : {0}", runningErrorList.Count), null);
                     return null;
                 }
 
