@@ -4,7 +4,9 @@ namespace MireZa.Performance
 
 	/// <summary>
 	/// Why a data analyzer or data provider could not give a value; the gathering instances
-	/// decide from it whether to report, retry or wait for more data.
+	/// decide from it whether to report, retry or wait for more data. Initialized (a rate's first
+	/// read kept, as the analyzers throw it) is RequireDataType (wait for the next read, as the
+	/// gathering instances take it).
 	/// </summary>
 	[Serializable]
 	public enum DataAnalyzerErrorType
@@ -16,7 +18,7 @@ namespace MireZa.Performance
 		InvalidData = 4,
 		CannotGetData = 5,
 		Client = 6,
-		RequireDataType = 7,
+		RequireDataType = Initialized,
 		DATAANALYZER_ERROR_DATA_MISS = 8,
 		NoDataType = 9,
 		ScriptOutputIrregular = 10,

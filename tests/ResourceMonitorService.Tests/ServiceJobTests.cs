@@ -140,25 +140,32 @@ namespace ResourceMonitorService.Tests
             Assert.InRange(analyzer.GetData().Data, 0.01f, 100f);
         }
 
+        /// <summary>
+        /// A value, and the rates (CPU usage, network) from their second read on.
+        /// </summary>
         [Fact]
-        public void ALinuxServersIndicatorIsGatheredIntoTheDatabase()
+        public void ALinuxServersIndicatorsAreGatheredIntoTheDatabase()
         {
             AddGroupAndServer("gather", "self", "rmlinux", "rmlinux", groupSettings: false);
             RemoteServerServiceInterface remote = Db.Remote();
             int serverID = (int)Db.Rows("SELECT ServerID FROM RM_Server WHERE ServerName = 'self'").Single()[0];
-            int counterID = ((ClientPerformanceSetting)remote.GetPerformanceSetting().GetSetting()).Find("Physical Memory Space Ratio (%)").ID;
+            ClientPerformanceSetting indicators = (ClientPerformanceSetting)remote.GetPerformanceSetting().GetSetting();
+            int[] counterIDs = new[] { "Physical Memory Space Ratio (%)", "CPU Usage (%)", "Network Transfer Rate (Byte/sec)" }.Select(t => indicators.Find(t).ID).ToArray();
             ClientPerformanceCollectSetting collect = (ClientPerformanceCollectSetting)remote.GetPerformanceCollectSetting().GetSetting();
-            collect.AddTarget(new PerformanceCollectTarget { PerformanceInformationID = counterID, NodeID = serverID, NodeType = RmTargetNodeLevel.Server, GatheringTimeSpan = TimeSpan.FromMinutes(1) });
+            foreach (int counterID in counterIDs)
+                collect.AddTarget(new PerformanceCollectTarget { PerformanceInformationID = counterID, NodeID = serverID, NodeType = RmTargetNodeLevel.Server, GatheringTimeSpan = TimeSpan.FromMinutes(1) });
 
             remote.GetPerformanceCollectSetting().SetSetting(collect);
 
+            Func<int, List<object[]>> rows = id => Db.Rows("SELECT Data FROM RM_PerformanceData WHERE ServerID = @p0 AND CounterID = @p1", serverID, id);
             DateTime until = DateTime.UtcNow.AddMinutes(3);
-            while (Db.Rows("SELECT Data FROM RM_PerformanceData WHERE ServerID = @p0 AND CounterID = @p1", serverID, counterID).Count == 0 && DateTime.UtcNow < until)
+            while (counterIDs.Any(id => rows(id).Count == 0) && DateTime.UtcNow < until)
             {
                 System.Threading.Thread.Sleep(1000);
             }
-            object[] row = Db.Rows("SELECT Data FROM RM_PerformanceData WHERE ServerID = @p0 AND CounterID = @p1", serverID, counterID).First();
-            Assert.InRange(Convert.ToSingle(row[0]), 0.01f, 100f);
+            Assert.InRange(Convert.ToSingle(rows(counterIDs[0]).First()[0]), 0.01f, 100f);
+            Assert.InRange(Convert.ToSingle(rows(counterIDs[1]).First()[0]), 0.01f, 100f);
+            Assert.True(Convert.ToSingle(rows(counterIDs[2]).First()[0]) >= 0);
         }
 
         [Fact]
