@@ -216,6 +216,7 @@ namespace MireZa.Performance
 			}
 			try
 			{
+				this.FreeGraphs(manager);
 				manager.Disconnect();
 			}
 			catch (Exception ex)
@@ -224,6 +225,20 @@ namespace MireZa.Performance
 			}
 			this._Client.Remove(manager.Server);
 			this.RefreshTree();
+		}
+
+		/// <summary>
+		/// Before a logout, the open graphs end their sessions on the manager's service and
+		/// release their sponsors (GraphManager.Free), which a later update makes again for
+		/// the services still connected.
+		/// </summary>
+		private void FreeGraphs(ManagementServerManager manager)
+		{
+			foreach (Form form in this.OwnedForms)
+			{
+				if (form is GraphWnd)
+					((GraphWnd)form).GraphManager.Free(manager);
+			}
 		}
 
 		private void Client_LogonChecked(ManagementServerManager manager, bool isSuccess, string addmsg)
@@ -583,7 +598,10 @@ namespace MireZa.Performance
 				try
 				{
 					if (manager.ConnectionStatus == RmConnectionStatus.Connected)
+					{
+						this.FreeGraphs(manager);
 						manager.Disconnect();
+					}
 				}
 				catch
 				{

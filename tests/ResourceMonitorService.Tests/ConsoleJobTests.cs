@@ -71,6 +71,49 @@ namespace ResourceMonitorService.Tests
         }
 
         [Fact]
+        public void ALogoutFromTheMainWindowReleasesTheOpenGraphsSessions()
+        {
+            Db.Remote().GetResources().AddServerGroup(new ServerGroupNode { Name = "graphed" }, false);
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int guiPort = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            string settings = System.IO.Path.Combine(Application.StartupPath, RmGuiData.FileName);
+            new RmGuiData { ServerName = "127.0.0.1", ServerPort = Db.Port, UserName = "admin", GuiPort = guiPort }.Save(settings);
+            try
+            {
+                using (MainWnd main = new MainWnd())
+                {
+                    main.Show();
+                    Get<TextBox>(main, "tbPassword").Text = "secret";
+                    Assert.Empty(Click(main, "btnConnect_Click"));
+                    Assert.NotNull(WaitFor(() => RmGlobal.Client.Find("127.0.0.1").Resources.Find(@"127.0.0.1\graphed"), 20));
+                    GraphWnd graph = new GraphWnd(@"127.0.0.1\graphed");
+                    graph.Show(main);
+                    using (GraphSetupDlg2 dlg = new GraphSetupDlg2(graph.Setting, @"127.0.0.1\graphed"))
+                    {
+                        dlg.Show();
+                        CheckedListBox indicators = Get<CheckedListBox>(dlg, "chkListBox_pfmInfo");
+                        indicators.SetItemChecked(indicators.Items.IndexOf("Physical Memory Space Ratio (%)"), true);
+                        Assert.Empty(Click(dlg, "btOK_Click"));
+                        graph.ApplySetting(dlg.GraphData);
+                    }
+                    ClientPerformanceStateManager session = (ClientPerformanceStateManager)graph.GraphManager.ClientPerformanceStateManagers[0];
+                    Assert.NotNull(session.PerformanceStateManager);
+
+                    Assert.Empty(Click(main, "btnDisconnect_Click"));
+
+                    Assert.Null(session.PerformanceStateManager);
+                    main.Close();
+                }
+            }
+            finally
+            {
+                System.IO.File.Delete(settings);
+            }
+        }
+
+        [Fact]
         public void FromTheConsoleAUserWatchesAServerItAdds()
         {
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
