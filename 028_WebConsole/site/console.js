@@ -341,6 +341,8 @@ function renderValue(target, key, value) {
         target.innerHTML = renderMenu(value, target.getAttribute("data-name") || value.id || key);
         var select = target.querySelector("select");
         if (select) { select.onchange = function () { var extra = {}; extra[this.name] = this.value; runAction(viewOf(this), extra); }; }
+    } else if (target.type == "checkbox") {
+        target.checked = value === true || value === "true";
     } else if (target.tagName == "INPUT" || target.tagName == "TEXTAREA") {
         target.value = value === null ? "" : value;
     } else {
@@ -438,7 +440,7 @@ function renderCell(cell) {
             return "<a" + attr("href", cell.href || "#") + attr("onclick", cell.onclick) + attr("target", cell.target) + common + ">"
                 + image + escapeHtml(text) + "</a>";
         case "image":
-            return image;
+            return cell.onclick ? "<a href=\"javascript:void(0)\"" + attr("onclick", cell.onclick) + ">" + image + "</a>" : image;
         case "imageText":
             return cell.isTextOnRight === "false" ? escapeHtml(text) + image : image + escapeHtml(text);
         case "checkBox":
@@ -574,7 +576,13 @@ function editImage(id) {
     openSettingView("Virtual/ImageSetting.aspx", null, { parameters: { action: "show", id: id, templateId: template.id, parentid: template.parentid } });
 }
 function openSnapshotEditPage(name) { openSettingView("Virtual/SnapshotSetting.aspx", null, { parameters: { action: "showforedit", id: currentNodeId, snapshotname: name, oldname: name } }); }
-function openDatastoreSetting(rowId) { openSettingView("Virtual/DatastoreSetting.aspx", null, { parameters: { action: "show", datastoreId: rowId } }); }
+// A row of the host's datastore setting table (datastoretable_row_N): the host's setting of the row's datastore in the tab's
+// form, by the datastore's name, which the row's first cell holds URL-encoded as the action reads it (diskname).
+function openDatastoreSetting(rowId) {
+    var view = currentView(), rows = view.querySelector("[data-key='datastorelist']").table.tableModel.rows;
+    var row = rows.filter(function (r) { return r.rowId == rowId; })[0];
+    runAction(view, { action: "openSettingPage", diskname: row.cells[0].displayValue }, function () { view.querySelector("form").hidden = false; });
+}
 function editMachineProfile(id) { openSettingView(null, "Resource/Profile/Action/AddMachineProfileAction.aspx", { parameters: { action: "showforedit", profileId: id } }); }
 function editServiceProfile(hostId) { openSettingView("Portal/ServiceProfile.aspx", "Portal/Action/PortalMainPageAction.aspx", { parameters: { action: "showServiceProfile", hostId: hostId } }); }
 function vlanEditClick(id) { openSettingView("Resource/Network/VlanSetting.aspx", "Resource/Network/Action/NetworkSettingAction.aspx", { parameters: { action: "showeditvlandialog", id: id } }); }

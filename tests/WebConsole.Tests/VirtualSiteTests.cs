@@ -13,7 +13,7 @@ namespace WebConsole.Tests
     /// <summary>
     /// The virtual and storage pages on the served site, on VM servers, datastores and arrays of
     /// pvminf made through the Dao layer: a category with a general group (host h1) and a VM
-    /// server group whose host runs a VM server with the datastore ds1; a datastore's and an image's
+    /// server group whose host runs a VM server with the datastore "ds 1"; a datastore's and an image's
     /// settings; a disk array added.
     /// </summary>
     public class VirtualSiteTests : IClassFixture<ServedSiteFixture>
@@ -63,7 +63,7 @@ namespace WebConsole.Tests
             }
         }
 
-        /// <summary>The host h1 of a general group beside a VM server group whose VM server holds ds1.</summary>
+        /// <summary>The host h1 of a general group beside a VM server group whose VM server holds "ds 1".</summary>
         private static ServerDefinition CreateHostBesideVMServer()
         {
             ServerDefinition host = null;
@@ -78,7 +78,7 @@ namespace WebConsole.Tests
                 var vms = new Machine { Name = "esx-" + Guid.NewGuid().ToString("N"), Type = MachineType.VMServer | MachineType.VMware, ManagedStatus = ManagedStatus.Managed };
                 t.GetDao<Dao.Machine>().Create(vms);
                 t.GetDao<Dao.ServerDefinition>().Create(new ServerDefinition { HostName = "esx1", OwnerGroupId = vmServers.Identifier, MachineId = vms.Identifier });
-                var datastore = new DiskPartition { Name = "ds1", Type = DiskType.DataStore, Size = 1 << 20 };
+                var datastore = new DiskPartition { Name = "ds 1", Type = DiskType.DataStore, Size = 1 << 20 };
                 t.GetDao<Dao.DiskPartition>().Create(datastore);
                 Hold(t, datastore, vms);
                 host = new ServerDefinition { HostName = "h1", OwnerGroupId = group.Identifier };
@@ -175,19 +175,23 @@ namespace WebConsole.Tests
         }
 
         [Fact]
-        public void HostDatastoreSetting_StoredByThePage_IsReadBackByIt()
+        public void HostDatastoreSetting_StoredByThePage_IsReadBackByIt_OpenedFromItsRow()
         {
             ServerDefinition host = CreateHostBesideVMServer();
             CookieContainer cookies = LogIn();
             string page = "Operating/Action/GroupTabAction/HostDatastoreSettingAction.aspx?id=" + host.Identifier.ToString("N");
 
-            string listed = Read(page + "&action=submitSetting&datastoreName=ds1&priority=3&destinationvmset=true", cookies);
-            string opened = Read(page + "&action=openSettingPage&diskname=ds1", cookies);
+            string listed = Read(page + "&action=submitSetting&datastoreName=ds+1&priority=3&destinationvmset=true", cookies);
+            // The host's datastore tab, opened for the host's node: a row's setting link names the row, whose name cell
+            // (URL-encoded) the script sends as diskname.
+            string tab = Read(page + "&action=showForDatastore&machineId=" + host.Identifier.ToString("N"), cookies);
+            Assert.Contains("openDatastoreSetting( 'datastoretable_row_0')", tab);
+            string name = System.Text.RegularExpressions.Regex.Match(tab, "\"rowId\":\"datastoretable_row_0\".*?\"displayValue\":\"([^\"]*)\"").Groups[1].Value;
+            string opened = Read(page + "&action=openSettingPage&diskname=" + Uri.EscapeDataString(name), cookies);
 
-            Assert.Contains("ds1", listed);
-            // The host's datastore tab, opened for the host's node.
-            Assert.Contains("\"hostId\":\"" + host.Identifier.ToString("N") + "\"", Read(page + "&action=showForDatastore&machineId=" + host.Identifier.ToString("N"), cookies));
-            Assert.Contains("\"datastorename\":\"ds1\"", opened);
+            Assert.Contains("ds 1", listed);
+            Assert.Contains("\"hostId\":\"" + host.Identifier.ToString("N") + "\"", tab);
+            Assert.Contains("\"datastorename\":\"ds 1\"", opened);
             Assert.Contains("\"destinationvmset\":true", opened);
             Assert.Contains("\"selected\":true,\"id\":\"datastorepriority03\"", opened);
         }
