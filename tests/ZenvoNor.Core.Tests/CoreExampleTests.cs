@@ -7,8 +7,13 @@ namespace ZenvoNor.Core.Tests
 {
     /// <summary>The core example, run as its users run it, against the configuration DB of these tests.</summary>
     [Collection("core")]
-    public class CoreExampleTests
+    public class CoreExampleTests : IDisposable
     {
+        public void Dispose()
+        {
+            PolicyAnalysisTests.DeleteMade();
+        }
+
         [Fact]
         public void TheEventAboutTheMachineIsAnalysedIntoItsPolicysJobAndOneHousekeepingPassRuns()
         {

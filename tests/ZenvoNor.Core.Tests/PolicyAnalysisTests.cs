@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Linq;
 using Xunit;
 using ZenvoNor.ConfigurationManagement;
 using ZenvoNor.DataAccess;
@@ -14,9 +15,11 @@ namespace ZenvoNor.Core.Tests
     /// listener's consumer, and the jobs it starts, with the host's action runner.
     /// </summary>
     [Collection("core")]
-    public class PolicyAnalysisTests
+    public class PolicyAnalysisTests : IDisposable
     {
         private const string Provider = "SNMPEventLogService";
+        /// <summary>The deletes of what MachineUnderPolicy made (the tests of the "core" collection run one at a time).</summary>
+        private static readonly List<Action<Transaction>> Made = new List<Action<Transaction>>();
         private readonly BlockingCollection<ActionFrame> frames = new BlockingCollection<ActionFrame>();
 
         public PolicyAnalysisTests()
@@ -25,20 +28,41 @@ namespace ZenvoNor.Core.Tests
             while (ResourceEventListener.Take() != null) { }
         }
 
-        /// <summary>A managed, running machine in a new group that has a new policy of the settings.</summary>
+        public void Dispose()
+        {
+            DeleteMade();
+        }
+
+        internal static void DeleteMade()
+        {
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                Made.ForEach(delete => delete(transaction));
+                transaction.Commit();
+            }
+            Made.Clear();
+        }
+
+        /// <summary>A managed, running machine, the host of a new general group of a new category, which has a new policy of the settings.</summary>
         internal static Model.Machine MachineUnderPolicy(params KeyValuePair<Model.PolicySetting, PolicyActionOrder[]>[] settings)
         {
-            Model.ServerGroup group = new Model.ServerGroup { Name = "group-" + Guid.NewGuid().ToString("N") };
+            Model.ServerGroup category = new Model.ServerGroup { Name = "category-" + Guid.NewGuid().ToString("N"), Type = ServerGroupType.Category };
+            Model.ServerGroup group = new Model.ServerGroup { Name = "group-" + Guid.NewGuid().ToString("N"), Type = ServerGroupType.General };
             Model.Machine machine = new Model.Machine
             {
                 Name = "machine-" + Guid.NewGuid().ToString("N"), Uuid = Guid.NewGuid(), ManagedStatus = ManagedStatus.Managed,
                 RunningStatus = RunningStatus.On, EventPolicyStatus = Model.EventPolicyStatus.Do, MaintenanceStatus = MaintenanceStatus.Off
             };
+            Model.ServerDefinition host = new Model.ServerDefinition { HostName = machine.Name };
             using (Transaction transaction = Cmdb.Default.GetTransaction())
             {
+                transaction.GetDao<Dao.ServerGroup>().Create(category);
+                group.ParentGroupId = category.Identifier;
                 transaction.GetDao<Dao.ServerGroup>().Create(group);
                 transaction.GetDao<Dao.Machine>().Create(machine);
-                transaction.GetDao<Dao.ServerDefinition>().Create(new Model.ServerDefinition { HostName = machine.Name, MachineId = machine.Identifier, RunningGroupId = group.Identifier });
+                host.MachineId = machine.Identifier;
+                host.OwnerGroupId = host.RunningGroupId = group.Identifier;
+                transaction.GetDao<Dao.ServerDefinition>().Create(host);
                 transaction.Commit();
             }
             var orders = new Dictionary<Model.PolicySetting, PolicyActionOrder[]>();
@@ -49,6 +73,24 @@ namespace ZenvoNor.Core.Tests
             Model.Policy policy = new Model.Policy { Name = "policy-" + Guid.NewGuid().ToString("N") };
             Policy.Create(policy, orders);
             Policy.Assign(policy, group.Identifier);
+            Made.Add(transaction =>
+            {
+                foreach (Model.PolicySetting setting in transaction.GetDao<Dao.PolicySetting>().Enumerate(policy).ToList())
+                {
+                    foreach (Model.PolicyAction action in transaction.GetDao<Dao.PolicyAction>().Enumerate(setting).ToList())
+                    {
+                        transaction.GetDao<Dao.PolicyParameters>().Delete(transaction.GetDao<Dao.PolicyParameters>().Enumerate(action).ToList());
+                        transaction.GetDao<Dao.PolicyAction>().Delete(action.Identifier);
+                    }
+                    transaction.GetDao<Dao.PolicySetting>().Delete(setting.Identifier);
+                }
+                transaction.GetDao<Dao.Policy>().Delete(policy.Identifier);
+                transaction.GetDao<Dao.ServerDefinition>().Delete(host);
+                transaction.GetDao<Dao.EventHistory>().Delete(transaction.GetDao<Dao.EventHistory>().Enumerate().Where(e => e.TargetId == machine.Identifier).ToList());
+                transaction.GetDao<Dao.Machine>().Delete(machine);
+                transaction.GetDao<Dao.ServerGroup>().Delete(group);
+                transaction.GetDao<Dao.ServerGroup>().Delete(category);
+            });
             return machine;
         }
 
