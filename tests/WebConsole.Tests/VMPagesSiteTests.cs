@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Web.Script.Serialization;
@@ -15,13 +16,28 @@ namespace WebConsole.Tests
     /// The VM pages on the served site (a VM server's detail, a VM's detail, edit, creation, import,
     /// allocation and VM-server groups), on VMs made as VirtualSiteTests makes them, read back through another page.
     /// </summary>
-    public class VMPagesSiteTests : IClassFixture<ServedSiteFixture>
+    public class VMPagesSiteTests : IClassFixture<ServedSiteFixture>, IDisposable
     {
         private readonly ServedSiteFixture site;
+        /// <summary>The deletes of what the test made.</summary>
+        private readonly List<Action> made = new List<Action>();
 
         public VMPagesSiteTests(ServedSiteFixture site)
         {
             this.site = site;
+        }
+
+        public void Dispose()
+        {
+            made.Reverse();
+            made.ForEach(delete => delete());
+        }
+
+        /// <summary>Deletes the hosts, then their groups.</summary>
+        private static void DeleteHosts(ServerGroup group, params ServerDefinition[] hosts)
+        {
+            VirtualSiteTests.Change(t => Array.ForEach(hosts, h => t.GetDao<Dao.ServerDefinition>().Delete(h)));
+            new ManagementServer.UniversalConnectorServer().DeleteGroup(group.Identifier);
         }
 
         private string Read(string path, CookieContainer cookies)
@@ -51,15 +67,19 @@ namespace WebConsole.Tests
         /// <summary>A VM (see VirtualSiteTests.CreateVM) that runs as a host of a group of the fixture's category; its VM server's id.</summary>
         private Guid CreateRunningVM(string name, out Machine vm)
         {
-            Machine made = VirtualSiteTests.CreateVM(name);
+            Machine created = VirtualSiteTests.CreateVM(name);
+            made.Add(() => VirtualSiteTests.DeleteVM(created));
+            var group = new ServerGroup { Name = "vms-" + name, Type = ServerGroupType.General, ParentGroupId = site.CategoryId };
+            var host = new ServerDefinition { HostName = "host-" + name, MachineId = created.Identifier };
             VirtualSiteTests.Change(t =>
             {
-                var group = new ServerGroup { Name = "vms-" + name, Type = ServerGroupType.General, ParentGroupId = site.CategoryId };
                 t.GetDao<Dao.ServerGroup>().Create(group);
-                t.GetDao<Dao.ServerDefinition>().Create(new ServerDefinition { HostName = "host-" + name, OwnerGroupId = group.Identifier, MachineId = made.Identifier });
+                host.OwnerGroupId = group.Identifier;
+                t.GetDao<Dao.ServerDefinition>().Create(host);
             });
-            vm = made;
-            return new ManagementServer.UniversalConnectorServer().GetVMServerMachineByVMMachineId(made.Identifier).Machine.Identifier;
+            made.Add(() => DeleteHosts(group, host));
+            vm = created;
+            return new ManagementServer.UniversalConnectorServer().GetVMServerMachineByVMMachineId(created.Identifier).Machine.Identifier;
         }
 
         [Fact]
@@ -127,6 +147,7 @@ namespace WebConsole.Tests
             Guid vmServer = CreateRunningVM(name, out master);
             var template = new Scenario { Identifier = Guid.NewGuid(), Name = "tpl-" + name, Type = ScenarioType.Template, MachineId = master.Identifier };
             VirtualSiteTests.Change(t => t.GetDao<Dao.Scenario>().Create(template));
+            made.Add(() => VirtualSiteTests.Change(t => t.GetDao<Dao.Scenario>().Delete(template.Identifier)));
             CookieContainer cookies = LogIn();
             string page = "Virtual/Action/CreateVMbyTemplateAction.ashx?vmsid=" + vmServer.ToString("N");
             Read("Operating/Action/DashboardAction.aspx?action=message", cookies);
@@ -182,13 +203,15 @@ namespace WebConsole.Tests
                 t.GetDao<Dao.Manager>().Create(new Manager { Type = ManagerType.Esx, HostName = "esx-" + name, InstalledMachineId = machine.Identifier });
                 var vcenter = new Manager { Type = ManagerType.VirtualCenter, HostName = "vc-" + name };
                 t.GetDao<Dao.Manager>().Create(vcenter);
-                var datacenter = new PhysicalGroup { Name = "dc" };
+                var datacenter = new PhysicalGroup { Name = "dc-" + name, Type = PhysicalGroupType.Datacenter };
                 t.GetDao<Dao.PhysicalGroup>().Create(datacenter);
                 VirtualSiteTests.Relate(t, "Manager", vcenter.Identifier, datacenter.Identifier);
                 VirtualSiteTests.Relate(t, "PhysicalGroup", datacenter.Identifier, machine.Identifier);
                 host = new ServerDefinition { HostName = "esxhost-" + name, OwnerGroupId = group.Identifier, MachineId = machine.Identifier };
                 t.GetDao<Dao.ServerDefinition>().Create(host);
             });
+            made.Add(() => VirtualSiteTests.DeleteVMServer(machine.Identifier, name));
+            made.Add(() => DeleteHosts(group, host));
             vmServers = group;
             vmServerHost = host;
             return machine.Identifier;
@@ -212,7 +235,10 @@ namespace WebConsole.Tests
                 host.OwnerGroupId = group.Identifier;
                 t.GetDao<Dao.ServerDefinition>().Create(host);
             });
-            new ManagementServer.UniversalConnectorServer().CreateResourcePool(vmServers.Identifier, new ResourcePoolCompound { Name = "pool-" + name }, model.Identifier);
+            var data = new ManagementServer.UniversalConnectorServer();
+            Guid[] pools = data.CreateResourcePool(vmServers.Identifier, new ResourcePoolCompound { Name = "pool-" + name }, model.Identifier).Keys.Select(p => p.Identifier).ToArray();
+            made.Add(() => data.DeleteResourcePool(pools));
+            made.Add(() => DeleteHosts(group, host));
             CookieContainer cookies = LogIn();
             string page = "Operating/Action/AllocateResourceAction.aspx?id=" + group.Identifier.ToString("N") + "&hostid=" + host.Identifier.ToString("N");
 
@@ -237,6 +263,7 @@ namespace WebConsole.Tests
             Read(page + "&action=addVMSGroup&groupname=rg-" + name + "&treeItemid=" + vmServers.Identifier.ToString("N") + "," + esxHost.Identifier.ToString("N"), cookies);
             RestrictionGroup added = Array.Find(new ManagementServer.UniversalConnectorServer().EnumerateRestrictionGroup(vmServers.Identifier, RestrictionGroupType.None), g => g.Name == "rg-" + name);
             Assert.NotNull(added);
+            made.Add(() => new ManagementServer.UniversalConnectorServer().DeleteRestrictionGroup(added.Identifier));
             string edited = Read(page + "&action=edit&groupname=rg-" + name + "&restrictiongroupid=" + added.Identifier.ToString("N"), cookies);
 
             Assert.Contains("esxhost-" + name, Part(shown, "tree"));

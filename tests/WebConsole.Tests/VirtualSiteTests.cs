@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
@@ -16,13 +17,21 @@ namespace WebConsole.Tests
     /// server group whose host runs a VM server with the datastore "ds 1"; a datastore's and an image's
     /// settings; a disk array added.
     /// </summary>
-    public class VirtualSiteTests : IClassFixture<ServedSiteFixture>
+    public class VirtualSiteTests : IClassFixture<ServedSiteFixture>, IDisposable
     {
         private readonly ServedSiteFixture site;
+        /// <summary>The deletes of what the test made.</summary>
+        private readonly List<Action> made = new List<Action>();
 
         public VirtualSiteTests(ServedSiteFixture site)
         {
             this.site = site;
+        }
+
+        public void Dispose()
+        {
+            made.Reverse();
+            made.ForEach(delete => delete());
         }
 
         private string Read(string path, CookieContainer cookies)
@@ -64,9 +73,10 @@ namespace WebConsole.Tests
         }
 
         /// <summary>The host h1 of a general group beside a VM server group whose VM server holds "ds 1".</summary>
-        private static ServerDefinition CreateHostBesideVMServer()
+        private ServerDefinition CreateHostBesideVMServer()
         {
             ServerDefinition host = null;
+            Action delete = null;
             Change(t =>
             {
                 var category = new ServerGroup { Name = "category-" + Guid.NewGuid().ToString("N"), Type = ServerGroupType.Category };
@@ -83,7 +93,21 @@ namespace WebConsole.Tests
                 Hold(t, datastore, vms);
                 host = new ServerDefinition { HostName = "h1", OwnerGroupId = group.Identifier };
                 t.GetDao<Dao.ServerDefinition>().Create(host);
+                ServerDefinition[] hosts = { host, t.GetDao<Dao.ServerDefinition>().Read(vms) };
+                delete = () =>
+                {
+                    Change(d =>
+                    {
+                        d.GetDao<Dao.DatastoreSetting>().Delete(d.GetDao<Dao.DatastoreSetting>().Enumerate(hosts[0]).ToList());
+                        Array.ForEach(hosts, h => d.GetDao<Dao.ServerDefinition>().Delete(h));
+                        d.GetDao<Dao.DiskPartition>().Delete(datastore.Identifier);
+                    });
+                    var data = new ManagementServer.UniversalConnectorServer();
+                    data.DeleteMachine(new[] { vms.Identifier });
+                    Array.ForEach(new[] { group, vmServers, category }, g => data.DeleteGroup(g.Identifier));
+                };
             });
+            made.Add(delete);
             return host;
         }
 
@@ -107,7 +131,7 @@ namespace WebConsole.Tests
             {
                 var vcenter = new Manager { Type = ManagerType.VirtualCenter, HostName = "vc-" + name };
                 t.GetDao<Dao.Manager>().Create(vcenter);
-                var datacenter = new PhysicalGroup { Name = "dc" };
+                var datacenter = new PhysicalGroup { Name = "dc-" + name, Type = PhysicalGroupType.Datacenter };
                 t.GetDao<Dao.PhysicalGroup>().Create(datacenter);
                 var vms = new Machine { Name = "esx-" + name, Type = MachineType.VMServer | MachineType.VMware, ManagedStatus = ManagedStatus.Managed };
                 vm = new Machine { Name = "vm-" + name, Type = MachineType.VirtualMachine | MachineType.VMware, ManagedStatus = ManagedStatus.Managed, Uuid = Guid.NewGuid() };
@@ -121,10 +145,42 @@ namespace WebConsole.Tests
             return vm;
         }
 
+        /// <summary>Deletes what CreateVM made: the VM's VM server (see DeleteVMServer).</summary>
+        internal static void DeleteVM(Machine vm)
+        {
+            DeleteVMServer(new ManagementServer.UniversalConnectorServer().GetVMServerMachineByVMMachineId(vm.Identifier).Machine.Identifier, vm.Name.Substring("vm-".Length));
+        }
+
+        /// <summary>
+        /// Deletes a VM server that a test made by the name, with the VMs it holds (those the test's jobs made too) and their
+        /// jobs and profiles, its datacenters, its manager esx-name and the vCenter vc-name.
+        /// </summary>
+        internal static void DeleteVMServer(Guid vmServerId, string name)
+        {
+            var data = new ManagementServer.UniversalConnectorServer();
+            Guid[] vms = data.EnumerateMachineByVMServerMachineId(vmServerId).Select(m => m.Identifier).ToArray();
+            Change(t =>
+            {
+                t.GetDao<Dao.EventHistory>().Delete(t.GetDao<Dao.EventHistory>().Enumerate().Where(e => vms.Contains(e.TargetId)).ToList());
+                t.GetDao<Dao.MachineProfile>().Delete(vms.Select(id => t.GetDao<Dao.MachineProfile>().ReadByTargetId(id)).Where(profile => profile != null).ToList());
+            });
+            data.DeleteMachine(vms);
+            foreach (PhysicalGroup datacenter in data.EnumerateResourceByMachineId(vmServerId))
+            {
+                data.DeleteResource(datacenter.Identifier);
+            }
+            data.DeleteMachine(new[] { vmServerId });
+            foreach (Manager manager in data.EnumerateManager().Where(m => m.HostName == "esx-" + name || m.HostName == "vc-" + name))
+            {
+                data.DeleteManager(manager.Identifier);
+            }
+        }
+
         [Fact]
         public void SnapshotTakenByItsPage_IsListedByTheManager_UntilDeletedThere()
         {
             Machine vm = CreateVM(Guid.NewGuid().ToString("N").Substring(0, 8));
+            made.Add(() => DeleteVM(vm));
             CookieContainer cookies = LogIn();
             string manager = "Virtual/Action/SnapshotManagerAction.aspx?id=" + vm.Identifier.ToString("N");
 
@@ -142,6 +198,7 @@ namespace WebConsole.Tests
         {
             string name = Guid.NewGuid().ToString("N").Substring(0, 8);
             Machine vm = CreateVM(name);
+            made.Add(() => DeleteVM(vm));
 
             string answer = Read("Common/ConsolePageAction/MachineConsoleAction.aspx?action=getconsoleinfo&id=" + vm.Identifier.ToString("N"), LogIn());
 
@@ -284,11 +341,11 @@ namespace WebConsole.Tests
         {
             string name = Guid.NewGuid().ToString("N").Substring(0, 8);
             var vcenter = new Manager { Type = ManagerType.VirtualCenter, HostName = "vc-" + name };
-            var datacenter = new PhysicalGroup { Name = "dc-" + name };
+            var datacenter = new PhysicalGroup { Name = "dc-" + name, Type = PhysicalGroupType.Datacenter };
+            var vms = new Machine { Name = "esx-" + name, Type = MachineType.VMServer | MachineType.VMware, ManagedStatus = ManagedStatus.Managed };
             var template = new Scenario { Name = "tpl-" + name, Type = ScenarioType.Template | ScenarioType.FullClone };
             Change(t =>
             {
-                var vms = new Machine { Name = "esx-" + name, Type = MachineType.VMServer | MachineType.VMware, ManagedStatus = ManagedStatus.Managed };
                 t.GetDao<Dao.Machine>().Create(vms);
                 t.GetDao<Dao.Manager>().Create(vcenter);
                 t.GetDao<Dao.PhysicalGroup>().Create(datacenter);
@@ -296,6 +353,11 @@ namespace WebConsole.Tests
                 Relate(t, "Manager", vcenter.Identifier, datacenter.Identifier);
                 Relate(t, "PhysicalGroup", datacenter.Identifier, vms.Identifier);
                 Relate(t, "Manager", vcenter.Identifier, template.Identifier);
+            });
+            made.Add(() =>
+            {
+                Change(t => t.GetDao<Dao.Scenario>().Delete(template.Identifier));
+                DeleteVMServer(vms.Identifier, name);
             });
             CookieContainer cookies = LogIn();
 
