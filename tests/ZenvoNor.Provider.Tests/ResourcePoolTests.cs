@@ -14,14 +14,37 @@ namespace ZenvoNor.Provider.Tests
     /// more VMs of a size fit, and the limit check that refuses a pool already overrun.
     /// </summary>
     [Collection("pvminf")]
-    public class ResourcePoolTests
+    public class ResourcePoolTests : IDisposable
     {
+        /// <summary>The rows a test made, deleted when it ends: the records, then the relations of these ids.</summary>
+        private readonly List<Action<Transaction>> made = new List<Action<Transaction>>();
+        private readonly List<Guid> related = new List<Guid>();
+
+        public void Dispose()
+        {
+            using (var connection = new SqlConnection(ConfigurationDatabase.ConnectionString))
+            {
+                connection.Open();
+                foreach (Guid id in related)
+                {
+                    var command = new SqlCommand("DELETE FROM TBL_MachineRelation WHERE MachineId = @id; DELETE FROM TBL_ResourceConsumptionRelation WHERE ResourcePoolId = @id", connection);
+                    command.Parameters.AddWithValue("@id", id);
+                    command.ExecuteNonQuery();
+                }
+            }
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                made.ForEach(delete => delete(transaction));
+                transaction.Commit();
+            }
+        }
+
         private static ResourcePool Pool(ResourceType type, long capacity)
         {
             return new ResourcePool { Type = type, Capacity = capacity };
         }
 
-        private static Machine ConsumingVM(ResourcePoolCompound pool, int vcpus, int memory)
+        private Machine ConsumingVM(ResourcePoolCompound pool, int vcpus, int memory)
         {
             var vm = new Machine { Name = "vm-" + Guid.NewGuid().ToString("N"), Type = MachineType.VM, PowerStatus = PowerStatus.ON };
             var cpu = new Parts { Type = PartsType.Processor, Quantity = vcpus };
@@ -36,6 +59,10 @@ namespace ZenvoNor.Provider.Tests
                 transaction.GetDao<ConfigurationManagement.Dao.ServerDefinition>().Create(definition);
                 transaction.Commit();
             }
+            related.Add(vm.Identifier);
+            made.Add(t => t.GetDao<ConfigurationManagement.Dao.ServerDefinition>().Delete(definition));
+            made.Add(t => t.GetDao<ConfigurationManagement.Dao.Parts>().Delete(new[] { cpu, ram }));
+            made.Add(t => t.GetDao<ConfigurationManagement.Dao.Machine>().Delete(vm));
             using (var connection = new SqlConnection(ConfigurationDatabase.ConnectionString))
             {
                 connection.Open();
@@ -67,6 +94,8 @@ namespace ZenvoNor.Provider.Tests
                 pools.Create(sub);
                 transaction.Commit();
             }
+            related.Add(sub.Identifier);
+            made.Add(t => t.GetDao<ConfigurationManagement.Dao.ResourcePoolCompound>().Delete(new[] { sub, top }));
             sub.ResourcePools.Add(Pool(ResourceType.VM, 3));
             sub.ResourcePools.Add(Pool(ResourceType.Vcpu, 4));
             sub.ResourcePools.Add(Pool(ResourceType.Memory, 4096));
