@@ -23,6 +23,18 @@ namespace HyperVExample
         private static int Main(string[] args)
         {
             OptionLicenses licences = OptionLicenses.Unknown;
+            // The licences the management server holds, as its module loader reads them (its stand-in holds none); one not reached grants none.
+            var server = new UniversalConnectorServerClient();
+            try
+            {
+                licences = server.GetLicenseSummary().Option;
+                server.Close();
+            }
+            catch (Exception e)
+            {
+                // Mono's channel fails with a socket error, not a communication fault, when no server listens (and has none to abort).
+                Console.WriteLine("management server not reached: {0}", e.Message);
+            }
             Type type = typeof(ZenvoNor.Provider.VM.HyperV.HyperVProvider).Assembly.GetTypes()
                 .First(t => Attribute.IsDefined(t, typeof(ModuleAttribute)) && typeof(ProviderBase).IsAssignableFrom(t));
             var module = (ModuleAttribute)Attribute.GetCustomAttribute(type, typeof(ModuleAttribute));

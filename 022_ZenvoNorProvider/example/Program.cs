@@ -24,6 +24,18 @@ namespace ProviderExample
         private static int Main(string[] args)
         {
             OptionLicenses licences = OptionLicenses.Unknown;
+            // The licences the management server holds, as its module loader reads them (its stand-in holds none); one not reached grants none.
+            var server = new UniversalConnectorServerClient();
+            try
+            {
+                licences = server.GetLicenseSummary().Option;
+                server.Close();
+            }
+            catch (Exception e)
+            {
+                // Mono's channel fails with a socket error, not a communication fault, when no server listens (and has none to abort).
+                Console.WriteLine("management server not reached: {0}", e.Message);
+            }
             var providers = new List<ProviderBase>();
             foreach (Type type in new[] { typeof(ZenvoNor.Provider.Storage.ModifyDiskArray), typeof(ZenvoNor.Provider.WinlinuxDpmProvider.WinlinuxDpmProvider) }.SelectMany(t => t.Assembly.GetTypes()))
             {
