@@ -5,7 +5,8 @@
 // memory, guest OS, firmware and devices (each a key of its own, a NIC a MAC address of its own, a
 // disk the spec creates a file of its own in the VM's folder). A host's datastore files are those it
 // was given or that a method made (VimHost.DatastoreFiles), and those of the VMs it holds: their
-// configuration files, the NVRAM files beside them and their disks. The file manager copies and
+// configuration files, the NVRAM files beside them and their disks; hosts that share their datastores
+// (the same VimHost.Files) see each other's. The file manager copies and
 // deletes them, the virtual disk manager copies and deletes disks (FileNotFound for a file that is
 // not there, FileAlreadyExists for a copy onto one that is, unless forced). A reconfiguration sets the
 // VM's boot order and firmware.
@@ -74,8 +75,16 @@ namespace VimApi
 		/// <summary>Files of the host's datastores by path ("[ds1] vm/vm.vmdk"), besides those of its VMs.</summary>
 		public HashSet<string> DatastoreFiles = new HashSet<string>();
 
-		/// <summary>Whether the file is on the host's datastores (its own or one of a VM it holds).</summary>
+		/// <summary>Whether the file is on the host's datastores: its own or one of a VM it holds, or so on a host that shares them (the same Files).</summary>
 		internal bool FileExists(string path)
+		{
+			List<VimHost> sharing;
+			lock (VimInventory.Hosts)
+				sharing = VimInventory.Hosts.Values.Where(h => h != this && ReferenceEquals(h.Files, Files)).Distinct().ToList();
+			return HoldsFile(path) || sharing.Any(h => h.HoldsFile(path));
+		}
+
+		private bool HoldsFile(string path)
 		{
 			if (DatastoreFiles.Contains(path))
 				return true;

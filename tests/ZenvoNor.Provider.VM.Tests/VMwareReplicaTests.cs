@@ -91,39 +91,39 @@ namespace ZenvoNor.Provider.VM.Tests
         }
 
         [Fact]
-        public void FullCloneVMCopiesEveryDiskOfTheTemplatesVMIntoTheNewVM()
+        public void FullCloneVMCopiesEveryDiskOfTheTemplatesVMIntoTheNewVMOnAnotherHostOfTheDatastore()
         {
             StandaloneHosts hosts = PoweredOff("master-1");
 
             Machine master = hosts.Machine("master-1");
             var template = new Scenario { Identifier = System.Guid.NewGuid(), Name = "tpl", ManagedName = "master-1", Uuid = master.Uuid };
 
-            OperationBase op = Run(new VMwareProvider().FullCloneVM(hosts.Manager, new Machine { Name = "full-1" + Id }, template, master, OnVMNetwork, hosts.VMServerManager(0), hosts.VMServer(0), Shared));
+            OperationBase op = Run(new VMwareProvider().FullCloneVM(hosts.Manager, new Machine { Name = "full-1" + Id }, template, master, OnVMNetwork, hosts.VMServerManager(1), hosts.VMServer(1), Shared));
 
             Assert.Null(op.Exception);
-            VirtualDiskFlatVer2BackingInfo disk = Disk(hosts.VM(0, "full-1" + Id));
+            VirtualDiskFlatVer2BackingInfo disk = Disk(hosts.VM(1, "full-1" + Id));
             Assert.Equal("[shared1] full-1" + Id + "/full-1" + Id + ".vmdk", disk.fileName);
             Assert.Null(disk.parent);
-            Assert.Contains("[shared1] full-1" + Id + "/full-1" + Id + ".vmdk", hosts.Hosts[0].DatastoreFiles);
+            Assert.Contains("[shared1] full-1" + Id + "/full-1" + Id + ".vmdk", hosts.Hosts[1].DatastoreFiles);
             Assert.Equal("[shared1] master-1/master-1.vmdk", Disk(hosts.VM(0, "master-1")).fileName);
             Assert.Equal(MachineSubType.VmwareFullClone, hosts.Machine("full-1" + Id).MachineSubType);
         }
 
         [Fact]
-        public void CreateReplicaVMCopiesTheMastersDisksAndUsesAgainAReplicaOfItsNameAndManager()
+        public void CreateReplicaVMCopiesTheMastersDisksOntoAnotherHostAndUsesAgainAReplicaOfItsNameAndManager()
         {
             StandaloneHosts hosts = PoweredOff("master-1");
             var provider = new VMwareProvider();
 
-            OperationBase op = Run(provider.CreateReplicaVM(hosts.Manager, new Machine { Name = "replica-1" + Id }, hosts.Machine("master-1"), null, hosts.VMServerManager(0), hosts.VMServer(0), Shared));
+            OperationBase op = Run(provider.CreateReplicaVM(hosts.Manager, new Machine { Name = "replica-1" + Id }, hosts.Machine("master-1"), null, hosts.VMServerManager(1), hosts.VMServer(1), Shared));
             Assert.Null(op.Exception);
-            Assert.Equal("[shared1] replica-1" + Id + "/replica-1" + Id + ".vmdk", Disk(hosts.VM(0, "replica-1" + Id)).fileName);
+            Assert.Equal("[shared1] replica-1" + Id + "/replica-1" + Id + ".vmdk", Disk(hosts.VM(1, "replica-1" + Id)).fileName);
             Assert.Equal(MachineSubType.VmwareReplica, hosts.Machine("replica-1" + Id).MachineSubType);
 
-            op = Run(provider.CreateReplicaVM(hosts.Manager, new Machine { Name = "replica-1" + Id }, hosts.Machine("master-1"), null, hosts.VMServerManager(0), hosts.VMServer(0), Shared));
+            op = Run(provider.CreateReplicaVM(hosts.Manager, new Machine { Name = "replica-1" + Id }, hosts.Machine("master-1"), null, hosts.VMServerManager(1), hosts.VMServer(1), Shared));
             Assert.Null(op.Exception);
             Assert.Contains(op.NotifiedEvents, e => e.Message.Contains("used again"));
-            Assert.Single(hosts.Hosts[0].Objects.Values, o => o.Type == "VirtualMachine" && (string)o.Properties["name"] == "replica-1" + Id);
+            Assert.Single(hosts.Hosts[1].Objects.Values, o => o.Type == "VirtualMachine" && (string)o.Properties["name"] == "replica-1" + Id);
         }
 
         [Fact]
