@@ -149,11 +149,17 @@ namespace VMwareExample
                     Console.WriteLine("{0}: {1} CPUs, {2} MB", machine.Name, config.numCpu, config.memorySizeMB);
                 }
                 var properties = vcenter.Objects[machine.Identifier.ToString()].Properties;
+                string disks = string.Join(", ", ((VirtualDevice[])properties["config.hardware.device"]).OfType<VirtualDisk>()
+                    .Select(d => (VirtualDiskFlatVer2BackingInfo)d.backing).Select(b => b.fileName + (b.parent == null ? "" : " (child of " + b.parent.fileName + ")")));
                 if (properties.ContainsKey("guest.hostName"))
                 {
                     Console.WriteLine("{0}: guest host name {1}, domain {2}, SID {3}, disks {4}", machine.Name, properties["guest.hostName"], properties["guest.domain"],
-                        properties.ContainsKey("guest.sid") ? properties["guest.sid"] : "", string.Join(", ", ((VirtualDevice[])properties["config.hardware.device"]).OfType<VirtualDisk>()
-                            .Select(d => (VirtualDiskFlatVer2BackingInfo)d.backing).Select(b => b.fileName + (b.parent == null ? "" : " (child of " + b.parent.fileName + ")"))));
+                        properties.ContainsKey("guest.sid") ? properties["guest.sid"] : "", disks);
+                }
+                else if (args[2] == "reconstructvm")
+                {
+                    // Through its ESX host (standalone) the guest is not customized: the disks the VM was rebuilt on.
+                    Console.WriteLine("{0}: disks {1}", machine.Name, disks);
                 }
                 return result;
             }
@@ -412,7 +418,12 @@ namespace VMwareExample
                     .First(h => h.VMServerManager != null && h.VMServerManager.VMCollection.Any(v => v.Model.Identifier == machine.Identifier));
                 VimHost center = VimInventory.Hosts.Values.First(h => h.Objects.ContainsKey("group-v1") && h.Objects.ContainsKey(machine.Identifier.ToString()));
                 var runsOn = (ManagedObjectReference)center.Objects[machine.Identifier.ToString()].Properties["runtime.host"];
-                Console.WriteLine("{0}: runs on {1}, recorded on {2}", machine.Name, center.Objects[runsOn.Value].Properties["name"], recordedOn.Model.Name);
+                // A standalone failover registers the VM on the other host's own service, not in the vCenter: the hosts whose service, up, runs it.
+                object runsOnName = manager.Type != ManagerType.StandaloneEsxManager ? center.Objects[runsOn.Value].Properties["name"]
+                    : string.Join(", ", CmdbUtility.ReadStructure(manager).DatacenterCollection.SelectMany(d => d.VMServerMachineCollection).Select(h => h.Model.Name)
+                        .Where(h => VimInventory.Hosts[h].DownUntil <= DateTime.Now && VimInventory.Hosts[h].Objects.Values.Any(o => o.Type == "VirtualMachine" && (string)o.Properties["name"] == machine.Name
+                            && o.Properties.ContainsKey("runtime.powerState") && (VirtualMachinePowerState)o.Properties["runtime.powerState"] == VirtualMachinePowerState.poweredOn)));
+                Console.WriteLine("{0}: runs on {1}, recorded on {2}", machine.Name, runsOnName, recordedOn.Model.Name);
             }
             var investigation = op as IInvestigateMachine;
             if (investigation != null && op.Exception == null)
