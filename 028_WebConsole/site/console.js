@@ -358,7 +358,8 @@ function renderMenu(menu, name) {
 }
 
 // A table: its columns' titles from the markup (data-columns, "|" between them; a click sorts),
-// a checkbox per row where the markup asks (data-check), maxRows rows a page.
+// a checkbox per row where the markup asks (data-check; named data-name, a form sends the checked
+// rows' ids under that name), maxRows rows a page.
 function renderTable(target) {
     var table = target.table, rows = table.tableModel.rows || [];
     var columns = target.getAttribute("data-columns");
@@ -376,7 +377,7 @@ function renderTable(target) {
     var pages = Math.max(1, Math.ceil(rows.length / size));
     if (target.page >= pages) { target.page = pages - 1; }
     rows.slice(target.page * size, target.page * size + size).forEach(function (row) {
-        html += renderRow(row, check, 0);
+        html += renderRow(row, check, 0, target.getAttribute("data-name"));
     });
     if (!rows.length && columns) {
         html += "<tr><td colspan=\"" + (columns.split("|").length + (check ? 1 : 0)) + "\" class=\"empty\">(none)</td></tr>";
@@ -409,10 +410,10 @@ function renderTable(target) {
     }
 }
 
-function renderRow(row, check, depth) {
+function renderRow(row, check, depth, name) {
     var html = "<tr>";
     if (check) {
-        html += "<td>" + (row.showCheckbox ? "<input type=\"checkbox\" class=\"rowcheck\" value=\"" + escapeHtml(row.rowId) + "\""
+        html += "<td>" + (row.showCheckbox ? "<input type=\"checkbox\" class=\"rowcheck\"" + attr("name", name) + " value=\"" + escapeHtml(row.rowId) + "\""
             + (row.selected ? " checked" : "") + (row.isDisable ? " disabled" : "") + " />" : "") + "</td>";
     }
     (row.cells || []).forEach(function (cell, i) {
@@ -421,7 +422,7 @@ function renderRow(row, check, depth) {
             + (i === 0 && depth ? " style=\"padding-left:" + depth * 1.5 + "em\"" : "") + ">" + renderCell(cell) + "</td>";
     });
     html += "</tr>";
-    (row.childNodes || []).forEach(function (child) { html += renderRow(child, check, depth + 1); });
+    (row.childNodes || []).forEach(function (child) { html += renderRow(child, check, depth + 1, name); });
     return html;
 }
 
