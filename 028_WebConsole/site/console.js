@@ -340,7 +340,16 @@ function renderValue(target, key, value) {
     } else if (value && typeof value == "object" && "menuitems" in value) {
         target.innerHTML = renderMenu(value, target.getAttribute("data-name") || value.id || key);
         var select = target.querySelector("select");
-        if (select) { select.onchange = function () { var extra = {}; extra[this.name] = this.value; runAction(viewOf(this), extra); }; }
+        // data-change: the values its change sends instead ("{name}" stands for the form's field of that name).
+        var change = target.getAttribute("data-change");
+        if (select) {
+            select.onchange = function () {
+                var extra = {}, values = change && this.form ? formValues(this.form) : {};
+                if (change) { extra = decodeParams(change.replace(/\{(\w+)\}/g, function (all, name) { return encodeURIComponent(values[name] || ""); })); }
+                else { extra[this.name] = this.value; }
+                runAction(viewOf(this), extra);
+            };
+        }
     } else if (target.type == "checkbox") {
         target.checked = value === true || value === "true";
     } else if (target.tagName == "INPUT" || target.tagName == "TEXTAREA") {
