@@ -340,9 +340,10 @@ function renderValue(target, key, value) {
     } else if (value && typeof value == "object" && "menuitems" in value) {
         target.innerHTML = renderMenu(value, target.getAttribute("data-name") || value.id || key);
         var select = target.querySelector("select");
-        // data-change: the values its change sends instead ("{name}" stands for the form's field of that name).
+        // data-change: the values its change sends instead ("{name}" stands for the form's field of that name);
+        // empty, a change sends nothing (a form's menu that its action does not read until the form is sent).
         var change = target.getAttribute("data-change");
-        if (select) {
+        if (select && change !== "") {
             select.onchange = function () {
                 var extra = {}, values = change && this.form ? formValues(this.form) : {};
                 if (change) { extra = decodeParams(change.replace(/\{(\w+)\}/g, function (all, name) { return encodeURIComponent(values[name] || ""); })); }
