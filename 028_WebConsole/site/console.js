@@ -289,13 +289,20 @@ function act(element) {
     });
 }
 
+// A fieldset with data-join sends its fields' values as one, joined by that separator (nothing when
+// all are empty; several of one name as one list, as other fields of one name).
 function formValues(form) {
     var values = {};
     for (var i = 0; i < form.elements.length; i++) {
-        var field = form.elements[i];
-        if (!field.name || field.disabled) { continue; }
+        var field = form.elements[i], value = field.value;
+        if (!field.name || field.disabled || field.parentNode.closest("fieldset[data-join]")) { continue; }
         if ((field.type == "checkbox" || field.type == "radio") && !field.checked) { continue; }
-        values[field.name] = values[field.name] !== undefined ? values[field.name] + "," + field.value : field.value;
+        if (field.hasAttribute("data-join")) {
+            var parts = Array.prototype.map.call(field.elements, function (part) { return part.value; });
+            if (!parts.join("")) { continue; }
+            value = parts.join(field.getAttribute("data-join"));
+        }
+        values[field.name] = values[field.name] !== undefined ? values[field.name] + "," + value : value;
     }
     return values;
 }
