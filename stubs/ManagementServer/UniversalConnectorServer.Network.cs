@@ -138,9 +138,11 @@ namespace ManagementServer
             network.ExtendedParameters.Remove(NetworkSettingKey);
             setting.Network = network;
             setting.Identifier = network.Identifier;
-            // A network read back has its VLAN definitions and routers, none when it has none.
+            // A network read back has its VLAN definitions, routers, firewall settings and address pools, none when it has none.
             setting.VlanDefinitions = setting.VlanDefinitions ?? new VlanDefinition[0];
             setting.RouterDefinitions = setting.RouterDefinitions ?? new RouterDefinition[0];
+            setting.FirewallSettings = setting.FirewallSettings ?? new FirewallSetting[0];
+            setting.IpAddressPools = setting.IpAddressPools ?? new IpAddressPool[0];
             return setting;
         }
 

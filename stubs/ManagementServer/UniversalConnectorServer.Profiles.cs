@@ -168,8 +168,8 @@ namespace ManagementServer
             return Read(t =>
             {
                 ServerGroup group = targetType == ElementType.ServerDefinition ? ReadGroup(t, ReadHost(t, targetId).OwnerGroupId) : ReadGroup(t, targetId);
-                return t.GetDao<Dao.MonitoringProfile>().Enumerate().ToList()
-                    .Where(p => !string.IsNullOrEmpty(p.Name) && (string.IsNullOrEmpty(p.TenantId) || p.TenantId == group.TenantId))
+                return NamedMonitoringProfiles(t)
+                    .Where(p => string.IsNullOrEmpty(p.TenantId) || p.TenantId == group.TenantId)
                     .Select(WithSettings).ToArray();
             });
         }
@@ -197,10 +197,28 @@ namespace ManagementServer
             return WithSettings(CreateProfile<MonitoringProfile, Dao.MonitoringProfile>(KeepSettings(monitorProfile)));
         }
 
+        /// <summary>The named monitoring profiles (those a group or host takes a copy of), without the copies (a target's, by its TargetId).</summary>
+        private static List<MonitoringProfile> NamedMonitoringProfiles(Transaction t)
+        {
+            HashSet<Guid> copies = new HashSet<Guid>();
+            using (System.Data.SqlClient.SqlCommand command = new System.Data.SqlClient.SqlCommand("SELECT Identifier FROM TBL_MonitoringProfile WHERE TargetId IS NOT NULL AND TargetId <> @Empty", t.Connection, t.DbTransaction))
+            {
+                command.Parameters.AddWithValue("@Empty", Guid.Empty);
+                using (System.Data.SqlClient.SqlDataReader reader = command.ExecuteReader())
+                {
+                    while (reader.Read())
+                    {
+                        copies.Add(reader.GetGuid(0));
+                    }
+                }
+            }
+            return t.GetDao<Dao.MonitoringProfile>().Enumerate().Where(p => !string.IsNullOrEmpty(p.Name) && !copies.Contains(p.Identifier)).ToList();
+        }
+
         /// <summary>The named monitoring profiles (those a group or host takes a copy of).</summary>
         public MonitoringProfile[] EnumerateReferenceMonitoringProfile()
         {
-            return Read(t => t.GetDao<Dao.MonitoringProfile>().Enumerate().Where(p => !string.IsNullOrEmpty(p.Name)).Select(WithSettings).ToArray());
+            return Read(t => NamedMonitoringProfiles(t).Select(WithSettings).ToArray());
         }
 
         public void DeleteMonitoringProfile(Guid[] monitorProfileIdList)

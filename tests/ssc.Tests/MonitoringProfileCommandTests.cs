@@ -44,5 +44,27 @@ namespace ZenvoNor.Tools.Tests
             Assert.Equal(Program.Error, Ssc.Run(ssc, out output, out error, "monitoringprofile", "delete", name));
             Assert.Equal(Resource.NoDeleteAllMonitoringProfile, error.Trim());
         }
+
+        [Fact]
+        public void AProfileSetOnAGroupIsDeletedByItsNameAndTheGroupKeepsItsCopy()
+        {
+            string name = "mon-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            server.Client.CreateMonitoringProfile(new MonitoringProfile { Name = name, Enabled = true, MonitoringSettings = new MonitoringSetting[0] });
+            var group = new ServerGroup { Identifier = Guid.NewGuid(), Name = name + "-group", Type = ServerGroupType.General, OperatingSystemType = OperatingSystemType.Linux };
+            server.Client.CreateGroup(group);
+            try
+            {
+                Run("monitoringprofile", "set", group.Name, name);
+                Assert.Equal(name, server.Client.GetMonitoringProfile(ElementType.ServerGroup, group.Identifier).Name);
+
+                Run("monitoringprofile", "delete", name);
+                Assert.DoesNotContain(server.Client.EnumerateReferenceMonitoringProfile(), p => p.Name == name);
+                Assert.Equal(name, server.Client.GetMonitoringProfile(ElementType.ServerGroup, group.Identifier).Name);
+            }
+            finally
+            {
+                server.Client.DeleteGroup(group.Identifier);
+            }
+        }
     }
 }

@@ -130,6 +130,29 @@ namespace ZenvoNor.Tools.Tests
         }
 
         [Fact]
+        public void ANetworkStoredWithoutFirewallOrPoolsTakesAFirewallSettingAndLosesIt()
+        {
+            string network = NewName("net");
+            server.Client.CreateNetworkSetting(new NetworkSetting { Network = new Model.Network { Name = network } }, null);
+            var firewall = new NetworkDevice { Identifier = Guid.NewGuid(), Name = NewName("fw"), Type = NetworkDeviceType.Firewall, ManagedStatus = ManagedStatus.Managed };
+            VirtualCommandTests.Change(t => t.GetDao<ConfigurationManagement.Dao.NetworkDevice>().Create(firewall));
+            string profile = NewName("fwp");
+            Run(Program.Success, "firewallprofile", "create", profile);
+
+            Run(Program.Success, "network", "add-firewallsetting", network, profile, "-firewall", firewall.Name);
+            FirewallSetting stored = server.Client.EnumerateNetworkSetting().Single(s => s.Network.Name == network).FirewallSettings.Single();
+            Assert.Equal(firewall.Name, stored.FirewallName);
+            Assert.Equal(profile, stored.FirewallProfiles.Single().Name);
+            Run(Program.Success, "network", "delete-firewallsetting", network);
+            Assert.Empty(server.Client.EnumerateNetworkSetting().Single(s => s.Network.Name == network).FirewallSettings);
+            Assert.Equal(string.Format(Resource.NotFound2, "RangeName", "r1", network), Run(Program.Error, "network", "delete-addresspool", network, "r1", "-ipversion", "ipv4"));
+
+            Run(Program.Success, "network", "delete", network);
+            Run(Program.Success, "firewallprofile", "delete", profile);
+            VirtualCommandTests.Change(t => t.GetDao<ConfigurationManagement.Dao.NetworkDevice>().Delete(firewall));
+        }
+
+        [Fact]
         public void ADistributedSwitchOfADatacenterTakesAPrivateVlanAndLosesIt()
         {
             var manager = new Manager { Identifier = Guid.NewGuid(), Type = ManagerType.VirtualCenter, HostName = NewName("vc") };
