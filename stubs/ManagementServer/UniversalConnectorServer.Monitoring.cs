@@ -1,5 +1,5 @@
 // Part of the management-server stand-in: what the resource monitor service monitors (the groups and
-// resource pools whose monitoring profile is enabled, the running hosts of groups with their machine,
+// resource pools whose enabled monitoring profile names that monitor, the running hosts of groups with their machine,
 // profile and custom properties) and the alive monitoring settings (TBL_GeneralParameter, one
 // parameter per setting, under the setting's name).
 using System;
@@ -24,9 +24,18 @@ namespace ManagementServer
         }
 
         /// <summary>
-        /// The groups whose monitoring profile is enabled, with the profile. The stand-in keeps no
-        /// assignment of groups to a resource monitor, so every such group is the named monitors'.
+        /// The enabled monitoring profile set on the target when it names one of the resource monitors
+        /// (SysmonPerfManagerName, the monitor's address as ssc and the consoles set it), or null.
         /// </summary>
+        private static MonitoringProfile MonitorsProfile(Transaction t, Guid targetId, string[] managerNameList)
+        {
+            MonitoringProfile profile = EnabledProfile(t, targetId);
+            string monitor;
+            return profile != null && profile.ExtendedParameters.TryGetValue("SysmonPerfManagerName", out monitor)
+                && (managerNameList ?? new string[0]).Contains(monitor, StringComparer.OrdinalIgnoreCase) ? profile : null;
+        }
+
+        /// <summary>The groups whose enabled monitoring profile names one of the resource monitors, with the profile.</summary>
         public Dictionary<ServerGroup, MonitoringProfile> EnumerateMonitoringGroup(string[] managerNameList)
         {
             return Read(t =>
@@ -34,7 +43,7 @@ namespace ManagementServer
                 Dictionary<ServerGroup, MonitoringProfile> groups = new Dictionary<ServerGroup, MonitoringProfile>();
                 foreach (ServerGroup group in t.GetDao<Dao.ServerGroup>().Enumerate().ToList())
                 {
-                    MonitoringProfile profile = EnabledProfile(t, group.Identifier);
+                    MonitoringProfile profile = MonitorsProfile(t, group.Identifier, managerNameList);
                     if (profile != null)
                     {
                         groups.Add(group, profile);
@@ -44,7 +53,7 @@ namespace ManagementServer
             });
         }
 
-        /// <summary>The resource pools whose monitoring profile is enabled, with the profile.</summary>
+        /// <summary>The resource pools whose enabled monitoring profile names one of the resource monitors, with the profile.</summary>
         public Dictionary<ResourcePoolCompound, MonitoringProfile> EnumerateMonitoringResourcePool(string[] managerNameList)
         {
             return Read(t =>
@@ -52,7 +61,7 @@ namespace ManagementServer
                 Dictionary<ResourcePoolCompound, MonitoringProfile> pools = new Dictionary<ResourcePoolCompound, MonitoringProfile>();
                 foreach (ResourcePoolCompound pool in t.GetDao<Dao.ResourcePoolCompound>().Enumerate().ToList())
                 {
-                    MonitoringProfile profile = EnabledProfile(t, pool.Identifier);
+                    MonitoringProfile profile = MonitorsProfile(t, pool.Identifier, managerNameList);
                     if (profile != null)
                     {
                         pools.Add(pool, profile);

@@ -129,10 +129,23 @@ namespace ManagementServer
 
         private const string MonitoringSettingsKey = "MonitoringSettings";
 
-        /// <summary>Keeps the profile's monitoring settings (no table holds them) among its extended parameters.</summary>
+        /// <summary>
+        /// Keeps the profile's monitoring settings (no table holds them) among its extended parameters, and
+        /// its resource monitor account's password encoded, as its readers decode it: a password the client
+        /// sends with SysmonPerfUpdatePassword true (as typed, by ssc and the web connector) is encoded and
+        /// the flag cleared; otherwise the password is the stored one that the client read.
+        /// </summary>
         private static MonitoringProfile KeepSettings(MonitoringProfile profile)
         {
             profile.ExtendedParameters[MonitoringSettingsKey] = ToXml(profile.MonitoringSettings ?? new MonitoringSetting[0]);
+            string update;
+            if (profile.ExtendedParameters.TryGetValue("SysmonPerfUpdatePassword", out update) && string.Equals(update, "true", StringComparison.OrdinalIgnoreCase))
+            {
+                string password;
+                profile.ExtendedParameters.TryGetValue("SysmonPerfAccountPassword", out password);
+                profile.ExtendedParameters["SysmonPerfAccountPassword"] = ZenvoNor.Encoding.Encode(password ?? string.Empty);
+                profile.ExtendedParameters["SysmonPerfUpdatePassword"] = false.ToString();
+            }
             return profile;
         }
 

@@ -263,21 +263,18 @@ namespace ManagementServer
                 .Select(a => t.GetDao<Dao.MonitoringProfile>().ReadByTargetId(a.Identifier)).FirstOrDefault(p => p != null));
         }
 
-        /// <summary>The disk arrays of the named storage managers (by host name) whose monitoring profile is enabled, with it.</summary>
+        /// <summary>The disk arrays whose enabled monitoring profile names one of the resource monitors, with it.</summary>
         public Dictionary<DiskArray, MonitoringProfile> EnumerateMonitoringDiskArray(string[] managerNameList)
         {
             return Read(t =>
             {
                 Dictionary<DiskArray, MonitoringProfile> arrays = new Dictionary<DiskArray, MonitoringProfile>();
-                foreach (Manager manager in t.GetDao<Dao.Manager>().Enumerate().Where(m => (managerNameList ?? new string[0]).Contains(m.HostName, StringComparer.OrdinalIgnoreCase)).ToList())
+                foreach (DiskArray array in t.GetDao<Dao.DiskArray>().Enumerate().ToList())
                 {
-                    foreach (DiskArray array in t.GetDao<Dao.DiskArray>().Enumerate(Ids(t, "SELECT TargetId FROM TBL_ManagerRelation WHERE ManagerId = @Id", manager.Identifier)))
+                    MonitoringProfile profile = MonitorsProfile(t, array.Identifier, managerNameList);
+                    if (profile != null)
                     {
-                        MonitoringProfile profile = t.GetDao<Dao.MonitoringProfile>().ReadByTargetId(array.Identifier);
-                        if (profile != null && profile.Enabled && !arrays.Keys.Any(a => a.Identifier == array.Identifier))
-                        {
-                            arrays.Add(array, profile);
-                        }
+                        arrays.Add(array, profile);
                     }
                 }
                 return arrays;
