@@ -73,15 +73,15 @@ namespace WebConsole.Web.Util
             return TimeSpan.FromMinutes(int.Parse(plotInterval, CultureInfo.InvariantCulture));
         }
 
-        /// <summary>The automatic plotting interval: the period in 40 points, no shorter than the indicator's collection interval (minutes) in the profile.</summary>
+        /// <summary>The automatic plotting interval: the period in 40 points, no shorter than the indicator's collection interval (seconds) in the profile.</summary>
         public static TimeSpan GetPlotSpan(QuerySpec querySpec, MonitoringProfile profile)
         {
             TimeSpan span = new TimeSpan(querySpec.Period.Ticks / PlotPoints);
             MonitoringSetting setting = profile == null || profile.MonitoringSettings == null ? null
                 : profile.MonitoringSettings.FirstOrDefault(s => querySpec.Indicators != null && querySpec.Indicators.Contains(s.Name));
-            if (setting != null && TimeSpan.FromMinutes(setting.Interval) > span)
+            if (setting != null && TimeSpan.FromSeconds(setting.Interval) > span)
             {
-                span = TimeSpan.FromMinutes(setting.Interval);
+                span = TimeSpan.FromSeconds(setting.Interval);
             }
             return span > TimeSpan.Zero ? span : TimeSpan.FromMinutes(1);
         }
