@@ -21,11 +21,18 @@ namespace ManagementServer
             return new FaultException<ExecuteException>(new ExecuteException { Message = message }, message);
         }
 
-        /// <summary>The host runs the machine in its group (and is in use); the machine leaves the pool and runs.</summary>
+        /// <summary>
+        /// The host runs the machine in its group (and is in use): its running group is the group's model of the
+        /// machine's type (a VM server's VMServer, a VM's VM, another machine's Physical), or the group itself when
+        /// it has no such model; the machine leaves the pool and runs.
+        /// </summary>
         private static void Run(Transaction t, ServerDefinition host, Machine machine)
         {
+            ServerGroupType modelType = (machine.Type & MachineType.VMServer) != 0 ? ServerGroupType.VMServer
+                : (machine.Type & MachineType.VirtualMachine) != 0 ? ServerGroupType.VM : ServerGroupType.Physical;
+            ServerGroup model = t.GetDao<Dao.ServerGroup>().Enumerate(ReadGroup(t, host.OwnerGroupId)).FirstOrDefault(g => g.Type == modelType);
             host.MachineId = machine.Identifier;
-            host.RunningGroupId = host.OwnerGroupId;
+            host.RunningGroupId = model != null ? model.Identifier : host.OwnerGroupId;
             host.UsedFlag = true;
             t.GetDao<Dao.ServerDefinition>().Update(host, false);
             Pool(t, host.OwnerGroupId, machine.Identifier, false);
