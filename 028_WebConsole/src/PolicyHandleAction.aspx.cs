@@ -975,8 +975,8 @@ public partial class Control_Action_PolicyHandleAction : SSCPage
         PolicyActionOrder[] policyActionOrder = new PolicyActionOrder[0];
 
         string[] policyActionOrderStr = WebConsole.Web.Util.SSCUtility.StringSplit(Request["policyactionorder"]);
-        string[] conditions = WebConsole.Web.Util.SSCUtility.StringSplit(Request["conditions"]);
-        string[] inputlabels = WebConsole.Web.Util.SSCUtility.StringSplit(Request["inputlabels"]);
+        string[] conditions = WebConsole.Web.Util.SSCUtility.StringSplit(Request["conditions"], ',');
+        string[] inputlabels = WebConsole.Web.Util.SSCUtility.StringSplit(Request["inputlabels"], ',');
         // The three split arrays are matched by position. conditions and inputlabels need one
         // entry per submitted action.
         Guid[] policyActionOrderGuid = WebConsole.Web.Util.SSCUtility.StringArrayToGuidArray(policyActionOrderStr);

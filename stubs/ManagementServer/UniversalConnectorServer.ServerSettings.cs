@@ -80,12 +80,12 @@ namespace ManagementServer
             return DisabledEventKey + string.Join("|", info.ProviderId ?? string.Empty, info.EventSource ?? string.Empty, info.EventId ?? string.Empty);
         }
 
-        /// <summary>The events (by provider, source and id) of the event history.</summary>
+        /// <summary>The events (by provider, source and id, with their category) of the event history.</summary>
         public EventInfo[] EnumerateEventInfoList()
         {
             return Read(t => t.GetDao<Dao.EventHistory>().Enumerate().Where(e => !string.IsNullOrEmpty(e.DetailId))
-                .Select(e => new { e.ProviderId, e.ProviderName, e.DetailId }).Distinct().ToList()
-                .Select(e => new EventInfo { ProviderId = e.ProviderId, EventSource = e.ProviderName, EventId = e.DetailId }).ToArray());
+                .Select(e => new { e.ProviderId, e.ProviderName, e.DetailId, e.EventCategory }).Distinct().ToList()
+                .Select(e => new EventInfo { ProviderId = e.ProviderId, EventSource = e.ProviderName, EventId = e.DetailId, Category = (EventCategory)e.EventCategory }).ToArray());
         }
 
         /// <summary>The disabled events with how each is disabled.</summary>

@@ -19,5 +19,9 @@ namespace ZenvoNor.UniversalConnector
 
         [DataMember]
         public string ProviderId { get; set; }
+
+        /// <summary>The category the event stands under (the policy handling's category box).</summary>
+        [DataMember]
+        public EventCategory Category { get; set; }
     }
 }

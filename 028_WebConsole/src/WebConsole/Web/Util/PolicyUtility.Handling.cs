@@ -10,9 +10,7 @@ namespace WebConsole.Web.Util
 {
     /// <summary>
     /// A policy's event handling (PolicyHandleAction): the events the management server knows, by
-    /// category and provider, and the actions a handler may order. The server names no event's
-    /// category, so its events stand under Unknown (the category the page also gives compound
-    /// settings); the other categories are offered empty.
+    /// category (as the server names it) and provider, and the actions a handler may order.
     /// </summary>
     public static partial class PolicyUtility
     {
@@ -47,16 +45,17 @@ namespace WebConsole.Web.Util
             return Enum.GetValues(typeof(EventCategory)).Cast<EventCategory>().FirstOrDefault(c => GetCategory(c) == category);
         }
 
-        /// <summary>The category of the event (Unknown: the server names none).</summary>
+        /// <summary>The category of the event; Unknown for an event the server does not know.</summary>
         public static EventCategory GetCategoryByEventId(string eventId)
         {
-            return EventCategory.Unknown;
+            EventInfo info = GetEventInfoByEventID(eventId);
+            return info == null ? EventCategory.Unknown : info.Category;
         }
 
         /// <summary>The events of the category.</summary>
         public static List<EventInfo> GetEventIdByCategroy(string category)
         {
-            return eventInfos.Where(e => GetCategory(GetCategoryByEventId(e.EventId)) == category).ToList();
+            return eventInfos.Where(e => GetCategory(e.Category) == category).ToList();
         }
 
         /// <summary>The providers of the category's events, each once.</summary>

@@ -31,10 +31,10 @@ namespace WebConsole.Web.Util
             return Array.FindAll(StringSplit(value, ','), part => part.Length > 0);
         }
 
-        /// <summary>The fields of a value by the separator, an empty field kept in its place (the pages read them by position); none for null or empty.</summary>
+        /// <summary>The fields of a value by the separator, an empty field kept in its place (the pages read them by position; an empty value is one empty field); none for null.</summary>
         public static string[] StringSplit(string value, char separator)
         {
-            if (string.IsNullOrEmpty(value))
+            if (value == null)
             {
                 return new string[0];
             }
