@@ -9,4 +9,13 @@
 <a href="#" data-view="Portal/PortalMainPageTab/PortalResourceInfo.aspx">Resources</a>
 </div>
 <div class="tabbody"></div>
+<form>Hosts checked in the general list:
+<button type="button" data-act="boot" data-table="machinelisttable">Start</button>
+<button type="button" data-act="shutdown" data-table="machinelisttable">Shut down</button>
+<button type="button" data-act="reboot" data-table="machinelisttable">Restart</button>
+<button type="button" data-act="suspend" data-table="machinelisttable">Suspend</button>
+<button type="button" data-act="reset" data-table="machinelisttable">Reset</button>
+<button type="button" data-act="delete" data-table="machinelisttable" data-confirm="Delete the checked hosts' machines?">Delete</button>
+<label><input type="checkbox" name="deletedisk" value="true" /> with their disks</label>
+</form>
 </div>

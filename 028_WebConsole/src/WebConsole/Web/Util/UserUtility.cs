@@ -12,7 +12,8 @@ namespace WebConsole.Web.Util
     /// <summary>
     /// The user and user group pages' lists: users, roles and role settings. A role setting's row id is the role's
     /// id, the location's id (32 digits each) and whether it is taken over ("True"/"False"), as the pages post
-    /// them back in "roleids".
+    /// them back in "roleids" to change them; a role not placed yet is its id alone, as the pages that add a
+    /// user or group post it ("roleidsforadd", "roleids" of a new group).
     /// </summary>
     public static class UserUtility
     {
@@ -31,14 +32,14 @@ namespace WebConsole.Web.Util
             return SSCUtility.CreateSSCTableView(model);
         }
 
-        /// <summary>Roles, one row each, none placed yet: name, description.</summary>
+        /// <summary>Roles, one row each (its id the row's), none placed yet: name, description.</summary>
         public static SSCTableView CreateRoleListTableView(Role[] roles)
         {
             roles = roles ?? new Role[0];
             List<string> rowIds = new List<string>();
             foreach (Role role in roles)
             {
-                rowIds.Add(role.Identifier.ToString("N") + Guid.Empty.ToString("N") + bool.FalseString);
+                rowIds.Add(role.Identifier.ToString("N"));
             }
             RoleListTableModel model = new RoleListTableModel(2);
             model.SetObjects(roles, rowIds.ToArray());
