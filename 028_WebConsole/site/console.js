@@ -290,7 +290,7 @@ function act(element) {
 }
 
 // A fieldset with data-join sends its fields' values as one, joined by that separator (nothing when
-// all are empty; several of one name as one list, as other fields of one name).
+// its text fields are empty; several of one name as one list, as other fields of one name).
 function formValues(form) {
     var values = {};
     for (var i = 0; i < form.elements.length; i++) {
@@ -299,7 +299,7 @@ function formValues(form) {
         if ((field.type == "checkbox" || field.type == "radio") && !field.checked) { continue; }
         if (field.hasAttribute("data-join")) {
             var parts = Array.prototype.map.call(field.elements, function (part) { return part.value; });
-            if (!parts.join("")) { continue; }
+            if (!Array.prototype.some.call(field.querySelectorAll("input[type=text]"), function (part) { return part.value; })) { continue; }
             value = parts.join(field.getAttribute("data-join"));
         }
         values[field.name] = values[field.name] !== undefined ? values[field.name] + "," + value : value;
@@ -367,11 +367,14 @@ function renderValue(target, key, value) {
     }
 }
 
+// An item of type OptGroup is a group of the items it holds.
 function renderMenu(menu, name) {
-    return "<select name=\"" + escapeHtml(name) + "\">" + (menu.menuitems || []).map(function (item) {
+    var option = function (item) {
+        if (item.menuItemType == "OptGroup") { return "<optgroup label=\"" + escapeHtml(item.name) + "\">" + (item.menuitems || []).map(option).join("") + "</optgroup>"; }
         return "<option value=\"" + escapeHtml(item.action !== null ? item.action : item.id) + "\"" + (item.selected ? " selected" : "")
             + (item.enable === false ? " disabled" : "") + ">" + escapeHtml(item.name) + "</option>";
-    }).join("") + "</select>";
+    };
+    return "<select name=\"" + escapeHtml(name) + "\">" + (menu.menuitems || []).map(option).join("") + "</select>";
 }
 
 // A table: its columns' titles from the markup (data-columns, "|" between them; a click sorts),
@@ -584,8 +587,9 @@ function onChangeScaleStatusComboBox(item, status) { changeScale(item, status, n
 function onChangeScaleValueComboBox(item, value) { changeScale(item, "OFF", value); }
 
 // Editors: the settings page of the object, or the current view's action asked for its edit form.
-function editStoragePool(id) { actOnCurrentView({ action: "editstoragepool", storagepoolid: id }); }
-function editDiskVolume(id) { actOnCurrentView({ action: "editdiskvolume", diskvolumeid: id }); }
+// The pool or volume edited is the one the view's form then saves (targetId).
+function editStoragePool(id) { currentView().params.targetId = id; actOnCurrentView({ action: "editstoragepool", storagepoolid: id }); }
+function editDiskVolume(id) { currentView().params.targetId = id; actOnCurrentView({ action: "editdiskvolume", diskvolumeid: id }); }
 function editStorage(diskVolumeId) { openSettingView("Resource/Storage/DiskVolumeDetail.aspx", null, { parameters: { action: "show", id: diskVolumeId } }); }
 function editDiskArray(id) { openSettingView("Resource/Storage/DiskArrayEdit.aspx", null, { parameters: { action: "showforedit", id: id } }); }
 // An image of the template whose detail is shown (its view's id and parent), as the template's image links name them.
