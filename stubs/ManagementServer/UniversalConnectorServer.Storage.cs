@@ -642,9 +642,11 @@ namespace ManagementServer
             });
         }
 
+        /// <summary>The tags of the array's pools, of every array's for none (the disk volume page's tag menu asks so).</summary>
         public string[] EnumerateStoragePoolTag(DiskArray array)
         {
-            return Read(t => PoolsOf(t, ReadDiskArray(t, array.Identifier)).SelectMany(p => (p.Tag ?? string.Empty).Split(','))
+            return Read(t => (array == null ? t.GetDao<Dao.DiskArray>().Enumerate().ToList() : new List<DiskArray> { ReadDiskArray(t, array.Identifier) })
+                .SelectMany(a => PoolsOf(t, a)).SelectMany(p => (p.Tag ?? string.Empty).Split(','))
                 .Where(k => k.Length > 0).Distinct().OrderBy(k => k).ToArray());
         }
 

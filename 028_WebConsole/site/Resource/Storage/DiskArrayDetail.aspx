@@ -2,4 +2,5 @@
 <div class="view" data-action="Resource/Storage/Action/DiskArrayDetailAction.aspx" data-params="action=show">
 <h2>Disk Array Detail</h2>
 <p data-key="nodepath"></p>
+<button type="button" onclick="openSettingView('Resource/Storage/CreateDiskVolume.aspx')">Create disk volume</button>
 </div>
