@@ -323,6 +323,12 @@ function checkedRows(view, key) {
 function render(view, answer) {
     for (var key in answer) {
         var value = answer[key];
+        // A value that holds others (as a VM's network, its NICs' menus): the elements named "key.part" show its parts.
+        if (value && typeof value == "object" && !value.tableModel && !("menuitems" in value) && !Array.isArray(value)) {
+            var parts = {};
+            for (var part in value) { parts[key + "." + part] = value[part]; }
+            render(view, parts);
+        }
         var target = view.querySelector("[data-key='" + key + "']");
         if (!target) {
             if (!value || typeof value != "object" || !(value.tableModel || value.menuitems)) { continue; }
@@ -341,7 +347,10 @@ function renderValue(target, key, value) {
         target.table = value;
         target.page = 0;
         renderTable(target);
-    } else if (value && typeof value == "object" && "menuitems" in value && key == "nodepath") {
+    } else if (Array.isArray(value) && value.length && value[0] && typeof value[0] == "object" && "menuitems" in value[0]) {
+        // A list of menus (a VM's NICs): one each, named by its own name.
+        target.innerHTML = value.map(function (menu) { return renderMenu(menu, menu.name || menu.id); }).join(" ");
+    } else if (value && typeof value == "object" && "menuitems" in value && key.toLowerCase() == "nodepath") {
         // The node's path: its items from the root, then its own name.
         target.innerHTML = escapeHtml((value.menuitems || []).map(function (item) { return item.name; }).concat(value.name ? [value.name] : []).join(" / "));
     } else if (value && typeof value == "object" && "menuitems" in value) {
