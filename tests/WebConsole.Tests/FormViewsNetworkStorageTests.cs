@@ -1,0 +1,146 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text.RegularExpressions;
+using Xunit;
+using ZenvoNor;
+using ZenvoNor.Model;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
+
+namespace WebConsole.Tests
+{
+    /// <summary>The network and storage views' forms on the served site: the fields their actions read, and what they send.</summary>
+    public class FormViewsNetworkStorageTests : IClassFixture<ServedSiteFixture>
+    {
+        private readonly ServedSiteFixture site;
+        private readonly ManagementServer.UniversalConnectorServer data = new ManagementServer.UniversalConnectorServer();
+
+        public FormViewsNetworkStorageTests(ServedSiteFixture site)
+        {
+            this.site = site;
+        }
+
+        private string Read(string path, CookieContainer cookies)
+        {
+            HttpWebResponse response = site.Get(path, cookies);
+            using (StreamReader reader = new StreamReader(response.GetResponseStream()))
+            {
+                string text = reader.ReadToEnd();
+                Assert.True(response.StatusCode == HttpStatusCode.OK, path + ": " + text);
+                return text;
+            }
+        }
+
+        private CookieContainer LogIn()
+        {
+            CookieContainer cookies = new CookieContainer();
+            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies));
+            return cookies;
+        }
+
+        /// <summary>The served view names each value as a field, menu, fieldset, checked rows' name or button's action value.</summary>
+        private string Holds(string view, CookieContainer cookies, params string[] values)
+        {
+            string markup = Read(view, cookies);
+            foreach (string value in values)
+            {
+                Assert.True(Regex.IsMatch(markup, "(name|data-name|data-ids|data-act)=\"" + value + "\""), view + " does not hold " + value);
+            }
+            return markup;
+        }
+
+        [Fact]
+        public void NetworkViews_HoldTheFieldsTheirActionsRead_AndAFirewallProfileSentWithThemIsListed()
+        {
+            CookieContainer cookies = LogIn();
+            Holds("Resource/Network/NetworkSetting.aspx", cookies, "save", "actiontype", "networkId", "networkname", "description", "tag", "publicType", "groupId",
+                "vlandefs", "ipaddresspoolname", "ipsubnetmask", "ipgateway", "iprangedefs", "ipv6addresspoolname", "prefixlength", "ipv6gateway", "ipv6rangedefs",
+                "firewalltypelist_select", "firewallcheckbox", "packetFilterRuleDefs", "networkvirtual_select", "controller_select", "vtncheckbox", "vtn_select", "vtnDefs",
+                "routerName", "defaultGateway", "intDefs", "rouDefs");
+            Holds("Resource/Network/FirewallList.aspx", cookies, "pagesizes", "collectfirewall", "releasefirewall", "nwdeviceIds", "deletefwProfile", "fwprofileIds");
+            Holds("Resource/Network/LoadBalancerList.aspx", cookies, "maxRow", "collectloadbalancer", "releaseloadbalancer");
+            Holds("Resource/Network/LoadBalancerDetail.aspx", cookies, "deletelbgroup", "releaseloadbalancer", "errorreset");
+            Holds("Resource/Network/LoadBalancerGroupDetail.aspx", cookies, "deleterealserver", "selectedIds");
+            string[] fields = { "fwprofilename", "description", "rownumbers", "protocolvalues", "sourIps", "sourports", "destIps", "destports", "traffichandlevalues" };
+            Holds("Resource/Network/FirewallProfileAdd.aspx", cookies, fields.Concat(new[] { "submitProfile", "saveProfile" }).ToArray());
+
+            string name = "fwp-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string[] values = { name, "made by the test", "1", "1", "10.0.0.0/24", "1024", "10.1.0.5", "443", "1" };
+            Read("Resource/Network/Action/FirewallProfileAddAction.aspx?action=submitProfile&" + string.Join("&", fields.Select((f, i) => f + "=" + Uri.EscapeDataString(values[i]))), cookies);
+            FirewallProfile added = data.EnumerateFirewallProfile().Single(p => p.Name == name);
+            try
+            {
+                Assert.Equal(443, added.PacketFilteringProfiles.Single().DestinationPort);
+                Assert.Contains(name, Read("Resource/Network/Action/FirewallListAction.aspx?action=show", cookies));
+            }
+            finally
+            {
+                Read("Resource/Network/Action/FirewallListAction.aspx?action=deletefwProfile&fwprofileIds=" + added.Identifier.ToString("N"), cookies);
+            }
+            Assert.DoesNotContain(data.EnumerateFirewallProfile(), p => p.Name == name);
+        }
+
+        /// <summary>The register page asks its action for the devices of a type (it sent no action: Value cannot be null), and registers those checked.</summary>
+        [Fact]
+        public void RegisterNetworkDevicePage_ListsTheDiscoveredDevicesOfItsType_AndRegistersTheChecked()
+        {
+            CookieContainer cookies = LogIn();
+            string markup = Holds("Resource/Network/RegisterNWDevice.aspx", cookies, "register", "unmanagednwdevicelisttable-checkbox");
+            string type = Regex.Match(markup, "data-params=\"action=(\\w+)\"").Groups[1].Value;
+            var device = new NetworkDevice { Name = "fw-" + Guid.NewGuid().ToString("N").Substring(0, 8), Type = (NetworkDeviceType)Enum.Parse(typeof(NetworkDeviceType), type), ManagedStatus = ManagedStatus.Discovered };
+            VirtualSiteTests.Change(t => t.GetDao<Dao.NetworkDevice>().Create(device));
+            try
+            {
+                Assert.Contains(device.Name, Read("Resource/Network/Action/RegisterNWDeviceAction.aspx?action=" + type, cookies));
+                Read("Resource/Network/Action/RegisterNWDeviceAction.aspx?action=register&unmanagednwdevicelisttable-checkbox=" + device.Identifier.ToString("N"), cookies);
+                Assert.Equal(ManagedStatus.Managed, data.QueryNetworkDevice(new[] { device.Identifier })[0].ManagedStatus);
+            }
+            finally
+            {
+                VirtualSiteTests.Change(t => t.GetDao<Dao.NetworkDevice>().Delete(device));
+            }
+        }
+
+        /// <summary>The creation form opened on an array offers its pools and every array's pool tags (the stand-in's tags of no array: null reference).</summary>
+        [Fact]
+        public void StorageViews_HoldTheFieldsTheirActionsRead_AndTheCreationFormOffersTheArraysPools()
+        {
+            CookieContainer cookies = LogIn();
+            string markup = Holds("Resource/Storage/CreateDiskVolume.aspx", cookies, "createvolume", "diskarraytype", "volumename", "volumesize", "diskvolumenumber",
+                "storagepoolortagcombobox", "poolortagpluralsettag", "storagepooltagcombobox", "pluralsettag", "sharestatuslistcombobox", "thinprovisioninglistcombobox",
+                "ostypelistcombobox", "snapshotreserve", "iopsstorageselect", "limitradio", "limitvalue", "limitrecord", "reservationradio", "reservationvalue");
+            Holds("Resource/Storage/DiskVolumeDetail.aspx", cookies, "sharedStatus", "changesharedstatus", "registerdiskvolume", "releasediskvolume", "errorresetdiskvolume", "maxRow", "poweron", "jobreset");
+            Holds("Resource/Storage/StorageList.aspx", cookies, "DiskArraymaxRow", "StoragePoolmaxRow", "maxRow", "displayCountCombBoxStoragePoolTag", "tag", "volumename", "volumesize",
+                "iopsguid", "iopslimitenable", "iopslimit", "iopsreservationenable", "iopsreservation", "iopsthreshold", "iopsrecord", "editstoragepooltag", "editdiskvolumetag");
+
+            string name = Guid.NewGuid().ToString("N").Substring(0, 8);
+            var array = new DiskArray { Name = "istorage-" + name, Type = "iStorage", ManagedStatus = ManagedStatus.Managed, SerialNumber = name };
+            var pool = new StoragePool { PoolId = "0001", Name = "pool-" + name, Size = 8192 };
+            VirtualSiteTests.Change(t =>
+            {
+                t.GetDao<Dao.DiskArray>().Create(array);
+                pool.DiskArrayId = array.Identifier;
+                t.GetDao<Dao.StoragePool>().Create(pool);
+            });
+            try
+            {
+                // The pool's tag saved by the storage list's edit form (its editor keeps the pool as targetId).
+                Read("Resource/Storage/Action/StorageListAction.aspx?action=editstoragepooltag&targetId=" + pool.Identifier.ToString("N") + "&tag=gold-" + name, cookies);
+                string show = Regex.Match(markup, "data-params=\"([^\"]+)\"").Groups[1].Value.Replace("&amp;", "&").Replace("{id}", array.Identifier.ToString("N"));
+                string form = Read("Resource/Storage/Action/CreateDiskVolumeAction.aspx?" + show, cookies);
+                Assert.Contains("\"poolname_" + pool.Identifier.ToString("N") + "_0001\"", form);
+                Assert.Contains("\"gold-" + name + "\"", form);
+            }
+            finally
+            {
+                VirtualSiteTests.Change(t =>
+                {
+                    t.GetDao<Dao.Tag>().Delete(pool.Identifier);
+                    t.GetDao<Dao.StoragePool>().Delete(pool);
+                    t.GetDao<Dao.DiskArray>().Delete(array);
+                });
+            }
+        }
+    }
+}
