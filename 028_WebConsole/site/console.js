@@ -354,7 +354,8 @@ function renderValue(target, key, value) {
         // The node's path: its items from the root, then its own name.
         target.innerHTML = escapeHtml((value.menuitems || []).map(function (item) { return item.name; }).concat(value.name ? [value.name] : []).join(" / "));
     } else if (value && typeof value == "object" && "menuitems" in value) {
-        target.innerHTML = renderMenu(value, target.getAttribute("data-name") || value.id || key);
+        // data-value="id": its options send the items' ids (menus whose actions are an id followed by the item's name).
+        target.innerHTML = renderMenu(value, target.getAttribute("data-name") || value.id || key, target.getAttribute("data-value") == "id");
         var select = target.querySelector("select");
         // data-change: the values its change sends instead ("{name}" stands for the form's field of that name);
         // empty, a change sends nothing (a form's menu that its action does not read until the form is sent).
@@ -367,20 +368,36 @@ function renderValue(target, key, value) {
                 runAction(viewOf(this), extra);
             };
         }
+    } else if (value && value.rootnode) {
+        // A tree to choose a node of (a move's destination): a menu of its nodes, indented by depth.
+        var items = [], walk = function (node, depth) {
+            items.push({ action: node.id, name: new Array(depth + 1).join("\u00a0\u00a0") + node.text });
+            (node.children || []).forEach(function (child) { walk(child, depth + 1); });
+        };
+        walk(value.rootnode, 0);
+        target.innerHTML = renderMenu({ menuitems: items }, target.getAttribute("data-name") || key);
+    } else if (target.tagName == "SELECT") {
+        // A list of names is the menu's options; a name selects its option.
+        if (Array.isArray(value)) { target.innerHTML = value.map(function (name) { return "<option>" + escapeHtml(name) + "</option>"; }).join(""); }
+        else { target.value = value; }
     } else if (target.type == "checkbox") {
         target.checked = value === true || value === "true";
     } else if (target.tagName == "INPUT" || target.tagName == "TEXTAREA") {
-        target.value = value === null ? "" : value;
+        // A list of objects (a smart group's conditions) as its JSON.
+        target.value = value === null ? "" : Array.isArray(value) && typeof value[0] == "object" ? JSON.stringify(value) : value;
+    } else if (value && typeof value == "object" && !Array.isArray(value)) {
+        // An object of values (a smart group): each to the element inside that names its key.
+        render(target, value);
     } else {
         target.innerHTML = escapeHtml(value);
     }
 }
 
 // An item of type OptGroup is a group of the items it holds.
-function renderMenu(menu, name) {
+function renderMenu(menu, name, byId) {
     var option = function (item) {
         if (item.menuItemType == "OptGroup") { return "<optgroup label=\"" + escapeHtml(item.name) + "\">" + (item.menuitems || []).map(option).join("") + "</optgroup>"; }
-        return "<option value=\"" + escapeHtml(item.action !== null ? item.action : item.id) + "\"" + (item.selected ? " selected" : "")
+        return "<option value=\"" + escapeHtml(item.action !== null && !(byId && item.id) ? item.action : item.id) + "\"" + (item.selected ? " selected" : "")
             + (item.enable === false ? " disabled" : "") + ">" + escapeHtml(item.name) + "</option>";
     };
     return "<select name=\"" + escapeHtml(name) + "\">" + (menu.menuitems || []).map(option).join("") + "</select>";
