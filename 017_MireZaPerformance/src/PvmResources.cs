@@ -297,11 +297,13 @@ namespace MireZa.Performance
 
         private string GetExceptionMessage(MonitorResourceType resourceType)
         {
-            // The message is a static property on RmServer named "ErrReflect" plus the enum name,
-            // for example ErrReflectGroupHost. Every type that can land in exceptionList needs a
-            // matching property.
-            string ExceptionName = "ErrReflect" + resourceType.ToString();
+            // The message is a static property on RmServer named "ErrReflect" plus one of the
+            // type's enum names, for example ErrReflectServerGroup for GroupHost (its names share
+            // one value, and ToString gives any of them). Every type that can land in
+            // exceptionList needs a matching property.
             Type type = typeof(RmServer);
+            string ExceptionName = "ErrReflect" + Array.Find(Enum.GetNames(typeof(MonitorResourceType)),
+                n => Enum.Parse(typeof(MonitorResourceType), n).Equals(resourceType) && type.GetProperty("ErrReflect" + n) != null);
             PropertyInfo property = type.GetProperty(ExceptionName);
             return (string)property.GetValue(null, null);
         }

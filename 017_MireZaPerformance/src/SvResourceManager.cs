@@ -800,7 +800,9 @@ namespace MireZa.Performance
 		/// <summary>
 		/// Writes what a PVM reflection found: groups added, changed and removed, and the servers
 		/// added, changed and removed in each group (servers in adds keep their ServerID when
-		/// they move). The tree itself changes in ReflectPvmGroupsAndServers.
+		/// they move). The groups and servers added join the tree here, so that the collect and
+		/// threshold settings saved next find them; the rest of the tree changes in
+		/// ReflectPvmGroupsAndServers.
 		/// </summary>
 		public void SavePvmGroupsAndServers(ReflectRootInfo refRootInfo, List<ReflectServerGroupInfo> refGroupInfos,
 			Dictionary<int, ServerNode> adds,
@@ -822,6 +824,7 @@ namespace MireZa.Performance
 					SvServerGroupNode group = InsertGroup(node);
 					dboGroups.Add(group);
 					added[group.Name] = group;
+					Root.Add(group);
 				}
 				foreach (ServerGroupNode node in refRootInfo.ChangeGroups)
 				{
@@ -855,7 +858,7 @@ namespace MireZa.Performance
 								id = pair.Key;
 						}
 						SvServerNode server = InsertServer(group.ID, node, id);
-						server.Parent = group;
+						group.Add(server);
 						dboServers.Add(server);
 					}
 					foreach (ServerNode node in info.ChangeServers)
@@ -920,7 +923,6 @@ namespace MireZa.Performance
 				}
 				foreach (SvServerGroupNode group in dboGroups)
 				{
-					Root.Add(group);
 					tasks.Add(new TFAddServerGroup(group.ID, true));
 				}
 				foreach (SvServerGroupNode changed in changeGroups)
@@ -933,8 +935,6 @@ namespace MireZa.Performance
 				}
 				foreach (SvServerNode server in dboServers)
 				{
-					SvServerGroupNode group = (SvServerGroupNode)server.Parent;
-					group.Add(server);
 					server.Init();
 					tasks.Add(new TFAddServer(server, true));
 				}

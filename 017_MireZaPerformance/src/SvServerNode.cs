@@ -111,7 +111,6 @@ namespace MireZa.Performance
 					case OSType.Windows_OnVM:
 					case OSType.Windows_OnPhysical:
 					case OSType.VSM_WIN:
-					case OSType.HOST_WIN:
 						return true;
 					default:
 						return false;

@@ -3,12 +3,12 @@
 -- Run it once against the empty database named in the database setting.
 
 -- Accounts the service connects to the monitored servers with (user names and passwords as
--- encrypted bytes).
+-- encrypted bytes; no user name, as a group made from PVM without an account has, is NULL).
 CREATE TABLE RM_ConnectionSetting (
 	ConnectionID int IDENTITY(1,1) NOT NULL PRIMARY KEY,
-	WindowsUser varbinary(max) NOT NULL DEFAULT 0x,
+	WindowsUser varbinary(max) NULL DEFAULT 0x,
 	WindowsPassword varbinary(max) NOT NULL DEFAULT 0x,
-	LinuxUser varbinary(max) NOT NULL DEFAULT 0x,
+	LinuxUser varbinary(max) NULL DEFAULT 0x,
 	LinuxPassword varbinary(max) NOT NULL DEFAULT 0x,
 	Protocol int NOT NULL DEFAULT 0,
 	SSHAuthenticationType int NOT NULL DEFAULT 0,

@@ -4,7 +4,8 @@ namespace MireZa.Performance
 
 	/// <summary>
 	/// The kind of resource a node of the resource tree stands for, as the management server
-	/// (PVM) reports it. Members that differ only in spelling stand for the same value.
+	/// (PVM) reports it. Members that differ only in spelling stand for the same value, as do the
+	/// names the reflection from PVM gives one kind (a server group, a disk array, a server).
 	/// </summary>
 	[Serializable]
 	public enum MonitorResourceType
@@ -12,17 +13,19 @@ namespace MireZa.Performance
 		ServerNode = 0,
 		SERVER = ServerNode,
 		PvmServer = 1,
+		Host = PvmServer,
 		VM = 2,
 		VmNode = VM,
 		VMHost = 3,
 		VM_HOST = VMHost,
-		Host = 4,
 		SERVER_GROUP = 5,
 		PvmServerGroup = 6,
+		GroupHost = PvmServerGroup,
+		ServerGroup = PvmServerGroup,
 		VM_GROUP = 7,
-		GroupHost = 8,
-		GroupDiskArray = 9,
 		DiskArray = 10,
+		GroupDiskArray = DiskArray,
+		DiakArray = DiskArray,
 		DiskVolume = 11,
 		StorageNode = 12,
 		ResourcePool = 13,

@@ -5,7 +5,8 @@ namespace MireZa.Performance
 	/// <summary>
 	/// The operating system or platform of a monitored server (RM_Server.OSType); it picks the
 	/// gathering instance, the access provider and the data analyzer. Members that differ only in
-	/// spelling stand for the same value.
+	/// spelling stand for the same value, as do the names the reflection from PVM gives a host of
+	/// that OS or platform (HOST_LINUX is gathered as LINUX, over SSH).
 	/// </summary>
 	[Serializable]
 	public enum OSType
@@ -38,9 +39,9 @@ namespace MireZa.Performance
 		SDS = 18,
 		UNKNOWN_CHECK_HOST = 19,
 		VSM_WIN = 20,
-		VSM_ESX = 21,
-		VSM_XEN = 22,
-		HOST_LINUX = 23,
-		HOST_WIN = 24
+		VSM_ESX = VMware,
+		VSM_XEN = Xen,
+		HOST_LINUX = Linux,
+		HOST_WIN = Windows
 	}
 }

@@ -37,14 +37,17 @@ namespace ManagementServer
             return Read(t => (machineIds ?? new Guid[0]).Distinct().ToDictionary(id => id, id => PartsOf(t, ReadMachine(t, id)).ToArray()));
         }
 
-        /// <summary>Each machine's processors with the parts group (its sockets, cores and threads) that holds it.</summary>
+        /// <summary>
+        /// Each machine's processors with the parts group (its sockets, cores and threads) that holds it; a machine
+        /// with no processor has no socket information (the resource monitor reads the first processor of each).
+        /// </summary>
         public Dictionary<Guid, MachineProcessor> GetMachinesSocketInfo(Guid[] machineIds)
         {
-            return Read(t => (machineIds ?? new Guid[0]).Distinct().ToDictionary(id => id, id => new MachineProcessor
+            return Read(t => (machineIds ?? new Guid[0]).Distinct().Select(id => new { id, processor = new MachineProcessor
             {
                 PartsGroup = PartsGroupsOf(t, id).OrderByDescending(g => g.CpuSockets).FirstOrDefault(),
                 Processors = PartsOf(t, ReadMachine(t, id)).Where(p => p.Type == PartsType.Processor).ToArray(),
-            }));
+            } }).Where(m => m.processor.Processors.Length > 0).ToDictionary(m => m.id, m => m.processor));
         }
 
         /// <summary>The address of the machine's first NIC (by location), or null when it has none.</summary>
