@@ -2,7 +2,9 @@
 <div class="view" data-action="Operating/Action/OperationAction.aspx" data-params="action=show">
 <h2>Operating</h2>
 <p data-key="nodepath"></p>
-<p>Rows a page: <span data-key="pagesizescombobox"></span></p>
+<form>
+<p>Rows a page: <span data-key="pagesizescombobox" data-name="pagesizescombobox"></span></p>
 <table data-key="categorygrouplist" data-columns="Name|Type|Machines|Description" data-check></table>
 <button type="button" data-act="deletegroup" data-table="categorygrouplist" data-ids="groupid" data-confirm="Delete the selected groups?" data-tree>Delete</button>
+</form>
 </div>

@@ -5,6 +5,7 @@
 <a href="#" data-view="Operating/GroupTab/MachineOperationHistory.aspx">Operation history</a>
 <a href="#" data-view="Operating/GroupTab/MachineHistoryList.aspx">Machine history</a>
 <a href="#" data-view="Operating/GroupTab/IntegratedTopology.aspx">Integrated topology</a>
+<a href="#" data-view="Operating/GroupSetting.aspx">Host profile</a>
 </div>
 <div class="tabbody"></div>
 </div>

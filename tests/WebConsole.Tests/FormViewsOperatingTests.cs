@@ -1,0 +1,101 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text.RegularExpressions;
+using Xunit;
+using ZenvoNor;
+using ZenvoNor.Model;
+
+namespace WebConsole.Tests
+{
+    /// <summary>The operating views' forms on the served site: the fields their actions read, and what they send.</summary>
+    public class FormViewsOperatingTests : IClassFixture<ServedSiteFixture>
+    {
+        private readonly ServedSiteFixture site;
+        private readonly ManagementServer.UniversalConnectorServer data = new ManagementServer.UniversalConnectorServer();
+
+        public FormViewsOperatingTests(ServedSiteFixture site)
+        {
+            this.site = site;
+        }
+
+        private string Read(string path, CookieContainer cookies)
+        {
+            using (StreamReader reader = new StreamReader(site.Get(path, cookies).GetResponseStream()))
+            {
+                return reader.ReadToEnd();
+            }
+        }
+
+        private CookieContainer LogIn()
+        {
+            CookieContainer cookies = new CookieContainer();
+            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies));
+            return cookies;
+        }
+
+        /// <summary>The served view names each value as a field, menu, checked rows' name or action value (of a button or a menu's change) inside a form.</summary>
+        private void Holds(string view, CookieContainer cookies, params string[] values)
+        {
+            string forms = string.Join(" ", Regex.Matches(Read(view, cookies), "<form[\\s\\S]*?</form>").Cast<Match>().Select(m => m.Value));
+            foreach (string value in values)
+            {
+                Assert.True(Regex.IsMatch(forms, "(name|data-name|data-ids|data-act)=\"" + value + "\"|action=" + value + "\\b|" + value + ": "), view + " does not hold " + value);
+            }
+        }
+
+        [Fact]
+        public void OperatingViews_HoldTheFieldsTheirActionsRead()
+        {
+            CookieContainer cookies = LogIn();
+            Holds("Operating.aspx", cookies, "pagesizescombobox", "groupid", "deletegroup");
+            Holds("Operating/AddPoolMachine.aspx", cookies, "modelid", "pagesize", "machineids", "submit");
+            Holds("Operating/AllocateResource.aspx", cookies, "vmname", "vmmodellist", "resourcepoolId", "vmserverlist", "vmfslist", "installosmanually", "osNameValule", "vmimport", "importfile",
+                "submit", "changemodel", "changeresourcepool", "changevms");
+            Holds("Operating/ConstructChange.aspx", cookies, "machineid", "storage", "network", "pflow", "virtualnetwork", "loadbalancer", "shutdown", "constructsubmit");
+            Holds("Operating/DistributeSoftware.aspx", cookies, "type", "softwarefilter", "saveselectedoption", "submit");
+            Holds("Operating/GroupSetting.aspx", cookies, "ostype", "hostprofilelistcombox", "gethostprofile", "changeprofile", "savehostprofile");
+        }
+
+        [Fact]
+        public void GroupAndCategoryTabs_HoldTheFieldsTheirActionsRead()
+        {
+            CookieContainer cookies = LogIn();
+            Holds("Operating/GroupTab/GeneralInfo.aspx", cookies, "machinepagesize", "poolpagesize", "rowsid", "deletehostsubmit", "addhosttogroup", "hostname", "selectchechbox", "hostCount", "tag",
+                "networkcheckbox", "IPModeSetting", "hoststartIP", "hostsubnetmask", "hostdefaultgateway", "manageIPcheckbox", "deletePoolMachine");
+            Holds("Operating/CategoryTab/CategoryGeneralInfo.aspx", cookies, "pagesizescombobox", "deleteselected");
+            Assert.Contains("data-name=\"revision\"", Read("Operating/GroupTab/MachineHistoryDetail.aspx", cookies));
+        }
+
+        /// <summary>
+        /// The host profile tab opens with an OS type and answers its menus; each OS type its menu offers is one the action
+        /// reads (it answered 500 without one, and a name such as Windows that is no OS type's).
+        /// </summary>
+        [Fact]
+        public void HostProfileTab_SendsTheOSTypeFromTheMenuItsActionOffers()
+        {
+            var group = new ServerGroup { Name = "hpt-" + Guid.NewGuid().ToString("N"), Type = ServerGroupType.General, ParentGroupId = site.CategoryId };
+            data.CreateGroup(group);
+            CookieContainer cookies = LogIn();
+            try
+            {
+                Match view = Regex.Match(Read("Operating/GroupSetting.aspx", cookies), "data-action=\"([^\"]+)\" data-params=\"([^\"]+)\"");
+                string action = view.Groups[1].Value + "?id=" + group.Identifier.ToString("N") + "&";
+                string opened = Read(action + WebUtility.HtmlDecode(view.Groups[2].Value), cookies);
+                string menu = Regex.Match(opened, "\"ostypelistcombox\":\\{.*?\\]\\}").Value;
+                string[] offered = Regex.Matches(menu, "\"action\":\"(\\w+)\"").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
+
+                Assert.Contains("Linux", offered);
+                foreach (string osType in offered)
+                {
+                    Assert.Contains("\"ostype\":\"" + osType + "\"", Read(action + "action=gethostprofile&ostype=" + osType, cookies));
+                }
+            }
+            finally
+            {
+                data.DeleteGroup(group.Identifier);
+            }
+        }
+    }
+}
