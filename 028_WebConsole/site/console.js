@@ -635,7 +635,10 @@ function editMachineProfile(id) { openSettingView(null, "Resource/Profile/Action
 function editServiceProfile(hostId) { openSettingView("Portal/ServiceProfile.aspx", "Portal/Action/PortalMainPageAction.aspx", { parameters: { action: "showServiceProfile", hostId: hostId } }); }
 function vlanEditClick(id) { openSettingView("Resource/Network/VlanSetting.aspx", "Resource/Network/Action/NetworkSettingAction.aspx", { parameters: { action: "showeditvlandialog", id: id } }); }
 function privateVlanEditClick(id) { vlanEditClick(id); }
-function showAddOrEditPortGroupDiv(id) { actOnCurrentView({ action: "editportgroup", portgroupid: id }); }
+// A port group row's edit link (its VLAN and switch): the VM server page's port group form, filled by the action's showeditportgroup.
+function showAddOrEditPortGroupDiv(vlanId, switchId) { actOnCurrentView({ action: "showeditportgroup", vlanIdentifier: vlanId, switchId: switchId }); }
+// A LUN row's property icon on the VM server page: the LUN tag form, for that LUN.
+function editLunTag(id) { var form = currentView().querySelector("form[data-act='luntagedit']"); form.editLunId.value = id; form.hidden = false; }
 function openFirewallProfileEdit(id) { openSettingView("Resource/Network/FirewallProfileAdd.aspx", null, { parameters: { action: "edit", fwProfileId: id } }); }
 function openEditFirewallPage(id) { openSettingView("Resource/Network/FirewallAdd.aspx", null, { parameters: { action: "show", id: id } }); }
 function openEditPacketFilterPage(id) { openSettingView("Resource/Network/NetworkSetting.aspx", null, { parameters: { action: "edit", id: id } }); }
