@@ -636,7 +636,10 @@ function editServiceProfile(hostId) { openSettingView("Portal/ServiceProfile.asp
 function vlanEditClick(id) { openSettingView("Resource/Network/VlanSetting.aspx", "Resource/Network/Action/NetworkSettingAction.aspx", { parameters: { action: "showeditvlandialog", id: id } }); }
 function privateVlanEditClick(id) { vlanEditClick(id); }
 // A port group row's edit link (its VLAN and switch): the VM server page's port group form, filled by the action's showeditportgroup.
-function showAddOrEditPortGroupDiv(vlanId, switchId) { actOnCurrentView({ action: "showeditportgroup", vlanIdentifier: vlanId, switchId: switchId }); }
+function showAddOrEditPortGroupDiv(vlanId, switchId) {
+    currentView().querySelector("[name='vlanAndSwitchId']").value = vlanId + "_" + switchId;
+    actOnCurrentView({ action: "showeditportgroup", vlanIdentifier: vlanId, switchId: switchId });
+}
 // A LUN row's property icon on the VM server page: the LUN tag form, for that LUN.
 function editLunTag(id) { var form = currentView().querySelector("form[data-act='luntagedit']"); form.editLunId.value = id; form.hidden = false; }
 function openFirewallProfileEdit(id) { openSettingView("Resource/Network/FirewallProfileAdd.aspx", null, { parameters: { action: "edit", fwProfileId: id } }); }
