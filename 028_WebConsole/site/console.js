@@ -39,10 +39,19 @@ function merge() {
 
 // Posts the parameters to url; done gets the answer's text (JSON parsed when it is JSON).
 // An error answer (the actions' JSON list of messages) is shown; a lost session opens the login page.
+// A form given as params.$files (one that uploads files) is sent as multipart, its files with the values.
 function request(url, params, done) {
-    var xhr = new XMLHttpRequest();
+    var xhr = new XMLHttpRequest(), files = params && params.$files, body = new FormData();
     xhr.open("POST", url, true);
-    xhr.setRequestHeader("Content-Type", "application/x-www-form-urlencoded");
+    if (files) {
+        for (var name in params) { if (name != "$files" && params[name] !== undefined && params[name] !== null) { body.append(name, params[name]); } }
+        Array.prototype.forEach.call(files.querySelectorAll("input[type=file]"), function (input) {
+            Array.prototype.forEach.call(input.files, function (file) { body.append(input.name, file); });
+        });
+    } else {
+        xhr.setRequestHeader("Content-Type", "application/x-www-form-urlencoded");
+        body = encodeParams(params || {});
+    }
     xhr.setRequestHeader("x-prototype-version", "1.0");
     xhr.onreadystatechange = function () {
         if (xhr.readyState != 4) { return; }
@@ -55,7 +64,7 @@ function request(url, params, done) {
         }
         if (done) { done(json !== null ? json : answer); }
     };
-    xhr.send(encodeParams(params || {}));
+    xhr.send(body);
 }
 
 // The error page of the status (Common/ErrorPage: 403, 404, else 500 with the messages) shows in
@@ -279,6 +288,7 @@ function act(element) {
     }
     var form = element.tagName == "FORM" ? element : element.form;
     if (form) { extra = merge(formValues(form), extra); }
+    if (form && form.querySelector("input[type=file]")) { extra.$files = form; }
     if (element.getAttribute("data-confirm") && !confirm(element.getAttribute("data-confirm"))) { return; }
     // The answer is shown (the actions answer their lists as they are after the change); data-show
     // asks the view's own action again, data-tree the tree.
@@ -295,7 +305,7 @@ function formValues(form) {
     var values = {};
     for (var i = 0; i < form.elements.length; i++) {
         var field = form.elements[i], value = field.value;
-        if (!field.name || field.disabled || field.parentNode.closest("fieldset[data-join]")) { continue; }
+        if (!field.name || field.disabled || field.type == "file" || field.parentNode.closest("fieldset[data-join]")) { continue; }
         if ((field.type == "checkbox" || field.type == "radio") && !field.checked) { continue; }
         if (field.hasAttribute("data-join")) {
             var parts = Array.prototype.map.call(field.elements, function (part) { return part.value; });
