@@ -23,13 +23,27 @@ namespace ManagementServer
             {
                 throw NotFound("Resource pool", id);
             }
+            return WithSetting(pool);
+        }
+
+        private const string PoolSettingKey = "ResourcePoolSetting";
+
+        /// <summary>The pool with its setting (its vCPU allocation, which no column holds) kept among its extended parameters.</summary>
+        private static ResourcePoolCompound WithSetting(ResourcePoolCompound pool)
+        {
+            string xml;
+            if (pool.ExtendedParameters.TryGetValue(PoolSettingKey, out xml))
+            {
+                pool.ResourcePoolSetting = FromXml<ResourcePoolSetting>(xml);
+                pool.ExtendedParameters.Remove(PoolSettingKey);
+            }
             return pool;
         }
 
         /// <summary>Each pool with the group it is assigned to (null when none).</summary>
         private static Dictionary<ResourcePoolCompound, ServerGroup> WithOwners(Transaction t, IEnumerable<ResourcePoolCompound> pools)
         {
-            return pools.ToList().ToDictionary(p => p, p => p.OwnerId == Guid.Empty ? null : t.GetDao<Dao.ServerGroup>().Read(p.OwnerId));
+            return pools.Select(WithSetting).ToList().ToDictionary(p => p, p => p.OwnerId == Guid.Empty ? null : t.GetDao<Dao.ServerGroup>().Read(p.OwnerId));
         }
 
         /// <summary>Relates the root pool to its VM server group, or (Guid.Empty) takes its relations away.</summary>
@@ -93,6 +107,7 @@ namespace ManagementServer
                 }
                 pool.ParentId = parentId;
                 pool.OwnerId = stored != null ? stored.OwnerId : parentId == Guid.Empty ? vmServerGroupId : ReadPool(t, parentId).OwnerId;
+                pool.ExtendedParameters[PoolSettingKey] = ToXml(pool.ResourcePoolSetting);
                 if (create)
                 {
                     pool.Identifier = Guid.Empty;
@@ -106,6 +121,7 @@ namespace ManagementServer
                 {
                     dao.Update(pool);
                 }
+                pool.ExtendedParameters.Remove(PoolSettingKey);
                 if (assignGroupId != Guid.Empty)
                 {
                     Relate(t, "ServerGroup", "ResourceGroupId", pool.Identifier, ReadGroup(t, assignGroupId).Identifier);
@@ -172,7 +188,7 @@ namespace ManagementServer
         public ResourcePoolCompoundCollection EnumerateResourcePoolCompound()
         {
             ResourcePoolCompoundCollection pools = new ResourcePoolCompoundCollection();
-            pools.AddRange(Read(t => t.GetDao<Dao.ResourcePoolCompound>().Enumerate().ToList()));
+            pools.AddRange(Read(t => t.GetDao<Dao.ResourcePoolCompound>().Enumerate().Select(WithSetting).ToList()));
             return pools;
         }
 
@@ -210,7 +226,7 @@ namespace ManagementServer
             List<ResourcePoolCompound> pools = PoolsOf(t, GroupAndAbove(t, groupId));
             List<Guid> given = Ids(t, "SELECT ResourceGroupId FROM TBL_ServerGroup WHERE ResourceGroupId <> @Id", Guid.Empty);
             pools.AddRange(t.GetDao<Dao.ResourcePoolCompound>().Enumerate().Where(p => !given.Contains(p.Identifier) && !pools.Any(o => o.Identifier == p.Identifier)).ToList());
-            return pools.ToArray();
+            return pools.Select(WithSetting).ToArray();
         }
 
         public ResourcePoolCompound[] EnumerateAvailableResourcePool(Guid groupId, bool isCategoryCreate)

@@ -30,6 +30,9 @@ namespace ZenvoNor.WebConnector.Tests
                 Assert.Contains("\"Groups\":[\"\\/" + name + "-ten\"]", created.Item3);
                 Assert.Contains("\"Groups\":[\"\\/" + name + "-ten\"]", host.Send("GET", "resourcepools/" + name).Item3);
                 Assert.Equal(HttpStatusCode.OK, host.Send("PUT", "resourcepools/" + name, json: body.Replace("\"Value\":8", "\"Value\":4")).Item1);
+                Assert.Contains("\"vCPU\":{\"Type\":\"PerCore\",\"Value\":4}", host.Send("GET", "resourcepools/" + name).Item3);
+                Assert.Equal(HttpStatusCode.OK, host.Send("PUT", "resourcepools/" + name, json: body.Replace("{\"Type\":\"PerCore\",\"Value\":8}", "{\"Type\":\"Speed\",\"Value\":3000}")).Item1);
+                Assert.Contains("\"vCPU\":{\"Type\":\"Speed\",\"Value\":3000}", host.Send("GET", "resourcepools/" + name).Item3);
 
                 // A pool given to no group is still its group of VM servers' own.
                 var shared = host.Send("PUT", "resourcepools/" + name + "-shared", json: "{\"ParentGroup\":\"" + name + "/vms\",\"Type\":\"Shared\",\"vCPU\":{\"Type\":\"PerCore\",\"Value\":8}}");
