@@ -8,6 +8,7 @@
 <button type="button" data-act="restart">Restart</button>
 <button type="button" data-act="suspend">Suspend</button>
 <button type="button" data-act="shutdown" data-confirm="Shut the VM down?">Shut down</button>
+<button type="button" onclick="openSettingView('Virtual/VMEdit.aspx')">Edit</button>
 <button type="button" onclick="openSettingView('Virtual/SnapshotManager.aspx')">Snapshots</button>
 <h3>Virtual disks</h3>
 <table data-key="virtualdisklisttable"></table>
