@@ -1,0 +1,110 @@
+using System;
+using System.Data.SqlClient;
+using System.IO;
+using System.Net;
+using System.Text.RegularExpressions;
+using Xunit;
+using ZenvoNor;
+using ZenvoNor.Model;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
+
+namespace WebConsole.Tests
+{
+    /// <summary>The virtual views' forms on the served site: the fields their actions read, and the VM server's datastore link.</summary>
+    public class FormViewsVirtualTests : IClassFixture<ServedSiteFixture>
+    {
+        private readonly ServedSiteFixture site;
+
+        public FormViewsVirtualTests(ServedSiteFixture site)
+        {
+            this.site = site;
+        }
+
+        private string Read(string path, CookieContainer cookies)
+        {
+            using (StreamReader reader = new StreamReader(site.Get(path, cookies).GetResponseStream()))
+            {
+                return reader.ReadToEnd();
+            }
+        }
+
+        private CookieContainer LogIn()
+        {
+            CookieContainer cookies = new CookieContainer();
+            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies));
+            return cookies;
+        }
+
+        /// <summary>The served view names each value as a field, menu, checked rows' name or action value (of a button or a menu's change).</summary>
+        private void Holds(string view, CookieContainer cookies, params string[] values)
+        {
+            string markup = Read(view, cookies);
+            foreach (string value in values)
+            {
+                Assert.True(Regex.IsMatch(markup, "(name|data-name|data-ids|data-act)=\"" + value + "\"|action=" + value + "\\b|'" + value + "'"), view + " does not hold " + value);
+            }
+        }
+
+        [Fact]
+        public void VirtualViews_HoldTheFieldsTheirActionsRead()
+        {
+            CookieContainer cookies = LogIn();
+            Holds("Virtual/VMEdit.aspx", cookies, "submit", "vmname", "costvalue", "cpunumber", "cpulimit", "cpureservation", "cpusharevaluemanually", "memorysize", "memorylimit",
+                "memoryreservation", "memorysharevaluemanually", "machinetype", "systemdisksize", "checkbox-issystemdiskindependent", "networkconnectstatus", "networkdeletedinfo", "networkstatuschanged");
+            Holds("Virtual/CreateImage.aspx", cookies, "createimage", "imagename", "vmserverlistcombox", "vmfslistcombox", "updatevmfslist", "snapshotName", "defaultimagecheckbox", "vmmode", "fixedreplica", "updatepassword", "password", "update");
+            Holds("Virtual/VMImport.aspx", cookies, "nextstep", "importfile", "file", "vmimport", "vmname", "costvalue", "cpunumber", "memorysize", "systemdisksize", "systemdisktag", "systemDiskTagFlag");
+            Holds("Virtual/VMServerDetail.aspx", cookies, "vmId", "delete", "vmid", "deletedisk", "deleteTemplate", "templatesToBeDelete", "luntagedit", "editLunId", "tagName", "maxRow",
+                "addportgroup", "editportgroup", "deleteportgroup", "portGroupsToBeDeleted", "portgroupname", "vlancombobox", "vlanid", "vlanIdentifier", "vlanAndSwitchId", "isShowPortGroup", "showprivatevlan");
+            Holds("Virtual/DataCenterDetail.aspx", cookies, "startup", "deletevms", "reconnect", "refreshMachine", "updateResourceInfo", "maxPageSize", "deleteSelectedTemplate", "selectedTemplateId");
+            Holds("Virtual/VMServerMove.aspx", cookies, "move", "parentid");
+            Holds("Virtual/VXLANScopeDetail.aspx", cookies, "addVXLAN", "addname", "addDestination", "deleteVXLAN", "rowsid", "vxlanpagesize");
+            Holds("VirtualSummary.aspx", cookies, "manageESXi", "manageHyperV", "manageKvm", "type");
+        }
+
+        [Fact]
+        public void DatastoreLinkOfAVMServer_OpensTheDatastoresDetail()
+        {
+            // A VM server of a vCenter's datacenter (see VirtualSiteTests.CreateVM) that holds the datastore.
+            Machine vm = VirtualSiteTests.CreateVM(Guid.NewGuid().ToString("N").Substring(0, 8));
+            Guid vms = new ManagementServer.UniversalConnectorServer().GetVMServerMachineByVMMachineId(vm.Identifier).Machine.Identifier;
+            var datastore = new DiskPartition { Name = "ds-" + Guid.NewGuid().ToString("N"), Type = DiskType.DataStore, Size = 1 << 20 };
+            VirtualSiteTests.Change(t =>
+            {
+                t.GetDao<Dao.DiskPartition>().Create(datastore);
+                using (var command = new SqlCommand("INSERT INTO TBL_DiskPartitionRelation (Identifier, DiskPartitionId, TargetId) VALUES (@Id, @Partition, @Machine)", t.Connection, t.DbTransaction))
+                {
+                    command.Parameters.AddWithValue("@Id", Guid.NewGuid());
+                    command.Parameters.AddWithValue("@Partition", datastore.Identifier);
+                    command.Parameters.AddWithValue("@Machine", vms);
+                    command.ExecuteNonQuery();
+                }
+            });
+            try
+            {
+                CookieContainer cookies = LogIn();
+                string page = Read("Virtual/Action/VMServerDetailAction.aspx?action=show&id=" + vms.ToString("N"), cookies);
+                // The datastore's link as the VM server page's datastore table gives it: its page, its action and their parameters.
+                Match link = Regex.Match(page, @"openSettingView\('(Virtual/DatastoreDetail\.aspx)','([^']+)',\{parameters:\{id:'(\w+)',action:'show',datastoreId:'(\w+)'\}");
+                Assert.True(link.Success, page);
+
+                string detail = Read(link.Groups[2].Value + "?action=show&id=" + link.Groups[3].Value + "&datastoreId=" + link.Groups[4].Value, cookies);
+
+                Assert.Contains("\"name\":\"" + datastore.Name + "\"", detail);
+                Assert.Contains("data-key=\"name\"", Read(link.Groups[1].Value, cookies));
+            }
+            finally
+            {
+                VirtualSiteTests.Change(t =>
+                {
+                    using (var command = new SqlCommand("DELETE FROM TBL_DiskPartitionRelation WHERE DiskPartitionId = @Id", t.Connection, t.DbTransaction))
+                    {
+                        command.Parameters.AddWithValue("@Id", datastore.Identifier);
+                        command.ExecuteNonQuery();
+                    }
+                    t.GetDao<Dao.DiskPartition>().Delete(datastore.Identifier);
+                });
+                VirtualSiteTests.DeleteVM(vm);
+            }
+        }
+    }
+}
