@@ -347,6 +347,15 @@ namespace ManagementServer
             Change(t =>
             {
                 Machine created = CreateVM(t, vm, ReadVMServer(t, vmServerMachineId), datastoreId);
+                if (type == FileExtensionType.Ovf || type == FileExtensionType.Ova)
+                {
+                    // The VM has the hardware its descriptor defines (the files handed, or those of the folder named).
+                    IEnumerable<FileContents> files = (fileContents ?? new FileContents[0]).Concat(dirContents == null || dirContents.RelativeFilePathList == null ? new FileContents[0]
+                        : dirContents.RelativeFilePathList.Select(f => new FileContents { FileName = f, Contents = System.IO.File.ReadAllBytes(System.IO.Path.Combine(dirContents.BaseFullPath, f)) }));
+                    MachineProfile profile = ConvertToMachineProfileFromFile(files.ToArray(), type);
+                    SetProfile<MachineProfile, Dao.MachineProfile>(t, created.Identifier, KeepParts(profile));
+                    SetConfigurationParts(t, created, profile);
+                }
                 AssignHosts(t, created, serverGroupId, serverDefinitionIds);
                 job = RecordJob(t, "ImportVirtualMachine", created.Identifier, created.Name);
             });

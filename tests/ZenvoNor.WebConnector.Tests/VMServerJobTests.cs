@@ -82,6 +82,8 @@ namespace ZenvoNor.WebConnector.Tests
             var vmGroup = new Model.ServerGroup { Identifier = Guid.NewGuid(), Name = "vmgrp", Type = ServerGroupType.General, ParentGroupId = group.ParentGroupId };
             client.CreateGroupAndModel(vmGroup, new Model.ServerGroup { Identifier = Guid.NewGuid(), Name = "model", Type = ServerGroupType.VM, SubType = ServerGroupSubType.Container });
 
+            // The VM has 4 CPUs and 3072 MB, as its reconfiguration leaves it.
+            client.ChangeMachineConfiguration(new[] { vm.Identifier }, new Model.MachineProfile { CpuProfile = new Model.ResourceAllocationBase { VirtualQuantity = 4 }, MemoryProfile = new Model.ResourceAllocationBase { VirtualQuantity = 3072 } });
             var exported = host.Send("POST", "jobs/exporthost", json: "{\"Host\":\"cat-" + name + "/grp/h1\",\"Type\":\"Ovf\"}");
             host.AssertJobFinished(exported);
             string fileId = System.Text.RegularExpressions.Regex.Match(exported.Item3, "\"FileID\":\"([^\"]+)\"").Groups[1].Value;
@@ -90,6 +92,9 @@ namespace ZenvoNor.WebConnector.Tests
             host.AssertJobFinished(host.Send("POST", "jobs/importhost", json: "{\"FileID\":\"" + fileId + "\",\"Group\":\"cat-" + name + "/vmgrp\",\"HostName\":\"imported\","
                 + "\"VMName\":\"imported-" + name + "\",\"HostSystem\":\"esx2-" + name + "\",\"Datastore\":\"ds-esx2-" + name + "\"}"));
             Assert.Equal("imported-" + name, client.EnumerateMachineByVMServerMachineId(VMServer("esx2-").Identifier).Single().Name);
+            string imported = host.Send("GET", "hosts/cat-" + name + "/vmgrp/imported").Item3;
+            Assert.Contains("\"CPU\":{\"Count\":4,", imported);
+            Assert.Contains("\"Memory\":{\"Size\":3072,", imported);
             host.Send("DELETE", "files/" + fileId);
         }
 
