@@ -231,7 +231,8 @@ namespace WebConsole.Web.Util
         {
             foreach (ZenvoNor.DataAccess.TreeNodeItem item in items ?? new ZenvoNor.DataAccess.TreeNodeItem[0])
             {
-                if (item.PhysicalGroupType == PhysicalGroupType.Unknown || !groupTypes.Contains(item.PhysicalGroupType.ToString()))
+                // By value: a type's name may be another of its value (UserSetting is also ParentKeyValuePath).
+                if (item.PhysicalGroupType == PhysicalGroupType.Unknown || !groupTypes.Exists(name => Enum.Parse(typeof(PhysicalGroupType), name).Equals(item.PhysicalGroupType)))
                 {
                     continue;
                 }
