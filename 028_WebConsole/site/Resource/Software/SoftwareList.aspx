@@ -3,4 +3,8 @@
 <h2>Software List</h2>
 <p data-key="nodepath"></p>
 <table data-key="summaryinformationtable"></table>
+<form data-act="collect">
+<select name="type"><option value="DeploymentManager">Deployment manager</option><option value="Script">Scripts</option></select>
+<button type="submit">Collect</button>
+</form>
 </div>
