@@ -379,13 +379,17 @@ function renderValue(target, key, value) {
             };
         }
     } else if (value && value.rootnode) {
-        // A tree to choose a node of (a move's destination): a menu of its nodes, indented by depth.
+        // A tree to choose a node of (a move's destination): a menu of its nodes, indented by depth;
+        // with data-check, a checkbox per node to choose several (a VM server group's hosts), checked as the node is selected.
         var items = [], walk = function (node, depth) {
-            items.push({ action: node.id, name: new Array(depth + 1).join("\u00a0\u00a0") + node.text });
+            items.push({ action: node.id, name: new Array(depth + 1).join("\u00a0\u00a0") + node.text, checked: node.selected });
             (node.children || []).forEach(function (child) { walk(child, depth + 1); });
         };
         walk(value.rootnode, 0);
-        target.innerHTML = renderMenu({ menuitems: items }, target.getAttribute("data-name") || key);
+        var name = target.getAttribute("data-name") || key;
+        target.innerHTML = !target.hasAttribute("data-check") ? renderMenu({ menuitems: items }, name) : items.map(function (item) {
+            return "<label><input type=\"checkbox\"" + attr("name", name) + attr("value", item.action) + (item.checked ? " checked" : "") + " />" + escapeHtml(item.name) + "</label><br />";
+        }).join("");
     } else if (target.tagName == "SELECT") {
         // A list of names is the menu's options; a name selects its option.
         if (Array.isArray(value)) { target.innerHTML = value.map(function (name) { return "<option>" + escapeHtml(name) + "</option>"; }).join(""); }
