@@ -307,6 +307,8 @@ function formValues(form) {
         var field = form.elements[i], value = field.value;
         if (!field.name || field.disabled || field.type == "file" || field.parentNode.closest("fieldset[data-join]")) { continue; }
         if ((field.type == "checkbox" || field.type == "radio") && !field.checked) { continue; }
+        // The checked rows of a table with data-decode (a graph's indicators, whose row ids are their URL-encoded titles) send the titles.
+        if (field.closest("table[data-decode]")) { value = decodeURIComponent(value.replace(/\+/g, " ")); }
         if (field.hasAttribute("data-join")) {
             var parts = Array.prototype.map.call(field.elements, function (part) { return part.value; });
             if (!Array.prototype.some.call(field.querySelectorAll("input[type=text]"), function (part) { return part.value; })) { continue; }
