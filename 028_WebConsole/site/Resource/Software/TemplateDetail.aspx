@@ -5,6 +5,7 @@
 <table data-key="basicinfotable"></table>
 <table data-key="profileinfotable"></table>
 <h3>Images <span data-key="templateType"></span></h3>
+<button type="button" onclick="openSettingView('Virtual/CreateImage.aspx', null, { parameters: { templateId: viewOf(this).params.id, parentid: viewOf(this).params.parentid } })">Create image</button>
 <p>Rows a page: <span data-key="imagelistcountcombBox" data-name="imagelistmaxrows"></span></p>
 <table data-key="imagelist" data-check></table>
 <button type="button" data-act="setdefault" data-table="imagelist" data-ids="imageId">Make default</button>
