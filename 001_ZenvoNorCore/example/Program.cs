@@ -13,8 +13,8 @@ namespace CoreExample
 {
     /// <summary>
     /// The management server's part for the core module, and no more: it finds the module classes
-    /// of ZenvoNor.Core by their ModuleAttribute and loads those its licence covers (this host holds
-    /// no licence, so it loads none), starts the core's event consumer and housekeeping threads,
+    /// of ZenvoNor.Core by their ModuleAttribute and loads those covered by the licences the management
+    /// server answers (its stand-in holds none; a server not reached grants none), starts the core's event consumer and housekeeping threads,
     /// sends one resource event about the named machine (as the SNMP trap provider sends them), and
     /// waits until the consumer has analysed it against the machine's policies and run the job it
     /// made, with a runner that prints each action and its parameters in place of the server's
@@ -30,6 +30,19 @@ namespace CoreExample
                 return 2;
             }
             OptionLicenses licences = OptionLicenses.Unknown;
+            // The licences the management server holds, as its module loader reads them (its stand-in holds none); one not reached grants none.
+            var server = new UniversalConnectorServerClient();
+            try
+            {
+                licences = server.GetLicenseSummary().Option;
+                server.Close();
+            }
+            catch (Exception e)
+            {
+                // Mono's channel fails with a socket error, not a communication fault, when no server listens (and has none to abort).
+                Console.WriteLine("management server not reached: {0}", e.Message);
+            }
+            Console.WriteLine("licences of the management server: {0}", licences);
             Assembly core = typeof(ActionOrder).Assembly;
             foreach (Type type in core.GetTypes())
             {

@@ -29,6 +29,9 @@ namespace ZenvoNor.Core.Tests
                 process.WaitForExit();
 
                 Assert.True(process.ExitCode == 0, output);
+                // The licences as the management server answers them (its stand-in, or none reached, holds none): the SNMP trap manager stays unloaded.
+                Assert.Contains("licences of the management server: Unknown", output);
+                Assert.Contains("module SNMPTrapManager: not loaded, it needs the licence OptionLicense1", output);
                 Assert.Contains("action RebootMachine (reboot): Machine", output);
                 Assert.Contains("  Machine = " + machine.Name + Environment.NewLine, output);
                 Assert.Contains("housekeeping: one pass run", output);
