@@ -141,7 +141,17 @@ namespace VMwareExample
             }
             if (args.Length > 2)
             {
-                int result = RunJob(provider, manager, machine, args[2], args.Skip(3).ToArray());
+                int result;
+                try
+                {
+                    result = RunJob(provider, manager, machine, args[2], args.Skip(3).ToArray());
+                }
+                catch (KeyNotFoundException e)
+                {
+                    // A VM server or VM the configuration DB does not hold under the manager: said as for the VM.
+                    Console.WriteLine(e.Message);
+                    return 1;
+                }
                 var config = vcenter.Objects[machine.Identifier.ToString()].Properties.ContainsKey("summary.config")
                     ? (VirtualMachineConfigSummary)vcenter.Objects[machine.Identifier.ToString()].Properties["summary.config"] : null;
                 if (config != null)
@@ -177,18 +187,20 @@ namespace VMwareExample
             return suspend.Exception == null ? 0 : 1;
         }
 
-        /// <summary>The VM server of the name as the configuration DB holds it under the manager.</summary>
+        /// <summary>The VM server of the name as the configuration DB holds it under the manager; KeyNotFoundException when it holds none.</summary>
         private static Machine VMServer(Manager manager, string name)
         {
-            return CmdbUtility.ReadStructure(manager).DatacenterCollection.SelectMany(d => d.VMServerMachineCollection).Select(h => h.Model).First(h => h.Name == name);
+            return CmdbUtility.ReadStructure(manager).DatacenterCollection.SelectMany(d => d.VMServerMachineCollection).Select(h => h.Model).FirstOrDefault(h => h.Name == name)
+                ?? throw new KeyNotFoundException(string.Format("no VM server {0} on {1}", name, manager.HostName));
         }
 
-        /// <summary>The ESX manager of the VM server of the name.</summary>
+        /// <summary>The ESX manager of the VM server of the name; KeyNotFoundException when none.</summary>
         private static Manager EsxManager(string name)
         {
             using (Transaction transaction = Cmdb.Default.GetTransaction())
             {
-                return transaction.GetDao<Dao.Manager>().Enumerate(ManagerType.Esx).First(m => m.HostName == name);
+                return transaction.GetDao<Dao.Manager>().Enumerate(ManagerType.Esx).FirstOrDefault(m => m.HostName == name)
+                    ?? throw new KeyNotFoundException(string.Format("no ESX manager of the VM server {0}", name));
             }
         }
 
@@ -248,72 +260,52 @@ namespace VMwareExample
                     operation = ((IRebootFactory)provider).Reboot(manager, machine);
                     break;
                 case "modifyvm":
+                    // The CPUs and memory given, with the VM's network profiles as the configuration DB holds them (none: an empty list).
+                    MachineProfile recordedProfile;
+                    using (Transaction transaction = Cmdb.Default.GetTransaction())
+                    {
+                        recordedProfile = transaction.GetDao<Dao.MachineProfile>().GetMachineProfile(machine);
+                    }
                     operation = ((IModifyVMFactory)provider).ModifyVM(manager, machine, new MachineProfile
                     {
                         CpuProfile = new ResourceAllocationBase { VirtualQuantity = int.Parse(options[0]) },
                         MemoryProfile = new ResourceAllocationBase { VirtualQuantity = int.Parse(options[1]) },
+                        NetworkProfiles = recordedProfile == null || recordedProfile.NetworkProfiles == null ? new NetworkProfile[0] : recordedProfile.NetworkProfiles,
                     });
                     break;
                 case "copyvm":
-                    Machine vmServer;
-                    Manager vmServerManager;
-                    using (Transaction transaction = Cmdb.Default.GetTransaction())
-                    {
-                        vmServer = CmdbUtility.ReadStructure(manager).DatacenterCollection.SelectMany(d => d.VMServerMachineCollection)
-                            .Select(h => h.Model).First(h => h.Name == options[1]);
-                        vmServerManager = transaction.GetDao<Dao.Manager>().Enumerate(ManagerType.Esx).First(m => m.HostName == options[1]);
-                    }
-                    operation = ((ICopyVMFactory)provider).CopyVM(manager, new Machine { Name = options[0] }, machine, vmServerManager, vmServer, new DiskPartition { Name = "datastore1" });
+                    Machine vmServer = VMServer(manager, options[1]);
+                    operation = ((ICopyVMFactory)provider).CopyVM(manager, new Machine { Name = options[0] }, machine, EsxManager(options[1]), vmServer, new DiskPartition { Name = "datastore1" });
                     break;
                 case "movevm":
-                    Machine to = CmdbUtility.ReadStructure(manager).DatacenterCollection.SelectMany(d => d.VMServerMachineCollection)
-                        .Select(h => h.Model).First(h => h.Name == options[0]);
-                    Manager toManager;
-                    using (Transaction transaction = Cmdb.Default.GetTransaction())
-                    {
-                        toManager = transaction.GetDao<Dao.Manager>().Enumerate(ManagerType.Esx).First(m => m.HostName == options[0]);
-                    }
-                    operation = ((IMoveVMFactory)provider).MoveVM(manager, machine, toManager, to, null, false, false);
+                    Machine to = VMServer(manager, options[0]);
+                    operation = ((IMoveVMFactory)provider).MoveVM(manager, machine, EsxManager(options[0]), to, null, false, false);
                     break;
                 case "console":
                     operation = ((IGetConsoleInfoFactory)provider).GetConsoleInfo(manager, machine);
                     break;
                 case "removevmserver":
-                    Machine removed = CmdbUtility.ReadStructure(manager).DatacenterCollection.SelectMany(d => d.VMServerMachineCollection)
-                        .Select(h => h.Model).First(h => h.Name == options[0]);
-                    Manager removedManager;
-                    using (Transaction transaction = Cmdb.Default.GetTransaction())
-                    {
-                        removedManager = transaction.GetDao<Dao.Manager>().Enumerate(ManagerType.Esx).First(m => m.HostName == options[0]);
-                    }
-                    operation = ((IRemoveVMServerFactory)provider).RemoveVMServer(manager, removedManager, removed);
+                    Machine removed = VMServer(manager, options[0]);
+                    operation = ((IRemoveVMServerFactory)provider).RemoveVMServer(manager, EsxManager(options[0]), removed);
                     break;
                 case "cloneemptyvm":
                     // A new VM of the VM's hardware (empty disks, a NIC on "VM Network", its NVRAM) on that VM server's datastore datastore1.
-                    Machine emptyServer = CmdbUtility.ReadStructure(manager).DatacenterCollection.SelectMany(d => d.VMServerMachineCollection)
-                        .Select(h => h.Model).First(h => h.Name == options[1]);
-                    Manager emptyServerManager;
-                    using (Transaction transaction = Cmdb.Default.GetTransaction())
-                    {
-                        emptyServerManager = transaction.GetDao<Dao.Manager>().Enumerate(ManagerType.Esx).First(m => m.HostName == options[1]);
-                    }
+                    Machine emptyServer = VMServer(manager, options[1]);
+                    Manager emptyServerManager = EsxManager(options[1]);
                     operation = ((ICloneEmptyVMFactory)provider).CloneEmptyVM(manager, new Machine { Name = options[0] }, null, machine,
                         new MachineProfile { NetworkProfiles = new[] { new NetworkProfile { Name = "VM Network", ActiveState = true } } },
                         emptyServerManager, emptyServer, new DiskPartition { Name = "datastore1" });
                     break;
                 case "investigate":
                     // The VM server's investigation: its vCenter, its own service, its shared datastores written to, its alarms.
-                    Machine investigated = CmdbUtility.ReadStructure(manager).DatacenterCollection.SelectMany(d => d.VMServerMachineCollection)
-                        .Select(h => h.Model).First(h => h.Name == options[0]);
-                    Manager investigatedManager;
-                    using (Transaction transaction = Cmdb.Default.GetTransaction())
-                    {
-                        investigatedManager = transaction.GetDao<Dao.Manager>().Enumerate(ManagerType.Esx).First(m => m.HostName == options[0]);
-                    }
+                    Machine investigated = VMServer(manager, options[0]);
+                    Manager investigatedManager = EsxManager(options[0]);
                     operation = ((IInvestigateMachineFactory)provider).InvestigateMachine(manager, investigatedManager, investigated, InvestigateTargetType.All);
                     break;
                 case "failover":
                     // The VM's host goes down (not responding in the vCenter, its own service silent, its manager recorded disconnected); the VM is failed over to that VM server.
+                    Machine failoverServer = VMServer(manager, options[0]);
+                    Manager failoverManager = EsxManager(options[0]);
                     VimHost vc = VimInventory.Hosts.Values.First(h => h.Objects.ContainsKey("group-v1") && h.Objects.ContainsKey(machine.Identifier.ToString()));
                     VimObject down = vc.Objects[((ManagedObjectReference)vc.Objects[machine.Identifier.ToString()].Properties["runtime.host"]).Value];
                     down.Properties["runtime.connectionState"] = HostSystemConnectionState.notResponding;
@@ -321,13 +313,6 @@ namespace VMwareExample
                     Manager downManager = EsxManager((string)down.Properties["name"]);
                     downManager.ConnectionStatus = ConnectionStatus.Down;
                     CmdbUtility.UpdateManager(downManager, false);
-                    Machine failoverServer = CmdbUtility.ReadStructure(manager).DatacenterCollection.SelectMany(d => d.VMServerMachineCollection)
-                        .Select(h => h.Model).First(h => h.Name == options[0]);
-                    Manager failoverManager;
-                    using (Transaction transaction = Cmdb.Default.GetTransaction())
-                    {
-                        failoverManager = transaction.GetDao<Dao.Manager>().Enumerate(ManagerType.Esx).First(m => m.HostName == options[0]);
-                    }
                     operation = ((IFailoverVMFactory)provider).FailoverVM(manager, machine, failoverManager, failoverServer);
                     break;
                 case "sysprep":
@@ -353,17 +338,18 @@ namespace VMwareExample
                     // A new VM of the name on that VM server's datastore datastore1, with a NIC on "VM Network": a copy of each disk of the VM (as
                     // its template's VM), children of the disks of its snapshot (the VM powered off and a snapshot taken), or a replica of its disks.
                     Machine cloneServer = VMServer(manager, options[1]);
+                    Manager cloneServerManager = EsxManager(options[1]);
                     var cloneProfile = new MachineProfile { NetworkProfiles = new[] { new NetworkProfile { Name = "VM Network", ActiveState = true } } };
                     if (job == "fullclonevm")
                     {
                         operation = ((IFullCloneVMFactory)provider).FullCloneVM(manager, new Machine { Name = options[0] },
                             new Scenario { Identifier = Guid.NewGuid(), Name = machine.Name, ManagedName = machine.Name, Uuid = machine.Uuid }, machine, cloneProfile,
-                            EsxManager(options[1]), cloneServer, new DiskPartition { Name = "datastore1" });
+                            cloneServerManager, cloneServer, new DiskPartition { Name = "datastore1" });
                         break;
                     }
                     if (job == "createreplicavm")
                     {
-                        operation = ((ICreateReplicaVMFactory)provider).CreateReplicaVM(manager, new Machine { Name = options[0] }, machine, null, EsxManager(options[1]), cloneServer, new DiskPartition { Name = "datastore1" });
+                        operation = ((ICreateReplicaVMFactory)provider).CreateReplicaVM(manager, new Machine { Name = options[0] }, machine, null, cloneServerManager, cloneServer, new DiskPartition { Name = "datastore1" });
                         break;
                     }
                     VimHost master = VimInventory.Hosts.Values.First(h => h.Objects.ContainsKey("group-v1") && h.Objects.ContainsKey(machine.Identifier.ToString()));
@@ -371,7 +357,7 @@ namespace VMwareExample
                     var service = new VimService { Url = (manager.Url ?? new Uri("https://" + manager.HostName + "/sdk")).ToString() };
                     service.Login(master.UserName, master.Password);
                     service.CreateSnapshot_Task(Ref("VirtualMachine", machine.Identifier.ToString()), "base", "", false, false);
-                    operation = ((ILinkedCloneVMFactory)provider).LinkedCloneVM(manager, new Machine { Name = options[0] }, null, machine, cloneProfile, EsxManager(options[1]), cloneServer, new DiskPartition { Name = "datastore1" });
+                    operation = ((ILinkedCloneVMFactory)provider).LinkedCloneVM(manager, new Machine { Name = options[0] }, null, machine, cloneProfile, cloneServerManager, cloneServer, new DiskPartition { Name = "datastore1" });
                     break;
                 case "configurenetwork":
                     // On that VM server, the virtual switch of the name (made on a physical NIC no switch uses) and a port group of the name on it.
@@ -380,10 +366,11 @@ namespace VMwareExample
                     break;
                 case "reconstructvm":
                     // The VM powered off in the vCenter, then rebuilt on the replica's disks and its guest customized (host name the VM's name).
+                    var structure = CmdbUtility.ReadStructure(manager).DatacenterCollection.SelectMany(d => d.VMServerMachineCollection).Where(h => h.VMServerManager != null).ToList();
+                    Machine replica = structure.SelectMany(h => h.VMServerManager.VMCollection).Select(v => v.Model).FirstOrDefault(v => v.Name == options[0])
+                        ?? throw new KeyNotFoundException(string.Format("no VM {0} on {1}", options[0], manager.HostName));
                     VimInventory.Hosts.Values.First(h => h.Objects.ContainsKey("group-v1") && h.Objects.ContainsKey(machine.Identifier.ToString()))
                         .Objects[machine.Identifier.ToString()].Properties["runtime.powerState"] = VirtualMachinePowerState.poweredOff;
-                    var structure = CmdbUtility.ReadStructure(manager).DatacenterCollection.SelectMany(d => d.VMServerMachineCollection).Where(h => h.VMServerManager != null).ToList();
-                    Machine replica = structure.SelectMany(h => h.VMServerManager.VMCollection).Select(v => v.Model).First(v => v.Name == options[0]);
                     Manager esxOfVm = structure.First(h => h.VMServerManager.VMCollection.Any(v => v.Model.Identifier == machine.Identifier)).VMServerManager.Model;
                     MachineProfile machineProfile;
                     using (Transaction transaction = Cmdb.Default.GetTransaction())

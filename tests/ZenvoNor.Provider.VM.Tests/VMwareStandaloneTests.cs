@@ -149,6 +149,49 @@ namespace ZenvoNor.Provider.VM.Tests
         }
 
         [Fact]
+        public void ModifyVMChangesItsCpusAndMemoryThroughItsHostAndRecordsThemAndRefusesANicAddedToAPoweredOffVM()
+        {
+            var hosts = new StandaloneHosts("vm-1");
+            try
+            {
+                hosts.VM(0, "vm-1").Properties["config.hardware.device"] = new VirtualDevice[] { new VirtualE1000 { key = 4000, macAddress = "00:50:56:00:00:01" } };
+                hosts.VM(0, "vm-1").Properties["config.cpuHotAddEnabled"] = hosts.VM(0, "vm-1").Properties["config.memoryHotAddEnabled"] = true;
+                var provider = new VMwareProvider();
+                var profile = new MachineProfile
+                {
+                    CpuProfile = new ResourceAllocationBase { VirtualQuantity = 2 }, MemoryProfile = new ResourceAllocationBase { VirtualQuantity = 4096 }, NetworkProfiles = new NetworkProfile[0],
+                };
+
+                OperationBase op = Run(provider.ModifyVM(hosts.Manager, hosts.Machine("vm-1"), profile));
+
+                Assert.Null(op.Exception);
+                var config = (VirtualMachineConfigSummary)hosts.VM(0, "vm-1").Properties["summary.config"];
+                Assert.Equal(new[] { 2, 4096 }, new[] { config.numCpu, config.memorySizeMB });
+                var parts = CmdbUtility.ReadStructure(hosts.Manager).DatacenterCollection.Single().VMServerMachineCollection.SelectMany(h => h.VMServerManager.VMCollection)
+                    .Single(vm => vm.Model.Name == "vm-1").PartsGroup.PartsCollection.Select(p => p.Model).ToList();
+                Assert.Equal(2, parts.Single(p => p.Type == PartsType.Processor).Quantity);
+                Assert.Equal(4096, parts.Single(p => p.Type == PartsType.Memory).Spec);
+
+                hosts.VM(0, "vm-1").Properties["runtime.powerState"] = VirtualMachinePowerState.poweredOff;
+                op = Run(provider.ModifyVM(hosts.Manager, hosts.Machine("vm-1"), new MachineProfile { NetworkProfiles = new[] { new NetworkProfile { Name = "VM Network", Request = ProfileRequest.NEW } } }));
+                Assert.IsType<OperationException>(op.Exception);
+                Assert.Single(((VirtualDevice[])hosts.VM(0, "vm-1").Properties["config.hardware.device"]).OfType<VirtualEthernetCard>());
+            }
+            finally
+            {
+                // The manager with its hosts and VMs; the VM's parts group, which that delete leaves.
+                PartsGroup group = CmdbUtility.ReadStructure(hosts.Manager).DatacenterCollection.Single().VMServerMachineCollection.SelectMany(h => h.VMServerManager.VMCollection)
+                    .Single(vm => vm.Model.Name == "vm-1").PartsGroup.Model;
+                CmdbUtility.DeleteVMManager(hosts.Manager, (level, format, args) => { });
+                using (ConfigurationManagement.Transaction transaction = ConfigurationManagement.Cmdb.Default.GetTransaction())
+                {
+                    transaction.GetDao<ConfigurationManagement.Dao.PartsGroup>().Delete(group);
+                    transaction.Commit();
+                }
+            }
+        }
+
+        [Fact]
         public void ConfigureNetworkMakesTheSwitchOnAFreeNicWithAPortGroupOfEachProfileAndRecordsIt()
         {
             var hosts = new StandaloneHosts();
