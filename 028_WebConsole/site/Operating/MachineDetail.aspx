@@ -1,5 +1,5 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="Operating_MachineDetail" %>
-<div class="view">
+<div class="view" data-params="frompage=hostdetail">
 <h2>Host</h2>
 <div class="tabs" data-tagcloud="machinebodytabpanel">
 <a href="#" data-view="Operating/GroupTab/MachineHistoryList.aspx">Machine history</a>

@@ -2,4 +2,7 @@
 <div class="view" data-action="Operating/Action/CategoryTabAction/CategoryResourcePoolAction.aspx" data-params="action=show">
 <h2>Category Resource Pool</h2>
 <p data-key="nodepath"></p>
+<table data-key="poolList" data-columns="Name|Type|Description" data-check></table>
+<button type="button" onclick="var v = viewOf(this), id = checkedRows(v, 'poolList')[0], row = v.querySelector('[data-key=poolList]').table.tableModel.rows.filter(function (r) { return r.rowId == id; })[0];
+if (row) { openSettingView('Operating/ResourcePerfmanceGraph/ResourcePoolPerfGraph.aspx', null, { parameters: { resourcepoolId: id, resourcepoolName: row.cells[0].text, isSubPool: 'false', groupid: currentNodeId } }); }">Performance graph of the checked pool</button>
 </div>
