@@ -6,6 +6,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 using ZenvoNor;
 using ZenvoNor.Model;
+using Cmdb = ZenvoNor.ConfigurationManagement;
 
 namespace WebConsole.Tests
 {
@@ -28,6 +29,16 @@ namespace WebConsole.Tests
                 string text = reader.ReadToEnd();
                 Assert.True(response.StatusCode == HttpStatusCode.OK, path + ": " + text);
                 return text;
+            }
+        }
+
+        private static void Change(Action<Cmdb.Transaction> change)
+        {
+            using (new System.Transactions.TransactionScope(System.Transactions.TransactionScopeOption.Suppress))
+            using (Cmdb.Transaction transaction = Cmdb.Cmdb.Default.GetTransaction())
+            {
+                change(transaction);
+                transaction.Commit();
             }
         }
 
@@ -104,10 +115,19 @@ namespace WebConsole.Tests
             Holds("Resource/Software/TemplateDetail.aspx", cookies, "imagelistmaxrows", "setdefault", "delete", "imageId", "destinationListmaxRows", "releasesoftware", "valuesReleased");
             Holds("Resource/Software/ScriptDetail.aspx", cookies, "destinationListmaxRows", "releasesoftware", "valuesReleased");
             Holds("Resource/ScenarioDetail.aspx", cookies, "destinationListmaxRows", "releasesoftware", "valuesReleased");
-            // The templates' list at the size its menu sends, opened from the resource tree.
-            Read("Common/MainPage/Action/TopAction.aspx?PerspectiveName=Resource", cookies);
-            Read("Common/MainPage/Action/BodyAction.aspx?action=RefreshTree", cookies);
-            Assert.Contains("\"maxRows\":50", Read("Resource/Software/Action/PartOfSoftListAction.aspx?action=show&maxRow=50&id=00000012000200000000000000000000", cookies));
+            // The templates' list at the size its menu sends, opened from the resource tree (its template group shows while pvminf holds a template).
+            var template = new Scenario { Identifier = Guid.NewGuid(), Name = "tpl-" + Guid.NewGuid().ToString("N"), Type = ScenarioType.Template };
+            Change(t => t.GetDao<Cmdb.Dao.Scenario>().Create(template));
+            try
+            {
+                Read("Common/MainPage/Action/TopAction.aspx?PerspectiveName=Resource", cookies);
+                Read("Common/MainPage/Action/BodyAction.aspx?action=RefreshTree", cookies);
+                Assert.Contains("\"maxRows\":50", Read("Resource/Software/Action/PartOfSoftListAction.aspx?action=show&maxRow=50&id=00000012000200000000000000000000", cookies));
+            }
+            finally
+            {
+                Change(t => t.GetDao<Cmdb.Dao.Scenario>().Delete(template.Identifier));
+            }
         }
 
         [Fact]
