@@ -11,39 +11,10 @@ using Dao = ZenvoNor.ConfigurationManagement.Dao;
 namespace WebConsole.Tests
 {
     /// <summary>The control, monitor and portal views' forms on the served site: the fields their actions read, and what they send.</summary>
-    public class FormViewsControlTests : IClassFixture<ServedSiteFixture>
+    public class FormViewsControlTests : FormViewsTests
     {
-        private readonly ServedSiteFixture site;
-        private readonly ManagementServer.UniversalConnectorServer data = new ManagementServer.UniversalConnectorServer();
-
-        public FormViewsControlTests(ServedSiteFixture site)
+        public FormViewsControlTests(ServedSiteFixture site) : base(site)
         {
-            this.site = site;
-        }
-
-        private string Read(string path, CookieContainer cookies)
-        {
-            using (StreamReader reader = new StreamReader(site.Get(path, cookies).GetResponseStream()))
-            {
-                return reader.ReadToEnd();
-            }
-        }
-
-        private CookieContainer LogIn()
-        {
-            CookieContainer cookies = new CookieContainer();
-            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies));
-            return cookies;
-        }
-
-        /// <summary>The served view names each value as a field, menu, checked rows' name or action value (of a button or a menu's change).</summary>
-        private void Holds(string view, CookieContainer cookies, params string[] values)
-        {
-            string markup = Read(view, cookies);
-            foreach (string value in values)
-            {
-                Assert.True(Regex.IsMatch(markup, "(name|data-name|data-ids|data-act)=\"" + value + "\"|action=" + value + "\\b|'" + value + "'"), view + " does not hold " + value);
-            }
         }
 
         [Fact]

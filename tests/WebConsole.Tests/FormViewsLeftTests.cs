@@ -12,39 +12,10 @@ using ZenvoNor.Model;
 namespace WebConsole.Tests
 {
     /// <summary>The VM server group, machine history and resource pool graph views on the served site: the fields their actions read, and who opens them with what.</summary>
-    public class FormViewsLeftTests : IClassFixture<ServedSiteFixture>
+    public class FormViewsLeftTests : FormViewsTests
     {
-        private readonly ServedSiteFixture site;
-        private readonly ManagementServer.UniversalConnectorServer data = new ManagementServer.UniversalConnectorServer();
-
-        public FormViewsLeftTests(ServedSiteFixture site)
+        public FormViewsLeftTests(ServedSiteFixture site) : base(site)
         {
-            this.site = site;
-        }
-
-        private string Read(string path, CookieContainer cookies)
-        {
-            using (StreamReader reader = new StreamReader(site.Get(path, cookies).GetResponseStream()))
-            {
-                return reader.ReadToEnd();
-            }
-        }
-
-        private CookieContainer LogIn()
-        {
-            CookieContainer cookies = new CookieContainer();
-            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies));
-            return cookies;
-        }
-
-        /// <summary>The served view's forms name each value as a field, menu, checked rows' name or button's action value.</summary>
-        private void Holds(string view, CookieContainer cookies, params string[] values)
-        {
-            string forms = string.Join(" ", Regex.Matches(Read(view, cookies), "<form[\\s\\S]*?</form>").Cast<Match>().Select(m => m.Value));
-            foreach (string value in values)
-            {
-                Assert.True(Regex.IsMatch(forms, "(name|data-name|data-act)=\"" + value + "\""), view + " does not hold " + value);
-            }
         }
 
         private void DeleteWithHosts(ServerGroup group)
@@ -64,7 +35,7 @@ namespace WebConsole.Tests
         public void AddVMSGroup_OpenedFromTheGroupPage_AddsTheGroupOfTheHostsChecked()
         {
             CookieContainer cookies = LogIn();
-            Holds("Operating/AddVMSGroup.aspx", cookies, "groupname", "treeItemid", "addVMSGroup");
+            HoldsInForms("Operating/AddVMSGroup.aspx", cookies, "groupname", "treeItemid", "addVMSGroup");
             Assert.Contains("openSettingView('Operating/AddVMSGroup.aspx', null, { parameters: { modelid: m, id: g", Read("Operating/Group.aspx", cookies));
             var group = new ServerGroup { Name = "vmsg-" + Guid.NewGuid().ToString("N"), Type = ServerGroupType.VMServer, ParentGroupId = site.CategoryId };
             data.CreateGroup(group);
@@ -143,7 +114,7 @@ namespace WebConsole.Tests
         public void ResourcePoolPerfGraph_HoldsTheSettingsItsActionReads_OpenedFromTheCategorysPools()
         {
             CookieContainer cookies = LogIn();
-            Holds("Operating/ResourcePerfmanceGraph/ResourcePoolPerfGraph.aspx", cookies, "resourcepoolId", "resourcepoolName", "graphMode", "startDateTime", "isSpecifiedEndTime", "endDateTime",
+            HoldsInForms("Operating/ResourcePerfmanceGraph/ResourcePoolPerfGraph.aspx", cookies, "resourcepoolId", "resourcepoolName", "graphMode", "startDateTime", "isSpecifiedEndTime", "endDateTime",
                 "period", "periodUnit", "updateInterval", "statInfo", "autoPlotInterval", "plotInterval", "pageSize", "machinePerfIndicatorList", "commonSetting", "graphpagesize", "encodeperfnames",
                 "check", "saveGraphSetting", "resetGraphSetting");
             Assert.Contains("data-decode", Read("Operating/ResourcePerfmanceGraph/ResourcePoolPerfGraph.aspx", cookies));

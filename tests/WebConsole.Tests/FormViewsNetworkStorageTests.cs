@@ -11,43 +11,10 @@ using Dao = ZenvoNor.ConfigurationManagement.Dao;
 namespace WebConsole.Tests
 {
     /// <summary>The network and storage views' forms on the served site: the fields their actions read, and what they send.</summary>
-    public class FormViewsNetworkStorageTests : IClassFixture<ServedSiteFixture>
+    public class FormViewsNetworkStorageTests : FormViewsTests
     {
-        private readonly ServedSiteFixture site;
-        private readonly ManagementServer.UniversalConnectorServer data = new ManagementServer.UniversalConnectorServer();
-
-        public FormViewsNetworkStorageTests(ServedSiteFixture site)
+        public FormViewsNetworkStorageTests(ServedSiteFixture site) : base(site)
         {
-            this.site = site;
-        }
-
-        private string Read(string path, CookieContainer cookies)
-        {
-            HttpWebResponse response = site.Get(path, cookies);
-            using (StreamReader reader = new StreamReader(response.GetResponseStream()))
-            {
-                string text = reader.ReadToEnd();
-                Assert.True(response.StatusCode == HttpStatusCode.OK, path + ": " + text);
-                return text;
-            }
-        }
-
-        private CookieContainer LogIn()
-        {
-            CookieContainer cookies = new CookieContainer();
-            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies));
-            return cookies;
-        }
-
-        /// <summary>The served view names each value as a field, menu, fieldset, checked rows' name or button's action value.</summary>
-        private string Holds(string view, CookieContainer cookies, params string[] values)
-        {
-            string markup = Read(view, cookies);
-            foreach (string value in values)
-            {
-                Assert.True(Regex.IsMatch(markup, "(name|data-name|data-ids|data-act)=\"" + value + "\""), view + " does not hold " + value);
-            }
-            return markup;
         }
 
         [Fact]

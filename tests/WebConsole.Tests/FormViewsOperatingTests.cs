@@ -10,61 +10,32 @@ using ZenvoNor.Model;
 namespace WebConsole.Tests
 {
     /// <summary>The operating views' forms on the served site: the fields their actions read, and what they send.</summary>
-    public class FormViewsOperatingTests : IClassFixture<ServedSiteFixture>
+    public class FormViewsOperatingTests : FormViewsTests
     {
-        private readonly ServedSiteFixture site;
-        private readonly ManagementServer.UniversalConnectorServer data = new ManagementServer.UniversalConnectorServer();
-
-        public FormViewsOperatingTests(ServedSiteFixture site)
+        public FormViewsOperatingTests(ServedSiteFixture site) : base(site)
         {
-            this.site = site;
-        }
-
-        private string Read(string path, CookieContainer cookies)
-        {
-            using (StreamReader reader = new StreamReader(site.Get(path, cookies).GetResponseStream()))
-            {
-                return reader.ReadToEnd();
-            }
-        }
-
-        private CookieContainer LogIn()
-        {
-            CookieContainer cookies = new CookieContainer();
-            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies));
-            return cookies;
-        }
-
-        /// <summary>The served view names each value as a field, menu, checked rows' name or action value (of a button or a menu's change) inside a form.</summary>
-        private void Holds(string view, CookieContainer cookies, params string[] values)
-        {
-            string forms = string.Join(" ", Regex.Matches(Read(view, cookies), "<form[\\s\\S]*?</form>").Cast<Match>().Select(m => m.Value));
-            foreach (string value in values)
-            {
-                Assert.True(Regex.IsMatch(forms, "(name|data-name|data-ids|data-act)=\"" + value + "\"|action=" + value + "\\b|" + value + ": "), view + " does not hold " + value);
-            }
         }
 
         [Fact]
         public void OperatingViews_HoldTheFieldsTheirActionsRead()
         {
             CookieContainer cookies = LogIn();
-            Holds("Operating.aspx", cookies, "pagesizescombobox", "groupid", "deletegroup");
-            Holds("Operating/AddPoolMachine.aspx", cookies, "modelid", "pagesize", "machineids", "submit");
-            Holds("Operating/AllocateResource.aspx", cookies, "vmname", "vmmodellist", "resourcepoolId", "vmserverlist", "vmfslist", "installosmanually", "osNameValule", "vmimport", "importfile",
+            HoldsInForms("Operating.aspx", cookies, "pagesizescombobox", "groupid", "deletegroup");
+            HoldsInForms("Operating/AddPoolMachine.aspx", cookies, "modelid", "pagesize", "machineids", "submit");
+            HoldsInForms("Operating/AllocateResource.aspx", cookies, "vmname", "vmmodellist", "resourcepoolId", "vmserverlist", "vmfslist", "installosmanually", "osNameValule", "vmimport", "importfile",
                 "submit", "changemodel", "changeresourcepool", "changevms");
-            Holds("Operating/ConstructChange.aspx", cookies, "machineid", "storage", "network", "pflow", "virtualnetwork", "loadbalancer", "shutdown", "constructsubmit");
-            Holds("Operating/DistributeSoftware.aspx", cookies, "type", "softwarefilter", "saveselectedoption", "submit");
-            Holds("Operating/GroupSetting.aspx", cookies, "ostype", "hostprofilelistcombox", "gethostprofile", "changeprofile", "savehostprofile");
+            HoldsInForms("Operating/ConstructChange.aspx", cookies, "machineid", "storage", "network", "pflow", "virtualnetwork", "loadbalancer", "shutdown", "constructsubmit");
+            HoldsInForms("Operating/DistributeSoftware.aspx", cookies, "type", "softwarefilter", "saveselectedoption", "submit");
+            HoldsInForms("Operating/GroupSetting.aspx", cookies, "ostype", "hostprofilelistcombox", "gethostprofile", "changeprofile", "savehostprofile");
         }
 
         [Fact]
         public void GroupAndCategoryTabs_HoldTheFieldsTheirActionsRead()
         {
             CookieContainer cookies = LogIn();
-            Holds("Operating/GroupTab/GeneralInfo.aspx", cookies, "machinepagesize", "poolpagesize", "rowsid", "deletehostsubmit", "addhosttogroup", "hostname", "selectchechbox", "hostCount", "tag",
+            HoldsInForms("Operating/GroupTab/GeneralInfo.aspx", cookies, "machinepagesize", "poolpagesize", "rowsid", "deletehostsubmit", "addhosttogroup", "hostname", "selectchechbox", "hostCount", "tag",
                 "networkcheckbox", "IPModeSetting", "hoststartIP", "hostsubnetmask", "hostdefaultgateway", "manageIPcheckbox", "deletePoolMachine");
-            Holds("Operating/CategoryTab/CategoryGeneralInfo.aspx", cookies, "pagesizescombobox", "deleteselected");
+            HoldsInForms("Operating/CategoryTab/CategoryGeneralInfo.aspx", cookies, "pagesizescombobox", "deleteselected");
             Assert.Contains("data-name=\"revision\"", Read("Operating/GroupTab/MachineHistoryDetail.aspx", cookies));
         }
 

@@ -11,25 +11,10 @@ using Cmdb = ZenvoNor.ConfigurationManagement;
 namespace WebConsole.Tests
 {
     /// <summary>The resource view's machine, software, custom object and profile views on the served site: the fields their actions read.</summary>
-    public class FormViewsResourceTests : IClassFixture<ServedSiteFixture>
+    public class FormViewsResourceTests : FormViewsTests
     {
-        private readonly ServedSiteFixture site;
-        private readonly ManagementServer.UniversalConnectorServer data = new ManagementServer.UniversalConnectorServer();
-
-        public FormViewsResourceTests(ServedSiteFixture site)
+        public FormViewsResourceTests(ServedSiteFixture site) : base(site)
         {
-            this.site = site;
-        }
-
-        private string Read(string path, CookieContainer cookies)
-        {
-            HttpWebResponse response = site.Get(path, cookies);
-            using (StreamReader reader = new StreamReader(response.GetResponseStream()))
-            {
-                string text = reader.ReadToEnd();
-                Assert.True(response.StatusCode == HttpStatusCode.OK, path + ": " + text);
-                return text;
-            }
         }
 
         private static void Change(Action<Cmdb.Transaction> change)
@@ -40,24 +25,6 @@ namespace WebConsole.Tests
                 change(transaction);
                 transaction.Commit();
             }
-        }
-
-        private CookieContainer LogIn()
-        {
-            CookieContainer cookies = new CookieContainer();
-            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies));
-            return cookies;
-        }
-
-        /// <summary>The served view names each value as a field, menu, checked rows' name, button's action value or key of its action's answer.</summary>
-        private string Holds(string view, CookieContainer cookies, params string[] values)
-        {
-            string markup = Read(view, cookies);
-            foreach (string value in values)
-            {
-                Assert.True(Regex.IsMatch(markup, "(name|data-name|data-ids|data-act|data-key)=\"" + value + "\""), view + " does not hold " + value);
-            }
-            return markup;
         }
 
         private static readonly string[] MachineActs = { "poweron", "poweroff", "restart", "suspend", "maintenance", "ignore", "jobreset", "errorreset", "refreshMachine", "unmanaged" };

@@ -11,38 +11,10 @@ using Dao = ZenvoNor.ConfigurationManagement.Dao;
 namespace WebConsole.Tests
 {
     /// <summary>The virtual views' forms on the served site: the fields their actions read, and the VM server's datastore link.</summary>
-    public class FormViewsVirtualTests : IClassFixture<ServedSiteFixture>
+    public class FormViewsVirtualTests : FormViewsTests
     {
-        private readonly ServedSiteFixture site;
-
-        public FormViewsVirtualTests(ServedSiteFixture site)
+        public FormViewsVirtualTests(ServedSiteFixture site) : base(site)
         {
-            this.site = site;
-        }
-
-        private string Read(string path, CookieContainer cookies)
-        {
-            using (StreamReader reader = new StreamReader(site.Get(path, cookies).GetResponseStream()))
-            {
-                return reader.ReadToEnd();
-            }
-        }
-
-        private CookieContainer LogIn()
-        {
-            CookieContainer cookies = new CookieContainer();
-            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies));
-            return cookies;
-        }
-
-        /// <summary>The served view names each value as a field, menu, checked rows' name or action value (of a button or a menu's change).</summary>
-        private void Holds(string view, CookieContainer cookies, params string[] values)
-        {
-            string markup = Read(view, cookies);
-            foreach (string value in values)
-            {
-                Assert.True(Regex.IsMatch(markup, "(name|data-name|data-ids|data-act)=\"" + value + "\"|action=" + value + "\\b|'" + value + "'"), view + " does not hold " + value);
-            }
         }
 
         [Fact]
