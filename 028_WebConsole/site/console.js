@@ -500,7 +500,7 @@ function renderCell(cell) {
     var image = cell.src ? "<img src=\"" + escapeHtml(cell.src) + "\"" + attr("alt", cell.alt || "") + attr("title", cell.title) + " />" : "";
     switch (cell.type) {
         case "link":
-            return "<a" + attr("href", cell.href || "#") + attr("onclick", cell.onclick) + attr("target", cell.target) + common + ">"
+            return "<a" + attr("href", cell.href || "javascript:void(0)") + attr("onclick", cell.onclick) + attr("target", cell.target) + common + ">"
                 + image + escapeHtml(text) + "</a>";
         case "image":
             return cell.onclick ? "<a href=\"javascript:void(0)\"" + attr("onclick", cell.onclick) + ">" + image + "</a>" : image;
