@@ -44,6 +44,13 @@ namespace WebConsole.Tests
             return markup;
         }
 
+        /// <summary>The view's action as the view opens it for the node of the id (its data-params, {id} standing for the id).</summary>
+        protected string Opening(string view, string id, CookieContainer cookies)
+        {
+            Match opening = Regex.Match(Read(view, cookies), "data-action=\"([^\"]+)\" data-params=\"([^\"]+)\"");
+            return opening.Groups[1].Value + "?id=" + id + "&" + WebUtility.HtmlDecode(opening.Groups[2].Value).Replace("{id}", id);
+        }
+
         /// <summary>As <see cref="Holds"/>, inside the view's forms.</summary>
         protected void HoldsInForms(string view, CookieContainer cookies, params string[] values)
         {

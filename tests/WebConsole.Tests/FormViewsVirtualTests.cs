@@ -33,6 +33,38 @@ namespace WebConsole.Tests
             Holds("VirtualSummary.aspx", cookies, "manageESXi", "manageHyperV", "manageKvm", "type");
         }
 
+        /// <summary>
+        /// The snapshot views as the VM's page opens them: the take form lists the VM and takes its snapshot (it sent no VM),
+        /// the manager shows the snapshots with its page sizes (it ran no show), reverts to one and deletes one.
+        /// </summary>
+        [Fact]
+        public void SnapshotViewsOfAVM_TakeListRevertAndDeleteItsSnapshots()
+        {
+            Machine vm = VirtualSiteTests.CreateVM(Guid.NewGuid().ToString("N").Substring(0, 8));
+            string id = vm.Identifier.ToString("N");
+            try
+            {
+                CookieContainer cookies = LogIn();
+                string take = Opening("Virtual/SnapshotSetting.aspx", id, cookies);
+                Assert.Contains("\"name\":\"" + vm.Name + "\"", Read(take, cookies));
+                Read(take.Replace("action=showfortake", "action=take") + "&snapshotname=snap-1", cookies);
+                Read(take.Replace("action=showfortake", "action=take") + "&snapshotname=snap-2", cookies);
+                string manager = Opening("Virtual/SnapshotManager.aspx", id, cookies);
+                string shown = Read(manager, cookies);
+                Read(manager.Replace("action=show", "action=revert") + "&snapshotname=snap-1", cookies);
+                string deleted = Read(manager.Replace("action=show", "action=delete") + "&snapshotname=snap-2", cookies);
+
+                Assert.Contains("snapshotpagesizescombobox", shown);
+                Assert.Contains("snap-2", shown);
+                Assert.DoesNotContain("snap-2", deleted);
+                Assert.Equal("snap-1", Assert.Single(data.EnumerateSnapshotByMachineId(vm.Identifier), s => s.Current).Name);
+            }
+            finally
+            {
+                VirtualSiteTests.DeleteVM(vm);
+            }
+        }
+
         [Fact]
         public void DatastoreLinkOfAVMServer_OpensTheDatastoresDetail()
         {

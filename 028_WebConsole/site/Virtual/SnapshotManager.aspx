@@ -1,5 +1,5 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="Virtual_SnapshotManager" %>
-<div class="view" data-action="Virtual/Action/SnapshotManagerAction.aspx" data-params="isontree=false">
+<div class="view" data-action="Virtual/Action/SnapshotManagerAction.aspx" data-params="action=show&amp;isontree=false">
 <h2>Snapshots</h2>
 <p data-key="nodepath"></p>
 <table data-key="baseinfo"></table>
