@@ -72,7 +72,10 @@ public class Operating_Action_GroupPropertyTabForm_HostProfileSettingAction : SS
                 {
                     profile = null;
                 }
-                resultHt.Add("hostprofile", HostProfileUtility.InitProfileInfo(profile, os, ElementType.ServerGroup, groupId));
+                Hashtable shown = HostProfileUtility.InitProfileInfo(profile, os, ElementType.ServerGroup, groupId);
+                resultHt.Add("hostprofile", shown);
+                // The named profiles of that OS type, for the form's profile menu.
+                resultHt.Add("hostprofileinfo", new Hashtable { { "hostprofilelistcombox", HostProfileUtility.InitHostProfileListCombox(os, SSCUtility.StringToGuid((string)shown["profileid"]), groupId, ElementType.ServerGroup) } });
                 
                 if ((os & OperatingSystemType.Linux) != OperatingSystemType.Linux ||
                     grouptype == ServerGroupType.VMServer)
@@ -80,6 +83,10 @@ public class Operating_Action_GroupPropertyTabForm_HostProfileSettingAction : SS
                     break;
                 }
                 resultHt.Add("isHideLicense", true);
+                break;
+            case "show":
+                //the saved host profile, as the tab opens.
+                resultHt.Add("hostprofileinfo", InitHostProfileInfo(groupId, grouptype));
                 break;
             case "savehostprofile":
                 //record the select host profile.

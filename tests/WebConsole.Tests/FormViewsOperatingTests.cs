@@ -68,5 +68,39 @@ namespace WebConsole.Tests
                 data.DeleteGroup(group.Identifier);
             }
         }
+
+        /// <summary>
+        /// Opening the host profile tab reads the group's saved profile (it posted a save); an OS type chosen offers its named
+        /// profiles for the form's save (the menu kept those of the saved OS type).
+        /// </summary>
+        [Fact]
+        public void HostProfileTab_OpensWithTheSavedProfile_AndOffersTheProfilesOfTheOSTypeChosen()
+        {
+            string name = "hpo-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            CustomProfile named = data.CreateHostProfile(new CustomProfile { ProfileName = name, OsCustomSetting = new OsCustomSetting { OperatingSystemType = OperatingSystemType.Linux } },
+                new System.Collections.Generic.Dictionary<string, bool>());
+            var group = new ServerGroup { Name = "hpo-" + Guid.NewGuid().ToString("N"), Type = ServerGroupType.General, ParentGroupId = site.CategoryId };
+            data.CreateGroup(group);
+            try
+            {
+                CookieContainer cookies = LogIn();
+                string opening = Opening("Operating/GroupSetting.aspx", group.Identifier.ToString("N"), cookies);
+                string action = opening.Substring(0, opening.IndexOf('&') + 1);
+                string offered = Read(action + "action=gethostprofile&ostype=Linux", cookies);
+                Read(action + "action=savehostprofile&ostype=Linux&hostprofilelistcombox=" + named.Identifier.ToString("N"), cookies);
+                string opened = Read(opening, cookies);
+
+                Assert.Contains("\"hostprofilelistcombox\":{", offered);
+                Assert.Contains(named.Identifier.ToString("N"), offered);
+                Assert.DoesNotContain("save", opening);
+                Assert.Contains("\"profilename\":\"" + name + "\"", opened);
+                Assert.Equal(name, data.GetHostProfile(ElementType.ServerGroup, group.Identifier).OsCustomSetting.ProfileName);
+            }
+            finally
+            {
+                data.DeleteGroup(group.Identifier);
+                data.DeleteHostProfile(new[] { named.Identifier });
+            }
+        }
     }
 }

@@ -1,5 +1,5 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="Operating_GroupSetting" %>
-<div class="view" data-action="Operating/Action/GroupPropertyTabForm/HostProfileSettingAction.aspx" data-params="action=savehostprofile&amp;ostype=None">
+<div class="view" data-action="Operating/Action/GroupPropertyTabForm/HostProfileSettingAction.aspx" data-params="action=show">
 <h3>Host profile</h3>
 <form data-act="savehostprofile">
 <p>OS type: <span data-key="hostprofileinfo.ostypelistcombox" data-name="ostype" data-change="action=gethostprofile&amp;ostype={ostype}"></span>
