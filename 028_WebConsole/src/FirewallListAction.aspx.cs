@@ -249,7 +249,7 @@ public partial class Resource_Network_Action_FirewallListAction : SSCPage
                     retItem.SetSortValue(curObj.Name);
                     break;
                 case 1:
-                    retItem = SSCTableCell.CreateTextCell(curObj.IpAddress.ToString());
+                    retItem = SSCTableCell.CreateTextCell(curObj.IpAddress == null ? "" : curObj.IpAddress.ToString());
                     // Sorts on the address object, not its text, so a sorter comparing addresses
                     // can order them numerically.
                     retItem.SetSortValue(curObj.IpAddress);

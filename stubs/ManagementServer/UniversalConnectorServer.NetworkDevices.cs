@@ -45,12 +45,13 @@ namespace ManagementServer
             return device;
         }
 
-        /// <summary>Registers the firewall (a network device of the type Firewall).</summary>
+        /// <summary>Registers the firewall (a network device of the type Firewall, managed).</summary>
         public void CreateFirewall(NetworkDevice networkDevice)
         {
             Change(t =>
             {
                 networkDevice.Type = NetworkDeviceType.Firewall;
+                networkDevice.ManagedStatus = ManagedStatus.Managed;
                 if (networkDevice.Identifier == Guid.Empty)
                 {
                     networkDevice.Identifier = Guid.NewGuid();

@@ -109,5 +109,63 @@ namespace WebConsole.Tests
                 });
             }
         }
+
+        /// <summary>A registered firewall without an address and a profile without rules are listed (the address of none: null reference, so neither table showed).</summary>
+        [Fact]
+        public void FirewallList_ShowsAFirewallWithoutAddress_AndAProfileWithoutRules()
+        {
+            CookieContainer cookies = LogIn();
+            string name = Guid.NewGuid().ToString("N").Substring(0, 8);
+            var firewall = new NetworkDevice { Name = "fw-" + name };
+            data.CreateFirewall(firewall);
+            Guid profile = (Guid)data.CreateFirewallProfile(new FirewallProfile { Name = "fwp-" + name });
+            try
+            {
+                string list = Read("Resource/Network/Action/FirewallListAction.aspx?id=00000009000000000000000000000000&action=show", cookies);
+                Assert.Contains("\"fw-" + name + "\"", list);
+                Assert.Contains("\"fwp-" + name + "\"", list);
+            }
+            finally
+            {
+                data.ReleaseFirewall(new[] { firewall.Identifier });
+                data.DeleteFirewallProfile(new[] { profile });
+            }
+        }
+
+        /// <summary>A NetApp array's volumes made by the creation form, which sends them no number, are numbered by the array: a second is made (both took number 0 and it was refused), one of a name in use is refused.</summary>
+        [Fact]
+        public void DiskVolumesCreatedOnANetAppArray_AreNumberedByTheArray_AndRefusedByName()
+        {
+            CookieContainer cookies = LogIn();
+            string name = Guid.NewGuid().ToString("N").Substring(0, 8);
+            var array = new DiskArray { Name = "netapp-" + name, Type = "NetAppStorage", ManagedStatus = ManagedStatus.Managed, SerialNumber = name };
+            var pool = new StoragePool { PoolId = "aggr1", Name = "aggr-" + name, Size = 8192 };
+            VirtualSiteTests.Change(t =>
+            {
+                t.GetDao<Dao.DiskArray>().Create(array);
+                pool.DiskArrayId = array.Identifier;
+                t.GetDao<Dao.StoragePool>().Create(pool);
+            });
+            try
+            {
+                string id = array.Identifier.ToString("N");
+                Read("Resource/Storage/Action/CreateDiskVolumeAction.aspx?action=show&parentId=" + id, cookies);
+                string create = "Resource/Storage/Action/CreateDiskVolumeAction.aspx?action=createvolume&id=" + id + "&diskarraytype=NetAppStorage&volumesize=1&storagepoolortagcombobox=poolname_"
+                    + pool.Identifier.ToString("N") + "_aggr1&volumename=";
+                Read(create + "vol1-" + name, cookies);
+                Read(create + "vol2-" + name, cookies);
+                Assert.Equal(new[] { "vol1-" + name, "vol2-" + name }, data.EnumerateDiskVolumeByDiskArray(array).Select(v => v.Name).OrderBy(n => n));
+                Assert.Equal(HttpStatusCode.InternalServerError, site.Get(create + "vol1-" + name, cookies).StatusCode);
+            }
+            finally
+            {
+                data.DeleteDiskVolume(array.Identifier, data.EnumerateDiskVolumeByDiskArray(array).Select(v => v.Identifier).ToArray());
+                VirtualSiteTests.Change(t =>
+                {
+                    t.GetDao<Dao.StoragePool>().Delete(pool);
+                    t.GetDao<Dao.DiskArray>().Delete(array);
+                });
+            }
+        }
     }
 }
