@@ -218,7 +218,7 @@ namespace ManagementServer
             return job;
         }
 
-        /// <summary>Creates the volume in the pool that the profile names (or the first of the array, or of an array whose pool has the tags, with room for it); the number is the next free one unless given.</summary>
+        /// <summary>Creates the volume in the pool that the profile names (or the first of the array, or of an array whose pool has the tags, with room for it); the number is the next free one unless given on an array that binds at a given number.</summary>
         public string CreateDiskVolume(StorageProfile storageProfile)
         {
             string job = null;
@@ -244,7 +244,9 @@ namespace ManagementServer
                     throw Refused(string.Format("No storage pool has room for {0} MB.", storageProfile.Size));
                 }
                 List<DiskVolume> volumes = VolumesOf(t, place.Array);
-                int number = storageProfile.Number >= 0 ? storageProfile.Number : volumes.Select(v => v.Number).DefaultIfEmpty(-1).Max() + 1;
+                // Only iStorage and CLARiX arrays bind a volume at the number given; the others (NetApp, SMI-S) number it themselves.
+                bool numbered = new[] { "iStorage", "CaltetixStorage", "CLARiX", "CLARiiON" }.Contains(place.Array.Type, StringComparer.OrdinalIgnoreCase);
+                int number = numbered && storageProfile.Number >= 0 ? storageProfile.Number : volumes.Select(v => v.Number).DefaultIfEmpty(-1).Max() + 1;
                 string name = string.IsNullOrEmpty(storageProfile.Name) ? string.Format("{0:X4}", number) : storageProfile.Name;
                 if (volumes.Any(v => v.Number == number || v.Name == name))
                 {
