@@ -115,11 +115,24 @@ namespace ResourceMonitorService.Tests
             return Db.Rows("SELECT GroupID, ResourceType, ConnectionID FROM RM_ServerGroup WHERE SysPvGroupName = @p0", @"\\" + name + @"-cat\" + name).SingleOrDefault();
         }
 
+        /// <summary>What the service's log file has had written since it was seen that long.</summary>
+        private static string Since(string log, long seen)
+        {
+            using (FileStream stream = new FileStream(log, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+            using (StreamReader reader = new StreamReader(stream))
+            {
+                stream.Seek(seen, SeekOrigin.Begin);
+                return reader.ReadToEnd();
+            }
+        }
+
         [Fact]
         public void ReflectPvmMakesTheGroupAndServerOfAGroupThatNamesThisMonitorAndGathersThem()
         {
             string taken = MonitoredGroup("127.0.0.1");
             string others = MonitoredGroup("10.99.99.99");
+            string log = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "rm_service.log");
+            long seen = File.Exists(log) ? new FileInfo(log).Length : 0;
 
             Db.Remote().GetResources().ReflectPvmResources();
 
@@ -130,6 +143,8 @@ namespace ResourceMonitorService.Tests
             Assert.Equal("rmlinux", Cryptography.DecodeCryptoString(user));
             object[] server = Db.Rows("SELECT ServerName, IPAddress, OSType FROM RM_Server WHERE GroupID = @p0", group[0]).Single();
             Assert.Equal("h-" + taken, server[0]);
+            // The parts and processors of each host are read, also of a machine that has none.
+            Assert.DoesNotContain("Failed to get Parts information on machine 'h-" + taken + "'", Since(log, seen));
             Assert.Equal("127.0.0.1", server[1]);
             Assert.Equal((int)OSType.Linux, (int)server[2]);
             Assert.Equal(new[] { "CPU Usage (%)", "Physical Memory Space Ratio (%)" }, Db.Rows(
@@ -167,14 +182,9 @@ namespace ResourceMonitorService.Tests
 
             Func<string> failed = () =>
             {
-                using (FileStream stream = new FileStream(log, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
-                using (StreamReader reader = new StreamReader(stream))
-                {
-                    stream.Seek(seen, SeekOrigin.Begin);
-                    string text = reader.ReadToEnd();
-                    int at = text.LastIndexOf("\t31\t", StringComparison.Ordinal);
-                    return at < 0 || !text.Substring(at).Contains(RmServer.ErrReflectServerGroup) ? null : text.Substring(at);
-                }
+                string text = Since(log, seen);
+                int at = text.LastIndexOf("\t31\t", StringComparison.Ordinal);
+                return at < 0 || !text.Substring(at).Contains(RmServer.ErrReflectServerGroup) ? null : text.Substring(at);
             };
             string notice = WaitFor(failed, 60);
             Assert.NotNull(notice);
