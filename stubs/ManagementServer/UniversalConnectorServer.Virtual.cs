@@ -222,7 +222,7 @@ namespace ManagementServer
             return machines;
         }
 
-        /// <summary>The VMs that a group's hosts (with its subgroups') or a host runs, or the VMs of a VM server.</summary>
+        /// <summary>The VMs that a group's hosts (with its subgroups'), a host or every host (a view's root) runs, or the VMs of a VM server.</summary>
         private static List<KeyValuePair<ServerDefinition, Machine>> VMsOfTarget(Transaction t, ElementType type, Guid targetId)
         {
             List<ServerDefinition> hosts = new List<ServerDefinition>();
@@ -238,6 +238,11 @@ namespace ManagementServer
                 {
                     hosts.AddRange(t.GetDao<Dao.ServerDefinition>().Enumerate(sub));
                 }
+            }
+            else if (type == ElementType.Unknown)
+            {
+                // A view's root, which no record stands for: every host's.
+                hosts.AddRange(t.GetDao<Dao.ServerDefinition>().Enumerate());
             }
             else
             {

@@ -160,6 +160,21 @@ namespace WebConsole.Tests
             Assert.Contains(site.GroupName, answer);
         }
 
+        [Fact]
+        public void PortalRoot_OpensThePortalPage_WhoseGeneralTabListsTheHostsVMs()
+        {
+            CookieContainer cookies = LogIn();
+            Read("Common/MainPage/Action/TopAction.aspx?PerspectiveName=Portal", cookies);
+            Read("Common/MainPage/Action/BodyAction.aspx?action=RefreshTree", cookies);
+            string root = WebConsole.Perspective.Portal.PortalTreeNodeProvider.RootNode_Id;
+
+            string answer = Read("Common/MainPage/Action/DetailAction.aspx?action=show&requestActionUrl=true&id=" + root, cookies);
+            string general = Read("Portal/Action/PortalMainPageTabAction/PortalGeneralInfoAction.aspx?action=show&id=" + root + "&nodeId=" + root, cookies);
+
+            Assert.Contains("\"isservergroup\":false", answer);
+            Assert.Contains("machinelisttable", general);
+        }
+
         /// <summary>The page the node of the id opens in the perspective's tree (its action), the tree built anew.</summary>
         private string NodePage(string perspective, Guid id, CookieContainer cookies)
         {
