@@ -8,6 +8,7 @@ using System.Linq;
 using ZenvoNor;
 using ZenvoNor.Model;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
+using Transaction = ZenvoNor.ConfigurationManagement.Transaction;
 
 namespace ManagementServer
 {
@@ -15,27 +16,36 @@ namespace ManagementServer
     {
         public MachineCollection EnumerateVMServerByGroupInfo(Guid hostIdentifier, Guid vmModelGroupIdentifier, Guid resourcePoolId)
         {
-            return Read(t =>
+            return Read(t => VMServersOf(t, vmModelGroupIdentifier, resourcePoolId));
+        }
+
+        /// <summary>The VM server given, else (auto-select) the first of the model's (or the pool's) VM servers.</summary>
+        private static Machine PickVMServer(Transaction t, Guid vmsId, Guid vmModelGroupIdentifier, Guid resourcePoolId)
+        {
+            return ReadVMServer(t, vmsId != Guid.Empty ? vmsId : VMServersOf(t, vmModelGroupIdentifier, resourcePoolId).Select(m => m.Identifier).FirstOrDefault());
+        }
+
+        /// <summary>The VM servers of the pool given, else of the model's pools; none for no model (the page's "not assigning" entry).</summary>
+        private static MachineCollection VMServersOf(Transaction t, Guid vmModelGroupIdentifier, Guid resourcePoolId)
+        {
+            IEnumerable<ResourcePoolCompound> pools = resourcePoolId != Guid.Empty ? new List<ResourcePoolCompound> { ReadPool(t, resourcePoolId) }
+                : vmModelGroupIdentifier == Guid.Empty ? new List<ResourcePoolCompound>() : PoolsOf(t, GroupAndAbove(t, vmModelGroupIdentifier));
+            MachineCollection vmServers = new MachineCollection();
+            foreach (Guid root in pools.Select(p => p.ParentId == Guid.Empty ? p.Identifier : p.ParentId).Distinct())
             {
-                IEnumerable<ResourcePoolCompound> pools = resourcePoolId != Guid.Empty ? new List<ResourcePoolCompound> { ReadPool(t, resourcePoolId) }
-                    : PoolsOf(t, GroupAndAbove(t, vmModelGroupIdentifier));
-                MachineCollection vmServers = new MachineCollection();
-                foreach (Guid root in pools.Select(p => p.ParentId == Guid.Empty ? p.Identifier : p.ParentId).Distinct())
+                foreach (Guid groupId in Ids(t, "SELECT GroupId FROM TBL_ResourcePoolRelation WHERE ResourceId = @Id", root))
                 {
-                    foreach (Guid groupId in Ids(t, "SELECT GroupId FROM TBL_ResourcePoolRelation WHERE ResourceId = @Id", root))
+                    foreach (ServerDefinition host in t.GetDao<Dao.ServerDefinition>().Enumerate(ReadGroup(t, groupId)).Where(h => h.MachineId != Guid.Empty))
                     {
-                        foreach (ServerDefinition host in t.GetDao<Dao.ServerDefinition>().Enumerate(ReadGroup(t, groupId)).Where(h => h.MachineId != Guid.Empty))
+                        Machine machine = t.GetDao<Dao.Machine>().Read(host.MachineId);
+                        if (machine != null && (machine.Type & MachineType.VMServer) == MachineType.VMServer && !vmServers.Any(m => m.Identifier == machine.Identifier))
                         {
-                            Machine machine = t.GetDao<Dao.Machine>().Read(host.MachineId);
-                            if (machine != null && (machine.Type & MachineType.VMServer) == MachineType.VMServer && !vmServers.Any(m => m.Identifier == machine.Identifier))
-                            {
-                                vmServers.Add(machine);
-                            }
+                            vmServers.Add(machine);
                         }
                     }
                 }
-                return vmServers;
-            });
+            }
+            return vmServers;
         }
 
         public DatastoreFile[] EnumerateISODatastoreFile(Guid hostId, Guid vmModelId, Guid resourcePoolId, Guid vmsMachineId)

@@ -12,7 +12,7 @@ namespace ManagementServer
     {
         public Dictionary<ResourcePoolCompound, EstimatedAllocation[]> EnumerateResourcePoolwithEstimated(Guid groupId)
         {
-            return Read(t => PoolsOf(t, new[] { ReadGroup(t, groupId) }).ToDictionary(p => p, p => new EstimatedAllocation[0]));
+            return Read(t => PoolsOf(t, groupId == Guid.Empty ? new ServerGroup[0] : new[] { ReadGroup(t, groupId) }).ToDictionary(p => p, p => new EstimatedAllocation[0]));
         }
     }
 }

@@ -137,9 +137,10 @@ namespace ManagementServer
             });
         }
 
+        /// <summary>The group; none for no group (the empty id of a page's "not assigning" model entry).</summary>
         public ServerGroup QueryGroup(Guid serverGroupIdentifier)
         {
-            return Read(t => ReadGroup(t, serverGroupIdentifier));
+            return serverGroupIdentifier == Guid.Empty ? null : Read(t => ReadGroup(t, serverGroupIdentifier));
         }
 
         /// <summary>The group at the path ("Top\Sub\...", "/" also separates) of the group view.</summary>

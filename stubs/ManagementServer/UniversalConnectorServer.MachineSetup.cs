@@ -38,7 +38,7 @@ namespace ManagementServer
             string job = null;
             Change(t =>
             {
-                Machine created = CreateVM(t, vm, ReadVMServer(t, machineVmsId), vmfsId);
+                Machine created = CreateVM(t, vm, PickVMServer(t, machineVmsId, serverGroupId, resourcePoolId), vmfsId);
                 AssignHosts(t, created, serverGroupId, serverDefinitionIds);
                 job = RecordJob(t, "CreateEmptyMachineToGroup", created.Identifier, created.Name);
             });

@@ -114,7 +114,7 @@ namespace ManagementServer
             string job = null;
             Change(t =>
             {
-                Machine vm = CreateVM(t, machineVM, ReadVMServer(t, machineVmsIdentifier), vmfsIdentifier);
+                Machine vm = CreateVM(t, machineVM, PickVMServer(t, machineVmsIdentifier, serverGroupIdentifier, resourcePoolId), vmfsIdentifier);
                 AssignHosts(t, vm, serverGroupIdentifier, hostIds);
                 job = RecordJob(t, "CreateVirtualMachine", vm.Identifier, vm.Name);
             });
@@ -346,7 +346,7 @@ namespace ManagementServer
             string job = null;
             Change(t =>
             {
-                Machine created = CreateVM(t, vm, ReadVMServer(t, vmServerMachineId), datastoreId);
+                Machine created = CreateVM(t, vm, PickVMServer(t, vmServerMachineId, serverGroupId, resourcePoolId), datastoreId);
                 if (type == FileExtensionType.Ovf || type == FileExtensionType.Ova)
                 {
                     // The VM has the hardware its descriptor defines (the files handed, or those of the folder named).

@@ -296,12 +296,12 @@ namespace ManagementServer
             return Read(t => Formats(ReadMachine(t, machineId).Type));
         }
 
-        /// <summary>The formats of the VM servers of the group's hosts (the first found), none when it has none.</summary>
+        /// <summary>The formats of the VM servers of the group's hosts (the first found), none when it has none or there is no group.</summary>
         public VirtualMachineFormat[] GetVirtualMachineFormatByGroup(ServerGroup serverGroup, Guid resourcePoolId)
         {
             return Read(t =>
             {
-                Machine machine = t.GetDao<Dao.ServerDefinition>().Enumerate(ReadGroup(t, serverGroup.Identifier))
+                Machine machine = serverGroup == null ? null : t.GetDao<Dao.ServerDefinition>().Enumerate(ReadGroup(t, serverGroup.Identifier))
                     .Where(h => h.MachineId != Guid.Empty).Select(h => t.GetDao<Dao.Machine>().Read(h.MachineId)).FirstOrDefault(m => m != null);
                 return machine == null ? new VirtualMachineFormat[0] : Formats(machine.Type);
             });

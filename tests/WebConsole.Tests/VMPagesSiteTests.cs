@@ -188,6 +188,9 @@ namespace WebConsole.Tests
             Assert.Contains("\"memorysize\":3072", next);
             Assert.Contains("imported-" + name, Read("Operating/Action/DashboardAction.aspx?action=message", cookies));
             Assert.Contains("imported-" + name, Part(Read("Virtual/Action/VMServerDetailAction.aspx?action=show&id=" + vmServer.ToString("N"), cookies), "StoppedVMList"));
+            // Its edit page names it as it was imported, not as its descriptor did.
+            Guid imported = new ManagementServer.UniversalConnectorServer().EnumerateMachineByVMServerMachineId(vmServer).Single(m => m.Name == "imported-" + name).Identifier;
+            Assert.Contains("\"vmname\":\"imported-" + name + "\"", Read("Virtual/Action/VMEditAction.aspx?action=show&id=" + imported.ToString("N"), cookies));
         }
 
         /// <summary>A VM server group of the fixture's category whose host runs a VMware VM server (with its manager, in a vCenter's datacenter); the VM server's id.</summary>
@@ -243,10 +246,31 @@ namespace WebConsole.Tests
             string page = "Operating/Action/AllocateResourceAction.aspx?id=" + group.Identifier.ToString("N") + "&hostid=" + host.Identifier.ToString("N");
 
             string shown = Read(page + "&action=showpage", cookies);
-            Read(page + "&action=submit&vmname=alloc-vm-" + name + "&vmmodellist=" + model.Identifier.ToString("N") + "&vmserverlist=" + vmServer.ToString("N"), cookies);
+            // VM server and datastore auto-selected, as the form sends them.
+            Read(page + "&action=submit&vmname=alloc-vm-" + name + "&vmmodellist=" + model.Identifier.ToString("N") + "&vmserverlist=vmserverlist_blank&vmfslist=vmfslist_blank", cookies);
 
             Assert.Contains("esx-" + name, Part(shown, "vmservercombobox"));
             Assert.Contains("alloc-vm-" + name, Part(Read("Virtual/Action/VMServerDetailAction.aspx?action=show&id=" + vmServer.ToString("N"), cookies), "RunningVMList"));
+        }
+
+        [Fact]
+        public void ResourcesAllocatedToAHostOfAGroupWithNoVMModel_OfferOnlyTheNotAssigningEntry()
+        {
+            string name = Guid.NewGuid().ToString("N").Substring(0, 8);
+            var group = new ServerGroup { Name = "noalloc-" + name, Type = ServerGroupType.General, ParentGroupId = site.CategoryId };
+            var host = new ServerDefinition { HostName = "nh-" + name };
+            VirtualSiteTests.Change(t =>
+            {
+                t.GetDao<Dao.ServerGroup>().Create(group);
+                host.OwnerGroupId = group.Identifier;
+                t.GetDao<Dao.ServerDefinition>().Create(host);
+            });
+            made.Add(() => DeleteHosts(group, host));
+
+            string shown = Read("Operating/Action/AllocateResourceAction.aspx?action=showpage&id=" + group.Identifier.ToString("N") + "&hostid=" + host.Identifier.ToString("N"), LogIn());
+
+            var models = (Dictionary<string, object>)new JavaScriptSerializer().DeserializeObject(Part(shown, "vmmodelcombobox"));
+            Assert.Equal("", ((Dictionary<string, object>)((object[])models["menuitems"]).Single())["id"]);
         }
 
         [Fact]

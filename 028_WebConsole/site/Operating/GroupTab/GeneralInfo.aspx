@@ -16,7 +16,7 @@
 <button type="button" data-act="errorreset" data-table="machineinformationtable">Reset hardware status</button>
 <button type="button" data-act="refreshMachine" data-table="machineinformationtable" data-show>Refresh</button>
 <button type="button" data-act="deletehostsubmit" data-table="machineinformationtable" data-ids="rowsid" data-confirm="Delete the selected hosts?">Delete hosts</button>
-<button type="button" onclick="openSettingView('Operating/AllocateResource.aspx', null, { parameters: { hostid: checkedRows(viewOf(this), 'machineinformationtable').join(',') } })">Allocate resource</button>
+<button type="button" onclick="var ids = checkedRows(viewOf(this), 'machineinformationtable'); if (!ids.length) { alert('Select one or more rows.'); } else { openSettingView('Operating/AllocateResource.aspx', null, { parameters: { hostid: ids.join(',') } }); }">Allocate resource</button>
 <button type="button" onclick="openSettingView('Operating/ConstructChange.aspx', null, { parameters: { groupid: currentNodeId, hostid: checkedRows(viewOf(this), 'machineinformationtable').join(',') } })">Change construction</button>
 <button type="button" onclick="openSettingView('Operating/DistributeSoftware.aspx', null, { parameters: { groupid: currentNodeId, selected: checkedRows(viewOf(this), 'machineinformationtable').join(',') } })">Distribute software</button>
 </form>
