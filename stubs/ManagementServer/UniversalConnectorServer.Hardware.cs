@@ -39,7 +39,7 @@ namespace ManagementServer
 
         /// <summary>
         /// Each machine's processors with the parts group (its sockets, cores and threads) that holds it; a machine
-        /// with no processor has none (null: the resource monitor reads the first processor of each machine asked for).
+        /// with no processor or no such group has none (null: the resource monitor reads the group and first processor of each machine asked for).
         /// </summary>
         public Dictionary<Guid, MachineProcessor> GetMachinesSocketInfo(Guid[] machineIds)
         {
@@ -47,7 +47,7 @@ namespace ManagementServer
             {
                 PartsGroup = PartsGroupsOf(t, id).OrderByDescending(g => g.CpuSockets).FirstOrDefault(),
                 Processors = PartsOf(t, ReadMachine(t, id)).Where(p => p.Type == PartsType.Processor).ToArray(),
-            } }).ToDictionary(m => m.id, m => m.processor.Processors.Length > 0 ? m.processor : null));
+            } }).ToDictionary(m => m.id, m => m.processor.Processors.Length > 0 && m.processor.PartsGroup != null ? m.processor : null));
         }
 
         /// <summary>The address of the machine's first NIC (by location), or null when it has none.</summary>
