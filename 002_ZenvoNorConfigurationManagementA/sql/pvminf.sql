@@ -672,6 +672,10 @@ CREATE TABLE [dbo].[TBL_NetworkProfile] (
     CONSTRAINT [PK_TBL_NetworkProfile] PRIMARY KEY CLUSTERED ([Identifier])
 )
 GO
+-- A profile's network profile keeps its NIC (the model's values) beside its network and parent profile; added to a table made without them.
+IF NOT EXISTS (SELECT * FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = 'TBL_NetworkProfile' AND COLUMN_NAME = 'IndexId')
+ALTER TABLE [dbo].[TBL_NetworkProfile] ADD [ActiveState] bit NULL, [Address] nvarchar(max) NULL, [IndexId] int NULL, [IpAddress] nvarchar(max) NULL, [Name] nvarchar(max) NULL, [Netmask] nvarchar(max) NULL, [Request] int NULL, [ResourceType] int NULL, [Source] int NULL, [Type] int NULL
+GO
 IF OBJECT_ID('dbo.TBL_NicTeamingRelation') IS NULL
 CREATE TABLE [dbo].[TBL_NicTeamingRelation] (
     [Identifier] uniqueidentifier NOT NULL DEFAULT (newid()),

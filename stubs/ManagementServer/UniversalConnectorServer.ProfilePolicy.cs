@@ -116,7 +116,7 @@ namespace ManagementServer
                         string disk = (value(item, "HostResource") ?? "").Split('/').Last();
                         long size;
                         diskSizes.TryGetValue(disk, out size);
-                        disks.Add(new StorageProfile { IndexId = disks.Count, Name = value(item, "ElementName"), Size = (int)(size >> 20) });
+                        disks.Add(new StorageProfile { IndexId = disks.Count, Type = disks.Count == 0 ? StorageType.SystemDisk : StorageType.ExtendedDisk, Name = value(item, "ElementName"), Size = (int)(size >> 20) });
                         break;
                 }
             }

@@ -103,6 +103,13 @@ namespace ManagementServer
             }
             Execute(t, "DELETE FROM TBL_ManagerRelation WHERE TargetId = @Id", vm.Identifier);
             Execute(t, "DELETE FROM TBL_MachineRelation WHERE TargetId = @Id", vm.Identifier);
+            // Its own disks (not its datastores or LUNs) and its machine profile go with it.
+            PartitionsOf(t, vm.Identifier).Where(p => p.DiskVolumeId == Guid.Empty && (p.Type & DiskType.DataStore) != DiskType.DataStore).ToList().ForEach(p => t.GetDao<Dao.DiskPartition>().Delete(p.Identifier));
+            MachineProfile profile = t.GetDao<Dao.MachineProfile>().ReadByTargetId(vm.Identifier);
+            if (profile != null)
+            {
+                t.GetDao<Dao.MachineProfile>().Delete(profile.Identifier);
+            }
             Execute(t, "DELETE FROM TBL_DiskPartitionRelation WHERE TargetId = @Id", vm.Identifier);
             Execute(t, "DELETE FROM TBL_ScenarioImageRelation WHERE MachineId = @Id", vm.Identifier);
             t.GetDao<Dao.ExtendedParameter>().Delete(vm.Identifier);
@@ -302,7 +309,10 @@ namespace ManagementServer
         {
             XNamespace ovf = "http://schemas.dmtf.org/ovf/envelope/1", rasd = "http://schemas.dmtf.org/wbem/wscim/1/cim-schema/2/CIM_ResourceAllocationSettingData";
             int cpus = t.GetDao<Dao.Parts>().Enumerate(vm, PartsType.Processor).Sum(p => p.Quantity), memory = t.GetDao<Dao.Parts>().Enumerate(vm, PartsType.Memory).Sum(p => p.Spec);
-            List<DiskPartition> disks = PartitionsOf(t, vm.Identifier).Where(p => (p.Type & DiskType.DataStore) != DiskType.DataStore).ToList();
+            // In the order of the VM's profile (its system disk first), where it holds them.
+            MachineProfile profile = t.GetDao<Dao.MachineProfile>().GetMachineProfile(vm);
+            List<Guid> order = (profile == null || profile.StorageProfiles == null ? new StorageProfile[0] : profile.StorageProfiles).Select(d => d.DiskPartitionId).ToList();
+            List<DiskPartition> disks = PartitionsOf(t, vm.Identifier).Where(p => (p.Type & DiskType.DataStore) != DiskType.DataStore).OrderBy(p => order.IndexOf(p.Identifier)).ToList();
             Func<string, string, object, XElement> item = (type, name, more) => new XElement(ovf + "Item", new XElement(rasd + "ElementName", name), more, new XElement(rasd + "ResourceType", type));
             XElement hardware = new XElement(ovf + "VirtualHardwareSection",
                 cpus > 0 ? item("3", "CPU", new XElement(rasd + "VirtualQuantity", cpus)) : null,
@@ -353,6 +363,15 @@ namespace ManagementServer
                     IEnumerable<FileContents> files = (fileContents ?? new FileContents[0]).Concat(dirContents == null || dirContents.RelativeFilePathList == null ? new FileContents[0]
                         : dirContents.RelativeFilePathList.Select(f => new FileContents { FileName = f, Contents = System.IO.File.ReadAllBytes(System.IO.Path.Combine(dirContents.BaseFullPath, f)) }));
                     MachineProfile profile = ConvertToMachineProfileFromFile(files.ToArray(), type);
+                    // The VM goes by the name it is imported under, with a disk partition of its own for each disk.
+                    profile.ComputerSystemProfile.Name = created.Name;
+                    foreach (StorageProfile disk in profile.StorageProfiles)
+                    {
+                        DiskPartition partition = new DiskPartition { Name = disk.Name, Type = disk.DiskType, Size = disk.Size };
+                        t.GetDao<Dao.DiskPartition>().Create(partition);
+                        SetRelation(t, "DiskPartition", partition.Identifier, created.Identifier, true);
+                        disk.DiskPartitionId = partition.Identifier;
+                    }
                     SetProfile<MachineProfile, Dao.MachineProfile>(t, created.Identifier, KeepParts(profile));
                     SetConfigurationParts(t, created, profile);
                 }

@@ -152,6 +152,7 @@ namespace ZenvoNor.Provider.VM.Tests
         public void ModifyVMChangesItsCpusAndMemoryThroughItsHostAndRecordsThemAndRefusesANicAddedToAPoweredOffVM()
         {
             var hosts = new StandaloneHosts("vm-1");
+            var recorded = new MachineProfile { NetworkProfiles = new[] { new NetworkProfile { IndexId = 1, Name = "VM Network", Request = ProfileRequest.Add } } };
             try
             {
                 hosts.VM(0, "vm-1").Properties["config.hardware.device"] = new VirtualDevice[] { new VirtualE1000 { key = 4000, macAddress = "00:50:56:00:00:01" } };
@@ -176,9 +177,34 @@ namespace ZenvoNor.Provider.VM.Tests
                 op = Run(provider.ModifyVM(hosts.Manager, hosts.Machine("vm-1"), new MachineProfile { NetworkProfiles = new[] { new NetworkProfile { Name = "VM Network", Request = ProfileRequest.NEW } } }));
                 Assert.IsType<OperationException>(op.Exception);
                 Assert.Single(((VirtualDevice[])hosts.VM(0, "vm-1").Properties["config.hardware.device"]).OfType<VirtualEthernetCard>());
+
+                // A NIC that the VM's recorded profile adds, handed as the configuration DB holds it (as the example's modifyvm does), is added.
+                hosts.VM(0, "vm-1").Properties["runtime.powerState"] = VirtualMachinePowerState.poweredOn;
+                using (ConfigurationManagement.Transaction transaction = ConfigurationManagement.Cmdb.Default.GetTransaction())
+                {
+                    transaction.GetDao<ConfigurationManagement.Dao.MachineProfile>().Create(recorded);
+                    using (var command = new System.Data.SqlClient.SqlCommand("UPDATE TBL_MachineProfile SET TargetId = @Target WHERE Identifier = @Id", transaction.Connection, transaction.DbTransaction))
+                    {
+                        command.Parameters.AddWithValue("@Target", hosts.Machine("vm-1").Identifier);
+                        command.Parameters.AddWithValue("@Id", recorded.Identifier);
+                        command.ExecuteNonQuery();
+                    }
+                    transaction.Commit();
+                }
+                using (ConfigurationManagement.Transaction transaction = ConfigurationManagement.Cmdb.Default.GetTransaction())
+                {
+                    profile = new MachineProfile { NetworkProfiles = transaction.GetDao<ConfigurationManagement.Dao.MachineProfile>().GetMachineProfile(hosts.Machine("vm-1")).NetworkProfiles };
+                }
+                Assert.Null(Run(provider.ModifyVM(hosts.Manager, hosts.Machine("vm-1"), profile)).Exception);
+                Assert.Equal(2, ((VirtualDevice[])hosts.VM(0, "vm-1").Properties["config.hardware.device"]).OfType<VirtualEthernetCard>().Count());
             }
             finally
             {
+                using (ConfigurationManagement.Transaction transaction = ConfigurationManagement.Cmdb.Default.GetTransaction())
+                {
+                    transaction.GetDao<ConfigurationManagement.Dao.MachineProfile>().Delete(recorded.Identifier);
+                    transaction.Commit();
+                }
                 // The manager with its hosts and VMs; the VM's parts group, which that delete leaves.
                 PartsGroup group = CmdbUtility.ReadStructure(hosts.Manager).DatacenterCollection.Single().VMServerMachineCollection.SelectMany(h => h.VMServerManager.VMCollection)
                     .Single(vm => vm.Model.Name == "vm-1").PartsGroup.Model;

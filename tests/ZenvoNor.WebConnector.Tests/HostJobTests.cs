@@ -57,11 +57,13 @@ namespace ZenvoNor.WebConnector.Tests
                 transaction.Commit();
             }
 
-            host.AssertJobFinished(host.Send("POST", "jobs/reconfigurehost", json: "{\"Host\":\"" + category + "/web/h1\",\"MachineProfile\":{\"CPU\":{\"Count\":2,\"Share\":\"normal\"},\"Memory\":{\"Size\":2048,\"Share\":\"normal\"}}}"));
+            host.AssertJobFinished(host.Send("POST", "jobs/reconfigurehost", json: "{\"Host\":\"" + category + "/web/h1\",\"MachineProfile\":{\"CPU\":{\"Count\":2,\"Share\":\"normal\"},\"Memory\":{\"Size\":2048,\"Share\":\"normal\"},"
+                + "\"Disks\":[{\"RequestType\":\"Add\",\"Type\":\"ExtendedDisk\",\"DiskType\":\"Thin\",\"Size\":40}]}}"));
 
             string detail = host.Send("GET", "hosts/" + category + "/web/h1").Item3;
             Assert.Contains("\"CPU\":{\"Count\":2", detail);
             Assert.Contains("\"Memory\":{\"Size\":2048", detail);
+            Assert.Matches("\"Disks\":\\[\\{[^}]*\"Size\":40", detail);
         }
 
         [Fact]

@@ -84,6 +84,19 @@ namespace ZenvoNor.WebConnector.Tests
 
             // The VM has 4 CPUs and 3072 MB, as its reconfiguration leaves it.
             client.ChangeMachineConfiguration(new[] { vm.Identifier }, new Model.MachineProfile { CpuProfile = new Model.ResourceAllocationBase { VirtualQuantity = 4 }, MemoryProfile = new Model.ResourceAllocationBase { VirtualQuantity = 3072 } });
+            // And a disk of 40 MB.
+            var disk = new Model.DiskPartition { Name = "Hard disk 1", Size = 40 };
+            using (var transaction = Cmdb.Default.GetTransaction())
+            {
+                transaction.GetDao<Dao.DiskPartition>().Create(disk);
+                using (var command = new System.Data.SqlClient.SqlCommand("INSERT INTO TBL_DiskPartitionRelation (Identifier, DiskPartitionId, TargetId) VALUES (NEWID(), @Partition, @Machine)", transaction.Connection, transaction.DbTransaction))
+                {
+                    command.Parameters.AddWithValue("@Partition", disk.Identifier);
+                    command.Parameters.AddWithValue("@Machine", vm.Identifier);
+                    command.ExecuteNonQuery();
+                }
+                transaction.Commit();
+            }
             var exported = host.Send("POST", "jobs/exporthost", json: "{\"Host\":\"cat-" + name + "/grp/h1\",\"Type\":\"Ovf\"}");
             host.AssertJobFinished(exported);
             string fileId = System.Text.RegularExpressions.Regex.Match(exported.Item3, "\"FileID\":\"([^\"]+)\"").Groups[1].Value;
@@ -95,7 +108,16 @@ namespace ZenvoNor.WebConnector.Tests
             string imported = host.Send("GET", "hosts/cat-" + name + "/vmgrp/imported").Item3;
             Assert.Contains("\"CPU\":{\"Count\":4,", imported);
             Assert.Contains("\"Memory\":{\"Size\":3072,", imported);
+            Assert.Matches("\"Disks\":\\[\\{[^}]*\"Size\":40", imported);
             host.Send("DELETE", "files/" + fileId);
+
+            // Exported again, the imported VM's descriptor holds its disk.
+            exported = host.Send("POST", "jobs/exporthost", json: "{\"Host\":\"cat-" + name + "/vmgrp/imported\",\"Type\":\"Ovf\"}");
+            host.AssertJobFinished(exported);
+            fileId = System.Text.RegularExpressions.Regex.Match(exported.Item3, "\"FileID\":\"([^\"]+)\"").Groups[1].Value;
+            Assert.Matches("<ovf:Disk [^>]*ovf:capacity=\"40\"", host.Send("GET", "files/" + fileId + "/download?file=imported-" + name + ".ovf").Item3);
+            host.Send("DELETE", "files/" + fileId);
+            client.DeleteVirtualMachine(new[] { vm.Identifier, client.EnumerateMachineByVMServerMachineId(VMServer("esx2-").Identifier).Single().Identifier }, true);
         }
 
         [Fact]

@@ -1,12 +1,14 @@
 namespace ZenvoNor
 {
     /// <summary>
-    /// Kind of a virtual machine's disk device: system disk, extended disk or optical drive.
+    /// Kind of a virtual machine's disk device: system disk, extended disk or optical drive (the web connector's
+    /// disk types cast to it: system 1, extended 2); Unknown when none is given (a disk volume's or pool's profile).
     /// </summary>
     public enum StorageType
     {
-        SystemDisk = 0,
-        ExtendedDisk = 1,
-        OpticalDrive = 2
+        Unknown = 0,
+        SystemDisk = 1,
+        ExtendedDisk = 2,
+        OpticalDrive = 3
     }
 }

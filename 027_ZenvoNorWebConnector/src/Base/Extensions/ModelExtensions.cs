@@ -90,7 +90,8 @@ namespace ZenvoNor.WebConnector.Base.ModelExtensions
 
         public static bool IsRaw(this WebDiskType type) { return ((DiskType)type).IsRaw(); }
 
-        public static string ToJsonString(this DiskType type) { return type.ToString(); }
+        /// <summary>The disk type by the web API's name (as a request gives it: "Thick"; the model's flags name their aliases too).</summary>
+        public static string ToJsonString(this DiskType type) { return Enum.IsDefined(typeof(WebDiskType), (int)type) ? ((WebDiskType)type).ToString() : type.ToString(); }
 
         /// <summary>
         /// "ControllerType:BusNumber:Position" (e.g. "SCSI:0:1"); blank when the disk has no

@@ -60,7 +60,73 @@ namespace ZenvoNor.ConfigurationManagement.Dao
                 profile.CpuProfile = profile.CpuProfile ?? Allocation(machine, PartsType.Processor, p => p.Quantity);
                 profile.MemoryProfile = profile.MemoryProfile ?? Allocation(machine, PartsType.Memory, p => p.Spec);
             }
+            if (profile != null)
+            {
+                // The profile's disks and network profiles: the rows whose parent is the profile (its system profile).
+                profile.StorageProfiles = profile.StorageProfiles ?? Rows<Model.StorageProfile>(profile);
+                profile.NetworkProfiles = profile.NetworkProfiles ?? Rows<Model.NetworkProfile>(profile);
+            }
             return profile;
+        }
+
+        private TModel[] Rows<TModel>(Model.MachineProfile profile) where TModel : Model.ModelBase, new()
+        {
+            TModel[] rows = Query<TModel>("TBL_" + typeof(TModel).Name, "ParentId = @p0 ORDER BY IndexId", profile.Identifier).ToArray();
+            return rows.Length == 0 ? null : rows;
+        }
+
+        public override int Create(Model.MachineProfile model)
+        {
+            int count = base.Create(model);
+            KeepParts(model);
+            return count;
+        }
+
+        public override int Update(Model.MachineProfile model, bool updatePassword)
+        {
+            int count = base.Update(model, updatePassword);
+            KeepParts(model);
+            return count;
+        }
+
+        public override int Delete(Guid id)
+        {
+            KeepParts(new Model.MachineProfile { Identifier = id, StorageProfiles = new Model.StorageProfile[0], NetworkProfiles = new Model.NetworkProfile[0] });
+            return base.Delete(id);
+        }
+
+        /// <summary>
+        /// Keeps the disks and network profiles the profile holds (none given: those kept stay) as rows of TBL_StorageProfile and
+        /// TBL_NetworkProfile whose ParentId is the profile, each a row of its own.
+        /// </summary>
+        private void KeepParts(Model.MachineProfile profile)
+        {
+            if (profile.StorageProfiles != null)
+            {
+                StorageProfile dao = Session.GetDao<StorageProfile>();
+                dao.Delete(Query<Model.StorageProfile>("TBL_StorageProfile", "ParentId = @p0", profile.Identifier).ToList());
+                foreach (Model.StorageProfile disk in profile.StorageProfiles)
+                {
+                    Model.StorageProfile row = new Model.StorageProfile();
+                    row.Copy(disk);
+                    row.Identifier = Guid.Empty;
+                    row.ParentId = profile.Identifier;
+                    dao.Create(row);
+                }
+            }
+            if (profile.NetworkProfiles != null)
+            {
+                NetworkProfile dao = Session.GetDao<NetworkProfile>();
+                dao.Delete(Query<Model.NetworkProfile>("TBL_NetworkProfile", "ParentId = @p0", profile.Identifier).ToList());
+                foreach (Model.NetworkProfile network in profile.NetworkProfiles)
+                {
+                    Model.NetworkProfile row = new Model.NetworkProfile();
+                    row.Copy(network);
+                    row.Identifier = Guid.Empty;
+                    dao.Create(row);
+                    Command("UPDATE TBL_NetworkProfile SET ParentId = @p0 WHERE Identifier = @p1", profile.Identifier, row.Identifier).ExecuteNonQuery();
+                }
+            }
         }
 
         private Model.ResourceAllocationBase Allocation(Model.Machine machine, PartsType type, Func<Model.Parts, int> quantity)

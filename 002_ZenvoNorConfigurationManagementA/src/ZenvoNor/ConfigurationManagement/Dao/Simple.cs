@@ -88,6 +88,9 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         }
     }
 
+    /// <summary>TBL_NetworkProfile: a machine profile's network profiles (ParentId, which the model does not hold).</summary>
+    public class NetworkProfile : TableDaoBase<Model.NetworkProfile> { }
+
     /// <summary>TBL_IpAddressDefinition: the addresses of a server definition (ServerDefinitionId).</summary>
     public class IpAddressDefinition : TableDaoBase<Model.IpAddressDefinition>
     {
