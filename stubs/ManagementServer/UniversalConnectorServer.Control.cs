@@ -161,8 +161,18 @@ namespace ManagementServer
             string number = PowerJob("ChangeMachineConfiguration", machineIds, null, null, null);
             Change(t =>
             {
+                // A disk added is then one of each machine's own disks (a disk partition, as an imported VM's are).
+                List<StorageProfile> added = (machineProfile.StorageProfiles ?? new StorageProfile[0]).Where(d => d.Request == ProfileRequest.Add && d.Type != StorageType.OpticalDrive).ToList();
                 foreach (Guid id in machineIds)
                 {
+                    foreach (StorageProfile disk in added)
+                    {
+                        DiskPartition partition = new DiskPartition { Name = disk.Name, Type = disk.DiskType, Size = disk.Size };
+                        t.GetDao<Dao.DiskPartition>().Create(partition);
+                        SetRelation(t, "DiskPartition", partition.Identifier, id, true);
+                        disk.DiskPartitionId = partition.Identifier;
+                        disk.Request = ProfileRequest.None;
+                    }
                     MachineProfile profile = new MachineProfile();
                     profile.Copy(machineProfile);
                     SetProfile<MachineProfile, Dao.MachineProfile>(t, id, KeepParts(profile));

@@ -64,6 +64,12 @@ namespace ZenvoNor.WebConnector.Tests
             Assert.Contains("\"CPU\":{\"Count\":2", detail);
             Assert.Contains("\"Memory\":{\"Size\":2048", detail);
             Assert.Matches("\"Disks\":\\[\\{[^}]*\"Size\":40", detail);
+            // The VM then holds the disk as its own: its export lists it.
+            var exported = host.Send("POST", "jobs/exporthost", json: "{\"Host\":\"" + category + "/web/h1\",\"Type\":\"Ovf\"}");
+            host.AssertJobFinished(exported);
+            string fileId = System.Text.RegularExpressions.Regex.Match(exported.Item3, "\"FileID\":\"([^\"]+)\"").Groups[1].Value;
+            Assert.Matches("<ovf:Disk [^>]*ovf:capacity=\"40\"", host.Send("GET", "files/" + fileId + "/download?file=" + vm.Name + ".ovf").Item3);
+            host.Send("DELETE", "files/" + fileId);
         }
 
         [Fact]

@@ -97,6 +97,7 @@ namespace ZenvoNor.WebConnector.Tests
                 }
                 transaction.Commit();
             }
+            Assert.Matches("\"Disks\":\\[\\{[^}]*\"Size\":40", host.Send("GET", "hosts/cat-" + name + "/grp/h1").Item3);
             var exported = host.Send("POST", "jobs/exporthost", json: "{\"Host\":\"cat-" + name + "/grp/h1\",\"Type\":\"Ovf\"}");
             host.AssertJobFinished(exported);
             string fileId = System.Text.RegularExpressions.Regex.Match(exported.Item3, "\"FileID\":\"([^\"]+)\"").Groups[1].Value;

@@ -62,8 +62,9 @@ namespace ZenvoNor.ConfigurationManagement.Dao
             }
             if (profile != null)
             {
-                // The profile's disks and network profiles: the rows whose parent is the profile (its system profile).
-                profile.StorageProfiles = profile.StorageProfiles ?? Rows<Model.StorageProfile>(profile);
+                // The profile's disks and network profiles: the rows whose parent is the profile (its system profile);
+                // a machine's disks where it holds none: its own disk partitions.
+                profile.StorageProfiles = profile.StorageProfiles ?? Rows<Model.StorageProfile>(profile) ?? (machine == null ? null : Disks(machine));
                 profile.NetworkProfiles = profile.NetworkProfiles ?? Rows<Model.NetworkProfile>(profile);
             }
             return profile;
@@ -73,6 +74,16 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         {
             TModel[] rows = Query<TModel>("TBL_" + typeof(TModel).Name, "ParentId = @p0 ORDER BY IndexId", profile.Identifier).ToArray();
             return rows.Length == 0 ? null : rows;
+        }
+
+        /// <summary>The machine's own disks: its disk partitions (TBL_DiskPartitionRelation) that are no datastore or LUN, the first its system disk; null for none.</summary>
+        private Model.StorageProfile[] Disks(Model.Machine machine)
+        {
+            Model.StorageProfile[] disks = Query<Model.DiskPartition>("TBL_DiskPartition", "Identifier IN (SELECT DiskPartitionId FROM TBL_DiskPartitionRelation WHERE TargetId = @p0)", machine.Identifier)
+                .Where(p => p.DiskVolumeId == Guid.Empty && (p.Type & DiskType.DataStore) != DiskType.DataStore)
+                .Select((p, i) => new Model.StorageProfile { IndexId = i, Type = i == 0 ? StorageType.SystemDisk : StorageType.ExtendedDisk, Name = p.Name, DiskType = p.Type, Size = (int)p.Size, DiskPartitionId = p.Identifier, Source = ProfileSource.Machine })
+                .ToArray();
+            return disks.Length == 0 ? null : disks;
         }
 
         public override int Create(Model.MachineProfile model)
