@@ -175,6 +175,7 @@ namespace ManagementServer
                     }
                     MachineProfile profile = new MachineProfile();
                     profile.Copy(machineProfile);
+                    SetDeviceSlots(ReadMachine(t, id), profile);
                     SetProfile<MachineProfile, Dao.MachineProfile>(t, id, KeepParts(profile));
                     SetConfigurationParts(t, ReadMachine(t, id), machineProfile);
                 }

@@ -1,6 +1,6 @@
 // Part of the management-server stand-in: a VM's configuration as its reconfiguration leaves it in
 // pvminf (its processor and memory parts), and the disk slots of a VM or of a new VM on a VM server:
-// those of the controllers its hypervisor gives a VM, less the slots its disks take (its machine profile);
+// those of the controllers its hypervisor gives a VM, less the slots its disks take (its machine profile; a disk kept with none gets the first free);
 // the formats of the files a VM is imported from.
 using System;
 using System.Collections.Generic;
@@ -53,24 +53,42 @@ namespace ManagementServer
             {
                 // No machine (a profile of no VM yet): a VM of VMware's controllers.
                 Machine machine = machineId == Guid.Empty ? new Machine { Type = MachineType.VMware } : ReadMachine(t, machineId);
-                List<DeviceSlotInformation> slots = new List<DeviceSlotInformation>();
-                if ((machine.Type & MachineType.VMware) == MachineType.VMware)
-                {
-                    AddSlots(slots, ControllerType.SCSI, 4, 16, 7);
-                }
-                else if ((machine.Type & MachineType.HyperV) == MachineType.HyperV)
-                {
-                    AddSlots(slots, ControllerType.SCSI, 4, 64, -1);
-                }
-                AddSlots(slots, ControllerType.IDE, 2, 2, -1);
                 MachineProfile profile = (machine.Type & MachineType.VirtualMachine) == MachineType.VirtualMachine
                     ? WithParts(t.GetDao<Dao.MachineProfile>().ReadByTargetId(machineId)) : null;
-                foreach (StorageProfile disk in profile == null || profile.StorageProfiles == null ? new StorageProfile[0] : profile.StorageProfiles)
-                {
-                    slots.RemoveAll(s => s.ControllerType == disk.ControllerType && s.BusNumber == disk.BusNumber && s.Position == disk.Position);
-                }
-                return slots.ToArray();
+                return FreeSlots(machine, profile == null ? null : profile.StorageProfiles);
             });
+        }
+
+        /// <summary>The machine's slots that none of the disks takes.</summary>
+        private static DeviceSlotInformation[] FreeSlots(Machine machine, StorageProfile[] disks)
+        {
+            List<DeviceSlotInformation> slots = new List<DeviceSlotInformation>();
+            if ((machine.Type & MachineType.VMware) == MachineType.VMware)
+            {
+                AddSlots(slots, ControllerType.SCSI, 4, 16, 7);
+            }
+            else if ((machine.Type & MachineType.HyperV) == MachineType.HyperV)
+            {
+                AddSlots(slots, ControllerType.SCSI, 4, 64, -1);
+            }
+            AddSlots(slots, ControllerType.IDE, 2, 2, -1);
+            foreach (StorageProfile disk in disks ?? new StorageProfile[0])
+            {
+                slots.RemoveAll(s => s.ControllerType == disk.ControllerType && s.BusNumber == disk.BusNumber && s.Position == disk.Position);
+            }
+            return slots.ToArray();
+        }
+
+        /// <summary>Gives each disk of the VM's profile that has no slot the first free one (an optical drive an IDE one).</summary>
+        private static void SetDeviceSlots(Machine machine, MachineProfile profile)
+        {
+            foreach (StorageProfile disk in (profile.StorageProfiles ?? new StorageProfile[0]).Where(d => d.ControllerType == ControllerType.Unknown))
+            {
+                DeviceSlotInformation slot = FreeSlots(machine, profile.StorageProfiles).First(s => disk.Type != StorageType.OpticalDrive || s.ControllerType == ControllerType.IDE);
+                disk.ControllerType = slot.ControllerType;
+                disk.BusNumber = slot.BusNumber;
+                disk.Position = slot.Position;
+            }
         }
 
         private static void AddSlots(List<DeviceSlotInformation> slots, ControllerType type, int buses, int positions, int reserved)

@@ -372,6 +372,7 @@ namespace ManagementServer
                         SetRelation(t, "DiskPartition", partition.Identifier, created.Identifier, true);
                         disk.DiskPartitionId = partition.Identifier;
                     }
+                    SetDeviceSlots(created, profile);
                     SetProfile<MachineProfile, Dao.MachineProfile>(t, created.Identifier, KeepParts(profile));
                     SetConfigurationParts(t, created, profile);
                 }

@@ -70,6 +70,13 @@ namespace ZenvoNor.WebConnector.Tests
             string fileId = System.Text.RegularExpressions.Regex.Match(exported.Item3, "\"FileID\":\"([^\"]+)\"").Groups[1].Value;
             Assert.Matches("<ovf:Disk [^>]*ovf:capacity=\"40\"", host.Send("GET", "files/" + fileId + "/download?file=" + vm.Name + ".ovf").Item3);
             host.Send("DELETE", "files/" + fileId);
+            // Given a second disk, then reconfigured again, it keeps both, each on a slot of its own.
+            host.AssertJobFinished(host.Send("POST", "jobs/reconfigurehost", json: "{\"Host\":\"" + category + "/web/h1\",\"MachineProfile\":{\"Disks\":[{\"RequestType\":\"Add\",\"Type\":\"ExtendedDisk\",\"DiskType\":\"Thin\",\"Size\":50}]}}"));
+            host.AssertJobFinished(host.Send("POST", "jobs/reconfigurehost", json: "{\"Host\":\"" + category + "/web/h1\",\"MachineProfile\":{\"CPU\":{\"Count\":4,\"Share\":\"normal\"}}}"));
+            detail = host.Send("GET", "hosts/" + category + "/web/h1").Item3;
+            Assert.Contains("\"CPU\":{\"Count\":4", detail);
+            Assert.Matches("\"DeviceSlot\":\"SCSI:0:0\"[^}]*\"Size\":40", detail);
+            Assert.Matches("\"DeviceSlot\":\"SCSI:0:1\"[^}]*\"Size\":50", detail);
         }
 
         [Fact]

@@ -76,12 +76,14 @@ namespace ZenvoNor.ConfigurationManagement.Dao
             return rows.Length == 0 ? null : rows;
         }
 
-        /// <summary>The machine's own disks: its disk partitions (TBL_DiskPartitionRelation) that are no datastore or LUN, the first its system disk; null for none.</summary>
+        /// <summary>The machine's own disks: its disk partitions (TBL_DiskPartitionRelation) that are no datastore or LUN, the first its system disk, each on a slot of
+        /// its own (SCSI 0, in turn, but 7, which a VMware controller keeps); null for none.</summary>
         private Model.StorageProfile[] Disks(Model.Machine machine)
         {
             Model.StorageProfile[] disks = Query<Model.DiskPartition>("TBL_DiskPartition", "Identifier IN (SELECT DiskPartitionId FROM TBL_DiskPartitionRelation WHERE TargetId = @p0)", machine.Identifier)
                 .Where(p => p.DiskVolumeId == Guid.Empty && (p.Type & DiskType.DataStore) != DiskType.DataStore)
-                .Select((p, i) => new Model.StorageProfile { IndexId = i, Type = i == 0 ? StorageType.SystemDisk : StorageType.ExtendedDisk, Name = p.Name, DiskType = p.Type, Size = (int)p.Size, DiskPartitionId = p.Identifier, Source = ProfileSource.Machine })
+                .Select((p, i) => new Model.StorageProfile { IndexId = i, Type = i == 0 ? StorageType.SystemDisk : StorageType.ExtendedDisk, Name = p.Name, DiskType = p.Type, Size = (int)p.Size, DiskPartitionId = p.Identifier, Source = ProfileSource.Machine,
+                    ControllerType = ControllerType.SCSI, Position = i < 7 ? i : i + 1 })
                 .ToArray();
             return disks.Length == 0 ? null : disks;
         }
