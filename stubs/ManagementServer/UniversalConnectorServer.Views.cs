@@ -140,12 +140,18 @@ namespace ManagementServer
 
         private static void VirtualNodes(Transaction t, List<TreeNodeItem> items)
         {
-            List<Manager> managers = t.GetDao<Dao.Manager>().Enumerate().Where(m => VirtualManagerTypes.Contains(m.Type)).ToList();
+            List<Manager> all = t.GetDao<Dao.Manager>().Enumerate().ToList();
+            List<Manager> managers = all.Where(m => VirtualManagerTypes.Contains(m.Type)).ToList();
             HashSet<Guid> managerIds = new HashSet<Guid>(managers.Select(m => m.Identifier));
             List<KeyValuePair<Guid, Guid>> managed = Relations(t, "Manager").Where(r => managerIds.Contains(r.Key)).ToList();
             Dictionary<Guid, PhysicalGroup> groups = t.GetDao<Dao.PhysicalGroup>().Enumerate(managed.Select(r => r.Value).Distinct().ToList()).ToList().ToDictionary(g => g.Identifier);
             List<KeyValuePair<Guid, Guid>> contained = Relations(t, "PhysicalGroup").Where(r => groups.ContainsKey(r.Key)).ToList();
-            List<KeyValuePair<Guid, Guid>> hosted = Relations(t, "Machine");
+            // A VM is under the VM server whose manager it is related to (as the providers record a VM, also a moved or copied one), else under the one TBL_MachineRelation relates it to.
+            Dictionary<Guid, Guid> servers = all.Where(m => VMServerManagerTypes.Contains(m.Type) && m.InstalledMachineId != Guid.Empty).ToDictionary(m => m.Identifier, m => m.InstalledMachineId);
+            List<KeyValuePair<Guid, Guid>> hosted = Relations(t, "Manager").Where(r => servers.ContainsKey(r.Key) && servers[r.Key] != r.Value).Select(r => new KeyValuePair<Guid, Guid>(servers[r.Key], r.Value)).ToList();
+            HashSet<Guid> guestIds = new HashSet<Guid>(hosted.Select(r => r.Value));
+            hosted.AddRange(Relations(t, "Machine").Where(r => !guestIds.Contains(r.Value)));
+            guestIds.UnionWith(hosted.Select(r => r.Value));
             Dictionary<Guid, Machine> machines = MachinesOf(t, managed.Select(r => r.Value).Concat(contained.Select(r => r.Value)));
             HashSet<Guid> placed = new HashSet<Guid>();
             foreach (Manager manager in managers)
@@ -165,7 +171,7 @@ namespace ManagementServer
                             }
                         }
                     }
-                    else if (machines.ContainsKey(target) && placed.Add(target))
+                    else if (machines.ContainsKey(target) && !guestIds.Contains(target) && placed.Add(target))
                     {
                         items.Add(MachineNode(manager.Identifier, machines[target]));
                     }
@@ -173,7 +179,7 @@ namespace ManagementServer
             }
             List<KeyValuePair<Guid, Guid>> vms = hosted.Where(r => placed.Contains(r.Key)).ToList();
             Dictionary<Guid, Machine> guests = MachinesOf(t, vms.Select(r => r.Value));
-            foreach (KeyValuePair<Guid, Guid> relation in vms.Where(r => guests.ContainsKey(r.Value)))
+            foreach (KeyValuePair<Guid, Guid> relation in vms.Where(r => guests.ContainsKey(r.Value) && (guests[r.Value].Type & MachineType.VirtualMachine) != 0))
             {
                 items.Add(MachineNode(relation.Key, guests[relation.Value]));
             }

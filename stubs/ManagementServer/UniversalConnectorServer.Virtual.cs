@@ -127,12 +127,12 @@ namespace ManagementServer
                     .FirstOrDefault(m => (m.Type & MachineType.VMServer) == MachineType.VMServer);
         }
 
-        /// <summary>The VMs on the VM server: those of its manager and those related to it in TBL_MachineRelation (as the virtual view shows them).</summary>
+        /// <summary>The VMs on the VM server: those of its manager and those related to it in TBL_MachineRelation that no VM server's manager holds (as the virtual view shows them).</summary>
         private static List<Machine> VMsOf(Transaction t, Guid vmsMachineId)
         {
             Manager manager = VMServerManager(t, vmsMachineId);
             List<Machine> vms = manager == null ? new List<Machine>() : t.GetDao<Dao.Machine>().Enumerate(manager).ToList();
-            vms.AddRange(t.GetDao<Dao.Machine>().Enumerate(Ids(t, "SELECT TargetId FROM TBL_MachineRelation WHERE MachineId = @Id", vmsMachineId)).Where(m => !vms.Any(v => v.Identifier == m.Identifier)));
+            vms.AddRange(t.GetDao<Dao.Machine>().Enumerate(Ids(t, "SELECT TargetId FROM TBL_MachineRelation WHERE MachineId = @Id", vmsMachineId)).Where(m => !vms.Any(v => v.Identifier == m.Identifier) && !RelatedManagers(t, m.Identifier).Any(r => VMServerManagerTypes.Contains(r.Type))));
             return vms.Where(m => (m.Type & MachineType.VirtualMachine) == MachineType.VirtualMachine).ToList();
         }
 

@@ -119,6 +119,17 @@ namespace ZenvoNor.Tools.Tests
                 Assert.Contains("W3SVC", output);
                 Assert.True(Program.Success == Ssc.Run(ssc, out output, out error, "osservice", "update", "World Wide Web", "-name", path, "-waitforstartup", "true"), error);
                 Assert.True(server.Client.EnumerateOsServiceSettingByMachineId(vm.Identifier).Single().WaitForStartup);
+
+                // Moved as the VMware provider records it (to the new VM server's manager and the vCenter; its TBL_MachineRelation row stays): under the new one only.
+                Guid datacenterId = server.Client.EnumerateTreeNodeItemAll(DataAccess.ViewType.VirtualView).Single(i => i.Guid == vmServer.Identifier).ParentId;
+                string esx2 = "esx2-" + Guid.NewGuid().ToString("N");
+                server.Client.AddVMServer(new Manager { HostName = esx2 }, datacenterId);
+                foreach (Manager manager in server.Client.EnumerateManager().Where(m => m.HostName == esx2 || m.HostName == vcenter))
+                {
+                    VirtualCommandTests.Change(t => VirtualCommandTests.Relate(t, "Manager", manager.Identifier, vm.Identifier));
+                }
+                Assert.True(Program.Success == Ssc.Run(ssc, out output, out error, "osservice", "show", "-name", vcenter + "\\DC1\\" + esx2 + "\\vm1"), error);
+                Assert.Single(server.Client.EnumerateTreeNodeItemAll(DataAccess.ViewType.VirtualView), i => i.Guid == vm.Identifier);
             }
         }
     }
