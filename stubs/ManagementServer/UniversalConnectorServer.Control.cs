@@ -167,10 +167,7 @@ namespace ManagementServer
                 {
                     foreach (StorageProfile disk in added)
                     {
-                        DiskPartition partition = new DiskPartition { Name = disk.Name, Type = disk.DiskType, Size = disk.Size };
-                        t.GetDao<Dao.DiskPartition>().Create(partition);
-                        SetRelation(t, "DiskPartition", partition.Identifier, id, true);
-                        disk.DiskPartitionId = partition.Identifier;
+                        OwnDisk(t, id, disk);
                         disk.Request = ProfileRequest.None;
                     }
                     MachineProfile profile = new MachineProfile();

@@ -116,6 +116,15 @@ namespace ManagementServer
             t.GetDao<Dao.Machine>().Delete(vm);
         }
 
+        /// <summary>Makes the disk one of the VM's own: a disk partition related to it, which the disk then names.</summary>
+        private static void OwnDisk(Transaction t, Guid vmId, StorageProfile disk)
+        {
+            DiskPartition partition = new DiskPartition { Name = disk.Name, Type = disk.DiskType, Size = disk.Size };
+            t.GetDao<Dao.DiskPartition>().Create(partition);
+            SetRelation(t, "DiskPartition", partition.Identifier, vmId, true);
+            disk.DiskPartitionId = partition.Identifier;
+        }
+
         public string CreateVirtualMachine(Machine machineVM, Guid serverGroupIdentifier, Guid machineVmsIdentifier, Guid vmfsIdentifier, Guid[] hostIds, Guid resourcePoolId)
         {
             string job = null;
@@ -367,10 +376,7 @@ namespace ManagementServer
                     profile.ComputerSystemProfile.Name = created.Name;
                     foreach (StorageProfile disk in profile.StorageProfiles)
                     {
-                        DiskPartition partition = new DiskPartition { Name = disk.Name, Type = disk.DiskType, Size = disk.Size };
-                        t.GetDao<Dao.DiskPartition>().Create(partition);
-                        SetRelation(t, "DiskPartition", partition.Identifier, created.Identifier, true);
-                        disk.DiskPartitionId = partition.Identifier;
+                        OwnDisk(t, created.Identifier, disk);
                     }
                     SetDeviceSlots(created, profile);
                     SetProfile<MachineProfile, Dao.MachineProfile>(t, created.Identifier, KeepParts(profile));
