@@ -170,6 +170,23 @@ namespace ManagementServer
                         OwnDisk(t, id, disk);
                         disk.Request = ProfileRequest.None;
                     }
+                    // A disk modified is one of its own disk partitions, resized.
+                    foreach (DiskPartition partition in PartitionsOf(t, id).Where(p => (p.Type & DiskType.DataStore) != DiskType.DataStore))
+                    {
+                        StorageProfile modified = (machineProfile.StorageProfiles ?? new StorageProfile[0]).FirstOrDefault(d => d.Request == ProfileRequest.Modify && d.DiskPartitionId == partition.Identifier);
+                        if (modified != null)
+                        {
+                            partition.Size = modified.Size;
+                            t.GetDao<Dao.DiskPartition>().Update(partition);
+                        }
+                    }
+                    // Its cost, modified, is the machine's capacity (where the readers of a VM's cost find it).
+                    if (machineProfile.ComputerSystemProfile != null && machineProfile.ComputerSystemProfile.Request == ProfileRequest.Modify)
+                    {
+                        Machine machine = ReadMachine(t, id);
+                        machine.Capacity = machineProfile.ComputerSystemProfile.Cost;
+                        t.GetDao<Dao.Machine>().Update(machine);
+                    }
                     MachineProfile profile = new MachineProfile();
                     profile.Copy(machineProfile);
                     SetDeviceSlots(ReadMachine(t, id), profile);

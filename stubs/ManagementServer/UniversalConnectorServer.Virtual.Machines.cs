@@ -141,6 +141,10 @@ namespace ManagementServer
         public string CreateEmptyVirtualMachine(Machine vm, Guid vmsId, MachineProfile profile, int osCode)
         {
             string job = null;
+            if (profile != null && profile.ComputerSystemProfile != null)
+            {
+                vm.Capacity = profile.ComputerSystemProfile.Cost;
+            }
             Change(t =>
             {
                 Machine created = CreateVM(t, vm, ReadVMServer(t, vmsId), Guid.Empty);
@@ -356,6 +360,11 @@ namespace ManagementServer
         public string ImportVirtualMachine(Machine vm, Guid vmServerMachineId, DirectoryContents dirContents, FileContents[] fileContents,
             FileExtensionType type, MachineProfile machineProfile, string fileUploadTicket)
         {
+            // Its cost (the profile's) is its machine's capacity, where the readers of a VM's cost find it.
+            if (machineProfile != null && machineProfile.ComputerSystemProfile != null)
+            {
+                vm.Capacity = machineProfile.ComputerSystemProfile.Cost;
+            }
             return ImportVirtualMachineToGroup(vm, Guid.Empty, vmServerMachineId, Guid.Empty, null, Guid.Empty, dirContents, fileContents, type, fileUploadTicket);
         }
 
@@ -374,6 +383,7 @@ namespace ManagementServer
                     MachineProfile profile = ConvertToMachineProfileFromFile(files.ToArray(), type);
                     // The VM goes by the name it is imported under, with a disk partition of its own for each disk.
                     profile.ComputerSystemProfile.Name = created.Name;
+                    profile.ComputerSystemProfile.Cost = created.Capacity;
                     foreach (StorageProfile disk in profile.StorageProfiles)
                     {
                         OwnDisk(t, created.Identifier, disk);

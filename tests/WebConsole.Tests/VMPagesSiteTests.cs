@@ -137,6 +137,7 @@ namespace WebConsole.Tests
             Assert.Contains("\"sysdisksize\":40", edit);
             Assert.Contains("\"text\":\"4\"", detail);
             Assert.Contains("4096", detail);
+            Assert.Matches("\"text\":\"Cost\"[^}]*\\},\\{[^}]*\"text\":\"2\"", detail);
         }
 
         [Fact]
@@ -188,9 +189,11 @@ namespace WebConsole.Tests
             Assert.Contains("\"memorysize\":3072", next);
             Assert.Contains("imported-" + name, Read("Operating/Action/DashboardAction.aspx?action=message", cookies));
             Assert.Contains("imported-" + name, Part(Read("Virtual/Action/VMServerDetailAction.aspx?action=show&id=" + vmServer.ToString("N"), cookies), "StoppedVMList"));
-            // Its edit page names it as it was imported, not as its descriptor did.
+            // Its edit page names it as it was imported, not as its descriptor did, with the cost it was imported with.
             Guid imported = new ManagementServer.UniversalConnectorServer().EnumerateMachineByVMServerMachineId(vmServer).Single(m => m.Name == "imported-" + name).Identifier;
-            Assert.Contains("\"vmname\":\"imported-" + name + "\"", Read("Virtual/Action/VMEditAction.aspx?action=show&id=" + imported.ToString("N"), cookies));
+            string edit = Read("Virtual/Action/VMEditAction.aspx?action=show&id=" + imported.ToString("N"), cookies);
+            Assert.Contains("\"vmname\":\"imported-" + name + "\"", edit);
+            Assert.Contains("\"costvalue\":1", edit);
         }
 
         /// <summary>A VM server group of the fixture's category whose host runs a VMware VM server (with its manager, in a vCenter's datacenter); the VM server's id.</summary>

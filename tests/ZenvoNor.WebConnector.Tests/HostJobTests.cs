@@ -64,12 +64,6 @@ namespace ZenvoNor.WebConnector.Tests
             Assert.Contains("\"CPU\":{\"Count\":2", detail);
             Assert.Contains("\"Memory\":{\"Size\":2048", detail);
             Assert.Matches("\"Disks\":\\[\\{[^}]*\"Size\":40", detail);
-            // The VM then holds the disk as its own: its export lists it.
-            var exported = host.Send("POST", "jobs/exporthost", json: "{\"Host\":\"" + category + "/web/h1\",\"Type\":\"Ovf\"}");
-            host.AssertJobFinished(exported);
-            string fileId = System.Text.RegularExpressions.Regex.Match(exported.Item3, "\"FileID\":\"([^\"]+)\"").Groups[1].Value;
-            Assert.Matches("<ovf:Disk [^>]*ovf:capacity=\"40\"", host.Send("GET", "files/" + fileId + "/download?file=" + vm.Name + ".ovf").Item3);
-            host.Send("DELETE", "files/" + fileId);
             // Given a second disk, then reconfigured again, it keeps both, each on a slot of its own.
             host.AssertJobFinished(host.Send("POST", "jobs/reconfigurehost", json: "{\"Host\":\"" + category + "/web/h1\",\"MachineProfile\":{\"Disks\":[{\"RequestType\":\"Add\",\"Type\":\"ExtendedDisk\",\"DiskType\":\"Thin\",\"Size\":50}]}}"));
             host.AssertJobFinished(host.Send("POST", "jobs/reconfigurehost", json: "{\"Host\":\"" + category + "/web/h1\",\"MachineProfile\":{\"CPU\":{\"Count\":4,\"Share\":\"normal\"}}}"));
@@ -77,6 +71,16 @@ namespace ZenvoNor.WebConnector.Tests
             Assert.Contains("\"CPU\":{\"Count\":4", detail);
             Assert.Matches("\"DeviceSlot\":\"SCSI:0:0\"[^}]*\"Size\":40", detail);
             Assert.Matches("\"DeviceSlot\":\"SCSI:0:1\"[^}]*\"Size\":50", detail);
+            // The first resized, the VM holds both disks as its own: its export lists them at their sizes.
+            host.AssertJobFinished(host.Send("POST", "jobs/reconfigurehost", json: "{\"Host\":\"" + category + "/web/h1\",\"MachineProfile\":{\"Disks\":[{\"DeviceSlot\":\"SCSI:0:0\",\"RequestType\":\"Modify\",\"Type\":\"ExtendedDisk\",\"DiskType\":\"Thin\",\"Size\":80}]}}"));
+            var exported = host.Send("POST", "jobs/exporthost", json: "{\"Host\":\"" + category + "/web/h1\",\"Type\":\"Ovf\"}");
+            host.AssertJobFinished(exported);
+            string fileId = System.Text.RegularExpressions.Regex.Match(exported.Item3, "\"FileID\":\"([^\"]+)\"").Groups[1].Value;
+            Assert.Matches("(?s)diskId=\"disk0\" ovf:capacity=\"80\".*diskId=\"disk1\" ovf:capacity=\"50\"", host.Send("GET", "files/" + fileId + "/download?file=" + vm.Name + ".ovf").Item3);
+            host.Send("DELETE", "files/" + fileId);
+            host.AssertJobFinished(host.Send("POST", "jobs/deletehost", json: "{\"Hosts\":[\"" + category + "/web/h1\"],\"DeleteDisk\":true}"));
+            host.Send("DELETE", "groups/" + category + "/web");
+            host.Send("DELETE", "groups/" + category);
         }
 
         [Fact]
