@@ -165,6 +165,11 @@ namespace ManagementServer
                 }
                 t.GetDao<Dao.Tag>().Delete(host.Identifier);
                 t.GetDao<Dao.IpAddressDefinition>().Delete(t.GetDao<Dao.IpAddressDefinition>().Enumerate(host));
+                MachineProfile profile = t.GetDao<Dao.MachineProfile>().ReadByTargetId(host.Identifier);
+                if (profile != null)
+                {
+                    t.GetDao<Dao.MachineProfile>().Delete(profile.Identifier);
+                }
                 t.GetDao<Dao.ServerDefinition>().Delete(host);
             });
         }

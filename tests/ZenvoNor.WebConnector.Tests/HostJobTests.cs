@@ -78,7 +78,9 @@ namespace ZenvoNor.WebConnector.Tests
             string fileId = System.Text.RegularExpressions.Regex.Match(exported.Item3, "\"FileID\":\"([^\"]+)\"").Groups[1].Value;
             Assert.Matches("(?s)diskId=\"disk0\" ovf:capacity=\"80\".*diskId=\"disk1\" ovf:capacity=\"50\"", host.Send("GET", "files/" + fileId + "/download?file=" + vm.Name + ".ovf").Item3);
             host.Send("DELETE", "files/" + fileId);
+            // Deleted: the first delete of its host takes the VM, the second the host's definition, then its groups.
             host.AssertJobFinished(host.Send("POST", "jobs/deletehost", json: "{\"Hosts\":[\"" + category + "/web/h1\"],\"DeleteDisk\":true}"));
+            host.Send("POST", "jobs/deletehost", json: "{\"Hosts\":[\"" + category + "/web/h1\"]}");
             host.Send("DELETE", "groups/" + category + "/web");
             host.Send("DELETE", "groups/" + category);
         }
