@@ -21,7 +21,10 @@ namespace WebConsole.Tests
         public void ControlViews_HoldTheFieldsTheirActionsRead()
         {
             CookieContainer cookies = LogIn();
-            Holds("Control/User/AddUser.aspx", cookies, "save", "actiontype", "username", "userpassword", "certificationtypecombox", "mailtoaddress", "userdescription", "groupIds", "roleidsforadd");
+            Holds("Control/User/UserList.aspx", cookies, "adduser", "addusertable", "userid", "actiontype", "addaction", "editaction");
+            Holds("Control/User/AddUser.aspx", cookies, "save", "username", "userpassword", "certificationtypecombox", "mailtoaddress", "userdescription", "groupIds", "roleidsforadd",
+                "enableeditpasswordcheck", "addgroup", "roleids", "locationIds", "istakeovers", "showaddprivilege", "showeditprivilege", "privilegeidstring", "roleType",
+                "editprivilegeAction", "rolelistcombox", "selectedroleinfo", "locationid", "childrencheckbox");
             Holds("Control/User/UserGroupSetting.aspx", cookies, "save", "actiontype", "usergroupname", "description", "userids", "roleids", "adduser", "addrole");
             Holds("Control/PolicyHandle.aspx", cookies, "handlerName", "RadioFlag", "eventDivisionCombBox", "providerCombBox", "eventIdCombBox", "eventName", "allAEventId", "allBEventId",
                 "conditioncombobox", "waitTime", "happenedCount", "policyactionorder", "conditions", "inputlabels", "catagoryChangedAction", "providerChangedAction", "eventChangedAction", "addactionrow", "addPolicyAction", "editPolicyAction");
