@@ -139,8 +139,11 @@ namespace ManagementServer
             return installed;
         }
 
-        /// <summary>Records the deployment of the software to the machines as a finished job, each machine's history gaining each software.</summary>
-        private static string Deploy(Transaction t, IEnumerable<Guid> machineIds, IEnumerable<Guid> softwareIds)
+        /// <summary>
+        /// Records the deployment of the software to the machines as a finished job, each machine's history gaining each software;
+        /// the job names the command options given that its images run with (those enabled).
+        /// </summary>
+        private static string Deploy(Transaction t, IEnumerable<Guid> machineIds, IEnumerable<Guid> softwareIds, Dictionary<Guid, SoftwareCommandOptionDetail> options = null)
         {
             List<Scenario> software = softwareIds.Distinct().Select(id => ReadSoftware(t, id)).ToList();
             List<string> names = new List<string>();
@@ -156,7 +159,9 @@ namespace ManagementServer
                         P("@Number", ++number), P("@Point", (int)ScenarioPoint.None), P("@Date", DateTime.Now)).ExecuteNonQuery();
                 }
             }
-            return RecordJob(t, "Deploy " + string.Join(",", software.Select(s => s.Name).ToArray()), machines.Count == 1 ? machines[0] : Guid.Empty, string.Join(",", names.ToArray()));
+            Func<Scenario, string> used = s => options == null || !options.ContainsKey(s.Identifier) || options[s.Identifier].SoftwareImageDetailList == null ? ""
+                : string.Concat(options[s.Identifier].SoftwareImageDetailList.Where(i => i.EnabledCommandOption).Select(i => " (" + i.Name + ": " + i.CommandOption + ")").ToArray());
+            return RecordJob(t, "Deploy " + string.Join(",", software.Select(s => s.Name + used(s)).ToArray()), machines.Count == 1 ? machines[0] : Guid.Empty, string.Join(",", names.ToArray()));
         }
 
         /// <summary>The machines the hosts of the group run on.</summary>
@@ -179,7 +184,7 @@ namespace ManagementServer
 
         public string DistributeSoftwareWithOption(Guid[] machineIds, Dictionary<Guid, SoftwareCommandOptionDetail> softwareAndOption, Dictionary<string, int> info)
         {
-            return DeployJob(t => Deploy(t, machineIds ?? new Guid[0], (softwareAndOption ?? new Dictionary<Guid, SoftwareCommandOptionDetail>()).Keys));
+            return DeployJob(t => Deploy(t, machineIds ?? new Guid[0], (softwareAndOption ?? new Dictionary<Guid, SoftwareCommandOptionDetail>()).Keys, softwareAndOption));
         }
 
         public string DistributeSoftwareWithBackupRestoreOption(Guid[] machineIds, Dictionary<Guid, SoftwareCommandOptionDetail> softwareAndOption, Dictionary<string, int> info, Dictionary<Guid, string> backupOption, Dictionary<Guid, string> restoreOption)

@@ -25,7 +25,7 @@ namespace WebConsole.Tests
             HoldsInForms("Operating/AllocateResource.aspx", cookies, "vmname", "vmmodellist", "resourcepoolId", "vmserverlist", "vmfslist", "installosmanually", "osNameValule", "vmimport", "importfile",
                 "submit", "changemodel", "changeresourcepool", "changevms");
             HoldsInForms("Operating/ConstructChange.aspx", cookies, "machineid", "storage", "network", "pflow", "virtualnetwork", "loadbalancer", "shutdown", "constructsubmit");
-            HoldsInForms("Operating/DistributeSoftware.aspx", cookies, "type", "softwarefilter", "saveselectedoption", "submit");
+            HoldsInForms("Operating/DistributeSoftware.aspx", cookies, "type", "softwarefilter", "saveselectedoption", "getcommandoption", "softwareId", "isreflectresult", "editcommandoption", "submit");
             HoldsInForms("Operating/GroupSetting.aspx", cookies, "ostype", "hostprofilelistcombox", "gethostprofile", "changeprofile", "savehostprofile");
         }
 

@@ -130,9 +130,11 @@ namespace WebConsole.Tests
         {
             var software = new Scenario { Identifier = Guid.NewGuid(), Name = "app-" + Guid.NewGuid().ToString("N"), Type = ScenarioType.DeploymentManager };
             var machine = new Machine { Identifier = Guid.NewGuid(), Name = "m-" + Guid.NewGuid().ToString("N"), ManagedStatus = ManagedStatus.Managed };
+            var image = new ScenarioImage { Name = "img-" + software.Name, ScenarioId = software.Identifier, Location = "ds1" };
             Change(t =>
             {
                 t.GetDao<Cmdb.Dao.Scenario>().Create(software);
+                t.GetDao<Cmdb.Dao.ScenarioImage>().Create(image);
                 t.GetDao<Cmdb.Dao.Machine>().Create(machine);
             });
             try
@@ -143,24 +145,31 @@ namespace WebConsole.Tests
                 string scripts = Read(page + "softwarefilter&type=" + (int)WebConsole.Web.Util.SoftwareGroupType.Script, cookies);
                 string applications = Read(page + "showpage&type=" + (int)WebConsole.Web.Util.SoftwareGroupType.AppUpdate, cookies);
                 Read(page + "saveselectedoption&selected=" + software.Identifier.ToString("N"), cookies);
+                string imageId = image.Identifier.ToString("N");
+                Read(page + "editcommandoption&softwareId=" + software.Identifier.ToString("N") + "&commandoption_" + imageId + "=-silent&enabledcommandoption_" + imageId + "=true&isreflectresult=true", cookies);
                 string options = Read(page + "getcommandoption&softwareId=" + software.Identifier.ToString("N"), cookies);
                 Read(page + "submit&isMachine=true&selected=" + machine.Identifier.ToString("N"), cookies);
 
                 Assert.DoesNotContain(software.Name, scripts);
                 Assert.Contains(software.Name, applications);
                 Assert.Contains(software.Identifier.ToString("N"), options);
+                Assert.Contains("\"text\":\"-silent\"", options);
+                Assert.Contains("\"name\":\"enabledcommandoption_" + imageId + "\"", options);
+                Assert.Contains("\"isreflectresult\":true", options);
+                Assert.Contains(new ManagementServer.UniversalConnectorServer().EnumerateEventHistoryOfTarget(machine.Identifier, ElementType.Machine), e => e.Message == "Deploy " + software.Name + " (" + image.Name + ": -silent)");
                 Assert.Contains(new ManagementServer.UniversalConnectorServer().EnumerateDeployHistoryByMachineId(machine.Identifier, true), h => h.ScenarioId == software.Identifier);
             }
             finally
             {
                 Change(t =>
                 {
-                    using (var command = new System.Data.SqlClient.SqlCommand("DELETE FROM TBL_DeployHistory WHERE MachineId = @Machine", t.Connection, t.DbTransaction))
+                    using (var command = new System.Data.SqlClient.SqlCommand("DELETE FROM TBL_DeployHistory WHERE MachineId = @Machine; DELETE FROM TBL_EventHistory WHERE TargetId = @Machine; DELETE FROM TBL_ManagementLogHistory WHERE TargetId = @Machine", t.Connection, t.DbTransaction))
                     {
                         command.Parameters.AddWithValue("@Machine", machine.Identifier);
                         command.ExecuteNonQuery();
                     }
                     t.GetDao<Cmdb.Dao.Machine>().Delete(machine);
+                    t.GetDao<Cmdb.Dao.ScenarioImage>().Delete(image.Identifier);
                     t.GetDao<Cmdb.Dao.Scenario>().Delete(software.Identifier);
                 });
             }

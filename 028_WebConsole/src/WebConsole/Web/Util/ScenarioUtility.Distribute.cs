@@ -155,7 +155,12 @@ namespace WebConsole.Web.Util
                     case 1:
                         return SSCTableCell.CreateInputCell(image.CommandOption ?? string.Empty, "commandoption_" + id);
                     default:
-                        return SSCTableCell.CreateTextCell(image.EnabledCommandOption.ToString());
+                        // whether the option is used: a check box that the page sends as "enabledcommandoption_" and the image's id
+                        SSCTableCell enabled = SSCTableCell.CreateCheckTextCell(string.Empty);
+                        enabled.name = "enabledcommandoption_" + id;
+                        enabled.value = "true";
+                        enabled.selected = image.EnabledCommandOption;
+                        return enabled;
                 }
             }
         }
