@@ -36,6 +36,7 @@ namespace WebConsole.Tests
         {
             CookieContainer cookies = LogIn();
             HoldsInForms("Operating/AddVMSGroup.aspx", cookies, "groupname", "treeItemid", "addVMSGroup");
+            Holds("Operating/AddVMSGroup.aspx", cookies, "updatetree", "checkedItemid", "checkedItemtext", "selectinit", "checkeditemidtemporally", "vmsgrouptree");
             Assert.Contains("openSettingView('Operating/AddVMSGroup.aspx', null, { parameters: { modelid: m, id: g", Read("Operating/Group.aspx", cookies));
             var group = new ServerGroup { Name = "vmsg-" + Guid.NewGuid().ToString("N"), Type = ServerGroupType.VMServer, ParentGroupId = site.CategoryId };
             data.CreateGroup(group);

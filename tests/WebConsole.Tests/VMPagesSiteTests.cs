@@ -287,6 +287,10 @@ namespace WebConsole.Tests
             string page = "Operating/Action/AddVMSGroupAction.aspx?id=" + vmServers.Identifier.ToString("N") + "&modelid=" + vmServers.Identifier.ToString("N") + "&type=group";
 
             string shown = Read(page + "&action=show", cookies);
+            string host = esxHost.Identifier.ToString("N"), both = vmServers.Identifier.ToString("N") + "," + host;
+            string chosen = Read(page + "&action=updatetree&checkedItemid=" + both + "&checkedItemtext=" + vmServers.Name + ",esxhost-" + name, cookies);
+            string groupOnly = Read(page + "&action=updatetree&checkedItemid=" + vmServers.Identifier.ToString("N") + "&checkedItemtext=" + vmServers.Name, cookies);
+            string checkedAgain = Read(page + "&action=selectinit&checkeditemidtemporally=" + both, cookies);
             Read(page + "&action=addVMSGroup&groupname=rg-" + name + "&treeItemid=" + vmServers.Identifier.ToString("N") + "," + esxHost.Identifier.ToString("N"), cookies);
             RestrictionGroup added = Array.Find(new ManagementServer.UniversalConnectorServer().EnumerateRestrictionGroup(vmServers.Identifier, RestrictionGroupType.None), g => g.Name == "rg-" + name);
             Assert.NotNull(added);
@@ -294,6 +298,9 @@ namespace WebConsole.Tests
             string edited = Read(page + "&action=edit&groupname=rg-" + name + "&restrictiongroupid=" + added.Identifier.ToString("N"), cookies);
 
             Assert.Contains("esxhost-" + name, Part(shown, "tree"));
+            Assert.Contains("\"id\":\"" + host + "\",\"text\":\"esxhost-" + name + "\"", Part(chosen, "vmsgrouptree"));
+            Assert.Equal("{\"selecterror\":\"selecterror\"}", groupOnly);
+            Assert.Contains("\"selected\":true,\"id\":\"" + esxHost.Identifier + "\"", checkedAgain);
             Assert.Contains("esxhost-" + name, Part(edited, "vmsgrouptree"));
         }
     }
