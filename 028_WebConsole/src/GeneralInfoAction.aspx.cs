@@ -101,7 +101,7 @@ public partial class Operating_Action_GroupTabAction_GeneralInfoAction : SSCPage
                     // instead of the subgroup type.
                     serializerData.Add("baseinformationtable", InitBaseInfoTable(selectedGroup, osTypeInHostProfile, modelType));
                     //獲取機器一覧テーブルの表示件数初期化 
-                    serializerData.Add("machineDisplayCountCombBox", SSCUtility.CreatePageSizeSelectComboBox("machineDisplayCountCombBox", SSCUtility.GetTablePositionFromSession("machineinformationtable", "maxrows"), "Operting", "Group.Host.PageSizes"));
+                    serializerData.Add("machineDisplayCountCombBox", SSCUtility.CreatePageSizeSelectComboBox("machineDisplayCountCombBox", Request["machinepagesize"] ?? SSCUtility.GetTablePositionFromSession("machineinformationtable", "maxrows"), "Operting", "Group.Host.PageSizes"));
                     //獲取リソースプール一覧テーブルの表示件数初期化
                     serializerData.Add("poolDisplayCountCombBox", SSCUtility.CreatePageSizeSelectComboBox("poolDisplayCountCombBox", Request["poolpagesize"], "Operting", "Group.Machine.PageSizes"));
                     break;
@@ -809,9 +809,9 @@ public partial class Operating_Action_GroupTabAction_GeneralInfoAction : SSCPage
         //ページのロード
         {
             //テーブルの表示件数を取得する
-            int machinePageSize = SSCUtility.GetCurrentPageSize(SSCUtility.GetTablePositionFromSession("machineinformationtable", "maxrows"), "Operting", "Group.Host.PageSizes");
-            // The pool page size comes from the request and not from session, unlike the machine
-            // table.
+            int machinePageSize = SSCUtility.GetCurrentPageSize(Request["machinepagesize"] ?? SSCUtility.GetTablePositionFromSession("machineinformationtable", "maxrows"), "Operting", "Group.Host.PageSizes");
+            // The pool page size comes from the request only; the machine table's, when the request
+            // names none, is the kept table's.
             int poolPageSize = SSCUtility.GetCurrentPageSize(Request["poolpagesize"], "Operting", "Group.Machine.PageSizes");
 
             WebConsole.Web.Util.HostInformation[] hostInfo = GetAllHostInformation(this.groupId);
@@ -1034,8 +1034,7 @@ public partial class Operating_Action_GroupTabAction_GeneralInfoAction : SSCPage
         MachinTableModel model = new MachinTableModel(this, groupId, 9, hideCol);
 
         model.SetObjects(hostInfo, GroupUitlity.GetHostRowIds(hostInfo));
-        // The row count is resolved through GetTableMaxrows, so a size saved for this table can
-        // override maxRow.
+        // The row count is resolved through GetTableMaxrows: maxRow, else the size kept for this table.
         machineInformationTable = SSCUtility.CreateSSCTableView(model, SSCUtility.GetTableMaxrows("machineinformationtable", maxRow));
 
         SSCTableRowSorter ipSorter = new SSCTableRowSorter();

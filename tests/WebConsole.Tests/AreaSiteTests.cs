@@ -303,6 +303,31 @@ namespace WebConsole.Tests
             Assert.DoesNotContain(hostName, untagged);
         }
 
+        /// <summary>The hosts' "Rows a page" menu sets the table's page size, kept for the next show (it stayed at the kept 20).</summary>
+        [Fact]
+        public void GroupGeneralTab_HostsPageSize_IsTheMenusChoice_KeptForTheNextShow()
+        {
+            var data = new ManagementServer.UniversalConnectorServer();
+            ServerGroup group = new ServerGroup { Name = "pagesize-" + Guid.NewGuid().ToString("N"), Type = ServerGroupType.General, ParentGroupId = site.CategoryId };
+            data.CreateGroup(group);
+            try
+            {
+                CookieContainer cookies = LogIn();
+                string page = "Operating/Action/GroupTabAction/GeneralInfoAction.aspx?id=" + group.Identifier.ToString("N") + "&action=show";
+                Read(page, cookies);
+
+                string chosen = Read(page + "&machinepagesize=50", cookies);
+                string again = Read(page, cookies);
+
+                Assert.Contains("\"maxRows\":50", chosen);
+                Assert.Contains("\"maxRows\":50", again);
+            }
+            finally
+            {
+                data.DeleteGroup(group.Identifier);
+            }
+        }
+
         [Fact]
         public void GroupGeneralTab_BackupCheck_TellsTheGroupsBackupSoftware_AndRestoreCheckTheDefault()
         {

@@ -161,11 +161,10 @@ namespace WebConsole.Web.Util
             return (page == null ? 0 : (int)page).ToString(CultureInfo.InvariantCulture);
         }
 
-        /// <summary>The rows a page of the kept table holds, the kept one's when there is one.</summary>
+        /// <summary>The rows a page of the table holds: maxRows (the size asked for), else the kept table's.</summary>
         public static int GetTableMaxrows(string tableName, int maxRows)
         {
-            int kept = ParseStringToInt(GetTablePositionFromSession(tableName, "maxrows"));
-            return kept > 0 ? kept : maxRows;
+            return maxRows > 0 ? maxRows : ParseStringToInt(GetTablePositionFromSession(tableName, "maxrows"));
         }
 
         /// <summary>The rows of the kept table on the page it shows; null when none is kept.</summary>
