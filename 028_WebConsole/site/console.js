@@ -505,7 +505,11 @@ function renderCell(cell) {
         case "image":
             return cell.onclick ? "<a href=\"javascript:void(0)\"" + attr("onclick", cell.onclick) + ">" + image + "</a>" : image;
         case "imageText":
-            return cell.isTextOnRight === "false" ? escapeHtml(text) + image : image + escapeHtml(text);
+            var content = cell.isTextOnRight === "false" ? escapeHtml(text) + image : image + escapeHtml(text);
+            return cell.onclick ? "<a href=\"javascript:void(0)\"" + attr("onclick", cell.onclick) + ">" + content + "</a>" : content;
+        case "datetime":
+            // Milliseconds since 1970 (JsonSerializer), shown as the console's dates are: yyyy/MM/dd HH:mm:ss, local time.
+            return typeof text != "number" ? escapeHtml(text) : new Date(text - new Date(text).getTimezoneOffset() * 60000).toISOString().slice(0, 19).replace("T", " ").replace(/-/g, "/");
         case "checkBox":
         case "radioButton":
             return "<input type=\"" + (cell.type == "checkBox" ? "checkbox" : "radio") + "\"" + attr("name", cell.name) + attr("value", cell.value)
