@@ -355,7 +355,9 @@ function render(view, answer) {
 }
 
 function renderValue(target, key, value) {
-    if (value && value.tableModel) {
+    if (target.hasAttribute("data-disks")) {
+        renderDisks(target, value);
+    } else if (value && value.tableModel) {
         target.table = value;
         target.page = 0;
         renderTable(target);
@@ -665,3 +667,77 @@ function editLunTag(id) { var form = currentView().querySelector("form[data-act=
 function openFirewallProfileEdit(id) { openSettingView("Resource/Network/FirewallProfileAdd.aspx", null, { parameters: { action: "edit", fwProfileId: id } }); }
 function openEditFirewallPage(id) { openSettingView("Resource/Network/FirewallAdd.aspx", null, { parameters: { action: "show", id: id } }); }
 function openEditPacketFilterPage(id) { openSettingView("Resource/Network/NetworkSetting.aspx", null, { parameters: { action: "edit", id: id } }); }
+
+// ---- A VM's extended disks (the VM edit and import forms): a row per disk in the element with data-disks ----
+// The rows send, in their order, tabIndexs ("extdisk-N_flag") and the disk's fields suffixed N; on the edit page
+// (data-disks="edit") also extdiskaction: modify, delete or disconnect for the VM's own disks, which come first in the
+// answer's order (its action takes the i-th disk for the i-th action), add for a new one. hasextdisk false empties the list.
+function renderDisks(target, value) {
+    var list = target.querySelector("[data-key='extenddisklistinfo']") || target;
+    if (!Array.isArray(value)) { if (value === false) { list.innerHTML = ""; list.next = 0; list.slots = null; } return; }
+    list.innerHTML = "";
+    list.slots = null;
+    value.forEach(function (disk, i) { diskRow(list, disk, i + 1, false); });
+    list.next = value.length;
+}
+
+function diskRow(list, disk, tag, added) {
+    var row = document.createElement("p"), edit = list.getAttribute("data-disks") == "edit";
+    var menu = function (m) { return m ? renderMenu(m, m.name || m.id) + " " : ""; };
+    row.innerHTML = (added ? "New disk: " : "Disk " + tag + ": ") + menu(disk.ExtendDiskType)
+        + "<input type=\"hidden\" name=\"tabIndexs\" value=\"extdisk-" + tag + "_" + escapeHtml(disk.ExtendDiskTagFlag) + "\" />"
+        + "<label>Size (GB) <input type=\"text\" name=\"extenddisksize" + tag + "\"" + attr("value", disk.ExtendDiskSize) + " /></label> "
+        + "<label><input type=\"checkbox\" name=\"checkbox-isextenddiskindependent" + tag + "\" value=\"true\"" + (disk.IsExtendDiskIndependent ? " checked" : "") + " /> Independent</label> "
+        + menu(disk.ExtendDiskModelType)
+        + (added ? "on " + menu(disk.ExtendDiskDatastore) + "bus " + menu(disk.ExtendDiskBusNumber) + "position " + menu(disk.ExtendDiskPosition) + "<span class=\"lun\"></span> "
+            + (edit ? "<input type=\"hidden\" name=\"extdiskaction\" value=\"add\" />" : "") + "<button type=\"button\">Remove</button>"
+            : "(datastore " + escapeHtml(disk.ExtDiskDatastore) + ", file " + escapeHtml(disk.ExtendDiskfile) + ") "
+            + (edit ? "<select name=\"extdiskaction\"><option value=\"modify\">Keep or modify</option><option value=\"delete\">Delete</option><option value=\"disconnect\">Disconnect</option></select>" : ""))
+        + (edit ? "" : "<input type=\"hidden\" name=\"checkbox-extenddisk\" value=\"true\" />");
+    list.appendChild(row);
+    if (!added) { return; }
+    var view = viewOf(list), type = row.querySelector("select[name^='extdisktypecombobox']"), bus = row.querySelector("select[name^='extenddiskbusnumbercombobox']");
+    row.querySelector("button").onclick = function () { list.removeChild(row); };
+    if (bus) { bus.onchange = function () { diskPositions(list, row); }; }
+    // A raw disk (RDM) maps one of the VM server's clean LUNs.
+    if (type) {
+        type.onchange = function () {
+            var lun = row.querySelector(".lun");
+            lun.innerHTML = "";
+            if (/^Raw_/.test(type.value)) {
+                request(view.getAttribute("data-action"), { action: "getallluninfo", vmsId: list.vmsId, index: tag }, function (answer) {
+                    lun.innerHTML = "LUN " + renderMenu({ menuitems: answer.lunsetting }, "extdisktargetluncombobox" + tag);
+                });
+            }
+        };
+    }
+}
+
+// The row's positions: the VM's free ones on the bus chosen (getpositionInfo), less those the other new disks chose there.
+function diskPositions(list, row) {
+    var bus = row.querySelector("select[name^='extenddiskbusnumbercombobox']"), taken = [];
+    Array.prototype.forEach.call(list.querySelectorAll("p"), function (other) {
+        var otherBus = other.querySelector("select[name^='extenddiskbusnumbercombobox']");
+        if (other != row && otherBus && otherBus.value == bus.value) { taken.push(other.querySelector("select[name^='extenddiskpositioncombobox']").value); }
+    });
+    row.querySelector("select[name^='extenddiskpositioncombobox']").innerHTML = ((list.slots || {})[bus.value] || [])
+        .filter(function (p) { return taken.indexOf(p) < 0; }).map(function (p) { return "<option>" + escapeHtml(p) + "</option>"; }).join("");
+}
+
+// Add disk: a new row as the action gives it (its type, datastore, bus and position menus) for the VM server (the edit
+// page's VM's parent in the tree; the import page's own node) and the hypervisor the form holds (data-key machinetype).
+function addDisk(button) {
+    var view = viewOf(button), list = view.querySelector("[data-key='extenddisklistinfo']"), id = view.params.id, tag = (list.next || 0) + 1;
+    list.next = tag;
+    list.vmsId = id;
+    if (list.getAttribute("data-disks") == "edit") {
+        for (var key in nodes) { if ((nodes[key].children || []).some(function (child) { return child.id == id; })) { list.vmsId = key; } }
+    }
+    var action = view.getAttribute("data-action"), type = view.querySelector("[data-key='machinetype']");
+    request(action, { action: "getaddingdiskinfo", vmsId: list.vmsId, machinetype: type && type.value, tabNum: tag }, function (answer) {
+        diskRow(list, answer.extenddisklistinfo[0], tag, true);
+        var row = list.lastChild;
+        if (list.slots) { diskPositions(list, row); return; }
+        request(action, { action: "getpositionInfo", id: id }, function (slots) { list.slots = slots.extendDisk; diskPositions(list, row); });
+    });
+}

@@ -187,8 +187,19 @@ namespace ManagementServer
                         machine.Capacity = machineProfile.ComputerSystemProfile.Cost;
                         t.GetDao<Dao.Machine>().Update(machine);
                     }
+                    // A disk deleted goes with its disk partition; one disconnected leaves the machine, its disk partition kept (its file stays).
+                    foreach (StorageProfile gone in (machineProfile.StorageProfiles ?? new StorageProfile[0]).Where(d => (d.Request == ProfileRequest.Remove || d.Request == ProfileRequest.Disconnect) && d.DiskPartitionId != Guid.Empty))
+                    {
+                        SetRelation(t, "DiskPartition", gone.DiskPartitionId, id, false);
+                        if (gone.Request == ProfileRequest.Remove)
+                        {
+                            t.GetDao<Dao.DiskPartition>().Delete(gone.DiskPartitionId);
+                        }
+                    }
                     MachineProfile profile = new MachineProfile();
                     profile.Copy(machineProfile);
+                    // Neither is then one of its disks (nor is a drive removed).
+                    profile.StorageProfiles = profile.StorageProfiles == null ? null : profile.StorageProfiles.Where(d => d.Request != ProfileRequest.Remove && d.Request != ProfileRequest.Disconnect).ToArray();
                     SetDeviceSlots(ReadMachine(t, id), profile);
                     SetProfile<MachineProfile, Dao.MachineProfile>(t, id, KeepParts(profile));
                     SetConfigurationParts(t, ReadMachine(t, id), machineProfile);

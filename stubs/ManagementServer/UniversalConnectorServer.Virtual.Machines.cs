@@ -365,11 +365,18 @@ namespace ManagementServer
             {
                 vm.Capacity = machineProfile.ComputerSystemProfile.Cost;
             }
-            return ImportVirtualMachineToGroup(vm, Guid.Empty, vmServerMachineId, Guid.Empty, null, Guid.Empty, dirContents, fileContents, type, fileUploadTicket);
+            return Import(vm, Guid.Empty, vmServerMachineId, Guid.Empty, null, Guid.Empty, dirContents, fileContents, type, machineProfile);
         }
 
         public string ImportVirtualMachineToGroup(Machine vm, Guid serverGroupId, Guid vmServerMachineId, Guid datastoreId, Guid[] serverDefinitionIds,
             Guid resourcePoolId, DirectoryContents dirContents, FileContents[] fileContents, FileExtensionType type, string fileUploadTicket)
+        {
+            return Import(vm, serverGroupId, vmServerMachineId, datastoreId, serverDefinitionIds, resourcePoolId, dirContents, fileContents, type, null);
+        }
+
+        /// <summary>Imports the VM with the machine profile given (its descriptor's as the console's user set it: CPUs, memory, disks added), else its descriptor's.</summary>
+        private string Import(Machine vm, Guid serverGroupId, Guid vmServerMachineId, Guid datastoreId, Guid[] serverDefinitionIds,
+            Guid resourcePoolId, DirectoryContents dirContents, FileContents[] fileContents, FileExtensionType type, MachineProfile given)
         {
             string job = null;
             Change(t =>
@@ -380,11 +387,11 @@ namespace ManagementServer
                     // The VM has the hardware its descriptor defines (the files handed, or those of the folder named).
                     IEnumerable<FileContents> files = (fileContents ?? new FileContents[0]).Concat(dirContents == null || dirContents.RelativeFilePathList == null ? new FileContents[0]
                         : dirContents.RelativeFilePathList.Select(f => new FileContents { FileName = f, Contents = System.IO.File.ReadAllBytes(System.IO.Path.Combine(dirContents.BaseFullPath, f)) }));
-                    MachineProfile profile = ConvertToMachineProfileFromFile(files.ToArray(), type);
+                    MachineProfile profile = given ?? ConvertToMachineProfileFromFile(files.ToArray(), type);
                     // The VM goes by the name it is imported under, with a disk partition of its own for each disk.
                     profile.ComputerSystemProfile.Name = created.Name;
                     profile.ComputerSystemProfile.Cost = created.Capacity;
-                    foreach (StorageProfile disk in profile.StorageProfiles)
+                    foreach (StorageProfile disk in profile.StorageProfiles ?? new StorageProfile[0])
                     {
                         OwnDisk(t, created.Identifier, disk);
                     }

@@ -140,6 +140,42 @@ namespace WebConsole.Tests
             Assert.Matches("\"text\":\"Cost\"[^}]*\\},\\{[^}]*\"text\":\"2\"", detail);
         }
 
+        /// <summary>The edit form's extended disks: one added (its datastore option is its id and name), then resized, then deleted, each read back by the edit page.</summary>
+        [Fact]
+        public void VMEdited_ExtendedDiskAddedResizedAndDeleted_IsReadBackByItsEditPage()
+        {
+            string name = Guid.NewGuid().ToString("N").Substring(0, 8);
+            Machine vm;
+            CreateRunningVM(name, out vm);
+            new ManagementServer.UniversalConnectorServer().SetMachineProfile(ElementType.Machine, vm.Identifier, new MachineProfile
+            {
+                ComputerSystemProfile = new ComputerSystemProfile { Name = "vm-" + name, Cost = 1 },
+                CpuProfile = new ResourceAllocationBase { VirtualQuantity = 1 },
+                MemoryProfile = new ResourceAllocationBase { VirtualQuantity = 1024 },
+                StorageProfiles = new[] { new StorageProfile { Type = StorageType.SystemDisk, DiskType = DiskType.Thin, Size = 20, ControllerType = ControllerType.SCSI } },
+                NetworkProfiles = new NetworkProfile[0],
+            });
+            CookieContainer cookies = LogIn();
+            string page = "Virtual/Action/VMEditAction.aspx?id=" + vm.Identifier.ToString("N");
+            string none = ",,,,,,,,,";
+            string form = page + "&action=submit&vmname=vm-" + name + "&costvalue=1&cpunumber=1&cpulimit=0&cpureservation=0&memorysize=1024&machinetype=VMware"
+                + "&memorysharevaluecheck=1000&memoryreservation=0&memorylimit=0&networkconnectstatus=" + none + "&networkdeletedinfo=" + none + "&networkstatuschanged=" + none;
+
+            Read(form + "&tabIndexs=extdisk-1_" + Guid.NewGuid() + "&extdiskaction=add&extdisktypecombobox1=Thick&extenddisksize1=15"
+                + "&extdatastore-select1=" + Guid.NewGuid().ToString("N") + "ds-" + name + "&extenddiskbusnumbercombobox1=SCSI1&extenddiskpositioncombobox1=2", cookies);
+            string added = Part(Read(page + "&action=show", cookies), "extenddisklistinfo");
+            Read(form + "&tabIndexs=extdisk-1_x&extdiskaction=modify&extdisktypecombobox1=Thick&extenddisksize1=25", cookies);
+            string resized = Part(Read(page + "&action=show", cookies), "extenddisklistinfo");
+            Read(form + "&tabIndexs=extdisk-1_x&extdiskaction=delete", cookies);
+
+            Assert.Contains("\"ExtendDiskSize\":\"15\"", added);
+            Assert.Contains("\"ExtDiskDatastore\":\"ds-" + name + "\"", added);
+            Assert.Matches("\"selected\":true,[^}]*\"name\":\"SCSI1\"", added);
+            Assert.Contains("\"ExtendDiskSize\":\"25\"", resized);
+            Assert.Matches("\"selected\":true,[^}]*\"action\":\"Thick\"", resized);
+            Assert.Contains("\"hasextdisk\":false", Read(page + "&action=show", cookies));
+        }
+
         [Fact]
         public void VMCreatedFromATemplateOfItsVMServer_IsAFinishedJob_AndAnUnusedVMOfTheVMServer()
         {
@@ -183,7 +219,9 @@ namespace WebConsole.Tests
                 form.Add(new ByteArrayContent(System.Text.Encoding.UTF8.GetBytes(ovf)), "file", "vm.ovf");
                 next = client.PostAsync(site.BaseUrl + page + "&action=nextstep&importfile=Ovf", form).Result.Content.ReadAsStringAsync().Result;
             }
-            Read(page + "&action=vmimport&vmname=imported-" + name + "&costvalue=1&systemdisktypeliscombobox=Thin&systemdisksize=10", cookies);
+            // With an extended disk added on the form (a new one: its number past the descriptor's disks).
+            Read(page + "&action=vmimport&vmname=imported-" + name + "&costvalue=1&systemdisktypeliscombobox=Thin&systemdisksize=10"
+                + "&checkbox-extenddisk=true&tabIndexs=extdisk-1_" + Guid.NewGuid() + "&extdisktypecombobox1=Thin&extenddisksize1=8&extdatastore-select1=ds-" + name, cookies);
 
             Assert.Contains("\"cpunumber\":2", next);
             Assert.Contains("\"memorysize\":3072", next);
@@ -194,6 +232,7 @@ namespace WebConsole.Tests
             string edit = Read("Virtual/Action/VMEditAction.aspx?action=show&id=" + imported.ToString("N"), cookies);
             Assert.Contains("\"vmname\":\"imported-" + name + "\"", edit);
             Assert.Contains("\"costvalue\":1", edit);
+            Assert.Contains("\"ExtendDiskSize\":\"8\"", Part(edit, "extenddisklistinfo"));
         }
 
         /// <summary>A VM server group of the fixture's category whose host runs a VMware VM server (with its manager, in a vCenter's datacenter); the VM server's id.</summary>

@@ -20,6 +20,9 @@
 <label><input type="checkbox" name="checkbox-issystemdiskindependent" value="true" data-key="issysdiskindependent" /> Independent</label>
 <span data-key="sysdiskindependenttype" data-change=""></span>
 (datastore <span data-key="sysdiskdatastore"></span>, file <span data-key="sysdiskfile"></span>)</p>
+<fieldset data-key="hasextdisk" data-disks><legend>Extended disks</legend>
+<div data-key="extenddisklistinfo" data-disks="edit"></div>
+<button type="button" onclick="addDisk(this)">Add disk</button></fieldset>
 <p>Networks of the NICs: <span data-key="network.nics"></span></p>
 <input type="hidden" name="networkconnectstatus" value=",,,,,,,,," />
 <input type="hidden" name="networkdeletedinfo" value=",,,,,,,,," />

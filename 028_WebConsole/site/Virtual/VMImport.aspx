@@ -25,6 +25,10 @@
 on <span data-key="diskinfo.systemDiskDatastore" data-change=""></span>
 <label>or by tag <input type="text" name="systemdisktag" /></label>
 <input type="hidden" name="systemDiskTagFlag" data-key="diskinfo.systemDiskTagFlag" /></p>
+<input type="hidden" data-key="machinetype" />
+<fieldset data-key="hasextdisk" data-disks><legend>Extended disks</legend>
+<div data-key="extenddisklistinfo" data-disks="import"></div>
+<button type="button" onclick="addDisk(this)">Add disk</button></fieldset>
 <p>Networks of the NICs: <span data-key="network.nics"></span></p>
 <button type="submit">Import</button>
 </form>
