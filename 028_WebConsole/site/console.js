@@ -257,6 +257,10 @@ function bindView(view) {
     for (var i = 0; i < buttons.length; i++) {
         buttons[i].onclick = function () { act(this); return false; };
     }
+    var dialogs = view.querySelectorAll("button[data-dialog]");
+    for (var d = 0; d < dialogs.length; d++) {
+        dialogs[d].onclick = function () { openDialog(this); return false; };
+    }
     var forms = view.querySelectorAll("form[data-act]");
     for (var j = 0; j < forms.length; j++) {
         forms[j].onsubmit = function () { act(this); return false; };
@@ -284,6 +288,13 @@ function act(element) {
     if (tableKey) {
         var ids = checkedRows(view, tableKey);
         if (!ids.length) { alert("Select one or more rows."); return; }
+        // data-part: the part of each row id ("a+b": a pool's machine and its group) that the action reads;
+        // data-cell: the value of that cell of each row instead (a datastore's URL-encoded name).
+        if (element.hasAttribute("data-part")) { ids = ids.map(function (id) { return id.split("+")[element.getAttribute("data-part")]; }); }
+        if (element.hasAttribute("data-cell")) {
+            ids = view.querySelector("[data-key='" + tableKey + "']").table.tableModel.rows.filter(function (row) { return ids.indexOf(row.rowId) >= 0; })
+                .map(function (row) { return row.cells[element.getAttribute("data-cell")].displayValue; });
+        }
         extra[element.getAttribute("data-ids") || "selected"] = ids.join(",");
     }
     var form = element.tagName == "FORM" ? element : element.form;
@@ -296,6 +307,24 @@ function act(element) {
     runAction(view, extra, function () {
         if (element.hasAttribute("data-show")) { runAction(view, {}); }
         if (element.hasAttribute("data-tree")) { loadTree(false); }
+    });
+}
+
+// A button with data-dialog opens the view's hidden form whose action (data-act) it names, for the checked rows of the button's
+// table, which go in the form's field that the form's data-ids names ("selected" by default). A form with data-open is filled
+// first by the answer of that check action (sent the rows as "selected", with the form's data-params), and opens only when
+// the answer holds the value that its data-need names.
+function openDialog(button) {
+    var view = viewOf(button), form = view.querySelector("form[data-act='" + button.getAttribute("data-dialog") + "']");
+    var ids = checkedRows(view, button.getAttribute("data-table")).join(","), check = form.getAttribute("data-open"), need = form.getAttribute("data-need");
+    if (!ids) { alert("Select one or more rows."); return; }
+    form[form.getAttribute("data-ids") || "selected"].value = ids;
+    if (!check) { form.hidden = false; return; }
+    clearError();
+    request(view.getAttribute("data-action"), merge(view.params, decodeParams(form.getAttribute("data-params")), { action: check, selected: ids }), function (answer) {
+        if (need && !(answer && answer[need])) { alert("Not possible for the selected rows."); return; }
+        render(form, answer);
+        form.hidden = false;
     });
 }
 

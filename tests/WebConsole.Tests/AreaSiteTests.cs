@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Net;
 using ZenvoNor;
 using ZenvoNor.ConfigurationManagement;
@@ -357,6 +358,192 @@ namespace WebConsole.Tests
             Assert.Contains("\"DPMServerName\":\"dpm-" + machine.Name + "\"", backupCheck);
             Assert.Contains("\"location\":\"backupshare\"", backupCheck);
             Assert.Contains("\"profilesource\":\"Profile Source Default\"", restoreCheck);
+        }
+
+        /// <summary>
+        /// A general group of the fixture's category whose hosts run new machines (name-0, name-1, ...) and whose pool holds
+        /// one more; the delete of the groups given with their hosts and of the machines, with the jobs run on them.
+        /// </summary>
+        private Action CreateRunningGroup(string name, int running, out ServerGroup group, out Machine[] machines, params ServerGroup[] others)
+        {
+            var data = new ManagementServer.UniversalConnectorServer();
+            ServerGroup made = new ServerGroup { Name = name, Type = ServerGroupType.General, ParentGroupId = site.CategoryId };
+            data.CreateGroup(made);
+            Machine[] all = Enumerable.Range(0, running + 1).Select(i => new Machine { Name = name + "-" + i, ManagedStatus = ManagedStatus.Managed, PowerStatus = PowerStatus.On }).ToArray();
+            VirtualSiteTests.Change(t => Array.ForEach(all, m => t.GetDao<ZenvoNor.ConfigurationManagement.Dao.Machine>().Create(m)));
+            for (int i = 0; i < running; i++)
+            {
+                data.CreateHost(made.Identifier, new ServerDefinition { HostName = name + "-host" + i, MachineId = all[i].Identifier }, 1, null, null);
+            }
+            data.UpdateRunningMachineToPool(made.Identifier, all[running].Identifier, true);
+            group = made;
+            machines = all;
+            return () =>
+            {
+                ServerGroup[] groups = others.Concat(new[] { made }).ToArray();
+                VirtualSiteTests.Change(t =>
+                {
+                    foreach (ServerGroup g in groups)
+                    {
+                        t.GetDao<ZenvoNor.ConfigurationManagement.Dao.ServerDefinition>().Enumerate(g).ToList().ForEach(h => t.GetDao<ZenvoNor.ConfigurationManagement.Dao.ServerDefinition>().Delete(h));
+                    }
+                });
+                Array.ForEach(all, m => DeleteJobs(m.Identifier, null));
+                data.DeleteMachine(all.Select(m => m.Identifier).ToArray());
+                Array.ForEach(groups, g => data.DeleteGroup(g.Identifier));
+            };
+        }
+
+        /// <summary>Deletes the jobs (their event and log history) run on the target, or on the targets named so.</summary>
+        internal static void DeleteJobs(Guid targetId, string targetInformation)
+        {
+            VirtualSiteTests.Change(t =>
+            {
+                foreach (string table in new[] { "TBL_EventHistory", "TBL_ManagementLogHistory" })
+                {
+                    using (var command = new System.Data.SqlClient.SqlCommand("DELETE FROM " + table + " WHERE TargetId = @Id OR TargetInformation = @Name", t.Connection, t.DbTransaction))
+                    {
+                        command.Parameters.AddWithValue("@Id", targetId);
+                        command.Parameters.AddWithValue("@Name", (object)targetInformation ?? DBNull.Value);
+                        command.ExecuteNonQuery();
+                    }
+                }
+            });
+        }
+
+        private static string GeneralTab(ServerGroup group)
+        {
+            return "Operating/Action/GroupTabAction/GeneralInfoAction.aspx?id=" + group.Identifier.ToString("N") + "&action=";
+        }
+
+        /// <summary>
+        /// Maintenance on and off of a host's machine, and of a pool machine by the machine part of its row id (machine+group),
+        /// as the page sends it; each refused while the machine is so already.
+        /// </summary>
+        [Fact]
+        public void GroupGeneralTab_MaintenanceOnAndOff_OfHostsAndPoolMachines_RefusedWhenSoAlready()
+        {
+            ServerGroup group;
+            Machine[] machines;
+            Action delete = CreateRunningGroup("maint-" + Guid.NewGuid().ToString("N"), 1, out group, out machines);
+            try
+            {
+                var data = new ManagementServer.UniversalConnectorServer();
+                CookieContainer cookies = LogIn();
+                string page = GeneralTab(group), host = data.EnumerateServerDefinitionOfGroup(group.Identifier)[0].Identifier.ToString("N");
+                // The pool table's row: "machine+group".
+                string poolMachine = System.Text.RegularExpressions.Regex.Match(Read(page + "show", cookies), "\"rowId\":\"([^\"+]*)\\+").Groups[1].Value;
+
+                string hostOffRefused = Read(page + "ignore&selected=" + host, cookies);
+                Read(page + "maintenance&selected=" + host, cookies);
+                MaintenanceStatus hostOn = data.QueryMachine(machines[0].Identifier).MaintenanceStatus;
+                Read(page + "ignore&selected=" + host, cookies);
+                Read(page + "maintenancepool&selected=" + poolMachine, cookies);
+                string poolOnRefused = Read(page + "maintenancepool&selected=" + poolMachine, cookies);
+                MaintenanceStatus poolOn = data.QueryMachine(machines[1].Identifier).MaintenanceStatus;
+                Read(page + "ignorepool&selected=" + poolMachine, cookies);
+
+                Assert.Contains("\"maintenance\":\"true\"", hostOffRefused);
+                Assert.Equal(MaintenanceStatus.On, hostOn);
+                Assert.Equal(MaintenanceStatus.Off, data.QueryMachine(machines[0].Identifier).MaintenanceStatus);
+                Assert.Contains("\"maintenance\":\"true\"", poolOnRefused);
+                Assert.Equal(MaintenanceStatus.On, poolOn);
+                Assert.Equal(MaintenanceStatus.Off, data.QueryMachine(machines[1].Identifier).MaintenanceStatus);
+            }
+            finally
+            {
+                delete();
+            }
+        }
+
+        [Fact]
+        public void GroupGeneralTab_ChangeGroup_OffersTheMachinesPoolGroups_AndMovesItToAFreeHostThere()
+        {
+            var data = new ManagementServer.UniversalConnectorServer();
+            ServerGroup other = new ServerGroup { Name = "change-to-" + Guid.NewGuid().ToString("N"), Type = ServerGroupType.General, ParentGroupId = site.CategoryId };
+            data.CreateGroup(other);
+            ServerGroup group;
+            Machine[] machines;
+            Action delete = CreateRunningGroup("change-" + Guid.NewGuid().ToString("N"), 1, out group, out machines, other);
+            try
+            {
+                data.CreateHost(other.Identifier, new ServerDefinition { HostName = "free" }, 1, null, null);
+                data.UpdateRunningMachineToPool(other.Identifier, machines[0].Identifier, true);
+                CookieContainer cookies = LogIn();
+                string page = GeneralTab(group), host = data.EnumerateServerDefinitionOfGroup(group.Identifier)[0].Identifier.ToString("N");
+
+                string offered = Read(page + "change&selected=" + host, cookies);
+                Read(page + "submit_change&selected=" + host + "&selectedgroupid=" + other.Identifier.ToString("N"), cookies);
+
+                Assert.Contains("\"change\":\"" + machines[0].Name + "\"", offered);
+                Assert.Contains(other.Name, offered);
+                Assert.Equal(Guid.Empty, data.EnumerateServerDefinitionOfGroup(group.Identifier)[0].MachineId);
+                Assert.Contains("\"text\":\"" + machines[0].Name + "\"", Read(GeneralTab(other) + "show", cookies));
+            }
+            finally
+            {
+                delete();
+            }
+        }
+
+        /// <summary>A forced release takes the machine from its host into the pool; a release in the database only (system) pools the other.</summary>
+        [Fact]
+        public void GroupGeneralTab_Release_ForcedIntoThePool_AndInTheDatabaseOnly()
+        {
+            ServerGroup group;
+            Machine[] machines;
+            Action delete = CreateRunningGroup("release-" + Guid.NewGuid().ToString("N"), 2, out group, out machines);
+            try
+            {
+                var data = new ManagementServer.UniversalConnectorServer();
+                CookieContainer cookies = LogIn();
+                string page = GeneralTab(group);
+                ServerDefinition[] hosts = data.EnumerateServerDefinitionOfGroup(group.Identifier).OrderBy(h => h.HostName).ToArray();
+
+                string check = Read(page + "releasecheck&selected=" + hosts[0].Identifier.ToString("N"), cookies);
+                Read(page + "submit_release&forcerelease=true&selected=" + hosts[0].Identifier.ToString("N"), cookies);
+                Read(page + "submit_releaseDB&system=true&selected=" + hosts[1].Identifier.ToString("N"), cookies);
+                Guid[] pooled = data.EnumeratePoolMachineDetailByServerGroupId(group.Identifier, Guid.Empty).Select(m => m.Machine.Identifier).ToArray();
+
+                Assert.Contains("\"result\":\"true\"", check);
+                Assert.Equal(Guid.Empty, data.EnumerateServerDefinitionOfGroup(group.Identifier).First(h => h.Identifier == hosts[0].Identifier).MachineId);
+                Assert.Contains(machines[0].Identifier, pooled);
+                Assert.Contains(machines[1].Identifier, pooled);
+            }
+            finally
+            {
+                delete();
+            }
+        }
+
+        /// <summary>Redistributing, backing up and restoring a host's machine (by the machine ids the backup check answers) are jobs in its log.</summary>
+        [Fact]
+        public void GroupGeneralTab_RedistributeBackupAndRestore_AreJobsInTheMachinesLog()
+        {
+            ServerGroup group;
+            Machine[] machines;
+            Action delete = CreateRunningGroup("jobs-" + Guid.NewGuid().ToString("N"), 1, out group, out machines);
+            try
+            {
+                CookieContainer cookies = LogIn();
+                string page = GeneralTab(group), host = new ManagementServer.UniversalConnectorServer().EnumerateServerDefinitionOfGroup(group.Identifier)[0].Identifier.ToString("N");
+
+                Read(page + "submit_redistribute&option=false&selected=" + host, cookies);
+                string check = Read(page + "backuprestore&backuprestoretype=backup&selected=" + host, cookies);
+                string machine = System.Text.RegularExpressions.Regex.Match(check, "\"result\":\\[\"([^\"]*)\"").Groups[1].Value;
+                Read(page + "backupSubmit&selected=" + machine, cookies);
+                Read(page + "restoreSubmit&selected=" + machine, cookies);
+                string log = Read("Monitor/Action/OperatingLogAction.aspx?action=show&frompage=machine&id=" + machines[0].Identifier.ToString("N"), cookies);
+
+                Assert.Equal(machines[0].Identifier, new Guid(machine));
+                Assert.Contains("Deploy", log);
+                Assert.Contains("BackupMachine: Completed", log);
+                Assert.Contains("RestoreMachine: Completed", log);
+            }
+            finally
+            {
+                delete();
+            }
         }
     }
 }

@@ -342,5 +342,61 @@ namespace WebConsole.Tests
             Assert.Contains("\"selected\":true,\"id\":\"" + esxHost.Identifier + "\"", checkedAgain);
             Assert.Contains("esxhost-" + name, Part(edited, "vmsgrouptree"));
         }
+
+        /// <summary>The group's General tab deletes the VM a checked host runs only when told what becomes of its disks.</summary>
+        [Fact]
+        public void GroupGeneralTab_DeleteVMs_DeletesTheHostsVM_OnlyWithTheDiskChoice()
+        {
+            string name = Guid.NewGuid().ToString("N").Substring(0, 8);
+            Machine vm;
+            Guid vmServer = CreateRunningVM(name, out vm);
+            // The VM goes: its VM server is deleted by its own id.
+            made[0] = () => VirtualSiteTests.DeleteVMServer(vmServer, name);
+            made.Add(() => AreaSiteTests.DeleteJobs(vm.Identifier, "host-" + name));
+            var data = new ManagementServer.UniversalConnectorServer();
+            ServerDefinition host = data.GetServerDefinitionByMachineId(vm.Identifier);
+            CookieContainer cookies = LogIn();
+            string page = "Operating/Action/GroupTabAction/GeneralInfoAction.aspx?id=" + host.OwnerGroupId.ToString("N") + "&action=";
+
+            string check = Read(page + "deletemachine&selected=" + host.Identifier.ToString("N"), cookies);
+            Read(page + "deleteVM&vmids=" + host.Identifier.ToString("N"), cookies);
+            bool kept = data.EnumerateMachineByVMServerMachineId(vmServer).Any(m => m.Identifier == vm.Identifier);
+            Read(page + "deleteVM&deletedisk=false&vmids=" + host.Identifier.ToString("N"), cookies);
+
+            Assert.Equal("{\"result\":\"true\"}", check);
+            Assert.True(kept);
+            Assert.DoesNotContain(data.EnumerateMachineByVMServerMachineId(vmServer), m => m.Identifier == vm.Identifier);
+        }
+
+        /// <summary>
+        /// The optical drives of a checked host's VM: a drive listed (by the id the dialog answers) takes the path sent, a new
+        /// one ("path|-") is added; the dialog answers both again.
+        /// </summary>
+        [Fact]
+        public void GroupGeneralTab_OpticalDrives_ChangedAndAdded_AreAnsweredAgain()
+        {
+            string name = Guid.NewGuid().ToString("N").Substring(0, 8);
+            Machine vm;
+            CreateRunningVM(name, out vm);
+            made.Add(() => AreaSiteTests.DeleteJobs(vm.Identifier, null));
+            var data = new ManagementServer.UniversalConnectorServer();
+            data.SetMachineProfile(ElementType.Machine, vm.Identifier, new MachineProfile
+            {
+                StorageProfiles = new[] { new StorageProfile { Type = StorageType.OpticalDrive, ResourceType = ResourceType.DvdDrive, ControllerType = ControllerType.IDE, DevicePath = "[ds] a.iso", Request = ProfileRequest.Add } },
+            });
+            ServerDefinition host = data.GetServerDefinitionByMachineId(vm.Identifier);
+            CookieContainer cookies = LogIn();
+            string page = "Operating/Action/GroupTabAction/GeneralInfoAction.aspx?id=" + host.OwnerGroupId.ToString("N") + "&selected=" + host.Identifier.ToString("N") + "&action=";
+
+            string opened = Read(page + "openOpticalDriverManage", cookies);
+            Read(page + "submitopticaldriver&driverIds=" + Uri.EscapeDataString("00IDE|" + Uri.EscapeDataString("[ds] b.iso"))
+                + "&driverPathArray=" + Uri.EscapeDataString(Uri.EscapeDataString("[ds] c.iso") + "|-"), cookies);
+            string again = Read(page + "openOpticalDriverManage", cookies);
+
+            Assert.Equal("[\"00IDE\"]", Part(opened, "driverids"));
+            Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(Part(again, "driverids"), "IDE").Count);
+            Assert.Contains("\"selected\":true,\"id\":null,\"name\":\"[ds] b.iso\"", again);
+            Assert.Contains("\"selected\":true,\"id\":null,\"name\":\"[ds] c.iso\"", again);
+        }
     }
 }

@@ -253,6 +253,23 @@ namespace WebConsole.Tests
             Assert.Contains("\"selected\":true,\"id\":\"datastorepriority03\"", opened);
         }
 
+        /// <summary>The host's setting of a checked datastore row, deleted by the row's URL-encoded name, leaves the datastore to its default.</summary>
+        [Fact]
+        public void HostDatastoreSetting_DeletedByTheRowsName_LeavesTheDefault()
+        {
+            ServerDefinition host = CreateHostBesideVMServer();
+            CookieContainer cookies = LogIn();
+            string page = "Operating/Action/GroupTabAction/HostDatastoreSettingAction.aspx?id=" + host.Identifier.ToString("N");
+
+            string set = Read(page + "&action=submitSetting&datastoreName=ds+1&priority=3&destinationvmset=true", cookies);
+            string name = System.Text.RegularExpressions.Regex.Match(set, "\"rowId\":\"datastoretable_row_0\".*?\"displayValue\":\"([^\"]*)\"").Groups[1].Value;
+            string deleted = Read(page + "&action=destorySetting&disknames=" + Uri.EscapeDataString(name), cookies);
+
+            Assert.Contains("\"text\":\"Host\"", set);
+            Assert.DoesNotContain("\"text\":\"Host\"", deleted);
+            Assert.Contains("ds 1", deleted);
+        }
+
         [Fact]
         public void DatastoreSettingOfAVMServersDatastore_IsSavedAndReadBackByItsPage()
         {

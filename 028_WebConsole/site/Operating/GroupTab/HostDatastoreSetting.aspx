@@ -2,7 +2,8 @@
 <div class="view" data-action="Operating/Action/GroupTabAction/HostDatastoreSettingAction.aspx" data-params="action=showForDatastore&amp;machineId={id}">
 <h3>Datastores</h3>
 <p data-key="nodepath"></p>
-<table data-key="datastorelist" data-columns="Name|Size|Usage/maximum (%)|VMs/capacity|Priority|Destination of VMs|Source|Setting"></table>
+<table data-key="datastorelist" data-check data-columns="Name|Size|Usage/maximum (%)|VMs/capacity|Priority|Destination of VMs|Source|Setting"></table>
+<button type="button" data-act="destorySetting" data-table="datastorelist" data-cell="0" data-ids="disknames" data-confirm="Delete the host's settings of the selected datastores?">Delete setting</button>
 <form data-act="submitSetting" hidden>
 <p><label>Datastore <input type="text" name="datastoreName" data-key="datastorename" readonly /></label></p>
 <p>Source: <span data-key="source"></span></p>
