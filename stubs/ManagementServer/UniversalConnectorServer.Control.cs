@@ -198,6 +198,11 @@ namespace ManagementServer
                     }
                     MachineProfile profile = new MachineProfile();
                     profile.Copy(machineProfile);
+                    // A cost not modified stays the machine's (027's reconfigure sends 0).
+                    if (profile.ComputerSystemProfile != null && profile.ComputerSystemProfile.Request != ProfileRequest.Modify)
+                    {
+                        profile.ComputerSystemProfile.Cost = ReadMachine(t, id).Capacity;
+                    }
                     // Neither is then one of its disks (nor is a drive removed).
                     profile.StorageProfiles = profile.StorageProfiles == null ? null : profile.StorageProfiles.Where(d => d.Request != ProfileRequest.Remove && d.Request != ProfileRequest.Disconnect).ToArray();
                     SetDeviceSlots(ReadMachine(t, id), profile);
