@@ -715,7 +715,7 @@ function diskRow(list, disk, tag, added) {
     var menu = function (m) { return m ? renderMenu(m, m.name || m.id) + " " : ""; };
     row.innerHTML = (added ? "New disk: " : "Disk " + tag + ": ") + menu(disk.ExtendDiskType)
         + "<input type=\"hidden\" name=\"tabIndexs\" value=\"extdisk-" + tag + "_" + escapeHtml(disk.ExtendDiskTagFlag) + "\" />"
-        + "<label>Size (GB) <input type=\"text\" name=\"extenddisksize" + tag + "\"" + attr("value", disk.ExtendDiskSize) + " /></label> "
+        + "<label>Size (MB) <input type=\"text\" name=\"extenddisksize" + tag + "\"" + attr("value", disk.ExtendDiskSize) + " /></label> "
         + "<label><input type=\"checkbox\" name=\"checkbox-isextenddiskindependent" + tag + "\" value=\"true\"" + (disk.IsExtendDiskIndependent ? " checked" : "") + " /> Independent</label> "
         + menu(disk.ExtendDiskModelType)
         + (added ? "on " + menu(disk.ExtendDiskDatastore) + "bus " + menu(disk.ExtendDiskBusNumber) + "position " + menu(disk.ExtendDiskPosition) + "<span class=\"lun\"></span> "

@@ -16,7 +16,7 @@
 <label>Limit <input type="text" name="memorylimit" data-key="memorylimit" /></label></p>
 <input type="hidden" name="machinetype" data-key="machinetype" />
 <p>System disk: <span data-key="sysdisktype" data-change=""></span>
-<label>Size (GB) <input type="text" name="systemdisksize" data-key="sysdisksize" /></label>
+<label>Size (MB) <input type="text" name="systemdisksize" data-key="sysdisksize" /></label>
 <label><input type="checkbox" name="checkbox-issystemdiskindependent" value="true" data-key="issysdiskindependent" /> Independent</label>
 <span data-key="sysdiskindependenttype" data-change=""></span>
 (datastore <span data-key="sysdiskdatastore"></span>, file <span data-key="sysdiskfile"></span>)</p>

@@ -20,7 +20,7 @@
 <label>Reservation <input type="text" name="memoryreservation" data-key="memoryreservation" /></label>
 <label>Limit <input type="text" name="memorylimit" data-key="memorylimit" /></label></p>
 <p>System disk: <span data-key="diskinfo.systemDiskType" data-change=""></span>
-<label>Size (GB) <input type="text" name="systemdisksize" data-key="diskinfo.systemDiskSize" /></label>
+<label>Size (MB) <input type="text" name="systemdisksize" data-key="diskinfo.systemDiskSize" /></label>
 <label><input type="checkbox" name="checkbox-issystemdiskindependent" value="true" /> Independent</label>
 on <span data-key="diskinfo.systemDiskDatastore" data-change=""></span>
 <label>or by tag <input type="text" name="systemdisktag" /></label>
