@@ -339,13 +339,38 @@ function formValues(form) {
         // The checked rows of a table with data-decode (a graph's indicators, whose row ids are their URL-encoded titles) send the titles.
         if (field.closest("table[data-decode]")) { value = decodeURIComponent(value.replace(/\+/g, " ")); }
         if (field.hasAttribute("data-join")) {
-            var parts = Array.prototype.map.call(field.elements, function (part) { return part.value; });
-            if (!Array.prototype.some.call(field.querySelectorAll("input[type=text]"), function (part) { return part.value; })) { continue; }
-            value = parts.join(field.getAttribute("data-join"));
+            var parts = Array.prototype.map.call(field.elements, function (part) { return field.hasAttribute("data-encode") ? encodeURIComponent(part.value) : part.value; });
+            var typed = Array.prototype.some.call(field.querySelectorAll("input[type=text]"), function (part) { return part.value; });
+            // data-rows: the list is sent whole, the entries of that table's rows, the one being edited (editListRow) in the fields' place.
+            var list = listEntries(form, field, typed ? parts.join(field.getAttribute("data-join")) : null);
+            if (!list.length) { continue; }
+            value = list.join(",");
         }
         values[field.name] = values[field.name] !== undefined ? values[field.name] + "," + value : value;
     }
     return values;
+}
+
+// The rows of the table a fieldset names (data-rows) as its entries, the fields' entry in place of the row they edit, else after them.
+function listEntries(form, fieldset, entry) {
+    var key = fieldset.getAttribute("data-rows"), table = key && viewOf(form) && viewOf(form).querySelector("[data-key='" + key + "']"), edited = false;
+    var list = (table && table.table ? table.table.tableModel.rows || [] : []).map(function (row) {
+        if (entry !== null && row.rowId == fieldset.editing && !edited) { edited = true; return entry; }
+        return rowEntry(key, row);
+    });
+    return edited || entry === null ? list : list.concat([entry]);
+}
+
+// A row of the network form's lists as its save reads it: a VLAN (switch name, kind and id, VLAN name, id and type, URL-encoded),
+// an interface (name, address/prefix, netmask, connected device), a route (destination/prefix, netmask, next hop), a virtual bridge (its row id).
+function rowEntry(key, row) {
+    var c = row.cells, text = function (i) { return c[i].text || ""; }, shown = function (i) { return c[i].displayValue || ""; };
+    switch (key) {
+        case "vlanlisttable": return [shown(0), shown(1), "", text(2), text(3), shown(4)].map(encodeURIComponent).join("|");
+        case "intlisttable": return [text(0), text(1), shown(1), text(2)].join("|");
+        case "roulisttable": return [text(0), shown(0), text(1)].join("|");
+        default: return row.rowId;
+    }
 }
 
 function checkedRows(view, key) {
@@ -390,6 +415,12 @@ function renderValue(target, key, value) {
         target.table = value;
         target.page = 0;
         renderTable(target);
+        // The fields of the list it shows (data-rows) start empty: what they held is in the list now.
+        var fieldset = viewOf(target) && viewOf(target).querySelector("fieldset[data-rows='" + key + "']");
+        if (fieldset) {
+            fieldset.editing = null;
+            Array.prototype.forEach.call(fieldset.querySelectorAll("input"), function (input) { input.value = ""; });
+        }
     } else if (Array.isArray(value) && value.length && value[0] && typeof value[0] == "object" && "menuitems" in value[0]) {
         // A list of menus (a VM's NICs): one each, named by its own name.
         target.innerHTML = value.map(function (menu) { return renderMenu(menu, menu.name || menu.id); }).join(" ");
@@ -693,6 +724,38 @@ function showAddOrEditPortGroupDiv(vlanId, switchId) {
 }
 // A LUN row's property icon on the VM server page: the LUN tag form, for that LUN.
 function editLunTag(id) { var form = currentView().querySelector("form[data-act='luntagedit']"); form.editLunId.value = id; form.hidden = false; }
+// A row's edit icon in the network form's interface, route and virtual bridge lists: its values in the list's fields, sent in its place.
+function editListRow(key, match) {
+    var table = document.querySelector("#detail [data-key='" + key + "']"), fieldset = viewOf(table).querySelector("fieldset[data-rows='" + key + "']");
+    var row = table.table.tableModel.rows.filter(match)[0];
+    rowEntry(key, row).split("|").forEach(function (part, i) { fieldset.elements[i].value = part; });
+    fieldset.editing = row.rowId;
+}
+function showEditIntDiv(id) { editListRow("intlisttable", function (row) { return row.rowId == id; }); }
+function showEditRouDiv(id) { editListRow("roulisttable", function (row) { return row.rowId == id; }); }
+function showEditVbDiv(name) { editListRow("virtualbridgetable", function (row) { return row.cells[0].text == name; }); }
+// The network form's VLAN menus (its action's showdialog; switcchange for the switch chosen, whose item is "kind_id_type") fill its VLAN
+// fields: the switch's name, type and id, the VLAN's name and id (its item "id|VLAN id|name|type", URL-encoded) or a private VLAN's ids.
+function showVlanMenus(button) {
+    runAction(viewOf(button), { action: "showdialog" }, function () { chooseVlan(button.form.querySelector("select[name='switchcombobox']")); });
+}
+function chooseVlan(select) {
+    var form = select.form, fields = form.querySelector("fieldset[name='vlandefs']").elements, parts;
+    if (select.name == "switchcombobox") {
+        parts = select.value.split("_");
+        fields[1].value = parts[2];
+        fields[2].value = parts[1];
+        runAction(viewOf(select), { action: "switcchange", switchtype: parts[0], switchid: parts[1], networkId: form.networkId.value }, function () {
+            chooseVlan(form.querySelector("select[name='vlancombobox']"));
+        });
+    } else if (select.name == "vlancombobox") {
+        parts = select.value.split("|");
+        fields[3].value = parts.length > 2 ? decodeURIComponent(parts[2]) : "";
+        fields[4].value = parts.length > 2 ? decodeURIComponent(parts[1]) : "";
+    } else if (select.name == "vlanidcombobox") {
+        fields[4].value = select.value;
+    }
+}
 function openFirewallProfileEdit(id) { openSettingView("Resource/Network/FirewallProfileAdd.aspx", null, { parameters: { action: "edit", fwProfileId: id } }); }
 function openEditFirewallPage(id) { openSettingView("Resource/Network/FirewallAdd.aspx", null, { parameters: { action: "show", id: id } }); }
 function openEditPacketFilterPage(id) { openSettingView("Resource/Network/NetworkSetting.aspx", null, { parameters: { action: "edit", id: id } }); }

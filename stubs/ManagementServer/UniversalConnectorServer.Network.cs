@@ -170,6 +170,18 @@ namespace ManagementServer
                 // A firewall setting given as none (the console's add without a firewall) is none.
                 setting.FirewallSettings = setting.FirewallSettings.Where(f => f != null).ToArray();
             }
+            // A router's interfaces and routes are kept each with an identifier of its own (the console names a row of its lists by it).
+            foreach (RouterDefinition router in setting.RouterDefinitions ?? new RouterDefinition[0])
+            {
+                foreach (NetworkProfile nic in router.InterfaceList.Where(i => i.Identifier == Guid.Empty))
+                {
+                    nic.Identifier = Guid.NewGuid();
+                }
+                foreach (RoutingDefinition route in router.RoutingList.Where(r => r.Identifier == Guid.Empty))
+                {
+                    route.Identifier = Guid.NewGuid();
+                }
+            }
             network.ExtendedParameters[NetworkSettingKey] = ToXml(setting);
             setting.Network = network;
             setting.Identifier = network.Identifier;

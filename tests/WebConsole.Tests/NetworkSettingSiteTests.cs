@@ -1,6 +1,9 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net;
+using System.Web.Script.Serialization;
 using Xunit;
 using ZenvoNor.Model;
 
@@ -38,6 +41,40 @@ namespace WebConsole.Tests
             finally
             {
                 data.DeleteNetwork(new[] { added.Network.Identifier });
+            }
+        }
+        [Fact]
+        public void NetworkSetting_EditSendingItsListsAsThePageReadsThem_KeepsTheOtherEntries()
+        {
+            var data = new ManagementServer.UniversalConnectorServer();
+            string name = "net-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            CookieContainer cookies = new CookieContainer();
+            Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies);
+            string page = "Resource/Network/Action/NetworkSettingAction.aspx?action=save&networkname=" + name + "&ipsubnetmask=255.255.255.0&networkvirtual_select=selectpfc&routerName=r1";
+            Read(page + "&actiontype=add&vlandefs=" + Uri.EscapeDataString("-|AllPhysicalSwitch||v100|100|Vlan,vs1|VirtualSwitch||v200|200|Vlan")
+                + "&intDefs=" + Uri.EscapeDataString("if1|10.0.0.1/24|255.255.255.0|sw1,if2|10.0.1.1/24|255.255.255.0|sw2"), cookies);
+            Guid id = data.EnumerateNetworkSetting().Single(s => s.Network.Name == name).Network.Identifier;
+            try
+            {
+                // The VLAN rows as the page sends them back (switch name, kind, id, VLAN name, id, type), their kind and type from the cells' displayValue.
+                var shown = new JavaScriptSerializer().Deserialize<Dictionary<string, object>>(Read("Resource/Network/Action/NetworkSettingAction.aspx?action=edit&id=" + id.ToString("N"), cookies));
+                Func<string, IEnumerable<IList>> cells = key => ((IList)((Dictionary<string, object>)((Dictionary<string, object>)shown[key])["tableModel"])["rows"])
+                    .Cast<Dictionary<string, object>>().Select(r => (IList)r["cells"]);
+                Func<object, string, string> cell = (c, field) => (string)((Dictionary<string, object>)c)[field] ?? "";
+                string vlans = string.Join(",", cells("vlanlisttable").Select(c => string.Join("|", new[] { cell(c[0], "displayValue"), cell(c[1], "displayValue"), "",
+                    cell(c[2], "text"), cell(c[3], "text"), cell(c[4], "displayValue") }.Select(Uri.EscapeDataString))));
+                Assert.Equal(2, cells("intlisttable").Select(c => cell(c[3], "onclick")).Distinct().Count());
+
+                Read(page + "&actiontype=edit&networkId=" + id.ToString("N") + "&vlandefs=" + Uri.EscapeDataString(vlans)
+                    + "&intDefs=" + Uri.EscapeDataString("if1|10.0.0.5/24|255.255.255.0|sw9,if2|10.0.1.1/24|255.255.255.0|sw2"), cookies);
+                NetworkSetting saved = data.QueryNetworkSetting(id);
+                Assert.Equal(new[] { "v100 Port", "v200 Vlan vs1 VirtualSwitch" },
+                    saved.VlanDefinitions.Select(v => v.Name + " " + v.Type + (v.SwitchName == null ? "" : " " + v.SwitchName + " " + v.SwitchType)));
+                Assert.Equal(new[] { "if1 10.0.0.5 sw9", "if2 10.0.1.1 sw2" }, saved.RouterDefinitions[0].InterfaceList.Select(i => i.Name + " " + i.IpAddress + " " + i.ConnectedDevice));
+            }
+            finally
+            {
+                data.DeleteNetwork(new[] { id });
             }
         }
     }

@@ -13,13 +13,15 @@
  group (dedicated): <span data-key="selectedgroupCombox" data-name="groupId" data-change=""></span></p>
 <h3>VLANs</h3>
 <table data-key="vlanlisttable"></table>
-<fieldset name="vlandefs" data-join="|"><legend>VLAN</legend>
-<label>Switch <input type="text" placeholder="its name; none for all" /></label>
+<p onchange="chooseVlan(event.target)"><button type="button" onclick="showVlanMenus(this)">Choose a switch's VLAN</button>
+ <span data-key="switchcombobox" data-change=""></span> <span data-key="vlancombobox" data-change=""></span> <span data-key="vlanidcombobox" data-change=""></span></p>
+<fieldset name="vlandefs" data-join="|" data-encode data-rows="vlanlisttable"><legend>VLAN</legend>
+<label>Switch <input type="text" placeholder="its name; none for all" data-key="switchname" /></label>
 <select><option value="AllPhysicalSwitch">All physical switches</option><option value="GeneralSwitch">Switch</option><option value="SwitchBlade">Switch blade</option><option value="VirtualSwitch">Virtual switch</option><option value="DistributedVirtualSwitch">Distributed virtual switch</option></select>
 <input type="hidden" />
 <label>VLAN name <input type="text" /></label>
 <label>VLAN id <input type="text" /></label>
-<select><option value="Vlan">VLAN</option><option value="None">None</option><option value="Private">Private</option></select>
+<span data-key="vlantypecombobox" data-change=""><select><option value="Vlan">VLAN</option><option value="None">None</option><option value="Private">Private</option></select></span>
 </fieldset>
 <h3>IPv4 address pool</h3>
 <p><label>Name <input type="text" name="ipaddresspoolname" data-key="ipaddresspoolname" /></label>
@@ -57,16 +59,16 @@
  Controller: <span data-key="controllercomobox" data-name="controller_select" data-change="action=changecontroller&amp;controllerid={controller_select}"></span>
  <label><input type="checkbox" name="vtncheckbox" value="true" data-key="showvtncheckbox" /> VTN</label> <span data-key="vtncomobox" data-name="vtn_select" data-change=""></span></p>
 <table data-key="virtualbridgetable"></table>
-<fieldset name="vtnDefs" data-join="|"><legend>Virtual bridge</legend>
+<fieldset name="vtnDefs" data-join="|" data-rows="virtualbridgetable"><legend>Virtual bridge</legend>
 <label>Name <input type="text" /></label> <select><option value="2">VLAN map</option><option value="1">Port map</option></select> <label>VLAN id <input type="text" /></label>
 </fieldset>
 <p><label>Router <input type="text" name="routerName" data-key="routerName" /></label> <label>Default gateway <input type="text" name="defaultGateway" data-key="defaultGateway" /></label></p>
 <table data-key="intlisttable"></table>
-<fieldset name="intDefs" data-join="|"><legend>Interface</legend>
+<fieldset name="intDefs" data-join="|" data-rows="intlisttable"><legend>Interface</legend>
 <label>Name <input type="text" /></label> <label>Address/prefix <input type="text" /></label> <label>Netmask <input type="text" /></label> <label>Connected to <input type="text" /></label>
 </fieldset>
 <table data-key="roulisttable"></table>
-<fieldset name="rouDefs" data-join="|"><legend>Route</legend>
+<fieldset name="rouDefs" data-join="|" data-rows="roulisttable"><legend>Route</legend>
 <label>Destination/prefix <input type="text" /></label> <label>Netmask <input type="text" /></label> <label>Next hop <input type="text" /></label>
 </fieldset>
 <button type="submit">Save</button>

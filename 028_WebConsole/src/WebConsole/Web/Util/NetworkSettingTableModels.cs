@@ -8,7 +8,8 @@ namespace WebConsole.Web.Util
     /// <summary>
     /// A network's VLAN definitions (the network settings page): switch, its kind (the page's own
     /// texts), VLAN name, VLAN id ("-" for none, "(primary,secondary)" for a private VLAN, as the
-    /// page reads them back when saving) and VLAN type.
+    /// page reads them back when saving) and VLAN type. The switch's, kind's and type's cells hold, as their
+    /// displayValue, the switch name, kind and type as the save reads them ("vlandefs"), so the page sends the list back whole.
     /// </summary>
     public class VlanDefinitionListTableModel : SSCTableModel
     {
@@ -25,11 +26,15 @@ namespace WebConsole.Web.Util
             switch (column)
             {
                 case 0:
-                    return SSCTableCell.CreateTextCell(string.IsNullOrEmpty(vlan.SwitchName) ? Messages.Text_AllPhysicalSwitchItem : vlan.SwitchName);
+                    SSCTableCell name = SSCTableCell.CreateTextCell(string.IsNullOrEmpty(vlan.SwitchName) ? Messages.Text_AllPhysicalSwitchItem : vlan.SwitchName);
+                    name.displayValue = vlan.SwitchName;
+                    return name;
                 case 1:
                     string kind = vlan.SwitchType == NetworkDeviceType.VirtualSwitch ? "Text_VirtualSwitchItem"
                         : vlan.SwitchType == NetworkDeviceType.DistributedVirtualSwitch ? "Text_DistributedVirtualSwitchItem" : "Text_PhysicalSwitchItem";
-                    return SSCTableCell.CreateTextCell((string)page.GetLocalResourceObject(kind));
+                    SSCTableCell kindCell = SSCTableCell.CreateTextCell((string)page.GetLocalResourceObject(kind));
+                    kindCell.displayValue = kind == "Text_PhysicalSwitchItem" && string.IsNullOrEmpty(vlan.SwitchName) ? "AllPhysicalSwitch" : vlan.SwitchType.ToString();
+                    return kindCell;
                 case 2:
                     return SSCTableCell.CreateTextCell(vlan.Name);
                 case 3:
@@ -38,7 +43,9 @@ namespace WebConsole.Web.Util
                     cell.SetSortValue(vlan.PrimaryId);
                     return cell;
                 default:
-                    return SSCTableCell.CreateTextCell(NetworkUtility.VlanTypeToString(vlan.Type));
+                    SSCTableCell type = SSCTableCell.CreateTextCell(NetworkUtility.VlanTypeToString(vlan.Type));
+                    type.displayValue = vlan.Type.ToString();
+                    return type;
             }
         }
     }
