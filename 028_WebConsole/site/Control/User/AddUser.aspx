@@ -13,12 +13,12 @@
 <h3>User groups</h3>
 <table data-key="usergrouplisttable" data-columns="Name|Description" data-check data-name="groupIds"></table>
 <p class="useredit">Checked groups are kept: <button type="button" data-act="addgroup">Groups to add</button></p>
-<table data-key="belongedgrouplisttable" data-columns="Name|Description" data-check data-name="groupIds"></table>
+<table data-key="belongedgrouplisttable" data-columns="Name|Description" data-check data-checked data-name="groupIds"></table>
 <table data-key="addbelongedgrouplisttable" data-columns="Name|Description" data-check data-name="groupIds"></table>
 <h3>Roles</h3>
 <table data-key="rolelisttableforadduser" data-columns="Name|Description" data-check data-name="roleidsforadd"></table>
 <p class="useredit">Checked roles are kept: <button type="button" data-act="showaddprivilege">Roles to add</button></p>
-<table data-key="rolelist" data-columns="Role|Description|Location|Taken over|" data-check data-name="roleids"></table>
+<table data-key="rolelist" data-columns="Role|Description|Location|Taken over|" data-check data-checked data-name="roleids"></table>
 <table data-key="addprivilegelisttable" data-columns="Role|Description|Location|Taken over" data-check data-name="roleids"></table>
 <p class="useredit"><button type="button" data-act="showeditprivilege" data-table="rolelist" data-ids="privilegeidstring">Change the checked role</button>
 <span data-key="allrolelist" data-name="rolelistcombox" data-change=""></span>
