@@ -414,8 +414,6 @@ function renderValue(target, key, value) {
     } else if (value && value.tableModel) {
         target.table = value;
         target.page = 0;
-        // The rows of a list of what is held (data-checked) start checked: unchecked is given up.
-        if (target.hasAttribute("data-checked")) { (value.tableModel.rows || []).forEach(function (row) { row.selected = true; }); }
         renderTable(target);
         // The fields of the list it shows (data-rows) start empty: what they held is in the list now.
         var fieldset = viewOf(target) && viewOf(target).querySelector("fieldset[data-rows='" + key + "']");
@@ -434,12 +432,16 @@ function renderValue(target, key, value) {
         target.innerHTML = renderMenu(value, target.getAttribute("data-name") || value.id || key, target.getAttribute("data-value") == "id");
         var select = target.querySelector("select");
         // data-change: the values its change sends instead ("{name}" stands for the form's field of that name);
-        // empty, a change sends nothing (a form's menu that its action does not read until the form is sent).
+        // empty, a change sends nothing (a form's menu that its action does not read until the form is sent);
+        // "prefix:values|prefix:values", those of the first whose prefix starts the chosen value (a pool's or a tag's item), or nothing.
         var change = target.getAttribute("data-change");
         if (select && change !== "") {
             select.onchange = function () {
-                var extra = {}, values = change && this.form ? formValues(this.form) : {};
-                if (change) { extra = decodeParams(change.replace(/\{(\w+)\}/g, function (all, name) { return encodeURIComponent(values[name] || ""); })); }
+                var chosen = this.value, sent = !/^[\w-]*:/.test(change) ? change
+                    : (change.split("|").filter(function (c) { return chosen.indexOf(c.split(":")[0]) == 0; })[0] || ":").replace(/^[\w-]*:/, "");
+                if (sent === "") { return; }
+                var extra = {}, values = sent && this.form ? formValues(this.form) : {};
+                if (sent) { extra = decodeParams(sent.replace(/\{(\w+)\}/g, function (all, name) { return encodeURIComponent(values[name] || ""); })); }
                 else { extra[this.name] = this.value; }
                 runAction(viewOf(this), extra);
             };
@@ -715,7 +717,7 @@ function openDatastoreSetting(rowId) {
     var row = rows.filter(function (r) { return r.rowId == rowId; })[0];
     runAction(view, { action: "openSettingPage", diskname: row.cells[0].displayValue }, function () { view.querySelector("form").hidden = false; });
 }
-function editMachineProfile(id) { openSettingView(null, "Resource/Profile/Action/AddMachineProfileAction.aspx", { parameters: { action: "showforedit", profileId: id } }); }
+function editMachineProfile(id) { openSettingView("Resource/Profile/AddMachineProfile.aspx", null, { parameters: { action: "showforedit", profileId: id } }); }
 function editServiceProfile(hostId) { openSettingView("Portal/ServiceProfile.aspx", "Portal/Action/PortalMainPageAction.aspx", { parameters: { action: "showServiceProfile", hostId: hostId } }); }
 function vlanEditClick(id) { openSettingView("Resource/Network/VlanSetting.aspx", "Resource/Network/Action/NetworkSettingAction.aspx", { parameters: { action: "showeditvlandialog", id: id } }); }
 function privateVlanEditClick(id) { vlanEditClick(id); }

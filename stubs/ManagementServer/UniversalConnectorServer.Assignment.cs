@@ -181,10 +181,10 @@ namespace ManagementServer
             }).ToArray());
         }
 
-        /// <summary>The groups that can take resources: those of type General (they hold hosts).</summary>
+        /// <summary>The groups a dedicated resource may belong to: the tenants' (the console's profile lists name a dedicated profile's group by its tenant id).</summary>
         public ServerGroup[] EnumerateResourceAvailableGroup()
         {
-            return Read(t => t.GetDao<Dao.ServerGroup>().Enumerate().Where(g => g.Type == ServerGroupType.General).ToArray());
+            return Read(t => t.GetDao<Dao.ServerGroup>().Enumerate().Where(g => !string.IsNullOrEmpty(g.TenantId)).ToArray());
         }
 
         /// <summary>The groups at the group-view path and below it.</summary>

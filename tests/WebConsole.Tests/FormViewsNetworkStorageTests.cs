@@ -69,21 +69,22 @@ namespace WebConsole.Tests
             }
         }
 
-        /// <summary>The creation form opened on an array offers its pools and every array's pool tags (the stand-in's tags of no array: null reference).</summary>
+        /// <summary>The creation form opened on an array offers its pools and every array's pool tags (the stand-in's tags of no array: null reference), a pool chosen its IOPS values.</summary>
         [Fact]
         public void StorageViews_HoldTheFieldsTheirActionsRead_AndTheCreationFormOffersTheArraysPools()
         {
             CookieContainer cookies = LogIn();
             string markup = Holds("Resource/Storage/CreateDiskVolume.aspx", cookies, "createvolume", "diskarraytype", "volumename", "volumesize", "diskvolumenumber",
                 "storagepoolortagcombobox", "poolortagpluralsettag", "storagepooltagcombobox", "pluralsettag", "sharestatuslistcombobox", "thinprovisioninglistcombobox",
-                "ostypelistcombobox", "snapshotreserve", "iopsstorageselect", "limitradio", "limitvalue", "limitrecord", "reservationradio", "reservationvalue");
+                "ostypelistcombobox", "snapshotreserve", "iopsstorageselect", "limitradio", "limitvalue", "limitrecord", "reservationradio", "reservationvalue", "changepoolname", "changetagname");
+            HoldsInForms("Resource/Storage/DiskArrayEdit.aspx", cookies, "add", "edit", "managerType", "ipaddress", "scope", "username", "password", "updatepassword", "enableiops");
             Holds("Resource/Storage/DiskVolumeDetail.aspx", cookies, "sharedStatus", "changesharedstatus", "registerdiskvolume", "releasediskvolume", "errorresetdiskvolume", "maxRow", "poweron", "jobreset");
             Holds("Resource/Storage/StorageList.aspx", cookies, "DiskArraymaxRow", "StoragePoolmaxRow", "maxRow", "displayCountCombBoxStoragePoolTag", "tag", "volumename", "volumesize",
-                "iopsguid", "iopslimitenable", "iopslimit", "iopsreservationenable", "iopsreservation", "iopsthreshold", "iopsrecord", "editstoragepooltag", "editdiskvolumetag");
+                "iopsguid", "iopslimitenable", "iopslimit", "iopsreservationenable", "iopsreservation", "iopsthreshold", "iopsrecord", "editstoragepooltag", "editdiskvolumetag", "showforadd");
 
             string name = Guid.NewGuid().ToString("N").Substring(0, 8);
             var array = new DiskArray { Name = "istorage-" + name, Type = "iStorage", ManagedStatus = ManagedStatus.Managed, SerialNumber = name };
-            var pool = new StoragePool { PoolId = "0001", Name = "pool-" + name, Size = 8192 };
+            var pool = new StoragePool { PoolId = "0001", Name = "pool-" + name, Size = 8192, IOPSGuide = 5000, LimitDefault = 300 };
             VirtualSiteTests.Change(t =>
             {
                 t.GetDao<Dao.DiskArray>().Create(array);
@@ -98,6 +99,14 @@ namespace WebConsole.Tests
                 string form = Read("Resource/Storage/Action/CreateDiskVolumeAction.aspx?" + show, cookies);
                 Assert.Contains("\"poolname_" + pool.Identifier.ToString("N") + "_0001\"", form);
                 Assert.Contains("\"gold-" + name + "\"", form);
+                // A pool chosen on an array of IOPS control: its IOPS guide and default limit.
+                array.Manufacturer = "CALTETIX";
+                array.UsesCapability = StorageCapability.IOPS;
+                VirtualSiteTests.Change(t => t.GetDao<Dao.DiskArray>().Update(array, false));
+                Read("Resource/Storage/Action/CreateDiskVolumeAction.aspx?" + show, cookies);
+                string chosen = Read("Resource/Storage/Action/CreateDiskVolumeAction.aspx?action=changepoolname&poolvalue=poolname_" + pool.Identifier.ToString("N") + "_0001", cookies);
+                Assert.Contains("\"iopsguid\":\"5000\"", chosen);
+                Assert.Contains("\"limitdefault\":\"300\"", chosen);
             }
             finally
             {

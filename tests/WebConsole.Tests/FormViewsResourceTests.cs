@@ -110,7 +110,9 @@ namespace WebConsole.Tests
         {
             CookieContainer cookies = LogIn();
             Holds("Resource/Profile/HostProfileList.aspx", cookies, "maxRows", "delete");
-            Holds("Resource/Profile/MachineProfileList.aspx", cookies, "pagesize", "deleteMachineProfile", "profileIds");
+            Holds("Resource/Profile/MachineProfileList.aspx", cookies, "pagesize", "deleteMachineProfile", "profileIds", "showforadd");
+            HoldsInForms("Resource/Profile/AddMachineProfile.aspx", cookies, "addcommit", "editcommit", "profilename", "description", "publicType", "selectedgroupCombox",
+                "cpu", "memory", "disksize", "networks", "refreshmachineprofile", "refreshNetwork");
         }
     }
 }

@@ -95,6 +95,33 @@ namespace WebConsole.Tests
             Assert.DoesNotContain(name, Read(page + "show", cookies));
         }
 
+        /// <summary>A private profile is given the tenant of the group chosen among the tenants' and listed with that group's name (beside a group of no tenant the list answered 500: null reference).</summary>
+        [Fact]
+        public void PrivateMachineProfile_BelongsToTheTenantOfItsGroup_ListedByTheGroupsName()
+        {
+            var data = new ManagementServer.UniversalConnectorServer();
+            string name = "mpt-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            var tenant = new ServerGroup { Name = "tenant-" + name, Type = ServerGroupType.Category, ParentGroupId = site.CategoryId, TenantId = "tid-" + name };
+            var general = new ServerGroup { Name = "general-" + name, Type = ServerGroupType.General, ParentGroupId = site.CategoryId };
+            data.CreateGroup(tenant);
+            data.CreateGroup(general);
+            CookieContainer cookies = new CookieContainer();
+            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies));
+            try
+            {
+                Read("Resource/Profile/Action/AddMachineProfileAction.aspx?action=addcommit&cpu=1&publicType=Dedicated&profilename=" + name + "&selectedgroupCombox=" + tenant.Identifier.ToString("N"), cookies);
+
+                Assert.Equal("tid-" + name, data.EnumerateNamedMachineProfile().Single(p => p.ProfileName == name).ComputerSystemProfile.TenantId);
+                Assert.Contains("\"tenant-" + name + "\"", Read("Resource/Profile/Action/MachineProfileListAction.aspx?action=show", cookies));
+            }
+            finally
+            {
+                data.DeleteNamedMachineProfile(data.EnumerateNamedMachineProfile().Where(p => p.ProfileName == name).Select(p => p.Identifier).ToArray());
+                data.DeleteGroup(tenant.Identifier);
+                data.DeleteGroup(general.Identifier);
+            }
+        }
+
         [Fact]
         public void AddMachineProfile_AddsANamedProfile_ListedWithItsParts_AndEditedByItsPage()
         {

@@ -6,4 +6,5 @@
 <p>Rows a page: <span data-key="machineProfilePageSize" data-name="pagesize"></span></p>
 <table data-key="machineProfileList" data-check></table>
 <button type="button" data-act="deleteMachineProfile" data-table="machineProfileList" data-ids="profileIds" data-confirm="Delete the selected profiles?">Delete</button>
+<button type="button" onclick="openSettingView('Resource/Profile/AddMachineProfile.aspx', null, { parameters: { action: 'showforadd' } })">Add</button>
 </div>

@@ -9,6 +9,7 @@
 <button type="button" data-act="collectstorage" data-table="diskarraylisttable">Collect</button>
 <button type="button" data-act="release" data-table="diskarraylisttable" data-confirm="Release the selected disk arrays?" data-tree>Release</button>
 <button type="button" onclick="openSettingView('Resource/Storage/EditStorage.aspx')">Register</button>
+<button type="button" onclick="openSettingView('Resource/Storage/DiskArrayEdit.aspx', null, { parameters: { action: 'showforadd', storagenodeid: currentNodeId } })">Add disk array</button>
 <h3>Storage pools</h3>
 <p>Rows a page: <span data-key="displayCountCombBoxStoragePool" data-name="StoragePoolmaxRow"></span></p>
 <table data-key="storagepoollisttable" data-columns="Name|RAID|Disk type|Size|Usage|Physical size|Consumed|Disk volumes|Tag|Property"></table>
