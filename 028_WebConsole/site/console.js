@@ -303,10 +303,17 @@ function act(element) {
     if (element.getAttribute("data-confirm") && !confirm(element.getAttribute("data-confirm"))) { return; }
     // The answer is shown (the actions answer their lists as they are after the change); data-show
     // asks the view's own action again, data-tree the tree.
-    clearError();
-    runAction(view, extra, function () {
-        if (element.hasAttribute("data-show")) { runAction(view, {}); }
-        if (element.hasAttribute("data-tree")) { loadTree(false); }
+    var send = function () {
+        clearError();
+        runAction(view, extra, function () {
+            if (element.hasAttribute("data-show")) { runAction(view, {}); }
+            if (element.hasAttribute("data-tree")) { loadTree(false); }
+        });
+    };
+    // data-sscapp: the action first names those of the machines that the management server runs on (getSscAppMachineName), to confirm.
+    if (!element.hasAttribute("data-sscapp")) { send(); return; }
+    request(view.getAttribute("data-action"), merge(view.params, extra, { action: "getSscAppMachineName", actionType: extra.action, $files: null }), function (answer) {
+        if (!answer.SscAppName || confirm("The management server runs on " + answer.SscAppName + ". Go on?")) { send(); }
     });
 }
 
@@ -644,8 +651,10 @@ function showNodeDetailPage(id) {
     openDetailView(id);
 }
 
-// The events behind a machine's execution or hardware status: its operating log.
+// The events behind a machine's execution or hardware status: in the events table of its page (its action's eventinfo), else its operating log.
 function openCauseEvent(machineId, statusType) {
+    var events = document.querySelector("#detail [data-key='eventinfotable']");
+    if (events) { runAction(viewOf(events), { action: "eventinfo", machineid: machineId, statustype: statusType }); return; }
     openSettingView("OperatingLog.aspx", null, { parameters: { action: "show", frompage: "machine", id: machineId, statustype: statusType } });
 }
 
@@ -728,6 +737,53 @@ function showAddOrEditPortGroupDiv(vlanId, switchId) {
 }
 // A LUN row's property icon on the VM server page: the LUN tag form, for that LUN.
 function editLunTag(id) { var form = currentView().querySelector("form[data-act='luntagedit']"); form.editLunId.value = id; form.hidden = false; }
+// Asks the view's action (action: a check before a page) about the rows checked in its table, if one is named, then goes on with the answer.
+function checkFirst(button, action, tableKey, then) {
+    var view = viewOf(button), extra = { action: action }, ids = tableKey ? checkedRows(view, tableKey) : [];
+    if (tableKey && !ids.length) { alert("Select one or more rows."); return; }
+    if (tableKey) { extra.selected = ids.join(","); }
+    request(view.getAttribute("data-action"), merge(view.params, extra), then);
+}
+// A row of the machine's OS service table: its edit form (saveservice), filled from the row: the display name (the real
+// name its displayValue), the startup type's text and whether a start waits for it (displayValue "true").
+function editService(serviceId) {
+    var table = document.querySelector("#detail [data-key='servicetable']"), form = viewOf(table).querySelector("form[data-act='saveservice']");
+    var cells = table.table.tableModel.rows.filter(function (r) { return r.rowId == serviceId; })[0].cells;
+    form.serviceid.value = serviceId;
+    form.servicename.value = cells[0].text;
+    form.servicetruename.value = cells[0].displayValue;
+    form.startuptype.value = cells[1].text;
+    form.waitforstartup.checked = cells[2].displayValue == "true";
+    form.hidden = false;
+}
+// The optical drives of the host checked in the table (its view's action's openOpticalDriverManage) in the view's form
+// that sends submitopticaldriver: a path menu for each drive, kept while ticked (driverIds: "drive id|path"), and a drive
+// added when "add" is ticked (driverPathArray: "path|-"); paths URL-encoded, as the action reads them.
+function openOpticalDrives(button, tableKey) {
+    var view = viewOf(button), ids = checkedRows(view, tableKey), form = view.querySelector("form[data-act='submitopticaldriver']");
+    if (ids.length != 1) { alert("Select one row."); return; }
+    request(view.getAttribute("data-action"), merge(view.params, { action: "openOpticalDriverManage", selected: ids[0] }), function (answer) {
+        if (!answer.result) { alert("The host has no machine."); return; }
+        var box = form.querySelector(".drives");
+        box.innerHTML = answer.drivercombobox.map(function (menu, i) {
+            return "<p class=\"drive\"><label><input type=\"checkbox\" checked" + attr("value", answer.driverids[i]) + " /> Drive " + escapeHtml(menu.name)
+                + " " + escapeHtml(answer.devicenames[i] || "") + "</label> " + renderMenu(menu, "") + "</p>";
+        }).join("") + "<p class=\"drive\"><label><input type=\"checkbox\" class=\"add\" /> Add a drive</label> " + renderMenu({ menuitems: answer.drivercomboboxmenuitemlist }, "") + "</p>";
+        var values = function () {
+            var kept = [], added = [];
+            Array.prototype.forEach.call(box.querySelectorAll(".drive"), function (drive) {
+                var check = drive.querySelector("input"), path = encodeURIComponent(drive.querySelector("select").value);
+                if (check.checked) { if (check.className != "add") { kept.push(check.value + "|" + path); } else { added.push(path + "|-"); } }
+            });
+            form.selected.value = ids[0];
+            form.driverIds.value = kept.join(",");
+            form.driverPathArray.value = added.join(",");
+        };
+        box.onchange = values;
+        values();
+        form.hidden = false;
+    });
+}
 // A row's edit icon in the network form's interface, route and virtual bridge lists: its values in the list's fields, sent in its place.
 function editListRow(key, match) {
     var table = document.querySelector("#detail [data-key='" + key + "']"), fieldset = viewOf(table).querySelector("fieldset[data-rows='" + key + "']");

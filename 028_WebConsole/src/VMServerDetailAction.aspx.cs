@@ -260,9 +260,8 @@ public partial class Virtual_Action_VMServerDetailAction : SSCPage
                     {
                         statustype = StatusType.ExecuteStatus;
                     }
-                    // Unlike the other cases, this one adds to serializerData but writes nothing
-                    // to the response.
                     serializerData.Add("eventinfotable", MachineUtility.InitEventInfoTable(machineId, statustype));
+                    Response.Write(WebConsole.Serialize.JsonSerializer.GetInstance().ToJson(serializerData));
                     break;
             }
         }

@@ -223,7 +223,7 @@ namespace ManagementServer
         }
 
         /// <summary>The VMs that a group's hosts (with its subgroups'), a host or every host (a view's root) runs, or the VMs of a VM server.</summary>
-        private static List<KeyValuePair<ServerDefinition, Machine>> VMsOfTarget(Transaction t, ElementType type, Guid targetId)
+        private static List<KeyValuePair<ServerDefinition, Machine>> VMsOfTarget(Transaction t, ElementType type, Guid targetId, bool withFreeHosts = false)
         {
             List<ServerDefinition> hosts = new List<ServerDefinition>();
             if (type == ElementType.ServerDefinition)
@@ -248,17 +248,18 @@ namespace ManagementServer
             {
                 return VMsOf(t, ReadMachine(t, targetId).Identifier).Select(vm => new KeyValuePair<ServerDefinition, Machine>(t.GetDao<Dao.ServerDefinition>().Read(vm), vm)).ToList();
             }
-            return hosts.Where(h => h.MachineId != Guid.Empty).Select(h => new KeyValuePair<ServerDefinition, Machine>(h, t.GetDao<Dao.Machine>().Read(h.MachineId)))
-                .Where(p => p.Value != null && (p.Value.Type & MachineType.VirtualMachine) == MachineType.VirtualMachine).ToList();
+            // withFreeHosts: a host that runs no machine yet too, with none.
+            return hosts.Where(h => h.MachineId != Guid.Empty || withFreeHosts).Select(h => new KeyValuePair<ServerDefinition, Machine>(h, h.MachineId == Guid.Empty ? null : t.GetDao<Dao.Machine>().Read(h.MachineId)))
+                .Where(p => p.Value == null ? p.Key.MachineId == Guid.Empty : (p.Value.Type & MachineType.VirtualMachine) == MachineType.VirtualMachine).ToList();
         }
 
         public VMSummary[] EnumerateVMSummary(ElementType type, Guid targetId)
         {
-            return Read(t => VMsOfTarget(t, type, targetId).Select(p => new VMSummary
+            return Read(t => VMsOfTarget(t, type, targetId, true).Select(p => new VMSummary
             {
                 Host = p.Key,
                 ServiceProfile = p.Key == null ? null : t.GetDao<Dao.ServiceProfile>().Read(p.Key),
-                VMDetail = Detail(t, p.Value),
+                VMDetail = p.Value == null ? null : Detail(t, p.Value),
             }).ToArray());
         }
 

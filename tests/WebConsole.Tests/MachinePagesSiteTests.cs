@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -161,6 +162,55 @@ namespace WebConsole.Tests
             Assert.Contains("\"isMaintenanceOn\":false", shown);
             Assert.Contains("\"text\":\"(Status Detail)\"", shown);
             Assert.Contains("\"isMaintenanceOn\":true", Read(page + "show", cookies));
+        }
+        [Fact]
+        public void MachineDetail_SavesAServiceByItsStartupText_PowersOffByItsController_AndNamesItAsTheServersOwn_ThenStopsManagingIt()
+        {
+            var data = new ManagementServer.UniversalConnectorServer();
+            Machine machine = new Machine { Identifier = Guid.NewGuid(), Name = "mdo-" + Guid.NewGuid().ToString("N"), ManagedStatus = ManagedStatus.Managed, PowerStatus = PowerStatus.On, MachineSubType = MachineSubType.SSC };
+            OsServiceSetting service = new OsServiceSetting { Identifier = Guid.NewGuid(), MachineId = machine.Identifier, Name = "svc-" + Guid.NewGuid().ToString("N"), DisplayName = "the test's service", StartupType = ServiceStartupType.Manual };
+            using (new System.Transactions.TransactionScope(System.Transactions.TransactionScopeOption.Suppress))
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.Machine>().Create(machine);
+                transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.OsServiceSetting>().Create(service);
+                transaction.Commit();
+            }
+            CookieContainer cookies = LogIn();
+            string page = "Resource/Machine/Action/MachineDetailAction.aspx?id=" + machine.Identifier.ToString("N") + "&action=";
+            string save = page + "saveservice&serviceid=" + service.Identifier.ToString("N") + "&servicetruename=" + service.Name + "&servicename=renamed&startuptype=";
+            try
+            {
+                // The startup type as the page's text gives it; a start waits only for "true".
+                string saved = Read(save + Uri.EscapeDataString("Automatic (Delayed Start)") + "&waitforstartup=true", cookies);
+                OsServiceSetting delayed = data.EnumerateOsServiceSettingByMachineId(machine.Identifier)[0];
+                // A text the page does not offer is Disabled.
+                Read(save + "Off&waitforstartup=True", cookies);
+                OsServiceSetting disabled = data.EnumerateOsServiceSettingByMachineId(machine.Identifier)[0];
+                Read(page + "dcoff", cookies);
+                string named = Read(page + "getSscAppMachineName&actionType=delete", cookies);
+                Read(page + "delete", cookies);
+
+                Assert.Contains("\"text\":\"renamed\"", saved);
+                Assert.Equal(ServiceStartupType.DelayedAuto, delayed.StartupType);
+                Assert.True(delayed.WaitForStartup);
+                Assert.Equal(ServiceStartupType.Disabled, disabled.StartupType);
+                Assert.False(disabled.WaitForStartup);
+                Assert.Contains("\"SscAppName\":\"" + machine.Name + "\"", named);
+                Assert.Equal(PowerStatus.Off, data.QueryMachine(machine.Identifier).PowerStatus);
+                Assert.Equal(ManagedStatus.Discovered, data.QueryMachine(machine.Identifier).ManagedStatus);
+            }
+            finally
+            {
+                using (new System.Transactions.TransactionScope(System.Transactions.TransactionScopeOption.Suppress))
+                using (Transaction transaction = Cmdb.Default.GetTransaction())
+                {
+                    transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.OsServiceSetting>().Delete(service.Identifier);
+                    transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.EventHistory>().Delete(transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.EventHistory>().Enumerate().Where(e => e.TargetId == machine.Identifier).ToList());
+                    transaction.Commit();
+                }
+                data.DeleteMachine(new[] { machine.Identifier });
+            }
         }
             [Fact]
         public void PortalMainPage_OfAGroupOpenedFromThePortalTree_ScalesItOutFromItsPool_AndIn()

@@ -97,6 +97,62 @@ namespace WebConsole.Tests
         }
 
         [Fact]
+        public void VMServerDetail_AnswersTheEventsOfItsStatus_AndWhetherItImportsAVM()
+        {
+            Machine vm;
+            Guid vmServer = CreateRunningVM(Guid.NewGuid().ToString("N").Substring(0, 8), out vm);
+            made.Add(() => VirtualSiteTests.Change(t => t.GetDao<Dao.EventHistory>().Delete(t.GetDao<Dao.EventHistory>().Enumerate().Where(e => e.TargetId == vmServer).ToList())));
+            CookieContainer cookies = LogIn();
+            string page = "Virtual/Action/VMServerDetailAction.aspx?id=" + vmServer.ToString("N") + "&action=";
+
+            Read(page + "refreshMachine", cookies);
+            string events = Read(page + "eventinfo&statustype=HardwareStatus&machineid=" + vmServer.ToString("N"), cookies);
+
+            Assert.Contains("RefreshMachine", Part(events, "eventinfotable"));
+            Assert.Contains("\"canimportvm\":\"true\"", Read(page + "checkfiletype", cookies));
+        }
+
+        [Fact]
+        public void PortalHostsVM_GetsAnOpticalDriveAdded_ItsPathCleared_ThenRemoved_AndTheChecksTellAHostWithoutAMachine()
+        {
+            Machine vm;
+            CreateRunningVM(Guid.NewGuid().ToString("N").Substring(0, 8), out vm);
+            var data = new ManagementServer.UniversalConnectorServer();
+            data.SetMachineProfile(ElementType.Machine, vm.Identifier, new MachineProfile());
+            ServerDefinition host = null, free = new ServerDefinition { HostName = "free-" + vm.Name };
+            VirtualSiteTests.Change(t =>
+            {
+                host = t.GetDao<Dao.ServerDefinition>().Read(vm);
+                free.OwnerGroupId = host.OwnerGroupId;
+                t.GetDao<Dao.ServerDefinition>().Create(free);
+            });
+            made.Add(() => VirtualSiteTests.Change(t => t.GetDao<Dao.ServerDefinition>().Delete(free)));
+            CookieContainer cookies = LogIn();
+            string hostId = host.Identifier.ToString("N"), page = "Portal/Action/PortalMainPageAction.aspx?action=";
+            Func<StorageProfile[]> drives = () => data.GetMachineProfile(ElementType.Machine, vm.Identifier, Guid.Empty).StorageProfiles.Where(d => d.Type == StorageType.OpticalDrive).ToArray();
+
+            // A new drive: its path URL-encoded (a comma in it is no separator), then "-".
+            Read(page + "submitopticaldriver&selected=" + hostId + "&driverPathArray=" + Uri.EscapeDataString(Uri.EscapeDataString("[ds 1] a,b.iso") + "|-"), cookies);
+            string opened = Read(page + "openOpticalDriverManage&selected=" + hostId, cookies);
+            string added = drives()[0].DevicePath;
+            // A drive kept with an empty path has none; one not kept is removed.
+            string id = (string)((System.Collections.IList)new JavaScriptSerializer().Deserialize<Dictionary<string, object>>(opened)["driverids"])[0];
+            Read(page + "submitopticaldriver&selected=" + hostId + "&driverIds=" + Uri.EscapeDataString(id + "|"), cookies);
+            string cleared = drives()[0].DevicePath;
+            Read(page + "submitopticaldriver&selected=" + hostId + "&driverIds=", cookies);
+
+            Assert.Equal("[ds 1] a,b.iso", added);
+            Assert.Contains("\"action\":\"[ds 1] a,b.iso\"", opened);
+            Assert.Null(cleared);
+            Assert.Empty(drives());
+            // A snapshot is of a host's machine; a VM is made for a host that has none.
+            Assert.Contains("\"machineId\":\"" + vm.Identifier, Read(page + "openSnapshotManage&selected=" + hostId, cookies));
+            Assert.DoesNotContain("result", Read(page + "openSnapshotManage&selected=" + hostId + "," + free.Identifier.ToString("N"), cookies));
+            Assert.DoesNotContain("result", Read(page + "checkhosttocreatevm&selected=" + hostId, cookies));
+            Assert.Contains("\"hostid\":\"" + free.Identifier.ToString("N") + "\"", Read(page + "checkhosttocreatevm&selected=" + free.Identifier.ToString("N"), cookies));
+        }
+
+        [Fact]
         public void VMDetail_ShowsTheVM_AndTheHostItRunsAs()
         {
             string name = Guid.NewGuid().ToString("N").Substring(0, 8);

@@ -5,8 +5,8 @@
 <table data-key="BasicInfoTable"></table>
 <table data-key="OperationInfoTable"></table>
 <button type="button" data-act="startup" data-show>Start the VM server</button>
-<button type="button" data-act="restart" data-show>Restart the VM server</button>
-<button type="button" data-act="shutdown" data-confirm="Shut the VM server down?" data-show>Shut the VM server down</button>
+<button type="button" data-act="restart" data-show data-sscapp>Restart the VM server</button>
+<button type="button" data-act="shutdown" data-confirm="Shut the VM server down?" data-sscapp data-show>Shut the VM server down</button>
 <button type="button" data-act="updateResourceInfo" data-show>Update</button>
 <button type="button" data-act="refreshMachine" data-show>Refresh</button>
 <button type="button" data-act="reconnect" data-show>Reconnect</button>
@@ -14,8 +14,8 @@
 <button type="button" data-act="errorrelease" data-show>Release the error</button>
 <button type="button" data-act="maintenanceon" data-show>Maintenance on</button>
 <button type="button" data-act="maintenanceoff" data-show>Maintenance off</button>
-<button type="button" data-act="deletevms" data-confirm="Delete the VM server?" data-tree>Delete the VM server</button>
-<button type="button" onclick="openSettingView('Virtual/VMImport.aspx')">Import a VM</button>
+<button type="button" data-act="deletevms" data-confirm="Delete the VM server?" data-sscapp data-tree>Delete the VM server</button>
+<button type="button" onclick="checkFirst(this, 'checkfiletype', null, function (a) { a.canimportvm == 'true' ? openSettingView('Virtual/VMImport.aspx') : alert('The VM server imports no VM format.'); })">Import a VM</button>
 <h3>Running VMs</h3>
 <p>Rows a page: <span data-key="RunningVMListPageSize"></span></p>
 <table data-key="RunningVMList" data-check></table>
