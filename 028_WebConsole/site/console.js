@@ -341,7 +341,16 @@ function formValues(form) {
     var values = {};
     for (var i = 0; i < form.elements.length; i++) {
         var field = form.elements[i], value = field.value;
-        if (!field.name || field.disabled || field.type == "file" || field.parentNode.closest("fieldset[data-join]")) { continue; }
+        // data-rows without data-join: parallel lists (a firewall profile's rules), each field sending its value of every row, the typed one's in its place
+        // (a blank field its placeholder: the action drops empty list entries).
+        if (field.tagName == "FIELDSET" && field.hasAttribute("data-rows") && !field.hasAttribute("data-join")) {
+            var typedRow = Array.prototype.some.call(field.querySelectorAll("input[type=text]"), function (part) { return part.value; });
+            listEntries(form, field, typedRow ? Array.prototype.map.call(field.elements, function (part) { return part.value || part.placeholder || ""; }).join("|") : null).forEach(function (entry) {
+                entry.split("|").forEach(function (part, k) { var name = field.elements[k].name; values[name] = values[name] !== undefined ? values[name] + "," + part : part; });
+            });
+            continue;
+        }
+        if (!field.name || field.disabled || field.type == "file" || field.parentNode.closest("fieldset[data-join], fieldset[data-rows]")) { continue; }
         if ((field.type == "checkbox" || field.type == "radio") && !field.checked) { continue; }
         // The checked rows of a table with data-decode (a graph's indicators, whose row ids are their URL-encoded titles) send the titles.
         if (field.closest("table[data-decode]")) { value = decodeURIComponent(value.replace(/\+/g, " ")); }
@@ -369,13 +378,18 @@ function listEntries(form, fieldset, entry) {
 }
 
 // A row of the network form's lists as its save reads it: a VLAN (switch name, kind and id, VLAN name, id and type, URL-encoded),
-// an interface (name, address/prefix, netmask, connected device), a route (destination/prefix, netmask, next hop), a virtual bridge (its row id).
+// an interface (name, address/prefix, netmask, connected device), a route (destination/prefix, netmask, next hop), an address range (name,
+// first and last address, use, and IPv4's monitored flag and public addresses, URL-encoded), a firewall profile's rule (number, protocol,
+// source address and port, destination address and port, handling; a blank port is 0), a virtual bridge or packet filter rule (its row id).
 function rowEntry(key, row) {
     var c = row.cells, text = function (i) { return c[i].text || ""; }, shown = function (i) { return c[i].displayValue || ""; };
     switch (key) {
         case "vlanlisttable": return [shown(0), shown(1), "", text(2), text(3), shown(4)].map(encodeURIComponent).join("|");
         case "intlisttable": return [text(0), text(1), shown(1), text(2)].join("|");
         case "roulisttable": return [text(0), shown(0), text(1)].join("|");
+        case "iprangelisttable": case "ipv6rangelisttable":
+            return [text(0), text(1), text(2), shown(3)].concat(key == "iprangelisttable" ? shown(4).split("|") : []).map(encodeURIComponent).join("|");
+        case "packetfiltertable": return [shown(0), shown(1), text(2), text(3) || "0", text(4), text(5) || "0", shown(6)].join("|");
         default: return row.rowId;
     }
 }
@@ -818,7 +832,8 @@ function chooseVlan(select) {
 }
 function openFirewallProfileEdit(id) { openSettingView("Resource/Network/FirewallProfileAdd.aspx", null, { parameters: { action: "edit", fwProfileId: id } }); }
 function openEditFirewallPage(id) { openSettingView("Resource/Network/FirewallAdd.aspx", null, { parameters: { action: "show", id: id } }); }
-function openEditPacketFilterPage(id) { openSettingView("Resource/Network/NetworkSetting.aspx", null, { parameters: { action: "edit", id: id } }); }
+// A rule's edit icon in the firewall profile form: its values in the rule's fields, saved in its place.
+function openEditPacketFilterPage(id) { editListRow("packetfiltertable", function (row) { return row.rowId == id; }); }
 
 // ---- A VM's extended disks (the VM edit and import forms): a row per disk in the element with data-disks ----
 // The rows send, in their order, tabIndexs ("extdisk-N_flag") and the disk's fields suffixed N; on the edit page

@@ -28,7 +28,7 @@
  <label>Subnet mask <input type="text" name="ipsubnetmask" data-key="ipsubnetmask" /></label>
  <label>Gateway <input type="text" name="ipgateway" data-key="ipgateway" /></label></p>
 <table data-key="iprangelisttable"></table>
-<fieldset name="iprangedefs" data-join="|"><legend>Address range</legend>
+<fieldset name="iprangedefs" data-join="|" data-encode data-rows="iprangelisttable"><legend>Address range</legend>
 <label>Name <input type="text" /></label> <label>From <input type="text" /></label> <label>To <input type="text" /></label>
 <select><option value="include">Use</option><option value="exlude">Exclude</option></select>
 <select><option value="false">Not monitored</option><option value="true">Monitored</option></select>
@@ -39,7 +39,7 @@
  <label>Prefix length <input type="text" name="prefixlength" data-key="prefixlength" /></label>
  <label>Gateway <input type="text" name="ipv6gateway" data-key="ipv6gateway" /></label></p>
 <table data-key="ipv6rangelisttable"></table>
-<fieldset name="ipv6rangedefs" data-join="|"><legend>Address range</legend>
+<fieldset name="ipv6rangedefs" data-join="|" data-encode data-rows="ipv6rangelisttable"><legend>Address range</legend>
 <label>Name <input type="text" /></label> <label>From <input type="text" /></label> <label>To <input type="text" /></label>
 <select><option value="include">Use</option><option value="exlude">Exclude</option></select>
 </fieldset>
@@ -47,7 +47,7 @@
 <p>Firewall: <span data-key="selectFirewallCombox" data-name="firewalltypelist_select" data-change=""></span>
  <label><input type="checkbox" name="firewallcheckbox" value="true" data-key="addressTranslationFlag" /> Address translation</label></p>
 <table data-key="packetlisttable"></table>
-<fieldset name="packetFilterRuleDefs" data-join="|"><legend>Packet filter</legend>
+<fieldset name="packetFilterRuleDefs" data-join="|" data-rows="packetlisttable"><legend>Packet filter</legend>
 <label>No. <input type="text" /></label> <span data-key="selectFirewallProfileCombox" data-change=""></span>
 <select><option value="0">All</option><option value="1">TCP</option><option value="2">UDP</option><option value="3">ICMP</option></select>
 <label>Source <input type="text" /></label> <label>port <input type="text" /></label>

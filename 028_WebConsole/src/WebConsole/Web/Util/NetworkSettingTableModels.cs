@@ -52,7 +52,9 @@ namespace WebConsole.Web.Util
 
     /// <summary>
     /// An address pool's ranges: name, first and last address, whether the range is left out of the
-    /// pool, and (IPv4) whether its addresses are monitored and the public addresses they translate to.
+    /// pool, and (IPv4) whether its addresses are monitored and the public addresses they translate to. The last two
+    /// cells hold, as their displayValue, the range's use ("include" or "exlude") and (IPv4) "monitored|public start|public end",
+    /// as the save reads them ("iprangedefs", "ipv6rangedefs"), so the page sends the list back whole.
     /// </summary>
     public class IPRangeListTableModel : SSCTableModel
     {
@@ -75,15 +77,20 @@ namespace WebConsole.Web.Util
                 case 2:
                     return SSCTableCell.CreateTextCell(range.EndAddress == null ? "" : range.EndAddress.ToString());
                 case 3:
-                    return SSCTableCell.CreateTextCell(range.Type == IpAddressRangeType.None ? Messages.Text_Exclude : Messages.Text_Enable);
+                    SSCTableCell use = SSCTableCell.CreateTextCell(range.Type == IpAddressRangeType.None ? Messages.Text_Exclude : Messages.Text_Enable);
+                    use.displayValue = range.Type == IpAddressRangeType.None ? "exlude" : "include";
+                    return use;
                 default:
                     if (ipVersion == IpVersionType.IPv6)
                     {
                         return SSCTableCell.CreateTextCell("");
                     }
-                    string monitored = (range.Type & IpAddressRangeType.Monitoring) == IpAddressRangeType.Monitoring ? Messages.ResourceManager.GetString("Text_ManagedStatus_Managed") : "";
+                    bool isMonitored = (range.Type & IpAddressRangeType.Monitoring) == IpAddressRangeType.Monitoring;
+                    string monitored = isMonitored ? Messages.ResourceManager.GetString("Text_ManagedStatus_Managed") : "";
                     string publicRange = range.PublicStartAddress == null ? "" : range.PublicStartAddress + "-" + range.PublicEndAddress;
-                    return SSCTableCell.CreateTextCell((monitored + " " + publicRange).Trim());
+                    SSCTableCell cell = SSCTableCell.CreateTextCell((monitored + " " + publicRange).Trim());
+                    cell.displayValue = string.Join("|", isMonitored ? "true" : "false", range.PublicStartAddress, range.PublicEndAddress);
+                    return cell;
             }
         }
     }
