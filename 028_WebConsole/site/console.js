@@ -435,6 +435,8 @@ function renderValue(target, key, value) {
     } else if (value && value.tableModel) {
         target.table = value;
         target.page = 0;
+        // The rows of a list of what is held (data-checked) start checked: unchecked is given up.
+        if (target.hasAttribute("data-checked")) { (value.tableModel.rows || []).forEach(function (row) { row.selected = true; }); }
         renderTable(target);
         // The fields of the list it shows (data-rows) start empty: what they held is in the list now.
         var fieldset = viewOf(target) && viewOf(target).querySelector("fieldset[data-rows='" + key + "']");
