@@ -18,11 +18,14 @@ openSettingView('Resource/Machine/AddSmartGroup.aspx', null, { parameters: { act
 <button type="button" data-act="collectGroupForSoftware">Software</button>
 <button type="button" data-act="collectGroupForSensor">Sensors</button></p>
 <p>Rows a page: <span data-key="displayCountCombBox" data-name="maxRow"></span></p>
+<form data-act="searchbytag">
+<p><label>Tags <input type="text" name="tagcloud.selectedtags" data-key="tagcloud.selectedtags" /></label> <button type="submit">Search by tag</button></p>
+</form>
 <table data-key="machinelisttable" data-columns="Name|Status|Power|Address|IP address" data-check></table>
 <button type="button" data-act="poweron" data-table="machinelisttable">Power on</button>
-<button type="button" data-act="poweroff" data-table="machinelisttable">Power off</button>
-<button type="button" data-act="restart" data-table="machinelisttable">Restart</button>
-<button type="button" data-act="suspend" data-table="machinelisttable">Suspend</button>
+<button type="button" data-act="poweroff" data-table="machinelisttable" data-sscapp>Power off</button>
+<button type="button" data-act="restart" data-table="machinelisttable" data-sscapp>Restart</button>
+<button type="button" data-act="suspend" data-table="machinelisttable" data-sscapp>Suspend</button>
 <button type="button" data-act="maintenance" data-table="machinelisttable">Maintenance on</button>
 <button type="button" data-act="ignore" data-table="machinelisttable">Maintenance off</button>
 <button type="button" data-act="jobreset" data-table="machinelisttable">Reset job status</button>

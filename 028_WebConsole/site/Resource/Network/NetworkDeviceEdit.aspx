@@ -6,6 +6,7 @@
 <form data-act="editunknown" data-tree>
 <p><label>Name <input type="text" name="pname" data-key="pname" /></label></p>
 <p><label>Description <input type="text" name="description" data-key="description" /></label></p>
-<button type="submit">Save</button>
+<!-- A distributed virtual switch (type 7) keeps its model name: only its description is saved. -->
+<button type="submit" onclick="this.form.setAttribute('data-act', viewOf(this).querySelector('[data-key=type]').textContent == '7' ? 'editdistributedvirtualswitch' : 'editunknown')">Save</button>
 </form>
 </div>
