@@ -166,10 +166,9 @@ namespace WebConsole.Tests
             Assert.Contains("Number of CPUs", answer);
         }
 
-        [Fact]
-        public void VMEdited_CpuMemoryAndSystemDisk_AreReadBackByItsDetailAndEditPages()
+        /// <summary>A running VM with a profile of 1 CPU, 1024 MB and a 20 MB system disk, cost 1.</summary>
+        private Machine ProfiledVM(string name)
         {
-            string name = Guid.NewGuid().ToString("N").Substring(0, 8);
             Machine vm;
             CreateRunningVM(name, out vm);
             new ManagementServer.UniversalConnectorServer().SetMachineProfile(ElementType.Machine, vm.Identifier, new MachineProfile
@@ -180,6 +179,14 @@ namespace WebConsole.Tests
                 StorageProfiles = new[] { new StorageProfile { Type = StorageType.SystemDisk, DiskType = DiskType.Thin, Size = 20, ControllerType = ControllerType.SCSI } },
                 NetworkProfiles = new NetworkProfile[0],
             });
+            return vm;
+        }
+
+        [Fact]
+        public void VMEdited_CpuMemoryAndSystemDisk_AreReadBackByItsDetailAndEditPages()
+        {
+            string name = Guid.NewGuid().ToString("N").Substring(0, 8);
+            Machine vm = ProfiledVM(name);
             CookieContainer cookies = LogIn();
             string page = "Virtual/Action/VMEditAction.aspx?id=" + vm.Identifier.ToString("N");
             string none = ",,,,,,,,,";
@@ -201,16 +208,7 @@ namespace WebConsole.Tests
         public void VMEdited_ExtendedDiskAddedResizedAndDeleted_IsReadBackByItsEditPage()
         {
             string name = Guid.NewGuid().ToString("N").Substring(0, 8);
-            Machine vm;
-            CreateRunningVM(name, out vm);
-            new ManagementServer.UniversalConnectorServer().SetMachineProfile(ElementType.Machine, vm.Identifier, new MachineProfile
-            {
-                ComputerSystemProfile = new ComputerSystemProfile { Name = "vm-" + name, Cost = 1 },
-                CpuProfile = new ResourceAllocationBase { VirtualQuantity = 1 },
-                MemoryProfile = new ResourceAllocationBase { VirtualQuantity = 1024 },
-                StorageProfiles = new[] { new StorageProfile { Type = StorageType.SystemDisk, DiskType = DiskType.Thin, Size = 20, ControllerType = ControllerType.SCSI } },
-                NetworkProfiles = new NetworkProfile[0],
-            });
+            Machine vm = ProfiledVM(name);
             CookieContainer cookies = LogIn();
             string page = "Virtual/Action/VMEditAction.aspx?id=" + vm.Identifier.ToString("N");
             string none = ",,,,,,,,,";
