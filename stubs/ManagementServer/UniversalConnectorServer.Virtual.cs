@@ -308,11 +308,23 @@ namespace ManagementServer
             });
         }
 
-        /// <summary>How to reach the VM's console: through its VM server's manager, by the hypervisor's kind.</summary>
+        /// <summary>
+        /// How to reach the VM's console: through its VM server's manager, by the hypervisor's kind; a physical
+        /// machine's is its management controller's serial console (SOL) through its out-of-band account, none without one.
+        /// </summary>
         public Dictionary<string, string> GetConsoleInfo(Guid machineIdentifier)
         {
             return Read(t =>
             {
+                Machine machine = ReadMachine(t, machineIdentifier);
+                if ((machine.Type & MachineType.VirtualMachine) != MachineType.VirtualMachine)
+                {
+                    MachineAccount oob = t.GetDao<Dao.MachineAccount>().Enumerate(machine).FirstOrDefault(a => a.Type == ConnectType.OOB);
+                    return oob == null ? null : new Dictionary<string, string>
+                    {
+                        { "Type", "SOL" }, { "HostName", oob.Hostname }, { "Account", oob.UserName }, { "Password", oob.Password },
+                    };
+                }
                 Machine vm = ReadVM(t, machineIdentifier);
                 Manager vms = VMServerManagerOfVM(t, vm.Identifier);
                 if (vms == null)

@@ -212,6 +212,36 @@ namespace WebConsole.Tests
                 data.DeleteMachine(new[] { machine.Identifier });
             }
         }
+        [Fact]
+        public void MachineConsole_OfAPhysicalMachine_IsItsControllersSerialConsoleThroughItsOutOfBandAccount_NoneWithoutOne()
+        {
+            Machine machine = CreateMachine("mc-" + Guid.NewGuid().ToString("N"), null);
+            CookieContainer cookies = LogIn();
+            // As the machine page's Console button sends it: the time it was clicked and the site's address.
+            string page = "Common/ConsolePageAction/MachineConsoleAction.aspx?action=getconsoleinfo&nodePathFlag=true&t=1797342883654&r=" + Uri.EscapeDataString(site.BaseUrl) + "&id=" + machine.Identifier.ToString("N");
+            try
+            {
+                HttpStatusCode none = site.Get(page, cookies).StatusCode;
+                using (new System.Transactions.TransactionScope(System.Transactions.TransactionScopeOption.Suppress))
+                using (Transaction transaction = Cmdb.Default.GetTransaction())
+                {
+                    transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.MachineAccount>().Create(new MachineAccount { ParentId = machine.Identifier, Type = ConnectType.OOB, Hostname = "bmc1", UserName = "bmc-user", Password = ZenvoNor.Encoding.Encode("pw") });
+                    transaction.Commit();
+                }
+                string shown = Read(page, cookies);
+
+                Assert.Equal(HttpStatusCode.InternalServerError, none);
+                Assert.Contains("\"MachineName\":\"" + machine.Name + "\"", shown);
+                Assert.Contains("\"Type\":\"SOL\"", shown);
+                Assert.Contains("\"HostName\":\"bmc1\"", shown);
+                Assert.Contains("\"Account\":\"bmc-user\"", shown);
+                Assert.Contains("\"ApplicationPath\":\"SOLConsole/SOLConsole.application\"", shown);
+            }
+            finally
+            {
+                new ManagementServer.UniversalConnectorServer().DeleteMachine(new[] { machine.Identifier });
+            }
+        }
             [Fact]
         public void PortalMainPage_OfAGroupOpenedFromThePortalTree_ScalesItOutFromItsPool_AndIn()
         {

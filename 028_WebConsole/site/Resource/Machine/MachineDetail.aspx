@@ -31,7 +31,8 @@
 <button type="button" data-act="dump" data-confirm="Dump the machine's memory?" data-sscapp data-show>Dump</button>
 <button type="button" data-act="ledon" data-show>LED on</button>
 <button type="button" data-act="ledoff" data-show>LED off</button>
-<button type="button" data-act="acpiShutdown" data-confirm="Shut the machine down (ACPI)?" data-sscapp data-show>ACPI shutdown</button></p>
+<button type="button" data-act="acpiShutdown" data-confirm="Shut the machine down (ACPI)?" data-sscapp data-show>ACPI shutdown</button>
+<button type="button" onclick="openSettingView('Common/ConsolePage/MachineConsole.aspx', null, { parameters: { id: viewOf(this).params.id, nodePathFlag: 'true', t: Date.now(), r: document.baseURI } })">Console</button></p>
 <h3>Installed software</h3>
 <table data-key="softwaretable"></table>
 <h3>OS services</h3>
