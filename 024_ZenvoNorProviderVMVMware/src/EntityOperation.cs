@@ -61,12 +61,12 @@ namespace ZenvoNor.Provider.VM.VMware
 
         protected static bool IsVMwareVMServer(Machine machine)
         {
-            return machine.Type == MachineType.VmServer;
+            return (machine.Type & MachineType.VmServer) == MachineType.VmServer;
         }
 
         protected static bool IsVMwareVirtualMachine(Machine machine)
         {
-            return machine.Type == MachineType.VM;
+            return (machine.Type & MachineType.VM) == MachineType.VM;
         }
 
         /// <summary>

@@ -138,8 +138,11 @@ namespace ZenvoNor.Provider.VM.Tests
         public void RebootShutsTheGuestDownStartsItAgainAndWaitsForItsServices()
         {
             VCenter vc = LinuxVM(VirtualMachinePowerState.poweredOn, true);
+            // A VM made on a VMware VM server is recorded with the product's type too.
+            Machine machine = vc.Machine("vm-1");
+            machine.Type |= MachineType.VMware;
 
-            OperationBase op = Run(new VMwareProvider().Reboot(vc.Manager, vc.Machine("vm-1")));
+            OperationBase op = Run(new VMwareProvider().Reboot(vc.Manager, machine));
 
             Assert.Null(op.Exception);
             Assert.Equal(VirtualMachinePowerState.poweredOn, vc.VM("vm-1").Properties["runtime.powerState"]);
