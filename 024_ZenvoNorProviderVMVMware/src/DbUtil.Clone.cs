@@ -10,7 +10,7 @@ namespace ZenvoNor.Provider.VM.VMware
         public static Machine FindVMByName(Manager manager, string name)
         {
             return Read(transaction => transaction.GetDao<ConfigurationManagement.Dao.Machine>().Enumerate(manager)
-                .FirstOrDefault(m => m.Type == MachineType.VM && string.Equals(m.Name, name, StringComparison.OrdinalIgnoreCase)));
+                .FirstOrDefault(m => (m.Type & MachineType.VM) == MachineType.VM && string.Equals(m.Name, name, StringComparison.OrdinalIgnoreCase)));
         }
     }
 }

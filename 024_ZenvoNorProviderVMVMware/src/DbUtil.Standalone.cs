@@ -39,7 +39,7 @@ namespace ZenvoNor.Provider.VM.VMware
         public static List<Machine> FindReplicas()
         {
             return Read(transaction => transaction.GetDao<ConfigurationManagement.Dao.Machine>().Enumerate()
-                .Where(m => m.Type == MachineType.VM && IsDiffCloneReplica(m)).ToList());
+                .Where(m => (m.Type & MachineType.VM) == MachineType.VM && IsDiffCloneReplica(m)).ToList());
         }
 
         /// <summary>The machine of the id; null when there is none.</summary>
