@@ -22,6 +22,7 @@ namespace ZenvoNor.WebConnector.Tests
         public DiskVolumeJobTests(HostFixture host)
         {
             this.host = host;
+            ZenvoNor.Tests.MadeRows.Note(array);
             var client = new UniversalConnectorServerClient(new BasicHttpBinding(), new EndpointAddress(host.ManagementServer.Address));
             client.CreateManager(new Model.Manager { HostName = "mgr-" + array, Type = ManagerType.StorageSubsystem }, Guid.NewGuid());
             var manager = client.EnumerateManagerByType(ManagerType.StorageSubsystem).Single(m => m.HostName == "mgr-" + array);

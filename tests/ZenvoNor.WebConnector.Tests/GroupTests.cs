@@ -24,6 +24,11 @@ namespace ZenvoNor.WebConnector.Tests
         internal static Model.ServerGroup CreateGroup(string name, ServerGroupType type, Guid parent)
         {
             var group = new Model.ServerGroup { Name = name, Type = type, ParentGroupId = parent };
+            if (parent == Guid.Empty)
+            {
+                // A top group's name holds the test's token (cat-<token>), which its other rows' names carry too.
+                ZenvoNor.Tests.MadeRows.Note(name.Substring(name.IndexOf('-') + 1));
+            }
             using (var transaction = Cmdb.Default.GetTransaction())
             {
                 transaction.GetDao<Dao.ServerGroup>().Create(group);
@@ -106,6 +111,7 @@ namespace ZenvoNor.WebConnector.Tests
         public void PutCreatesATenantOnlyAtTheTop()
         {
             string name = "tenant-" + Guid.NewGuid().ToString("N");
+            ZenvoNor.Tests.MadeRows.Note(name);
 
             var created = host.Send("PUT", "groups/" + name, json: "{\"Type\":\"Tenant\",\"TenantID\":\"" + name + "\"}");
             var nested = host.Send("PUT", "groups/" + name + "/inner", json: "{\"Type\":\"Tenant\",\"TenantID\":\"x\"}");

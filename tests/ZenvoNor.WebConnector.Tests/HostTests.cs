@@ -144,6 +144,7 @@ namespace ZenvoNor.WebConnector.Tests
             try { process.Kill(); } catch (InvalidOperationException) { }
             process.WaitForExit(5000);
             ManagementServer.Dispose();
+            ZenvoNor.Tests.MadeRows.DeleteNoted();
             try { Directory.Delete(folder, true); } catch (IOException) { }
         }
     }

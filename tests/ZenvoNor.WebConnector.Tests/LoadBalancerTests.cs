@@ -19,6 +19,7 @@ namespace ZenvoNor.WebConnector.Tests
         public LoadBalancerTests(HostFixture host)
         {
             this.host = host;
+            ZenvoNor.Tests.MadeRows.Note(loadBalancer);
             using (var transaction = Cmdb.Default.GetTransaction())
             {
                 transaction.GetDao<Dao.NetworkDevice>().Create(new Model.NetworkDevice { Name = loadBalancer, Type = NetworkDeviceType.LoadBalancer, ModelName = "LoadBalancer" });

@@ -19,6 +19,7 @@ namespace ZenvoNor.WebConnector.Tests
         public PlacementRestrictionTests(HostFixture host)
         {
             this.host = host;
+            ZenvoNor.Tests.MadeRows.Note(name);
             var client = new UniversalConnectorServerClient(new BasicHttpBinding(), new EndpointAddress(host.ManagementServer.Address));
             client.CreateGroupAndModel(new Model.ServerGroup { Identifier = Guid.NewGuid(), Name = "vms-" + name, Type = ServerGroupType.General },
                 new Model.ServerGroup { Identifier = Guid.NewGuid(), Name = "model", Type = ServerGroupType.VMServer, SubType = ServerGroupSubType.Container });

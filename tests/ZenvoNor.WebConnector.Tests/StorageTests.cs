@@ -24,6 +24,7 @@ namespace ZenvoNor.WebConnector.Tests
         public void AnArraysPoolsAndVolumesAreListedWithTheirSizes()
         {
             string name = "istorage-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            ZenvoNor.Tests.MadeRows.Note(name);
             using (var transaction = Cmdb.Default.GetTransaction())
             {
                 var array = new Model.DiskArray { Name = name, Type = "iStorage", ManagedStatus = ManagedStatus.Managed, SerialNumber = name };

@@ -92,6 +92,7 @@ namespace ZenvoNor.WebConnector.Tests
         public void EvacuatingAVMServerMovesItsRunningVMsToTheOtherServerOfItsDatacenter()
         {
             string name = Guid.NewGuid().ToString("N").Substring(0, 8);
+            ZenvoNor.Tests.MadeRows.Note(name);
             Model.Machine source = null, destination = null, vm = null;
             using (var transaction = Cmdb.Default.GetTransaction())
             {

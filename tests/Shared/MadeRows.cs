@@ -1,0 +1,122 @@
+using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using ZenvoNor.ConfigurationManagement;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
+
+namespace ZenvoNor.Tests
+{
+    /// <summary>
+    /// Deletes the rows of pvminf that tests made, through the Dao classes: the groups, machines, managers,
+    /// datacenters, disk arrays and partitions, software and network devices whose names hold a token the tests
+    /// noted, and what hangs under them (sub-groups, hosts and their machines, a relation's targets, the managers
+    /// installed on a machine, an array's pools and volumes), with the relations that name any of them.
+    /// </summary>
+    internal static class MadeRows
+    {
+        private static readonly List<string> Tokens = new List<string>();
+
+        private static readonly string[] Named = { "ServerGroup", "Machine", "Manager:HostName", "PhysicalGroup", "DiskArray", "DiskPartition", "Scenario", "NetworkDevice" };
+
+        private static readonly string[] Related = { "Manager", "PhysicalGroup", "Machine", "DiskPartition" };
+
+        /// <summary>Notes a token of the names a test gives its rows (its own Guid), for DeleteNoted.</summary>
+        public static void Note(string token)
+        {
+            lock (Tokens) Tokens.Add(token);
+        }
+
+        public static void DeleteNoted()
+        {
+            lock (Tokens)
+            {
+                using (new System.Transactions.TransactionScope(System.Transactions.TransactionScopeOption.Suppress))
+                using (Transaction t = Cmdb.Default.GetTransaction())
+                {
+                    var found = new List<KeyValuePair<string, Guid>>();
+                    Action<string, string, object> find = (table, where, value) =>
+                    {
+                        using (var command = new SqlCommand("SELECT Identifier FROM TBL_" + table + " WHERE " + where, t.Connection, t.DbTransaction))
+                        {
+                            command.Parameters.AddWithValue("@p", value);
+                            using (SqlDataReader reader = command.ExecuteReader())
+                            {
+                                while (reader.Read())
+                                {
+                                    var row = new KeyValuePair<string, Guid>(table, reader.GetGuid(0));
+                                    if (!found.Contains(row)) found.Add(row);
+                                }
+                            }
+                        }
+                    };
+                    foreach (string token in Tokens)
+                    {
+                        foreach (string named in Named)
+                        {
+                            string[] column = (named + ":Name").Split(':');
+                            find(column[0], column[1] + " LIKE @p", "%" + token + "%");
+                        }
+                    }
+                    for (int i = 0; i < found.Count; i++)
+                    {
+                        Guid id = found[i].Value;
+                        switch (found[i].Key)
+                        {
+                            case "ServerGroup": find("ServerGroup", "ParentGroupId = @p", id); find("ServerDefinition", "OwnerGroupId = @p", id); break;
+                            case "ServerDefinition": find("Machine", "Identifier IN (SELECT MachineId FROM TBL_ServerDefinition WHERE Identifier = @p)", id); break;
+                            case "Machine": find("Manager", "InstalledMachineId = @p", id); find("ServerDefinition", "MachineId = @p", id); find("InstalledSoftware", "TargetId = @p", id);
+                                find("DiskPartition", "Identifier IN (SELECT DiskPartitionId FROM TBL_DiskPartitionRelation WHERE TargetId = @p)", id); break;
+                            case "DiskArray": find("StoragePool", "DiskArrayId = @p", id); find("DiskVolume", "DiskArrayId = @p", id); break;
+                            case "Scenario": find("ScenarioImage", "ScenarioId = @p", id); break;
+                        }
+                        if (Array.IndexOf(Related, found[i].Key) >= 0)
+                        {
+                            foreach (string target in new[] { "PhysicalGroup", "Machine", "DiskPartition", "NetworkDevice", "Parts" })
+                            {
+                                find(target, string.Format("Identifier IN (SELECT TargetId FROM TBL_{0}Relation WHERE {0}Id = @p)", found[i].Key), id);
+                            }
+                        }
+                    }
+                    // The lowest first: each after what it holds.
+                    for (int i = found.Count - 1; i >= 0; i--)
+                    {
+                        Guid id = found[i].Value;
+                        foreach (string relation in Related)
+                        {
+                            using (var command = new SqlCommand(string.Format("DELETE FROM TBL_{0}Relation WHERE {0}Id = @p OR TargetId = @p", relation), t.Connection, t.DbTransaction))
+                            {
+                                command.Parameters.AddWithValue("@p", id);
+                                command.ExecuteNonQuery();
+                            }
+                        }
+                        switch (found[i].Key)
+                        {
+                            case "ServerGroup": Delete(t.GetDao<Dao.ServerGroup>(), id); break;
+                            case "ServerDefinition": Delete(t.GetDao<Dao.ServerDefinition>(), id); break;
+                            case "Machine": Delete(t.GetDao<Dao.Machine>(), id); break;
+                            case "InstalledSoftware": Delete(t.GetDao<Dao.InstalledSoftware>(), id); break;
+                            case "Manager": t.GetDao<Dao.Manager>().Delete(id); break;
+                            case "PhysicalGroup": t.GetDao<Dao.PhysicalGroup>().Delete(id); break;
+                            case "DiskArray": t.GetDao<Dao.DiskArray>().Delete(id); break;
+                            case "StoragePool": t.GetDao<Dao.StoragePool>().Delete(id); break;
+                            case "DiskVolume": t.GetDao<Dao.DiskVolume>().Delete(id); break;
+                            case "DiskPartition": t.GetDao<Dao.DiskPartition>().Delete(id); break;
+                            case "Scenario": t.GetDao<Dao.Scenario>().Delete(id); break;
+                            case "ScenarioImage": t.GetDao<Dao.ScenarioImage>().Delete(id); break;
+                            case "NetworkDevice": t.GetDao<Dao.NetworkDevice>().Delete(id); break;
+                            case "Parts": t.GetDao<Dao.Parts>().Delete(id); break;
+                        }
+                    }
+                    t.Commit();
+                }
+                Tokens.Clear();
+            }
+        }
+
+        private static void Delete<T>(Dao.ElementDaoBase<T> dao, Guid id) where T : Model.ModelBase
+        {
+            T model = dao.Read(id);
+            if (model != null) dao.Delete(model);
+        }
+    }
+}
