@@ -63,10 +63,12 @@ namespace ZenvoNor.ReportDocument.Tests
         public void Dispose()
         {
             Directory.Delete(dir, true);
+            ZenvoNor.Tests.MadeRows.DeleteNoted();
         }
 
         private static ServerGroup NewGroup(string tag)
         {
+            ZenvoNor.Tests.MadeRows.Note(tag);
             var group = new ServerGroup { Name = "pm-" + tag, Type = ServerGroupType.Bottom };
             var model = new ServerGroup { Name = "model", Type = ServerGroupType.PMGroup, SubType = ServerGroupSubType.Member };
             using (Transaction tr = Cmdb.Default.GetTransaction())
