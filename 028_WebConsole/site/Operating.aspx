@@ -7,4 +7,7 @@
 <table data-key="categorygrouplist" data-columns="Name|Type|Machines|Description" data-check></table>
 <button type="button" data-act="deletegroup" data-table="categorygrouplist" data-ids="groupid" data-confirm="Delete the selected groups?" data-tree>Delete</button>
 </form>
+<h3>Topology</h3>
+<button type="button" data-act="integratedtopology">Show the topology</button>
+<div data-key="sscIntegratedTopology" data-topology></div>
 </div>

@@ -432,6 +432,8 @@ function render(view, answer) {
 function renderValue(target, key, value) {
     if (target.hasAttribute("data-disks")) {
         renderDisks(target, value);
+    } else if (target.hasAttribute("data-topology")) {
+        renderTopology(target, value);
     } else if (value && value.tableModel) {
         target.table = value;
         target.page = 0;
@@ -496,6 +498,26 @@ function renderValue(target, key, value) {
     } else {
         target.innerHTML = escapeHtml(value);
     }
+}
+
+// An integrated topology (sscIntegratedTopology): its nodes as a nested list (name, kind, description), each opening its
+// page where the tree holds it, and its links (a VM server to its VMs, a custom object to its members ...) as a table.
+var topologyTypes = ("Category OperationTop OperationGroup Tenant Rack PhysicalMachine VirtualMachineServer VirtualMachine LogicalMachine "
+    + "PhysicalSwitch FCSwitch DevicePort DiskArray DiskVolume EMCard UPS CustomObject CustomDiskArray CustomSwitch CustomOther").split(" ");
+function renderTopology(target, value) {
+    var name = function (id, text) {
+        id = String(id).replace(/-/g, "");
+        return nodes[id] ? "<a href=\"javascript:openDetailView('" + id + "')\">" + escapeHtml(text) + "</a>" : escapeHtml(text);
+    };
+    var list = function (items) {
+        return !items || !items.length ? "" : "<ul>" + items.map(function (node) {
+            return "<li>" + name(node.Identifier, node.Name) + " (" + escapeHtml(topologyTypes[node.TopologyNodeType]) + (node.Description ? ", " + escapeHtml(node.Description) : "")
+                + ")" + list(node.ChildNodes) + "</li>";
+        }).join("") + "</ul>";
+    };
+    var links = (value && value.TopologyLinks) || [];
+    target.innerHTML = (list(value && value.TopologyNodes) || "<p>No nodes.</p>") + (!links.length ? "" : "<table><tr><th>From</th><th>To</th></tr>"
+        + links.map(function (link) { return "<tr><td>" + name(link.SourceId, link.SourceName) + "</td><td>" + name(link.TargetId, link.TargetName) + "</td></tr>"; }).join("") + "</table>");
 }
 
 // An item of type OptGroup is a group of the items it holds.

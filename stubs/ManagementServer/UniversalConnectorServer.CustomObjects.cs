@@ -108,13 +108,19 @@ namespace ManagementServer
             });
         }
 
-        /// <summary>The name of the element of the identifier (a machine, group, rack or custom object), or null.</summary>
+        /// <summary>The name of the element of the identifier (a machine, group, rack, disk array or volume, or custom object), or null.</summary>
         private static string ElementName(Transaction t, Guid id)
         {
             Machine machine = t.GetDao<Dao.Machine>().Read(id);
             if (machine != null)
             {
                 return machine.Name;
+            }
+            DiskArray array = t.GetDao<Dao.DiskArray>().Read(id);
+            DiskVolume volume = array == null ? t.GetDao<Dao.DiskVolume>().Read(id) : null;
+            if (array != null || volume != null)
+            {
+                return array != null ? array.Name : volume.Name;
             }
             PhysicalGroup group = t.GetDao<Dao.PhysicalGroup>().Read(id);
             if (group != null)

@@ -1,6 +1,7 @@
 // Part of the management-server stand-in: the integrated topology of the group view (groups, the
 // machines their hosts run, the VM servers of those VMs) with the custom objects' relations as links,
-// and that of a custom object (the object and the elements it is related to).
+// that of a custom object (the object and the elements it is related to), and that of a machine or disk volume
+// (the element and what is related to it).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -44,10 +45,15 @@ namespace ManagementServer
                 Name = group.Name,
                 Description = group.Description,
                 NodeStatus = NodeStatus.Normal,
-                TopologyNodeType = group.Type == ServerGroupType.Category ? IntegratedTopologyNodeType.Category
-                    : group.Type == ServerGroupType.Tenant ? IntegratedTopologyNodeType.Tenant : IntegratedTopologyNodeType.OperationGroup,
+                TopologyNodeType = GroupNodeType(group),
                 ChildNodes = children.ToArray(),
             };
+        }
+
+        private static IntegratedTopologyNodeType GroupNodeType(ServerGroup group)
+        {
+            return group.Type == ServerGroupType.Category ? IntegratedTopologyNodeType.Category
+                : group.Type == ServerGroupType.Tenant ? IntegratedTopologyNodeType.Tenant : IntegratedTopologyNodeType.OperationGroup;
         }
 
         /// <summary>
@@ -60,6 +66,11 @@ namespace ManagementServer
             if (nodeType == IntegratedTopologyNodeType.CustomObject)
             {
                 return Read(t => ObjectTopology(t, nodeId));
+            }
+            if (nodeType == IntegratedTopologyNodeType.PhysicalMachine || nodeType == IntegratedTopologyNodeType.VirtualMachineServer
+                || nodeType == IntegratedTopologyNodeType.VirtualMachine || nodeType == IntegratedTopologyNodeType.DiskVolume)
+            {
+                return Read(t => ElementTopology(t, nodeId, nodeType == IntegratedTopologyNodeType.DiskVolume));
             }
             return Read(t =>
             {
@@ -118,6 +129,55 @@ namespace ManagementServer
                 }
                 nodes.Add(new IntegratedTopologyNode { Identifier = target, Name = name, NodeStatus = NodeStatus.Normal, TopologyNodeType = TopologyTypeOf(t, target), ChildNodes = new IntegratedTopologyNode[0] });
                 links.Add(new IntegratedTopologyLink { SourceId = objectId, SourceName = customObject.Name, TargetId = target, TargetName = name });
+            }
+            return new IntegratedTopology { TopologyNodes = nodes.ToArray(), TopologyLinks = links.ToArray() };
+        }
+
+        /// <summary>
+        /// A machine's or disk volume's topology: the element and those related to it, each linked in the direction of
+        /// the relation: a VM's VM server, a VM server's VMs, the group whose host runs the machine, the volumes it uses,
+        /// a volume's disk array and the machines it is assigned to, and the custom objects related to it either way.
+        /// </summary>
+        private static IntegratedTopology ElementTopology(Transaction t, Guid id, bool isVolume)
+        {
+            List<Guid> sources = new List<Guid>(), targets = new List<Guid>();
+            IntegratedTopologyNode node;
+            if (isVolume)
+            {
+                DiskVolume volume = ReadDiskVolume(t, id);
+                node = new IntegratedTopologyNode { Name = volume.Name, NodeStatus = NodeStatusOf(SummaryStatus.Normal, volume.ManagedStatus), TopologyNodeType = IntegratedTopologyNodeType.DiskVolume };
+                sources.Add(volume.DiskArrayId);
+                targets.AddRange(MachinesOfVolume(t, id).Select(m => m.Identifier));
+            }
+            else
+            {
+                Machine machine = ReadMachine(t, id);
+                node = new IntegratedTopologyNode { Name = machine.Name, Description = machine.Description, NodeStatus = NodeStatusOf(machine.SummaryStatus, machine.ManagedStatus), TopologyNodeType = TopologyTypeOf(t, id) };
+                sources.AddRange(RelatedIds(t, "Machine", id));
+                targets.AddRange(Ids(t, "SELECT TargetId FROM TBL_MachineRelation WHERE MachineId = @Id", id));
+                sources.AddRange(t.GetDao<Dao.ServerDefinition>().Enumerate().Where(h => h.MachineId == id).Select(h => h.OwnerGroupId));
+                sources.AddRange(PartitionsOf(t, id).Select(p => p.DiskVolumeId));
+            }
+            node.Identifier = id;
+            node.ChildNodes = new IntegratedTopologyNode[0];
+            sources.AddRange(Ids(t, "SELECT ObjectId FROM TBL_CustomObjectRelation WHERE TargetId = @Id", id));
+            targets.AddRange(ObjectRelations(t, id));
+            List<IntegratedTopologyNode> nodes = new List<IntegratedTopologyNode> { node };
+            List<IntegratedTopologyLink> links = new List<IntegratedTopologyLink>();
+            foreach (Guid other in sources.Concat(targets).Distinct())
+            {
+                // A relation to what is no element of the topology (a machine's HBA) is left out.
+                ServerGroup group = t.GetDao<Dao.ServerGroup>().Read(other);
+                string name = group != null ? group.Name : ElementName(t, other);
+                if (name == null)
+                {
+                    continue;
+                }
+                IntegratedTopologyNode related = new IntegratedTopologyNode { Identifier = other, Name = name, NodeStatus = NodeStatus.Normal,
+                    TopologyNodeType = group != null ? GroupNodeType(group) : TopologyTypeOf(t, other), ChildNodes = new IntegratedTopologyNode[0] };
+                nodes.Add(related);
+                links.Add(sources.Contains(other) ? new IntegratedTopologyLink { SourceId = other, SourceName = name, TargetId = id, TargetName = node.Name }
+                    : new IntegratedTopologyLink { SourceId = id, SourceName = node.Name, TargetId = other, TargetName = name });
             }
             return new IntegratedTopology { TopologyNodes = nodes.ToArray(), TopologyLinks = links.ToArray() };
         }

@@ -309,5 +309,28 @@ namespace WebConsole.Tests
             Assert.Contains("the test's pool", answer);
             Assert.Contains("logicNetwork", answer);
         }
+
+        [Fact]
+        public void VMTopology_OnItsDetailPage_NamesItsVMServer_AndTheCustomObjectRelatedToIt()
+        {
+            var data = new ManagementServer.UniversalConnectorServer();
+            Machine vm = VirtualSiteTests.CreateVM(Guid.NewGuid().ToString("N"));
+            var ups = new CustomObject { Identifier = Guid.NewGuid(), Name = "ups-" + vm.Name, Type = "UPS" };
+            VirtualSiteTests.Change(t => t.GetDao<ZenvoNor.ConfigurationManagement.Dao.CustomObject>().Create(ups));
+            data.ConnectTargetResource(ups.Identifier, vm.Identifier, ElementType.Machine, ObjectDirection.backward);
+            try
+            {
+                string topology = Read("Resource/Machine/Action/MachineDetailAction.aspx?action=integratedtopology&id=" + vm.Identifier.ToString("N"), LogIn());
+
+                Assert.Contains("\"machineType\":\"VM\"", topology);
+                Assert.Contains("\"SourceName\":\"esx-" + vm.Name.Substring(3) + "\",\"TargetId\":\"" + vm.Identifier + "\"", topology);
+                Assert.Contains("\"SourceName\":\"" + vm.Name + "\",\"TargetId\":\"" + ups.Identifier + "\"", topology);
+            }
+            finally
+            {
+                data.DeleteCustomObject(new ZenvoNor.UniversalConnector.DeleteCustomObjectSpec { Name = ups.Name });
+                VirtualSiteTests.DeleteVM(vm);
+            }
+        }
     }
 }

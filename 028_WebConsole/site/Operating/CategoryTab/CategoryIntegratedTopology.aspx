@@ -2,4 +2,5 @@
 <div class="view" data-action="Operating/Action/CategoryTabAction/CategoryIntegratedTopologyAction.aspx" data-params="action=show">
 <h2>Category Integrated Topology</h2>
 <p data-key="nodepath"></p>
+<div data-key="sscIntegratedTopology" data-topology></div>
 </div>

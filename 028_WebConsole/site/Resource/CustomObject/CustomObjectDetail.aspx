@@ -8,4 +8,7 @@
 <p>Rows a page: <span data-key="nodelistpagesizecombobox" data-name="maxRow"></span></p>
 <table data-key="nodelisttable"></table>
 <table data-key="eventhistorytable"></table>
+<h3>Topology</h3>
+<button type="button" data-act="integratedtopology">Show the topology</button>
+<div data-key="sscIntegratedTopology" data-topology></div>
 </div>

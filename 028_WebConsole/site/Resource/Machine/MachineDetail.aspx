@@ -19,6 +19,9 @@
 <button type="button" onclick="openSettingView('OperatingLog.aspx', null, { parameters: { action: 'show', frompage: 'machine', id: viewOf(this).params.id } })">Operating log</button>
 <h3>Events</h3>
 <table data-key="eventinfotable"></table>
+<h3>Topology</h3>
+<button type="button" data-act="integratedtopology">Show the topology</button>
+<div data-key="sscIntegratedTopology" data-topology></div>
 <h3>Hardware</h3>
 <table data-key="hardwareInformationTable"></table>
 <h3>Out-of-band management</h3>

@@ -23,6 +23,9 @@
 <button type="button" data-act="ignore" data-table="machinelisttable">Maintenance off</button>
 <button type="button" data-act="jobreset" data-table="machinelisttable">Reset job</button>
 <button type="button" data-act="errorreset" data-table="machinelisttable">Reset fault</button>
+<h3>Topology</h3>
+<button type="button" data-act="integratedtopology">Show the topology</button>
+<div data-key="sscIntegratedTopology" data-topology></div>
 <h3>Events</h3>
 <table data-key="eventhistorytable"></table>
 </div>
