@@ -30,6 +30,8 @@ namespace ZenvoNor.Tests
         {
             lock (Tokens)
             {
+                string[] tokens = Tokens.ToArray();
+                Tokens.Clear();
                 using (new System.Transactions.TransactionScope(System.Transactions.TransactionScopeOption.Suppress))
                 using (Transaction t = Cmdb.Default.GetTransaction())
                 {
@@ -49,7 +51,7 @@ namespace ZenvoNor.Tests
                             }
                         }
                     };
-                    foreach (string token in Tokens)
+                    foreach (string token in tokens)
                     {
                         foreach (string named in Named)
                         {
@@ -109,7 +111,6 @@ namespace ZenvoNor.Tests
                     }
                     t.Commit();
                 }
-                Tokens.Clear();
             }
         }
 

@@ -100,6 +100,7 @@ namespace ZenvoNor.Tools.Tests
         public void AGroupTakesCustomPropertiesShowsThemAndLosesThem()
         {
             var group = new ServerGroup { Identifier = Guid.NewGuid(), Name = "props-" + Guid.NewGuid().ToString("N"), Type = ServerGroupType.General, OperatingSystemType = OperatingSystemType.Linux };
+            ZenvoNor.Tests.MadeRows.Note(group.Name);
             server.Client.CreateGroup(group);
 
             Run("customproperty", "add", "group", group.Name, "-property", "rack", "r-12");

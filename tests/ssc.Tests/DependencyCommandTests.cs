@@ -29,6 +29,7 @@ namespace ZenvoNor.Tools.Tests
         public void AHostDependsOnAnotherUnderASettingUntilTheDependencyOrTheSettingIsDeleted()
         {
             var group = new ServerGroup { Identifier = Guid.NewGuid(), Name = "dep-" + Guid.NewGuid().ToString("N"), Type = ServerGroupType.General, OperatingSystemType = OperatingSystemType.Linux };
+            ZenvoNor.Tests.MadeRows.Note(group.Name);
             server.Client.CreateGroup(group);
             server.Client.CreateHost(group.Identifier, new ServerDefinition { HostName = "web" }, 1, null, null);
             server.Client.CreateHost(group.Identifier, new ServerDefinition { HostName = "db" }, 1, null, null);

@@ -17,6 +17,7 @@ namespace ZenvoNor.Tools.Tests
         private static ServerGroup CreateGroup(ManagementServer server, ServerGroupType modelType)
         {
             var group = new ServerGroup { Identifier = Guid.NewGuid(), Name = "hosts-" + Guid.NewGuid().ToString("N"), Type = ServerGroupType.General };
+            ZenvoNor.Tests.MadeRows.Note(group.Name);
             server.Client.CreateGroupAndModel(group, new ServerGroup { Identifier = Guid.NewGuid(), Name = "model", Type = modelType, SubType = ServerGroupSubType.Container });
             return server.Client.QueryGroupByPath(DataAccess.ViewType.GroupView, group.Name);
         }

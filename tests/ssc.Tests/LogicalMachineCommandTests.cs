@@ -22,6 +22,7 @@ namespace ZenvoNor.Tools.Tests
         public void AHostTakesALogicalMachineProfileReplacedOnlyByForceAndLosesIt()
         {
             var group = new ServerGroup { Identifier = Guid.NewGuid(), Name = "lm-" + Guid.NewGuid().ToString("N"), Type = ServerGroupType.General, OperatingSystemType = OperatingSystemType.Linux };
+            ZenvoNor.Tests.MadeRows.Note(group.Name);
             server.Client.CreateGroup(group);
             server.Client.CreateHost(group.Identifier, new ServerDefinition { HostName = "blade" }, 1, null, null);
             Guid host = server.Client.EnumerateServerDefinitionOfGroup(group.Identifier).Single().Identifier;

@@ -33,6 +33,8 @@ namespace ZenvoNor.Tools.Tests
             // test's thread, where the tests that open the configuration database themselves
             // would enlist in it.
             System.Transactions.Transaction.Current = null;
+            // The rows the test made, noted by a token of their names.
+            ZenvoNor.Tests.MadeRows.DeleteNoted();
         }
     }
 }

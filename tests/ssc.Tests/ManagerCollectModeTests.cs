@@ -16,6 +16,7 @@ namespace ZenvoNor.Tools.Tests
             using (var server = new ManagementServer())
             {
                 string host = "vc-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+                ZenvoNor.Tests.MadeRows.Note(host);
                 server.Client.CreateManager(new Manager { Type = ManagerType.VirtualCenter, HostName = host, ProductName = "vCenter", RefreshAllTarget = true }, Guid.NewGuid());
                 string output, error;
                 Assert.Equal(Program.Success, Ssc.Run(ssc, out output, out error, "manager-collect-mode"));

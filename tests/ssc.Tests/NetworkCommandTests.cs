@@ -20,7 +20,9 @@ namespace ZenvoNor.Tools.Tests
 
         private static string NewName(string kind)
         {
-            return kind + "-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string name = kind + "-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            ZenvoNor.Tests.MadeRows.Note(name);
+            return name;
         }
 
         private string Run(int expected, params string[] args)

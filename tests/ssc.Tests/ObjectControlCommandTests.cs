@@ -19,6 +19,7 @@ namespace ZenvoNor.Tools.Tests
             {
                 var customObject = new Model.CustomObject { Identifier = Guid.NewGuid(), Name = "ups-" + Guid.NewGuid().ToString("N"), Type = "UPS" };
                 var machine = new Model.Machine { Identifier = Guid.NewGuid(), Name = "srv-" + Guid.NewGuid().ToString("N"), Type = MachineType.Server, ManagedStatus = ManagedStatus.Managed };
+                ZenvoNor.Tests.MadeRows.Note(machine.Name);
                 using (new System.Transactions.TransactionScope(System.Transactions.TransactionScopeOption.Suppress))
                 using (ConfigurationManagement.Transaction transaction = ConfigurationManagement.Cmdb.Default.GetTransaction())
                 {

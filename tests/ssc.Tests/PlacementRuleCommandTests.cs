@@ -29,6 +29,7 @@ namespace ZenvoNor.Tools.Tests
         public void ARestrictionGroupTakesHostsAndARuleUntilItIsDeleted()
         {
             string prefix = Guid.NewGuid().ToString("N").Substring(0, 8);
+            ZenvoNor.Tests.MadeRows.Note(prefix);
             var vms = new ServerGroup { Identifier = Guid.NewGuid(), Name = "vms-" + prefix, Type = ServerGroupType.General };
             var vmsModel = new ServerGroup { Identifier = Guid.NewGuid(), Name = "model", Type = ServerGroupType.VMServer, SubType = ServerGroupSubType.Container };
             server.Client.CreateGroupAndModel(vms, vmsModel);
@@ -72,6 +73,7 @@ namespace ZenvoNor.Tools.Tests
         public void AVmHostTakesAHomePositionOnAVmServerHostAndIsMovedThere()
         {
             string prefix = Guid.NewGuid().ToString("N").Substring(0, 8);
+            ZenvoNor.Tests.MadeRows.Note(prefix);
             var vms = new ServerGroup { Identifier = Guid.NewGuid(), Name = "vms-" + prefix, Type = ServerGroupType.General };
             var group = new ServerGroup { Identifier = Guid.NewGuid(), Name = "web-" + prefix, Type = ServerGroupType.General };
             ServerDefinition vmServer = RunningHost(vms, ServerGroupType.VMServer, MachineType.VMServer);

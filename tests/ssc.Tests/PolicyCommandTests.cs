@@ -65,6 +65,7 @@ namespace ZenvoNor.Tools.Tests
             string name = "policy-" + Guid.NewGuid().ToString("N").Substring(0, 8);
             server.Client.CreatePolicy(new Model.Policy { Name = name }, null);
             var group = new ServerGroup { Identifier = Guid.NewGuid(), Name = "pol-" + Guid.NewGuid().ToString("N"), Type = ServerGroupType.General, OperatingSystemType = OperatingSystemType.Linux };
+            ZenvoNor.Tests.MadeRows.Note(group.Name);
             server.Client.CreateGroupAndModel(group, new ServerGroup { Identifier = Guid.NewGuid(), Name = "model", Type = ServerGroupType.VM, SubType = ServerGroupSubType.Container });
             string output, error;
 

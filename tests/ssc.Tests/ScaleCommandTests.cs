@@ -18,9 +18,11 @@ namespace ZenvoNor.Tools.Tests
             using (var server = new ManagementServer())
             {
                 var group = new ServerGroup { Identifier = Guid.NewGuid(), Name = "web-" + Guid.NewGuid().ToString("N"), Type = ServerGroupType.General };
+                ZenvoNor.Tests.MadeRows.Note(group.Name);
                 server.Client.CreateGroup(group);
                 server.Client.CreateHost(group.Identifier, new ServerDefinition { HostName = "h" }, 1, null, null);
                 var machine = new Model.Machine { Identifier = Guid.NewGuid(), Name = "pm-" + Guid.NewGuid().ToString("N"), Type = MachineType.Server, ManagedStatus = ManagedStatus.Managed };
+                ZenvoNor.Tests.MadeRows.Note(machine.Name);
                 using (new System.Transactions.TransactionScope(System.Transactions.TransactionScopeOption.Suppress))
                 using (ConfigurationManagement.Transaction transaction = ConfigurationManagement.Cmdb.Default.GetTransaction())
                 {

@@ -42,6 +42,7 @@ namespace ZenvoNor.Tools.Tests
         public void ASmartGroupSelectsTheMachinesOfItsConditionsAndIsExportedDeletedAndImported()
         {
             string prefix = Guid.NewGuid().ToString("N").Substring(0, 8);
+            ZenvoNor.Tests.MadeRows.Note(prefix);
             Guid web = NewMachine("web-" + prefix);
             Guid db = NewMachine("db-" + prefix);
             string path = @"resource:\sg-" + prefix;

@@ -22,6 +22,7 @@ namespace ZenvoNor.Tools.Tests
         public void SoftwareIsShownAndDeployedToAHostAsAFinishedJob_AndTheMachineLeavesTheDeploymentManager()
         {
             string prefix = Guid.NewGuid().ToString("N").Substring(0, 8);
+            ZenvoNor.Tests.MadeRows.Note(prefix);
             var software = new Scenario { Identifier = Guid.NewGuid(), Name = "app-" + prefix, Type = ScenarioType.DeploymentManager };
             var machine = new Model.Machine { Identifier = Guid.NewGuid(), Name = "m-" + prefix, ManagedStatus = ManagedStatus.Managed };
             using (new System.Transactions.TransactionScope(System.Transactions.TransactionScopeOption.Suppress))

@@ -21,6 +21,7 @@ namespace ZenvoNor.Tools.Tests
             using (new ManagementServer())
             {
                 string array = "istorage-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+                ZenvoNor.Tests.MadeRows.Note(array);
                 VirtualCommandTests.Change(t =>
                 {
                     var created = new DiskArray { Name = array, Type = "iStorage", ManagedStatus = ManagedStatus.Managed, SerialNumber = array };
@@ -46,6 +47,7 @@ namespace ZenvoNor.Tools.Tests
             using (var server = new ManagementServer())
             {
                 string name = Guid.NewGuid().ToString("N").Substring(0, 8);
+                ZenvoNor.Tests.MadeRows.Note(name);
                 string array = "istorage-" + name;
                 Guid hostId = Guid.Empty;
                 string hba = "2100000000" + name.Substring(0, 6);

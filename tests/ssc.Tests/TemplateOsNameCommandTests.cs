@@ -21,6 +21,7 @@ namespace ZenvoNor.Tools.Tests
             using (var server = new ManagementServer())
             {
                 string name = Guid.NewGuid().ToString("N").Substring(0, 8);
+                ZenvoNor.Tests.MadeRows.Note(name);
                 string osName = "Windows Server 2019 " + name;
                 var software = new InstalledSoftware { Name = osName, Type = SoftwareType.OperatingSystem };
                 VirtualCommandTests.Change(t =>
@@ -74,6 +75,7 @@ namespace ZenvoNor.Tools.Tests
             using (new ManagementServer())
             {
                 string name = Guid.NewGuid().ToString("N").Substring(0, 8);
+                ZenvoNor.Tests.MadeRows.Note(name);
                 string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "template-" + name);
                 System.IO.Directory.CreateDirectory(folder);
                 VirtualCommandTests.Change(t =>

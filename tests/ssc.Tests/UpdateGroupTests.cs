@@ -16,6 +16,7 @@ namespace ZenvoNor.Tools.Tests
             using (var server = new ManagementServer())
             {
                 var group = new ServerGroup { Identifier = Guid.NewGuid(), Name = "web-" + Guid.NewGuid().ToString("N"), Type = ServerGroupType.General, OperatingSystemType = OperatingSystemType.Linux };
+                ZenvoNor.Tests.MadeRows.Note(group.Name);
                 server.Client.CreateGroupAndModel(group, new ServerGroup { Identifier = Guid.NewGuid(), Name = "model", Type = ServerGroupType.VM, SubType = ServerGroupSubType.Container });
                 string output, error;
                 Assert.Equal(Program.Success, Ssc.Run(ssc, out output, out error, "update", "group", group.Name, "-priority", "3", "-mailto", "ops@example.org", "-p", "secret"));

@@ -19,6 +19,7 @@ namespace ZenvoNor.Tools.Tests
             using (var server = new ManagementServer())
             {
                 var group = new ServerGroup { Identifier = Guid.NewGuid(), Name = "vms-" + Guid.NewGuid().ToString("N"), Type = ServerGroupType.General };
+                ZenvoNor.Tests.MadeRows.Note(group.Name);
                 server.Client.CreateGroupAndModel(group, new ServerGroup { Identifier = Guid.NewGuid(), Name = "model", Type = ServerGroupType.VM, SubType = ServerGroupSubType.Container });
                 string output, error;
                 Assert.Equal(Program.Error, Ssc.Run(ssc, out output, out error, "update", "vmproperty", group.Name, "-cpu", "count=0"));

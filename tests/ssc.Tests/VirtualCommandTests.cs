@@ -45,6 +45,7 @@ namespace ZenvoNor.Tools.Tests
         private static string CreateVM()
         {
             string name = Guid.NewGuid().ToString("N").Substring(0, 8);
+            ZenvoNor.Tests.MadeRows.Note(name);
             Change(t =>
             {
                 var vcenter = new Manager { Type = ManagerType.VirtualCenter, HostName = "vc-" + name };

@@ -19,6 +19,7 @@ namespace ZenvoNor.Tools.Tests
         private static Model.Machine CreateVMServer(ManagementServer server, out string vcenter)
         {
             vcenter = "vc-" + Guid.NewGuid().ToString("N");
+            ZenvoNor.Tests.MadeRows.Note(vcenter);
             Guid managerId = Guid.NewGuid();
             server.Client.CreateManager(new Manager { Type = ManagerType.VirtualCenter, HostName = vcenter }, managerId);
             server.Client.CreateDataCenter(new PhysicalGroup { Name = "DC1" }, managerId);
@@ -56,6 +57,7 @@ namespace ZenvoNor.Tools.Tests
             using (var server = new ManagementServer())
             {
                 var group = new ServerGroup { Identifier = Guid.NewGuid(), Name = "vms-" + Guid.NewGuid().ToString("N"), Type = ServerGroupType.General };
+                ZenvoNor.Tests.MadeRows.Note(group.Name);
                 server.Client.CreateGroupAndModel(group, new ServerGroup { Identifier = Guid.NewGuid(), Name = "model", Type = ServerGroupType.VMServer, SubType = ServerGroupSubType.Container });
                 string pool = "pool-" + Guid.NewGuid().ToString("N");
                 string output, error;
@@ -68,6 +70,7 @@ namespace ZenvoNor.Tools.Tests
 
                 // The pool, assigned to no group, is available to a category.
                 var category = new ServerGroup { Identifier = Guid.NewGuid(), Name = "cat-" + Guid.NewGuid().ToString("N"), Type = ServerGroupType.Category };
+                ZenvoNor.Tests.MadeRows.Note(category.Name);
                 server.Client.CreateGroup(category);
                 Assert.True(Program.Success == Ssc.Run(ssc, out output, out error, "update", "group", category.Name, "-resource", pool), error);
                 Assert.Equal(created.Identifier, server.Client.QueryGroup(category.Identifier).ResourceGroupId);
