@@ -24,13 +24,14 @@ namespace ZenvoNor.WebConnector.Tests
         public void FinishedJobAnswersItsErrorAndAnUnknownOneIsNotFound()
         {
             string job = "job-" + Guid.NewGuid().ToString("N");
+            var history = new Model.EventHistory
+            {
+                EventNumber = job, JobNumber = job, Situation = "Error", Message = "disk full",
+                AcceptDate = DateTime.Now.AddMinutes(-1), JobUpdateDate = DateTime.Now,
+            };
             using (var transaction = Cmdb.Default.GetTransaction())
             {
-                transaction.GetDao<Dao.EventHistory>().Create(new Model.EventHistory
-                {
-                    EventNumber = job, JobNumber = job, Situation = "Error", Message = "disk full",
-                    AcceptDate = DateTime.Now.AddMinutes(-1), JobUpdateDate = DateTime.Now,
-                });
+                transaction.GetDao<Dao.EventHistory>().Create(history);
                 transaction.Commit();
             }
 
@@ -41,6 +42,11 @@ namespace ZenvoNor.WebConnector.Tests
             Assert.Contains("\"Failed\":true", response.Item3);
             Assert.Contains("disk full", response.Item3);
             Assert.Equal(HttpStatusCode.NotFound, host.Send("GET", "jobs/" + job + "-none").Item1);
+            using (var transaction = Cmdb.Default.GetTransaction())
+            {
+                transaction.GetDao<Dao.EventHistory>().Delete(history);
+                transaction.Commit();
+            }
         }
     }
 }
