@@ -13,15 +13,30 @@ namespace ZenvoNor.Provider.Tests
     /// add up and a released ticket frees its cost.
     /// </summary>
     [Collection("pvminf")]
-    public class CostReservationTests
+    public class CostReservationTests : IDisposable
     {
+        private readonly Machine host = new Machine { Name = "esx-" + Guid.NewGuid().ToString("N"), Capacity = 10 };
+        private readonly Machine running = new Machine { Name = "vm-on", Capacity = 4, PowerStatus = PowerStatus.ON };
+        private readonly Machine stopped = new Machine { Name = "vm-off", Capacity = 3, PowerStatus = PowerStatus.OFF };
+        private readonly Manager vmServer = new Manager();
+
+        /// <summary>Deletes the test's rows: the VM server's manager with its relations, and the machines.</summary>
+        public void Dispose()
+        {
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                transaction.GetDao<ConfigurationManagement.Dao.Manager>().Delete(vmServer);
+                var machines = transaction.GetDao<ConfigurationManagement.Dao.Machine>();
+                foreach (Machine machine in new[] { host, running, stopped })
+                    machines.Delete(machine);
+                transaction.Commit();
+            }
+        }
+
         [Fact]
         public void CostsAreReservedUpToTheServersCapacityLessItsRunningVMs()
         {
-            var host = new Machine { Name = "esx-" + Guid.NewGuid().ToString("N"), Capacity = 10 };
-            var running = new Machine { Name = "vm-on", Capacity = 4, PowerStatus = PowerStatus.ON };
-            var stopped = new Machine { Name = "vm-off", Capacity = 3, PowerStatus = PowerStatus.OFF };
-            var vmServer = new Manager { HostName = host.Name };
+            vmServer.HostName = host.Name;
             using (Transaction transaction = Cmdb.Default.GetTransaction())
             {
                 var machines = transaction.GetDao<ConfigurationManagement.Dao.Machine>();

@@ -16,8 +16,16 @@ namespace ZenvoNor.Provider.Tests
     /// gone is deleted).
     /// </summary>
     [Collection("pvminf")]
-    public class VMCmdbTests
+    public class VMCmdbTests : IDisposable
     {
+        /// <summary>The VM manager the test recorded, deleted with what it holds when the test ends.</summary>
+        private Manager vmManager;
+
+        public void Dispose()
+        {
+            RecordedManager.Delete(vmManager);
+        }
+
         private static VMStructure VM(string name, Guid uuid)
         {
             return new VMStructure(new Machine { Name = name, Type = MachineType.VM, Uuid = uuid });
@@ -50,7 +58,7 @@ namespace ZenvoNor.Provider.Tests
 
             VMManagerStructure created = Collected(vcenter, hostUuid, VM("vm1", uuid1), VM("vm2", uuid2));
             CmdbUtility.CreateVMManager(created, notify);
-            Manager vmManager = created.Model;
+            vmManager = created.Model;
             Assert.NotEqual(Guid.Empty, vmManager.Identifier);
 
             VMManagerStructure read = CmdbUtility.ReadStructure(vmManager);
@@ -89,7 +97,7 @@ namespace ZenvoNor.Provider.Tests
             VMStructure running = VM("running", Guid.NewGuid());
             VMManagerStructure created = Collected(vcenter, hostUuid, byMac, running);
             CmdbUtility.CreateVMManager(created, null);
-            Manager vmManager = created.Model;
+            vmManager = created.Model;
             VMManagerStructure read = CmdbUtility.ReadStructure(vmManager);
             Guid byMacId = VMsOf(read).Single(vm => vm.Model.Name == "by-mac").Model.Identifier;
             Machine runningVM = VMsOf(read).Single(vm => vm.Model.Name == "running").Model;

@@ -13,11 +13,18 @@ namespace ZenvoNor.Provider.VM.HyperV.Tests
     /// default datacenter (as AddVMServer stores it, through the VM CMDB layer).
     /// </summary>
     [Collection("pvminf")]
-    public class HostTests
+    public class HostTests : IDisposable
     {
         private readonly Manager manager = new Manager { Type = ManagerType.VMManager, HostName = "hv-" + Guid.NewGuid().ToString("N") };
         private readonly Machine host;
         private readonly Manager hostManager;
+        private readonly Manager other = new Manager { Type = ManagerType.VMManager, HostName = "hv-" + Guid.NewGuid().ToString("N") };
+
+        public void Dispose()
+        {
+            RecordedManager.Delete(manager);
+            RecordedManager.Delete(other);
+        }
 
         public HostTests()
         {
@@ -69,7 +76,6 @@ namespace ZenvoNor.Provider.VM.HyperV.Tests
         [Fact]
         public void AHostOfAnotherManagerIsNotMoved()
         {
-            Manager other = new Manager { Type = ManagerType.VMManager, HostName = "hv-" + Guid.NewGuid().ToString("N") };
             new AddManager(other).Invoke();
             Assert.IsType<InvalidVMServerException>(Run(new MoveVMServer(other, hostManager, host, Datacenter("DefaultDataCenter"))).Exception);
         }

@@ -15,9 +15,23 @@ namespace ZenvoNor.Provider.VM.HyperV.Tests
     /// operation, Invoke runs it, and its outcome is read back from the configuration DB.
     /// </summary>
     [Collection("pvminf")]
-    public class ManagerTests
+    public class ManagerTests : IDisposable
     {
         private readonly HyperVProviderBase provider = new HyperVProvider();
+
+        /// <summary>The managers the test made, deleted with what they hold when it ends.</summary>
+        private readonly List<Manager> made = new List<Manager>();
+
+        public void Dispose()
+        {
+            made.ForEach(RecordedManager.Delete);
+        }
+
+        private Manager Made(Manager manager)
+        {
+            made.Add(manager);
+            return manager;
+        }
 
         private static T Run<T>(T operation) where T : IOperation
         {
@@ -25,9 +39,9 @@ namespace ZenvoNor.Provider.VM.HyperV.Tests
             return operation;
         }
 
-        private static Manager NewManager()
+        private Manager NewManager()
         {
-            return new Manager { Type = ManagerType.VMManager, HostName = "hv-" + Guid.NewGuid().ToString("N") };
+            return Made(new Manager { Type = ManagerType.VMManager, HostName = "hv-" + Guid.NewGuid().ToString("N") });
         }
 
         private static T Read<T>(Func<Transaction, T> read)
@@ -82,7 +96,7 @@ namespace ZenvoNor.Provider.VM.HyperV.Tests
         [Fact]
         public void AClusterThatCannotBeReachedLeavesTheStoredManager()
         {
-            Manager cluster = new Manager { Type = ManagerType.VMWebManager, HostName = "cluster-" + Guid.NewGuid().ToString("N"), UserId = "admin", Password = ZenvoNor.Encoding.Encode("pw") };
+            Manager cluster = Made(new Manager { Type = ManagerType.VMWebManager, HostName = "cluster-" + Guid.NewGuid().ToString("N"), UserId = "admin", Password = ZenvoNor.Encoding.Encode("pw") });
             Assert.Null(Run(provider.AddManager(cluster)).Exception);
 
             cluster.Description = "changed";
@@ -98,7 +112,7 @@ namespace ZenvoNor.Provider.VM.HyperV.Tests
         public void AModifiedClusterIsStoredWhileItsNameStandsForTheSameCluster()
         {
             string id = Guid.NewGuid().ToString();
-            Manager cluster = new Manager { Type = ManagerType.VMWebManager, HostName = "cluster-" + Guid.NewGuid().ToString("N"), UserId = "admin", Password = ZenvoNor.Encoding.Encode("pw") };
+            Manager cluster = Made(new Manager { Type = ManagerType.VMWebManager, HostName = "cluster-" + Guid.NewGuid().ToString("N"), UserId = "admin", Password = ZenvoNor.Encoding.Encode("pw") });
             cluster.ExtendedParameters["ID"] = id;
             Assert.Null(Run(provider.AddManager(cluster)).Exception);
             WmiNamespace wmi = ManagementInventory.Add(@"\\" + cluster.HostName + @"\root\MSCluster", cluster.HostName + @"\admin", "pw");

@@ -15,7 +15,7 @@ namespace ZenvoNor.Provider.VM.HyperV.Tests
     /// under a VM manager; each job's outcome read back from the host and the configuration DB.
     /// </summary>
     [Collection("pvminf")]
-    public class VMTests
+    public class VMTests : IDisposable
     {
         /// <summary>The module as the host finds it, by its ModuleAttribute (the tests begin behind its licence check).</summary>
         private readonly HyperVProvider provider = (HyperVProvider)Activator.CreateInstance(typeof(HyperVProvider).Assembly.GetTypes()
@@ -36,6 +36,11 @@ namespace ZenvoNor.Provider.VM.HyperV.Tests
             offName = host.AddVirtualMachine("db", offUuid, false, "Windows Server 2008 R2", "192.0.2.11", 4, 4096, "00155D000A02");
             Manager hostManager = new Manager { HostName = hostName, UserId = "admin", Password = ZenvoNor.Encoding.Encode("pw") };
             added = Run(provider.AddVMServer(manager, hostManager, null, Datacenter()));
+        }
+
+        public void Dispose()
+        {
+            RecordedManager.Delete(manager);
         }
 
         private static T Run<T>(T operation) where T : IOperation

@@ -4,6 +4,7 @@ using System.Linq;
 using VimApi;
 using ZenvoNor.Model;
 using ZenvoNor.Provider.VM;
+using ZenvoNor.Tests;
 
 namespace ZenvoNor.Provider.VM.Tests
 {
@@ -68,6 +69,7 @@ namespace ZenvoNor.Provider.VM.Tests
             manager.DatacenterCollection.Add(datacenter);
             CmdbUtility.CreateVMManager(manager, (level, format, args) => { });
             Manager = manager.Model;
+            VCenter.Made.Add(() => RecordedManager.Delete(Manager));
         }
 
         public string HostName(int i)

@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using VimApi;
 using ZenvoNor.Model;
 using ZenvoNor.Provider.VM;
+using ZenvoNor.Tests;
 
 namespace ZenvoNor.Provider.VM.Tests
 {
@@ -15,6 +17,15 @@ namespace ZenvoNor.Provider.VM.Tests
         public readonly string Name = "vc-" + Guid.NewGuid().ToString("N");
         public readonly VimHost Host = new VimHost { UserName = "administrator", Password = "secret" };
         public Manager Manager;
+
+        /// <summary>The deletes of what the running test's vCenters and standalone hosts recorded (managers, templates), run by its class's Dispose.</summary>
+        internal static readonly List<Action> Made = new List<Action>();
+
+        internal static void DeleteMade()
+        {
+            Made.ForEach(delete => delete());
+            Made.Clear();
+        }
 
         public VCenter(params string[] vmNames)
         {
@@ -58,6 +69,7 @@ namespace ZenvoNor.Provider.VM.Tests
             manager.DatacenterCollection.Add(datacenter);
             CmdbUtility.CreateVMManager(manager, (level, format, args) => { });
             Manager = manager.Model;
+            Made.Add(() => RecordedManager.Delete(Manager));
         }
 
         /// <summary>
@@ -71,6 +83,7 @@ namespace ZenvoNor.Provider.VM.Tests
             folder.Properties["childEntity"] = ((ManagedObjectReference[])folder.Properties["childEntity"]).Concat(new[] { Ref("VirtualMachine", name) }).ToArray();
             var template = new Scenario { Name = name, ManagedName = name, Uuid = uuid, Type = ScenarioType.Template };
             CmdbUtility.CreateTemplate(template, null, Manager, (level, format, args) => { });
+            Made.Add(() => CmdbUtility.DeleteTemplate(template, (level, format, args) => { }));
             return template;
         }
 

@@ -11,8 +11,10 @@ namespace ZenvoNor.Provider.VM.Tests
     /// The VMware provider's jobs that make new VMs from a template's hardware.
     /// </summary>
     [Collection("pvminf")]
-    public class VMwareCloneTests
+    public class VMwareCloneTests : IDisposable
     {
+        public void Dispose() { VCenter.DeleteMade(); }
+
         private static OperationBase Run(IOperation operation)
         {
             var op = (OperationBase)operation;

@@ -17,8 +17,10 @@ namespace ZenvoNor.Provider.VM.Tests
     /// the shipped event catalog enables.
     /// </summary>
     [Collection("pvminf")]
-    public class VMwareEventTests
+    public class VMwareEventTests : IDisposable
     {
+        public void Dispose() { VCenter.DeleteMade(); }
+
         public VMwareEventTests()
         {
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\CALTETIX\PVM"))

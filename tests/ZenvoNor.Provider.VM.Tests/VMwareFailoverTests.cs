@@ -11,8 +11,10 @@ namespace ZenvoNor.Provider.VM.Tests
     /// The VMware provider's failover of a vCenter's VM off a host that went down.
     /// </summary>
     [Collection("pvminf")]
-    public class VMwareFailoverTests
+    public class VMwareFailoverTests : IDisposable
     {
+        public void Dispose() { VCenter.DeleteMade(); }
+
         /// <summary>
         /// A vCenter whose VM vm-1 runs on its first host, which no longer answers; both hosts have
         /// vMotion and an auto-start manager, the first one starting vm-1.

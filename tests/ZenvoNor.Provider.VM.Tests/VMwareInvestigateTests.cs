@@ -14,8 +14,10 @@ namespace ZenvoNor.Provider.VM.Tests
     /// datastores it writes to and the alarms triggered on it, recorded as its parts' states.
     /// </summary>
     [Collection("pvminf")]
-    public class VMwareInvestigateTests
+    public class VMwareInvestigateTests : IDisposable
     {
+        public void Dispose() { VCenter.DeleteMade(); }
+
         public VMwareInvestigateTests()
         {
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\CALTETIX\PVM"))

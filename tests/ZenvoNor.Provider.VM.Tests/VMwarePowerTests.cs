@@ -15,8 +15,10 @@ namespace ZenvoNor.Provider.VM.Tests
     /// provider's settings, by the VM's guest id).
     /// </summary>
     [Collection("pvminf")]
-    public class VMwarePowerTests
+    public class VMwarePowerTests : IDisposable
     {
+        public void Dispose() { VCenter.DeleteMade(); }
+
         private const string SettingsKey = @"SOFTWARE\CALTETIX\PVM\Provider\VMware";
 
         private static VCenter LinuxVM(VirtualMachinePowerState power, bool serviceRunning)
@@ -39,11 +41,12 @@ namespace ZenvoNor.Provider.VM.Tests
                 key.SetValue("centos7_64GuestAccount", "root");
                 key.SetValue("centos7_64GuestPassword", "guest-secret");
             }
+            Guid service = Guid.NewGuid();
             using (Transaction transaction = Cmdb.Default.GetTransaction())
             {
                 transaction.GetDao<ConfigurationManagement.Dao.OsServiceSetting>().Create(new OsServiceSetting
                 {
-                    Identifier = Guid.NewGuid(),
+                    Identifier = service,
                     MachineId = vc.Machine("vm-1").Identifier,
                     Name = "sshd",
                     DisplayName = "OpenSSH server",
@@ -51,6 +54,14 @@ namespace ZenvoNor.Provider.VM.Tests
                 });
                 transaction.Commit();
             }
+            VCenter.Made.Add(() =>
+            {
+                using (Transaction transaction = Cmdb.Default.GetTransaction())
+                {
+                    transaction.GetDao<ConfigurationManagement.Dao.OsServiceSetting>().Delete(service);
+                    transaction.Commit();
+                }
+            });
             return vc;
         }
 

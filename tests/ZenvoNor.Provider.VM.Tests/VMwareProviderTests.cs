@@ -14,8 +14,10 @@ namespace ZenvoNor.Provider.VM.Tests
     /// operation and invokes it against a vCenter (the VimApi stand-in) and the configuration DB.
     /// </summary>
     [Collection("pvminf")]
-    public class VMwareProviderTests
+    public class VMwareProviderTests : IDisposable
     {
+        public void Dispose() { VCenter.DeleteMade(); }
+
         private static OperationBase Run(IOperation operation)
         {
             var op = (OperationBase)operation;

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using VimApi;
@@ -11,8 +12,10 @@ namespace ZenvoNor.Provider.VM.Tests
     /// The VMware provider's jobs that rebuild and customize VMs.
     /// </summary>
     [Collection("pvminf")]
-    public class VMwareRebuildTests
+    public class VMwareRebuildTests : IDisposable
     {
+        public void Dispose() { VCenter.DeleteMade(); }
+
         private static OperationBase Run(IOperation operation)
         {
             var op = (OperationBase)operation;

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using VimApi;
 using Xunit;
@@ -11,8 +12,10 @@ namespace ZenvoNor.Provider.VM.Tests
     /// replicas and their copies.
     /// </summary>
     [Collection("pvminf")]
-    public class VMwareReplicaTests
+    public class VMwareReplicaTests : IDisposable
     {
+        public void Dispose() { VCenter.DeleteMade(); }
+
         private static OperationBase Run(IOperation operation)
         {
             var op = (OperationBase)operation;

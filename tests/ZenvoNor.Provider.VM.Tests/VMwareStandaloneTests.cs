@@ -12,8 +12,10 @@ namespace ZenvoNor.Provider.VM.Tests
     /// service: moves between hosts over their shared datastore, failover and rebuild.
     /// </summary>
     [Collection("pvminf")]
-    public class VMwareStandaloneTests
+    public class VMwareStandaloneTests : IDisposable
     {
+        public void Dispose() { VCenter.DeleteMade(); }
+
         private static OperationBase Run(IOperation operation)
         {
             var op = (OperationBase)operation;
@@ -203,15 +205,6 @@ namespace ZenvoNor.Provider.VM.Tests
                 using (ConfigurationManagement.Transaction transaction = ConfigurationManagement.Cmdb.Default.GetTransaction())
                 {
                     transaction.GetDao<ConfigurationManagement.Dao.MachineProfile>().Delete(recorded.Identifier);
-                    transaction.Commit();
-                }
-                // The manager with its hosts and VMs; the VM's parts group, which that delete leaves.
-                PartsGroup group = CmdbUtility.ReadStructure(hosts.Manager).DatacenterCollection.Single().VMServerMachineCollection.SelectMany(h => h.VMServerManager.VMCollection)
-                    .Single(vm => vm.Model.Name == "vm-1").PartsGroup.Model;
-                CmdbUtility.DeleteVMManager(hosts.Manager, (level, format, args) => { });
-                using (ConfigurationManagement.Transaction transaction = ConfigurationManagement.Cmdb.Default.GetTransaction())
-                {
-                    transaction.GetDao<ConfigurationManagement.Dao.PartsGroup>().Delete(group);
                     transaction.Commit();
                 }
             }

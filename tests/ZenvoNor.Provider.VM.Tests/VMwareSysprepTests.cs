@@ -14,8 +14,10 @@ namespace ZenvoNor.Provider.VM.Tests
     /// guest customized from a custom profile, started and waited for.
     /// </summary>
     [Collection("pvminf")]
-    public class VMwareSysprepTests
+    public class VMwareSysprepTests : IDisposable
     {
+        public void Dispose() { VCenter.DeleteMade(); }
+
         /// <summary>A powered-off VM (tools installed) with a SCSI controller, a thin disk and an E1000 NIC on "VM Network", on a host with two networks.</summary>
         private static VCenter Prepared()
         {

@@ -12,8 +12,10 @@ namespace ZenvoNor.Provider.VM.Tests
     /// The VMware provider's jobs that change a VM's hardware or make VMs.
     /// </summary>
     [Collection("pvminf")]
-    public class VMwareVMTests
+    public class VMwareVMTests : IDisposable
     {
+        public void Dispose() { VCenter.DeleteMade(); }
+
         private static OperationBase Run(IOperation operation)
         {
             var op = (OperationBase)operation;
