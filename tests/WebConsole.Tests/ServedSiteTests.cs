@@ -29,6 +29,7 @@ namespace WebConsole.Tests
         public readonly Guid CategoryId;
         public readonly string HyperVManagerName = "hyperv-" + Guid.NewGuid().ToString("N");
         public readonly string MachineName = "machine-" + Guid.NewGuid().ToString("N");
+        private readonly Guid machineId, managerId = Guid.NewGuid(), groupId;
         private readonly ServiceHost server;
         private static readonly object HostTable = new object();
 
@@ -94,19 +95,35 @@ namespace WebConsole.Tests
             using (new System.Transactions.TransactionScope(System.Transactions.TransactionScopeOption.Suppress))
             using (ZenvoNor.ConfigurationManagement.Transaction transaction = ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
             {
-                transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.Machine>().Create(new Machine
+                var machine = new Machine
                 {
                     Identifier = Guid.NewGuid(), Name = MachineName, ManagedStatus = ManagedStatus.Discovered,
                     PowerStatus = PowerStatus.On, SummaryStatus = SummaryStatus.Warning,
-                });
+                };
+                transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.Machine>().Create(machine);
                 transaction.Commit();
+                machineId = machine.Identifier;
             }
-            data.CreateManager(new Manager { Type = ManagerType.HyperVManager, HostName = HyperVManagerName }, Guid.NewGuid());
-            data.CreateGroup(new ServerGroup { Name = GroupName, Type = ServerGroupType.General, ParentGroupId = CategoryId, Description = "a group of the category" });
+            data.CreateManager(new Manager { Type = ManagerType.HyperVManager, HostName = HyperVManagerName }, managerId);
+            var group = new ServerGroup { Name = GroupName, Type = ServerGroupType.General, ParentGroupId = CategoryId, Description = "a group of the category" };
+            data.CreateGroup(group);
+            groupId = group.Identifier;
         }
 
         public override void Dispose()
         {
+            // The rows it made go with it (its groups only when no test left a host or group in them).
+            var data = new ManagementServer.UniversalConnectorServer();
+            data.DeleteMachine(new[] { machineId });
+            data.DeleteManager(managerId);
+            try
+            {
+                data.DeleteGroup(groupId);
+                data.DeleteGroup(CategoryId);
+            }
+            catch (FaultException)
+            {
+            }
             base.Dispose();
             lock (HostTable)
             {
