@@ -756,7 +756,8 @@ function editImage(id) {
     var template = document.querySelector("#detail .view").params;
     openSettingView("Virtual/ImageSetting.aspx", null, { parameters: { action: "show", id: id, templateId: template.id, parentid: template.parentid } });
 }
-function openSnapshotEditPage(name) { openSettingView("Virtual/SnapshotSetting.aspx", null, { parameters: { action: "showforedit", id: currentNodeId, snapshotname: name, oldname: name } }); }
+// The snapshot is of the VM whose snapshots the manager shows (the portal opens it for a checked host's VM, not the node).
+function openSnapshotEditPage(name) { openSettingView("Virtual/SnapshotSetting.aspx", null, { parameters: { action: "showforedit", id: document.querySelector("#detail .view").params.id, snapshotname: name, oldname: name } }); }
 // A row of the host's datastore setting table (datastoretable_row_N): the host's setting of the row's datastore in the tab's
 // form, by the datastore's name, which the row's first cell holds URL-encoded as the action reads it (diskname).
 function openDatastoreSetting(rowId) {
