@@ -29,6 +29,48 @@ namespace WebConsole.Tests
             HoldsInForms("Operating/GroupSetting.aspx", cookies, "ostype", "hostprofilelistcombox", "gethostprofile", "changeprofile", "savehostprofile");
         }
 
+        /// <summary>
+        /// Add to pool on a group with VM models: the model menu sends its item's id, its change lists the machines and the checked
+        /// one goes into the chosen model's pool (the menu sent the item's action, the id followed by the name, answered 500).
+        /// </summary>
+        [Fact]
+        public void AddPoolMachine_SendsTheChosenModelsId_AndPutsTheMachineInItsPool()
+        {
+            string name = Guid.NewGuid().ToString("N").Substring(0, 8);
+            var group = new ServerGroup { Name = "pool-" + name, Type = ServerGroupType.General, ParentGroupId = site.CategoryId };
+            data.CreateGroup(group);
+            var web = new ServerGroup { Name = "web-" + name, Type = ServerGroupType.VM, ParentGroupId = group.Identifier };
+            data.CreateGroup(web);
+            data.CreateGroup(new ServerGroup { Name = "db-" + name, Type = ServerGroupType.VM, ParentGroupId = group.Identifier });
+            var machine = new Machine { Identifier = Guid.NewGuid(), Name = "pool-" + name, ManagedStatus = ManagedStatus.Managed, PowerStatus = PowerStatus.On };
+            using (new System.Transactions.TransactionScope(System.Transactions.TransactionScopeOption.Suppress))
+            using (ZenvoNor.ConfigurationManagement.Transaction transaction = ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
+            {
+                transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.Machine>().Create(machine);
+                transaction.Commit();
+            }
+            try
+            {
+                CookieContainer cookies = LogIn();
+                string menu = Regex.Match(Read("Operating/AddPoolMachine.aspx", cookies), "<span data-key=\"modelcombobox\"[^>]*>").Value;
+                string opening = Opening("Operating/AddPoolMachine.aspx", group.Identifier.ToString("N"), cookies);
+                string action = opening.Substring(0, opening.IndexOf('&') + 1);
+                Match item = Regex.Match(Read(opening, cookies), "\"id\":\"(\\w+)\",\"name\":\"" + web.Name + "\",[^}]*?\"action\":\"([^\"]*)\"");
+                string sent = item.Groups[menu.Contains("data-value=\"id\"") ? 1 : 2].Value;
+                string listed = Read(action + WebUtility.HtmlDecode(Regex.Match(menu, "data-change=\"([^\"]*)\"").Groups[1].Value).Replace("{modelid}", sent), cookies);
+                Read(action + "action=submit&modelid=" + sent + "&machineids=" + machine.Identifier.ToString("N"), cookies);
+
+                Assert.Contains(machine.Name, listed);
+                Assert.Equal(new[] { machine.Identifier }, data.EnumeratePoolMachineDetailByServerGroupId(web.Identifier, Guid.Empty).Select(m => m.Machine.Identifier));
+            }
+            finally
+            {
+                AreaSiteTests.DeleteJobs(web.Identifier, null);
+                data.DeleteMachine(new[] { machine.Identifier });
+                data.DeleteGroup(group.Identifier);
+            }
+        }
+
         [Fact]
         public void GroupAndCategoryTabs_HoldTheFieldsTheirActionsRead()
         {
