@@ -207,6 +207,8 @@ function showView(box, html, actionUrl, params) {
         own[name] = own[name].replace(/\{(\w+)\}/g, function (all, given) { return params && params[given] || ""; });
     }
     view.params = merge(params, own);
+    // data-given: an element offered only where the view was opened with that value (the profile form's Save, where a profile was opened).
+    Array.prototype.forEach.call(view.querySelectorAll("[data-given]"), function (element) { element.hidden = !view.params[element.getAttribute("data-given")]; });
     bindView(view);
     var tabs = view.querySelector(".tabs");
     if (tabs) { openTab(tabs.querySelector("a")); }

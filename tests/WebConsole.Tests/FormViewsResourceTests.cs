@@ -113,6 +113,8 @@ namespace WebConsole.Tests
             Holds("Resource/Profile/MachineProfileList.aspx", cookies, "pagesize", "deleteMachineProfile", "profileIds", "showforadd");
             HoldsInForms("Resource/Profile/AddMachineProfile.aspx", cookies, "addcommit", "editcommit", "profilename", "description", "publicType", "selectedgroupCombox",
                 "cpu", "memory", "disksize", "networks", "refreshmachineprofile", "refreshNetwork");
+            // Save only where a profile was opened (Edit): opened by Add, its editcommit had no profile and answered 500.
+            Assert.Contains("data-act=\"editcommit\" data-given=\"profileId\"", Read("Resource/Profile/AddMachineProfile.aspx", cookies));
         }
     }
 }

@@ -13,6 +13,6 @@
 <p><label>Networks of the NICs (comma-separated) <input type="text" name="networks" data-key="machineProfileInfo.networkInfo.networks" /></label>
  the group's networks: <span data-key="networkInfo"><span data-key="machineProfileInfo.networkInfo"><span data-key="networknames"></span></span></span></p>
 <button type="button" data-act="addcommit">Add</button>
-<button type="button" data-act="editcommit">Save (the profile opened)</button>
+<button type="button" data-act="editcommit" data-given="profileId">Save (the profile opened)</button>
 </form>
 </div>
