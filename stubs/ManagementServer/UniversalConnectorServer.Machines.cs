@@ -15,10 +15,21 @@ namespace ManagementServer
 {
     public partial class UniversalConnectorServer
     {
+        /// <summary>The machine's detail without its host; a VM server's with the cost of its VMs (VmsTotalCost: the sum of their capacities, as the console reads it).</summary>
+        private static MachineDetail NewDetail(Transaction t, Machine machine)
+        {
+            MachineDetail detail = new MachineDetail { Identifier = machine == null ? Guid.Empty : machine.Identifier, Machine = machine };
+            if (machine != null && (machine.Type & ZenvoNor.MachineType.VMServer) == ZenvoNor.MachineType.VMServer)
+            {
+                detail.ExtendedParameters["VmsTotalCost"] = VMsOf(t, machine.Identifier).Sum(vm => vm.Capacity).ToString(System.Globalization.CultureInfo.InvariantCulture);
+            }
+            return detail;
+        }
+
         /// <summary>The machine with the host it runs as (if any), that host's group and monitored address.</summary>
         private static MachineDetail Detail(Transaction t, Machine machine)
         {
-            MachineDetail detail = new MachineDetail { Identifier = machine.Identifier, Machine = machine };
+            MachineDetail detail = NewDetail(t, machine);
             ServerDefinition host = t.GetDao<Dao.ServerDefinition>().Read(machine);
             if (host != null)
             {
@@ -78,7 +89,7 @@ namespace ManagementServer
                     .GroupBy(h => h.MachineId).ToDictionary(g => g.Key, g => g.First());
                 return list.Select(m =>
                 {
-                    MachineDetail detail = new MachineDetail { Identifier = m.Identifier, Machine = m };
+                    MachineDetail detail = NewDetail(t, m);
                     ServerDefinition host;
                     if (hosts.TryGetValue(m.Identifier, out host))
                     {
@@ -137,7 +148,7 @@ namespace ManagementServer
                     foreach (ServerDefinition host in t.GetDao<Dao.ServerDefinition>().Enumerate(ReadGroup(t, groupId)).ToList())
                     {
                         Machine machine = host.MachineId == Guid.Empty ? null : t.GetDao<Dao.Machine>().Read(host.MachineId);
-                        MachineDetail detail = new MachineDetail { Identifier = machine == null ? Guid.Empty : machine.Identifier, Machine = machine };
+                        MachineDetail detail = NewDetail(t, machine);
                         Detail(t, host, detail);
                         hosts[host] = detail;
                     }

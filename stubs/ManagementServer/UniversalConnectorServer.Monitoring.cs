@@ -88,7 +88,7 @@ namespace ManagementServer
                         MachineDetail detail = null;
                         if (machine != null)
                         {
-                            detail = new MachineDetail { Identifier = machine.Identifier, Machine = machine };
+                            detail = NewDetail(t, machine);
                             Detail(t, host, detail);
                         }
                         hosts.Add(new MonitoringHost

@@ -82,18 +82,30 @@ namespace WebConsole.Tests
             return new ManagementServer.UniversalConnectorServer().GetVMServerMachineByVMMachineId(created.Identifier).Machine.Identifier;
         }
 
+        /// <summary>The VM server's page lists its running VMs; its used amount, there and on its edit page, is the sum of its VMs' costs.</summary>
         [Fact]
-        public void VMServerDetail_ListsItsRunningVMs()
+        public void VMServerDetail_ListsItsRunningVMs_AndTheirCostsAsUsed()
         {
             string name = Guid.NewGuid().ToString("N").Substring(0, 8);
             Machine vm;
             Guid vmServer = CreateRunningVM(name, out vm);
+            vm.Capacity = 5;
+            var stopped = new Machine { Name = "vm2-" + name, Type = MachineType.VirtualMachine | MachineType.VMware, ManagedStatus = ManagedStatus.Managed, Capacity = 2 };
+            VirtualSiteTests.Change(t =>
+            {
+                t.GetDao<Dao.Machine>().Update(vm);
+                t.GetDao<Dao.Machine>().Create(stopped);
+                VirtualSiteTests.Relate(t, "Machine", vmServer, stopped.Identifier);
+            });
+            CookieContainer cookies = LogIn();
 
-            string answer = Read("Virtual/Action/VMServerDetailAction.aspx?action=show&id=" + vmServer.ToString("N"), LogIn());
+            string answer = Read("Virtual/Action/VMServerDetailAction.aspx?action=show&id=" + vmServer.ToString("N"), cookies);
 
             Assert.Contains("vm-" + name, Part(answer, "RunningVMList"));
             Assert.DoesNotContain("vm-" + name, Part(answer, "StoppedVMList"));
             Assert.Contains("Machine Status Normal", Part(answer, "OperationInfoTable"));
+            Assert.Matches("\"text\":\"Used\"[^{}]*},{[^{}]*\"text\":\"7\"", Part(answer, "BasicInfoTable"));
+            Assert.Contains("\"vmsTotalCost\":7", Read("Virtual/Action/VMServerEditAction.aspx?action=show&id=" + vmServer.ToString("N"), cookies));
         }
 
         [Fact]
