@@ -137,13 +137,21 @@ namespace ManagementServer
             return number;
         }
 
-        /// <summary>Puts the machine into the group's pool (also while it runs there), or takes it out.</summary>
+        /// <summary>
+        /// Releases the machine in the database only (no job): the group's host that runs it runs it no longer, as a
+        /// release leaves it; the machine is then in the group's pool with sharedPool, else out of it.
+        /// </summary>
         public void UpdateRunningMachineToPool(Guid serverGroupIdentifier, Guid machineIdentifier, bool sharedPool)
         {
             Change(t =>
             {
                 ServerGroup group = ReadGroup(t, serverGroupIdentifier);
                 Machine machine = ReadMachine(t, machineIdentifier);
+                ServerDefinition host = t.GetDao<Dao.ServerDefinition>().Enumerate(group).FirstOrDefault(h => h.MachineId == machine.Identifier);
+                if (host != null)
+                {
+                    Stop(t, host, false);
+                }
                 Pool(t, group.Identifier, machine.Identifier, false);
                 if (sharedPool)
                 {

@@ -486,13 +486,16 @@ namespace WebConsole.Tests
             }
         }
 
-        /// <summary>A forced release takes the machine from its host into the pool; a release in the database only (system) pools the other.</summary>
+        /// <summary>
+        /// A forced release takes the machine from its host into the pool; a release in the database only takes the others
+        /// from their hosts too, into the pool with system, else out of it.
+        /// </summary>
         [Fact]
         public void GroupGeneralTab_Release_ForcedIntoThePool_AndInTheDatabaseOnly()
         {
             ServerGroup group;
             Machine[] machines;
-            Action delete = CreateRunningGroup("release-" + Guid.NewGuid().ToString("N"), 2, out group, out machines);
+            Action delete = CreateRunningGroup("release-" + Guid.NewGuid().ToString("N"), 3, out group, out machines);
             try
             {
                 var data = new ManagementServer.UniversalConnectorServer();
@@ -503,12 +506,14 @@ namespace WebConsole.Tests
                 string check = Read(page + "releasecheck&selected=" + hosts[0].Identifier.ToString("N"), cookies);
                 Read(page + "submit_release&forcerelease=true&selected=" + hosts[0].Identifier.ToString("N"), cookies);
                 Read(page + "submit_releaseDB&system=true&selected=" + hosts[1].Identifier.ToString("N"), cookies);
+                Read(page + "submit_releaseDB&selected=" + hosts[2].Identifier.ToString("N"), cookies);
                 Guid[] pooled = data.EnumeratePoolMachineDetailByServerGroupId(group.Identifier, Guid.Empty).Select(m => m.Machine.Identifier).ToArray();
 
                 Assert.Contains("\"result\":\"true\"", check);
-                Assert.Equal(Guid.Empty, data.EnumerateServerDefinitionOfGroup(group.Identifier).First(h => h.Identifier == hosts[0].Identifier).MachineId);
+                Assert.All(data.EnumerateServerDefinitionOfGroup(group.Identifier), h => Assert.Equal(Guid.Empty, h.MachineId));
                 Assert.Contains(machines[0].Identifier, pooled);
                 Assert.Contains(machines[1].Identifier, pooled);
+                Assert.DoesNotContain(machines[2].Identifier, pooled);
             }
             finally
             {
