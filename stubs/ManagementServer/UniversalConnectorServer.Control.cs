@@ -161,19 +161,16 @@ namespace ManagementServer
             string number = PowerJob("ChangeMachineConfiguration", machineIds, null, null, null);
             Change(t =>
             {
-                // A disk added is then one of each machine's own disks (a disk partition, as an imported VM's are).
-                List<StorageProfile> added = (machineProfile.StorageProfiles ?? new StorageProfile[0]).Where(d => d.Request == ProfileRequest.Add && d.Type != StorageType.OpticalDrive).ToList();
+                StorageProfile[] sent = machineProfile.StorageProfiles ?? new StorageProfile[0];
                 foreach (Guid id in machineIds)
                 {
-                    foreach (StorageProfile disk in added)
-                    {
-                        OwnDisk(t, id, disk);
-                        disk.Request = ProfileRequest.None;
-                    }
+                    // The request changes what it marks in the VM's kept profile; the parts it does not send or mark stay as they were
+                    // (ssc sends only what changes).
+                    MachineProfile profile = WithParts(t.GetDao<Dao.MachineProfile>().ReadByTargetId(id)) ?? new MachineProfile();
                     // A disk modified is one of its own disk partitions, resized.
                     foreach (DiskPartition partition in PartitionsOf(t, id).Where(p => (p.Type & DiskType.DataStore) != DiskType.DataStore))
                     {
-                        StorageProfile modified = (machineProfile.StorageProfiles ?? new StorageProfile[0]).FirstOrDefault(d => d.Request == ProfileRequest.Modify && d.DiskPartitionId == partition.Identifier);
+                        StorageProfile modified = sent.FirstOrDefault(d => d.Request == ProfileRequest.Modify && d.DiskPartitionId == partition.Identifier);
                         if (modified != null)
                         {
                             partition.Size = modified.Size;
@@ -181,36 +178,85 @@ namespace ManagementServer
                         }
                     }
                     // Its cost, modified, is the machine's capacity (where the readers of a VM's cost find it).
-                    if (machineProfile.ComputerSystemProfile != null && machineProfile.ComputerSystemProfile.Request == ProfileRequest.Modify)
+                    ComputerSystemProfile system = machineProfile.ComputerSystemProfile;
+                    if (system != null && system.Request == ProfileRequest.Modify)
                     {
                         Machine machine = ReadMachine(t, id);
-                        machine.Capacity = machineProfile.ComputerSystemProfile.Cost;
+                        machine.Capacity = system.Cost;
                         t.GetDao<Dao.Machine>().Update(machine);
-                    }
-                    // A disk deleted goes with its disk partition; one disconnected leaves the machine, its disk partition kept (its file stays).
-                    foreach (StorageProfile gone in (machineProfile.StorageProfiles ?? new StorageProfile[0]).Where(d => (d.Request == ProfileRequest.Remove || d.Request == ProfileRequest.Disconnect) && d.DiskPartitionId != Guid.Empty))
-                    {
-                        SetRelation(t, "DiskPartition", gone.DiskPartitionId, id, false);
-                        if (gone.Request == ProfileRequest.Remove)
+                        if (profile.ComputerSystemProfile != null && !string.IsNullOrEmpty(system.Name))
                         {
-                            t.GetDao<Dao.DiskPartition>().Delete(gone.DiskPartitionId);
+                            profile.ComputerSystemProfile.Name = system.Name;
                         }
                     }
-                    MachineProfile profile = new MachineProfile();
-                    profile.Copy(machineProfile);
+                    profile.ComputerSystemProfile = profile.ComputerSystemProfile ?? system;
                     // A cost not modified stays the machine's (027's reconfigure sends 0).
-                    if (profile.ComputerSystemProfile != null && profile.ComputerSystemProfile.Request != ProfileRequest.Modify)
+                    if (profile.ComputerSystemProfile != null)
                     {
                         profile.ComputerSystemProfile.Cost = ReadMachine(t, id).Capacity;
                     }
-                    // Neither is then one of its disks (nor is a drive removed).
-                    profile.StorageProfiles = profile.StorageProfiles == null ? null : profile.StorageProfiles.Where(d => d.Request != ProfileRequest.Remove && d.Request != ProfileRequest.Disconnect).ToArray();
+                    profile.CpuProfile = machineProfile.CpuProfile ?? profile.CpuProfile;
+                    profile.MemoryProfile = machineProfile.MemoryProfile ?? profile.MemoryProfile;
+                    profile.NetworkProfiles = machineProfile.NetworkProfiles ?? profile.NetworkProfiles;
+                    profile.CustomSettingProfile = machineProfile.CustomSettingProfile ?? profile.CustomSettingProfile;
+                    if (sent.Length > 0)
+                    {
+                        profile.StorageProfiles = ChangeDisks(t, id, profile.StorageProfiles, sent);
+                    }
                     SetDeviceSlots(ReadMachine(t, id), profile);
                     SetProfile<MachineProfile, Dao.MachineProfile>(t, id, KeepParts(profile));
                     SetConfigurationParts(t, ReadMachine(t, id), machineProfile);
                 }
             });
             return number;
+        }
+
+        /// <summary>
+        /// The VM's disks (those its profile keeps, else those the request names as the client read them) as the request marks them:
+        /// one added becomes one of its own disks (a disk partition, as an imported VM's are), one modified takes the place of its own
+        /// (the same disk partition, else the same slot), one deleted goes with its disk partition and one disconnected leaves the
+        /// machine, its disk partition kept (its file stays); neither is then one of its disks (nor is a drive removed).
+        /// </summary>
+        private static StorageProfile[] ChangeDisks(Transaction t, Guid id, StorageProfile[] kept, StorageProfile[] sent)
+        {
+            List<StorageProfile> disks = (kept ?? sent.Where(d => d.Request != ProfileRequest.Add)).ToList();
+            foreach (StorageProfile marked in sent.Where(d => d.Request != ProfileRequest.None))
+            {
+                // A copy each machine's own (the request's marks stay for the next).
+                StorageProfile disk = new StorageProfile();
+                disk.Copy(marked);
+                int index = disks.FindIndex(k => disk.DiskPartitionId != Guid.Empty ? k.DiskPartitionId == disk.DiskPartitionId
+                    : k.ControllerType == disk.ControllerType && k.BusNumber == disk.BusNumber && k.Position == disk.Position);
+                if (disk.Request == ProfileRequest.Add)
+                {
+                    if (disk.Type != StorageType.OpticalDrive)
+                    {
+                        OwnDisk(t, id, disk);
+                    }
+                    disks.Add(disk);
+                }
+                else if (disk.Request == ProfileRequest.Modify && index >= 0)
+                {
+                    disks[index] = disk;
+                }
+                else if (disk.Request == ProfileRequest.Remove || disk.Request == ProfileRequest.Disconnect)
+                {
+                    if (index >= 0)
+                    {
+                        disks.RemoveAt(index);
+                    }
+                    if (disk.DiskPartitionId != Guid.Empty)
+                    {
+                        SetRelation(t, "DiskPartition", disk.DiskPartitionId, id, false);
+                        if (disk.Request == ProfileRequest.Remove)
+                        {
+                            t.GetDao<Dao.DiskPartition>().Delete(disk.DiskPartitionId);
+                        }
+                    }
+                }
+                disk.Request = ProfileRequest.None;
+            }
+            return disks.ToArray();
         }
 
         public string ChangeMachineConfigurationWithInfo(Guid[] machineIds, MachineProfile machineProfile, Dictionary<string, int> info)

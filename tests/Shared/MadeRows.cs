@@ -10,7 +10,7 @@ namespace ZenvoNor.Tests
     /// Deletes the rows of pvminf that tests made, through the Dao classes: the groups, machines, managers,
     /// datacenters, disk arrays and partitions, software and network devices whose names hold a token the tests
     /// noted, and what hangs under them (sub-groups, hosts and their machines, a relation's targets, the managers
-    /// installed on a machine, an array's pools and volumes), with the relations that name any of them.
+    /// installed on a machine, its profile and jobs, an array's pools and volumes), with the relations that name any of them.
     /// </summary>
     internal static class MadeRows
     {
@@ -67,7 +67,8 @@ namespace ZenvoNor.Tests
                             case "ServerGroup": find("ServerGroup", "ParentGroupId = @p", id); find("ServerDefinition", "OwnerGroupId = @p", id); break;
                             case "ServerDefinition": find("Machine", "Identifier IN (SELECT MachineId FROM TBL_ServerDefinition WHERE Identifier = @p)", id); break;
                             case "Machine": find("Manager", "InstalledMachineId = @p", id); find("ServerDefinition", "MachineId = @p", id); find("InstalledSoftware", "TargetId = @p", id);
-                                find("DiskPartition", "Identifier IN (SELECT DiskPartitionId FROM TBL_DiskPartitionRelation WHERE TargetId = @p)", id); break;
+                                find("DiskPartition", "Identifier IN (SELECT DiskPartitionId FROM TBL_DiskPartitionRelation WHERE TargetId = @p)", id);
+                                find("MachineProfile", "TargetId = @p", id); find("EventHistory", "TargetId = @p", id); break;
                             case "DiskArray": find("StoragePool", "DiskArrayId = @p", id); find("DiskVolume", "DiskArrayId = @p", id); break;
                             case "Scenario": find("ScenarioImage", "ScenarioId = @p", id); break;
                         }
@@ -107,6 +108,8 @@ namespace ZenvoNor.Tests
                             case "ScenarioImage": t.GetDao<Dao.ScenarioImage>().Delete(id); break;
                             case "NetworkDevice": t.GetDao<Dao.NetworkDevice>().Delete(id); break;
                             case "Parts": t.GetDao<Dao.Parts>().Delete(id); break;
+                            case "MachineProfile": t.GetDao<Dao.MachineProfile>().Delete(id); break;
+                            case "EventHistory": t.GetDao<Dao.EventHistory>().Delete(id); break;
                         }
                     }
                     t.Commit();

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Net;
+using System.ServiceModel;
 using Xunit;
 using ZenvoNor.ConfigurationManagement;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
@@ -66,17 +67,20 @@ namespace ZenvoNor.WebConnector.Tests
             Assert.Matches("\"Disks\":\\[\\{[^}]*\"Size\":40", detail);
             // Given a second disk, then reconfigured again, it keeps both, each on a slot of its own.
             host.AssertJobFinished(host.Send("POST", "jobs/reconfigurehost", json: "{\"Host\":\"" + category + "/web/h1\",\"MachineProfile\":{\"Disks\":[{\"RequestType\":\"Add\",\"Type\":\"ExtendedDisk\",\"DiskType\":\"Thin\",\"Size\":50}]}}"));
+            // Its cost changed as ssc changes it (sending only what changes), it keeps its disks as they were.
+            new UniversalConnectorServerClient(new BasicHttpBinding(), new EndpointAddress(host.ManagementServer.Address)).ChangeMachineConfiguration(new[] { vm.Identifier },
+                new Model.MachineProfile { ComputerSystemProfile = new Model.ComputerSystemProfile { Cost = 9, Request = ProfileRequest.Modify }, StorageProfiles = new Model.StorageProfile[0] });
             host.AssertJobFinished(host.Send("POST", "jobs/reconfigurehost", json: "{\"Host\":\"" + category + "/web/h1\",\"MachineProfile\":{\"CPU\":{\"Count\":4,\"Share\":\"normal\"}}}"));
             detail = host.Send("GET", "hosts/" + category + "/web/h1").Item3;
             Assert.Contains("\"CPU\":{\"Count\":4", detail);
-            Assert.Matches("\"DeviceSlot\":\"SCSI:0:0\"[^}]*\"Size\":40", detail);
-            Assert.Matches("\"DeviceSlot\":\"SCSI:0:1\"[^}]*\"Size\":50", detail);
-            // The first resized, the VM holds both disks as its own: its export lists them at their sizes.
-            host.AssertJobFinished(host.Send("POST", "jobs/reconfigurehost", json: "{\"Host\":\"" + category + "/web/h1\",\"MachineProfile\":{\"Disks\":[{\"DeviceSlot\":\"SCSI:0:0\",\"RequestType\":\"Modify\",\"Type\":\"ExtendedDisk\",\"DiskType\":\"Thin\",\"Size\":80}]}}"));
+            Assert.Matches("\"DeviceSlot\":\"SCSI:0:0\",\"Type\":\"extendeddisk\"[^}]*\"Size\":40", detail);
+            Assert.Matches("\"DeviceSlot\":\"SCSI:0:1\",\"Type\":\"extendeddisk\"[^}]*\"Size\":50", detail);
+            // The second resized, the VM holds both disks as its own: its export lists them at their sizes.
+            host.AssertJobFinished(host.Send("POST", "jobs/reconfigurehost", json: "{\"Host\":\"" + category + "/web/h1\",\"MachineProfile\":{\"Disks\":[{\"DeviceSlot\":\"SCSI:0:1\",\"RequestType\":\"Modify\",\"Type\":\"ExtendedDisk\",\"DiskType\":\"Thin\",\"Size\":80}]}}"));
             var exported = host.Send("POST", "jobs/exporthost", json: "{\"Host\":\"" + category + "/web/h1\",\"Type\":\"Ovf\"}");
             host.AssertJobFinished(exported);
             string fileId = System.Text.RegularExpressions.Regex.Match(exported.Item3, "\"FileID\":\"([^\"]+)\"").Groups[1].Value;
-            Assert.Matches("(?s)diskId=\"disk0\" ovf:capacity=\"80\".*diskId=\"disk1\" ovf:capacity=\"50\"", host.Send("GET", "files/" + fileId + "/download?file=" + vm.Name + ".ovf").Item3);
+            Assert.Matches("(?s)diskId=\"disk0\" ovf:capacity=\"40\".*diskId=\"disk1\" ovf:capacity=\"80\"", host.Send("GET", "files/" + fileId + "/download?file=" + vm.Name + ".ovf").Item3);
             host.Send("DELETE", "files/" + fileId);
             // Deleted: the first delete of its host takes the VM, the second the host's definition, then its groups.
             host.AssertJobFinished(host.Send("POST", "jobs/deletehost", json: "{\"Hosts\":[\"" + category + "/web/h1\"],\"DeleteDisk\":true}"));

@@ -42,7 +42,7 @@ namespace ZenvoNor.Tools.Tests
         }
 
         /// <summary>A VMware VM on an ESXi server of a datacenter that a vCenter manages; answers its virtual view path.</summary>
-        private static string CreateVM()
+        internal static string CreateVM()
         {
             string name = Guid.NewGuid().ToString("N").Substring(0, 8);
             ZenvoNor.Tests.MadeRows.Note(name);
