@@ -150,9 +150,7 @@ namespace ManagementServer
                 Machine created = CreateVM(t, vm, ReadVMServer(t, vmsId), Guid.Empty);
                 if (profile != null)
                 {
-                    profile.Identifier = Guid.Empty;
-                    t.GetDao<Dao.MachineProfile>().Create(profile);
-                    Relate(t, "MachineProfile", "TargetId", created.Identifier, profile.Identifier);
+                    SetProfile<MachineProfile, Dao.MachineProfile>(t, created.Identifier, KeepParts(profile));
                 }
                 job = RecordJob(t, "CreateEmptyVirtualMachine", created.Identifier, created.Name);
             });

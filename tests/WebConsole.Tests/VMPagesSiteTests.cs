@@ -243,7 +243,7 @@ namespace WebConsole.Tests
         }
 
         [Fact]
-        public void VMCreatedFromATemplateOfItsVMServer_IsAFinishedJob_AndAnUnusedVMOfTheVMServer()
+        public void VMCreatedFromATemplateOfItsVMServer_IsAFinishedJob_AndAnUnusedVMOfTheVMServer_OneWithNoTemplateKeepsTheFormsProfile()
         {
             string name = Guid.NewGuid().ToString("N").Substring(0, 8);
             Machine master;
@@ -261,6 +261,14 @@ namespace WebConsole.Tests
             Assert.Contains("tpl-" + name, Part(shown, "templatelist"));
             Assert.Contains("new-" + name, Read("Operating/Action/DashboardAction.aspx?action=message", cookies));
             Assert.Contains("new-" + name, Part(Read("Virtual/Action/VMServerDetailAction.aspx?action=show&id=" + vmServer.ToString("N"), cookies), "StoppedVMList"));
+            // Made with no template, the VM keeps the form's profile: its edit page shows its cost, CPUs and memory.
+            Read(page + "&action=clone&vmname=empty-" + name + "&templatelist=&costvalue=7&cpucount=2&cpusharevaluecheck=1000&cpulimit=0&cpureservation=0&memorysize=1024"
+                + "&memorysharevaluecheck=1000&memoryreservation=0&memorylimit=0&systemdisktypeliscombobox=Thin&systemdisksize=4096", cookies);
+            Guid empty = new ManagementServer.UniversalConnectorServer().EnumerateMachineByVMServerMachineId(vmServer).Single(m => m.Name == "empty-" + name).Identifier;
+            string edit = Read("Virtual/Action/VMEditAction.aspx?action=show&id=" + empty.ToString("N"), cookies);
+            Assert.Contains("\"costvalue\":7", edit);
+            Assert.Contains("\"cpunumber\":2", edit);
+            Assert.Contains("\"memorysize\":1024", edit);
         }
 
         [Fact]
