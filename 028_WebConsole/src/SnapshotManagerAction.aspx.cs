@@ -340,7 +340,7 @@ public partial class Virtual_Action_SnapshotManagerAction : SSCPage
                     }
                 case 4:
                     {
-                        targetCell = CreatePropertyCell(table.RowFlagValue);
+                        targetCell = CreatePropertyCell(snapshot.Name);
                         break;
                     }
                 default:
@@ -352,15 +352,14 @@ public partial class Virtual_Action_SnapshotManagerAction : SSCPage
 
         #region private implement methods
         /// <summary>
-        /// Passes the row's position (its index in the enumerated array) to the edit page script,
-        /// not the snapshot name.
+        /// Passes the snapshot's name, which the edit page's action reads, to the edit page script.
         /// </summary>
-        private SSCTableCell CreatePropertyCell(int rowFlagValue)
+        private SSCTableCell CreatePropertyCell(String snapshotName)
         {
             return new SSCTableCell()
             {
                 type = "image",
-                onclick = String.Format("javascript:openSnapshotEditPage('{0}');", rowFlagValue),
+                onclick = String.Format("javascript:openSnapshotEditPage('{0}');", HttpUtility.JavaScriptStringEncode(snapshotName)),
                 src = Resources.Images.Img_Property,
                 alt = Resources.Messages.Button_Edit
             };
@@ -374,8 +373,7 @@ public partial class Virtual_Action_SnapshotManagerAction : SSCPage
 
     #region init the snapshot list table
     /// <summary>
-    /// Pairs a snapshot with its position in the array returned by EnumerateSnapshotByMachineId;
-    /// that position is the edit button's row flag.
+    /// Pairs a snapshot with its position in the array returned by EnumerateSnapshotByMachineId.
     /// </summary>
     private class SnapshotTableInfo
     {

@@ -8,5 +8,5 @@
 <button type="button" data-act="revert" data-table="snapshotlist" data-ids="snapshotname">Revert</button>
 <button type="button" data-act="delete" data-table="snapshotlist" data-ids="snapshotname" data-confirm="Delete the selected snapshots?">Delete</button>
 <button type="button" data-act="deleteall" data-confirm="Delete all snapshots?">Delete all</button>
-<button type="button" onclick="openSettingView('Virtual/SnapshotSetting.aspx', null, { parameters: { id: viewOf(this).params.id } })">Take snapshot</button>
+<button type="button" onclick="openSettingView('Virtual/SnapshotSetting.aspx', null, { parameters: { action: 'showfortake', id: viewOf(this).params.id } })">Take snapshot</button>
 </div>
