@@ -35,10 +35,11 @@ namespace WebConsole.Tests
 
         /// <summary>
         /// The snapshot views as the VM's page opens them: the take form (its action given by the manager's Take snapshot) lists the VM
-        /// and takes its snapshot (it sent no VM), the manager shows the snapshots with its page sizes (it ran no show), reverts to one and deletes one.
+        /// and takes its snapshot (it sent no VM), the manager shows the snapshots with its page sizes (it ran no show), reverts to one and deletes one;
+        /// a snapshot's edit icon opens the edit form with its description (it gave the row's position), whose Save renames it and sets its description.
         /// </summary>
         [Fact]
-        public void SnapshotViewsOfAVM_TakeListRevertAndDeleteItsSnapshots()
+        public void SnapshotViewsOfAVM_TakeListRevertDeleteAndEditItsSnapshots()
         {
             Machine vm = VirtualSiteTests.CreateVM(Guid.NewGuid().ToString("N").Substring(0, 8));
             string id = vm.Identifier.ToString("N");
@@ -47,42 +48,23 @@ namespace WebConsole.Tests
                 CookieContainer cookies = LogIn();
                 string take = Opening("Virtual/SnapshotSetting.aspx", id, cookies) + "&action=";
                 Assert.Contains("\"name\":\"" + vm.Name + "\"", Read(take + "showfortake", cookies));
-                Read(take + "take&snapshotname=snap-1", cookies);
+                Read(take + "take&snapshotname=snap-1&description=first", cookies);
                 Read(take + "take&snapshotname=snap-2", cookies);
                 string manager = Opening("Virtual/SnapshotManager.aspx", id, cookies);
                 string shown = Read(manager, cookies);
                 Read(manager.Replace("action=show", "action=revert") + "&snapshotname=snap-1", cookies);
                 string deleted = Read(manager.Replace("action=show", "action=delete") + "&snapshotname=snap-2", cookies);
+                string edited = Regex.Match(deleted, @"openSnapshotEditPage\('([^']*)'\)").Groups[1].Value;
+                string opened = Read(take + "showforedit&snapshotname=" + edited, cookies);
+                Read(take + "edit&oldname=" + edited + "&snapshotname=snap-3&description=second", cookies);
 
                 Assert.Contains("snapshotpagesizescombobox", shown);
                 Assert.Contains("snap-2", shown);
                 Assert.DoesNotContain("snap-2", deleted);
-                Assert.Equal("snap-1", Assert.Single(data.EnumerateSnapshotByMachineId(vm.Identifier), s => s.Current).Name);
-            }
-            finally
-            {
-                VirtualSiteTests.DeleteVM(vm);
-            }
-        }
-
-        /// <summary>A snapshot's edit icon in the manager's list opens the edit form with its description; its Save renames it and sets its description.</summary>
-        [Fact]
-        public void SnapshotEditedFromItsRow_OpensWithItsDescription_AndIsSavedUnderItsNewName()
-        {
-            Machine vm = VirtualSiteTests.CreateVM(Guid.NewGuid().ToString("N").Substring(0, 8));
-            string id = vm.Identifier.ToString("N");
-            try
-            {
-                CookieContainer cookies = LogIn();
-                string setting = Opening("Virtual/SnapshotSetting.aspx", id, cookies) + "&action=";
-                Read(setting + "take&snapshotname=snap-1&description=first", cookies);
-                string edited = Regex.Match(Read(Opening("Virtual/SnapshotManager.aspx", id, cookies), cookies), @"openSnapshotEditPage\('([^']*)'\)").Groups[1].Value;
-                string opened = Read(setting + "showforedit&snapshotname=" + edited, cookies);
-                Read(setting + "edit&oldname=" + edited + "&snapshotname=snap-2&description=second", cookies);
-
                 Assert.Contains("\"description\":\"first\"", opened);
                 Snapshot saved = Assert.Single(data.EnumerateSnapshotByMachineId(vm.Identifier));
-                Assert.Equal("snap-2", saved.Name);
+                Assert.True(saved.Current);
+                Assert.Equal("snap-3", saved.Name);
                 Assert.Equal("second", saved.Description);
             }
             finally
