@@ -10,7 +10,8 @@
 </form>
 <p><button type="button" onclick="var v = viewOf(this), ids = [], texts = [];
 Array.prototype.forEach.call(v.querySelectorAll('[data-key=tree] input:checked'), function (box) { ids.push(box.value); texts.push(box.parentNode.textContent.trim()); });
-runAction(v, { action: 'updatetree', checkedItemid: ids.join(','), checkedItemtext: texts.join(',') });">Show the checked hosts</button>
+runAction(v, { action: 'updatetree', checkedItemid: ids.join(','), checkedItemtext: texts.join(',') }, function (a) {
+if (a.selecterror) { v.querySelector('[data-key=vmsgrouptree]').innerHTML = ''; alert('Check one or more hosts: the group alone makes no VM server group.'); } });">Show the checked hosts</button>
 <button type="button" onclick="var v = viewOf(this);
 runAction(v, { action: 'selectinit', checkeditemidtemporally: Array.prototype.map.call(v.querySelectorAll('[data-key=vmsgrouptree] option'), function (o) { return o.value; }).join(',') });">Check the hosts shown again</button></p>
 <p>Hosts shown: <span data-key="vmsgrouptree"></span></p>
