@@ -95,14 +95,14 @@ public partial class Resource_Network_Action_FirewallProfileAddAction : SSCPage
         string rownumbers = Request["rownumbers"]; 
 
         // Row count comes from "rownumbers". Every other posted list is read by the same index, so
-        // each must have at least as many entries.
+        // each must have at least as many entries; an address list keeps a blank address (any) in its place.
         if (!string.IsNullOrEmpty(rownumbers))
         {
             string[] rownum = SSCUtility.StringSplit(rownumbers);
             string[] protocoltypes = SSCUtility.StringSplit(Request["protocolvalues"]);
-            string[] sourips = SSCUtility.StringSplit(Request["sourIps"]);
+            string[] sourips = SSCUtility.StringSplit(Request["sourIps"], ',');
             string[] sourports = SSCUtility.StringSplit(Request["sourports"]);
-            string[] destips = SSCUtility.StringSplit(Request["destIps"]);
+            string[] destips = SSCUtility.StringSplit(Request["destIps"], ',');
             string[] destports = SSCUtility.StringSplit(Request["destports"]);
             string[] traffichandlevalues = SSCUtility.StringSplit(Request["traffichandlevalues"]);
             List<PacketFilteringProfile> packetFilteringProfiless = new List<PacketFilteringProfile>();

@@ -33,12 +33,14 @@ namespace WebConsole.Tests
             Holds("Resource/Network/FirewallProfileAdd.aspx", cookies, fields.Concat(new[] { "submitProfile", "saveProfile" }).ToArray());
 
             string name = "fwp-" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            string[] values = { name, "made by the test", "1", "1", "10.0.0.0/24", "1024", "10.1.0.5", "443", "1" };
+            // Two rules, the second with no addresses (any): each list keeps the blank address in its place.
+            string[] values = { name, "made by the test", "1,2", "1,0", "10.0.0.0/24,", "1024,0", "10.1.0.5,", "443,0", "1,1" };
             Read("Resource/Network/Action/FirewallProfileAddAction.aspx?action=submitProfile&" + string.Join("&", fields.Select((f, i) => f + "=" + Uri.EscapeDataString(values[i]))), cookies);
             FirewallProfile added = data.EnumerateFirewallProfile().Single(p => p.Name == name);
             try
             {
-                Assert.Equal(443, added.PacketFilteringProfiles.Single().DestinationPort);
+                Assert.Equal(new[] { 443, 0 }, added.PacketFilteringProfiles.Select(r => r.DestinationPort));
+                Assert.Equal(new[] { "10.0.0.0/24", "" }, added.PacketFilteringProfiles.Select(r => r.SourceIpAddress ?? ""));
                 Assert.Contains(name, Read("Resource/Network/Action/FirewallListAction.aspx?action=show", cookies));
             }
             finally
