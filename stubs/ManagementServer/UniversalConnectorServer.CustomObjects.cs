@@ -95,16 +95,9 @@ namespace ManagementServer
                 {
                     throw NotFound("Custom object", spec.Name);
                 }
-                // The relation table names the object ObjectId, not the CustomObjectId the Dao's Delete takes away.
-                foreach (string text in new[] { "DELETE FROM TBL_CustomObjectRelation WHERE ObjectId = @Id OR TargetId = @Id", "DELETE FROM TBL_PolicyRelation WHERE TargetId = @Id", "DELETE FROM TBL_CustomProperty WHERE TargetId = @Id", "DELETE FROM TBL_CustomObject WHERE Identifier = @Id" })
-                {
-                    using (SqlCommand command = new SqlCommand(text, t.Connection, t.DbTransaction))
-                    {
-                        command.Parameters.AddWithValue("@Id", customObject.Identifier);
-                        command.ExecuteNonQuery();
-                    }
-                }
-                t.GetDao<Dao.ExtendedParameter>().Delete(customObject.Identifier);
+                Execute(t, "DELETE FROM TBL_PolicyRelation WHERE TargetId = @Id", customObject.Identifier);
+                t.GetDao<Dao.CustomProperty>().Delete(t.GetDao<Dao.CustomProperty>().Enumerate(customObject.Identifier));
+                t.GetDao<Dao.CustomObject>().Delete(customObject);
             });
         }
 

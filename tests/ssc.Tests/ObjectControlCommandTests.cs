@@ -6,7 +6,7 @@ using Dao = ZenvoNor.ConfigurationManagement.Dao;
 
 namespace ZenvoNor.Tools.Tests
 {
-    /// <summary>add-relate object, set-object-status and delete-relate object against the management server's stand-in.</summary>
+    /// <summary>add-relate object, set-object-status, delete-relate object and object delete against the management server's stand-in.</summary>
     [Collection("console")]
     public class ObjectControlCommandTests
     {
@@ -38,6 +38,17 @@ namespace ZenvoNor.Tools.Tests
 
                 Assert.True(Program.Success == Ssc.Run(ssc, out output, out error, "delete-relate", "object", customObject.Name, "-dest", machine.Name, "machine"), error);
                 Assert.Empty(server.Client.QueryCustomObjectDetail(customObject.Identifier).RelationSetting);
+
+                // Related again both ways, then deleted: it goes with the relations that name it.
+                Assert.True(Program.Success == Ssc.Run(ssc, out output, out error, "add-relate", "object", customObject.Name, "-dest", machine.Name, "machine", "-dir", "both"), error);
+                Assert.True(Program.Success == Ssc.Run(ssc, out output, out error, "object", "delete", "-name", customObject.Name), error);
+                Assert.DoesNotContain(server.Client.EnumerateCustomObjectAll(), c => c.Identifier == customObject.Identifier);
+                using (ConfigurationManagement.Transaction transaction = ConfigurationManagement.Cmdb.Default.GetTransaction())
+                using (var command = new System.Data.SqlClient.SqlCommand("SELECT COUNT(*) FROM TBL_CustomObjectRelation WHERE ObjectId = @Id OR TargetId = @Id", transaction.Connection, transaction.DbTransaction))
+                {
+                    command.Parameters.AddWithValue("@Id", customObject.Identifier);
+                    Assert.Equal(0, Convert.ToInt32(command.ExecuteScalar()));
+                }
             }
         }
     }

@@ -47,6 +47,17 @@ namespace ZenvoNor.ConfigurationManagement.Dao
     /// <summary>TBL_PolicyParameters: the parameters of a policy action, related in TBL_PolicyActionRelation.</summary>
     public class PolicyParameters : TableDaoBase<Model.PolicyParameters> { }
 
-    /// <summary>TBL_CustomObject: the devices that are managed as custom objects.</summary>
-    public class CustomObject : TableDaoBase<Model.CustomObject> { }
+    /// <summary>
+    /// TBL_CustomObject: the devices that are managed as custom objects; TBL_CustomObjectRelation
+    /// (ObjectId, TargetId, TargetType) relates an object to a resource, or a resource to an object.
+    /// </summary>
+    public class CustomObject : TableDaoBase<Model.CustomObject>
+    {
+        /// <summary>Deletes the object with the relations that name it either way.</summary>
+        public override int Delete(Guid id)
+        {
+            Write(() => Command("DELETE FROM TBL_CustomObjectRelation WHERE ObjectId = @p0 OR TargetId = @p0", id).ExecuteNonQuery());
+            return base.Delete(id);
+        }
+    }
 }

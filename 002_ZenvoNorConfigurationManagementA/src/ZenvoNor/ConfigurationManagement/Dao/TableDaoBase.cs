@@ -298,7 +298,7 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         private int DeleteCore(Guid id)
         {
             Session.GetDao<ExtendedParameter>().Delete(id);
-            if (ColumnsOf("TBL_" + ModelName + "Relation").Count > 0)
+            if (Has(ColumnsOf("TBL_" + ModelName + "Relation"), ModelName + "Id"))
             {
                 Command(string.Format("DELETE FROM TBL_{0}Relation WHERE {0}Id = @p0", ModelName), id).ExecuteNonQuery();
             }
