@@ -1,6 +1,6 @@
 // Part of the management-server stand-in: a VM's configuration as its reconfiguration leaves it in
 // pvminf (its processor and memory parts), and the disk slots of a VM or of a new VM on a VM server:
-// those of the controllers its hypervisor gives a VM, less the slots its disks take (its machine profile; a disk kept with none gets the first free);
+// those of the controllers its hypervisor gives a VM, less the slots its disks take (its machine profile; a disk kept with none gets the first free; the disks kept in the order of their slots);
 // the formats of the files a VM is imported from.
 using System;
 using System.Collections.Generic;
@@ -79,7 +79,10 @@ namespace ManagementServer
             return slots.ToArray();
         }
 
-        /// <summary>Gives each disk of the VM's profile that has no slot the first free one (an optical drive an IDE one).</summary>
+        /// <summary>
+        /// Gives each disk of the VM's profile that has no slot the first free one (an optical drive an IDE one), and keeps the disks in the order
+        /// of their slots, numbered so (the readers list them by their number, IndexId).
+        /// </summary>
         private static void SetDeviceSlots(Machine machine, MachineProfile profile)
         {
             foreach (StorageProfile disk in (profile.StorageProfiles ?? new StorageProfile[0]).Where(d => d.ControllerType == ControllerType.Unknown))
@@ -88,6 +91,14 @@ namespace ManagementServer
                 disk.ControllerType = slot.ControllerType;
                 disk.BusNumber = slot.BusNumber;
                 disk.Position = slot.Position;
+            }
+            if (profile.StorageProfiles != null)
+            {
+                profile.StorageProfiles = profile.StorageProfiles.OrderBy(d => d.ControllerType).ThenBy(d => d.BusNumber).ThenBy(d => d.Position).ToArray();
+                for (int i = 0; i < profile.StorageProfiles.Length; i++)
+                {
+                    profile.StorageProfiles[i].IndexId = i;
+                }
             }
         }
 

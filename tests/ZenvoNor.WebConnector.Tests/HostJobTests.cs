@@ -82,6 +82,10 @@ namespace ZenvoNor.WebConnector.Tests
             string fileId = System.Text.RegularExpressions.Regex.Match(exported.Item3, "\"FileID\":\"([^\"]+)\"").Groups[1].Value;
             Assert.Matches("(?s)diskId=\"disk0\" ovf:capacity=\"40\".*diskId=\"disk1\" ovf:capacity=\"80\"", host.Send("GET", "files/" + fileId + "/download?file=" + vm.Name + ".ovf").Item3);
             host.Send("DELETE", "files/" + fileId);
+            // Its first disk deleted and another added, the new one takes the freed first slot and is listed first, in the order of the slots.
+            host.AssertJobFinished(host.Send("POST", "jobs/reconfigurehost", json: "{\"Host\":\"" + category + "/web/h1\",\"MachineProfile\":{\"Disks\":[{\"DeviceSlot\":\"SCSI:0:0\",\"RequestType\":\"Delete\",\"Type\":\"ExtendedDisk\",\"DiskType\":\"Thin\"}]}}"));
+            host.AssertJobFinished(host.Send("POST", "jobs/reconfigurehost", json: "{\"Host\":\"" + category + "/web/h1\",\"MachineProfile\":{\"Disks\":[{\"RequestType\":\"Add\",\"Type\":\"ExtendedDisk\",\"DiskType\":\"Thin\",\"Size\":60}]}}"));
+            Assert.Matches("(?s)\"DeviceSlot\":\"SCSI:0:0\"[^}]*\"Size\":60.*\"DeviceSlot\":\"SCSI:0:1\"[^}]*\"Size\":80", host.Send("GET", "hosts/" + category + "/web/h1").Item3);
             // Deleted: the first delete of its host takes the VM, the second the host's definition, then its groups.
             host.AssertJobFinished(host.Send("POST", "jobs/deletehost", json: "{\"Hosts\":[\"" + category + "/web/h1\"],\"DeleteDisk\":true}"));
             host.Send("POST", "jobs/deletehost", json: "{\"Hosts\":[\"" + category + "/web/h1\"]}");
