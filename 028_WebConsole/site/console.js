@@ -373,7 +373,7 @@ function formValues(form) {
 function listEntries(form, fieldset, entry) {
     var key = fieldset.getAttribute("data-rows"), table = key && viewOf(form) && viewOf(form).querySelector("[data-key='" + key + "']"), edited = false;
     var list = (table && table.table ? table.table.tableModel.rows || [] : []).map(function (row) {
-        if (entry !== null && row.rowId == fieldset.editing && !edited) { edited = true; return entry; }
+        if (entry !== null && row === fieldset.editing && !edited) { edited = true; return entry; }
         return rowEntry(key, row);
     });
     return edited || entry === null ? list : list.concat([entry]);
@@ -825,14 +825,16 @@ function openOpticalDrives(button, tableKey) {
         form.hidden = false;
     });
 }
-// A row's edit icon in the network form's interface, route and virtual bridge lists: its values in the list's fields, sent in its place.
+// A row's edit icon in the network form's interface, route, address range and virtual bridge lists: its values in the list's fields
+// (decoded where the fieldset sends them encoded), sent in its place.
 function editListRow(key, match) {
     var table = document.querySelector("#detail [data-key='" + key + "']"), fieldset = viewOf(table).querySelector("fieldset[data-rows='" + key + "']");
     var row = table.table.tableModel.rows.filter(match)[0];
-    rowEntry(key, row).split("|").forEach(function (part, i) { fieldset.elements[i].value = part; });
-    fieldset.editing = row.rowId;
+    rowEntry(key, row).split("|").forEach(function (part, i) { fieldset.elements[i].value = fieldset.hasAttribute("data-encode") ? decodeURIComponent(part) : part; });
+    fieldset.editing = row;
 }
 function showEditIntDiv(id) { editListRow("intlisttable", function (row) { return row.rowId == id; }); }
+function showEditRangeDiv(key, name) { editListRow(key, function (row) { return row.cells[0].text == name; }); }
 function showEditRouDiv(id) { editListRow("roulisttable", function (row) { return row.rowId == id; }); }
 function showEditVbDiv(name) { editListRow("virtualbridgetable", function (row) { return row.cells[0].text == name; }); }
 // The network form's VLAN menus (its action's showdialog; switcchange for the switch chosen, whose item is "kind_id_type") fill its VLAN

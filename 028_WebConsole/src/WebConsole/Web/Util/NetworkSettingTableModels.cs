@@ -54,7 +54,7 @@ namespace WebConsole.Web.Util
     /// An address pool's ranges: name, first and last address, whether the range is left out of the
     /// pool, and (IPv4) whether its addresses are monitored and the public addresses they translate to. The last two
     /// cells hold, as their displayValue, the range's use ("include" or "exlude") and (IPv4) "monitored|public start|public end",
-    /// as the save reads them ("iprangedefs", "ipv6rangedefs"), so the page sends the list back whole.
+    /// as the save reads them ("iprangedefs", "ipv6rangedefs"), so the page sends the list back whole; the last cell opens the range's edit.
     /// </summary>
     public class IPRangeListTableModel : SSCTableModel
     {
@@ -81,14 +81,16 @@ namespace WebConsole.Web.Util
                     use.displayValue = range.Type == IpAddressRangeType.None ? "exlude" : "include";
                     return use;
                 default:
+                    // The last cell is also the range's Edit (its values in the range fields, sent in its place), as the interface and route lists' are.
+                    string edit = "javascript:showEditRangeDiv('" + (ipVersion == IpVersionType.IPv6 ? "ipv6rangelisttable" : "iprangelisttable") + "','" + System.Web.HttpUtility.JavaScriptStringEncode(range.Name) + "')";
                     if (ipVersion == IpVersionType.IPv6)
                     {
-                        return SSCTableCell.CreateTextCell("");
+                        return SSCTableCell.CreateImageLinkCell("", edit, Images.Img_Property, Messages.Button_Edit);
                     }
                     bool isMonitored = (range.Type & IpAddressRangeType.Monitoring) == IpAddressRangeType.Monitoring;
                     string monitored = isMonitored ? Messages.ResourceManager.GetString("Text_ManagedStatus_Managed") : "";
                     string publicRange = range.PublicStartAddress == null ? "" : range.PublicStartAddress + "-" + range.PublicEndAddress;
-                    SSCTableCell cell = SSCTableCell.CreateTextCell((monitored + " " + publicRange).Trim());
+                    SSCTableCell cell = SSCTableCell.CreateImageLinkCell((monitored + " " + publicRange).Trim(), edit, Images.Img_Property, Messages.Button_Edit);
                     cell.displayValue = string.Join("|", isMonitored ? "true" : "false", range.PublicStartAddress, range.PublicEndAddress);
                     return cell;
             }
