@@ -345,7 +345,7 @@ namespace ManagementServer
             }
         }
 
-        /// <summary>Deletes the machines with what hangs on them (relations, pool places, accounts); one a host runs as stays.</summary>
+        /// <summary>Deletes the machines with what hangs on them (relations, pool places, accounts, what only a VM holds); one a host runs as stays.</summary>
         public void DeleteMachine(Guid[] machineIdentifierList)
         {
             Change(t => DeleteMachines(t, machineIdentifierList));
@@ -373,6 +373,10 @@ namespace ManagementServer
                         command.Parameters.AddWithValue("@Id", id);
                         command.ExecuteNonQuery();
                     }
+                }
+                if ((machine.Type & ZenvoNor.MachineType.VirtualMachine) == ZenvoNor.MachineType.VirtualMachine)
+                {
+                    DeleteVMOwn(t, machine);
                 }
                 t.GetDao<ExtendedParameterDao>().Delete(id);
                 t.GetDao<Dao.Machine>().Delete(machine);

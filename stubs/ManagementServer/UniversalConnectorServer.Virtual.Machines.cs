@@ -103,7 +103,15 @@ namespace ManagementServer
             }
             Execute(t, "DELETE FROM TBL_ManagerRelation WHERE TargetId = @Id", vm.Identifier);
             Execute(t, "DELETE FROM TBL_MachineRelation WHERE TargetId = @Id", vm.Identifier);
-            // Its own disks (not its datastores or LUNs) and its machine profile go with it.
+            DeleteVMOwn(t, vm);
+            Execute(t, "DELETE FROM TBL_ScenarioImageRelation WHERE MachineId = @Id", vm.Identifier);
+            t.GetDao<Dao.ExtendedParameter>().Delete(vm.Identifier);
+            t.GetDao<Dao.Machine>().Delete(vm);
+        }
+
+        /// <summary>Deletes what only the VM holds: its own disks (not its datastores or LUNs), machine profile, OS services and parts groups with their parts.</summary>
+        private static void DeleteVMOwn(Transaction t, Machine vm)
+        {
             PartitionsOf(t, vm.Identifier).Where(p => p.DiskVolumeId == Guid.Empty && (p.Type & DiskType.DataStore) != DiskType.DataStore).ToList().ForEach(p => t.GetDao<Dao.DiskPartition>().Delete(p.Identifier));
             MachineProfile profile = t.GetDao<Dao.MachineProfile>().ReadByTargetId(vm.Identifier);
             if (profile != null)
@@ -111,9 +119,12 @@ namespace ManagementServer
                 t.GetDao<Dao.MachineProfile>().Delete(profile.Identifier);
             }
             Execute(t, "DELETE FROM TBL_DiskPartitionRelation WHERE TargetId = @Id", vm.Identifier);
-            Execute(t, "DELETE FROM TBL_ScenarioImageRelation WHERE MachineId = @Id", vm.Identifier);
-            t.GetDao<Dao.ExtendedParameter>().Delete(vm.Identifier);
-            t.GetDao<Dao.Machine>().Delete(vm);
+            t.GetDao<Dao.OsServiceSetting>().Delete(t.GetDao<Dao.OsServiceSetting>().Enumerate(vm));
+            foreach (PartsGroup group in PartsGroupsOf(t, vm.Identifier))
+            {
+                t.GetDao<Dao.Parts>().Enumerate(Ids(t, "SELECT TargetId FROM TBL_PartsGroupRelation WHERE PartsGroupId = @Id", group.Identifier)).ToList().ForEach(p => t.GetDao<Dao.Parts>().Delete(p.Identifier));
+                t.GetDao<Dao.PartsGroup>().Delete(group.Identifier);
+            }
         }
 
         /// <summary>Makes the disk one of the VM's own: a disk partition related to it, which the disk then names.</summary>

@@ -114,9 +114,28 @@ namespace ZenvoNor.Tools.Tests
                 Assert.Contains(Resource.SuccessEnd + " : 0", output);
                 Assert.Contains(Resource.FailureEnd + " : 1", output);
 
+                // Off, it is deleted with what only it holds: its own disk, OS service and parts group with its part.
                 set(RunningStatus.Off);
+                Guid[] own = new Guid[4];
+                Change(t =>
+                {
+                    Model.Machine machine = t.GetDao<Dao.Machine>().Enumerate().Single(m => m.Name == name);
+                    var disk = new DiskPartition { Name = "disk-" + name, Type = DiskType.Thin, Size = 40 };
+                    var service = new OsServiceSetting { MachineId = machine.Identifier, Name = "W3SVC", StartupType = ServiceStartupType.Auto };
+                    var hardware = new PartsGroup { Name = "hw-" + name };
+                    var nic = new Parts { Name = "nic-" + name };
+                    t.GetDao<Dao.DiskPartition>().Create(disk);
+                    t.GetDao<Dao.OsServiceSetting>().Create(service);
+                    t.GetDao<Dao.PartsGroup>().Create(hardware);
+                    t.GetDao<Dao.Parts>().Create(nic);
+                    Relate(t, "DiskPartition", disk.Identifier, machine.Identifier);
+                    Relate(t, "PartsGroup", hardware.Identifier, machine.Identifier);
+                    Relate(t, "PartsGroup", hardware.Identifier, nic.Identifier);
+                    own = new[] { disk.Identifier, service.Identifier, hardware.Identifier, nic.Identifier };
+                });
                 Assert.True(Program.Success == Ssc.Run(ssc, out output, out error, "delete", "machine", "-path", vm), error);
                 Assert.DoesNotContain(server.Client.EnumerateMachine(), m => m.Name == name);
+                Change(t => Assert.Equal(new object[4], new object[] { t.GetDao<Dao.DiskPartition>().Read(own[0]), t.GetDao<Dao.OsServiceSetting>().Read(own[1]), t.GetDao<Dao.PartsGroup>().Read(own[2]), t.GetDao<Dao.Parts>().Read(own[3]) }));
                 Assert.Equal(Program.Success, Ssc.Run(ssc, out output, out error, "delete", "machine", "-path", vm));
                 Assert.Contains(Resource.SuccessEnd + " : 0", output);
                 Assert.Contains(Resource.FailureEnd + " : 0", output);
