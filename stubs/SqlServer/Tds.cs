@@ -83,7 +83,7 @@ namespace SqlServerStub
         public const byte IntN = 0x26, BitN = 0x68, FltN = 0x6D, MoneyN = 0x6E, DateTimeN = 0x6F, Guid = 0x24,
             DecimalN = 0x6A, NumericN = 0x6C, VarChar = 0xA7, Char = 0xAF, NVarChar = 0xE7, NChar = 0xEF,
             VarBinary = 0xA5, Binary = 0xAD, Text = 0x23, NText = 0x63, Image = 0x22, DateN = 0x28, TimeN = 0x29,
-            DateTime2N = 0x2A, DateTimeOffsetN = 0x2B, Xml = 0xF1;
+            DateTime2N = 0x2A, DateTimeOffsetN = 0x2B, Xml = 0xF1, Variant = 0x62;
 
         public static TdsType Of(byte id, int len, byte prec = 0, byte scale = 0) =>
             new TdsType { Id = id, Len = len, Prec = prec, Scale = scale, Coll = Collation };
@@ -107,6 +107,7 @@ namespace SqlServerStub
                 case DateN: t.Len = 3; break;
                 case TimeN: case DateTime2N: case DateTimeOffsetN: t.Scale = r.Byte(); break;
                 case Xml: if (r.Byte() != 0) { r.BVarChar(); r.BVarChar(); r.UsVarChar(); } break;
+                case Variant: t.Len = r.Int(); break;
                 case 0x30: t.Id = IntN; t.Len = 1; t.Fixed = true; break;
                 case 0x34: t.Id = IntN; t.Len = 2; t.Fixed = true; break;
                 case 0x38: t.Id = IntN; t.Len = 4; t.Fixed = true; break;
@@ -126,6 +127,7 @@ namespace SqlServerStub
         // Fixed-length types were folded into their nullable forms by Read, so values read the same way.
         public object ReadValue(TdsReader r)
         {
+            if (Id == Variant) return ReadVariant(r);
             if (Plp) { var p = r.Plp(); return p == null ? null : Decode(p); }
             if (Long) { int n = r.Int(); return n < 0 ? null : Decode(r.Bytes(n)); }
             if (IsString || Id == VarBinary || Id == Binary) { int n = r.UShort(); return n == 0xFFFF ? null : Decode(r.Bytes(n)); }
@@ -156,6 +158,20 @@ namespace SqlServerStub
                 case DateTimeOffsetN: { var t = Time(v, len - 5); var d = Date(v) + t; return d.AddMinutes((short)v.UShort()); }
             }
             throw new NotSupportedException();
+        }
+
+        // sql_variant: its length (0 for NULL), base type, property bytes and value, read as a value of the base type
+        // whose length is the rest (a decimal's scale, or a time's, is its last property byte).
+        static object ReadVariant(TdsReader r)
+        {
+            int n = r.Int();
+            if (n == 0) return null;
+            byte id = r.Byte();
+            var props = r.Bytes(r.Byte());
+            var t = props.Length > 0 || id == Guid ? new TdsType { Id = id } : Read(new TdsReader(new[] { id }));
+            t.Len = n - 2 - props.Length; t.Fixed = true;
+            t.Scale = props.Length > 0 ? props[props.Length - 1] : (byte)0;
+            return t.IsString || id == VarBinary || id == Binary ? t.Decode(r.Bytes(t.Len)) : t.ReadValue(r);
         }
 
         static DateTime Date(TdsReader v) { var b = v.Bytes(3); return new DateTime(1, 1, 1).AddDays(b[0] | b[1] << 8 | b[2] << 16); }

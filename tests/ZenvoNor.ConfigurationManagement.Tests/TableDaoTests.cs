@@ -83,7 +83,7 @@ namespace ZenvoNor.ConfigurationManagement.Tests
         }
 
         [Fact]
-        public void AccessHistoryWithDatesNeverSetIsStoredAndSummarised()
+        public void AccessHistoryWithDatesNeverSetIsStoredSummarisedAndDeleted()
         {
             using (Transaction tr = Cmdb.Default.GetTransaction())
             {
@@ -97,6 +97,9 @@ namespace ZenvoNor.ConfigurationManagement.Tests
                 Assert.Null(read.RevisionStart);
                 Assert.Null(read.DeleteMachine);
                 Assert.Equal(before + 1, dao.EnumerateSummary().Single(s => s.Type == "History").Available);
+
+                Assert.Equal(1, dao.Delete(history));
+                Assert.Null(dao.Read(history.Identifier));
             }
         }
 
