@@ -163,15 +163,21 @@ namespace ManagementServer
                 {
                     throw new FaultException(string.Format("A machine still runs as the host {0}.", host.HostName));
                 }
-                t.GetDao<Dao.Tag>().Delete(host.Identifier);
-                t.GetDao<Dao.IpAddressDefinition>().Delete(t.GetDao<Dao.IpAddressDefinition>().Enumerate(host));
-                MachineProfile profile = t.GetDao<Dao.MachineProfile>().ReadByTargetId(host.Identifier);
-                if (profile != null)
-                {
-                    t.GetDao<Dao.MachineProfile>().Delete(profile.Identifier);
-                }
-                t.GetDao<Dao.ServerDefinition>().Delete(host);
+                DeleteHostDefinition(t, host);
             });
+        }
+
+        /// <summary>Deletes the host with its tags, addresses and profile.</summary>
+        private static void DeleteHostDefinition(Transaction t, ServerDefinition host)
+        {
+            t.GetDao<Dao.Tag>().Delete(host.Identifier);
+            t.GetDao<Dao.IpAddressDefinition>().Delete(t.GetDao<Dao.IpAddressDefinition>().Enumerate(host));
+            MachineProfile profile = t.GetDao<Dao.MachineProfile>().ReadByTargetId(host.Identifier);
+            if (profile != null)
+            {
+                t.GetDao<Dao.MachineProfile>().Delete(profile.Identifier);
+            }
+            t.GetDao<Dao.ServerDefinition>().Delete(host);
         }
 
         /// <summary>The host the machine runs as, or null; given a host's own identifier (as the host's tabs ask), that host.</summary>

@@ -218,7 +218,7 @@ namespace ManagementServer
             return job;
         }
 
-        /// <summary>Deletes the VMs that the hosts run: those named (of the group, when one is given), else every host of the group.</summary>
+        /// <summary>Deletes the VMs that the hosts run, with those hosts (as 027's deletehost and the portal's delete leave the hosts that run none to DeleteServerDefinition): those named (of the group, when one is given), else every host of the group.</summary>
         public string DeleteRunningVirtualMachines(Guid groupId, Guid[] hostIdList, bool deleteDisk)
         {
             string job = null;
@@ -237,6 +237,7 @@ namespace ManagementServer
                     if (vm != null && (vm.Type & MachineType.VirtualMachine) == MachineType.VirtualMachine)
                     {
                         DeleteVM(t, vm);
+                        DeleteHostDefinition(t, host);
                     }
                 }
                 job = RecordJob(t, "DeleteRunningVirtualMachines", group == null ? Guid.Empty : group.Identifier, string.Join(",", hosts.Select(h => h.HostName).ToArray()));

@@ -86,9 +86,8 @@ namespace ZenvoNor.WebConnector.Tests
             host.AssertJobFinished(host.Send("POST", "jobs/reconfigurehost", json: "{\"Host\":\"" + category + "/web/h1\",\"MachineProfile\":{\"Disks\":[{\"DeviceSlot\":\"SCSI:0:0\",\"RequestType\":\"Delete\",\"Type\":\"ExtendedDisk\",\"DiskType\":\"Thin\"}]}}"));
             host.AssertJobFinished(host.Send("POST", "jobs/reconfigurehost", json: "{\"Host\":\"" + category + "/web/h1\",\"MachineProfile\":{\"Disks\":[{\"RequestType\":\"Add\",\"Type\":\"ExtendedDisk\",\"DiskType\":\"Thin\",\"Size\":60}]}}"));
             Assert.Matches("(?s)\"DeviceSlot\":\"SCSI:0:0\"[^}]*\"Size\":60.*\"DeviceSlot\":\"SCSI:0:1\"[^}]*\"Size\":80", host.Send("GET", "hosts/" + category + "/web/h1").Item3);
-            // Deleted: the first delete of its host takes the VM, the second the host's definition, then its groups.
+            // Deleted: the delete of its host takes the VM and the host, then its groups.
             host.AssertJobFinished(host.Send("POST", "jobs/deletehost", json: "{\"Hosts\":[\"" + category + "/web/h1\"],\"DeleteDisk\":true}"));
-            host.Send("POST", "jobs/deletehost", json: "{\"Hosts\":[\"" + category + "/web/h1\"]}");
             host.Send("DELETE", "groups/" + category + "/web");
             host.Send("DELETE", "groups/" + category);
         }

@@ -68,7 +68,7 @@ namespace ZenvoNor.WebConnector.Tests
         }
 
         [Fact]
-        public void DeletingAHostThatRunsAVMDeletesTheVMAndFreesTheHost()
+        public void DeletingAHostThatRunsAVMDeletesTheVMAndTheHost()
         {
             Model.Machine vm;
             string path = CreateVMHost(out vm);
@@ -84,7 +84,7 @@ namespace ZenvoNor.WebConnector.Tests
             using (var transaction = Cmdb.Default.GetTransaction())
             {
                 Assert.Null(transaction.GetDao<Dao.Machine>().Read(vm.Identifier));
-                Assert.Equal(Guid.Empty, transaction.GetDao<Dao.ServerDefinition>().Read(definition).MachineId);
+                Assert.Null(transaction.GetDao<Dao.ServerDefinition>().Read(definition));
             }
         }
 
