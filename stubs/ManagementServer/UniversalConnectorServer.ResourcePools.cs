@@ -197,7 +197,7 @@ namespace ManagementServer
             return Read(t => ReadPool(t, resourcePoolCompoundId));
         }
 
-        /// <summary>Deletes the pools, which the groups given them no longer hold; one that still holds sub pools stays.</summary>
+        /// <summary>Deletes the pools with their monitoring profiles, which the groups given them no longer hold; one that still holds sub pools stays.</summary>
         public void DeleteResourcePool(Guid[] resourcePoolCompoundIdList)
         {
             Change(t =>
@@ -214,6 +214,10 @@ namespace ManagementServer
                     foreach (Guid group in Ids(t, "SELECT Identifier FROM TBL_ServerGroup WHERE ResourceGroupId = @Id", pool.Identifier))
                     {
                         Relate(t, "ServerGroup", "ResourceGroupId", Guid.Empty, group);
+                    }
+                    for (MonitoringProfile profile; (profile = t.GetDao<Dao.MonitoringProfile>().ReadByTargetId(pool.Identifier)) != null; )
+                    {
+                        t.GetDao<Dao.MonitoringProfile>().Delete(profile);
                     }
                     dao.Delete(pool);
                 }

@@ -51,17 +51,21 @@ namespace WebConsole.Tests
         {
             Guid machineId = Guid.NewGuid();
             string name = "history-" + Guid.NewGuid().ToString("N");
+            var history = new MachineAccessHistory { MachineId = machineId, MachineName = name, Revision = 7, Entry = DateTime.UtcNow, RevisionStart = DateTime.UtcNow };
             using (new System.Transactions.TransactionScope(System.Transactions.TransactionScopeOption.Suppress))
             using (Transaction transaction = Cmdb.Default.GetTransaction())
             {
-                transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.MachineAccessHistory>().Create(new MachineAccessHistory
-                {
-                    MachineId = machineId, MachineName = name, Revision = 7, Entry = DateTime.UtcNow, RevisionStart = DateTime.UtcNow,
-                });
+                transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.MachineAccessHistory>().Create(history);
                 transaction.Commit();
             }
 
             string answer = Read("Operating/Action/GroupTabAction/MachineHistoryListAction.aspx?action=show&id=" + machineId.ToString("N"), LogIn());
+            using (new System.Transactions.TransactionScope(System.Transactions.TransactionScopeOption.Suppress))
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.MachineAccessHistory>().Delete(history);
+                transaction.Commit();
+            }
 
             Assert.Contains(name, answer);
             Assert.Contains("\"text\":\"7\"", answer);

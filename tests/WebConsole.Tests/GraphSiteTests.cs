@@ -35,6 +35,7 @@ namespace WebConsole.Tests
             Read(page + "&action=saveGraphSetting&statInfo=1&graphMode=1&startDateTime=1700000000000&isSpecifiedEndTime=0&period=6&periodUnit=2"
                 + "&autoPlotInterval=true&pageSize=20&machinePerfIndicatorList=" + WebUtility.UrlEncode("Current Power (W)"), cookies);
             string saved = Read(page + "&isSubPool=false", cookies);
+            data.DeleteResourcePool(new[] { pool.Identifier });
             Assert.Contains("\"period\":6", saved);
             Assert.Contains("\"statInfo\":1", saved);
             Assert.Contains("Current Power (W)", saved);
