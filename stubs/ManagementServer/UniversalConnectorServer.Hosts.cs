@@ -167,10 +167,11 @@ namespace ManagementServer
             });
         }
 
-        /// <summary>Deletes the host with its tags, addresses and profile.</summary>
+        /// <summary>Deletes the host with its tags, addresses, profile and service profile.</summary>
         private static void DeleteHostDefinition(Transaction t, ServerDefinition host)
         {
             t.GetDao<Dao.Tag>().Delete(host.Identifier);
+            Execute(t, "DELETE FROM TBL_ServiceProfile WHERE ParentId = @Id", host.Identifier);
             t.GetDao<Dao.IpAddressDefinition>().Delete(t.GetDao<Dao.IpAddressDefinition>().Enumerate(host));
             MachineProfile profile = t.GetDao<Dao.MachineProfile>().ReadByTargetId(host.Identifier);
             if (profile != null)

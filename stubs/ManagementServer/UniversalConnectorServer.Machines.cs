@@ -345,7 +345,7 @@ namespace ManagementServer
             }
         }
 
-        /// <summary>Deletes the machines with what hangs on them (relations, pool places, accounts, what only a VM holds); one a host runs as stays.</summary>
+        /// <summary>Deletes the machines with what hangs on them (relations, pool places, accounts, tags, what only a VM holds); one a host runs as stays.</summary>
         public void DeleteMachine(Guid[] machineIdentifierList)
         {
             Change(t => DeleteMachines(t, machineIdentifierList));
@@ -365,7 +365,7 @@ namespace ManagementServer
                     "DELETE FROM TBL_PhysicalGroupRelation WHERE TargetId = @Id", "DELETE FROM TBL_ManagerRelation WHERE TargetId = @Id",
                     "DELETE FROM TBL_MachineRelation WHERE TargetId = @Id OR MachineId = @Id", "DELETE FROM TBL_PoolMachineRelation WHERE MachineId = @Id",
                     "DELETE FROM TBL_Protocol WHERE ParentId IN (SELECT Identifier FROM TBL_MachineAccount WHERE ParentId = @Id)",
-                    "DELETE FROM TBL_MachineAccount WHERE ParentId = @Id",
+                    "DELETE FROM TBL_MachineAccount WHERE ParentId = @Id", "DELETE FROM TBL_Tag WHERE TargetId = @Id",
                 })
                 {
                     using (SqlCommand command = new SqlCommand(text, t.Connection, t.DbTransaction))

@@ -10,13 +10,21 @@ using Xunit;
 namespace WebConsole.Tests
 {
     /// <summary>One job of each area of the console, through the site in front of the management server's stand-in.</summary>
-    public class AreaSiteTests : IClassFixture<ServedSiteFixture>
+    public class AreaSiteTests : IClassFixture<ServedSiteFixture>, IDisposable
     {
         private readonly ServedSiteFixture site;
+        /// <summary>The deletes of what the test made.</summary>
+        private readonly System.Collections.Generic.List<Action> made = new System.Collections.Generic.List<Action>();
 
         public AreaSiteTests(ServedSiteFixture site)
         {
             this.site = site;
+        }
+
+        public void Dispose()
+        {
+            made.Reverse();
+            made.ForEach(delete => delete());
         }
 
         private string Read(string path, CookieContainer cookies)
@@ -40,6 +48,7 @@ namespace WebConsole.Tests
             CookieContainer cookies = LogIn();
             Assert.Equal("{\"jobmessage\":[]}", Read("Operating/Action/DashboardAction.aspx?action=message", cookies));
             Read("Control/Action/ControlInfoAction.aspx?action=collectAll", cookies);
+            made.Add(() => VirtualSiteTests.Change(t => t.GetDao<ZenvoNor.ConfigurationManagement.Dao.EventHistory>().Delete(t.GetDao<ZenvoNor.ConfigurationManagement.Dao.EventHistory>().Enumerate().Where(e => (e.TargetInformation ?? "").Contains(site.HyperVManagerName)).ToList())));
 
             string answer = Read("Operating/Action/DashboardAction.aspx?action=message", cookies);
 
@@ -194,6 +203,7 @@ namespace WebConsole.Tests
                     }
                 }
                 transaction.Commit();
+                made.Add(() => { var data = new ManagementServer.UniversalConnectorServer(); data.DeleteResource(from.Identifier); data.DeleteResource(to.Identifier); data.DeleteManager(vcenter.Identifier); });
             }
 
             string answer = Read("Virtual/Action/VMServerMoveAction.aspx?action=show&id=" + from.Identifier.ToString("N"), LogIn());
@@ -213,7 +223,14 @@ namespace WebConsole.Tests
                 transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.NetworkDevice>().Create(balancer);
                 transaction.Commit();
             }
-            new ManagementServer.UniversalConnectorServer().CreateLoadBalancerGroup(new LoadBalancerGroup { Name = "web-" + balancer.Name, VirtualPort = 8080 }, balancer.Identifier);
+            var lbGroup = new LoadBalancerGroup { Name = "web-" + balancer.Name, VirtualPort = 8080 };
+            new ManagementServer.UniversalConnectorServer().CreateLoadBalancerGroup(lbGroup, balancer.Identifier);
+            made.Add(() => DeleteJobs(balancer.Identifier, null));
+            made.Add(() => VirtualSiteTests.Change(t =>
+            {
+                t.GetDao<ZenvoNor.ConfigurationManagement.Dao.LoadBalancerGroup>().Delete(lbGroup);
+                t.GetDao<ZenvoNor.ConfigurationManagement.Dao.NetworkDevice>().Delete(balancer.Identifier);
+            }));
             CookieContainer cookies = LogIn();
             string page = "Resource/Network/Action/LoadBalancerListAction.aspx?action=";
 
@@ -256,6 +273,16 @@ namespace WebConsole.Tests
                     command.ExecuteNonQuery();
                 }
                 transaction.Commit();
+                made.Add(() => VirtualSiteTests.Change(t =>
+                {
+                    using (var command = new System.Data.SqlClient.SqlCommand("DELETE FROM TBL_DiskPartitionRelation WHERE DiskPartitionId = @Id", t.Connection, t.DbTransaction))
+                    {
+                        command.Parameters.AddWithValue("@Id", datastore.Identifier);
+                        command.ExecuteNonQuery();
+                    }
+                    t.GetDao<ZenvoNor.ConfigurationManagement.Dao.DiskPartition>().Delete(datastore.Identifier);
+                    t.GetDao<ZenvoNor.ConfigurationManagement.Dao.Machine>().Delete(server);
+                }));
             }
 
             string answer = Read("Virtual/Action/CreateImageAction.aspx?action=updatevmfslist&vmserveridentifier=" + server.Identifier.ToString("N"), LogIn());
@@ -268,6 +295,7 @@ namespace WebConsole.Tests
         {
             ServerGroup group = new ServerGroup { Name = "nosub-" + Guid.NewGuid().ToString("N"), Type = ServerGroupType.General, ParentGroupId = site.CategoryId };
             new ManagementServer.UniversalConnectorServer().CreateGroup(group);
+            made.Add(() => new ManagementServer.UniversalConnectorServer().DeleteGroup(group.Identifier));
 
             HttpWebResponse response = site.Get("Operating/Action/AddPoolMachineAction.aspx?action=show&id=" + group.Identifier.ToString("N"), LogIn());
             string answer = new StreamReader(response.GetResponseStream()).ReadToEnd();
@@ -293,6 +321,7 @@ namespace WebConsole.Tests
             string hostName = "gh-" + Guid.NewGuid().ToString("N").Substring(0, 8);
             data.CreateHost(group.Identifier, new ServerDefinition { HostName = hostName, MachineId = machine.Identifier }, 1, new IpAddressDefinition { IpAddress = IPAddress.Parse("10.8.0.21"), NicNumber = 1 }, null);
             data.SetTagByHostId(data.EnumerateServerDefinitionOfGroup(group.Identifier)[0].Identifier, "web,blue");
+            made.Add(() => DeleteHosted(group));
             CookieContainer cookies = LogIn();
             string page = "Operating/Action/GroupTabAction/GeneralInfoAction.aspx?id=" + group.Identifier.ToString("N") + "&action=";
 
@@ -351,6 +380,7 @@ namespace WebConsole.Tests
             data.CreateGroup(group);
             data.CreateHost(group.Identifier, new ServerDefinition { HostName = "bh", MachineId = machine.Identifier }, 1, null, null);
             data.SetSoftwareAll(group.Identifier, new ScenarioRelationCollection { new ScenarioRelation { ScenarioId = backup.Identifier, ScenarioPoint = ScenarioPoint.OnBackupImage } });
+            made.Add(() => { DeleteHosted(group); VirtualSiteTests.Change(t => t.GetDao<ZenvoNor.ConfigurationManagement.Dao.Scenario>().Delete(backup.Identifier)); });
             string page = "Operating/Action/GroupTabAction/GeneralInfoAction.aspx?id=" + group.Identifier.ToString("N") + "&action=backuprestore&selected="
                 + data.EnumerateServerDefinitionOfGroup(group.Identifier)[0].Identifier.ToString("N") + "&backuprestoretype=";
             CookieContainer cookies = LogIn();
@@ -396,6 +426,23 @@ namespace WebConsole.Tests
                 data.DeleteMachine(all.Select(m => m.Identifier).ToArray());
                 Array.ForEach(groups, g => data.DeleteGroup(g.Identifier));
             };
+        }
+
+        /// <summary>Deletes the group's hosts (released from their machines) with their addresses and tags, the machines, then the group, each with its jobs.</summary>
+        internal static void DeleteHosted(ServerGroup group)
+        {
+            var data = new ManagementServer.UniversalConnectorServer();
+            foreach (ServerDefinition host in data.EnumerateServerDefinitionOfGroup(group.Identifier))
+            {
+                Guid machine = host.MachineId;
+                host.MachineId = Guid.Empty;
+                VirtualSiteTests.Change(t => t.GetDao<ZenvoNor.ConfigurationManagement.Dao.ServerDefinition>().Update(host));
+                data.DeleteServerDefinition(host.Identifier);
+                DeleteJobs(machine, null);
+                data.DeleteMachine(new[] { machine }.Where(id => id != Guid.Empty).ToArray());
+            }
+            DeleteJobs(group.Identifier, null);
+            data.DeleteGroup(group.Identifier);
         }
 
         /// <summary>Deletes the jobs (their event and log history) run on the target, or on the targets named so.</summary>

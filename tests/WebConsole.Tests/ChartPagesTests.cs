@@ -173,6 +173,7 @@ namespace WebConsole.Tests
             finally
             {
                 data.DeleteResourcePool(new[] { pool.Identifier });
+                AreaSiteTests.DeleteHosted(group);
                 File.Delete(file);
                 SqlConnection.ClearAllPools();
                 using (SqlConnection master = open("master"))

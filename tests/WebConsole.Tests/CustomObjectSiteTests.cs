@@ -37,6 +37,7 @@ namespace WebConsole.Tests
             string detail = Read("Resource/CustomObject/Action/CustomObjectDetailAction.aspx?action=show&id=" + id.ToString("N"), cookies);
             Assert.Contains(name, detail);
             Assert.Contains("10.20.30.41", detail);
+            data.DeleteCustomObject(new ZenvoNor.UniversalConnector.DeleteCustomObjectSpec { Name = name });
         }
 
         [Fact]

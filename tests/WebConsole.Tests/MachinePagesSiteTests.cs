@@ -11,13 +11,21 @@ using ZenvoNor.Model;
 namespace WebConsole.Tests
 {
     /// <summary>The resource view's machine pages through the site: the machine list with its tag cloud, a rack's detail, a smart group, a machine's account page, a machine's detail, the portal's main page and a category's resource pools.</summary>
-    public class MachinePagesSiteTests : IClassFixture<ServedSiteFixture>
+    public class MachinePagesSiteTests : IClassFixture<ServedSiteFixture>, IDisposable
     {
         private readonly ServedSiteFixture site;
+        /// <summary>The deletes of what the test made.</summary>
+        private readonly System.Collections.Generic.List<Action> made = new System.Collections.Generic.List<Action>();
 
         public MachinePagesSiteTests(ServedSiteFixture site)
         {
             this.site = site;
+        }
+
+        public void Dispose()
+        {
+            made.Reverse();
+            made.ForEach(delete => delete());
         }
 
         private string Read(string path, CookieContainer cookies)
@@ -57,6 +65,7 @@ namespace WebConsole.Tests
         {
             string tag = "t" + Guid.NewGuid().ToString("N").Substring(0, 12);
             Machine machine = CreateMachine("ml-" + Guid.NewGuid().ToString("N"), tag);
+            made.Add(() => new ManagementServer.UniversalConnectorServer().DeleteMachine(new[] { machine.Identifier }));
             CookieContainer cookies = LogIn();
             string page = "Resource/Machine/Action/MachineListAction.aspx?id=" + new Guid(1, 0, 0, new byte[8]).ToString("N") + "&action=";
 
@@ -76,6 +85,7 @@ namespace WebConsole.Tests
             var data = new ManagementServer.UniversalConnectorServer();
             string tag = "t" + Guid.NewGuid().ToString("N").Substring(0, 12);
             Machine machine = CreateMachine("rm-" + Guid.NewGuid().ToString("N"), tag);
+            made.Add(() => data.DeleteMachine(new[] { machine.Identifier }));
             PhysicalGroup rack = new PhysicalGroup { Identifier = Guid.NewGuid(), Name = "rack-" + Guid.NewGuid().ToString("N"), Description = "the test's rack", Type = PhysicalGroupType.Rack, ManagedStatus = ManagedStatus.Managed };
             data.CreateResource(rack, Guid.Empty, Guid.Empty);
             data.MoveTreeNode(ZenvoNor.DataAccess.ViewType.ResourceView, machine.Identifier, rack.Identifier);
@@ -96,6 +106,7 @@ namespace WebConsole.Tests
         {
             string prefix = "sg" + Guid.NewGuid().ToString("N").Substring(0, 12);
             Machine machine = CreateMachine(prefix + "-web", null);
+            made.Add(() => new ManagementServer.UniversalConnectorServer().DeleteMachine(new[] { machine.Identifier }));
             CookieContainer cookies = LogIn();
             // Added under the resource tree's machines node, as the tree names it.
             string top = WebConsole.Perspective.Resource.TreeNodeIdUtility.GetNodeIdByType(WebConsole.Perspective.Resource.ResourceTreeNodeType.Machine);
@@ -132,6 +143,7 @@ namespace WebConsole.Tests
             }
             finally
             {
+                AreaSiteTests.DeleteJobs(machine.Identifier, null);
                 new ManagementServer.UniversalConnectorServer().DeleteMachine(new[] { machine.Identifier });
             }
         }
@@ -147,6 +159,8 @@ namespace WebConsole.Tests
                 transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.OsServiceSetting>().Create(new OsServiceSetting { Identifier = Guid.NewGuid(), MachineId = machine.Identifier, Name = service, DisplayName = "the test's service", StartupType = ServiceStartupType.Manual });
                 transaction.Commit();
             }
+            made.Add(() => new ManagementServer.UniversalConnectorServer().DeleteMachine(new[] { machine.Identifier }));
+            made.Add(() => VirtualSiteTests.Change(t => t.GetDao<ZenvoNor.ConfigurationManagement.Dao.OsServiceSetting>().Delete(t.GetDao<ZenvoNor.ConfigurationManagement.Dao.OsServiceSetting>().Enumerate(machine))));
             CookieContainer cookies = LogIn();
             string page = "Resource/Machine/Action/MachineDetailAction.aspx?id=" + machine.Identifier.ToString("N") + "&action=";
 
@@ -250,6 +264,7 @@ namespace WebConsole.Tests
             ServerGroup group = new ServerGroup { Name = "portal-" + Guid.NewGuid().ToString("N"), Type = ServerGroupType.General, ParentGroupId = site.CategoryId, ScaleOutCount = 1, ScaleInCount = 1 };
             data.CreateGroup(group);
             data.CreateHost(group.Identifier, new ServerDefinition { HostName = "ph-" + Guid.NewGuid().ToString("N").Substring(0, 8) }, 1, null, null);
+            made.Add(() => { AreaSiteTests.DeleteHosted(group); AreaSiteTests.DeleteJobs(machine.Identifier, null); data.DeleteMachine(new[] { machine.Identifier }); });
             data.ResourceToGroupPool(group.Identifier, new[] { machine.Identifier });
             CookieContainer cookies = LogIn();
             Read("Common/MainPage/Action/TopAction.aspx?PerspectiveName=Portal", cookies);
@@ -275,6 +290,7 @@ namespace WebConsole.Tests
             string hostName = "sph-" + Guid.NewGuid().ToString("N").Substring(0, 8);
             data.CreateHost(group.Identifier, new ServerDefinition { HostName = hostName }, 1, null, null);
             string hostId = data.EnumerateServerDefinitionOfGroup(group.Identifier)[0].Identifier.ToString("N");
+            made.Add(() => AreaSiteTests.DeleteHosted(group));
             CookieContainer cookies = LogIn();
             // The portal's edit link opens the page and its action for the host as the action reads it (hostId).
             Match open = Regex.Match(Read("console.js", cookies), "function editServiceProfile\\(hostId\\) \\{ openSettingView\\(\"([^\"]+)\", \"([^\"]+)\", \\{ parameters: \\{ action: \"showServiceProfile\", hostId: hostId");
@@ -301,7 +317,8 @@ namespace WebConsole.Tests
             ServerGroup vmServers = new ServerGroup { Name = "vms-" + Guid.NewGuid().ToString("N"), Type = ServerGroupType.VMServer, ParentGroupId = site.CategoryId };
             data.CreateGroup(vmServers);
             string name = "pool-" + Guid.NewGuid().ToString("N");
-            data.CreateResourcePool(vmServers.Identifier, new ResourcePoolCompound { Name = name, Description = "the test's pool", ResourcePoolType = ResourcePoolType.Shared }, site.CategoryId);
+            Guid[] pools = data.CreateResourcePool(vmServers.Identifier, new ResourcePoolCompound { Name = name, Description = "the test's pool", ResourcePoolType = ResourcePoolType.Shared }, site.CategoryId).Keys.Select(p => p.Identifier).ToArray();
+            made.Add(() => { data.DeleteResourcePool(pools); data.DeleteGroup(vmServers.Identifier); });
 
             string answer = Read("Operating/Action/CategoryTabAction/CategoryResourcePoolAction.aspx?action=show&id=" + site.CategoryId.ToString("N"), LogIn());
 

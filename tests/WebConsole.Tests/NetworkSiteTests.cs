@@ -60,6 +60,10 @@ namespace WebConsole.Tests
 
             string released = Read(page + "&action=deleterealserver&selectedIds=" + hostId.ToString("N"), cookies);
             Assert.DoesNotContain(hostName, released);
+            AreaSiteTests.DeleteJobs(lbGroup.Identifier, null);
+            data.DeleteLoadBalancerGroup(new[] { lbGroup.Identifier }, loadBalancer.Identifier);
+            AreaSiteTests.DeleteHosted(group);
+            VirtualSiteTests.Change(t => t.GetDao<ZenvoNor.ConfigurationManagement.Dao.NetworkDevice>().Delete(loadBalancer.Identifier));
         }
     }
 }

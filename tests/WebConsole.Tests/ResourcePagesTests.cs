@@ -81,6 +81,8 @@ namespace WebConsole.Tests
             // The rack is read back through its page.
             Guid rackId = data.EnumerateTreeNodeItemTop(ZenvoNor.DataAccess.ViewType.ResourceView).Single(i => i.Name == rack && i.PhysicalGroupType == PhysicalGroupType.Rack).Guid;
             Assert.Contains("\"name\":\"" + rack + "\"", Read("Resource/Machine/Action/ResourceGroupSettingAction.aspx?action=editrack&id=" + rackId.ToString("N"), cookies));
+            data.DeleteResource(rackId);
+            data.DeleteResource(data.EnumerateDataCenterByManagerId(manager.Identifier).Single(d => d.Name == datacenter).Identifier);
         }
 
         [Fact]
@@ -144,6 +146,8 @@ namespace WebConsole.Tests
             Assert.Contains(job, messages);
             Assert.Contains("Completed", messages);
             Assert.Contains(job, Read("Monitor/Action/OperatingLogAction.aspx?action=show", cookies));
+            AreaSiteTests.DeleteJobs(machine.Identifier, null);
+            data.DeleteMachine(new[] { machine.Identifier });
         }
 
         [Fact]
@@ -169,6 +173,8 @@ namespace WebConsole.Tests
             Assert.Contains("web1", topology);
             Assert.Contains(machine.Name, topology);
             Assert.Contains(ups.Name, topology);
+            data.DeleteCustomObject(new ZenvoNor.UniversalConnector.DeleteCustomObjectSpec { Name = ups.Name });
+            AreaSiteTests.DeleteHosted(group);
         }
     }
 }
