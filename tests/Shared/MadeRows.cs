@@ -8,15 +8,15 @@ namespace ZenvoNor.Tests
 {
     /// <summary>
     /// Deletes the rows of pvminf that tests made, through the Dao classes: the groups, machines, managers,
-    /// datacenters, disk arrays and partitions, software and network devices whose names hold a token the tests
-    /// noted, and what hangs under them (sub-groups, hosts and their machines, a relation's targets, the managers
-    /// installed on a machine, its profile and jobs, an array's pools and volumes), with the relations that name any of them.
+    /// datacenters, disk arrays and partitions, software, network devices and jobs whose names hold a token the tests
+    /// noted, and what hangs under them (sub-groups, hosts with their addresses and their machines, a relation's targets, the managers
+    /// installed on a machine, its profile, OS services and jobs, an array's pools and volumes), with the relations that name any of them.
     /// </summary>
     internal static class MadeRows
     {
         private static readonly List<string> Tokens = new List<string>();
 
-        private static readonly string[] Named = { "ServerGroup", "Machine", "Manager:HostName", "PhysicalGroup", "DiskArray", "DiskPartition", "Scenario", "NetworkDevice" };
+        private static readonly string[] Named = { "ServerGroup", "Machine", "Manager:HostName", "PhysicalGroup", "DiskArray", "DiskPartition", "Scenario", "NetworkDevice", "EventHistory:TargetInformation" };
 
         private static readonly string[] Related = { "Manager", "PhysicalGroup", "Machine", "DiskPartition" };
 
@@ -65,10 +65,10 @@ namespace ZenvoNor.Tests
                         switch (found[i].Key)
                         {
                             case "ServerGroup": find("ServerGroup", "ParentGroupId = @p", id); find("ServerDefinition", "OwnerGroupId = @p", id); break;
-                            case "ServerDefinition": find("Machine", "Identifier IN (SELECT MachineId FROM TBL_ServerDefinition WHERE Identifier = @p)", id); break;
+                            case "ServerDefinition": find("Machine", "Identifier IN (SELECT MachineId FROM TBL_ServerDefinition WHERE Identifier = @p)", id); find("IpAddressDefinition", "ServerDefinitionId = @p", id); break;
                             case "Machine": find("Manager", "InstalledMachineId = @p", id); find("ServerDefinition", "MachineId = @p", id); find("InstalledSoftware", "TargetId = @p", id);
                                 find("DiskPartition", "Identifier IN (SELECT DiskPartitionId FROM TBL_DiskPartitionRelation WHERE TargetId = @p)", id);
-                                find("MachineProfile", "TargetId = @p", id); find("EventHistory", "TargetId = @p", id); break;
+                                find("MachineProfile", "TargetId = @p", id); find("EventHistory", "TargetId = @p", id); find("OsServiceSetting", "MachineId = @p", id); break;
                             case "DiskArray": find("StoragePool", "DiskArrayId = @p", id); find("DiskVolume", "DiskArrayId = @p", id); break;
                             case "Scenario": find("ScenarioImage", "ScenarioId = @p", id); break;
                         }
@@ -110,6 +110,8 @@ namespace ZenvoNor.Tests
                             case "Parts": t.GetDao<Dao.Parts>().Delete(id); break;
                             case "MachineProfile": t.GetDao<Dao.MachineProfile>().Delete(id); break;
                             case "EventHistory": t.GetDao<Dao.EventHistory>().Delete(id); break;
+                            case "OsServiceSetting": t.GetDao<Dao.OsServiceSetting>().Delete(id); break;
+                            case "IpAddressDefinition": t.GetDao<Dao.IpAddressDefinition>().Delete(id); break;
                         }
                     }
                     t.Commit();

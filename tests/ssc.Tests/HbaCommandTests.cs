@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Xunit;
 using ZenvoNor.Model;
 using Dao = ZenvoNor.ConfigurationManagement.Dao;
@@ -23,14 +24,14 @@ namespace ZenvoNor.Tools.Tests
                 string wwpn = "21000024ff" + name.Substring(0, 6);
                 var machine = new Model.Machine { Name = "hba-" + name, Type = MachineType.Server, ManagedStatus = ManagedStatus.Managed };
                 var array = new DiskArray { Name = "array-" + name, Type = "iStorage", ManagedStatus = ManagedStatus.Managed, SerialNumber = name };
+                var hardware = new PartsGroup { Name = "hw" };
+                var port = new Parts { Type = PartsType.Hba, Address = wwpn, Location = "PCI 1" };
                 VirtualCommandTests.Change(t =>
                 {
                     t.GetDao<Dao.DiskArray>().Create(array);
                     t.GetDao<Dao.DiskController>().Create(new DiskController { DiskArrayId = array.Identifier, Name = "ctl0", Number = 0 });
                     t.GetDao<Dao.Machine>().Create(machine);
-                    var hardware = new PartsGroup { Name = "hw" };
                     t.GetDao<Dao.PartsGroup>().Create(hardware);
-                    var port = new Parts { Type = PartsType.Hba, Address = wwpn, Location = "PCI 1" };
                     t.GetDao<Dao.Parts>().Create(port);
                     VirtualCommandTests.Relate(t, "PartsGroup", hardware.Identifier, machine.Identifier);
                     VirtualCommandTests.Relate(t, "PartsGroup", hardware.Identifier, port.Identifier);
@@ -46,7 +47,21 @@ namespace ZenvoNor.Tools.Tests
                 Assert.Equal(Program.Error, Ssc.Run(ssc, out output, out error, "release", "hba", "array-" + name, "ctl0", wwpn));
                 Assert.True(Program.Success == Ssc.Run(ssc, out output, out error, "show", "diskarraypath", "-machine", machine.Name), error);
                 Assert.Contains(machine.Name + ",PCI 1,20000024ff" + name.Substring(0, 6) + "/" + wwpn + ",,\n", output.Replace("\r", ""));
-                VirtualCommandTests.Change(t => { t.GetDao<Dao.Machine>().Delete(machine); t.GetDao<Dao.DiskArray>().Delete(array); });
+                VirtualCommandTests.Change(t =>
+                {
+                    using (var command = new System.Data.SqlClient.SqlCommand("DELETE FROM TBL_PartsGroupRelation WHERE PartsGroupId = @Id", t.Connection, t.DbTransaction))
+                    {
+                        command.Parameters.AddWithValue("@Id", hardware.Identifier);
+                        command.ExecuteNonQuery();
+                    }
+                    t.GetDao<Dao.Parts>().Delete(port);
+                    t.GetDao<Dao.PartsGroup>().Delete(hardware);
+                    t.GetDao<Dao.Machine>().Delete(machine);
+                    var controllers = t.GetDao<Dao.DiskController>().Enumerate(array).ToList();
+                    t.GetDao<Dao.EventHistory>().Delete(t.GetDao<Dao.EventHistory>().Enumerate().Where(e => controllers.Any(c => c.Identifier == e.TargetId)).ToList());
+                    t.GetDao<Dao.DiskController>().Delete(controllers);
+                    t.GetDao<Dao.DiskArray>().Delete(array);
+                });
             }
         }
 
@@ -68,7 +83,11 @@ namespace ZenvoNor.Tools.Tests
                 }
                 finally
                 {
-                    VirtualCommandTests.Change(t => t.GetDao<Dao.Manager>().Delete(manager));
+                    VirtualCommandTests.Change(t =>
+                    {
+                        t.GetDao<Dao.EventHistory>().Delete(t.GetDao<Dao.EventHistory>().Enumerate().Where(e => e.TargetInformation == host).ToList());
+                        t.GetDao<Dao.Manager>().Delete(manager);
+                    });
                 }
             }
         }

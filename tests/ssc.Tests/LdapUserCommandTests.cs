@@ -16,6 +16,7 @@ namespace ZenvoNor.Tools.Tests
             using (var server = new ManagementServer())
             {
                 string name = "ldap-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+                ZenvoNor.Tests.MadeRows.Note(name);
                 string output, error;
                 Assert.True(Program.Success == Ssc.Run(ssc, out output, out error, "create", "user", name, "-type", "systemldap", "-permission", "observer"), error);
                 Guid userId = server.Client.QueryUserAccountByName(name).Identifier;

@@ -18,6 +18,7 @@ namespace ZenvoNor.Tools.Tests
             using (var server = new ManagementServer())
             {
                 var machine = new Model.Machine { Identifier = Guid.NewGuid(), Uuid = Guid.NewGuid(), Name = "bmc-" + Guid.NewGuid().ToString("N"), Type = MachineType.Server, ManagedStatus = ManagedStatus.Managed };
+                ZenvoNor.Tests.MadeRows.Note(machine.Name);
                 using (new System.Transactions.TransactionScope(System.Transactions.TransactionScopeOption.Suppress))
                 using (ConfigurationManagement.Transaction transaction = ConfigurationManagement.Cmdb.Default.GetTransaction())
                 {

@@ -17,7 +17,7 @@ namespace ZenvoNor.Tools.Tests
             {
                 string name = "profile-" + Guid.NewGuid().ToString("N").Substring(0, 8);
                 // The stand-in keeps a named profile's name, in its system part too (no cost, no resource pool kind).
-                server.Client.CreateNamedMachineProfile(new MachineProfile { ProfileName = name });
+                MachineProfile made = server.Client.CreateNamedMachineProfile(new MachineProfile { ProfileName = name });
                 string output, error;
                 Assert.Equal(Program.Success, Ssc.Run(ssc, out output, out error, "profile", "show", name, "-named"));
                 string[] lines = output.Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
@@ -32,6 +32,7 @@ namespace ZenvoNor.Tools.Tests
                 Assert.Equal(string.Format(Resource.InvalidValueError, "Path", "no-" + name), error.Trim());
                 Assert.Equal(Program.Error, Ssc.Run(ssc, out output, out error, "profile", "show", name, "-named", "-type", "disk"));
                 Assert.Equal(string.Format(Resource.InvalidValueError, "Option", "-type"), error.Trim());
+                server.Client.DeleteNamedMachineProfile(new[] { made.Identifier });
             }
         }
     }

@@ -74,6 +74,7 @@ namespace ZenvoNor.Tools.Tests
                 server.Client.CreateGroup(category);
                 Assert.True(Program.Success == Ssc.Run(ssc, out output, out error, "update", "group", category.Name, "-resource", pool), error);
                 Assert.Equal(created.Identifier, server.Client.QueryGroup(category.Identifier).ResourceGroupId);
+                server.Client.DeleteResourcePool(new[] { created.Identifier });
             }
         }
 
