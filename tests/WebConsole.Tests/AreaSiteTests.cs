@@ -337,6 +337,22 @@ namespace WebConsole.Tests
             Assert.DoesNotContain(hostName, untagged);
         }
 
+        /// <summary>A host's name in the group's list opens its page, whose action answers the host with its group and the machine it runs.</summary>
+        [Fact]
+        public void HostPage_ShowsTheHostWithItsGroupAndMachine()
+        {
+            ServerGroup group;
+            Machine[] machines;
+            made.Add(CreateRunningGroup("hostpage-" + Guid.NewGuid().ToString("N"), 1, out group, out machines));
+            string host = new ManagementServer.UniversalConnectorServer().EnumerateServerDefinitionOfGroup(group.Identifier)[0].Identifier.ToString("N");
+
+            string answer = Read("Operating/Action/MachineDetailAction.aspx?action=showhost&id=" + host + "&groupid=" + group.Identifier.ToString("N"), LogIn());
+
+            Assert.Contains("\"hostname\":\"" + group.Name + "-host0\"", answer);
+            Assert.Contains("\"groupname\":\"" + group.Name + "\"", answer);
+            Assert.Contains("\"machinename\":\"" + machines[0].Name + "\"", answer);
+        }
+
         /// <summary>The hosts' "Rows a page" menu sets the table's page size, kept for the next show (it stayed at the kept 20).</summary>
         [Fact]
         public void GroupGeneralTab_HostsPageSize_IsTheMenusChoice_KeptForTheNextShow()
