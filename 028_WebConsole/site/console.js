@@ -176,6 +176,14 @@ function openHostDetailView(groupId, url, refresh, options) {
     openDetailView(options && options.hostId && nodes[options.hostId] ? options.hostId : groupId, url, refresh);
 }
 
+// Opens the page of the target that options.type names (hostdetail: a host, its group's node selected) with options.parameters.
+var targetPages = { hostdetail: ["Operating/MachineDetail.aspx", "Operating/Action/MachineDetailAction.aspx"] };
+function openTargetPage(id, url, refresh, options) {
+    currentNodeId = id;
+    markSelected(id);
+    openSettingView(targetPages[options.type][0], targetPages[options.type][1], { parameters: options.parameters });
+}
+
 // A page and its action in the detail area (options.parameters go to the action).
 function openSettingView(url, actionUrl, options) {
     openView(document.getElementById("detail"), url, actionUrl, options);
