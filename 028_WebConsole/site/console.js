@@ -176,14 +176,6 @@ function openHostDetailView(groupId, url, refresh, options) {
     openDetailView(options && options.hostId && nodes[options.hostId] ? options.hostId : groupId, url, refresh);
 }
 
-// Opens the page of the target that options.type names (hostdetail: a host, its group's node selected) with options.parameters.
-var targetPages = { hostdetail: ["Operating/MachineDetail.aspx", "Operating/Action/MachineDetailAction.aspx"] };
-function openTargetPage(id, url, refresh, options) {
-    currentNodeId = id;
-    markSelected(id);
-    openSettingView(targetPages[options.type][0], targetPages[options.type][1], { parameters: options.parameters });
-}
-
 // A page and its action in the detail area (options.parameters go to the action).
 function openSettingView(url, actionUrl, options) {
     openView(document.getElementById("detail"), url, actionUrl, options);
@@ -718,21 +710,25 @@ function showRelationPortDetail(id, parentId) {
     openSettingView("Resource/Network/PortDetail.aspx", "Resource/Network/Action/PortDetailAction.aspx", { parameters: { action: "show", id: id, parentId: parentId } });
 }
 
-// A page opened from a list; when its action fails, options.onDataFailure runs.
+// A page opened from a list, its action sent the parameters and actionParameters; when the action fails,
+// its error shows in a dialog and options.onDataFailure runs (back to the list).
 function openSettingPageForErrorDialog(url, actionUrl, options) {
     var box = document.getElementById("detail");
     request(url, {}, function (html) {
         box.innerHTML = html;
         var view = box.querySelector(".view") || box;
         view.setAttribute("data-action", actionUrl);
-        view.params = merge(options && options.parameters);
+        view.params = merge(options && options.parameters, options && options.actionParameters);
         var xhr = new XMLHttpRequest();
         xhr.open("POST", actionUrl, true);
         xhr.setRequestHeader("Content-Type", "application/x-www-form-urlencoded");
         xhr.onreadystatechange = function () {
             if (xhr.readyState != 4) { return; }
             if (xhr.status == 200) { bindView(view); render(view, JSON.parse(xhr.responseText)); }
-            else if (options && options.onDataFailure) { options.onDataFailure(); }
+            else {
+                try { alert(JSON.parse(xhr.responseText).map(function (e) { return e.Message; }).join("\n")); } catch (e) { alert(xhr.status + " " + xhr.statusText); }
+                if (options && options.onDataFailure) { options.onDataFailure(); }
+            }
         };
         xhr.send(encodeParams(view.params));
     });

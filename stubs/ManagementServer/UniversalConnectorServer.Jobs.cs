@@ -139,9 +139,10 @@ namespace ManagementServer
             });
         }
 
+        /// <summary>The log of the event's number at the level or above, oldest first (all dates the database holds: DateTime.MaxValue overflows the Dao's rounding).</summary>
         public ManagementLogHistory[] EnumerateLogHistoryByEventNumber(EventHistoryLevel level, string eventNumber)
         {
-            return Read(t => t.GetDao<Dao.ManagementLogHistory>().Enumerate(level, DateTime.MaxValue, DateTime.MinValue, SortOrder.Ascending)
+            return Read(t => t.GetDao<Dao.ManagementLogHistory>().Enumerate(level, System.Data.SqlTypes.SqlDateTime.MaxValue.Value, System.Data.SqlTypes.SqlDateTime.MinValue.Value, SortOrder.Ascending)
                 .Where(l => l.EventIndividualNumber == eventNumber).ToArray());
         }
 

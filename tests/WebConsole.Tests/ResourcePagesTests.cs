@@ -127,7 +127,7 @@ namespace WebConsole.Tests
         }
 
         [Fact]
-        public void AFinishedPowerJob_IsInTheDashboardsMessages_AndInTheOperatingLog()
+        public void AFinishedPowerJob_IsInTheDashboardsMessages_AndInTheOperatingLog_WithItsDetail()
         {
             CookieContainer cookies = LogIn();
             var data = new ManagementServer.UniversalConnectorServer();
@@ -146,6 +146,11 @@ namespace WebConsole.Tests
             Assert.Contains(job, messages);
             Assert.Contains("Completed", messages);
             Assert.Contains(job, Read("Monitor/Action/OperatingLogAction.aspx?action=show", cookies));
+            // The job's link in the log opens its detail: its target and its log; a number the history does not hold is an error.
+            string detail = Read("Monitor/Action/EventDetailAction.aspx?action=show&from=operatinglog&id=" + job, cookies);
+            Assert.Contains("\"" + machine.Name + "\"", detail);
+            Assert.Contains("StartupMachine: Completed", detail);
+            Assert.Equal(HttpStatusCode.InternalServerError, site.Get("Monitor/Action/EventDetailAction.aspx?action=show&from=operatinglog&id=JOB-none", cookies).StatusCode);
             AreaSiteTests.DeleteJobs(machine.Identifier, null);
             data.DeleteMachine(new[] { machine.Identifier });
         }
