@@ -176,6 +176,14 @@ function openHostDetailView(groupId, url, refresh, options) {
     openDetailView(options && options.hostId && nodes[options.hostId] ? options.hostId : groupId, url, refresh);
 }
 
+// Opens the page of the target that options.type names (hostdetail: a host, its group's node selected) with options.parameters.
+var targetPages = { hostdetail: ["Operating/MachineDetail.aspx", "Operating/Action/MachineDetailAction.aspx"] };
+function openTargetPage(id, url, refresh, options) {
+    currentNodeId = id;
+    markSelected(id);
+    openSettingView(targetPages[options.type][0], targetPages[options.type][1], { parameters: options.parameters });
+}
+
 // A page and its action in the detail area (options.parameters go to the action).
 function openSettingView(url, actionUrl, options) {
     openView(document.getElementById("detail"), url, actionUrl, options);
@@ -695,7 +703,7 @@ function showNodeDetailPage(id) {
 function openCauseEvent(machineId, statusType) {
     var events = document.querySelector("#detail [data-key='eventinfotable']");
     if (events) { runAction(viewOf(events), { action: "eventinfo", machineid: machineId, statustype: statusType }); return; }
-    openSettingView("OperatingLog.aspx", null, { parameters: { action: "show", frompage: "machine", id: machineId, statustype: statusType } });
+    openSettingView("Monitor/OperatingLog.aspx", null, { parameters: { action: "show", frompage: "machine", id: machineId, statustype: statusType } });
 }
 
 function openStatusDetailPage(machineId) {

@@ -162,7 +162,7 @@ namespace WebConsole.Tests
             }
             CookieContainer cookies = LogIn();
             // The days and the direction the page's search form sends by default.
-            string form = Read("OperatingLog.aspx", cookies);
+            string form = Read("Monitor/OperatingLog.aspx", cookies);
             string days = System.Text.RegularExpressions.Regex.Match(form, "name=\"beforedate\" value=\"([0-9]+)\"").Groups[1].Value;
             string period = System.Text.RegularExpressions.Regex.Match(form, "<select name=\"period\"><option value=\"(-?[0-9]+)\"").Groups[1].Value;
 

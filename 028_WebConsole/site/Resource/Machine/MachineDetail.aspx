@@ -16,7 +16,7 @@
 <button type="button" data-act="refreshMachine" data-show>Refresh</button>
 <button type="button" data-act="delete" data-confirm="Stop managing the machine?" data-sscapp data-show data-tree>Delete</button>
 <button type="button" onclick="openSettingView('Resource/Machine/ResourceMove.aspx', null, { parameters: { type: 'machine', moveid: viewOf(this).params.id } })">Move</button>
-<button type="button" onclick="openSettingView('OperatingLog.aspx', null, { parameters: { action: 'show', frompage: 'machine', id: viewOf(this).params.id } })">Operating log</button>
+<button type="button" onclick="openSettingView('Monitor/OperatingLog.aspx', null, { parameters: { action: 'show', frompage: 'machine', id: viewOf(this).params.id } })">Operating log</button>
 <h3>Events</h3>
 <table data-key="eventinfotable"></table>
 <h3>Topology</h3>
