@@ -9,12 +9,15 @@ namespace ZenvoNor.Tests
     /// <summary>
     /// Deletes the rows of pvminf that tests made, through the Dao classes: the groups, machines, managers,
     /// datacenters, disk arrays and partitions, software, network devices and jobs whose names hold a token the tests
-    /// noted, and what hangs under them (sub-groups, hosts with their addresses and their machines, a relation's targets, the managers
-    /// installed on a machine, its profile, OS services and jobs, an array's pools and volumes), with the relations that name any of them.
+    /// noted, or that the tests noted by table and id, and what hangs under them (sub-groups, hosts with their addresses and their machines,
+    /// a relation's targets, the managers installed on a machine, its profile, OS services and jobs, a manager's arrays, an array's pools,
+    /// controllers with their HBAs, ports and volumes with their partitions), with the relations that name any of them.
     /// </summary>
     internal static class MadeRows
     {
         private static readonly List<string> Tokens = new List<string>();
+
+        private static readonly List<KeyValuePair<string, Guid>> Rows = new List<KeyValuePair<string, Guid>>();
 
         private static readonly string[] Named = { "ServerGroup", "Machine", "Manager:HostName", "PhysicalGroup", "DiskArray", "DiskPartition", "Scenario", "NetworkDevice", "EventHistory:TargetInformation" };
 
@@ -26,6 +29,12 @@ namespace ZenvoNor.Tests
             lock (Tokens) Tokens.Add(token);
         }
 
+        /// <summary>Notes a row of TBL_&lt;table&gt; that a test made (one its name does not tell), for DeleteNoted.</summary>
+        public static void Note(string table, Guid id)
+        {
+            lock (Tokens) Rows.Add(new KeyValuePair<string, Guid>(table, id));
+        }
+
         public static void DeleteNoted()
         {
             lock (Tokens)
@@ -35,7 +44,8 @@ namespace ZenvoNor.Tests
                 using (new System.Transactions.TransactionScope(System.Transactions.TransactionScopeOption.Suppress))
                 using (Transaction t = Cmdb.Default.GetTransaction())
                 {
-                    var found = new List<KeyValuePair<string, Guid>>();
+                    var found = new List<KeyValuePair<string, Guid>>(Rows);
+                    Rows.Clear();
                     Action<string, string, object> find = (table, where, value) =>
                     {
                         using (var command = new SqlCommand("SELECT Identifier FROM TBL_" + table + " WHERE " + where, t.Connection, t.DbTransaction))
@@ -69,7 +79,11 @@ namespace ZenvoNor.Tests
                             case "Machine": find("Manager", "InstalledMachineId = @p", id); find("ServerDefinition", "MachineId = @p", id); find("InstalledSoftware", "TargetId = @p", id);
                                 find("DiskPartition", "Identifier IN (SELECT DiskPartitionId FROM TBL_DiskPartitionRelation WHERE TargetId = @p)", id);
                                 find("MachineProfile", "TargetId = @p", id); find("EventHistory", "TargetId = @p", id); find("OsServiceSetting", "MachineId = @p", id); break;
-                            case "DiskArray": find("StoragePool", "DiskArrayId = @p", id); find("DiskVolume", "DiskArrayId = @p", id); break;
+                            case "Manager": find("DiskArray", "Identifier IN (SELECT TargetId FROM TBL_ManagerRelation WHERE ManagerId = @p)", id); break;
+                            case "DiskArray": find("StoragePool", "DiskArrayId = @p", id); find("DiskVolume", "DiskArrayId = @p", id);
+                                find("DiskController", "DiskArrayId = @p", id); find("DevicePort", "ParentId = @p", id); break;
+                            case "DiskVolume": find("DiskPartition", "DiskVolumeId = @p", id); break;
+                            case "DiskController": find("Parts", "Identifier IN (SELECT TargetId FROM TBL_DiskControllerRelation WHERE DiskControllerId = @p) AND Identifier NOT IN (SELECT PartsId FROM TBL_PartsRelation)", id); break;
                             case "Scenario": find("ScenarioImage", "ScenarioId = @p", id); break;
                         }
                         if (Array.IndexOf(Related, found[i].Key) >= 0)
@@ -103,6 +117,8 @@ namespace ZenvoNor.Tests
                             case "DiskArray": t.GetDao<Dao.DiskArray>().Delete(id); break;
                             case "StoragePool": t.GetDao<Dao.StoragePool>().Delete(id); break;
                             case "DiskVolume": t.GetDao<Dao.DiskVolume>().Delete(id); break;
+                            case "DiskController": t.GetDao<Dao.DiskController>().Delete(id); break;
+                            case "DevicePort": t.GetDao<Dao.DevicePort>().Delete(id); break;
                             case "DiskPartition": t.GetDao<Dao.DiskPartition>().Delete(id); break;
                             case "Scenario": t.GetDao<Dao.Scenario>().Delete(id); break;
                             case "ScenarioImage": t.GetDao<Dao.ScenarioImage>().Delete(id); break;

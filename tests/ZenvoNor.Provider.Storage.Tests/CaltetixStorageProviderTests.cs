@@ -45,17 +45,9 @@ namespace ZenvoNor.Provider.Storage.Tests
         {
             using (Transaction transaction = Cmdb.Default.GetTransaction())
             {
-                var managers = transaction.GetDao<Dao.Manager>();
-                foreach (Manager old in managers.Enumerate(ManagerType.STORAGE).ToList())
-                {
-                    foreach (DiskArray array in transaction.GetDao<Dao.DiskArray>().Enumerate(old).ToList())
-                    {
-                        transaction.GetDao<Dao.DiskArray>().Delete(array);
-                    }
-                    managers.Delete(old);
-                }
-                transaction.Commit();
+                transaction.GetDao<Dao.Manager>().Enumerate(ManagerType.STORAGE).ToList().ForEach(old => MadeRows.Note("Manager", old.Identifier));
             }
+            MadeRows.DeleteNoted();
         }
 
         private static void Invoke(IOperation operation)
@@ -69,7 +61,9 @@ namespace ZenvoNor.Provider.Storage.Tests
             Invoke(provider.CollectStorage());
             using (Transaction transaction = Cmdb.Default.GetTransaction())
             {
-                return transaction.GetDao<Dao.DiskArray>().Enumerate(manager).Single();
+                DiskArray diskArray = transaction.GetDao<Dao.DiskArray>().Enumerate(manager).Single();
+                MadeRows.Note("DiskArray", diskArray.Identifier);
+                return diskArray;
             }
         }
 
@@ -167,6 +161,7 @@ namespace ZenvoNor.Provider.Storage.Tests
         public void UnbindDiskVolumeUnbindsTheLogicalDiskAndDeletesItsVolume()
         {
             DiskArray diskArray = Collect();
+            MadeRows.Note("DiskVolume", Volumes(diskArray).Single(v => v.Number == 1).Identifier);
 
             Invoke(provider.UnbindDiskVolume(manager, new StorageProfile { TargetGuid = diskArray.Identifier, Number = 1 }));
 

@@ -16,7 +16,7 @@ namespace ZenvoNor.Provider.Storage.Tests
     /// array added under the Clarix manager, disk volumes bound on its RAID group.
     /// </summary>
     [Collection("pvminf")]
-    public class ClarixProviderTests
+    public class ClarixProviderTests : IDisposable
     {
         private readonly ClarixProvider provider = new ClarixProvider();
         private readonly string uid;
@@ -25,23 +25,25 @@ namespace ZenvoNor.Provider.Storage.Tests
         public ClarixProviderTests()
         {
             uid = ClarixArray.Set();
-            using (Transaction transaction = Cmdb.Default.GetTransaction())
-            {
-                var managers = transaction.GetDao<Dao.Manager>();
-                foreach (Manager old in managers.Enumerate().Where(m => m.Type == ManagerType.Clarix).ToList())
-                {
-                    foreach (DiskArray array in transaction.GetDao<Dao.DiskArray>().Enumerate(old).ToList())
-                    {
-                        transaction.GetDao<Dao.DiskArray>().Delete(array);
-                    }
-                    managers.Delete(old);
-                }
-                transaction.Commit();
-            }
+            RemoveManagers();
             // The Navisphere CLI is installed (its stand-in is on PATH).
             Registry.LocalMachine.CreateSubKey(@"SOFTWARE\EMC\Navisphere CLI").Close();
             Assert.True(provider.IsResponsible(manager));
             Invoke(provider.AddManager(manager));
+        }
+
+        public void Dispose()
+        {
+            RemoveManagers();
+        }
+
+        private static void RemoveManagers()
+        {
+            using (Transaction transaction = Cmdb.Default.GetTransaction())
+            {
+                transaction.GetDao<Dao.Manager>().Enumerate().Where(m => m.Type == ManagerType.Clarix).ToList().ForEach(old => MadeRows.Note("Manager", old.Identifier));
+            }
+            MadeRows.DeleteNoted();
         }
 
         private static void Invoke(IOperation operation)
@@ -58,6 +60,7 @@ namespace ZenvoNor.Provider.Storage.Tests
                 DiskArray diskArray = transaction.GetDao<Dao.DiskArray>().Enumerate(manager).Single();
                 transaction.GetDao<Dao.StoragePool>().Create(new StoragePool { DiskArrayId = diskArray.Identifier, PoolId = "0", Name = "RAID Group 0", Type = StoragePoolType.RaidGroup });
                 transaction.Commit();
+                MadeRows.Note("DiskArray", diskArray.Identifier);
                 return diskArray;
             }
         }
@@ -220,6 +223,7 @@ namespace ZenvoNor.Provider.Storage.Tests
                 transaction.GetDao<Dao.ServerDefinition>().Create(new ServerDefinition { HostName = "host1", MachineId = machine.Identifier });
                 transaction.Commit();
             }
+            MadeRows.Note("Machine", machine.Identifier);
             profile = new MachineProfile { ComputerSystemProfile = new ComputerSystemProfile(), StorageProfiles = new[] { new StorageProfile { Address = ClarixArray.Hba, Name = "data", Number = 7, IndexId = -1, TargetGuid = diskArray.Identifier } } };
             profile.ComputerSystemProfile.ExtendedParameters["TargetID"] = machine.Identifier.ToString();
             return diskArray;
@@ -322,6 +326,7 @@ namespace ZenvoNor.Provider.Storage.Tests
         {
             MachineProfile profile;
             DiskArray diskArray = CollectWithData(out profile);
+            MadeRows.Note("DiskVolume", Volumes(diskArray).Single(v => v.Number == 7).Identifier);
 
             Invoke(provider.UnbindDiskVolume(manager, profile.StorageProfiles[0]));
 

@@ -14,7 +14,7 @@ namespace ZenvoNor.Provider.Storage.Tests
     /// library and the configuration DB, and a manager of another kind refused.
     /// </summary>
     [Collection("pvminf")]
-    public class DpmProviderTests
+    public class DpmProviderTests : IDisposable
     {
         static DpmProviderTests()
         {
@@ -29,7 +29,13 @@ namespace ZenvoNor.Provider.Storage.Tests
                 transaction.GetDao<ConfigurationManagement.Dao.Manager>().Create(manager);
                 transaction.Commit();
             }
+            MadeRows.Note(manager.HostName);
             return manager;
+        }
+
+        public void Dispose()
+        {
+            MadeRows.DeleteNoted();
         }
 
         private static Manager Read(Manager manager)

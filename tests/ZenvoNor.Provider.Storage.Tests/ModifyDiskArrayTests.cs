@@ -13,8 +13,13 @@ namespace ZenvoNor.Provider.Storage.Tests
     /// `iSMview -d` over SSH (the iSM CLI stand-in) and its capability stored in the configuration DB.
     /// </summary>
     [Collection("pvminf")]
-    public class ModifyDiskArrayTests
+    public class ModifyDiskArrayTests : IDisposable
     {
+        public void Dispose()
+        {
+            MadeRows.DeleteNoted();
+        }
+
         private static DiskArray CreateArray(string serial)
         {
             var diskArray = new DiskArray { Name = "ism-" + Guid.NewGuid().ToString("N"), IpAddress = IPAddress.Parse("127.0.0.1"), SerialNumber = serial, UsesCapability = StorageCapability.None };
@@ -23,6 +28,7 @@ namespace ZenvoNor.Provider.Storage.Tests
                 transaction.GetDao<ConfigurationManagement.Dao.DiskArray>().Create(diskArray);
                 transaction.Commit();
             }
+            MadeRows.Note(diskArray.Name);
             return diskArray;
         }
 
@@ -118,6 +124,7 @@ namespace ZenvoNor.Provider.Storage.Tests
                 transaction.GetDao<ConfigurationManagement.Dao.DiskArray>().Create(diskArray);
                 transaction.Commit();
             }
+            MadeRows.Note(diskArray.Name);
 
             ModifyDiskArray operation = Modify(diskArray, StorageCapability.BlockIOPS);
 

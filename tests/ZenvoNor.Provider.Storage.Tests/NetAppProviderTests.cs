@@ -40,17 +40,9 @@ namespace ZenvoNor.Provider.Storage.Tests
         {
             using (Transaction transaction = Cmdb.Default.GetTransaction())
             {
-                var managers = transaction.GetDao<Dao.Manager>();
-                foreach (Manager old in managers.Enumerate(ManagerType.StorageNetApp).ToList())
-                {
-                    foreach (DiskArray array in transaction.GetDao<Dao.DiskArray>().Enumerate(old).ToList())
-                    {
-                        transaction.GetDao<Dao.DiskArray>().Delete(array);
-                    }
-                    managers.Delete(old);
-                }
-                transaction.Commit();
+                transaction.GetDao<Dao.Manager>().Enumerate(ManagerType.StorageNetApp).ToList().ForEach(old => MadeRows.Note("Manager", old.Identifier));
             }
+            MadeRows.DeleteNoted();
         }
 
         private static void Invoke(IOperation operation)
@@ -72,7 +64,9 @@ namespace ZenvoNor.Provider.Storage.Tests
             Invoke(provider.CollectStorage());
             using (Transaction transaction = Cmdb.Default.GetTransaction())
             {
-                return transaction.GetDao<Dao.DiskArray>().Enumerate(manager).Single();
+                DiskArray diskArray = transaction.GetDao<Dao.DiskArray>().Enumerate(manager).Single();
+                MadeRows.Note("DiskArray", diskArray.Identifier);
+                return diskArray;
             }
         }
 
@@ -102,6 +96,7 @@ namespace ZenvoNor.Provider.Storage.Tests
                 transaction.GetDao<Dao.Machine>().Create(machine);
                 transaction.Commit();
             }
+            MadeRows.Note("Machine", machine.Identifier);
             var system = new ComputerSystemProfile();
             system.ExtendedParameters["TargetID"] = machine.Identifier.ToString();
             return new MachineProfile { ComputerSystemProfile = system, StorageProfiles = volumes.Select(v => new StorageProfile { Name = v, TargetGuid = diskArray.Identifier, RemoteHostName = host, Request = ProfileRequest.ADD }).ToArray() };
@@ -183,6 +178,7 @@ namespace ZenvoNor.Provider.Storage.Tests
         public void UnbindDiskVolumeDestroysTheVolumeAndDeletesIt()
         {
             DiskArray diskArray = Collect();
+            MadeRows.Note("DiskVolume", Volumes(diskArray).Single(v => v.Name == "vol0").Identifier);
 
             Invoke(provider.UnbindDiskVolume(manager, new StorageProfile { TargetGuid = diskArray.Identifier, Name = "vol0" }));
 

@@ -15,7 +15,7 @@ namespace ZenvoNor.Provider.Storage.Tests
     /// volume exposed to and hidden from its HBA.
     /// </summary>
     [Collection("pvminf")]
-    public class SmisProviderTests
+    public class SmisProviderTests : IDisposable
     {
         private const string Hba = "1000-0000-C912-3456";
         private readonly SmisProvider provider = new SmisProvider();
@@ -23,20 +23,23 @@ namespace ZenvoNor.Provider.Storage.Tests
         public SmisProviderTests()
         {
             SmisArray.Set();
+            RemoveManagers();
+            Assert.True(provider.Load());
+        }
+
+        public void Dispose()
+        {
+            RemoveManagers();
+        }
+
+        private static void RemoveManagers()
+        {
             using (Transaction transaction = Cmdb.Default.GetTransaction())
             {
-                var managers = transaction.GetDao<Dao.Manager>();
-                foreach (Manager old in managers.Enumerate().Where(m => m.Type == ManagerType.SMIS).ToList())
-                {
-                    foreach (DiskArray array in transaction.GetDao<Dao.DiskArray>().Enumerate(old).ToList())
-                    {
-                        transaction.GetDao<Dao.DiskArray>().Delete(array);
-                    }
-                    managers.Delete(old);
-                }
-                transaction.Commit();
+                transaction.GetDao<Dao.Manager>().Enumerate().Where(m => m.Type == ManagerType.SMIS).ToList().ForEach(old => MadeRows.Note("Manager", old.Identifier));
+                transaction.GetDao<Dao.Parts>().Enumerate(PartsType.PortWwn).Where(hba => hba.Address == Hba).ToList().ForEach(hba => MadeRows.Note("Parts", hba.Identifier));
             }
-            Assert.True(provider.Load());
+            MadeRows.DeleteNoted();
         }
 
         private static Manager NewManager(string password)
@@ -57,7 +60,9 @@ namespace ZenvoNor.Provider.Storage.Tests
             Invoke(provider.CollectStorage());
             using (Transaction transaction = Cmdb.Default.GetTransaction())
             {
-                return transaction.GetDao<Dao.DiskArray>().EnumerateBySerialNumber(SmisArray.Serial).Single();
+                DiskArray diskArray = transaction.GetDao<Dao.DiskArray>().EnumerateBySerialNumber(SmisArray.Serial).Single();
+                MadeRows.Note("DiskArray", diskArray.Identifier);
+                return diskArray;
             }
         }
 
@@ -83,6 +88,7 @@ namespace ZenvoNor.Provider.Storage.Tests
             using (Transaction transaction = Cmdb.Default.GetTransaction())
             {
                 Assert.Contains(transaction.GetDao<Dao.DiskVolume>().Enumerate(diskArray), v => v.Name == "vol2" && v.Size == 2048);
+                MadeRows.Note("DiskVolume", transaction.GetDao<Dao.DiskVolume>().Enumerate(diskArray).Single(v => v.Name == "vol2").Identifier);
             }
 
             Invoke(provider.UnbindDiskVolume(manager, new StorageProfile { TargetGuid = diskArray.Identifier, Name = "vol2" }));

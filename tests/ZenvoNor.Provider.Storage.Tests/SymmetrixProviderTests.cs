@@ -15,7 +15,7 @@ namespace ZenvoNor.Provider.Storage.Tests
     /// manager registered, the array collected into the configuration DB.
     /// </summary>
     [Collection("pvminf")]
-    public class SymmetrixProviderTests
+    public class SymmetrixProviderTests : IDisposable
     {
         private readonly SymmetrixProvider provider = new SymmetrixProvider();
         private readonly string symid;
@@ -23,16 +23,22 @@ namespace ZenvoNor.Provider.Storage.Tests
         public SymmetrixProviderTests()
         {
             symid = SymmetrixArray.Set();
+            RemoveManagers();
+            Assert.True(provider.Load());
+        }
+
+        public void Dispose()
+        {
+            RemoveManagers();
+        }
+
+        private static void RemoveManagers()
+        {
             using (Transaction transaction = Cmdb.Default.GetTransaction())
             {
-                var managers = transaction.GetDao<Dao.Manager>();
-                foreach (Manager old in managers.Enumerate(ManagerType.EMC_SYMMETRIX).ToList())
-                {
-                    managers.Delete(old);
-                }
-                transaction.Commit();
+                transaction.GetDao<Dao.Manager>().Enumerate(ManagerType.EMC_SYMMETRIX).ToList().ForEach(old => MadeRows.Note("Manager", old.Identifier));
             }
-            Assert.True(provider.Load());
+            MadeRows.DeleteNoted();
         }
 
         private Manager AddManager()
@@ -91,7 +97,9 @@ namespace ZenvoNor.Provider.Storage.Tests
             provider.CollectStorage().Invoke();
             using (Transaction transaction = Cmdb.Default.GetTransaction())
             {
-                return transaction.GetDao<Dao.DiskArray>().Enumerate(manager).Single();
+                DiskArray diskArray = transaction.GetDao<Dao.DiskArray>().Enumerate(manager).Single();
+                MadeRows.Note("DiskArray", diskArray.Identifier);
+                return diskArray;
             }
         }
 
