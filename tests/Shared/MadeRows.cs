@@ -11,7 +11,7 @@ namespace ZenvoNor.Tests
     /// datacenters, disk arrays and partitions, software, network devices and jobs whose names hold a token the tests
     /// noted, or that the tests noted by table and id, and what hangs under them (sub-groups, hosts with their addresses and their machines,
     /// a relation's targets, the managers installed on a machine, its profile, OS services and jobs, a manager's arrays, an array's pools,
-    /// controllers with their HBAs, ports and volumes with their partitions), with the relations that name any of them.
+    /// controllers with their HBAs, ports and volumes with their partitions), with the relations and tags that name any of them.
     /// </summary>
     internal static class MadeRows
     {
@@ -106,6 +106,7 @@ namespace ZenvoNor.Tests
                                 command.ExecuteNonQuery();
                             }
                         }
+                        t.GetDao<Dao.Tag>().Delete(id);
                         switch (found[i].Key)
                         {
                             case "ServerGroup": Delete(t.GetDao<Dao.ServerGroup>(), id); break;
