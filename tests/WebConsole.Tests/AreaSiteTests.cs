@@ -470,7 +470,8 @@ namespace WebConsole.Tests
                 {
                     using (var command = new System.Data.SqlClient.SqlCommand("DELETE FROM " + table + " WHERE TargetId = @Id OR TargetInformation = @Name", t.Connection, t.DbTransaction))
                     {
-                        command.Parameters.AddWithValue("@Id", targetId);
+                        // No target (a host with no machine) names no job: the other tests' events without a target stay.
+                        command.Parameters.AddWithValue("@Id", targetId == Guid.Empty ? (object)DBNull.Value : targetId);
                         command.Parameters.AddWithValue("@Name", (object)targetInformation ?? DBNull.Value);
                         command.ExecuteNonQuery();
                     }

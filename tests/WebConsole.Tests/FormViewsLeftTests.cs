@@ -72,7 +72,7 @@ namespace WebConsole.Tests
             CookieContainer cookies = LogIn();
             string hostPage = Read("Operating/MachineDetail.aspx", cookies);
             Assert.Contains("data-view=\"Operating/GroupTab/MachineHistoryList.aspx\"", hostPage);
-            string given = WebUtility.HtmlDecode(Regex.Match(hostPage, "<div class=\"view\" data-params=\"([^\"]*)\"").Groups[1].Value);
+            string given = WebUtility.HtmlDecode(Regex.Match(hostPage, "<div class=\"view\"[^>]* data-params=\"([^\"]*)\"").Groups[1].Value);
             Assert.DoesNotContain("MachineHistoryList.aspx", Read("Operating/Group.aspx", cookies));
             var machine = new Machine { Name = "hm-" + Guid.NewGuid().ToString("N") };
             var history = new MachineAccessHistory { Identifier = Guid.NewGuid(), MachineName = machine.Name, Revision = 4, Entry = DateTime.UtcNow, RevisionStart = DateTime.UtcNow };
