@@ -32,12 +32,23 @@ namespace ZenvoNor.Core.Tests
                 transaction.Commit();
             }
 
-            Assert.NotNull(RunOnePass(false));
-            using (Transaction transaction = Cmdb.Maintenance.GetTransaction())
+            try
             {
-                Assert.Null(transaction.GetDao<Dao.MachineAccessHistory>().Read(charged.Identifier));
-                Assert.Empty(transaction.GetDao<Dao.DiskArray>().Enumerate(gone));
-                Assert.NotNull(transaction.GetDao<Dao.GeneralParameter>().Read("ULogSize"));
+                Assert.NotNull(RunOnePass(false));
+                using (Transaction transaction = Cmdb.Maintenance.GetTransaction())
+                {
+                    Assert.Null(transaction.GetDao<Dao.MachineAccessHistory>().Read(charged.Identifier));
+                    Assert.Empty(transaction.GetDao<Dao.DiskArray>().Enumerate(gone));
+                    Assert.NotNull(transaction.GetDao<Dao.GeneralParameter>().Read("ULogSize"));
+                }
+            }
+            finally
+            {
+                using (Transaction transaction = Cmdb.Maintenance.GetTransaction())
+                {
+                    transaction.GetDao<Dao.DiskArray>().Delete(array.Identifier);
+                    transaction.Commit();
+                }
             }
         }
 

@@ -127,14 +127,26 @@ namespace ZenvoNor.Core.Tests
                 transaction.GetDao<ConfigurationManagement.Dao.DiskVolume>().Create(volume);
                 transaction.Commit();
             }
-            SNMPTrap trap = Trap("30", prefix + "22");
-            trap.SnmpVarBindList["1.3.6.1.4.1.9999.2.0"] = new List<object> { "1A" };
+            try
+            {
+                SNMPTrap trap = Trap("30", prefix + "22");
+                trap.SnmpVarBindList["1.3.6.1.4.1.9999.2.0"] = new List<object> { "1A" };
 
-            ResourceEvent made = Rule().MakeResourceEvent(trap);
+                ResourceEvent made = Rule().MakeResourceEvent(trap);
 
-            Assert.Equal(Severity.critical, made.Detail.Severity);
-            Assert.Equal(IPAddress.Parse(prefix + "20"), made.TargetDevice.Ip);
-            Assert.Equal(volume.Identifier, Assert.IsType<Model.DiskVolume>(made.TargetDevice.TargetModel).Identifier);
+                Assert.Equal(Severity.critical, made.Detail.Severity);
+                Assert.Equal(IPAddress.Parse(prefix + "20"), made.TargetDevice.Ip);
+                Assert.Equal(volume.Identifier, Assert.IsType<Model.DiskVolume>(made.TargetDevice.TargetModel).Identifier);
+            }
+            finally
+            {
+                using (var transaction = ConfigurationManagement.Cmdb.Default.GetTransaction())
+                {
+                    transaction.GetDao<ConfigurationManagement.Dao.DiskVolume>().Delete(volume.Identifier);
+                    transaction.GetDao<ConfigurationManagement.Dao.DiskArray>().Delete(array.Identifier);
+                    transaction.Commit();
+                }
+            }
         }
     }
 }
