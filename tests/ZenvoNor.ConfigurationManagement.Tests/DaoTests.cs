@@ -168,11 +168,22 @@ namespace ZenvoNor.ConfigurationManagement.Tests
                 Assert.Single(tr.GetDao<Dao.DiskArray>().Enumerate(gone));
                 tr.Commit();
             }
-            Assert.True(Cmdb.Maintenance.CleanRelations() >= 1);
-            using (Transaction tr = Cmdb.Maintenance.GetTransaction())
+            try
             {
-                Assert.Empty(tr.GetDao<Dao.DiskArray>().Enumerate(gone));
-                Assert.NotNull(tr.GetDao<Dao.DiskArray>().Read(array.Identifier));
+                Assert.True(Cmdb.Maintenance.CleanRelations() >= 1);
+                using (Transaction tr = Cmdb.Maintenance.GetTransaction())
+                {
+                    Assert.Empty(tr.GetDao<Dao.DiskArray>().Enumerate(gone));
+                    Assert.NotNull(tr.GetDao<Dao.DiskArray>().Read(array.Identifier));
+                }
+            }
+            finally
+            {
+                using (Transaction tr = Cmdb.Maintenance.GetTransaction())
+                {
+                    tr.GetDao<Dao.DiskArray>().Delete(array.Identifier);
+                    tr.Commit();
+                }
             }
         }
     }
