@@ -219,6 +219,13 @@ namespace WebConsole.Tests
                 pool = new StoragePool { DiskArrayId = array.Identifier, PoolId = "0001", Name = "pool1", Size = 8192 };
                 t.GetDao<Dao.StoragePool>().Create(pool);
             });
+            made.Add(() => Change(t =>
+            {
+                t.GetDao<Dao.EventHistory>().Delete(t.GetDao<Dao.EventHistory>().Enumerate().Where(e => e.TargetInformation == array.Name + ":web-" + name).ToList());
+                t.GetDao<Dao.DiskVolume>().Delete(t.GetDao<Dao.DiskVolume>().Enumerate(array));
+                t.GetDao<Dao.StoragePool>().Delete(pool.Identifier);
+                t.GetDao<Dao.DiskArray>().Delete(array.Identifier);
+            }));
             CookieContainer cookies = LogIn();
             string id = array.Identifier.ToString("N");
 
