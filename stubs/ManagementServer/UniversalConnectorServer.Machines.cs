@@ -360,6 +360,10 @@ namespace ManagementServer
                 {
                     throw new FaultException(string.Format("The machine {0} runs as a host.", machine.Name));
                 }
+                if ((machine.Type & ZenvoNor.MachineType.VirtualMachine) == ZenvoNor.MachineType.VirtualMachine)
+                {
+                    DeleteVMOwn(t, machine);
+                }
                 foreach (string text in new[]
                 {
                     "DELETE FROM TBL_PhysicalGroupRelation WHERE TargetId = @Id", "DELETE FROM TBL_ManagerRelation WHERE TargetId = @Id",
@@ -373,10 +377,6 @@ namespace ManagementServer
                         command.Parameters.AddWithValue("@Id", id);
                         command.ExecuteNonQuery();
                     }
-                }
-                if ((machine.Type & ZenvoNor.MachineType.VirtualMachine) == ZenvoNor.MachineType.VirtualMachine)
-                {
-                    DeleteVMOwn(t, machine);
                 }
                 t.GetDao<ExtendedParameterDao>().Delete(id);
                 t.GetDao<Dao.Machine>().Delete(machine);

@@ -109,9 +109,11 @@ namespace ManagementServer
             t.GetDao<Dao.Machine>().Delete(vm);
         }
 
-        /// <summary>Deletes what only the VM holds: its own disks (not its datastores or LUNs), machine profile, OS services and parts groups with their parts.</summary>
+        /// <summary>Deletes what only the VM holds: its own disks (not its datastores or LUNs), machine profile, OS services, parts (its processor and memory) and parts groups with their parts.</summary>
         private static void DeleteVMOwn(Transaction t, Machine vm)
         {
+            t.GetDao<Dao.Parts>().Delete(t.GetDao<Dao.Parts>().Enumerate(vm));
+            Execute(t, "DELETE FROM TBL_MachineRelation WHERE MachineId = @Id", vm.Identifier);
             PartitionsOf(t, vm.Identifier).Where(p => p.DiskVolumeId == Guid.Empty && (p.Type & DiskType.DataStore) != DiskType.DataStore).ToList().ForEach(p => t.GetDao<Dao.DiskPartition>().Delete(p.Identifier));
             MachineProfile profile = t.GetDao<Dao.MachineProfile>().ReadByTargetId(vm.Identifier);
             if (profile != null)
