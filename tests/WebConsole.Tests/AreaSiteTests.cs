@@ -353,6 +353,35 @@ namespace WebConsole.Tests
             Assert.Contains("\"machinename\":\"" + machines[0].Name + "\"", answer);
         }
 
+        /// <summary>A host's Property icon opens its settings: save writes its name, tag, priority and, in a VM server group, its emergency state and evacuation policy, read back by show.</summary>
+        [Fact]
+        public void HostSetting_SavesTheHostsProperties_AndShowsThemBack()
+        {
+            var data = new ManagementServer.UniversalConnectorServer();
+            ServerGroup group = new ServerGroup { Name = "hostset-" + Guid.NewGuid().ToString("N"), Type = ServerGroupType.General, ParentGroupId = site.CategoryId };
+            data.CreateGroup(group);
+            made.Add(() => DeleteHosted(group));
+            ServerGroup model = new ServerGroup { Name = group.Name + "-model", Type = ServerGroupType.VMServer, ParentGroupId = group.Identifier };
+            data.CreateGroup(model);
+            made.Add(() => data.DeleteGroup(model.Identifier));
+            data.CreateHost(group.Identifier, new ServerDefinition { HostName = group.Name + "-host" }, 1, null, "web");
+            CookieContainer cookies = LogIn();
+            string page = "Operating/Action/HostSettingAction.aspx?id=" + data.EnumerateServerDefinitionOfGroup(group.Identifier)[0].Identifier.ToString("N")
+                + "&groupid=" + group.Identifier.ToString("N") + "&action=";
+
+            string shown = Read(page + "show", cookies);
+            Read(page + "save&hostname=" + group.Name + "-renamed&tag=db&priority=1&emergency=opened&keepreserved=true", cookies);
+            string saved = Read(page + "show", cookies);
+
+            Assert.Contains("\"hostname\":\"" + group.Name + "-host\"", shown);
+            Assert.Contains("\"emergency\":\"off\"", shown);
+            Assert.Contains("\"hostname\":\"" + group.Name + "-renamed\"", saved);
+            Assert.Contains("\"tag\":\"db\"", saved);
+            Assert.Contains("\"selected\":true,\"id\":\"priority1\"", saved);
+            Assert.Contains("\"emergency\":\"opened\"", saved);
+            Assert.Contains("\"keepreserved\":true", saved);
+        }
+
         /// <summary>The hosts' "Rows a page" menu sets the table's page size, kept for the next show (it stayed at the kept 20).</summary>
         [Fact]
         public void GroupGeneralTab_HostsPageSize_IsTheMenusChoice_KeptForTheNextShow()
