@@ -318,6 +318,8 @@ function act(element) {
         runAction(view, extra, function () {
             if (element.hasAttribute("data-show")) { runAction(view, {}); }
             if (element.hasAttribute("data-tree")) { loadTree(false); }
+            // data-done: what to tell when the action answers nothing to show (a password changed).
+            if (element.hasAttribute("data-done")) { alert(element.getAttribute("data-done")); }
         });
     };
     // data-sscapp: the action first names those of the machines that the management server runs on (getSscAppMachineName), to confirm.
@@ -426,6 +428,9 @@ function render(view, answer) {
             for (var part in value) { parts[key + "." + part] = value[part]; }
             render(view, parts);
         }
+        // data-key="!key": an element shown only where the action answers its key false (the VM page's Manage, isvmmanaged false).
+        var unless = view.querySelector("[data-key='!" + key + "']");
+        if (unless) { unless.hidden = value === true || value === "true"; }
         var target = view.querySelector("[data-key='" + key + "']");
         if (!target) {
             if (!value || typeof value != "object" || !(value.tableModel || value.menuitems)) { continue; }
@@ -440,7 +445,10 @@ function render(view, answer) {
 }
 
 function renderValue(target, key, value) {
-    if (target.hasAttribute("data-disks")) {
+    // data-flag: an element shown only where the action answers its key true (the Operating root's dependency list, isshowrelation).
+    if (target.hasAttribute("data-flag")) {
+        target.hidden = value !== true && value !== "true";
+    } else if (target.hasAttribute("data-disks")) {
         renderDisks(target, value);
     } else if (target.hasAttribute("data-topology")) {
         renderTopology(target, value);
@@ -780,6 +788,8 @@ function openDatastoreSetting(rowId) {
     runAction(view, { action: "openSettingPage", diskname: row.cells[0].displayValue }, function () { view.querySelector("form").hidden = false; });
 }
 function editMachineProfile(id) { openSettingView("Resource/Profile/AddMachineProfile.aspx", null, { parameters: { action: "showforedit", profileId: id } }); }
+function editHostProfile(id) { openSettingView("Resource/Profile/AddHostProfile.aspx", null, { parameters: { action: "showforedit", profileId: id } }); }
+function editMonitorProfile(id) { openSettingView("Resource/Profile/AddMonitorProfile.aspx", null, { parameters: { action: "showforedit", profileId: id } }); }
 function editServiceProfile(hostId) { openSettingView("Portal/ServiceProfile.aspx", "Portal/Action/PortalMainPageAction.aspx", { parameters: { action: "showServiceProfile", hostId: hostId } }); }
 function vlanEditClick(id) { openSettingView("Resource/Network/VlanSetting.aspx", "Resource/Network/Action/NetworkSettingAction.aspx", { parameters: { action: "showeditvlandialog", id: id } }); }
 function privateVlanEditClick(id) { vlanEditClick(id); }
@@ -875,6 +885,13 @@ function openFirewallProfileEdit(id) { openSettingView("Resource/Network/Firewal
 function openEditFirewallPage(id) { openSettingView("Resource/Network/FirewallAdd.aspx", null, { parameters: { action: "show", id: id } }); }
 // A rule's edit icon in the firewall profile form: its values in the rule's fields, saved in its place.
 function openEditPacketFilterPage(id) { editListRow("packetfiltertable", function (row) { return row.rowId == id; }); }
+
+// The VM page's Delete (its disks as the form chooses), then its VM server's page, which the answer names (vmserverid).
+function deleteVM(button) {
+    if (!confirm("Delete the VM?")) { return; }
+    clearError();
+    runAction(viewOf(button), merge(formValues(button.form), { action: "delete" }), function (answer) { loadTree(false, function () { openDetailView(answer.vmserverid); }); });
+}
 
 // ---- A VM's extended disks (the VM edit and import forms): a row per disk in the element with data-disks ----
 // The rows send, in their order, tabIndexs ("extdisk-N_flag") and the disk's fields suffixed N; on the edit page

@@ -10,4 +10,5 @@
 <a href="javascript:changePerspective('<%= perspective.Name %>')"<%= perspective == manager.CurrentPerspective ? " class=\"current\"" : "" %>><%= HttpUtility.HtmlEncode(perspective.Title) %></a>
 <% } %>
 <a href="Search/MachineSearch.aspx" onclick="openSettingView('Search/MachineSearch.aspx'); return false;">Search</a>
+<a href="Control/User/ChangePassword.aspx" onclick="openSettingView('Control/User/ChangePassword.aspx'); return false;">Change password</a>
 <a href="javascript:logout()"><%= Resources.Messages.Text_Logout %></a>
