@@ -66,6 +66,12 @@ namespace ManagementServer
             Change(t =>
             {
                 ReadSoftware(t, softwareDetail.Identifier);
+                // The software's own file permission (its deploy folder, account and permissions), kept as a target's is, with no target.
+                softwareDetail.ExtendedParameters.Remove(FilePermissionKey(Guid.Empty, ScenarioPoint.None));
+                if (softwareDetail.DeployFilePermission != null)
+                {
+                    softwareDetail.ExtendedParameters[FilePermissionKey(Guid.Empty, ScenarioPoint.None)] = ToXml(softwareDetail.DeployFilePermission);
+                }
                 t.GetDao<Dao.Scenario>().Update(softwareDetail);
                 if (softwareDetail.ScenarioImage != null && t.GetDao<Dao.ScenarioImage>().Read(softwareDetail.ScenarioImage.Identifier) != null)
                 {

@@ -59,6 +59,11 @@ namespace ManagementServer
             detail.MachineName = machine == null ? null : machine.Name;
             detail.ScenarioImage = scenario.ScenarioImageId == Guid.Empty ? null : t.GetDao<Dao.ScenarioImage>().Read(scenario.ScenarioImageId);
             detail.CustomProfile = WithOsSetting(t.GetDao<Dao.CustomProfile>().ReadByTargetId(scenario.Identifier));
+            string permission;
+            if (scenario.ExtendedParameters.TryGetValue(FilePermissionKey(Guid.Empty, ScenarioPoint.None), out permission))
+            {
+                detail.DeployFilePermission = FromXml<DeployFilePermission>(permission);
+            }
             return detail;
         }
 
