@@ -2,6 +2,7 @@
 <div class="view" data-action="Operating/Action/OperationAction.aspx" data-params="action=show">
 <h2>Operating</h2>
 <p data-key="nodepath"></p>
+<p data-key="isshowrelation" data-flag hidden><a href="javascript:openSettingView('Operating/DependencyList.aspx')">Dependencies</a></p>
 <form>
 <p>Rows a page: <span data-key="pagesizescombobox" data-name="pagesizescombobox"></span></p>
 <table data-key="categorygrouplist" data-columns="Name|Type|Machines|Description" data-check></table>
