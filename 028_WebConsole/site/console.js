@@ -352,7 +352,8 @@ function openDialog(button) {
 function formValues(form) {
     var values = {};
     for (var i = 0; i < form.elements.length; i++) {
-        var field = form.elements[i], value = field.value;
+        // A menu of several choices sends those chosen as one list.
+        var field = form.elements[i], value = field.tagName == "SELECT" && field.multiple ? Array.prototype.filter.call(field.options, function (o) { return o.selected; }).map(function (o) { return o.value; }).join(",") : field.value;
         // data-rows without data-join: parallel lists (a firewall profile's rules), each field sending its value of every row, the typed one's in its place
         // (a blank field its placeholder: the action drops empty list entries).
         if (field.tagName == "FIELDSET" && field.hasAttribute("data-rows") && !field.hasAttribute("data-join")) {
@@ -431,7 +432,8 @@ function render(view, answer) {
         // data-key="!key": an element shown only where the action answers its key false (the VM page's Manage, isvmmanaged false).
         var unless = view.querySelector("[data-key='!" + key + "']");
         if (unless) { unless.hidden = value === true || value === "true"; }
-        var target = view.querySelector("[data-key='" + key + "']");
+        // An element may name several keys, space-separated (the create-VM form's disk menus, as show and a named profile answer them).
+        var target = view.querySelector("[data-key~='" + key + "']");
         if (!target) {
             if (!value || typeof value != "object" || !(value.tableModel || value.menuitems)) { continue; }
             var rest = view.querySelector(".rest");
@@ -452,6 +454,8 @@ function renderValue(target, key, value) {
         renderDisks(target, value);
     } else if (target.hasAttribute("data-topology")) {
         renderTopology(target, value);
+    } else if (target.hasAttribute("data-nodes")) {
+        target.innerHTML = "<ul>" + renderTreeNodes(value) + "</ul>";
     } else if (value && value.tableModel) {
         target.table = value;
         target.page = 0;
@@ -503,7 +507,12 @@ function renderValue(target, key, value) {
         }).join("");
     } else if (target.tagName == "SELECT") {
         // A list of names is the menu's options; a name selects its option.
-        if (Array.isArray(value)) { target.innerHTML = value.map(function (name) { return "<option>" + escapeHtml(name) + "</option>"; }).join(""); }
+        // A list of menu items (a VM's optical drive paths): their names, sending their actions.
+        if (Array.isArray(value)) {
+            target.innerHTML = value.map(function (name) {
+                return typeof name == "object" ? "<option" + attr("value", name.action) + (name.selected ? " selected" : "") + ">" + escapeHtml(name.name) + "</option>" : "<option>" + escapeHtml(name) + "</option>";
+            }).join("");
+        }
         else { target.value = value; }
     } else if (target.type == "checkbox") {
         target.checked = value === true || value === "true";
@@ -516,6 +525,12 @@ function renderValue(target, key, value) {
     } else {
         target.innerHTML = escapeHtml(value);
     }
+}
+
+// A tree that a page shows as it is (a disk array's pools, volumes and the machines they are assigned to): a nested list of its nodes.
+function renderTreeNodes(node) {
+    return "<li>" + (node.icon ? "<img src=\"" + escapeHtml(node.icon) + "\" alt=\"\" />" : "") + escapeHtml(node.text)
+        + (node.children && node.children.length ? "<ul>" + node.children.map(renderTreeNodes).join("") + "</ul>" : "") + "</li>";
 }
 
 // An integrated topology (sscIntegratedTopology): its nodes as a nested list (name, kind, description), each opening its
@@ -902,7 +917,10 @@ function renderDisks(target, value) {
     if (!Array.isArray(value)) { if (value === false) { list.innerHTML = ""; list.next = 0; list.slots = null; } return; }
     list.innerHTML = "";
     list.slots = null;
-    value.forEach(function (disk, i) { diskRow(list, disk, i + 1, false); });
+    // The create-VM form's disks are all new, but the blank one that show and a profile without disks answer (ExtendIsEmpty).
+    var create = list.getAttribute("data-disks") == "create";
+    if (create) { list.vmsId = viewOf(list).params.id; value = value.filter(function (disk) { return disk.ExtendIsEmpty != "true"; }); }
+    value.forEach(function (disk, i) { diskRow(list, disk, i + 1, create); });
     list.next = value.length;
 }
 
@@ -921,7 +939,7 @@ function diskRow(list, disk, tag, added) {
         + (edit ? "" : "<input type=\"hidden\" name=\"checkbox-extenddisk\" value=\"true\" />");
     list.appendChild(row);
     if (!added) { return; }
-    var view = viewOf(list), type = row.querySelector("select[name^='extdisktypecombobox']"), bus = row.querySelector("select[name^='extenddiskbusnumbercombobox']");
+    var view = viewOf(list), type = row.querySelector("select[name^='extdisktypecombobox'], select[name^='extenddisktypeliscombobox']"), bus = row.querySelector("select[name^='extenddiskbusnumbercombobox']");
     row.querySelector("button").onclick = function () { list.removeChild(row); };
     if (bus) { bus.onchange = function () { diskPositions(list, row); }; }
     // A raw disk (RDM) maps one of the VM server's clean LUNs.
@@ -952,17 +970,19 @@ function diskPositions(list, row) {
 // Add disk: a new row as the action gives it (its type, datastore, bus and position menus) for the VM server (the edit
 // page's VM's parent in the tree; the import page's own node) and the hypervisor the form holds (data-key machinetype).
 function addDisk(button) {
-    var view = viewOf(button), list = view.querySelector("[data-key='extenddisklistinfo']"), id = view.params.id, tag = (list.next || 0) + 1;
+    var view = viewOf(button), list = view.querySelector("[data-key='extenddisklistinfo'], [data-disks='create']"), id = view.params.id, tag = (list.next || 0) + 1;
+    var create = list.getAttribute("data-disks") == "create";
     list.next = tag;
     list.vmsId = id;
     if (list.getAttribute("data-disks") == "edit") {
         for (var key in nodes) { if ((nodes[key].children || []).some(function (child) { return child.id == id; })) { list.vmsId = key; } }
     }
     var action = view.getAttribute("data-action"), type = view.querySelector("[data-key='machinetype']");
-    request(action, { action: "getaddingdiskinfo", vmsId: list.vmsId, machinetype: type && type.value, tabNum: tag }, function (answer) {
-        diskRow(list, answer.extenddisklistinfo[0], tag, true);
+    // The create-VM form (its node the VM server) asks its action's getextenddiskInfo and getbusnumberandpostioninfo.
+    request(action, create ? { action: "getextenddiskInfo", vmsId: id, extendDiskNum: tag } : { action: "getaddingdiskinfo", vmsId: list.vmsId, machinetype: type && type.value, tabNum: tag }, function (answer) {
+        diskRow(list, create ? answer.extendDiskInfo : answer.extenddisklistinfo[0], tag, true);
         var row = list.lastChild;
         if (list.slots) { diskPositions(list, row); return; }
-        request(action, { action: "getpositionInfo", id: id }, function (slots) { list.slots = slots.extendDisk; diskPositions(list, row); });
+        request(action, create ? { action: "getbusnumberandpostioninfo", vmsId: id } : { action: "getpositionInfo", id: id }, function (slots) { list.slots = slots.extendDisk; diskPositions(list, row); });
     });
 }

@@ -6,4 +6,5 @@
 <p>Rows a page: <span data-key="hostProfilePageSize" data-name="maxRows"></span></p>
 <table data-key="hostProfileList" data-columns="Name|Operating system|Resource pool type|Tenant|Property" data-check></table>
 <button type="button" data-act="delete" data-table="hostProfileList" data-confirm="Delete the selected profiles?">Delete</button>
+<button type="button" onclick="openSettingView('Resource/Profile/AddHostProfile.aspx', null, { parameters: { action: 'showforadd' } })">Add</button>
 </div>

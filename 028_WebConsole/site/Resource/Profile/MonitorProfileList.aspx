@@ -7,4 +7,5 @@
 <table data-key="monitorProfiles" data-columns="Name|Description|Resource pool type|Tenant|Property" data-check></table>
 <button type="button" data-act="copy" data-table="monitorProfiles" data-ids="monitorProfileIds">Copy</button>
 <button type="button" data-act="delete" data-table="monitorProfiles" data-confirm="Delete the selected profiles?">Delete</button>
+<button type="button" onclick="openSettingView('Resource/Profile/AddMonitorProfile.aspx', null, { parameters: { action: 'showforadd' } })">Add</button>
 </div>

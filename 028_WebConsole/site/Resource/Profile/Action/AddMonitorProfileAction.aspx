@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="Resource_Profile_Action_AddMonitorProfileAction" %>

@@ -1,0 +1,97 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using Xunit;
+using ZenvoNor;
+using ZenvoNor.Model;
+
+namespace WebConsole.Tests
+{
+    /// <summary>The pages that the first commit's links name and no file held (issue 52: a switch with its ports and VLANs, a template's image, the host and monitoring profiles' forms, a machine's status detail), through the site in front of the management server's stand-in.</summary>
+    public class DetailPagesSiteTests : IClassFixture<ServedSiteFixture>, IDisposable
+    {
+        private readonly ServedSiteFixture site;
+        /// <summary>The deletes of what the test made.</summary>
+        private readonly List<Action> made = new List<Action>();
+
+        public DetailPagesSiteTests(ServedSiteFixture site)
+        {
+            this.site = site;
+        }
+
+        public void Dispose()
+        {
+            made.Reverse();
+            made.ForEach(delete => delete());
+        }
+
+        private string Read(string path, CookieContainer cookies)
+        {
+            using (StreamReader reader = new StreamReader(site.Get(path, cookies).GetResponseStream()))
+            {
+                return reader.ReadToEnd();
+            }
+        }
+
+        private CookieContainer LogIn()
+        {
+            CookieContainer cookies = new CookieContainer();
+            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies).Trim());
+            return cookies;
+        }
+
+        /// <summary>editHostProfile's form: Add writes a named host profile, Save changes it, each read back by the list and the form; a second profile of its name is refused.</summary>
+        [Fact]
+        public void HostProfileForm_AddsAndSavesANamedProfile_ReadBackByTheList()
+        {
+            var data = new ManagementServer.UniversalConnectorServer();
+            string name = "hpf-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            CookieContainer cookies = LogIn();
+            string page = "Resource/Profile/Action/AddHostProfileAction.aspx?profilename=" + name + "&publicType=Shared&defaultaccount=root&organization=Org&action=";
+
+            Read(page + "addcommit&ostype=WindowsServer&hostname=web01", cookies);
+            CustomProfile added = data.EnumerateHostProfile().Single(p => p.ProfileName == name);
+            made.Add(() => data.DeleteHostProfile(new[] { added.Identifier }));
+            HttpWebResponse again = site.Get(page + "addcommit&ostype=Linux&hostname=web03", cookies);
+            Read(page + "editcommit&ostype=Linux&hostname=web02&profileId=" + added.Identifier.ToString("N"), cookies);
+            string shown = Read(page + "showforedit&profileId=" + added.Identifier.ToString("N"), cookies);
+
+            Assert.Equal(HttpStatusCode.BadRequest, again.StatusCode);
+            Assert.Contains("\"hostname\":\"web02\"", shown);
+            Assert.Contains("\"organization\":\"Org\"", shown);
+            string list = Read("Resource/Profile/Action/HostProfileListAction.aspx?action=show", cookies);
+            Assert.Contains("\"text\":\"" + name + "\"", list);
+            CustomProfile saved = data.GetHostProfile(ElementType.CustomProfile, added.Identifier);
+            Assert.Equal(OperatingSystemType.Linux, saved.OsCustomSetting.OperatingSystemType);
+            Assert.Equal("web02", saved.OsCustomSetting.HostName);
+        }
+
+        /// <summary>editMonitorProfile's form: Save writes the profile's description and settings (a known setting added at its interval, another's interval changed, a third dropped), read back by the list; a setting the server knows not is refused.</summary>
+        [Fact]
+        public void MonitorProfileForm_SavesTheSettings_ReadBackByTheList()
+        {
+            var data = new ManagementServer.UniversalConnectorServer();
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 8);
+            MonitoringProfile profile = data.CreateMonitoringProfile(new MonitoringProfile { Name = "mpf-" + tag, Enabled = true, MonitoringSettings = new[] {
+                new MonitoringSetting { Name = "cpu-" + tag, Interval = 300, Enabled = true }, new MonitoringSetting { Name = "disk-" + tag, Interval = 1800, Enabled = true } } });
+            made.Add(() => data.DeleteMonitoringProfile(new[] { profile.Identifier }));
+            MonitoringProfile other = data.CreateMonitoringProfile(new MonitoringProfile { Name = "mpo-" + tag, Enabled = true, MonitoringSettings = new[] { new MonitoringSetting { Name = "mem-" + tag, Interval = 60, Enabled = true } } });
+            made.Add(() => data.DeleteMonitoringProfile(new[] { other.Identifier }));
+            CookieContainer cookies = LogIn();
+            string page = "Resource/Profile/Action/AddMonitorProfileAction.aspx?profileId=" + profile.Identifier.ToString("N") + "&profilename=mpf-" + tag + "&publicType=Shared&action=";
+
+            string shown = Read(page + "showforedit", cookies);
+            HttpWebResponse unknown = site.Get(page + "editcommit&settings=" + Uri.EscapeDataString("disk-" + tag + ",bogus-" + tag), cookies);
+            Read(page + "editcommit&description=edited&settings=" + Uri.EscapeDataString("disk-" + tag + "=3600,mem-" + tag), cookies);
+
+            Assert.Contains("\"settings\":\"cpu-" + tag + "=300,disk-" + tag + "=1800\"", shown);
+            Assert.Equal(HttpStatusCode.BadRequest, unknown.StatusCode);
+            MonitoringProfile saved = data.QueryMonitoringProfile(profile.Identifier);
+            Assert.Equal("edited", saved.Description);
+            Assert.Equal(new[] { "disk-" + tag + " 3600", "mem-" + tag + " 60" }, saved.MonitoringSettings.Select(s => s.Name + " " + s.Interval));
+            Assert.Contains("\"text\":\"edited\"", Read("Resource/Profile/Action/MonitorProfileListAction.aspx?action=show", cookies));
+        }
+    }
+}
