@@ -1,6 +1,6 @@
 // Part of the management-server stand-in: the machines' parts (TBL_Parts, related to the machine in
 // TBL_MachineRelation or through its parts groups, TBL_PartsGroupRelation), their logical and physical
-// machines (TBL_LogicalMachineRelation), their OS services and settings, the reset and setting of their
+// machines (TBL_LogicalMachineRelation), the states of their parts, their OS services and settings, the reset and setting of their
 // statuses, and the command options of software images on a machine.
 using System;
 using System.Collections.Generic;
@@ -30,6 +30,19 @@ namespace ManagementServer
             List<Guid> ids = Relations(t, "PartsGroup").Where(r => groups.Contains(r.Key)).Select(r => r.Value).ToList();
             return t.GetDao<Dao.Parts>().Enumerate(machine).Concat(t.GetDao<Dao.Parts>().Enumerate(ids))
                 .GroupBy(p => p.Identifier).Select(g => g.First()).ToList();
+        }
+
+        private const string PartsStatusPrefix = "HardwarePartsStatus.";
+
+        /// <summary>
+        /// The states of the machine's parts, as the providers record them (the machine's extended
+        /// parameters "HardwarePartsStatus.&lt;part&gt;": pvminf has no table of them), by part.
+        /// </summary>
+        public HardwarePartsStatus[] EnumerateHardwarePartsStatus(Guid machineId)
+        {
+            return Read(t => ReadMachine(t, machineId).ExtendedParameters.Where(p => p.Key.StartsWith(PartsStatusPrefix, StringComparison.Ordinal))
+                .Select(p => new HardwarePartsStatus { MachineId = machineId, PartsName = p.Key.Substring(PartsStatusPrefix.Length), Status = (HardwarePartsState)Enum.Parse(typeof(HardwarePartsState), p.Value) })
+                .OrderBy(p => p.PartsName, StringComparer.Ordinal).ToArray());
         }
 
         public Dictionary<Guid, Parts[]> EnumeratePartsByMachineIds(Guid[] machineIds)
@@ -102,12 +115,23 @@ namespace ManagementServer
             });
         }
 
-        /// <summary>Resets the hardware status of the machines (or of another kind's objects) to Ready (a job).</summary>
+        /// <summary>Resets the hardware status of the machines (or of another kind's objects, as disk arrays) to Ready (a job).</summary>
         public string ResetObjectHardwareStatus(Guid[] targetIds, ElementType type)
         {
             string number = null;
             Change(t =>
             {
+                if (type == ElementType.DiskArray)
+                {
+                    List<DiskArray> arrays = (targetIds ?? new Guid[0]).Select(id => ReadDiskArray(t, id)).ToList();
+                    foreach (DiskArray array in arrays)
+                    {
+                        array.HardwareStatus = HardwareStatus.Ready;
+                        t.GetDao<Dao.DiskArray>().Update(array, false);
+                    }
+                    number = RecordJob(t, "ResetObjectHardwareStatus", arrays.Select(a => a.Identifier).ToList(), arrays.Select(a => a.Name));
+                    return;
+                }
                 List<Machine> machines = (targetIds ?? new Guid[0]).Select(id => ReadMachine(t, id)).ToList();
                 foreach (Machine machine in machines)
                 {

@@ -93,5 +93,26 @@ namespace WebConsole.Tests
             Assert.Equal(new[] { "disk-" + tag + " 3600", "mem-" + tag + " 60" }, saved.MonitoringSettings.Select(s => s.Name + " " + s.Interval));
             Assert.Contains("\"text\":\"edited\"", Read("Resource/Profile/Action/MonitorProfileListAction.aspx?action=show", cookies));
         }
+
+        /// <summary>A machine's "(Status detail)": its hardware status and the state of each part the management server keeps for it; a machine it does not hold answers its fault.</summary>
+        [Fact]
+        public void StatusDetail_ShowsTheStatesOfTheMachinesParts()
+        {
+            Machine machine = new Machine { Identifier = Guid.NewGuid(), Name = "sd-" + Guid.NewGuid().ToString("N"), ManagedStatus = ManagedStatus.Managed, HardwareStatus = HardwareStatus.Degraded };
+            // As the VMware provider records them when it investigates a VM server.
+            machine.ExtendedParameters["HardwarePartsStatus.HostCPUStatus"] = "Enabled";
+            machine.ExtendedParameters["HardwarePartsStatus.DiskStatus"] = "Disabled";
+            VirtualSiteTests.Change(t => t.GetDao<ZenvoNor.ConfigurationManagement.Dao.Machine>().Create(machine));
+            made.Add(() => VirtualSiteTests.Change(t => t.GetDao<ZenvoNor.ConfigurationManagement.Dao.Machine>().Delete(machine)));
+            CookieContainer cookies = LogIn();
+
+            string shown = Read("Operating/Action/StatusDetailAction.aspx?action=show&id=" + machine.Identifier.ToString("N"), cookies);
+            HttpWebResponse unknown = site.Get("Operating/Action/StatusDetailAction.aspx?action=show&id=" + Guid.NewGuid().ToString("N"), cookies);
+
+            Assert.Contains("\"machinename\":\"" + machine.Name + "\"", shown);
+            Assert.Contains("\"hardwarestatus\":\"Degraded\"", shown);
+            Assert.Matches("\"text\":\"DiskStatus\".*\"text\":\"Disabled\".*\"text\":\"HostCPUStatus\".*\"text\":\"Enabled\"", shown);
+            Assert.Equal(HttpStatusCode.InternalServerError, unknown.StatusCode);
+        }
     }
 }

@@ -50,6 +50,8 @@ namespace WebConsole.Business
         string PowerOffMachine(System.Guid[] machineIds);
         string PowerOnMachine(System.Guid[] machineIds);
         ZenvoNor.Model.Machine QueryMachine(System.Guid machineIdentifier);
+        /// <summary>The states of the machine's parts (the service's EnumerateHardwarePartsStatus).</summary>
+        ZenvoNor.UniversalConnector.HardwarePartsStatus[] EnumerateHardwarePartsStatus(System.Guid machineId);
         ZenvoNor.Model.MachineAccount QueryMachineAccountByParentId(System.Guid parentId, ZenvoNor.ConnectType type);
         ZenvoNor.Model.MachineDetailCollection QueryMachines(System.Guid[] machineIdentifierList);
         string RebootMachine(System.Guid[] machineIdentifierList);

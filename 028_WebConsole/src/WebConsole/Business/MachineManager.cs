@@ -481,6 +481,18 @@ namespace WebConsole.Business
             }
         }
 
+        public ZenvoNor.UniversalConnector.HardwarePartsStatus[] EnumerateHardwarePartsStatus(System.Guid machineId)
+        {
+            try
+            {
+                return WcfClient.EnumerateHardwarePartsStatus(machineId);
+            }
+            catch (FaultException e)
+            {
+                throw new SSCException(e);
+            }
+        }
+
         public ZenvoNor.Model.MachineAccount QueryMachineAccountByParentId(System.Guid parentId, ZenvoNor.ConnectType type)
         {
             try
