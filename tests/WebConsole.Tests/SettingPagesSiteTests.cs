@@ -61,5 +61,26 @@ namespace WebConsole.Tests
             Assert.Contains("/opt/files", detail);
             Assert.Contains("edited", detail);
         }
+
+        /// <summary>Resource › Machines powers off the checked machines, and refuses maintenance on for a machine already in maintenance.</summary>
+        [Fact]
+        public void MachineList_PowersOffTheCheckedMachines_AndRefusesMaintenanceTwice()
+        {
+            Machine machine = new Machine { Identifier = Guid.NewGuid(), Name = "ml8-" + Guid.NewGuid().ToString("N"), ManagedStatus = ManagedStatus.Managed, PowerStatus = PowerStatus.On };
+            VirtualSiteTests.Change(t => t.GetDao<Dao.Machine>().Create(machine));
+            made.Add(() => { AreaSiteTests.DeleteJobs(machine.Identifier, null); new ManagementServer.UniversalConnectorServer().DeleteMachine(new[] { machine.Identifier }); });
+            CookieContainer cookies = LogIn();
+            string page = "Resource/Machine/Action/MachineListAction.aspx?id=00000001000000000000000000000000&selected=" + machine.Identifier.ToString("N") + "&action=";
+
+            string list = Read(page + "poweroff", cookies);
+            Read(page + "maintenance", cookies);
+            HttpStatusCode refused;
+            using (HttpWebResponse response = site.Get(page + "maintenance", cookies)) refused = response.StatusCode;
+
+            Assert.Equal(PowerStatus.Off, new ManagementServer.UniversalConnectorServer().QueryMachine(machine.Identifier).PowerStatus);
+            Assert.Contains(machine.Name, list);
+            Assert.Equal(HttpStatusCode.InternalServerError, refused);
+            Assert.Equal(MaintenanceStatus.On, new ManagementServer.UniversalConnectorServer().QueryMachine(machine.Identifier).MaintenanceStatus);
+        }
     }
 }
