@@ -431,7 +431,7 @@ function render(view, answer) {
         }
         // data-key="!key": an element shown only where the action answers its key false (the VM page's Manage, isvmmanaged false).
         var unless = view.querySelector("[data-key='!" + key + "']");
-        if (unless) { unless.hidden = value === true || value === "true"; }
+        if (unless) { unless.hidden = String(value).toLowerCase() === "true"; }
         // An element may name several keys, space-separated (the create-VM form's disk menus, as show and a named profile answer them).
         var target = view.querySelector("[data-key~='" + key + "']");
         if (!target) {
@@ -449,7 +449,8 @@ function render(view, answer) {
 function renderValue(target, key, value) {
     // data-flag: an element shown only where the action answers its key true (the Operating root's dependency list, isshowrelation).
     if (target.hasAttribute("data-flag")) {
-        target.hidden = value !== true && value !== "true";
+        // (a flag the action answers as a bool's text may read "True": the VM page's Console, vmscreenshotinfo.authorized).
+        target.hidden = String(value).toLowerCase() !== "true";
     } else if (target.hasAttribute("data-disks")) {
         renderDisks(target, value);
     } else if (target.hasAttribute("data-topology")) {

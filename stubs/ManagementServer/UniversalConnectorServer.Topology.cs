@@ -1,6 +1,6 @@
 // Part of the management-server stand-in: the integrated topology of the group view (groups, the
 // machines their hosts run, the VM servers of those VMs) with the custom objects' relations as links,
-// that of a custom object (the object and the elements it is related to), and that of a machine or disk volume
+// that of a custom object (the object and the elements it is related to), and that of a machine, disk array or disk volume
 // (the element and what is related to it).
 using System;
 using System.Collections.Generic;
@@ -68,9 +68,9 @@ namespace ManagementServer
                 return Read(t => ObjectTopology(t, nodeId));
             }
             if (nodeType == IntegratedTopologyNodeType.PhysicalMachine || nodeType == IntegratedTopologyNodeType.VirtualMachineServer
-                || nodeType == IntegratedTopologyNodeType.VirtualMachine || nodeType == IntegratedTopologyNodeType.DiskVolume)
+                || nodeType == IntegratedTopologyNodeType.VirtualMachine || nodeType == IntegratedTopologyNodeType.DiskVolume || nodeType == IntegratedTopologyNodeType.DiskArray)
             {
-                return Read(t => ElementTopology(t, nodeId, nodeType == IntegratedTopologyNodeType.DiskVolume));
+                return Read(t => ElementTopology(t, nodeId, nodeType));
             }
             return Read(t =>
             {
@@ -134,15 +134,21 @@ namespace ManagementServer
         }
 
         /// <summary>
-        /// A machine's or disk volume's topology: the element and those related to it, each linked in the direction of
+        /// A machine's, disk array's or disk volume's topology: the element and those related to it, each linked in the direction of
         /// the relation: a VM's VM server, a VM server's VMs, the group whose host runs the machine, the volumes it uses,
-        /// a volume's disk array and the machines it is assigned to, and the custom objects related to it either way.
+        /// an array's managed volumes, a volume's disk array and the machines it is assigned to, and the custom objects related to it either way.
         /// </summary>
-        private static IntegratedTopology ElementTopology(Transaction t, Guid id, bool isVolume)
+        private static IntegratedTopology ElementTopology(Transaction t, Guid id, IntegratedTopologyNodeType type)
         {
             List<Guid> sources = new List<Guid>(), targets = new List<Guid>();
             IntegratedTopologyNode node;
-            if (isVolume)
+            if (type == IntegratedTopologyNodeType.DiskArray)
+            {
+                DiskArray array = ReadDiskArray(t, id);
+                node = new IntegratedTopologyNode { Name = array.Name, NodeStatus = NodeStatusOf(array.SummaryStatus, array.ManagedStatus), TopologyNodeType = type };
+                targets.AddRange(VolumesOf(t, array).Where(v => v.ManagedStatus == ZenvoNor.ManagedStatus.Managed).Select(v => v.Identifier));
+            }
+            else if (type == IntegratedTopologyNodeType.DiskVolume)
             {
                 DiskVolume volume = ReadDiskVolume(t, id);
                 node = new IntegratedTopologyNode { Name = volume.Name, NodeStatus = NodeStatusOf(SummaryStatus.Normal, volume.ManagedStatus), TopologyNodeType = IntegratedTopologyNodeType.DiskVolume };

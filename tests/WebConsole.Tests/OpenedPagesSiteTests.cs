@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using Xunit;
+using ZenvoNor;
 using ZenvoNor.Model;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
 
 namespace WebConsole.Tests
 {
@@ -60,6 +63,76 @@ namespace WebConsole.Tests
 
             Assert.Equal("{\"access\":true}", LogIn(user, "new-2", new CookieContainer()));
             Assert.NotEqual("{\"access\":true}", LogIn(user, "old-1", new CookieContainer()));
+        }
+        /// <summary>An iStorage array with a pool and, in it, volumes of the names given, discovered (not yet registered); deleted with its jobs by Dispose.</summary>
+        private DiskArray ArrayWithVolumes(params string[] volumes)
+        {
+            DiskArray array = new DiskArray { Name = "array-" + name, Type = "iStorage", ManagedStatus = ManagedStatus.Managed, SerialNumber = name };
+            VirtualSiteTests.Change(t =>
+            {
+                t.GetDao<Dao.DiskArray>().Create(array);
+                StoragePool pool = new StoragePool { DiskArrayId = array.Identifier, PoolId = "0001", Name = "pool1", Size = 8192 };
+                t.GetDao<Dao.StoragePool>().Create(pool);
+                for (int i = 0; i < volumes.Length; i++)
+                {
+                    t.GetDao<Dao.DiskVolume>().Create(new DiskVolume { DiskArrayId = array.Identifier, StoragePoolId = pool.Identifier, Name = volumes[i], Number = i, Size = 100, ManagedStatus = ManagedStatus.Discovered });
+                }
+            });
+            made.Add(() => AreaSiteTests.DeleteJobs(array.Identifier, array.Name));
+            made.Add(() => data.DeleteDiskArray(new[] { array.Identifier }));
+            return array;
+        }
+
+        private CookieContainer LogIn()
+        {
+            CookieContainer cookies = new CookieContainer();
+            Assert.Equal("{\"access\":true}", LogIn(ServedSiteFixture.UserName, ServedSiteFixture.Password, cookies));
+            return cookies;
+        }
+
+        [Fact]
+        public void RegisterDiskVolume_FromTheDiskArrayPage_ListsItsDiscoveredVolumes_AndRegistersTheChecked()
+        {
+            DiskArray array = ArrayWithVolumes("a-" + name, "b-" + name);
+            CookieContainer cookies = LogIn();
+            string page = "Resource/Storage/Action/RegisterDiskVolumeAction.aspx?id=" + array.Identifier.ToString("N");
+            Guid first = data.EnumerateDiskVolumeByDiskArray(array).Single(v => v.Name == "a-" + name).Identifier;
+
+            Assert.Contains("Resource/Storage/RegisterDiskVolume.aspx", Read("Resource/Storage/DiskArrayDetail.aspx", cookies));
+            string listed = Read(page, cookies);
+            Read(page + "&action=register&diskvolumelist-checkbox=" + first.ToString("N"), cookies);
+
+            Assert.Contains("a-" + name, listed);
+            Assert.Contains("b-" + name, listed);
+            Assert.DoesNotContain("a-" + name, Read(page, cookies));
+            Assert.Equal(new[] { "a-" + name }, data.EnumerateDiskVolumeDetailByDiskArrayId(array.Identifier, ManagedStatus.Managed).Select(v => v.Name));
+        }
+
+        [Fact]
+        public void DiskArrayPage_DeletesTheCheckedVolumes_ResetsTheArraysFault_AndShowsItsTopology()
+        {
+            DiskArray array = ArrayWithVolumes("kept-" + name, "gone-" + name);
+            DiskVolume[] volumes = data.EnumerateDiskVolumeByDiskArray(array);
+            data.ChangeDiskVolumeManagedStatus(ManagedStatus.Managed, volumes.Select(v => v.Identifier).ToArray());
+            VirtualSiteTests.Change(t =>
+            {
+                DiskArray stored = t.GetDao<Dao.DiskArray>().Read(array.Identifier);
+                stored.HardwareStatus = HardwareStatus.Faulted;
+                t.GetDao<Dao.DiskArray>().Update(stored, false);
+            });
+            CookieContainer cookies = LogIn();
+            string page = "Resource/Storage/Action/DiskArrayDetailAction.aspx?id=" + array.Identifier.ToString("N") + "&action=";
+
+            string deleted = Read(page + "deleteDiskVolume&diskVolumeIds=" + volumes.Single(v => v.Name == "gone-" + name).Identifier.ToString("N"), cookies);
+            Read(page + "errorreset", cookies);
+            string topology = Read(page + "integratedtopology", cookies);
+
+            Assert.Contains("kept-" + name, deleted);
+            Assert.DoesNotContain("gone-" + name, deleted);
+            Assert.Equal(new[] { "kept-" + name }, data.EnumerateDiskVolumeByDiskArray(array).Select(v => v.Name));
+            Assert.Equal(HardwareStatus.Ready, data.QueryDiskArray(array.Identifier).HardwareStatus);
+            Assert.Contains("\"Name\":\"kept-" + name + "\"", topology);
+            Assert.StartsWith("[{\"Message\"", Read("Resource/Storage/Action/DiskArrayDetailAction.aspx?action=errorreset&id=" + Guid.NewGuid().ToString("N"), cookies));
         }
     }
 }
