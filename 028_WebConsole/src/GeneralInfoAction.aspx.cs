@@ -100,6 +100,10 @@ public partial class Operating_Action_GroupTabAction_GeneralInfoAction : SSCPage
                     // entry must be added before this call or the table shows the enum default
                     // instead of the subgroup type.
                     serializerData.Add("baseinformationtable", InitBaseInfoTable(selectedGroup, osTypeInHostProfile, modelType));
+                    // The group's models (name, type, priority), each opening its settings.
+                    ModelListTableModel models = new ModelListTableModel(this, this.groupId, 4);
+                    models.SetObjects(new List<ServerGroup>(sunGroups ?? new ServerGroupCollection()).ToArray());
+                    serializerData.Add("modellisttable", SSCUtility.CreateSSCTableView(models));
                     //獲取機器一覧テーブルの表示件数初期化 
                     serializerData.Add("machineDisplayCountCombBox", SSCUtility.CreatePageSizeSelectComboBox("machineDisplayCountCombBox", Request["machinepagesize"] ?? SSCUtility.GetTablePositionFromSession("machineinformationtable", "maxrows"), "Operting", "Group.Host.PageSizes"));
                     //獲取リソースプール一覧テーブルの表示件数初期化

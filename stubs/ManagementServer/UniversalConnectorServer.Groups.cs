@@ -110,7 +110,8 @@ namespace ManagementServer
         }
 
         /// <summary>
-        /// Deletes the group with its models (its sub-groups of a machine type) and their profiles; one that still holds
+        /// Deletes the group with its models (its sub-groups of a machine type), their monitoring and host profiles and the
+        /// settings of their policies on them; one that still holds
         /// other groups or hosts is in use and stays.
         /// </summary>
         public void DeleteGroup(Guid serverGroupIdentifier)
@@ -132,6 +133,12 @@ namespace ManagementServer
                     {
                         t.GetDao<Dao.MonitoringProfile>().Delete(profile);
                     }
+                    CustomProfile hostProfile = t.GetDao<Dao.CustomProfile>().ReadByTargetId(deleted.Identifier);
+                    if (hostProfile != null)
+                    {
+                        t.GetDao<Dao.CustomProfile>().Delete(hostProfile.Identifier);
+                    }
+                    Execute(t, "DELETE FROM TBL_PolicyRelation WHERE TargetId = @Id", deleted.Identifier);
                     dao.Delete(deleted);
                 }
             });

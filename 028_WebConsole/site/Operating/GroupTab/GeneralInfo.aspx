@@ -3,6 +3,8 @@
 <h3>Base information</h3>
 <p data-key="nodepath"></p>
 <table data-key="baseinformationtable"></table>
+<h3>Models</h3>
+<table data-key="modellisttable" data-columns="Name|Type|Priority|Settings"></table>
 <h3>Hosts</h3>
 <form>
 <p>Rows a page: <span data-key="machineDisplayCountCombBox" data-name="machinepagesize"></span></p>
