@@ -100,6 +100,29 @@ namespace ManagementServer
             return Read(t => t.GetDao<Dao.ScenarioImage>().Read(scenarioImageId));
         }
 
+        private static ScenarioImage ReadImage(Transaction t, Guid id)
+        {
+            ScenarioImage image = t.GetDao<Dao.ScenarioImage>().Read(id);
+            if (image == null)
+            {
+                throw NotFound("Image", id);
+            }
+            return image;
+        }
+
+        /// <summary>The template the image is of, as a software detail.</summary>
+        public SoftwareDetail GetSoftwareDetailByScenarioImageId(Guid scenarioImageId)
+        {
+            return Read(t => SoftwareDetailOf(t, ReadSoftware(t, ReadImage(t, scenarioImageId).ScenarioId)));
+        }
+
+        /// <summary>The VMs made from the image (related to it in TBL_ScenarioImageRelation), each with the host it runs as.</summary>
+        public MachineDetail[] EnumerateDifferentialCloneVMByScenarioImageId(Guid scenarioImageId)
+        {
+            return Read(t => t.GetDao<Dao.Machine>().Enumerate(Ids(t, "SELECT MachineId FROM TBL_ScenarioImageRelation WHERE ScenarioImageId = @Id", ReadImage(t, scenarioImageId).Identifier))
+                .OrderBy(m => m.Name, StringComparer.Ordinal).Select(m => Detail(t, m)).ToArray());
+        }
+
         /// <summary>The images kept as backups (those of a backup image type).</summary>
         public ScenarioImageCollection EnumerateBackupImage()
         {

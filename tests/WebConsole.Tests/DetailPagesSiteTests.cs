@@ -114,5 +114,41 @@ namespace WebConsole.Tests
             Assert.Matches("\"text\":\"DiskStatus\".*\"text\":\"Disabled\".*\"text\":\"HostCPUStatus\".*\"text\":\"Enabled\"", shown);
             Assert.Equal(HttpStatusCode.InternalServerError, unknown.StatusCode);
         }
+
+        /// <summary>An image of a linked-clone template, as its image list opens it: the image, the template it is of and the VMs made from it; an image the server does not hold answers its fault.</summary>
+        [Fact]
+        public void ImageDetail_ShowsTheImageItsTemplateAndTheVMsMadeFromIt()
+        {
+            var data = new ManagementServer.UniversalConnectorServer();
+            string name = Guid.NewGuid().ToString("N").Substring(0, 8);
+            Machine master = VirtualSiteTests.CreateVM(name);
+            made.Add(() => VirtualSiteTests.DeleteVM(master));
+            Guid vmServer = data.GetVMServerMachineByVMMachineId(master.Identifier).Machine.Identifier;
+            var template = new Scenario { Name = "tpl-" + name, Type = ScenarioType.Template | ScenarioType.LinkedClone, MachineId = master.Identifier };
+            VirtualSiteTests.Change(t => t.GetDao<ZenvoNor.ConfigurationManagement.Dao.Scenario>().Create(template));
+            made.Add(() => VirtualSiteTests.Change(t =>
+            {
+                foreach (ScenarioImage added in data.EnumerateScenarioImageOfTemplate(template.Identifier).Keys)
+                {
+                    t.GetDao<ZenvoNor.ConfigurationManagement.Dao.ScenarioImage>().Delete(added.Identifier);
+                }
+                t.GetDao<ZenvoNor.ConfigurationManagement.Dao.Scenario>().Delete(template.Identifier);
+            }));
+            data.AddImage(template.Identifier, new ScenarioImage { Name = "img-" + name, SnapshotName = "snap-" + name, Location = "ds-" + name }, Guid.Empty, vmServer, master.Identifier, true);
+            ScenarioImage image = data.EnumerateScenarioImageOfTemplate(template.Identifier).Keys.Single();
+            data.CloneVirtualMachine("clone-" + name, template.Identifier, vmServer, Guid.Empty);
+            CookieContainer cookies = LogIn();
+            string page = "Virtual/Action/ImageDetailAction.aspx?action=show&templateId=" + template.Identifier.ToString("N") + "&parentid=" + vmServer.ToString("N") + "&id=";
+
+            string shown = Read(page + image.Identifier.ToString("N"), cookies);
+            HttpWebResponse unknown = site.Get(page + Guid.NewGuid().ToString("N"), cookies);
+
+            Assert.Contains("\"imagename\":\"img-" + name + "\"", shown);
+            Assert.Contains("\"snapshotname\":\"snap-" + name + "\"", shown);
+            Assert.Contains("\"isdefault\":true", shown);
+            Assert.Contains("\"templatename\":\"tpl-" + name + "\"", shown);
+            Assert.Contains("clone-" + name, shown.Substring(shown.IndexOf("\"vmlist\"", StringComparison.Ordinal)));
+            Assert.Equal(HttpStatusCode.InternalServerError, unknown.StatusCode);
+        }
     }
 }

@@ -72,6 +72,10 @@ namespace WebConsole.Business
         ZenvoNor.Model.Machine QueryMachine(System.Guid machineIdentifier);
         ZenvoNor.Model.MachineDetailCollection QueryMachines(System.Guid[] machineIdentifierList);
         ZenvoNor.Model.ScenarioImage QueryScenarioImage(System.Guid scenarioImageId);
+        /// <summary>The software (template) the image is of (the service's GetSoftwareDetailByScenarioImageId).</summary>
+        ZenvoNor.DataAccess.SoftwareDetail GetSoftwareDetailByScenarioImageId(System.Guid scenarioImageId);
+        /// <summary>The VMs made from the image (the service's EnumerateDifferentialCloneVMByScenarioImageId).</summary>
+        ZenvoNor.Model.MachineDetail[] EnumerateDifferentialCloneVMByScenarioImageId(System.Guid scenarioImageId);
         ZenvoNor.Model.Snapshot QuerySnapshot(System.Guid machineId, string snapshotName);
         ZenvoNor.Model.VirtualNetworkScope QueryVirtualNetworkScope(System.Guid scopeId);
         string RebootMachine(System.Guid[] machineIdentifierList);

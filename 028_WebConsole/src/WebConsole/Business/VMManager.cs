@@ -711,6 +711,30 @@ namespace WebConsole.Business
             }
         }
 
+        public ZenvoNor.DataAccess.SoftwareDetail GetSoftwareDetailByScenarioImageId(System.Guid scenarioImageId)
+        {
+            try
+            {
+                return WcfClient.GetSoftwareDetailByScenarioImageId(scenarioImageId);
+            }
+            catch (FaultException e)
+            {
+                throw new SSCException(e);
+            }
+        }
+
+        public ZenvoNor.Model.MachineDetail[] EnumerateDifferentialCloneVMByScenarioImageId(System.Guid scenarioImageId)
+        {
+            try
+            {
+                return WcfClient.EnumerateDifferentialCloneVMByScenarioImageId(scenarioImageId);
+            }
+            catch (FaultException e)
+            {
+                throw new SSCException(e);
+            }
+        }
+
         public ZenvoNor.Model.Snapshot QuerySnapshot(System.Guid machineId, string snapshotName)
         {
             try
