@@ -82,5 +82,52 @@ namespace WebConsole.Tests
             Assert.Equal(HttpStatusCode.InternalServerError, refused);
             Assert.Equal(MaintenanceStatus.On, new ManagementServer.UniversalConnectorServer().QueryMachine(machine.Identifier).MaintenanceStatus);
         }
+
+        /// <summary>Distribute software opened from a disk volume's machines: its path names the volume, and the chosen software is deployed to the machines checked there (isMachine).</summary>
+        [Fact]
+        public void DistributeSoftware_FromADiskVolume_DeploysToItsCheckedMachines()
+        {
+            string name = Guid.NewGuid().ToString("N");
+            DiskArray array = new DiskArray { Name = "istorage-" + name, Type = "iStorage", ManagedStatus = ManagedStatus.Managed, SerialNumber = name };
+            DiskVolume volume = null;
+            Machine machine = new Machine { Identifier = Guid.NewGuid(), Name = "dv8-" + name, ManagedStatus = ManagedStatus.Managed, PowerStatus = PowerStatus.On };
+            Scenario software = new Scenario { Identifier = Guid.NewGuid(), Name = "file-" + name, Type = ScenarioType.DeployFile };
+            VirtualSiteTests.Change(t =>
+            {
+                t.GetDao<Dao.DiskArray>().Create(array);
+                volume = new DiskVolume { DiskArrayId = array.Identifier, Name = "vol-" + name, Size = 1024, ManagedStatus = ManagedStatus.Managed };
+                t.GetDao<Dao.DiskVolume>().Create(volume);
+                t.GetDao<Dao.Machine>().Create(machine);
+                t.GetDao<Dao.Scenario>().Create(software);
+            });
+            made.Add(() =>
+            {
+                AreaSiteTests.DeleteJobs(machine.Identifier, null);
+                VirtualSiteTests.Change(t =>
+                {
+                    using (var command = new System.Data.SqlClient.SqlCommand("DELETE FROM TBL_DeployHistory WHERE MachineId = @Id", t.Connection, t.DbTransaction))
+                    {
+                        command.Parameters.AddWithValue("@Id", machine.Identifier);
+                        command.ExecuteNonQuery();
+                    }
+                    t.GetDao<Dao.Scenario>().Delete(software.Identifier);
+                    t.GetDao<Dao.DiskVolume>().Delete(volume.Identifier);
+                    t.GetDao<Dao.DiskArray>().Delete(array.Identifier);
+                });
+                new ManagementServer.UniversalConnectorServer().DeleteMachine(new[] { machine.Identifier });
+            });
+            CookieContainer cookies = LogIn();
+            string page = "Operating/Action/DistributeSoftwareAction.aspx?from=diskvolume&isMachine=true&id=" + volume.Identifier.ToString("N") + "&parentId=" + array.Identifier.ToString("N") + "&action=";
+
+            string shown = Read(page + "showpage&selected=" + machine.Identifier.ToString("N"), cookies);
+            Read(page + "saveselectedoption&selected=" + software.Identifier.ToString("N"), cookies);
+            Read(page + "submit&selected=" + machine.Identifier.ToString("N"), cookies);
+
+            Assert.Contains("vol-" + name, shown);
+            Assert.Contains(software.Name, shown);
+            EventHistory job = null;
+            VirtualSiteTests.Change(t => job = System.Linq.Enumerable.Single(t.GetDao<Dao.EventHistory>().Enumerate(), e => e.TargetId == machine.Identifier));
+            Assert.Equal("Deploy " + software.Name, job.Message);
+        }
     }
 }

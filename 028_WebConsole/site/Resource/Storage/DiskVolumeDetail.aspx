@@ -23,6 +23,8 @@
 <button type="button" data-act="ignore" data-table="machinelisttable">Maintenance off</button>
 <button type="button" data-act="jobreset" data-table="machinelisttable">Reset job</button>
 <button type="button" data-act="errorreset" data-table="machinelisttable">Reset fault</button>
+<button type="button" onclick="var v = viewOf(this), ids = checkedRows(v, 'machinelisttable'); if (!ids.length) { alert('Select one or more rows.'); return; }
+openSettingView('Operating/DistributeSoftware.aspx', null, { parameters: { from: 'diskvolume', id: v.params.id, parentId: v.params.parentId || '', selected: ids.join(','), isMachine: 'true' } })">Distribute software</button>
 <h3>Topology</h3>
 <button type="button" data-act="integratedtopology">Show the topology</button>
 <div data-key="sscIntegratedTopology" data-topology></div>
