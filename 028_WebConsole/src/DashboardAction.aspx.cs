@@ -171,7 +171,7 @@ public partial class Operating_Action_DashboardAction : SSCPage
         Manager[] troubleManagerArray = this.GetTroubleManager();
         JobDetail[] jobDetaiArray = this.GetJobDetailArray();
 
-        SSCTableView jobListView = this.CreateJobListTableView(jobDetaiArray);
+        SSCTableView jobListView = CreateJobListTableView(jobDetaiArray, new JobListTableModel(6));
         SSCTableView machineListView = this.CreateMachineListTable(machineDetailCol);
         SSCTableView troubleManagerView = this.CreateTroubleManagerListTable(troubleManagerArray);
 
@@ -261,14 +261,12 @@ public partial class Operating_Action_DashboardAction : SSCPage
     /// Ceate Job List TableView
     /// </summary>
     /// <param name="jobArray">job array</param>
-    private SSCTableView CreateJobListTableView(JobDetail[] jobArray)
+    /// <param name="jobListTableModel">the table's model, of six columns (the job history's links its numbers)</param>
+    internal static SSCTableView CreateJobListTableView(JobDetail[] jobArray, JobListTableModel jobListTableModel)
     {
         SSCTableView tableView = null;
        //Create tableview
         tableView = new SSCTableView();
-        // Six columns match the six cells built for each step row below.
-        JobListTableModel jobListTableModel = new JobListTableModel(6);
-
         if (jobArray != null)
         {
             foreach (JobDetail job in jobArray)
@@ -328,7 +326,7 @@ public partial class Operating_Action_DashboardAction : SSCPage
     /// <summary>
     /// JobListTableModel
     /// </summary>
-    private class JobListTableModel : SSCTableModel
+    internal class JobListTableModel : SSCTableModel
     {
         public JobListTableModel(int columnCount) : base(columnCount) { }
 

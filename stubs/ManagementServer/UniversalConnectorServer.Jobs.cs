@@ -66,10 +66,10 @@ namespace ManagementServer
             });
         }
 
-        /// <summary>The jobs of the target, newest first, older than the base entry when one is given.</summary>
+        /// <summary>The jobs of the target, newest first, older than the base entry when one is given; up to maxCount, all when it is 0.</summary>
         public JobDetail[] EnumerateJobHistoryByModel(Guid identifier, string name, ElementType type, Guid baseId, bool periodFlag, int maxCount)
         {
-            return Read(t => JobDetails(t, t.GetDao<Dao.EventHistory>().Enumerate(identifier, type, baseId, SortOrder.Descending, maxCount)
+            return Read(t => JobDetails(t, t.GetDao<Dao.EventHistory>().Enumerate(identifier, type, baseId, SortOrder.Descending, int.MaxValue)
                 .Where(e => !string.IsNullOrEmpty(e.JobNumber)).Take(maxCount > 0 ? maxCount : int.MaxValue).ToList()));
         }
 
@@ -146,14 +146,14 @@ namespace ManagementServer
                 .Where(l => l.EventIndividualNumber == eventNumber).ToArray());
         }
 
-        /// <summary>The log of the jobs named by their index numbers (JobIndexNumber, JobSubIndexNumber of the event history).</summary>
+        /// <summary>The log of the jobs named by their index numbers (JobIndexNumber, JobSubIndexNumber of the event history), all dates the database holds.</summary>
         public ManagementLogHistory[] EnumerateLogHistoryByJobNumber(EventHistoryLevel level, KeyValuePair<int, int>[] jobNumber)
         {
             return Read(t =>
             {
                 List<KeyValuePair<int, int>> pairs = (jobNumber ?? new KeyValuePair<int, int>[0]).ToList();
                 HashSet<string> wanted = new HashSet<string>(Jobs(t).Where(e => pairs.Contains(new KeyValuePair<int, int>(e.JobIndexNumber, e.JobSubIndexNumber))).Select(e => e.JobNumber));
-                return t.GetDao<Dao.ManagementLogHistory>().Enumerate(level, DateTime.MaxValue, DateTime.MinValue, SortOrder.Ascending)
+                return t.GetDao<Dao.ManagementLogHistory>().Enumerate(level, System.Data.SqlTypes.SqlDateTime.MaxValue.Value, System.Data.SqlTypes.SqlDateTime.MinValue.Value, SortOrder.Ascending)
                     .Where(l => wanted.Contains(l.JobNumber)).ToArray();
             });
         }

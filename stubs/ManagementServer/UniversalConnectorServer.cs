@@ -44,16 +44,22 @@ namespace ManagementServer
 
         /// <summary>
         /// Records a job the stand-in accepted (it commands no machine) as finished in the job
-        /// history (TBL_EventHistory), with its entry in the operation log (TBL_ManagementLogHistory),
+        /// history (TBL_EventHistory), numbered after the last, with its entry in the operation log (TBL_ManagementLogHistory),
         /// and answers its number.
         /// </summary>
         protected static string RecordJob(Transaction t, string job, Guid targetId, string targetInformation)
         {
             DateTime now = DateTime.Now;
             string number = string.Format("JOB-{0:yyyyMMddHHmmssfff}-{1}", now, Guid.NewGuid().ToString("N").Substring(0, 6));
+            int index;
+            // The job's index number (by which EnumerateLogHistoryByJobNumber names it) follows the last one given.
+            using (SqlCommand command = new SqlCommand("SELECT COALESCE(MAX(JobIndexNumber), 0) + 1 FROM TBL_EventHistory", t.Connection, t.DbTransaction))
+            {
+                index = Convert.ToInt32(command.ExecuteScalar());
+            }
             t.GetDao<ZenvoNor.ConfigurationManagement.Dao.EventHistory>().Create(new ZenvoNor.Model.EventHistory
             {
-                EventNumber = number, JobNumber = number, TargetId = targetId, TargetInformation = targetInformation, Message = job,
+                EventNumber = number, JobNumber = number, JobIndexNumber = index, TargetId = targetId, TargetInformation = targetInformation, Message = job,
                 Situation = ZenvoNor.EventHistorySituation.Completed.ToString(), AcceptDate = now, JobUpdateDate = now, OccurredDate = now,
             });
             t.GetDao<ZenvoNor.ConfigurationManagement.Dao.ManagementLogHistory>().Create(new ZenvoNor.Model.ManagementLogHistory
