@@ -835,6 +835,31 @@ function editService(serviceId) {
     form.waitforstartup.checked = cells[2].displayValue == "true";
     form.hidden = false;
 }
+// A machine's accounts (the out-of-band management list of its page, a row per account, its type first): the account form
+// to add one (of the other type where the machine has one, existedAccount) or to edit the checked one (by its type), with the
+// protocols an account of the type serves (getAddProtocol).
+function openMachineAccount(button, edit) {
+    var view = viewOf(button), rows = view.querySelector("[data-key='OOBManagementInformationTable']").table.tableModel.rows || [];
+    var ids = checkedRows(view, "OOBManagementInformationTable"), types = rows.map(function (row) { return row.cells[0].text; });
+    if (edit && ids.length != 1) { alert("Select one row."); return; }
+    var type = edit ? rows.filter(function (row) { return row.rowId == ids[0]; })[0].cells[0].text : types.length == 1 && types[0] == "OOB" ? "IB" : "OOB";
+    var params = edit ? { type: "edit", edit: "true" } : { type: "add", add: "true", existedAccount: types.length == 1 ? types[0] : null };
+    request("Resource/Machine/MachineAccountSetting.aspx", {}, function (html) {
+        showView(document.getElementById("detail"), html, null, merge(params, { id: view.params.id, accountTypeComboBox: type }));
+        runAction(currentView(), { action: "getAddProtocol" });
+    });
+}
+// The account form's Add or Save: the checked protocols (rowids) with, in their order, each one's port as listed and its
+// monitoring ("Enable" where ticked, else "--"), as the action reads them; then the machine's page, which lists its accounts.
+function saveMachineAccount(button, action) {
+    var form = button.form, view = viewOf(form), ports = [], monitors = [];
+    Array.prototype.forEach.call(form.querySelectorAll("[data-key='addprotocolinfortable'] tr"), function (tr) {
+        var check = tr.querySelector("input.rowcheck"), monitor = tr.querySelector("input[type=checkbox]:not(.rowcheck)");
+        if (check && check.checked) { ports.push(tr.cells[2].textContent); monitors.push(monitor && monitor.checked ? "Enable" : "--"); }
+    });
+    clearError();
+    runAction(view, merge(formValues(form), { action: action, protocolports: ports.join(","), protocolMonSettings: monitors.join(",") }), function () { openDetailView(view.params.id); });
+}
 // The optical drives of the host checked in the table (its view's action's openOpticalDriverManage) in the view's form
 // that sends submitopticaldriver: a path menu for each drive, kept while ticked (driverIds: "drive id|path"), and a drive
 // added when "add" is ticked (driverPathArray: "path|-"); paths URL-encoded, as the action reads them.

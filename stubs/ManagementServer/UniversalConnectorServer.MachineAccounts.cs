@@ -84,7 +84,10 @@ namespace ManagementServer
             return number;
         }
 
-        /// <summary>Changes the account: its user, password when given, host name and protocols (each pair: the protocol, whether it stays).</summary>
+        /// <summary>
+        /// Changes the account: its user, password and host name where given (the console's confirm of its status gives
+        /// none) and its protocols (each pair: the protocol, whether it is removed; one kept or added is false).
+        /// </summary>
         public string UpdateMachineAccountEx(UpdateMachineAccountSpec spec)
         {
             string number = null;
@@ -100,10 +103,12 @@ namespace ManagementServer
                 account.Identifier = stored.Identifier;
                 account.ParentId = machine.Identifier;
                 account.Password = string.IsNullOrEmpty(account.Password) ? stored.Password : ZenvoNor.Encoding.Encode(account.Password);
+                account.UserName = account.UserName ?? stored.UserName;
+                account.Hostname = account.Hostname ?? stored.Hostname;
                 t.GetDao<Dao.MachineAccount>().Update(account);
                 if (spec.ProtocolList != null)
                 {
-                    SetProtocols(t, account, TargetRange.Instracted, spec.ProtocolList.Where(p => p.Value && p.Key != null).Select(p => p.Key));
+                    SetProtocols(t, account, TargetRange.Instracted, spec.ProtocolList.Where(p => !p.Value && p.Key != null).Select(p => p.Key));
                 }
                 else if (spec.TargetRange != TargetRange.Instracted)
                 {

@@ -134,5 +134,31 @@ namespace WebConsole.Tests
             Assert.Contains("\"Name\":\"kept-" + name + "\"", topology);
             Assert.StartsWith("[{\"Message\"", Read("Resource/Storage/Action/DiskArrayDetailAction.aspx?action=errorreset&id=" + Guid.NewGuid().ToString("N"), cookies));
         }
+        [Fact]
+        public void MachineAccount_FromTheMachinePage_IsAddedWithItsProtocol_EditedKeepingItsPassword_AndRefusedTwiceOfAType()
+        {
+            Machine machine = new Machine { Identifier = Guid.NewGuid(), Name = "acc-" + name, ManagedStatus = ManagedStatus.Managed };
+            VirtualSiteTests.Change(t => t.GetDao<Dao.Machine>().Create(machine));
+            made.Add(() => AreaSiteTests.DeleteJobs(machine.Identifier, null));
+            made.Add(() => data.DeleteMachine(new[] { machine.Identifier }));
+            CookieContainer cookies = LogIn();
+            string page = "Resource/MachineAccountSetting/Action.aspx?machineid=" + machine.Identifier.ToString("N") + "&accountTypeComboBox=OOB&action=";
+
+            Assert.Contains("openMachineAccount", Read("Resource/Machine/MachineDetail.aspx", cookies));
+            Assert.Contains("\"IPMI\"", Read(page + "getAddProtocol", cookies));
+            Read(page + "add&username=admin&password=pw-1&hostname=10.0.0.5&rowids=IPMI&protocolports=--&protocolMonSettings=Enable", cookies);
+            string again = Read(page + "add&username=other&password=pw&hostname=10.0.0.6&rowids=IPMI&protocolports=--&protocolMonSettings=--", cookies);
+            Read(page + "edit&username=admin2&password=&hostname=10.0.0.7&rowids=IPMI&protocolports=--&protocolMonSettings=Enable", cookies);
+            string edited = Read(page + "show&type=edit", cookies);
+
+            Assert.StartsWith("[{\"Message\"", again);
+            Assert.Contains("\"username\":\"admin2\"", edited);
+            MachineAccount account = Assert.Single(data.EnumerateMachineAccountByParentId(machine.Identifier));
+            Assert.Equal(new object[] { ConnectType.OOB, "admin2", "10.0.0.7" }, new object[] { account.Type, account.UserName, account.Hostname });
+            Protocol protocol = Assert.Single(account.Protocols);
+            Assert.Equal(AccountProtocolType.IPMI, protocol.AccountProtocol);
+            Assert.True(protocol.MonitoringEnable);
+            VirtualSiteTests.Change(t => Assert.Equal("pw-1", Encoding.Decode(t.GetDao<Dao.MachineAccount>().Enumerate(machine).Single().Password)));
+        }
     }
 }

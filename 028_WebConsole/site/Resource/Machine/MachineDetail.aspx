@@ -25,7 +25,9 @@
 <h3>Hardware</h3>
 <table data-key="hardwareInformationTable"></table>
 <h3>Out-of-band management</h3>
-<table data-key="OOBManagementInformationTable"></table>
+<table data-key="OOBManagementInformationTable" data-check data-columns="Type|User|Host name or address|Connection|Last change"></table>
+<button type="button" onclick="openMachineAccount(this, false)">Add an account</button>
+<button type="button" onclick="openMachineAccount(this, true)">Edit the account</button>
 <p>A physical machine through its management controller:
 <button type="button" data-act="dcon" data-show>DC on</button>
 <button type="button" data-act="dcoff" data-confirm="Turn the machine's DC power off?" data-sscapp data-show>DC off</button>
