@@ -3,8 +3,9 @@
 <h2>Export VM</h2>
 <p data-key="nodepath"></p>
 <form data-act="exportvm">
-<p><label>File <input type="text" name="exportfile" /></label> (<span data-key="exportfiletype"></span>)</p>
+<p>Format: <span data-key="exportfiletype" data-change=""></span></p>
 <p><label>Folder <input type="text" name="exportfolder" /></label></p>
 <button type="submit">Export</button>
 </form>
+<p>Transfer ticket: <span data-key="ticket"></span></p>
 </div>
