@@ -176,9 +176,15 @@ namespace ManagementServer
                 foreach (Machine machine in t.GetDao<Dao.Machine>().Enumerate((machineIdentifiers ?? new Guid[0]).Distinct().ToList()).ToList())
                 {
                     ServerDefinition host = t.GetDao<Dao.ServerDefinition>().Read(machine);
+                    // A VM's CPUs and memory as its machine profile configures them.
+                    MachineProfile profile = (machine.Type & ZenvoNor.MachineType.VirtualMachine) == 0 ? null : WithParts(t.GetDao<Dao.MachineProfile>().ReadByTargetId(machine.Identifier));
+                    Func<ResourceAllocationBase, HardwareResource> configured = a => a == null ? null
+                        : new HardwareResource { VirtualQuantity = a.VirtualQuantity, Weight = a.Weight, Limit = a.Limit, Reservation = a.Reservation };
                     summaries[machine.Identifier] = new MachineSummary
                     {
                         MachineBasic = new MachineBasic { Name = machine.Name, PowerStatus = machine.PowerStatus, OperatingSystemStatus = machine.OperatingSystemStatus },
+                        VirtualCpu = profile == null ? null : configured(profile.CpuProfile),
+                        Memory = profile == null ? null : configured(profile.MemoryProfile),
                         IPAddresses = host == null ? new System.Net.IPAddress[0]
                             : t.GetDao<Dao.IpAddressDefinition>().Enumerate(host).Where(a => a.IpAddress != null).Select(a => a.IpAddress).ToArray(),
                     };

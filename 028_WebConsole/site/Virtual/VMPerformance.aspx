@@ -1,5 +1,9 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="Virtual_VMPerformance" %>
-<div class="view" data-action="Virtual/Action/VMPerformanceTab/PerformanceInfoAction.aspx" data-params="action=show">
-<h2>VMPerformance</h2>
-<p data-key="nodepath"></p>
+<div class="view" data-params="vmsId={id}">
+<h2>VM performance</h2>
+<div class="tabs">
+<a href="#" data-view="Virtual/VMPerformanceTab/PerformanceInfo.aspx">Performance</a>
+<a href="#" data-view="Virtual/VMPerformanceTab/ResourceInfo.aspx">Resources</a>
+</div>
+<div class="tabbody"></div>
 </div>
