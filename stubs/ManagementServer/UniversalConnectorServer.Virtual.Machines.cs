@@ -177,7 +177,15 @@ namespace ManagementServer
             Change(t =>
             {
                 Scenario template = ReadSoftware(t, templateIdentifier);
-                Machine vm = CreateVM(t, new Machine { Name = machineName }, ReadVMServer(t, vmsMachineIdentifier), vmfsIdentifier);
+                // The VM is a copy of the template's VM: its cost and machine profile (CPUs, memory, disks, NICs).
+                Machine source = template.MachineId == Guid.Empty ? null : t.GetDao<Dao.Machine>().Read(template.MachineId);
+                Machine vm = CreateVM(t, new Machine { Name = machineName, Capacity = source == null ? 0 : source.Capacity }, ReadVMServer(t, vmsMachineIdentifier), vmfsIdentifier);
+                MachineProfile profile = source == null ? null : WithParts(t.GetDao<Dao.MachineProfile>().ReadByTargetId(source.Identifier));
+                if (profile != null)
+                {
+                    profile.Identifier = Guid.Empty;
+                    SetProfile<MachineProfile, Dao.MachineProfile>(t, vm.Identifier, KeepParts(profile));
+                }
                 if (template.ScenarioImageId != Guid.Empty)
                 {
                     using (var command = new System.Data.SqlClient.SqlCommand("INSERT INTO TBL_ScenarioImageRelation (Identifier, MachineId, ScenarioImageId, LastUpdateDate) VALUES (@Identifier, @MachineId, @ImageId, @Now)", t.Connection, t.DbTransaction))

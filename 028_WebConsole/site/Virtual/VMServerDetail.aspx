@@ -17,6 +17,8 @@
 <button type="button" data-act="deletevms" data-confirm="Delete the VM server?" data-sscapp data-tree>Delete the VM server</button>
 <button type="button" onclick="checkFirst(this, 'checkfiletype', null, function (a) { a.canimportvm == 'true' ? openSettingView('Virtual/VMImport.aspx') : alert('The VM server imports no VM format.'); })">Import a VM</button>
 <button type="button" onclick="openSettingView('Virtual/VMServerEdit.aspx')">Edit the capacity</button>
+<button type="button" onclick="openSettingView('Virtual/CreateVMbyTemplate.aspx')">Create a VM</button>
+<button type="button" onclick="openSettingView('Virtual/VMPerformance.aspx')">VM performance</button>
 <h3>Running VMs</h3>
 <p>Rows a page: <span data-key="RunningVMListPageSize"></span></p>
 <table data-key="RunningVMList" data-check></table>
