@@ -35,18 +35,26 @@ namespace ManagementServer
             return manager;
         }
 
-        /// <summary>Registers the manager (under the identifier given, else a new one); answers its identifier. A manager of the same type and address is there already.</summary>
+        /// <summary>
+        /// Registers the manager (under the identifier given, else a new one); answers its identifier. A manager of the same type and
+        /// address is there already. The identifier of a registered manager (the console's edit) registers its values anew.
+        /// </summary>
         public string CreateManager(Manager manager, Guid managerIdentifier)
         {
             Change(t =>
             {
                 Dao.Manager dao = t.GetDao<Dao.Manager>();
-                if (dao.Enumerate(manager.Type).Any(m => string.Equals(m.HostName, manager.HostName, StringComparison.OrdinalIgnoreCase) && Equals(m.IpAddress, manager.IpAddress)))
+                if (dao.Enumerate(manager.Type).Any(m => m.Identifier != managerIdentifier && string.Equals(m.HostName, manager.HostName, StringComparison.OrdinalIgnoreCase) && Equals(m.IpAddress, manager.IpAddress)))
                 {
                     string message = "The manager is registered already: " + (manager.HostName ?? Convert.ToString(manager.IpAddress));
                     throw new FaultException<ArgumentException>(new ArgumentException(message), message);
                 }
                 manager.Identifier = managerIdentifier;
+                if (managerIdentifier != Guid.Empty && dao.Read(managerIdentifier) != null)
+                {
+                    dao.Update(manager);
+                    return;
+                }
                 dao.Create(manager);
             });
             return manager.Identifier.ToString();

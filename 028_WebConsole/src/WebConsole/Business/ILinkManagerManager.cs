@@ -16,6 +16,7 @@ namespace WebConsole.Business
         string CreateManager(ZenvoNor.Model.Manager manager, System.Guid managerIdentifier);
         string DeleteManager(System.Guid managerIdentifier);
         ZenvoNor.Model.Manager[] EnumerateFailureManager();
+        ZenvoNor.Model.ManagerCollection EnumerateManager();
         ZenvoNor.Model.ManagerCollection EnumerateManagerByType(ZenvoNor.ManagerType managerType);
         ZenvoNor.Model.Manager QueryManager(System.Guid managerIdentifier);
     }

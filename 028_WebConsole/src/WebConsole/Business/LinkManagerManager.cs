@@ -77,6 +77,18 @@ namespace WebConsole.Business
             }
         }
 
+        public ZenvoNor.Model.ManagerCollection EnumerateManager()
+        {
+            try
+            {
+                return WcfClient.EnumerateManager();
+            }
+            catch (FaultException e)
+            {
+                throw new SSCException(e);
+            }
+        }
+
         public ZenvoNor.Model.ManagerCollection EnumerateManagerByType(ZenvoNor.ManagerType managerType)
         {
             try
