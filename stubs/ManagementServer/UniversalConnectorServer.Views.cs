@@ -63,7 +63,7 @@ namespace ManagementServer
         /// The nodes of a view: the group view holds the groups and their hosts; the virtual view
         /// the managers of VM servers, their datacenters, the VM servers and their VMs; the
         /// resource view the physical groups (racks and the like) and the machines that are no
-        /// VMs, the disk arrays and the network devices under their fixed nodes; the portal,
+        /// VMs, each VM under its VM server, the disk arrays and the network devices under their fixed nodes; the portal,
         /// monitoring and control views the groups with the machines that run in them.
         /// </summary>
         private static List<TreeNodeItem> TreeNodes(Transaction t, ViewType viewType)
@@ -146,12 +146,8 @@ namespace ManagementServer
             List<KeyValuePair<Guid, Guid>> managed = Relations(t, "Manager").Where(r => managerIds.Contains(r.Key)).ToList();
             Dictionary<Guid, PhysicalGroup> groups = t.GetDao<Dao.PhysicalGroup>().Enumerate(managed.Select(r => r.Value).Distinct().ToList()).ToList().ToDictionary(g => g.Identifier);
             List<KeyValuePair<Guid, Guid>> contained = Relations(t, "PhysicalGroup").Where(r => groups.ContainsKey(r.Key)).ToList();
-            // A VM is under the VM server whose manager it is related to (as the providers record a VM, also a moved or copied one), else under the one TBL_MachineRelation relates it to.
-            Dictionary<Guid, Guid> servers = all.Where(m => VMServerManagerTypes.Contains(m.Type) && m.InstalledMachineId != Guid.Empty).ToDictionary(m => m.Identifier, m => m.InstalledMachineId);
-            List<KeyValuePair<Guid, Guid>> hosted = Relations(t, "Manager").Where(r => servers.ContainsKey(r.Key) && servers[r.Key] != r.Value).Select(r => new KeyValuePair<Guid, Guid>(servers[r.Key], r.Value)).ToList();
+            List<KeyValuePair<Guid, Guid>> hosted = Hosted(t, all);
             HashSet<Guid> guestIds = new HashSet<Guid>(hosted.Select(r => r.Value));
-            hosted.AddRange(Relations(t, "Machine").Where(r => !guestIds.Contains(r.Value)));
-            guestIds.UnionWith(hosted.Select(r => r.Value));
             Dictionary<Guid, Machine> machines = MachinesOf(t, managed.Select(r => r.Value).Concat(contained.Select(r => r.Value)));
             HashSet<Guid> placed = new HashSet<Guid>();
             foreach (Manager manager in managers)
@@ -185,6 +181,19 @@ namespace ManagementServer
             }
         }
 
+        /// <summary>
+        /// The pairs (VM server, machine it holds): a VM is under the VM server whose manager it is related to (as the providers
+        /// record a VM, also a moved or copied one), else under the one TBL_MachineRelation relates it to.
+        /// </summary>
+        private static List<KeyValuePair<Guid, Guid>> Hosted(Transaction t, List<Manager> managers)
+        {
+            Dictionary<Guid, Guid> servers = managers.Where(m => VMServerManagerTypes.Contains(m.Type) && m.InstalledMachineId != Guid.Empty).ToDictionary(m => m.Identifier, m => m.InstalledMachineId);
+            List<KeyValuePair<Guid, Guid>> hosted = Relations(t, "Manager").Where(r => servers.ContainsKey(r.Key) && servers[r.Key] != r.Value).Select(r => new KeyValuePair<Guid, Guid>(servers[r.Key], r.Value)).ToList();
+            HashSet<Guid> guestIds = new HashSet<Guid>(hosted.Select(r => r.Value));
+            hosted.AddRange(Relations(t, "Machine").Where(r => !guestIds.Contains(r.Value)));
+            return hosted;
+        }
+
         private static void ResourceNodes(Transaction t, List<TreeNodeItem> items)
         {
             HashSet<Guid> managed = new HashSet<Guid>(Relations(t, "Manager").Select(r => r.Value));
@@ -197,8 +206,14 @@ namespace ManagementServer
             }
             Func<Guid, Guid> parentOf = id => parents.ContainsKey(id) ? parents[id] : Guid.Empty;
             items.AddRange(groups.Select(g => new TreeNodeItem(parentOf(g.Identifier), g.Name, g.Identifier, g.Description, g.Type, null)));
-            items.AddRange(t.GetDao<Dao.Machine>().Enumerate().Where(m => (m.Type & MachineType.VirtualMachine) == 0).ToList()
-                .Select(m => MachineNode(parentOf(m.Identifier), m)));
+            List<Machine> machines = t.GetDao<Dao.Machine>().Enumerate().ToList();
+            items.AddRange(machines.Where(m => (m.Type & MachineType.VirtualMachine) == 0).Select(m => MachineNode(parentOf(m.Identifier), m)));
+            // A VM under its VM server.
+            Dictionary<Guid, Machine> vms = machines.Where(m => (m.Type & MachineType.VirtualMachine) != 0).ToDictionary(m => m.Identifier);
+            HashSet<Guid> servers = new HashSet<Guid>(machines.Where(m => (m.Type & MachineType.VMServer) != 0).Select(m => m.Identifier));
+            HashSet<Guid> placed = new HashSet<Guid>();
+            items.AddRange(Hosted(t, t.GetDao<Dao.Manager>().Enumerate().ToList()).Where(r => servers.Contains(r.Key) && vms.ContainsKey(r.Value) && placed.Add(r.Value))
+                .Select(r => MachineNode(r.Key, vms[r.Value])));
             items.AddRange(t.GetDao<Dao.DiskArray>().Enumerate().ToList()
                 .Select(a => new TreeNodeItem(FixedNode(NodeType.StorageGroupTop), a.Name, a.Identifier, null, MachineType.None, MachineSubType.None, SummaryStatus.Normal)));
             items.AddRange(t.GetDao<Dao.NetworkDevice>().Enumerate().ToList()
@@ -230,7 +245,9 @@ namespace ManagementServer
                 {
                     if (t.GetDao<Dao.PhysicalGroup>().Read(targetIdentifier) == null)
                     {
-                        return new TreeNodeItem[0];
+                        // A VM server holds its VMs.
+                        Machine vms = t.GetDao<Dao.Machine>().Read(targetIdentifier);
+                        return vms == null || (vms.Type & MachineType.VMServer) == 0 ? new TreeNodeItem[0] : VMsOf(t, vms.Identifier).Select(m => MachineNode(vms.Identifier, m)).ToArray();
                     }
                     List<Guid> held = Ids(t, "SELECT TargetId FROM TBL_PhysicalGroupRelation WHERE PhysicalGroupId = @Id", targetIdentifier);
                     return t.GetDao<Dao.PhysicalGroup>().Enumerate(held).ToList()

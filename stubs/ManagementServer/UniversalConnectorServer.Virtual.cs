@@ -222,7 +222,7 @@ namespace ManagementServer
             return machines;
         }
 
-        /// <summary>The VMs that a group's hosts (with its subgroups'), a host or every host (a view's root) runs, or the VMs of a VM server.</summary>
+        /// <summary>The VMs that a group's hosts (with its subgroups'), a host or every host (a view's root) runs, the VMs of a VM server, or a VM itself.</summary>
         private static List<KeyValuePair<ServerDefinition, Machine>> VMsOfTarget(Transaction t, ElementType type, Guid targetId, bool withFreeHosts = false)
         {
             List<ServerDefinition> hosts = new List<ServerDefinition>();
@@ -246,7 +246,8 @@ namespace ManagementServer
             }
             else
             {
-                return VMsOf(t, ReadMachine(t, targetId).Identifier).Select(vm => new KeyValuePair<ServerDefinition, Machine>(t.GetDao<Dao.ServerDefinition>().Read(vm), vm)).ToList();
+                Machine machine = ReadMachine(t, targetId);
+                return ((machine.Type & MachineType.VirtualMachine) == MachineType.VirtualMachine ? new List<Machine> { machine } : VMsOf(t, machine.Identifier)).Select(vm => new KeyValuePair<ServerDefinition, Machine>(t.GetDao<Dao.ServerDefinition>().Read(vm), vm)).ToList();
             }
             // withFreeHosts: a host that runs no machine yet too, with none.
             return hosts.Where(h => h.MachineId != Guid.Empty || withFreeHosts).Select(h => new KeyValuePair<ServerDefinition, Machine>(h, h.MachineId == Guid.Empty ? null : t.GetDao<Dao.Machine>().Read(h.MachineId)))

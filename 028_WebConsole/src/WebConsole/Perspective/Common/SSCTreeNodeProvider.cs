@@ -150,9 +150,10 @@ namespace WebConsole.Perspective.Common
             {
                 SSCTreeNode child = CreateItemNode(viewType, item);
                 node.Add(child);
-                if (item.GroupType != ServerGroupType.Unknown || item.PhysicalGroupType != PhysicalGroupType.Unknown || item.ManagerType != ManagerType.Unknown)
+                if (item.GroupType != ServerGroupType.Unknown || item.PhysicalGroupType != PhysicalGroupType.Unknown || item.ManagerType != ManagerType.Unknown
+                    || (item.MachineType & MachineType.VMServer) != 0)
                 {
-                    // A machine or a device holds no node: only groups and managers are asked for theirs.
+                    // Another machine or a device holds no node: only groups, managers and VM servers (their VMs) are asked for theirs.
                     AddItems(manager, viewType, manager.EnumerateChildTreeNodeItem(viewType, item.Guid), child);
                 }
             }
