@@ -27,6 +27,9 @@ public partial class Monitor_Action_ManagementServerGroupAction : SSCPage, Syste
 			case "deletemanagementserver":
 				DeleteManagmentServer();
 				break;
+			case "collectmanagementserver":
+				CollectManagementServer();
+				break;
 			default:
 				break;
 		}

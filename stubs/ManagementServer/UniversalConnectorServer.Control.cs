@@ -319,10 +319,18 @@ namespace ManagementServer
             return CollectResource(treeNodeitemList);
         }
 
-        /// <summary>Collects the management server's own information into the job history.</summary>
+        /// <summary>
+        /// Collects the management server's own information: the stand-in is the management server, so it records itself
+        /// among the management servers (its machine's name, the address the caller reached it at) and the job in the job history.
+        /// </summary>
         public void CollectManagementServerInformation()
         {
-            Change(t => RecordJob(t, "CollectManagementServerInformation", Guid.Empty, Environment.MachineName));
+            Uri address = OperationContext.Current != null ? OperationContext.Current.IncomingMessageHeaders.To : new Uri(System.Configuration.ConfigurationManager.AppSettings["HttpAddress"]);
+            Change(t =>
+            {
+                SetSetting(t, ManagementServerKey + Environment.MachineName, address.ToString());
+                RecordJob(t, "CollectManagementServerInformation", Guid.Empty, Environment.MachineName);
+            });
         }
     }
 }

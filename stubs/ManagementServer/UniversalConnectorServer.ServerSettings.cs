@@ -109,7 +109,10 @@ namespace ManagementServer
             });
         }
 
-        /// <summary>Disables the events of the event history's entries of the numbers.</summary>
+        /// <summary>
+        /// Disables the events of the event history's entries of the numbers, or of the operation log's entries
+        /// of the ids (the operating log's Disable sends its checked rows' ids).
+        /// </summary>
         public void UpdateDisableEventByNumber(string[] eventNumberList, DisableEventType type)
         {
             Change(t =>
@@ -117,7 +120,9 @@ namespace ManagementServer
                 List<EventHistory> history = t.GetDao<Dao.EventHistory>().Enumerate().ToList();
                 foreach (string eventNumber in eventNumberList ?? new string[0])
                 {
-                    EventHistory entry = history.FirstOrDefault(e => e.EventNumber == eventNumber);
+                    Guid logId;
+                    ManagementLogHistory log = Guid.TryParse(eventNumber, out logId) ? t.GetDao<Dao.ManagementLogHistory>().Read(logId) : null;
+                    EventHistory entry = history.FirstOrDefault(e => e.EventNumber == (log == null ? eventNumber : log.EventIndividualNumber));
                     if (entry == null)
                     {
                         throw NotFound("Event", eventNumber);
@@ -218,6 +223,19 @@ namespace ManagementServer
             });
         }
 
+        /// <summary>Changes the address of the management server of the display name (no account or password is recorded for one here, so updatePassword changes nothing).</summary>
+        public void UpdateManagementServer(ManagementServerInformation managementServerInformation, bool updatePassword)
+        {
+            Change(t =>
+            {
+                if (!Settings(t, ManagementServerKey).ContainsKey(managementServerInformation.DisplayName ?? string.Empty))
+                {
+                    throw NotFound("Management server", managementServerInformation.DisplayName);
+                }
+                SetSetting(t, ManagementServerKey + managementServerInformation.DisplayName, managementServerInformation.Url == null ? string.Empty : managementServerInformation.Url.ToString());
+            });
+        }
+
         /// <summary>Whether each manager collects every target it manages.</summary>
         public void UpdateRefreshAllTarget(Dictionary<Guid, bool> managerRefreshInfo)
         {
@@ -262,27 +280,50 @@ namespace ManagementServer
         }
 
         /// <summary>
-        /// Sends a test mail with the mail settings given (the environment settings' names:
-        /// SMTPServer, SMTP_port, SMTP_userName, SMTP_password, SMTP_EnableSsl, MailFrom, MailTo).
+        /// A test mail with the mail settings given (the environment settings' names: SMTPServer, SMTP_port,
+        /// SMTP_Send_password, SMTP_userName, SMTP_password, MailFrom, MailTo). It goes nowhere: the settings are
+        /// checked and answered as the mail server would refuse them (a fault with its reply), else it is accepted.
         /// </summary>
         public void SendTestMail(Dictionary<string, string> settings)
         {
-            Func<string, string> value = key => settings != null && settings.ContainsKey(key) ? settings[key] : null;
+            Func<string, string> value = key => settings != null && settings.ContainsKey(key) ? (settings[key] ?? string.Empty).Trim() : string.Empty;
+            int port;
+            string refusal = null;
+            if (Uri.CheckHostName(value("SMTPServer")) == UriHostNameType.Unknown)
+            {
+                refusal = "The SMTP server is not valid: '" + value("SMTPServer") + "'.";
+            }
+            else if (value("SMTP_port").Length > 0 && (!int.TryParse(value("SMTP_port"), NumberStyles.None, CultureInfo.InvariantCulture, out port) || port < 1 || port > 65535))
+            {
+                refusal = "The SMTP port is not valid: '" + value("SMTP_port") + "'.";
+            }
+            else if (string.Equals(value("SMTP_Send_password"), "true", StringComparison.OrdinalIgnoreCase) && (value("SMTP_userName").Length == 0 || value("SMTP_password").Length == 0))
+            {
+                refusal = "535 5.7.8 Authentication credentials invalid";
+            }
+            else if (!IsMailAddress(value("MailFrom")))
+            {
+                refusal = "501 5.1.7 Bad sender address syntax: '" + value("MailFrom") + "'";
+            }
+            else if (value("MailTo").Split(',', ';').Any(to => !IsMailAddress(to.Trim())))
+            {
+                refusal = "501 5.1.3 Bad recipient address syntax: '" + value("MailTo") + "'";
+            }
+            if (refusal != null)
+            {
+                throw new FaultException<ExecuteException>(new ExecuteException { Message = refusal }, refusal);
+            }
+        }
+
+        private static bool IsMailAddress(string address)
+        {
             try
             {
-                using (System.Net.Mail.SmtpClient client = new System.Net.Mail.SmtpClient(value("SMTPServer"), int.Parse(value("SMTP_port") ?? "25", CultureInfo.InvariantCulture)))
-                {
-                    client.EnableSsl = string.Equals(value("SMTP_EnableSsl"), "true", StringComparison.OrdinalIgnoreCase);
-                    if (!string.IsNullOrEmpty(value("SMTP_userName")))
-                    {
-                        client.Credentials = new System.Net.NetworkCredential(value("SMTP_userName"), value("SMTP_password"));
-                    }
-                    client.Send(value("MailFrom"), value("MailTo"), "Test mail", "A test mail of the management server.");
-                }
+                return address.Length > 0 && new System.Net.Mail.MailAddress(address).Address == address;
             }
-            catch (Exception e)
+            catch (FormatException)
             {
-                throw new FaultException<ExecuteException>(new ExecuteException { Message = e.Message }, e.Message);
+                return false;
             }
         }
     }

@@ -14,5 +14,6 @@ namespace WebConsole.Business
         void CollectManagementServerInformation();
         void DeleteManagementServer(string[] managementServerNameList);
         ZenvoNor.UniversalConnector.ManagementServerInformation[] EnumerateManagementServer();
+        void UpdateManagementServer(ZenvoNor.UniversalConnector.ManagementServerInformation managementServerInformation, bool updatePassword);
     }
 }

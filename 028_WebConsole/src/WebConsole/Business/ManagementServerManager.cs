@@ -52,5 +52,17 @@ namespace WebConsole.Business
                 throw new SSCException(e);
             }
         }
+
+        public void UpdateManagementServer(ZenvoNor.UniversalConnector.ManagementServerInformation managementServerInformation, bool updatePassword)
+        {
+            try
+            {
+                WcfClient.UpdateManagementServer(managementServerInformation, updatePassword);
+            }
+            catch (FaultException e)
+            {
+                throw new SSCException(e);
+            }
+        }
     }
 }
