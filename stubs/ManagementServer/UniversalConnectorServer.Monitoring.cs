@@ -1,7 +1,7 @@
 // Part of the management-server stand-in: what the resource monitor service monitors (the groups and
 // resource pools whose enabled monitoring profile names that monitor, the running hosts of groups with their machine,
 // profile and custom properties) and the alive monitoring settings (TBL_GeneralParameter, one
-// parameter per setting, under the setting's name).
+// parameter per setting, under its environment setting's key as ssc update environment names it).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -105,7 +105,18 @@ namespace ManagementServer
             });
         }
 
-        /// <summary>The settings as stored, one general parameter per property (those never stored keep their default).</summary>
+        /// <summary>The environment settings' keys (as ssc update environment names them) of the alive monitoring's members named otherwise.</summary>
+        private static readonly Dictionary<string, string> SettingKeys = new Dictionary<string, string>
+        {
+            { "EnablePingMonitor", "EnablePingMonitoring" }, { "EnablePortMonitor", "EnablePortMonitoring" }, { "EnableVmsMonitor", "EnableVMSMonitor" },
+        };
+
+        private static string SettingKey(PropertyInfo property)
+        {
+            return SettingKeys.ContainsKey(property.Name) ? SettingKeys[property.Name] : property.Name;
+        }
+
+        /// <summary>The settings as stored, one general parameter per property under its environment setting's key (those never stored keep their default).</summary>
         private static T ReadSettings<T>() where T : new()
         {
             T settings = new T();
@@ -113,7 +124,7 @@ namespace ManagementServer
             {
                 foreach (PropertyInfo property in typeof(T).GetProperties().Where(p => p.CanWrite))
                 {
-                    GeneralParameter parameter = t.GetDao<Dao.GeneralParameter>().Read(property.Name);
+                    GeneralParameter parameter = t.GetDao<Dao.GeneralParameter>().Read(SettingKey(property));
                     if (parameter != null && parameter.Value != null)
                     {
                         property.SetValue(settings, Convert.ChangeType(parameter.Value, property.PropertyType, CultureInfo.InvariantCulture), null);
@@ -124,18 +135,19 @@ namespace ManagementServer
             return settings;
         }
 
+        /// <summary>Stores the settings a client sends (its data members; the others it cannot send).</summary>
         private static void WriteSettings<T>(T settings)
         {
             Change(t =>
             {
                 Dao.GeneralParameter dao = t.GetDao<Dao.GeneralParameter>();
-                foreach (PropertyInfo property in typeof(T).GetProperties().Where(p => p.CanRead))
+                foreach (PropertyInfo property in typeof(T).GetProperties().Where(p => p.CanRead && p.IsDefined(typeof(System.Runtime.Serialization.DataMemberAttribute), false)))
                 {
                     string value = Convert.ToString(property.GetValue(settings, null), CultureInfo.InvariantCulture);
-                    GeneralParameter parameter = dao.Read(property.Name);
+                    GeneralParameter parameter = dao.Read(SettingKey(property));
                     if (parameter == null)
                     {
-                        dao.Create(new GeneralParameter { Identifier = Guid.NewGuid(), ParameterKey = property.Name, Value = value });
+                        dao.Create(new GeneralParameter { Identifier = Guid.NewGuid(), ParameterKey = SettingKey(property), Value = value });
                     }
                     else
                     {

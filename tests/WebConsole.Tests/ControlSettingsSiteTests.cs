@@ -10,7 +10,7 @@ using Dao = ZenvoNor.ConfigurationManagement.Dao;
 
 namespace WebConsole.Tests
 {
-    /// <summary>The Control view's Link manager (its list and a manager's setting), through the site.</summary>
+    /// <summary>The Control view's Link manager (its list and a manager's setting) and Options, through the site.</summary>
     public class ControlSettingsSiteTests : IClassFixture<ServedSiteFixture>, IDisposable
     {
         private readonly ServedSiteFixture site;
@@ -73,6 +73,45 @@ namespace WebConsole.Tests
             Assert.Equal(HttpStatusCode.InternalServerError, refused.StatusCode);
             Assert.Contains(Resources.Messages.Msg_Error_AddManagerWithNoneLicense, refusal);
             Assert.DoesNotContain(name, deleted);
+        }
+
+        /// <summary>An environment setting and the BMC alive monitoring saved in Options read back; a test mail to no valid address is refused as a mail server refuses it.</summary>
+        [Fact]
+        public void Options_SavesTheSettingsReadBack_AndATestMailToABadAddressIsRefused()
+        {
+            CookieContainer cookies = LogIn();
+            string key = "webconsole-test-" + Guid.NewGuid().ToString("N");
+            string[] keys = typeof(BmcAliveMonitoringConfiguration).GetProperties().Select(p => p.Name).Concat(new[] { key }).ToArray();
+            Dictionary<string, string> before = new Dictionary<string, string>();
+            VirtualSiteTests.Change(t => t.GetDao<Dao.GeneralParameter>().Enumerate().Where(p => keys.Contains(p.ParameterKey)).ToList().ForEach(p => before[p.ParameterKey] = p.Value));
+            made.Add(() => VirtualSiteTests.Change(t =>
+            {
+                foreach (GeneralParameter parameter in t.GetDao<Dao.GeneralParameter>().Enumerate().Where(p => keys.Contains(p.ParameterKey)).ToList())
+                {
+                    if (!before.ContainsKey(parameter.ParameterKey))
+                    {
+                        t.GetDao<Dao.GeneralParameter>().Delete(parameter);
+                        continue;
+                    }
+                    parameter.Value = before[parameter.ParameterKey];
+                    t.GetDao<Dao.GeneralParameter>().Update(parameter);
+                }
+            }));
+            string page = "Control/Action/EnvironmentSettingAction.aspx?action=";
+
+            Read(page + "save&key=" + key + "&value=made", cookies);
+            Read(page + "savebmc&BmcEnableAliveMonitor=true&BmcMonitoringInterval=45&BmcMonitoringSkipInterval=15&BmcMonitoringRetry=2"
+                + "&BmcMonitoringRetryInterval=50&BmcMonitoringThreads=3&BmcCommandTimeout=5&BmcMonitoringPolicy=", cookies);
+            string shown = Read(page + "show", cookies);
+            HttpWebResponse refused = site.Get(page + "testmail&SMTPServer=mail.example.test&SMTP_port=25&MailFrom=admin@example.test&MailTo=ops@", cookies);
+            string accepted = Read(page + "testmail&SMTPServer=mail.example.test&SMTP_port=25&MailFrom=admin@example.test&MailTo=ops@example.test", cookies);
+
+            Assert.Contains("\"text\":\"" + key + "\"", shown);
+            Assert.Contains("\"BmcMonitoringInterval\":45", shown);
+            Assert.Contains("\"BmcMonitoringRetry\":2", shown);
+            Assert.Contains("\"BmcDefaultEnableMonitor\":false", shown);
+            Assert.Equal(HttpStatusCode.InternalServerError, refused.StatusCode);
+            Assert.Contains("ops@example.test", accepted);
         }
     }
 }
