@@ -807,7 +807,13 @@ function editMachineProfile(id) { openSettingView("Resource/Profile/AddMachinePr
 function editHostProfile(id) { openSettingView("Resource/Profile/AddHostProfile.aspx", null, { parameters: { action: "showforedit", profileId: id } }); }
 function editMonitorProfile(id) { openSettingView("Resource/Profile/AddMonitorProfile.aspx", null, { parameters: { action: "showforedit", profileId: id } }); }
 function editServiceProfile(hostId) { openSettingView("Portal/ServiceProfile.aspx", "Portal/Action/PortalMainPageAction.aspx", { parameters: { action: "showServiceProfile", hostId: hostId } }); }
-function vlanEditClick(id) { openSettingView("Resource/Network/VlanSetting.aspx", "Resource/Network/Action/NetworkSettingAction.aspx", { parameters: { action: "showeditvlandialog", id: id } }); }
+// A VLAN of the switch whose page is shown: its setting, NetworkSettingAction's VLAN edit dialog, given the switch and the VLAN's values as the switch's action names them.
+function vlanEditClick(id) {
+    var view = document.querySelector("#detail .view");
+    request(view.getAttribute("data-action"), merge(view.params, { action: "vlanedit", vlanid: id }), function (vlan) {
+        openSettingView("Resource/Network/VlanSetting.aspx", "Resource/Network/Action/NetworkSettingAction.aspx", { parameters: merge(vlan, { action: "showeditvlandialog" }) });
+    });
+}
 function privateVlanEditClick(id) { vlanEditClick(id); }
 // A port group row's edit link (its VLAN and switch): the VM server page's port group form, filled by the action's showeditportgroup.
 function showAddOrEditPortGroupDiv(vlanId, switchId) {
@@ -923,7 +929,8 @@ function chooseVlan(select) {
     }
 }
 function openFirewallProfileEdit(id) { openSettingView("Resource/Network/FirewallProfileAdd.aspx", null, { parameters: { action: "edit", fwProfileId: id } }); }
-function openEditFirewallPage(id) { openSettingView("Resource/Network/FirewallAdd.aspx", null, { parameters: { action: "show", id: id } }); }
+// A firewall's Edit: its model name and description, in the network device form (editfirewall, saved by savefirewall), under the list's node.
+function openEditFirewallPage(id) { openSettingView("Resource/Network/NetworkDeviceEdit.aspx", null, { parameters: { action: "editfirewall", nwdeviceId: id } }); }
 // A rule's edit icon in the firewall profile form: its values in the rule's fields, saved in its place.
 function openEditPacketFilterPage(id) { editListRow("packetfiltertable", function (row) { return row.rowId == id; }); }
 

@@ -129,5 +129,24 @@ namespace WebConsole.Tests
             VirtualSiteTests.Change(t => job = System.Linq.Enumerable.Single(t.GetDao<Dao.EventHistory>().Enumerate(), e => e.TargetId == machine.Identifier));
             Assert.Equal("Deploy " + software.Name, job.Message);
         }
+
+        /// <summary>A firewall's Edit (the network device form with editfirewall) shows it by nwdeviceId, and its Save (savefirewall) writes the model name and description.</summary>
+        [Fact]
+        public void FirewallEdit_SavesTheModelNameAndDescription()
+        {
+            NetworkDevice firewall = new NetworkDevice { Identifier = Guid.NewGuid(), Name = "fw-" + Guid.NewGuid().ToString("N"), Type = NetworkDeviceType.Firewall, ManagedStatus = ManagedStatus.Managed };
+            VirtualSiteTests.Change(t => t.GetDao<Dao.NetworkDevice>().Create(firewall));
+            made.Add(() => VirtualSiteTests.Change(t => t.GetDao<Dao.NetworkDevice>().Delete(firewall.Identifier)));
+            CookieContainer cookies = LogIn();
+            string page = "Resource/Network/Action/NetworkDeviceEditAction.aspx?nwdeviceId=" + firewall.Identifier.ToString("N") + "&action=";
+
+            string shown = Read(page + "editfirewall", cookies);
+            Read(page + "savefirewall&pname=FW-8000&description=edge", cookies);
+            string saved = Read(page + "editfirewall", cookies);
+
+            Assert.Contains("\"name\":\"" + firewall.Name + "\"", shown);
+            Assert.Contains("\"pname\":\"FW-8000\"", saved);
+            Assert.Contains("\"description\":\"edge\"", saved);
+        }
     }
 }
