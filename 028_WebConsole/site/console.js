@@ -469,7 +469,7 @@ function renderValue(target, key, value) {
             fieldset.editing = null;
             Array.prototype.forEach.call(fieldset.querySelectorAll("input"), function (input) { input.value = ""; });
         }
-    } else if (Array.isArray(value) && value.length && value[0] && typeof value[0] == "object" && "menuitems" in value[0]) {
+    } else if (Array.isArray(value) && value.length && value[0] && typeof value[0] == "object" && "menuitems" in value[0] && target.tagName != "SELECT") {
         // A list of menus (a VM's NICs): one each, named by its own name.
         target.innerHTML = value.map(function (menu) { return renderMenu(menu, menu.name || menu.id); }).join(" ");
     } else if (value && typeof value == "object" && "menuitems" in value && key.toLowerCase() == "nodepath") {
