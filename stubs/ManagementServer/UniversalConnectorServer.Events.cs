@@ -13,15 +13,15 @@ namespace ManagementServer
     public partial class UniversalConnectorServer
     {
         /// <summary>
-        /// Records each event in the history: accepted now, numbered in turn, its target the
-        /// group or host the sender names, its report id its DetailId.
+        /// Records each event in the history: accepted now, numbered after the highest number, its target the
+        /// group or host the sender names, its report id its DetailId; and its entry in the operation log.
         /// </summary>
         public void SendEvent(ResourceEventInformation[] resourceEventInformationList)
         {
             Change(t =>
             {
                 Dao.EventHistory dao = t.GetDao<Dao.EventHistory>();
-                int number = dao.GetCount();
+                int number = dao.Enumerate().Select(e => { int n; return int.TryParse(e.EventNumber, NumberStyles.None, CultureInfo.InvariantCulture, out n) ? n : 0; }).DefaultIfEmpty(0).Max();
                 foreach (ResourceEventInformation information in resourceEventInformationList ?? new ResourceEventInformation[0])
                 {
                     ResourceEventDetailInformation detail = information.Detail ?? new ResourceEventDetailInformation();
@@ -39,6 +39,11 @@ namespace ManagementServer
                         DetailId = detail.Id,
                     };
                     dao.Create(history);
+                    t.GetDao<Dao.ManagementLogHistory>().Create(new ManagementLogHistory
+                    {
+                        EntryDate = history.AcceptDate, EventIndividualNumber = history.EventNumber, EventType = EventHistoryNumberType.UniversalConnectorEvent, TargetId = history.TargetId,
+                        TargetInformation = history.TargetInformation, LogLevel = EventHistoryLevel.Information.ToString(), Message = history.Message,
+                    });
                 }
             });
         }

@@ -1,9 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
+using System.Web.Script.Serialization;
 using Xunit;
 using ZenvoNor;
 using ZenvoNor.Model;
+using ZenvoNor.UniversalConnector;
 
 namespace WebConsole.Tests
 {
@@ -68,6 +72,47 @@ namespace WebConsole.Tests
             {
                 AreaSiteTests.DeleteJobs(machine.Identifier, null);
                 data.DeleteMachine(new[] { machine.Identifier });
+            }
+        }
+
+        /// <summary>Sends one event about the host, as the resource monitor's threshold notice does (it is recorded with its entry in the operation log).</summary>
+        private static void SendEvent(string hostName, string id, string message)
+        {
+            new ManagementServer.UniversalConnectorServer().SendEvent(new[] { new ResourceEventInformation { ProviderId = "SystemMonitorPerformance", ManagerType = ManagerType.Unknown, HostName = hostName,
+                Detail = new ResourceEventDetailInformation { Id = id, Time = DateTime.Now, Messages = new[] { message } } } });
+        }
+
+        /// <summary>The cells' texts of the table's row of the id, null when the answer's table has none.</summary>
+        private static object[] Row(string answer, string table, string rowId)
+        {
+            var rows = (object[])((Dictionary<string, object>)((Dictionary<string, object>)((Dictionary<string, object>)new JavaScriptSerializer().DeserializeObject(answer))[table])["tableModel"])["rows"];
+            var row = rows.Cast<Dictionary<string, object>>().FirstOrDefault(r => (string)r["rowId"] == rowId);
+            return row == null ? null : ((object[])row["cells"]).Select(c => ((Dictionary<string, object>)c)["text"]).ToArray();
+        }
+
+        [Fact]
+        public void Events_ListARaisedEvent_WhichIsMarkedConfirmedAndNotAgain()
+        {
+            CookieContainer cookies = LogIn();
+            string host = "ev-" + Guid.NewGuid().ToString("N");
+            try
+            {
+                SendEvent(host, "cpu-high", "CPU usage of " + host + " over 90%");
+                EventHistory raised = new ManagementServer.UniversalConnectorServer().EnumerateEventHistory(DateTime.Now, 0, null, null).Single(e => e.TargetInformation == host);
+                string id = raised.Identifier.ToString("N");
+
+                Assert.Equal("", Row(Read("Monitor/Action/EventListAction.aspx?action=show", cookies), "eventlist", id)[3]);
+                Assert.Equal("confirmed", Row(Read("Monitor/Action/EventListAction.aspx?action=confirm&confirmed=true&selected=" + id, cookies), "eventlist", id)[3]);
+                Assert.Equal("confirmed", Row(Read("Monitor/Action/EventListAction.aspx?action=search&index=0", cookies), "eventlist", id)[3]);
+                Assert.Equal("", Row(Read("Monitor/Action/EventListAction.aspx?action=confirm&confirmed=false&selected=" + id, cookies), "eventlist", id)[3]);
+                // Up to a date before it, the event is not listed; a date that is no number of milliseconds is refused.
+                long before = (long)(raised.AcceptDate.ToUniversalTime().AddMinutes(-1) - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds;
+                Assert.Null(Row(Read("Monitor/Action/EventListAction.aspx?action=search&basedate=" + before, cookies), "eventlist", id));
+                Assert.Equal(HttpStatusCode.InternalServerError, site.Get("Monitor/Action/EventListAction.aspx?action=search&basedate=yesterday", cookies).StatusCode);
+            }
+            finally
+            {
+                AreaSiteTests.DeleteJobs(Guid.Empty, host);
             }
         }
     }
