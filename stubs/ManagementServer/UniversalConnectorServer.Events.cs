@@ -15,6 +15,7 @@ namespace ManagementServer
         /// <summary>
         /// Records each event in the history: accepted now, numbered after the highest number, its target the
         /// group or host the sender names, its report id its DetailId; and its entry in the operation log.
+        /// A disabled event (the operating log's Disable) is not recorded.
         /// </summary>
         public void SendEvent(ResourceEventInformation[] resourceEventInformationList)
         {
@@ -25,6 +26,10 @@ namespace ManagementServer
                 foreach (ResourceEventInformation information in resourceEventInformationList ?? new ResourceEventInformation[0])
                 {
                     ResourceEventDetailInformation detail = information.Detail ?? new ResourceEventDetailInformation();
+                    if (t.GetDao<Dao.GeneralParameter>().Read(EventKey(new EventInfo { ProviderId = information.ProviderId, EventSource = information.ManagerType.ToString(), EventId = detail.Id })) != null)
+                    {
+                        continue;
+                    }
                     EventHistory history = new EventHistory
                     {
                         AcceptDate = DateTime.Now,

@@ -115,5 +115,30 @@ namespace WebConsole.Tests
                 AreaSiteTests.DeleteJobs(Guid.Empty, host);
             }
         }
+
+        [Fact]
+        public void DisabledEvents_ListAnEventDisabledFromTheOperatingLog_WhichIsEnabledAgain()
+        {
+            CookieContainer cookies = LogIn();
+            string host = "dis-" + Guid.NewGuid().ToString("N"), eventId = "fan-" + Guid.NewGuid().ToString("N");
+            var info = new EventInfo { ProviderId = "SystemMonitorPerformance", EventSource = ManagerType.Unknown.ToString(), EventId = eventId };
+            string rowId = string.Join("|", new[] { info.ProviderId, info.EventSource, info.EventId }.Select(Uri.EscapeDataString));
+            try
+            {
+                SendEvent(host, eventId, "Fan of " + host + " stopped");
+                // The operating log's Disable, with the event's log entry checked.
+                ManagementLogHistory log = new ManagementServer.UniversalConnectorServer().EnumerateLogHistory(Guid.Empty, DateTime.MaxValue, -1, EventHistoryLevel.Information, null).Single(l => l.TargetInformation == host);
+                Read("Monitor/Action/OperatingLogAction.aspx?action=disable&disableeventtype=None&toBeDisabledLogList=" + log.Identifier.ToString("N"), cookies);
+
+                Assert.Equal(new object[] { info.ProviderId, info.EventSource, eventId, "None" }, Row(Read("Monitor/Action/DisabledEventManagementAction.aspx?action=show", cookies), "disabledeventlist", rowId));
+                Assert.Equal("None", Row(Read("Monitor/Action/DisabledEventManagementAction.aspx?action=update&disableeventtype=None&selected=" + Uri.EscapeDataString(rowId), cookies), "disabledeventlist", rowId)[3]);
+                Assert.Null(Row(Read("Monitor/Action/DisabledEventManagementAction.aspx?action=delete&selected=" + Uri.EscapeDataString(rowId), cookies), "disabledeventlist", rowId));
+            }
+            finally
+            {
+                new ManagementServer.UniversalConnectorServer().DeleteDisableEvent(new[] { info });
+                AreaSiteTests.DeleteJobs(Guid.Empty, host);
+            }
+        }
     }
 }

@@ -14,5 +14,6 @@
 <button type="submit">Search</button></p>
 </form>
 <table data-key="loglist" data-check></table>
-<button type="button" data-act="disable" data-table="loglist" data-ids="toBeDisabledLogList">Disable the events</button>
+<form><p><label>Disable as <select name="disableeventtype"><option>None</option></select></label>
+<button type="button" data-act="disable" data-table="loglist" data-ids="toBeDisabledLogList">Disable the events</button></p></form>
 </div>

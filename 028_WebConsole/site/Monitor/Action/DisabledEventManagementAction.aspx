@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="Monitor_Action_DisabledEventManagementAction" %>
