@@ -446,6 +446,11 @@ function render(view, answer) {
     }
 }
 
+// Milliseconds since 1970 (JsonSerializer's DateTime) as the console's dates: yyyy/MM/dd HH:mm:ss, local time.
+function formatTime(ms) {
+    return new Date(ms - new Date(ms).getTimezoneOffset() * 60000).toISOString().slice(0, 19).replace("T", " ").replace(/-/g, "/");
+}
+
 function renderValue(target, key, value) {
     // data-flag: an element shown only where the action answers its key true (the Operating root's dependency list, isshowrelation).
     if (target.hasAttribute("data-flag")) {
@@ -506,6 +511,9 @@ function renderValue(target, key, value) {
         target.innerHTML = !target.hasAttribute("data-check") ? renderMenu({ menuitems: items }, name) : items.map(function (item) {
             return "<label><input type=\"checkbox\"" + attr("name", name) + attr("value", item.action) + (item.checked ? " checked" : "") + " />" + escapeHtml(item.name) + "</label><br />";
         }).join("");
+    } else if (target.hasAttribute("data-time") && typeof value == "number") {
+        // A time the action answers (the VM performance tabs' update time).
+        target.innerHTML = formatTime(value);
     } else if (target.tagName == "SELECT") {
         // A list of names is the menu's options; a name selects its option.
         // A list of menu items (a VM's optical drive paths): their names, sending their actions.
@@ -654,7 +662,7 @@ function renderCell(cell) {
             return cell.onclick ? "<a href=\"javascript:void(0)\"" + attr("onclick", cell.onclick) + ">" + content + "</a>" : content;
         case "datetime":
             // Milliseconds since 1970 (JsonSerializer), shown as the console's dates are: yyyy/MM/dd HH:mm:ss, local time.
-            return typeof text != "number" ? escapeHtml(text) : new Date(text - new Date(text).getTimezoneOffset() * 60000).toISOString().slice(0, 19).replace("T", " ").replace(/-/g, "/");
+            return typeof text != "number" ? escapeHtml(text) : formatTime(text);
         case "checkBox":
         case "radioButton":
             return "<input type=\"" + (cell.type == "checkBox" ? "checkbox" : "radio") + "\"" + attr("name", cell.name) + attr("value", cell.value)

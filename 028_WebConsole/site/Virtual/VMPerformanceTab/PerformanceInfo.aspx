@@ -1,6 +1,6 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="SSCPage" %>
 <div class="view" data-action="Virtual/Action/VMPerformanceTab/PerformanceInfoAction.aspx" data-params="action=show">
-<p>Rows a page: <span data-key="displayCountCombBox" data-name="maxRow"></span> Updated <span data-key="performanceTableUpdate"></span></p>
+<p>Rows a page: <span data-key="displayCountCombBox" data-name="maxRow"></span> Updated <span data-key="performanceTableUpdate" data-time></span></p>
 <p data-key="ExceptionMessage"></p><p data-key="InnerExceptionMessage"></p>
 <table data-key="performanceTable" data-columns="Name|Uptime|CPU (%)|Host CPU (%)|Memory (MB)|Memory (%)|Host memory (%)" data-check></table>
 <button type="button" data-act="start" data-table="performanceTable" data-ids="vmIds">Start</button>

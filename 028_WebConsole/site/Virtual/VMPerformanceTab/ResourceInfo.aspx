@@ -1,6 +1,6 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="SSCPage" %>
 <div class="view" data-action="Virtual/Action/VMPerformanceTab/ResourceInfoAction.aspx" data-params="action=show">
-<p>Rows a page: <span data-key="displayCountCombBox" data-name="maxRow"></span> Updated <span data-key="resourceInfoTableUpdate"></span></p>
+<p>Rows a page: <span data-key="displayCountCombBox" data-name="maxRow"></span> Updated <span data-key="resourceInfoTableUpdate" data-time></span></p>
 <p data-key="ExceptionMessage"></p><p data-key="InnerExceptionMessage"></p>
 <table data-key="resourceInfoTable" data-columns="Name|Power|CPUs|CPU limit (MHz)|CPU share|Memory (MB)|Disk usage|IP address" data-check></table>
 <button type="button" data-act="start" data-table="resourceInfoTable" data-ids="vmIds">Start</button>
