@@ -1,6 +1,7 @@
 // Part of the management-server stand-in: the network devices (TBL_NetworkDevice: firewalls, switches,
 // virtual and distributed switches, related to machines by TBL_NetworkDeviceRelation, in datacenters
-// by TBL_PhysicalGroupRelation, under managers by TBL_ManagerRelation), the private VLANs of a
+// by TBL_PhysicalGroupRelation, under managers by TBL_ManagerRelation), their ports (TBL_DevicePort, a
+// machine's NIC connected by TBL_PortRelation), the private VLANs of a
 // distributed switch (its VLANs of the type Private), the VLANs and networks seen from a VM server or
 // a group, the virtual tenant networks that the networks' settings define, and the collect and
 // firewall jobs (recorded as finished; the stand-in commands no device).
@@ -43,6 +44,45 @@ namespace ManagementServer
                 throw NotFound(what, id);
             }
             return device;
+        }
+
+        /// <summary>
+        /// The port with what is connected to it: the NIC (a part related to the port in TBL_PortRelation)
+        /// and the machine whose NIC it is (through the machine's parts group, else related to the machine itself).
+        /// </summary>
+        private static PortDetail PortDetailOf(Transaction t, DevicePort port)
+        {
+            PortDetail detail = new PortDetail { DevicePort = port };
+            detail.Parts = t.GetDao<Dao.Parts>().Enumerate(Ids(t, "SELECT TargetId FROM TBL_PortRelation WHERE PortId = @Id", port.Identifier)).FirstOrDefault();
+            if (detail.Parts != null)
+            {
+                List<KeyValuePair<Guid, Guid>> groups = Relations(t, "PartsGroup");
+                HashSet<Guid> holders = new HashSet<Guid>(groups.Where(r => r.Value == detail.Parts.Identifier).Select(r => r.Key));
+                detail.Machine = t.GetDao<Dao.Machine>().Enumerate(groups.Where(r => holders.Contains(r.Key)).Select(r => r.Value)
+                    .Concat(RelatedIds(t, "Machine", detail.Parts.Identifier)).Distinct().ToList()).FirstOrDefault();
+            }
+            return detail;
+        }
+
+        /// <summary>The ports of the network device (those whose parent or device it is), by name, each with what is connected to it.</summary>
+        public PortDetail[] EnumeratePortDetailByNetworkDeviceId(Guid networkDeviceId)
+        {
+            return Read(t => t.GetDao<Dao.DevicePort>().Enumerate(Ids(t, "SELECT Identifier FROM TBL_DevicePort WHERE ParentId = @Id OR NetworkDeviceId = @Id", ReadDevice(t, networkDeviceId, "Network device").Identifier))
+                .OrderBy(p => p.Name, StringComparer.Ordinal).Select(p => PortDetailOf(t, p)).ToArray());
+        }
+
+        /// <summary>The port with what is connected to it.</summary>
+        public PortDetail QueryPortDetail(Guid devicePortId)
+        {
+            return Read(t =>
+            {
+                DevicePort port = t.GetDao<Dao.DevicePort>().Read(devicePortId);
+                if (port == null)
+                {
+                    throw NotFound("Port", devicePortId);
+                }
+                return PortDetailOf(t, port);
+            });
         }
 
         /// <summary>Registers the firewall (a network device of the type Firewall, managed).</summary>

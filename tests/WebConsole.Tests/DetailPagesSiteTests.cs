@@ -134,9 +134,11 @@ namespace WebConsole.Tests
                 }
                 t.GetDao<ZenvoNor.ConfigurationManagement.Dao.Scenario>().Delete(template.Identifier);
             }));
+            made.Add(() => AreaSiteTests.DeleteJobs(template.Identifier, null));
             data.AddImage(template.Identifier, new ScenarioImage { Name = "img-" + name, SnapshotName = "snap-" + name, Location = "ds-" + name }, Guid.Empty, vmServer, master.Identifier, true);
             ScenarioImage image = data.EnumerateScenarioImageOfTemplate(template.Identifier).Keys.Single();
             data.CloneVirtualMachine("clone-" + name, template.Identifier, vmServer, Guid.Empty);
+            made.Add(() => AreaSiteTests.DeleteJobs(Guid.Empty, "clone-" + name));
             CookieContainer cookies = LogIn();
             string page = "Virtual/Action/ImageDetailAction.aspx?action=show&templateId=" + template.Identifier.ToString("N") + "&parentid=" + vmServer.ToString("N") + "&id=";
 
@@ -148,6 +150,117 @@ namespace WebConsole.Tests
             Assert.Contains("\"isdefault\":true", shown);
             Assert.Contains("\"templatename\":\"tpl-" + name + "\"", shown);
             Assert.Contains("clone-" + name, shown.Substring(shown.IndexOf("\"vmlist\"", StringComparison.Ordinal)));
+            Assert.Equal(HttpStatusCode.InternalServerError, unknown.StatusCode);
+        }
+
+        /// <summary>
+        /// A switch whose port Gi0/1 is connected to a machine's NIC, with a VLAN on that port and a private VLAN (port Gi0/2 is free);
+        /// what its deletes take: its VLANs (and the jobs they record), ports, the machine with its NIC and parts group.
+        /// </summary>
+        private NetworkDevice CreateSwitch(string name, out Machine machine, out DevicePort connected, out DeviceVlan vlan)
+        {
+            var data = new ManagementServer.UniversalConnectorServer();
+            var device = new NetworkDevice { Identifier = Guid.NewGuid(), Name = "sw-" + name, Type = NetworkDeviceType.GeneralSwitch, ManagedStatus = ManagedStatus.Managed };
+            DevicePort[] ports = { new DevicePort { Name = "Gi0/1-" + name, ParentId = device.Identifier, TagType = true }, new DevicePort { Name = "Gi0/2-" + name, ParentId = device.Identifier } };
+            Machine nicHolder = new Machine { Identifier = Guid.NewGuid(), Name = "pm-" + name, ManagedStatus = ManagedStatus.Managed, PowerStatus = PowerStatus.On };
+            var group = new PartsGroup();
+            var nic = new Parts { Type = PartsType.Nic, Location = "1" };
+            Action<ZenvoNor.ConfigurationManagement.Transaction, string, string, Guid, Guid> relate = (t, table, column, owner, target) =>
+            {
+                using (var command = new System.Data.SqlClient.SqlCommand(string.Format("INSERT INTO TBL_{0}Relation (Identifier, {1}, TargetId) VALUES (@Id, @Owner, @Target)", table, column), t.Connection, t.DbTransaction))
+                {
+                    command.Parameters.AddWithValue("@Id", Guid.NewGuid());
+                    command.Parameters.AddWithValue("@Owner", owner);
+                    command.Parameters.AddWithValue("@Target", target);
+                    command.ExecuteNonQuery();
+                }
+            };
+            VirtualSiteTests.Change(t =>
+            {
+                t.GetDao<ZenvoNor.ConfigurationManagement.Dao.NetworkDevice>().Create(device);
+                Array.ForEach(ports, port => t.GetDao<ZenvoNor.ConfigurationManagement.Dao.DevicePort>().Create(port));
+                t.GetDao<ZenvoNor.ConfigurationManagement.Dao.Machine>().Create(nicHolder);
+                t.GetDao<ZenvoNor.ConfigurationManagement.Dao.PartsGroup>().Create(group);
+                t.GetDao<ZenvoNor.ConfigurationManagement.Dao.Parts>().Create(nic);
+                relate(t, "PartsGroup", "PartsGroupId", group.Identifier, nicHolder.Identifier);
+                relate(t, "PartsGroup", "PartsGroupId", group.Identifier, nic.Identifier);
+                relate(t, "Port", "PortId", ports[0].Identifier, nic.Identifier);
+            });
+            made.Add(() =>
+            {
+                data.DeleteVLAN(data.EnumerateVLANBySwitchId(device.Identifier).Select(v => v.Identifier).Concat(data.EnumeratePrivateVlanBydvSwitchId(device.Identifier).Select(v => v.Identifier)).ToArray(), device.Identifier);
+                AreaSiteTests.DeleteJobs(device.Identifier, null);
+                VirtualSiteTests.Change(t =>
+                {
+                    foreach (string relation in new[] { "DELETE FROM TBL_PortRelation WHERE PortId = @Id", "DELETE FROM TBL_PartsGroupRelation WHERE PartsGroupId = @Id" })
+                    {
+                        using (var command = new System.Data.SqlClient.SqlCommand(relation, t.Connection, t.DbTransaction))
+                        {
+                            command.Parameters.AddWithValue("@Id", relation.Contains("PortId") ? ports[0].Identifier : group.Identifier);
+                            command.ExecuteNonQuery();
+                        }
+                    }
+                    t.GetDao<ZenvoNor.ConfigurationManagement.Dao.Parts>().Delete(nic.Identifier);
+                    t.GetDao<ZenvoNor.ConfigurationManagement.Dao.PartsGroup>().Delete(group.Identifier);
+                    t.GetDao<ZenvoNor.ConfigurationManagement.Dao.Machine>().Delete(nicHolder);
+                    Array.ForEach(ports, port => t.GetDao<ZenvoNor.ConfigurationManagement.Dao.DevicePort>().Delete(port.Identifier));
+                    t.GetDao<ZenvoNor.ConfigurationManagement.Dao.NetworkDevice>().Delete(device.Identifier);
+                });
+            });
+            vlan = new DeviceVlan { Name = "v100-" + name, Type = VlanType.Vlan, VlanId = 100 };
+            data.CreateVLAN(vlan, new[] { ports[0] }, device.Identifier);
+            data.CreatePrivateVlan(new PrivateVlan { Name = "pv-" + name, PrimaryId = 300, SecondaryId = 301, PrivateType = PrivateVlanType.Isolated }, device.Identifier);
+            machine = nicHolder;
+            connected = ports[0];
+            return device;
+        }
+
+        /// <summary>A switch's page lists its ports with the machine on each, its VLANs and private VLANs; a VLAN's edit opens its setting (NetworkSettingAction's VLAN edit dialog) with the VLAN found among its switch's; an unknown VLAN answers a fault.</summary>
+        [Fact]
+        public void SwitchDetail_ListsItsPortsMachinesAndVlans_AVlansEditOpensItsSetting()
+        {
+            string name = Guid.NewGuid().ToString("N").Substring(0, 8);
+            Machine machine;
+            DevicePort port;
+            DeviceVlan vlan;
+            NetworkDevice device = CreateSwitch(name, out machine, out port, out vlan);
+            CookieContainer cookies = LogIn();
+            string page = "Resource/Network/Action/SwitchDetailAction.aspx?id=" + device.Identifier.ToString("N") + "&action=";
+
+            string shown = Read(page + "show", cookies);
+            string edit = Read(page + "vlanedit&vlanid=" + vlan.Identifier.ToString("N"), cookies);
+            HttpWebResponse unknown = site.Get(page + "vlanedit&vlanid=" + Guid.NewGuid().ToString("N"), cookies);
+            string setting = Read("Resource/Network/Action/NetworkSettingAction.aspx?action=showeditvlandialog&switchtype=GeneralSwitch&switchname=sw-" + name
+                + "&vlanname=v100-" + name + "&vlanid=100&vlantype=Vlan", cookies);
+
+            Assert.Matches("Gi0/1-" + name + "[^]]*pm-" + name + "[^]]*NIC 1", shown);
+            Assert.Contains("\"text\":\"Gi0/2-" + name + "\"", shown);
+            Assert.Contains("vlanEditClick('" + vlan.Identifier.ToString("N") + "')", shown);
+            Assert.Contains("\"text\":\"Isolated\"", shown);
+            Assert.Contains("\"switchname\":\"sw-" + name + "\"", edit);
+            Assert.Contains("\"vlantype\":\"Vlan\"", edit);
+            Assert.Equal(HttpStatusCode.InternalServerError, unknown.StatusCode);
+            Assert.Contains("\"isSelectVlanFlag\":true", setting);
+        }
+
+        /// <summary>A port of a switch, as its page's port list opens it: its name and tagging and the machine connected with its NIC; an unknown port answers a fault.</summary>
+        [Fact]
+        public void PortDetail_ShowsThePortAndTheMachineOnIt()
+        {
+            string name = Guid.NewGuid().ToString("N").Substring(0, 8);
+            Machine machine;
+            DevicePort port;
+            DeviceVlan vlan;
+            NetworkDevice device = CreateSwitch(name, out machine, out port, out vlan);
+            CookieContainer cookies = LogIn();
+            string page = "Resource/Network/Action/PortDetailAction.aspx?action=show&parentId=" + device.Identifier.ToString("N") + "&id=";
+
+            string shown = Read(page + port.Identifier.ToString("N"), cookies);
+            HttpWebResponse unknown = site.Get(page + Guid.NewGuid().ToString("N"), cookies);
+
+            Assert.Contains("\"portname\":\"Gi0/1-" + name + "\"", shown);
+            Assert.Contains("\"tagged\":true", shown);
+            Assert.Matches("pm-" + name + "[^]]*NIC 1", shown);
             Assert.Equal(HttpStatusCode.InternalServerError, unknown.StatusCode);
         }
     }

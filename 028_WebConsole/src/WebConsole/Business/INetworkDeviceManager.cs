@@ -22,6 +22,10 @@ namespace WebConsole.Business
         ZenvoNor.UniversalConnector.NetworkDetail[] EnumerateNetworkDetail(System.Guid groupId, bool isSync);
         ZenvoNor.Model.NetworkDeviceCollection EnumerateNetworkDevice();
         ZenvoNor.Model.DeviceVlanCollection EnumerateVLANBySwitchId(System.Guid switchIdentifier);
+        /// <summary>The ports of a switch with what is connected to each (the service's EnumeratePortDetailByNetworkDeviceId).</summary>
+        ZenvoNor.UniversalConnector.PortDetail[] EnumeratePortDetailByNetworkDeviceId(System.Guid networkDeviceId);
+        /// <summary>A port with what is connected to it (the service's QueryPortDetail).</summary>
+        ZenvoNor.UniversalConnector.PortDetail QueryPortDetail(System.Guid devicePortId);
         System.Collections.Generic.Dictionary<ZenvoNor.NetworkType, string[]> EnumerateVirtualNetworkNameByGroupInfo(System.Guid groupId, System.Guid hostId);
         ZenvoNor.Model.NetworkDevice[] EnumerateVirtualSwitchByVMServerId(System.Guid vmsMachineId);
         ZenvoNor.Model.VirtualTenantNetwork[] EnumerateVirtualTenantNetworkByControllerId(System.Guid controllerId);

@@ -149,6 +149,30 @@ namespace WebConsole.Business
             }
         }
 
+        public ZenvoNor.UniversalConnector.PortDetail[] EnumeratePortDetailByNetworkDeviceId(System.Guid networkDeviceId)
+        {
+            try
+            {
+                return WcfClient.EnumeratePortDetailByNetworkDeviceId(networkDeviceId);
+            }
+            catch (FaultException e)
+            {
+                throw new SSCException(e);
+            }
+        }
+
+        public ZenvoNor.UniversalConnector.PortDetail QueryPortDetail(System.Guid devicePortId)
+        {
+            try
+            {
+                return WcfClient.QueryPortDetail(devicePortId);
+            }
+            catch (FaultException e)
+            {
+                throw new SSCException(e);
+            }
+        }
+
         public System.Collections.Generic.Dictionary<ZenvoNor.NetworkType, string[]> EnumerateVirtualNetworkNameByGroupInfo(System.Guid groupId, System.Guid hostId)
         {
             try
