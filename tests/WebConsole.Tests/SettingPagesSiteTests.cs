@@ -148,5 +148,34 @@ namespace WebConsole.Tests
             Assert.Contains("\"pname\":\"FW-8000\"", saved);
             Assert.Contains("\"description\":\"edge\"", saved);
         }
+
+        /// <summary>A policy action's detail (an action row of its event's handling) saves the action's condition and its parameters' values, read back by show.</summary>
+        [Fact]
+        public void PolicyActionDetail_SavesTheConditionAndParameters()
+        {
+            var data = new ManagementServer.UniversalConnectorServer();
+            string tag = Guid.NewGuid().ToString("N");
+            Func<int, ZenvoNor.DataAccess.PolicyActionOrder> order = i => new ZenvoNor.DataAccess.PolicyActionOrder
+            {
+                PolicyAction = new PolicyAction { Action = "PvmReportMail", Description = "mail-" + tag + i, ActionIndex = i },
+                Parameters = new PolicyParametersCollection { new PolicyParameters { Description = "Subject", Parameter = "subject", Type = PolicyParametersType.EditableString } },
+            };
+            ZenvoNor.Model.Policy policy = new ZenvoNor.Model.Policy { Name = "pad-" + tag };
+            ZenvoNor.DataAccess.Policy.Create(policy, new Dictionary<PolicySetting, ZenvoNor.DataAccess.PolicyActionOrder[]> { { new PolicySetting { EventId = "ev-" + tag, ProviderId = "prov-" + tag }, new[] { order(0), order(1) } } });
+            made.Add(() => data.DeletePolicy(data.QueryPolicy(policy.Identifier)));
+            KeyValuePair<PolicySetting, ZenvoNor.DataAccess.PolicyActionOrder[]> handling = System.Linq.Enumerable.Single(data.GetPolicyActionOrder(policy.Identifier));
+            ZenvoNor.DataAccess.PolicyActionOrder second = handling.Value[1];
+            string parameter = second.Parameters[0].Identifier.ToString("N");
+            CookieContainer cookies = LogIn();
+            string page = "Control/Action/PolicyActionDetailAction.aspx?policyid=" + policy.Identifier.ToString("N") + "&eventid=" + handling.Key.Identifier.ToString("N")
+                + "&policyactionid=" + second.PolicyAction.Identifier.ToString("N") + "&action=";
+
+            Read(page + "edit&condition=SERIAL_PRE_REGISTRATION_ENDS_ABNORMALLY&rowIds=" + parameter + "&" + parameter + "_name=edited+subject", cookies);
+            string shown = Read(page + "show", cookies);
+
+            Assert.Contains("\"condition\":\"SERIAL_PRE_REGISTRATION_ENDS_ABNORMALLY\"", shown);
+            Assert.Contains("edited subject", shown);
+            Assert.Equal("edited subject", System.Linq.Enumerable.Single(data.GetPolicyActionOrder(policy.Identifier)).Value[1].Parameters[0].Parameter);
+        }
     }
 }

@@ -19,7 +19,11 @@
 <label>Wait (s) <input type="text" name="waitTime" data-key="waitTime" /></label>
 <label>Times <input type="text" name="happenedCount" data-key="happenedCount" /></label></p>
 </fieldset>
-<table data-key="ActionList" data-columns="Action|Condition|Go on at row"></table>
+<table data-key="ActionList" data-columns="Action|Condition|Go on at row" data-check></table>
+<button type="button" onclick="var v = viewOf(this), ids = checkedRows(v, 'ActionList').filter(function (id) { return /^[0-9a-f]{32}actioncombobox/.test(id); });
+if (!ids.length) { alert('Select a saved action row.'); return; }
+openSettingView('Control/PolicyActionDetail.aspx', null, { parameters: { policyid: v.params.policyid, eventid: v.params.id, policyactionid: ids[0].substring(0, 32),
+ frompage: v.params.frompage, groupid: v.params.groupid, modelid: v.params.modelid, radio: v.params.radio } })">Action detail</button>
 <table data-key="addTableModel"></table>
 <input type="hidden" name="policyactionorder" /><input type="hidden" name="conditions" /><input type="hidden" name="inputlabels" />
 <button type="button" onclick="var v = viewOf(this); runAction(v, { action: 'addactionrow', rowIndex: v.querySelectorAll('[data-key=ActionList] select').length / 3 });">Add an action row</button>
