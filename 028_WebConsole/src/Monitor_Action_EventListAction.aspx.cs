@@ -10,7 +10,8 @@ using ZenvoNor.Model;
 /// <summary>
 /// The events (Monitor/EventList.aspx, the Monitor view's Event node "id"): show and search list the events accepted
 /// up to the date ("basedate", milliseconds since 1970 as the console sends dates; now when none is given), newest
-/// first, from the index on ("index", the page's first), each with its confirmed state; confirm marks the checked
+/// first, from the index on ("index", the page's first), those whose message holds the text given ("summary"), each with its
+/// confirmed state; confirm marks the checked
 /// events ("selected") confirmed or not ("confirmed") and lists them again.
 /// </summary>
 public partial class Monitor_Action_EventListAction : SSCPage
@@ -52,7 +53,10 @@ public partial class Monitor_Action_EventListAction : SSCPage
                 throw new SSCWebException("The date is not a number of milliseconds since 1970: " + Request["basedate"]);
             }
         }
-        EventHistory[] histories = manager.EnumerateEventHistory(baseDate, SSCUtility.ParseStringToInt(Request["index"]), new EventFilter[0], null);
+        // The filter: the events whose message holds the text given.
+        EventFilter[] filters = string.IsNullOrEmpty(Request["summary"]) ? new EventFilter[0]
+            : new EventFilter[] { new EventFilter { Target = EventFilterType.Summary, Formula = ConditionFormulaType.Match, Value = Request["summary"] } };
+        EventHistory[] histories = manager.EnumerateEventHistory(baseDate, SSCUtility.ParseStringToInt(Request["index"]), filters, null);
         List<string> ids = new List<string>();
         foreach (EventHistory history in histories)
         {

@@ -53,15 +53,22 @@ namespace ManagementServer
             });
         }
 
-        /// <summary>The events accepted up to baseDate, newest first, from the index on; only those of the targets when identifiers are given.</summary>
+        /// <summary>
+        /// The events accepted up to baseDate, newest first, from the index on; only those of the targets when identifiers are given,
+        /// and those the filters keep (a message that holds the text, any case, or does not).
+        /// </summary>
         public EventHistory[] EnumerateEventHistory(DateTime baseDate, int index, EventFilter[] filterList, Guid[] identifierList)
         {
-            if (filterList != null && filterList.Length > 0)
+            foreach (EventFilter filter in filterList ?? new EventFilter[0])
             {
-                throw Unserved("EnumerateEventHistory with filters");
+                if (filter.Target != EventFilterType.Summary || (filter.Formula != ConditionFormulaType.Match && filter.Formula != ConditionFormulaType.NotMatch))
+                {
+                    throw Unserved("EnumerateEventHistory with the filter " + filter.Target + " " + filter.Formula);
+                }
             }
             return Read(t => t.GetDao<Dao.EventHistory>().EnumerateByAcceptDate(baseDate, System.Data.SqlTypes.SqlDateTime.MinValue.Value, SortOrder.Descending)
                 .Where(e => identifierList == null || identifierList.Length == 0 || identifierList.Contains(e.TargetId))
+                .Where(e => (filterList ?? new EventFilter[0]).All(f => ((e.Message ?? string.Empty).IndexOf(Convert.ToString(f.Value, CultureInfo.InvariantCulture) ?? string.Empty, StringComparison.OrdinalIgnoreCase) >= 0) == (f.Formula == ConditionFormulaType.Match)))
                 .Skip(Math.Max(index, 0)).ToArray());
         }
 

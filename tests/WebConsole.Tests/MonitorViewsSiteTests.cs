@@ -105,6 +105,9 @@ namespace WebConsole.Tests
                 Assert.Equal("confirmed", Row(Read("Monitor/Action/EventListAction.aspx?action=confirm&confirmed=true&selected=" + id, cookies), "eventlist", id)[3]);
                 Assert.Equal("confirmed", Row(Read("Monitor/Action/EventListAction.aspx?action=search&index=0", cookies), "eventlist", id)[3]);
                 Assert.Equal("", Row(Read("Monitor/Action/EventListAction.aspx?action=confirm&confirmed=false&selected=" + id, cookies), "eventlist", id)[3]);
+                // Filtered by its message's text it is listed, by another not.
+                Assert.NotNull(Row(Read("Monitor/Action/EventListAction.aspx?action=search&summary=" + host.ToUpperInvariant(), cookies), "eventlist", id));
+                Assert.Null(Row(Read("Monitor/Action/EventListAction.aspx?action=search&summary=" + host + "-none", cookies), "eventlist", id));
                 // Up to a date before it, the event is not listed; a date that is no number of milliseconds is refused.
                 long before = (long)(raised.AcceptDate.ToUniversalTime().AddMinutes(-1) - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds;
                 Assert.Null(Row(Read("Monitor/Action/EventListAction.aspx?action=search&basedate=" + before, cookies), "eventlist", id));

@@ -5,6 +5,8 @@ namespace ZenvoNor
     /// </summary>
     public enum EventFilterType
     {
-        None = 0
+        None = 0,
+        /// <summary>The event's message (EventFilter: a text, Match or NotMatch).</summary>
+        Summary = 1
     }
 }

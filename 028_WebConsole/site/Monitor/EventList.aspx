@@ -5,6 +5,7 @@
 <form data-act="search">
 <p><label>Accepted up to <input type="text" name="basedate" data-key="basedate" /></label>
 <label>from the <input type="text" name="index" value="0" size="4" />th newest on</label>
+<label>whose message holds <input type="text" name="summary" /></label>
 <button type="submit">Search</button></p>
 <h3 data-key="allevent"></h3>
 <table data-key="eventlist" data-check data-columns="Number|Occurred|Message|Confirmed"></table>
