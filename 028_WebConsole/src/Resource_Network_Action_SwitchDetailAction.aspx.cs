@@ -66,7 +66,8 @@ public partial class Resource_Network_Action_SwitchDetailAction : SSCPage
                 serializerData.Add("switchtype", device.Type.ToString());
                 serializerData.Add("switchname", device.Name);
                 serializerData.Add("vlanname", vlan.Name);
-                serializerData.Add("vlanid", NetworkUtility.CreateVlanIdCell(vlan).text);
+                // A private VLAN by its pair of ids, as the dialog lists a distributed switch's private VLANs.
+                serializerData.Add("vlanid", privateVlan != null ? string.Format("({0},{1})", privateVlan.PrimaryId, privateVlan.SecondaryId) : NetworkUtility.CreateVlanIdCell(vlan).text);
                 serializerData.Add("vlantype", vlan.Type.ToString());
                 break;
         }
