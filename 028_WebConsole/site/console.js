@@ -961,7 +961,8 @@ function renderDisks(target, value) {
     // The create-VM form's disks are all new, but the blank one that show and a profile without disks answer (ExtendIsEmpty).
     var create = list.getAttribute("data-disks") == "create";
     if (create) { list.vmsId = viewOf(list).params.id; value = value.filter(function (disk) { return disk.ExtendIsEmpty != "true"; }); }
-    value.forEach(function (disk, i) { diskRow(list, disk, i + 1, create); });
+    // The machine profile form's disks (data-disks="profile") are rows to change or remove, as new ones are.
+    value.forEach(function (disk, i) { diskRow(list, disk, i + 1, create || list.getAttribute("data-disks") == "profile"); });
     list.next = value.length;
 }
 
@@ -1006,6 +1007,14 @@ function diskPositions(list, row) {
     });
     row.querySelector("select[name^='extenddiskpositioncombobox']").innerHTML = ((list.slots || {})[bus.value] || [])
         .filter(function (p) { return taken.indexOf(p) < 0; }).map(function (p) { return "<option>" + escapeHtml(p) + "</option>"; }).join("");
+}
+
+// The machine profile form's Add disk: a new row as getextenddiskInfo gives it (its kind, and a slot the private group's profile leaves free).
+function addProfileDisk(button) {
+    var view = viewOf(button), list = view.querySelector("[data-disks='profile']"), tag = (list.next || 0) + 1;
+    list.next = tag;
+    request(view.getAttribute("data-action"), { action: "getextenddiskInfo", extendDiskNum: tag, groupId: button.form.selectedgroupCombox ? button.form.selectedgroupCombox.value : "" },
+        function (answer) { diskRow(list, answer.extendDiskInfo, tag, true); });
 }
 
 // Add disk: a new row as the action gives it (its type, datastore, bus and position menus) for the VM server (the edit

@@ -177,5 +177,30 @@ namespace WebConsole.Tests
             Assert.Contains("edited subject", shown);
             Assert.Equal("edited subject", System.Linq.Enumerable.Single(data.GetPolicyActionOrder(policy.Identifier)).Value[1].Parameters[0].Parameter);
         }
+
+        /// <summary>The machine profile form's extended disk rows: Add disk's row takes the next free slot, and the rows saved are the profile's disks after its system disk, shown again for its edit.</summary>
+        [Fact]
+        public void MachineProfile_KeepsTheExtendedDisksOfItsRows()
+        {
+            var data = new ManagementServer.UniversalConnectorServer();
+            string name = "xd-" + Guid.NewGuid().ToString("N");
+            made.Add(() => data.DeleteNamedMachineProfile(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(System.Linq.Enumerable.Where(data.EnumerateNamedMachineProfile(), p => p.ProfileName == name), p => p.Identifier))));
+            CookieContainer cookies = LogIn();
+            string page = "Resource/Profile/Action/AddMachineProfileAction.aspx?action=";
+
+            string row = Read(page + "getextenddiskInfo&extendDiskNum=2", cookies);
+            Read(page + "addcommit&cpu=1&memory=512&disksize=4096&profilename=" + name + "&tabIndexs=extdisk-1_a,extdisk-3_b"
+                + "&extenddisksize1=1024&extenddiskbusnumber1=0&extenddiskposition1=1"
+                + "&extenddisksize3=2048&checkbox-isextenddiskindependent3=true&extenddisktype3=Independent_RO&extenddiskbusnumber3=1&extenddiskposition3=5", cookies);
+            MachineProfile added = System.Linq.Enumerable.Single(data.EnumerateNamedMachineProfile(), p => p.ProfileName == name);
+            string shown = Read(page + "showforedit&profileId=" + added.Identifier.ToString("N"), cookies);
+
+            Assert.Contains("\"selected\":true,\"id\":null,\"name\":\"2\"", row);
+            Assert.Equal(new[] { 4096, 1024, 2048 }, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(added.StorageProfiles, d => d.Size)));
+            Assert.Equal(DiskType.Independent_RO, added.StorageProfiles[2].DiskType);
+            Assert.Equal(21, added.StorageProfiles[2].BusNumber * 16 + added.StorageProfiles[2].Position);
+            Assert.Contains("\"ExtendDiskSize\":\"2048\"", shown);
+            Assert.Contains("\"id\":\"extenddiskposition2\"", shown);
+        }
     }
 }

@@ -10,6 +10,9 @@
  Group (private): <span data-key="selectedgroupCombox" data-change="action=refreshNetwork&amp;groupId={selectedgroupCombox}"></span></p>
 <p><label>CPUs <input type="text" name="cpu" data-key="machineProfileInfo.cpu" /></label> <label>Memory (MB) <input type="text" name="memory" data-key="machineProfileInfo.memory" /></label>
  <label>Disk (MB) <input type="text" name="disksize" data-key="machineProfileInfo.disksize" /></label></p>
+<fieldset><legend>Extended disks</legend>
+<div data-key="machineProfileInfo.extenddisks" data-disks="profile"></div>
+<button type="button" onclick="addProfileDisk(this)">Add disk</button></fieldset>
 <p><label>Networks of the NICs (comma-separated) <input type="text" name="networks" data-key="machineProfileInfo.networkInfo.networks" /></label>
  the group's networks: <span data-key="networkInfo"><span data-key="machineProfileInfo.networkInfo"><span data-key="networknames"></span></span></span></p>
 <button type="button" data-act="addcommit">Add</button>

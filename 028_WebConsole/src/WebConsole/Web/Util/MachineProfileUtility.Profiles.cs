@@ -15,7 +15,7 @@ namespace WebConsole.Web.Util
     /// The named machine profiles' page (AddMachineProfileAction): a profile's settings as the page
     /// shows them, and a profile added or changed from the page's form (profilename, description,
     /// publicType Shared or Dedicated with the group of selectedgroupCombox, cpu, memory in MB,
-    /// disksize in MB, networks: the networks the NICs connect to, comma-separated in NIC order).
+    /// disksize in MB, the extended disks' rows, networks: the networks the NICs connect to, comma-separated in NIC order).
     /// </summary>
     public static partial class MachineProfileUtility
     {
@@ -99,7 +99,7 @@ namespace WebConsole.Web.Util
             info.Add("cpu", profile == null || profile.CpuProfile == null ? string.Empty : profile.CpuProfile.VirtualQuantity.ToString(CultureInfo.InvariantCulture));
             info.Add("memory", profile == null || profile.MemoryProfile == null ? string.Empty : profile.MemoryProfile.VirtualQuantity.ToString(CultureInfo.InvariantCulture));
             info.Add("disksize", disks.Length == 0 ? string.Empty : disks[0].Size.ToString(CultureInfo.InvariantCulture));
-            info.Add("extenddisks", disks.Skip(1).Select(d => d.Size.ToString(CultureInfo.InvariantCulture)).ToArray());
+            info.Add("extenddisks", disks.Skip(1).Select((d, i) => ProfileDisk(i + 1, d, d.BusNumber * Positions + d.Position)).ToArray());
             Dictionary<NetworkType, string[]> networks = null;
             if (groupId != Guid.Empty)
             {
@@ -136,18 +136,46 @@ namespace WebConsole.Web.Util
             return list;
         }
 
-        /// <summary>The form of the extended disk of the number: its kind, and the first bus slot the group's disks leave free.</summary>
+        /// <summary>
+        /// The form's row of the extended disk of the number: its kind, and the number's slot among those the group's disks
+        /// and the system disk (bus 0, position 0) leave free, so that the form's new disks, numbered after its own, take different ones.
+        /// </summary>
         public static ExtendDiskInfo InitExtendDiskInfo(int diskNumber, ElementType type, Guid targetId, Guid modelId)
         {
             HashSet<int> used = new HashSet<int>(GroupDisks(type, targetId, modelId).Select(d => d.BusNumber * Positions + d.Position));
-            int slot = Enumerable.Range(0, BusNumbers * Positions).FirstOrDefault(s => !used.Contains(s));
-            ExtendDiskInfo disk = new ExtendDiskInfo();
-            disk.Identifier = Guid.NewGuid();
-            disk.ExtendDiskSize = string.Empty;
-            disk.ExtendDiskType = StorageUtility.InitDiskIndependentTypeListComboBox("extenddisktype" + diskNumber, DiskType.None);
-            disk.ExtendDiskBusNumber = CreateNumberMenu("extenddiskbusnumber" + diskNumber, BusNumbers, slot / Positions);
-            disk.ExtendDiskPosition = CreateNumberMenu("extenddiskposition" + diskNumber, Positions, slot % Positions);
-            return disk;
+            int slot = Enumerable.Range(1, BusNumbers * Positions - 1).Where(s => !used.Contains(s)).Skip(Math.Max(diskNumber - 1, 0)).FirstOrDefault();
+            return ProfileDisk(diskNumber, null, slot);
+        }
+
+        /// <summary>The form's row of an extended disk (none: a new one) of the number: its size, whether it is independent and how, its slot (the page's disk rows, as a VM's).</summary>
+        private static ExtendDiskInfo ProfileDisk(int number, StorageProfile disk, int slot)
+        {
+            ExtendDiskInfo row = new ExtendDiskInfo();
+            row.Identifier = disk == null ? Guid.NewGuid() : disk.Identifier;
+            row.ExtendDiskTagFlag = SSCUtility.GuidToString(row.Identifier);
+            row.ExtendDiskSize = disk == null ? string.Empty : disk.Size.ToString(CultureInfo.InvariantCulture);
+            row.ExtendDiskType = StorageUtility.InitDiskIndependentTypeListComboBox("extenddisktype" + number, disk == null ? DiskType.None : disk.DiskType);
+            row.IsExtendDiskIndependent = disk != null && IsDiskIndependent(disk.DiskType);
+            row.ExtendDiskBusNumber = CreateNumberMenu("extenddiskbusnumber" + number, BusNumbers, slot / Positions);
+            row.ExtendDiskPosition = CreateNumberMenu("extenddiskposition" + number, Positions, slot % Positions);
+            return row;
+        }
+
+        /// <summary>The extended disks of the form's rows (tabIndexs "extdisk-N_..." in their order, each with its fields suffixed N), numbered from 1.</summary>
+        private static List<StorageProfile> FormDisks(HttpRequest request)
+        {
+            List<StorageProfile> disks = new List<StorageProfile>();
+            foreach (string row in SSCUtility.StringSplit(request["tabIndexs"]))
+            {
+                string n = row.Split('_')[0].Split('-').Last();
+                disks.Add(new StorageProfile
+                {
+                    IndexId = disks.Count + 1, Type = StorageType.ExtendedDisk, Size = int.Parse(request["extenddisksize" + n], CultureInfo.InvariantCulture),
+                    DiskType = string.IsNullOrEmpty(request["checkbox-isextenddiskindependent" + n]) ? DiskType.None : StringToExtendDiskType(request["extenddisktype" + n]),
+                    BusNumber = int.Parse(request["extenddiskbusnumber" + n], CultureInfo.InvariantCulture), Position = int.Parse(request["extenddiskposition" + n], CultureInfo.InvariantCulture),
+                });
+            }
+            return disks;
         }
 
         /// <summary>Adds the named profile of the page's form, or answers why not.</summary>
@@ -186,8 +214,9 @@ namespace WebConsole.Web.Util
             profile.ComputerSystemProfile.TenantId = poolType == ResourcePoolType.Dedicated && group != null ? group.TenantId : null;
             profile.CpuProfile = string.IsNullOrEmpty(request["cpu"]) ? null : new ResourceAllocationBase { VirtualQuantity = int.Parse(request["cpu"], CultureInfo.InvariantCulture) };
             profile.MemoryProfile = string.IsNullOrEmpty(request["memory"]) ? null : new ResourceAllocationBase { VirtualQuantity = int.Parse(request["memory"], CultureInfo.InvariantCulture) };
-            profile.StorageProfiles = string.IsNullOrEmpty(request["disksize"]) ? null
-                : new[] { new StorageProfile { IndexId = 0, Size = int.Parse(request["disksize"], CultureInfo.InvariantCulture) } };
+            List<StorageProfile> disks = FormDisks(request);
+            profile.StorageProfiles = string.IsNullOrEmpty(request["disksize"]) && disks.Count == 0 ? null
+                : new[] { new StorageProfile { IndexId = 0, Size = string.IsNullOrEmpty(request["disksize"]) ? 0 : int.Parse(request["disksize"], CultureInfo.InvariantCulture) } }.Concat(disks).ToArray();
             profile.NetworkProfiles = SSCUtility.StringSplit(request["networks"]).Select((network, i) => new NetworkProfile { IndexId = i + 1, ConnectedDevice = network }).ToArray();
             return profile;
         }
