@@ -149,6 +149,23 @@ namespace WebConsole.Tests
             Assert.Contains("\"description\":\"edge\"", saved);
         }
 
+        /// <summary>A switch's Edit (from its page, the network device form with edit) saves its model name and description by editswitch.</summary>
+        [Fact]
+        public void SwitchEdit_SavesTheModelNameAndDescription()
+        {
+            NetworkDevice device = new NetworkDevice { Identifier = Guid.NewGuid(), Name = "sw-" + Guid.NewGuid().ToString("N"), Type = NetworkDeviceType.GeneralSwitch, ManagedStatus = ManagedStatus.Managed };
+            VirtualSiteTests.Change(t => t.GetDao<Dao.NetworkDevice>().Create(device));
+            made.Add(() => VirtualSiteTests.Change(t => t.GetDao<Dao.NetworkDevice>().Delete(device.Identifier)));
+            CookieContainer cookies = LogIn();
+            string page = "Resource/Network/Action/NetworkDeviceEditAction.aspx?id=" + device.Identifier.ToString("N") + "&action=";
+
+            Read(page + "editswitch&pname=SW-48&description=core", cookies);
+            string saved = Read(page + "edit", cookies);
+
+            Assert.Contains("\"pname\":\"SW-48\"", saved);
+            Assert.Contains("\"description\":\"core\"", saved);
+        }
+
         /// <summary>A policy action's detail (an action row of its event's handling) saves the action's condition and its parameters' values, read back by show.</summary>
         [Fact]
         public void PolicyActionDetail_SavesTheConditionAndParameters()

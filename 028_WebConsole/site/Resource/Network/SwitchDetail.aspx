@@ -3,6 +3,7 @@
 <h2>Switch Detail</h2>
 <p data-key="nodepath"></p>
 <table data-key="baseinformationtable"></table>
+<button type="button" onclick="openSettingView('Resource/Network/NetworkDeviceEdit.aspx', null, { parameters: { action: 'edit', id: viewOf(this).params.id } })">Edit</button>
 <h3>Ports</h3>
 <table data-key="porttable" data-columns="Port|Connected machine|Tagged||"></table>
 <h3>VLANs</h3>
