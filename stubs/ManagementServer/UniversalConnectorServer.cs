@@ -44,8 +44,8 @@ namespace ManagementServer
 
         /// <summary>
         /// Records a job the stand-in accepted (it commands no machine) as finished in the job
-        /// history (TBL_EventHistory), numbered after the last, with its entry in the operation log (TBL_ManagementLogHistory),
-        /// and answers its number.
+        /// history (TBL_EventHistory), numbered after the last, with its one step (TBL_EventAction, the operation, succeeded)
+        /// and its entry in the operation log (TBL_ManagementLogHistory), and answers its number.
         /// </summary>
         protected static string RecordJob(Transaction t, string job, Guid targetId, string targetInformation)
         {
@@ -61,6 +61,10 @@ namespace ManagementServer
             {
                 EventNumber = number, JobNumber = number, JobIndexNumber = index, TargetId = targetId, TargetInformation = targetInformation, Message = job,
                 Situation = ZenvoNor.EventHistorySituation.Completed.ToString(), AcceptDate = now, JobUpdateDate = now, OccurredDate = now,
+            });
+            t.GetDao<ZenvoNor.ConfigurationManagement.Dao.EventAction>().Create(new ZenvoNor.Model.EventAction
+            {
+                EventNumber = number, JobNumber = number, Summary = job, ActionStatus = ZenvoNor.EventActionStatus.Success, StartDate = now, EndDate = now,
             });
             t.GetDao<ZenvoNor.ConfigurationManagement.Dao.ManagementLogHistory>().Create(new ZenvoNor.Model.ManagementLogHistory
             {

@@ -495,9 +495,11 @@ namespace WebConsole.Tests
         {
             VirtualSiteTests.Change(t =>
             {
-                foreach (string table in new[] { "TBL_EventHistory", "TBL_ManagementLogHistory" })
+                foreach (string table in new[] { "TBL_EventAction", "TBL_EventHistory", "TBL_ManagementLogHistory" })
                 {
-                    using (var command = new System.Data.SqlClient.SqlCommand("DELETE FROM " + table + " WHERE TargetId = @Id OR TargetInformation = @Name", t.Connection, t.DbTransaction))
+                    // A job's actions go with it (named by its job number).
+                    string where = table == "TBL_EventAction" ? "JobNumber IN (SELECT JobNumber FROM TBL_EventHistory WHERE TargetId = @Id OR TargetInformation = @Name)" : "TargetId = @Id OR TargetInformation = @Name";
+                    using (var command = new System.Data.SqlClient.SqlCommand("DELETE FROM " + table + " WHERE " + where, t.Connection, t.DbTransaction))
                     {
                         // No target (a host with no machine) names no job: the other tests' events without a target stay.
                         command.Parameters.AddWithValue("@Id", targetId == Guid.Empty ? (object)DBNull.Value : targetId);

@@ -46,7 +46,7 @@ namespace WebConsole.Tests
         }
 
         [Fact]
-        public void JobHistory_ListsAMachinesPowerJobs_OfTheLastDaysAndOfTheMachine_WithTheirLog()
+        public void JobHistory_ListsAMachinesPowerJobs_WithTheirSteps_OfTheLastDaysAndOfTheMachine_WithTheirLog()
         {
             CookieContainer cookies = LogIn();
             var data = new ManagementServer.UniversalConnectorServer();
@@ -62,6 +62,8 @@ namespace WebConsole.Tests
                 string ofMachine = Read("Monitor/Action/JobListAction.aspx?action=search&target=" + machine.Name, cookies);
                 Assert.Contains(startup, ofMachine);
                 Assert.Contains(shutdown, ofMachine);
+                // Each job's step below it, succeeded.
+                Assert.Contains("\"text\":\"" + Resources.Messages.Text_ActionStatus_Success + "\"", ofMachine);
                 // The log of the one job checked.
                 string log = Read("Monitor/Action/JobListAction.aspx?action=log&selected=" + shutdown, cookies);
                 Assert.Contains("ShutdownMachine: Completed", log);

@@ -163,7 +163,7 @@ namespace WebConsole.Tests
             {
                 Change(t =>
                 {
-                    using (var command = new System.Data.SqlClient.SqlCommand("DELETE FROM TBL_DeployHistory WHERE MachineId = @Machine; DELETE FROM TBL_EventHistory WHERE TargetId = @Machine; DELETE FROM TBL_ManagementLogHistory WHERE TargetId = @Machine", t.Connection, t.DbTransaction))
+                    using (var command = new System.Data.SqlClient.SqlCommand("DELETE FROM TBL_DeployHistory WHERE MachineId = @Machine; DELETE FROM TBL_EventAction WHERE JobNumber IN (SELECT JobNumber FROM TBL_EventHistory WHERE TargetId = @Machine); DELETE FROM TBL_EventHistory WHERE TargetId = @Machine; DELETE FROM TBL_ManagementLogHistory WHERE TargetId = @Machine", t.Connection, t.DbTransaction))
                     {
                         command.Parameters.AddWithValue("@Machine", machine.Identifier);
                         command.ExecuteNonQuery();

@@ -80,6 +80,17 @@ namespace ZenvoNor.ConfigurationManagement.Dao
         {
             return EnumerateBetween(maxDateTime, minDateTime, order);
         }
+
+        /// <summary>Deletes the entry with the actions of its event and job (TBL_EventAction).</summary>
+        public override int Delete(Guid id)
+        {
+            Model.EventHistory history = Read(id);
+            if (history != null)
+            {
+                Command("DELETE FROM TBL_EventAction WHERE EventNumber = @p0 AND JobNumber = @p1", history.EventNumber, history.JobNumber).ExecuteNonQuery();
+            }
+            return base.Delete(id);
+        }
     }
 
     /// <summary>TBL_ManagementLogHistory: the management server's operation log.</summary>
