@@ -79,13 +79,28 @@ namespace WebConsole.Tests
             }
         }
 
+        /// <summary>The ports handed out in this run: one freed by its probe may be handed out again (within a few dozen probes) before its server binds it.</summary>
+        private static readonly HashSet<int> Given = new HashSet<int>();
+
+        /// <summary>
+        /// A free port not handed out before in this run: fixtures of classes run side by side drew the same port (a site's nginx
+        /// then handed the login to a port that another site's nginx had taken: 502 Bad Gateway).
+        /// </summary>
         protected static int FreePort()
         {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            return port;
+            lock (Given)
+            {
+                int port;
+                do
+                {
+                    TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+                    probe.Start();
+                    port = ((IPEndPoint)probe.LocalEndpoint).Port;
+                    probe.Stop();
+                }
+                while (!Given.Add(port));
+                return port;
+            }
         }
 
         private static void Copy(string from, string to)
