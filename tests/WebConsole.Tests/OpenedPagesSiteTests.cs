@@ -109,7 +109,7 @@ namespace WebConsole.Tests
         }
 
         [Fact]
-        public void DiskArrayPage_DeletesTheCheckedVolumes_ResetsTheArraysFault_AndShowsItsTopology()
+        public void DiskArrayPage_DeletesTheCheckedVolumes_SavesAVolumesTag_ResetsTheArraysFault_AndShowsItsTopology()
         {
             DiskArray array = ArrayWithVolumes("kept-" + name, "gone-" + name);
             DiskVolume[] volumes = data.EnumerateDiskVolumeByDiskArray(array);
@@ -124,12 +124,14 @@ namespace WebConsole.Tests
             string page = "Resource/Storage/Action/DiskArrayDetailAction.aspx?id=" + array.Identifier.ToString("N") + "&action=";
 
             string deleted = Read(page + "deleteDiskVolume&diskVolumeIds=" + volumes.Single(v => v.Name == "gone-" + name).Identifier.ToString("N"), cookies);
+            Assert.Contains("editdiskvolumetag", Read("Resource/Storage/DiskArrayDetail.aspx", cookies));
+            Read(page + "editdiskvolumetag&targetId=" + volumes.Single(v => v.Name == "kept-" + name).Identifier.ToString("N") + "&tag=gold-" + name + "&volumename=kept-" + name, cookies);
             Read(page + "errorreset", cookies);
             string topology = Read(page + "integratedtopology", cookies);
 
             Assert.Contains("kept-" + name, deleted);
             Assert.DoesNotContain("gone-" + name, deleted);
-            Assert.Equal(new[] { "kept-" + name }, data.EnumerateDiskVolumeByDiskArray(array).Select(v => v.Name));
+            Assert.Equal(new[] { "kept-" + name + " gold-" + name }, data.EnumerateDiskVolumeByDiskArray(array).Select(v => v.Name + " " + v.Tag));
             Assert.Equal(HardwareStatus.Ready, data.QueryDiskArray(array.Identifier).HardwareStatus);
             Assert.Contains("\"Name\":\"kept-" + name + "\"", topology);
             Assert.StartsWith("[{\"Message\"", Read("Resource/Storage/Action/DiskArrayDetailAction.aspx?action=errorreset&id=" + Guid.NewGuid().ToString("N"), cookies));

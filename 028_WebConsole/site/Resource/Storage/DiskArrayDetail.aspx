@@ -13,13 +13,26 @@
 <button type="button" data-act="deleteDiskVolume" data-table="diskvolumelisttable" data-ids="diskVolumeIds" data-confirm="Delete the selected disk volumes?" data-show data-tree>Delete</button>
 <h3>Storage pools</h3>
 <p>Rows a page: <span data-key="displayCountCombBoxStoragePool" data-name="StoragePoolmaxRow"></span></p>
-<table data-key="storagepoollisttable" data-check data-columns="Name|RAID|Disk type|Size|Usage|Physical size|Consumed|Disk volumes|Tag|Property"></table>
+<table data-key="storagepoollisttable" data-columns="Name|RAID|Disk type|Size|Usage|Physical size|Consumed|Disk volumes|Tag|Property"></table>
 <h3>Storage pool tags</h3>
 <p>Rows a page: <span data-key="displayCountCombBoxStoragePoolTag" data-name="displayCountCombBoxStoragePoolTag"></span></p>
 <table data-key="storagepooltaglisttable"></table>
 <h3>Ports</h3>
 <p>Rows a page: <span data-key="displayCountCombBoxPortList" data-name="displayCountCombBoxPortList"></span></p>
-<table data-key="portlisttable" data-check data-columns="Name|Address"></table>
+<table data-key="portlisttable" data-columns="Name|Address"></table>
+<h3>Edit (a pool's or disk volume's property link)</h3>
+<table data-key="storagepoolordiskvolumeinfo"></table>
+<form onsubmit="return false">
+<p><label>Tag <input type="text" name="tag" /></label> <label>Disk volume name <input type="text" name="volumename" /></label>
+ <label>Size (GB) <input type="text" name="volumesize" /></label></p>
+<p>IOPS: <label>guide <input type="text" name="iopsguid" /></label>
+ limit <select name="iopslimitenable"><option value="False">off</option><option value="True">on</option></select> <input type="text" name="iopslimit" />
+ reservation <select name="iopsreservationenable"><option value="False">off</option><option value="True">on</option></select> <input type="text" name="iopsreservation" />
+ <label>threshold <input type="text" name="iopsthreshold" /></label>
+ report the limit <select name="iopsrecord"><option value="False">no</option><option value="True">yes</option></select></p>
+<button type="button" data-act="editstoragepooltag" data-show>Save storage pool</button>
+<button type="button" data-act="editdiskvolumetag" data-show>Save disk volume</button>
+</form>
 <h3>Topology</h3>
 <button type="button" data-act="treetopology">Show the pools, volumes and machines</button>
 <div data-key="topologyTree" data-nodes></div>
