@@ -39,16 +39,23 @@ namespace ManagementServer
             t.GetDao<Dao.MachineAccount>().Delete(account);
         }
 
-        /// <summary>Stores the account's protocols: those given (Instracted), the type's default ones (DefaultRange), or none.</summary>
+        /// <summary>
+        /// Stores the account's protocols: those given (Instracted), the type's default ones (DefaultRange), or none. One it had
+        /// keeps its connection status and the time that last changed; a new one's status is unknown from now.
+        /// </summary>
         private static void SetProtocols(Transaction t, MachineAccount account, TargetRange range, IEnumerable<Protocol> given)
         {
-            t.GetDao<Dao.Protocol>().Delete(t.GetDao<Dao.Protocol>().Enumerate(account));
+            List<Protocol> had = t.GetDao<Dao.Protocol>().Enumerate(account).ToList();
+            t.GetDao<Dao.Protocol>().Delete(had);
             List<Protocol> protocols = range == TargetRange.Instracted ? (given ?? new Protocol[0]).ToList()
                 : range == TargetRange.DefaultRange ? ProtocolsOf(account.Type).Take(1).Select(p => new Protocol { AccountProtocol = p }).ToList()
                 : new List<Protocol>();
             foreach (Protocol protocol in protocols)
             {
                 protocol.Identifier = Guid.Empty;
+                Protocol kept = had.FirstOrDefault(p => p.AccountProtocol == protocol.AccountProtocol);
+                protocol.ConnectStatus = kept == null ? ConnectionStatus.Unknown : kept.ConnectStatus;
+                protocol.TimeOfLastChange = kept == null ? DateTime.Now : kept.TimeOfLastChange;
                 t.GetDao<Dao.Protocol>().Create(protocol);
                 Relate(t, "Protocol", "ParentId", account.Identifier, protocol.Identifier);
             }

@@ -160,6 +160,7 @@ namespace WebConsole.Tests
             Protocol protocol = Assert.Single(account.Protocols);
             Assert.Equal(AccountProtocolType.IPMI, protocol.AccountProtocol);
             Assert.True(protocol.MonitoringEnable);
+            Assert.True(protocol.TimeOfLastChange > DateTime.Now.AddMinutes(-5), "the protocol's status changed at " + protocol.TimeOfLastChange);
             VirtualSiteTests.Change(t => Assert.Equal("pw-1", Encoding.Decode(t.GetDao<Dao.MachineAccount>().Enumerate(machine).Single().Password)));
         }
     }
