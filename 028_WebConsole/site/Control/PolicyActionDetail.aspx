@@ -4,7 +4,6 @@
 <p data-key="nodepath"></p>
 <p>Action: <span data-key="actionName"></span> (<span data-key="action"></span>), row <span data-key="order"></span></p>
 <form data-act="edit" data-show>
-<!-- The first action (row 0) runs whatever its condition: the action keeps none for it. -->
 <p><label>Condition <select name="condition" data-key="condition">
 <option value="SERIAL_PRE_REGISTRATION_ENDS_NORMALLY">Success (the previous action ends normally)</option>
 <option value="SERIAL_PRE_REGISTRATION_ENDS_ABNORMALLY">Failed (the previous action ends abnormally)</option>
@@ -14,6 +13,7 @@
 <option value="SERIAL_WHENEVER_PREVIOUS_ENDS">Serial: whenever the previous action ends</option>
 <option value="PARALLEL">Parallel</option>
 </select></label> <span data-key="otherCondition"></span></p>
+<p>The first action (row 0) runs whatever the condition: its condition is not saved.</p>
 <table data-key="paralist" data-columns="Parameter|Value" data-check data-checked data-name="rowIds"></table>
 <button type="submit">Save</button>
 </form>
