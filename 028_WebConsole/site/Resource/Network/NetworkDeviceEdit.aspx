@@ -2,7 +2,7 @@
 <div class="view" data-action="Resource/Network/Action/NetworkDeviceEditAction.aspx">
 <h2>Network device</h2>
 <p data-key="nodepath"></p>
-<p><span data-key="name"></span> <span data-key="type"></span> <span data-key="ip"></span></p>
+<p><span data-key="name"></span> <span data-key="type" hidden></span> <span data-key="ip"></span></p>
 <form data-act="editunknown" data-show data-tree>
 <p><label>Model name <input type="text" name="pname" data-key="pname" /></label></p>
 <p><label>Description <input type="text" name="description" data-key="description" /></label></p>
