@@ -14,6 +14,6 @@
 <button type="button" data-act="editcommandoption">Set the options</button></p>
 <h3>To distribute</h3>
 <table data-key="softwareconfirmtable"></table>
-<button type="button" data-act="submit" data-confirm="Distribute the chosen software to the machines?">Distribute</button>
+<button type="button" data-act="submit" data-confirm="Distribute the chosen software to the machines?" data-done="The distribution is started: its job is listed in the Monitor's Job History.">Distribute</button>
 </form>
 </div>
