@@ -961,8 +961,9 @@ function renderDisks(target, value) {
     // The create-VM form's disks are all new, but the blank one that show and a profile without disks answer (ExtendIsEmpty).
     var create = list.getAttribute("data-disks") == "create";
     if (create) { list.vmsId = viewOf(list).params.id; value = value.filter(function (disk) { return disk.ExtendIsEmpty != "true"; }); }
-    // The machine profile form's disks (data-disks="profile") are rows to change or remove, as new ones are.
-    value.forEach(function (disk, i) { diskRow(list, disk, i + 1, create || list.getAttribute("data-disks") == "profile"); });
+    // The machine profile form's disks (data-disks="profile") are rows to change or remove, as new ones are, named by their number.
+    var profile = list.getAttribute("data-disks") == "profile";
+    value.forEach(function (disk, i) { diskRow(list, disk, i + 1, create || profile); if (profile) { list.lastChild.firstChild.nodeValue = "Disk " + (i + 1) + ": "; } });
     list.next = value.length;
 }
 
@@ -981,9 +982,9 @@ function diskRow(list, disk, tag, added) {
         + (edit ? "" : "<input type=\"hidden\" name=\"checkbox-extenddisk\" value=\"true\" />");
     list.appendChild(row);
     if (!added) { return; }
-    var view = viewOf(list), type = row.querySelector("select[name^='extdisktypecombobox'], select[name^='extenddisktypeliscombobox']"), bus = row.querySelector("select[name^='extenddiskbusnumbercombobox']");
+    var view = viewOf(list), type = row.querySelector("select[name^='extdisktypecombobox'], select[name^='extenddisktypeliscombobox']"), bus = row.querySelector("select[name^='extenddiskbusnumber']");
     row.querySelector("button").onclick = function () { list.removeChild(row); };
-    if (bus) { bus.onchange = function () { diskPositions(list, row); }; }
+    if (bus) { bus.onchange = function () { list.getAttribute("data-disks") == "profile" ? profileSlots(list, row) : diskPositions(list, row); }; }
     // A raw disk (RDM) maps one of the VM server's clean LUNs.
     if (type) {
         type.onchange = function () {
@@ -1000,13 +1001,27 @@ function diskRow(list, disk, tag, added) {
 
 // The row's positions: the VM's free ones on the bus chosen (getpositionInfo), less those the other new disks chose there.
 function diskPositions(list, row) {
-    var bus = row.querySelector("select[name^='extenddiskbusnumbercombobox']"), taken = [];
+    var bus = row.querySelector("select[name^='extenddiskbusnumber']"), taken = [];
     Array.prototype.forEach.call(list.querySelectorAll("p"), function (other) {
-        var otherBus = other.querySelector("select[name^='extenddiskbusnumbercombobox']");
-        if (other != row && otherBus && otherBus.value == bus.value) { taken.push(other.querySelector("select[name^='extenddiskpositioncombobox']").value); }
+        var otherBus = other.querySelector("select[name^='extenddiskbusnumber']");
+        if (other != row && otherBus && otherBus.value == bus.value) { taken.push(other.querySelector("select[name^='extenddiskposition']").value); }
     });
-    row.querySelector("select[name^='extenddiskpositioncombobox']").innerHTML = ((list.slots || {})[bus.value] || [])
+    row.querySelector("select[name^='extenddiskposition']").innerHTML = ((list.slots || {})[bus.value] || [])
         .filter(function (p) { return taken.indexOf(p) < 0; }).map(function (p) { return "<option>" + escapeHtml(p) + "</option>"; }).join("");
+}
+
+// A machine profile row's bus: its positions are those that the system disk (bus 0, position 0), the private group's
+// profile's disks (getbusnumberandpostioninfo) and the form's other rows leave free.
+function profileSlots(list, row) {
+    var form = row.closest("form"), numbers = function (select) { return Array.prototype.map.call(select.options, function (o) { return o.value; }); };
+    var buses = numbers(row.querySelector("select[name^='extenddiskbusnumber']")), positions = list.positions = list.positions || numbers(row.querySelector("select[name^='extenddiskposition']"));
+    request(viewOf(list).getAttribute("data-action"), { action: "getbusnumberandpostioninfo", groupId: form.selectedgroupCombox ? form.selectedgroupCombox.value : "" }, function (answer) {
+        var chosen = function (menu) { return menu.menuitems.filter(function (item) { return item.selected; })[0].action; };
+        var taken = (answer.extendDisk || []).map(function (d) { return chosen(d.ExtendDisk.ExtendDiskBusNumber) + "-" + chosen(d.ExtendDisk.ExtendDiskPosition); }).concat("0-0");
+        list.slots = {};
+        buses.forEach(function (b) { list.slots[b] = positions.filter(function (p) { return taken.indexOf(b + "-" + p) < 0; }); });
+        diskPositions(list, row);
+    });
 }
 
 // The machine profile form's Add disk: a new row as getextenddiskInfo gives it (its kind, and a slot the private group's profile leaves free).
