@@ -112,7 +112,7 @@ public partial class Operating_Action_DependencyAction : SSCPage
         serializerData.Add("destinationhost", CreateGroupAndHostMenu("destinationhost", nodes));
     }
 
-    /// <summary>The groups and hosts, each by its path as the dependencies name their hosts.</summary>
+    /// <summary>The groups and hosts, each by its path as the dependencies name their hosts; the groups shown, not chosen.</summary>
     private static SSCMenu CreateGroupAndHostMenu(string id, SSCNode[] nodes)
     {
         SSCMenu menu = new SSCMenu();
@@ -124,7 +124,7 @@ public partial class Operating_Action_DependencyAction : SSCPage
             item.id = SSCUtility.GuidToString(node.Identifier);
             item.action = item.id;
             item.name = string.Join("/", node.FullPath ?? new string[] { node.Name });
-            item.enable = true;
+            item.enable = node.IsEnable;
             menu.Add(item);
             foreach (SSCNode child in node.ChildNodes ?? new SSCNode[0])
             {

@@ -220,6 +220,7 @@ namespace ManagementServer
                 .Select(g => new GroupInfo { Identifier = g.Identifier, Name = t.GetDao<Dao.ServerGroup>().GetFullPath(g) }).ToList().AsReadOnly());
         }
 
+        /// <summary>The group's node, its groups and hosts below it; a host is a dependency's end, so only a host's node is enabled.</summary>
         private static SSCNode GroupAndHostNode(ServerGroup group, List<ServerGroup> groups, List<ServerDefinition> hosts, string[] path)
         {
             string[] fullPath = path.Concat(new[] { group.Name }).ToArray();
@@ -232,7 +233,7 @@ namespace ManagementServer
             }));
             return new SSCNode
             {
-                Identifier = group.Identifier, ParentId = group.ParentGroupId, Name = group.Name, IsEnable = true,
+                Identifier = group.Identifier, ParentId = group.ParentGroupId, Name = group.Name, IsEnable = false,
                 FullPath = fullPath, NodePath = string.Join("\\", fullPath), NodeStatus = NodeStatus.Normal, ChildNodes = children.ToArray(),
             };
         }

@@ -31,7 +31,7 @@ namespace WebConsole.Tests
             Assert.Contains("openSettingView('Operating/DependencyList.aspx')", link);
         }
 
-        /// <summary>A dependency setting's page saves its name and operations, adds a dependency between two hosts (refusing the same one again) and deletes it.</summary>
+        /// <summary>A dependency setting's page offers the hosts (their groups shown, not chosen), saves its name and operations, adds a dependency between two hosts (refusing the same one again) and deletes it.</summary>
         [Fact]
         public void Dependency_SavesTheSetting_AddsAndDeletesAHostsDependency()
         {
@@ -57,7 +57,8 @@ namespace WebConsole.Tests
 
                 Assert.Contains("\"enabled\":{", shown);
                 Assert.Contains("\"startup\":true", shown);
-                Assert.Contains(hosts[0].Identifier.ToString("N"), shown);
+                Assert.Matches("\"id\":\"" + hosts[0].Identifier.ToString("N") + "\"[^}]*\"enable\":true", shown);
+                Assert.Matches("\"id\":\"" + group.Identifier.ToString("N") + "\"[^}]*\"enable\":false", shown);
                 Assert.Contains("\"dependname\":\"" + group.Name + "-renamed\"", saved);
                 DependencySetting read = data.GetDependencySetting(setting.Identifier);
                 Assert.Equal(DependencyOperationType.Startup | DependencyOperationType.Shutdown, read.Enabled);
