@@ -37,7 +37,7 @@ public partial class Virtual_Action_ImageDetailAction : SSCPage
                 serializerData.Add("imagename", image.Name);
                 serializerData.Add("generation", image.GenerationNumber == 0 ? Resources.Messages.Symbol_None : image.GenerationNumber.ToString());
                 serializerData.Add("snapshotname", image.SnapshotName ?? string.Empty);
-                serializerData.Add("createtime", image.CreateTime == DateTime.MinValue || image.CreateTime == System.Data.SqlTypes.SqlDateTime.MinValue.Value ? string.Empty : image.CreateTime.ToString());
+                serializerData.Add("createtime", image.CreateTime == DateTime.MinValue || image.CreateTime == System.Data.SqlTypes.SqlDateTime.MinValue.Value ? (object)string.Empty : image.CreateTime);
                 serializerData.Add("location", image.Location ?? string.Empty);
                 serializerData.Add("vmserver", image.HostName ?? string.Empty);
                 serializerData.Add("isdefault", template.ScenarioImage != null && template.ScenarioImage.Identifier == image.Identifier);

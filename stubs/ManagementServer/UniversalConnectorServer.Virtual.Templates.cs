@@ -204,7 +204,9 @@ namespace ManagementServer
             {
                 Scenario scenario = ReadSoftware(t, softwareId);
                 Machine master = ReadMachine(t, masterVmId == Guid.Empty ? scenario.MachineId : masterVmId);
-                CreateImage(t, scenario, scenarioImage, master.Name, isDefault);
+                // The image's host is its VM server's (as the image's setting shows it), the master VM's else.
+                Machine vmServer = vmsMachineId == Guid.Empty ? VMServerOfVM(t, master.Identifier) : ReadMachine(t, vmsMachineId);
+                CreateImage(t, scenario, scenarioImage, (vmServer ?? master).Name, isDefault);
                 job = RecordJob(t, "AddImage", scenario.Identifier, scenarioImage.Name);
             });
             return job;

@@ -123,7 +123,8 @@ namespace WebConsole.Tests
             string name = Guid.NewGuid().ToString("N").Substring(0, 8);
             Machine master = VirtualSiteTests.CreateVM(name);
             made.Add(() => VirtualSiteTests.DeleteVM(master));
-            Guid vmServer = data.GetVMServerMachineByVMMachineId(master.Identifier).Machine.Identifier;
+            Machine vmServerMachine = data.GetVMServerMachineByVMMachineId(master.Identifier).Machine;
+            Guid vmServer = vmServerMachine.Identifier;
             var template = new Scenario { Name = "tpl-" + name, Type = ScenarioType.Template | ScenarioType.LinkedClone, MachineId = master.Identifier };
             VirtualSiteTests.Change(t => t.GetDao<ZenvoNor.ConfigurationManagement.Dao.Scenario>().Create(template));
             made.Add(() => VirtualSiteTests.Change(t =>
@@ -148,6 +149,8 @@ namespace WebConsole.Tests
             Assert.Contains("\"imagename\":\"img-" + name + "\"", shown);
             Assert.Contains("\"snapshotname\":\"snap-" + name + "\"", shown);
             Assert.Contains("\"isdefault\":true", shown);
+            Assert.Contains("\"vmserver\":\"" + vmServerMachine.Name + "\"", shown);
+            Assert.Matches("\"createtime\":\\d+", shown);
             Assert.Contains("\"templatename\":\"tpl-" + name + "\"", shown);
             Assert.Contains("clone-" + name, shown.Substring(shown.IndexOf("\"vmlist\"", StringComparison.Ordinal)));
             Assert.Equal(HttpStatusCode.InternalServerError, unknown.StatusCode);
