@@ -44,6 +44,7 @@ namespace WebConsole.Tests
             try
             {
                 CookieContainer cookies = LogIn();
+                Assert.Contains("Virtual/CreateVMbyTemplate.aspx", Read("Virtual/VMServerDetail.aspx", cookies));
                 string page = Opening("Virtual/CreateVMbyTemplate.aspx", vmServer.ToString("N"), cookies);
 
                 Assert.Contains("\"vmservername\":\"esx-" + name + "\"", Read(page, cookies));
@@ -81,6 +82,7 @@ namespace WebConsole.Tests
                 VirtualSiteTests.Change(t => t.GetDao<Dao.Machine>().Update(kvm));
                 CookieContainer cookies = LogIn();
 
+                Assert.Contains("Virtual/VMExport.aspx", Read("Virtual/VMDetail.aspx", cookies));
                 string check = Read("Virtual/Action/VMDetailAction.ashx?action=checkfiletype&id=" + vm.Identifier.ToString("N"), cookies);
                 string shown = Read(Opening("Virtual/VMExport.aspx", vm.Identifier.ToString("N"), cookies), cookies);
                 string refused = Read("Virtual/Action/VMDetailAction.ashx?action=checkfiletype&id=" + other.Identifier.ToString("N"), cookies);
@@ -109,6 +111,7 @@ namespace WebConsole.Tests
                     ComputerSystemProfile = new ComputerSystemProfile(), CpuProfile = new ResourceAllocationBase { VirtualQuantity = 3, Weight = 1500 }, MemoryProfile = new ResourceAllocationBase { VirtualQuantity = 3072 },
                 });
                 CookieContainer cookies = LogIn();
+                Assert.Contains("Virtual/VMPerformance.aspx", Read("Virtual/VMServerDetail.aspx", cookies));
                 string tab = "Virtual/Action/VMPerformanceTab/{0}Action.aspx?vmsId=" + VMServerOf(vm).ToString("N") + "&action=";
 
                 string performance = Read(string.Format(tab, "PerformanceInfo") + "show", cookies);
@@ -139,6 +142,7 @@ namespace WebConsole.Tests
                 Read("Common/MainPage/Action/TopAction.aspx?PerspectiveName=Virtual", cookies);
                 Read("Common/MainPage/Action/BodyAction.aspx?action=RefreshTree", cookies);
 
+                Assert.Contains("Virtual/VMConsole.aspx", Read("Virtual/VMDetail.aspx", cookies));
                 string detail = Read("Virtual/Action/VMDetailAction.ashx?action=show&id=" + id, cookies);
                 string page = Read(Opening("Virtual/VMConsole.aspx", id, cookies), cookies);
                 string console = Read("Common/ConsolePageAction/MachineConsoleAction.aspx?action=getconsoleinfo&id=" + id + "&t=0&r=" + Uri.EscapeDataString(site.BaseUrl), cookies);
