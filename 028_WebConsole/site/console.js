@@ -650,7 +650,8 @@ function renderCell(cell) {
     if (!cell) { return ""; }
     var text = cell.text !== null && cell.text !== undefined ? cell.text : (cell.displayValue || "");
     var common = attr("title", cell.title) + attr("id", cell.id);
-    var image = cell.src ? "<img src=\"" + escapeHtml(cell.src) + "\"" + attr("alt", cell.alt || "") + attr("title", cell.title) + " />" : "";
+    // The site's images are blank placeholders: one with no text beside it shows its alt text (a list's Edit icon, an operation's state).
+    var image = cell.src ? "<img src=\"" + escapeHtml(cell.src) + "\"" + attr("alt", cell.alt || "") + attr("title", cell.title) + " />" + (text === "" ? escapeHtml(cell.alt || "") : "") : "";
     switch (cell.type) {
         case "link":
             return "<a" + attr("href", cell.href || "javascript:void(0)") + attr("onclick", cell.onclick) + attr("target", cell.target) + common + ">"
