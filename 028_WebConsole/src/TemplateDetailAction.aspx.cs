@@ -187,7 +187,8 @@ public partial class Resource_Software_TemplateDetailAction : SSCPage, IRequires
     /// <returns>目录路径</returns>
     private SSCMenu InitNodepath(string PerspectiveName, string parentObjectId, string targetObjectName, string targetAction)
     {
-        return SSCUtility.GetNodepath(PerspectiveName, parentObjectId, targetObjectName, targetAction);
+        // The parent's node in the perspective's tree (the current one, which GetNodepath searches), then the template.
+        return SSCUtility.GetNodepath(parentObjectId, targetObjectName, targetAction);
     }
 
     /// <summary>

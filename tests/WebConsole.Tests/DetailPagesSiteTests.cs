@@ -115,7 +115,7 @@ namespace WebConsole.Tests
             Assert.Equal(HttpStatusCode.InternalServerError, unknown.StatusCode);
         }
 
-        /// <summary>An image of a linked-clone template, as its image list opens it: the image, the template it is of and the VMs made from it; an image the server does not hold answers its fault.</summary>
+        /// <summary>An image of a linked-clone template, as its image list in the Virtual view opens it (the template's page under its VM server's path): the image, the template it is of and the VMs made from it; an image the server does not hold answers its fault.</summary>
         [Fact]
         public void ImageDetail_ShowsTheImageItsTemplateAndTheVMsMadeFromIt()
         {
@@ -143,9 +143,14 @@ namespace WebConsole.Tests
             CookieContainer cookies = LogIn();
             string page = "Virtual/Action/ImageDetailAction.aspx?action=show&templateId=" + template.Identifier.ToString("N") + "&parentid=" + vmServer.ToString("N") + "&id=";
 
+            Read("Common/MainPage/Action/TopAction.aspx?PerspectiveName=Virtual", cookies);
+            Read("Common/MainPage/Action/BodyAction.aspx?action=RefreshTree", cookies);
+            string templatePage = Read("Resource/Software/Action/TemplateDetailAction.aspx?action=show&id=" + template.Identifier.ToString("N") + "&parentid=" + vmServer.ToString("N"), cookies);
             string shown = Read(page + image.Identifier.ToString("N"), cookies);
             HttpWebResponse unknown = site.Get(page + Guid.NewGuid().ToString("N"), cookies);
 
+            string templatePath = templatePage.Substring(templatePage.IndexOf("\"nodepath\"", StringComparison.Ordinal));
+            Assert.Matches("\"name\":\"" + vmServerMachine.Name + "\".*\"name\":\"tpl-" + name + "\"", templatePath.Substring(0, templatePath.IndexOf(']')));
             Assert.Contains("\"imagename\":\"img-" + name + "\"", shown);
             Assert.Contains("\"snapshotname\":\"snap-" + name + "\"", shown);
             Assert.Contains("\"isdefault\":true", shown);
