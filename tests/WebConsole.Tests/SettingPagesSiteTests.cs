@@ -219,5 +219,27 @@ namespace WebConsole.Tests
             Assert.Contains("\"ExtendDiskSize\":\"2048\"", shown);
             Assert.Contains("\"id\":\"extenddiskposition2\"", shown);
         }
+
+        /// <summary>The disk rows of a private group's profile: a row's bus change asks getbusnumberandpostioninfo for the slots of the group's profile's disks, and Add disk's row takes none of them.</summary>
+        [Fact]
+        public void MachineProfile_DiskRowsLeaveTheSlotsOfTheGroupsProfile()
+        {
+            var data = new ManagementServer.UniversalConnectorServer();
+            ServerGroup group = new ServerGroup { Identifier = Guid.NewGuid(), Name = "xg-" + Guid.NewGuid().ToString("N"), TenantId = Guid.NewGuid().ToString("N") };
+            VirtualSiteTests.Change(t => t.GetDao<Dao.ServerGroup>().Create(group));
+            made.Add(() => VirtualSiteTests.Change(t => t.GetDao<Dao.ServerGroup>().Delete(group)));
+            data.SetMachineProfile(ElementType.ServerGroup, group.Identifier, new MachineProfile { StorageProfiles = new[] {
+                new StorageProfile { Type = StorageType.SystemDisk, Size = 4096 }, new StorageProfile { Type = StorageType.ExtendedDisk, Size = 1024, BusNumber = 0, Position = 1 } } });
+            made.Add(() => VirtualSiteTests.Change(t => t.GetDao<Dao.MachineProfile>().Delete(new List<MachineProfile> { t.GetDao<Dao.MachineProfile>().ReadByTargetId(group.Identifier) })));
+            CookieContainer cookies = LogIn();
+            string page = "Resource/Profile/Action/AddMachineProfileAction.aspx?groupId=" + group.Identifier.ToString("N") + "&action=";
+
+            string slots = Read(page + "getbusnumberandpostioninfo", cookies);
+            string row = Read(page + "getextenddiskInfo&extendDiskNum=1", cookies);
+
+            Assert.Contains("\"ExtendDiskSize\":\"1024\"", slots);
+            Assert.Contains("\"selected\":true,\"id\":null,\"name\":\"1\"", slots.Substring(slots.IndexOf("extenddiskposition1")));
+            Assert.Contains("\"selected\":true,\"id\":null,\"name\":\"2\"", row.Substring(row.IndexOf("extenddiskposition1")));
+        }
     }
 }
