@@ -10,47 +10,24 @@ using Xunit;
 namespace WebConsole.Tests
 {
     /// <summary>One job of each area of the console, through the site in front of the management server's stand-in.</summary>
-    public class AreaSiteTests : IClassFixture<ServedSiteFixture>, IDisposable
+    public class AreaSiteTests : MadeSiteTests, IClassFixture<ServedSiteFixture>
     {
         private readonly ServedSiteFixture site;
-        /// <summary>The deletes of what the test made.</summary>
-        private readonly System.Collections.Generic.List<Action> made = new System.Collections.Generic.List<Action>();
 
         public AreaSiteTests(ServedSiteFixture site)
         {
             this.site = site;
         }
 
-        public void Dispose()
-        {
-            made.Reverse();
-            made.ForEach(delete => delete());
-        }
-
-        private string Read(string path, CookieContainer cookies)
-        {
-            using (StreamReader reader = new StreamReader(site.Get(path, cookies).GetResponseStream()))
-            {
-                return reader.ReadToEnd();
-            }
-        }
-
-        private CookieContainer LogIn()
-        {
-            CookieContainer cookies = new CookieContainer();
-            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies).Trim());
-            return cookies;
-        }
-
         [Fact]
         public void Dashboard_TellsTheMessagesOfTheJobsSinceItsLastLook()
         {
-            CookieContainer cookies = LogIn();
-            Assert.Equal("{\"jobmessage\":[]}", Read("Operating/Action/DashboardAction.aspx?action=message", cookies));
-            Read("Control/Action/ControlInfoAction.aspx?action=collectAll", cookies);
+            CookieContainer cookies = site.LogIn();
+            Assert.Equal("{\"jobmessage\":[]}", site.Read("Operating/Action/DashboardAction.aspx?action=message", cookies));
+            site.Read("Control/Action/ControlInfoAction.aspx?action=collectAll", cookies);
             made.Add(() => VirtualSiteTests.Change(t => t.GetDao<ZenvoNor.ConfigurationManagement.Dao.EventHistory>().Delete(t.GetDao<ZenvoNor.ConfigurationManagement.Dao.EventHistory>().Enumerate().Where(e => (e.TargetInformation ?? "").Contains(site.HyperVManagerName)).ToList())));
 
-            string answer = Read("Operating/Action/DashboardAction.aspx?action=message", cookies);
+            string answer = site.Read("Operating/Action/DashboardAction.aspx?action=message", cookies);
 
             Assert.Contains(site.HyperVManagerName, answer);
         }
@@ -68,7 +45,7 @@ namespace WebConsole.Tests
                 transaction.Commit();
             }
 
-            string answer = Read("Operating/Action/GroupTabAction/MachineHistoryListAction.aspx?action=show&id=" + machineId.ToString("N"), LogIn());
+            string answer = site.Read("Operating/Action/GroupTabAction/MachineHistoryListAction.aspx?action=show&id=" + machineId.ToString("N"), site.LogIn());
             using (new System.Transactions.TransactionScope(System.Transactions.TransactionScopeOption.Suppress))
             using (Transaction transaction = Cmdb.Default.GetTransaction())
             {
@@ -83,11 +60,11 @@ namespace WebConsole.Tests
         [Fact]
         public void PolicyAdded_IsListedAsAGroupsPolicy_AndDeletedFromTheList()
         {
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             string name = "policy-" + Guid.NewGuid().ToString("N");
-            Read("Control/Action/PolicyAddAction.aspx?action=add&defaultpolicylist=New&policyDiscription=made+by+the+test&policyname=" + name, cookies);
+            site.Read("Control/Action/PolicyAddAction.aspx?action=add&defaultpolicylist=New&policyDiscription=made+by+the+test&policyname=" + name, cookies);
 
-            string list = Read("Control/Action/PolicyListAction.aspx?action=show", cookies);
+            string list = site.Read("Control/Action/PolicyListAction.aspx?action=show", cookies);
 
             int at = list.IndexOf(name);
             Assert.True(at > 0, list);
@@ -96,19 +73,19 @@ namespace WebConsole.Tests
             Assert.Contains("made by the test", row);
             Assert.Contains("\"Group\"", row);
             string id = row.Substring(row.IndexOf(':') + 2, 32);
-            Assert.DoesNotContain(name, Read("Control/Action/PolicyListAction.aspx?action=delete&policyId=" + id, cookies));
+            Assert.DoesNotContain(name, site.Read("Control/Action/PolicyListAction.aspx?action=delete&policyId=" + id, cookies));
         }
 
         [Fact]
         public void FirewallProfileAdded_IsListedWithItsRules_UntilDeleted()
         {
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             string name = "fw-" + Guid.NewGuid().ToString("N");
             string source = "10.0." + new Random().Next(1, 255) + "." + new Random().Next(1, 255);
-            Read("Resource/Network/Action/FirewallProfileAddAction.aspx?action=submitProfile&description=d&rownumbers=1&protocolvalues=1"
+            site.Read("Resource/Network/Action/FirewallProfileAddAction.aspx?action=submitProfile&description=d&rownumbers=1&protocolvalues=1"
                 + "&sourIps=" + source + "&sourports=1024&destIps=10.0.0.2&destports=22&traffichandlevalues=1&fwprofilename=" + name, cookies);
 
-            string list = Read("Resource/Network/Action/FirewallListAction.aspx?action=show", cookies);
+            string list = site.Read("Resource/Network/Action/FirewallListAction.aspx?action=show", cookies);
 
             int at = list.IndexOf(name);
             Assert.True(at > 0, list);
@@ -118,15 +95,15 @@ namespace WebConsole.Tests
             string rule = list.Substring(Math.Max(0, ruleAt - 1000), Math.Min(4000, list.Length - Math.Max(0, ruleAt - 1000)));
             Assert.Contains("\"TCP\"", rule);
             Assert.Contains("\"Drop\"", rule);
-            Assert.DoesNotContain(name, Read("Resource/Network/Action/FirewallListAction.aspx?action=deletefwProfile&fwprofileIds=" + id, cookies));
+            Assert.DoesNotContain(name, site.Read("Resource/Network/Action/FirewallListAction.aspx?action=deletefwProfile&fwprofileIds=" + id, cookies));
         }
 
         [Fact]
         public void Licences_ShowTheSummaryOfNone_AndAKeyAddedIsRefused()
         {
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
 
-            string summary = Read("Control/Action/LicenseAction.aspx?action=show", cookies);
+            string summary = site.Read("Control/Action/LicenseAction.aspx?action=show", cookies);
             HttpWebResponse added = site.Get("Control/Action/LicenseAction.aspx?action=addlicense&licensekey=ABCD-1234", cookies);
 
             Assert.Contains("managenumbertable", summary);
@@ -137,7 +114,7 @@ namespace WebConsole.Tests
         [Fact]
         public void OperatingLog_OffersEachLevelOnce_TheNormalOneSelected()
         {
-            string answer = Read("Monitor/Action/OperatingLogAction.aspx?action=show", LogIn());
+            string answer = site.Read("Monitor/Action/OperatingLogAction.aspx?action=show", site.LogIn());
 
             string levels = answer.Substring(answer.IndexOf("loglevelcombobox"));
             foreach (string level in Enum.GetNames(typeof(ZenvoNor.EventHistoryLevel)))
@@ -160,13 +137,13 @@ namespace WebConsole.Tests
                 transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.ManagementLogHistory>().Create(other);
                 transaction.Commit();
             }
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             // The days and the direction the page's search form sends by default.
-            string form = Read("Monitor/OperatingLog.aspx", cookies);
+            string form = site.Read("Monitor/OperatingLog.aspx", cookies);
             string days = System.Text.RegularExpressions.Regex.Match(form, "name=\"beforedate\" value=\"([0-9]+)\"").Groups[1].Value;
             string period = System.Text.RegularExpressions.Regex.Match(form, "<select name=\"period\"><option value=\"(-?[0-9]+)\"").Groups[1].Value;
 
-            string answer = Read("Monitor/Action/OperatingLogAction.aspx?action=search&loglevelcombobox=Information&systemevent=true&userevent=true&policyevent=true&searchkey=" + keyword
+            string answer = site.Read("Monitor/Action/OperatingLogAction.aspx?action=search&loglevelcombobox=Information&systemevent=true&userevent=true&policyevent=true&searchkey=" + keyword
                 + "&beforedate=" + days + "&period=" + period + "&startdatetime=" + (long)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalMilliseconds, cookies);
 
             Assert.Contains(found.Message, answer);
@@ -206,7 +183,7 @@ namespace WebConsole.Tests
                 made.Add(() => { var data = new ManagementServer.UniversalConnectorServer(); data.DeleteResource(from.Identifier); data.DeleteResource(to.Identifier); data.DeleteManager(vcenter.Identifier); });
             }
 
-            string answer = Read("Virtual/Action/VMServerMoveAction.aspx?action=show&id=" + from.Identifier.ToString("N"), LogIn());
+            string answer = site.Read("Virtual/Action/VMServerMoveAction.aspx?action=show&id=" + from.Identifier.ToString("N"), site.LogIn());
 
             Assert.Contains("\"originalDataCenter\":\"" + from.Name + "\"", answer);
             Assert.Contains("vc-" + tag, answer);
@@ -231,12 +208,12 @@ namespace WebConsole.Tests
                 t.GetDao<ZenvoNor.ConfigurationManagement.Dao.LoadBalancerGroup>().Delete(lbGroup);
                 t.GetDao<ZenvoNor.ConfigurationManagement.Dao.NetworkDevice>().Delete(balancer.Identifier);
             }));
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             string page = "Resource/Network/Action/LoadBalancerListAction.aspx?action=";
 
-            string listed = Read(page + "show", cookies);
-            string detail = Read("Resource/Network/Action/LoadBalancerDetailAction.aspx?action=show&id=" + balancer.Identifier.ToString("N"), cookies);
-            string released = Read(page + "releaseloadbalancer&selected=" + balancer.Identifier.ToString("N"), cookies);
+            string listed = site.Read(page + "show", cookies);
+            string detail = site.Read("Resource/Network/Action/LoadBalancerDetailAction.aspx?action=show&id=" + balancer.Identifier.ToString("N"), cookies);
+            string released = site.Read(page + "releaseloadbalancer&selected=" + balancer.Identifier.ToString("N"), cookies);
 
             Assert.Contains("web-" + balancer.Name, detail);
             Assert.Contains("\"text\":\"8080\"", detail);
@@ -248,7 +225,7 @@ namespace WebConsole.Tests
         [Fact]
         public void UserGroup_OffersTheUsersNotYetInIt()
         {
-            string answer = Read("Control/User/Action/UserGroupSettingAction.aspx?action=adduser", LogIn());
+            string answer = site.Read("Control/User/Action/UserGroupSettingAction.aspx?action=adduser", site.LogIn());
 
             Assert.Contains("addusertable", answer);
             Assert.Contains("\"text\":\"" + ServedSiteFixture.UserName + "\"", answer);
@@ -285,7 +262,7 @@ namespace WebConsole.Tests
                 }));
             }
 
-            string answer = Read("Virtual/Action/CreateImageAction.aspx?action=updatevmfslist&vmserveridentifier=" + server.Identifier.ToString("N"), LogIn());
+            string answer = site.Read("Virtual/Action/CreateImageAction.aspx?action=updatevmfslist&vmserveridentifier=" + server.Identifier.ToString("N"), site.LogIn());
 
             Assert.Contains("\"name\":\"" + name + "\"", answer);
         }
@@ -297,7 +274,7 @@ namespace WebConsole.Tests
             new ManagementServer.UniversalConnectorServer().CreateGroup(group);
             made.Add(() => new ManagementServer.UniversalConnectorServer().DeleteGroup(group.Identifier));
 
-            HttpWebResponse response = site.Get("Operating/Action/AddPoolMachineAction.aspx?action=show&id=" + group.Identifier.ToString("N"), LogIn());
+            HttpWebResponse response = site.Get("Operating/Action/AddPoolMachineAction.aspx?action=show&id=" + group.Identifier.ToString("N"), site.LogIn());
             string answer = new StreamReader(response.GetResponseStream()).ReadToEnd();
 
             Assert.Equal(HttpStatusCode.OK, response.StatusCode);
@@ -322,12 +299,12 @@ namespace WebConsole.Tests
             data.CreateHost(group.Identifier, new ServerDefinition { HostName = hostName, MachineId = machine.Identifier }, 1, new IpAddressDefinition { IpAddress = IPAddress.Parse("10.8.0.21"), NicNumber = 1 }, null);
             data.SetTagByHostId(data.EnumerateServerDefinitionOfGroup(group.Identifier)[0].Identifier, "web,blue");
             made.Add(() => DeleteHosted(group));
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             string page = "Operating/Action/GroupTabAction/GeneralInfoAction.aspx?id=" + group.Identifier.ToString("N") + "&action=";
 
-            string shown = Read(page + "show", cookies);
-            string tagged = Read(page + "searchbytag&tagcloud.selectedtags=web", cookies);
-            string untagged = Read(page + "searchbytag&tagcloud.selectedtags=red", cookies);
+            string shown = site.Read(page + "show", cookies);
+            string tagged = site.Read(page + "searchbytag&tagcloud.selectedtags=web", cookies);
+            string untagged = site.Read(page + "searchbytag&tagcloud.selectedtags=red", cookies);
 
             Assert.Contains("\"text\":\"" + hostName + "\"", shown);
             Assert.Contains("\"text\":\"10.8.0.21\"", shown);
@@ -346,7 +323,7 @@ namespace WebConsole.Tests
             made.Add(CreateRunningGroup("hostpage-" + Guid.NewGuid().ToString("N"), 1, out group, out machines));
             string host = new ManagementServer.UniversalConnectorServer().EnumerateServerDefinitionOfGroup(group.Identifier)[0].Identifier.ToString("N");
 
-            string answer = Read("Operating/Action/MachineDetailAction.aspx?action=showhost&id=" + host + "&groupid=" + group.Identifier.ToString("N"), LogIn());
+            string answer = site.Read("Operating/Action/MachineDetailAction.aspx?action=showhost&id=" + host + "&groupid=" + group.Identifier.ToString("N"), site.LogIn());
 
             Assert.Contains("\"hostname\":\"" + group.Name + "-host0\"", answer);
             Assert.Contains("\"groupname\":\"" + group.Name + "\"", answer);
@@ -365,13 +342,13 @@ namespace WebConsole.Tests
             data.CreateGroup(model);
             made.Add(() => data.DeleteGroup(model.Identifier));
             data.CreateHost(group.Identifier, new ServerDefinition { HostName = group.Name + "-host" }, 1, null, "web");
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             string page = "Operating/Action/HostSettingAction.aspx?id=" + data.EnumerateServerDefinitionOfGroup(group.Identifier)[0].Identifier.ToString("N")
                 + "&groupid=" + group.Identifier.ToString("N") + "&action=";
 
-            string shown = Read(page + "show", cookies);
-            Read(page + "save&hostname=" + group.Name + "-renamed&tag=db&priority=1&emergency=opened&keepreserved=true", cookies);
-            string saved = Read(page + "show", cookies);
+            string shown = site.Read(page + "show", cookies);
+            site.Read(page + "save&hostname=" + group.Name + "-renamed&tag=db&priority=1&emergency=opened&keepreserved=true", cookies);
+            string saved = site.Read(page + "show", cookies);
 
             Assert.Contains("\"hostname\":\"" + group.Name + "-host\"", shown);
             Assert.Contains("\"emergency\":\"off\"", shown);
@@ -391,12 +368,12 @@ namespace WebConsole.Tests
             data.CreateGroup(group);
             try
             {
-                CookieContainer cookies = LogIn();
+                CookieContainer cookies = site.LogIn();
                 string page = "Operating/Action/GroupTabAction/GeneralInfoAction.aspx?id=" + group.Identifier.ToString("N") + "&action=show";
-                Read(page, cookies);
+                site.Read(page, cookies);
 
-                string chosen = Read(page + "&machinepagesize=50", cookies);
-                string again = Read(page, cookies);
+                string chosen = site.Read(page + "&machinepagesize=50", cookies);
+                string again = site.Read(page, cookies);
 
                 Assert.Contains("\"maxRows\":50", chosen);
                 Assert.Contains("\"maxRows\":50", again);
@@ -428,10 +405,10 @@ namespace WebConsole.Tests
             made.Add(() => { DeleteHosted(group); VirtualSiteTests.Change(t => t.GetDao<ZenvoNor.ConfigurationManagement.Dao.Scenario>().Delete(backup.Identifier)); });
             string page = "Operating/Action/GroupTabAction/GeneralInfoAction.aspx?id=" + group.Identifier.ToString("N") + "&action=backuprestore&selected="
                 + data.EnumerateServerDefinitionOfGroup(group.Identifier)[0].Identifier.ToString("N") + "&backuprestoretype=";
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
 
-            string backupCheck = Read(page + "backup", cookies);
-            string restoreCheck = Read(page + "restore", cookies);
+            string backupCheck = site.Read(page + "backup", cookies);
+            string restoreCheck = site.Read(page + "restore", cookies);
 
             Assert.Contains("\"profilesource\":\"Group\"", backupCheck);
             Assert.Contains("\"DPMServerName\":\"dpm-" + machine.Name + "\"", backupCheck);
@@ -528,19 +505,19 @@ namespace WebConsole.Tests
             try
             {
                 var data = new ManagementServer.UniversalConnectorServer();
-                CookieContainer cookies = LogIn();
+                CookieContainer cookies = site.LogIn();
                 string page = GeneralTab(group), host = data.EnumerateServerDefinitionOfGroup(group.Identifier)[0].Identifier.ToString("N");
                 // The pool table's row: "machine+group".
-                string poolMachine = System.Text.RegularExpressions.Regex.Match(Read(page + "show", cookies), "\"rowId\":\"([^\"+]*)\\+").Groups[1].Value;
+                string poolMachine = System.Text.RegularExpressions.Regex.Match(site.Read(page + "show", cookies), "\"rowId\":\"([^\"+]*)\\+").Groups[1].Value;
 
-                string hostOffRefused = Read(page + "ignore&selected=" + host, cookies);
-                Read(page + "maintenance&selected=" + host, cookies);
+                string hostOffRefused = site.Read(page + "ignore&selected=" + host, cookies);
+                site.Read(page + "maintenance&selected=" + host, cookies);
                 MaintenanceStatus hostOn = data.QueryMachine(machines[0].Identifier).MaintenanceStatus;
-                Read(page + "ignore&selected=" + host, cookies);
-                Read(page + "maintenancepool&selected=" + poolMachine, cookies);
-                string poolOnRefused = Read(page + "maintenancepool&selected=" + poolMachine, cookies);
+                site.Read(page + "ignore&selected=" + host, cookies);
+                site.Read(page + "maintenancepool&selected=" + poolMachine, cookies);
+                string poolOnRefused = site.Read(page + "maintenancepool&selected=" + poolMachine, cookies);
                 MaintenanceStatus poolOn = data.QueryMachine(machines[1].Identifier).MaintenanceStatus;
-                Read(page + "ignorepool&selected=" + poolMachine, cookies);
+                site.Read(page + "ignorepool&selected=" + poolMachine, cookies);
 
                 Assert.Contains("\"maintenance\":\"true\"", hostOffRefused);
                 Assert.Equal(MaintenanceStatus.On, hostOn);
@@ -568,16 +545,16 @@ namespace WebConsole.Tests
             {
                 data.CreateHost(other.Identifier, new ServerDefinition { HostName = "free" }, 1, null, null);
                 data.UpdateRunningMachineToPool(other.Identifier, machines[0].Identifier, true);
-                CookieContainer cookies = LogIn();
+                CookieContainer cookies = site.LogIn();
                 string page = GeneralTab(group), host = data.EnumerateServerDefinitionOfGroup(group.Identifier)[0].Identifier.ToString("N");
 
-                string offered = Read(page + "change&selected=" + host, cookies);
-                Read(page + "submit_change&selected=" + host + "&selectedgroupid=" + other.Identifier.ToString("N"), cookies);
+                string offered = site.Read(page + "change&selected=" + host, cookies);
+                site.Read(page + "submit_change&selected=" + host + "&selectedgroupid=" + other.Identifier.ToString("N"), cookies);
 
                 Assert.Contains("\"change\":\"" + machines[0].Name + "\"", offered);
                 Assert.Contains(other.Name, offered);
                 Assert.Equal(Guid.Empty, data.EnumerateServerDefinitionOfGroup(group.Identifier)[0].MachineId);
-                Assert.Contains("\"text\":\"" + machines[0].Name + "\"", Read(GeneralTab(other) + "show", cookies));
+                Assert.Contains("\"text\":\"" + machines[0].Name + "\"", site.Read(GeneralTab(other) + "show", cookies));
             }
             finally
             {
@@ -598,14 +575,14 @@ namespace WebConsole.Tests
             try
             {
                 var data = new ManagementServer.UniversalConnectorServer();
-                CookieContainer cookies = LogIn();
+                CookieContainer cookies = site.LogIn();
                 string page = GeneralTab(group);
                 ServerDefinition[] hosts = data.EnumerateServerDefinitionOfGroup(group.Identifier).OrderBy(h => h.HostName).ToArray();
 
-                string check = Read(page + "releasecheck&selected=" + hosts[0].Identifier.ToString("N"), cookies);
-                Read(page + "submit_release&forcerelease=true&selected=" + hosts[0].Identifier.ToString("N"), cookies);
-                Read(page + "submit_releaseDB&system=true&selected=" + hosts[1].Identifier.ToString("N"), cookies);
-                Read(page + "submit_releaseDB&selected=" + hosts[2].Identifier.ToString("N"), cookies);
+                string check = site.Read(page + "releasecheck&selected=" + hosts[0].Identifier.ToString("N"), cookies);
+                site.Read(page + "submit_release&forcerelease=true&selected=" + hosts[0].Identifier.ToString("N"), cookies);
+                site.Read(page + "submit_releaseDB&system=true&selected=" + hosts[1].Identifier.ToString("N"), cookies);
+                site.Read(page + "submit_releaseDB&selected=" + hosts[2].Identifier.ToString("N"), cookies);
                 Guid[] pooled = data.EnumeratePoolMachineDetailByServerGroupId(group.Identifier, Guid.Empty).Select(m => m.Machine.Identifier).ToArray();
 
                 Assert.Contains("\"result\":\"true\"", check);
@@ -629,15 +606,15 @@ namespace WebConsole.Tests
             Action delete = CreateRunningGroup("jobs-" + Guid.NewGuid().ToString("N"), 1, out group, out machines);
             try
             {
-                CookieContainer cookies = LogIn();
+                CookieContainer cookies = site.LogIn();
                 string page = GeneralTab(group), host = new ManagementServer.UniversalConnectorServer().EnumerateServerDefinitionOfGroup(group.Identifier)[0].Identifier.ToString("N");
 
-                Read(page + "submit_redistribute&option=false&selected=" + host, cookies);
-                string check = Read(page + "backuprestore&backuprestoretype=backup&selected=" + host, cookies);
+                site.Read(page + "submit_redistribute&option=false&selected=" + host, cookies);
+                string check = site.Read(page + "backuprestore&backuprestoretype=backup&selected=" + host, cookies);
                 string machine = System.Text.RegularExpressions.Regex.Match(check, "\"result\":\\[\"([^\"]*)\"").Groups[1].Value;
-                Read(page + "backupSubmit&selected=" + machine, cookies);
-                Read(page + "restoreSubmit&selected=" + machine, cookies);
-                string log = Read("Monitor/Action/OperatingLogAction.aspx?action=show&frompage=machine&id=" + machines[0].Identifier.ToString("N"), cookies);
+                site.Read(page + "backupSubmit&selected=" + machine, cookies);
+                site.Read(page + "restoreSubmit&selected=" + machine, cookies);
+                string log = site.Read("Monitor/Action/OperatingLogAction.aspx?action=show&frompage=machine&id=" + machines[0].Identifier.ToString("N"), cookies);
 
                 Assert.Equal(machines[0].Identifier, new Guid(machine));
                 Assert.Contains("Deploy", log);

@@ -123,8 +123,7 @@ namespace WebConsole.Tests
                     }
                 }
                 new DataBaseSettingFactory().Save(setting, file);
-                CookieContainer cookies = new CookieContainer();
-                Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies));
+                CookieContainer cookies = site.LogIn();
                 // The last hour of 2026-01-01 00:00 UTC, maxima of quarter hours.
                 var form = new Dictionary<string, string>
                 {
@@ -134,10 +133,10 @@ namespace WebConsole.Tests
                 };
 
                 // The host's performance link of its group's host list, its page's action and the charts its form draws.
-                string hosts = Read("Operating/Action/GroupTabAction/GeneralInfoAction.aspx?action=show&id=" + group.Identifier.ToString("N"), cookies);
+                string hosts = site.Read("Operating/Action/GroupTabAction/GeneralInfoAction.aspx?action=show&id=" + group.Identifier.ToString("N"), cookies);
                 Assert.Contains("Operating/Action/PerformanceGraphAction.aspx',{parameters:{'mode':'hostSum','hostid':'" + host.Identifier.ToString("N"), hosts);
                 var graphPage = (Dictionary<string, object>)new System.Web.Script.Serialization.JavaScriptSerializer().DeserializeObject(
-                    Read("Operating/Action/PerformanceGraphAction.aspx?mode=hostSum&hostid=" + host.Identifier.ToString("N") + "&groupid=" + group.Identifier.ToString("N"), cookies));
+                    site.Read("Operating/Action/PerformanceGraphAction.aspx?mode=hostSum&hostid=" + host.Identifier.ToString("N") + "&groupid=" + group.Identifier.ToString("N"), cookies));
                 var hostForm = new Dictionary<string, string>(form);
                 foreach (string key in new[] { "monitorType", "hostid", "encodeperfnames" })
                 {
@@ -186,8 +185,7 @@ namespace WebConsole.Tests
         [Fact]
         public void ChartExport_ThatFails_AnswersItsErrorWithAnErrorStatus()
         {
-            CookieContainer cookies = new CookieContainer();
-            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies));
+            CookieContainer cookies = site.LogIn();
             string export = "monitorType=node&perfInfo=CPU&autoPlotInterval=true&isSpecifiedEndTime=0&graphMode=0&period=1&periodUnit=2&statInfo=0&filetype=csv&hostid=" + Guid.NewGuid().ToString("N");
 
             HttpWebResponse response = site.Get("Operating/GraphView.aspx?exportParameters=" + WebUtility.UrlEncode(export), cookies);

@@ -11,42 +11,20 @@ using Dao = ZenvoNor.ConfigurationManagement.Dao;
 namespace WebConsole.Tests
 {
     /// <summary>The Control view's Link manager (its list and a manager's setting) and Options, through the site.</summary>
-    public class ControlSettingsSiteTests : IClassFixture<ServedSiteFixture>, IDisposable
+    public class ControlSettingsSiteTests : MadeSiteTests, IClassFixture<ServedSiteFixture>
     {
         private readonly ServedSiteFixture site;
-        private readonly List<Action> made = new List<Action>();
 
         public ControlSettingsSiteTests(ServedSiteFixture site)
         {
             this.site = site;
         }
 
-        public void Dispose()
-        {
-            made.Reverse();
-            made.ForEach(delete => delete());
-        }
-
-        private string Read(string path, CookieContainer cookies)
-        {
-            using (StreamReader reader = new StreamReader(site.Get(path, cookies).GetResponseStream()))
-            {
-                return reader.ReadToEnd();
-            }
-        }
-
-        private CookieContainer LogIn()
-        {
-            CookieContainer cookies = new CookieContainer();
-            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies));
-            return cookies;
-        }
-
         /// <summary>A vCenter added in the manager's setting is listed, edited and deleted from the list; a Hyper-V manager, whose provider needs a licence, is refused.</summary>
         [Fact]
         public void LinkManager_AddsEditsAndDeletesAManager_RefusingATypeNoLicenceAllows()
         {
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             string name = "vc-link-" + Guid.NewGuid().ToString("N");
             made.Add(() => VirtualSiteTests.Change(t =>
             {
@@ -57,13 +35,13 @@ namespace WebConsole.Tests
             }));
             string setting = "Control/Action/ManagerSettingAction.aspx?action=save&type=";
 
-            string added = Read(setting + "VirtualCenter&hostname=" + name + "&url=https://" + name + "/sdk&account=administrator&password=secret", cookies);
+            string added = site.Read(setting + "VirtualCenter&hostname=" + name + "&url=https://" + name + "/sdk&account=administrator&password=secret", cookies);
             string id = added.Split(new[] { "\"managerid\":\"" }, StringSplitOptions.None)[1].Substring(0, 32);
-            string edited = Read(setting + "&managerid=" + id + "&hostname=" + name + "&account=root&port=443", cookies);
-            string listed = Read("Control/Action/ManagerListAction.aspx?action=show", cookies);
+            string edited = site.Read(setting + "&managerid=" + id + "&hostname=" + name + "&account=root&port=443", cookies);
+            string listed = site.Read("Control/Action/ManagerListAction.aspx?action=show", cookies);
             HttpWebResponse refused = site.Get(setting + "HyperVManager&hostname=" + name + "-hv", cookies);
             string refusal = new StreamReader(refused.GetResponseStream()).ReadToEnd();
-            string deleted = Read("Control/Action/ManagerListAction.aspx?action=delete&selected=" + id, cookies);
+            string deleted = site.Read("Control/Action/ManagerListAction.aspx?action=delete&selected=" + id, cookies);
 
             Assert.Contains("\"account\":\"administrator\"", added);
             Assert.Contains("\"account\":\"root\"", edited);
@@ -79,7 +57,7 @@ namespace WebConsole.Tests
         [Fact]
         public void Options_SavesTheSettingsReadBack_AndATestMailToABadAddressIsRefused()
         {
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             string key = "webconsole-test-" + Guid.NewGuid().ToString("N");
             string[] keys = typeof(BmcAliveMonitoringConfiguration).GetProperties().Select(p => p.Name).Concat(new[] { key }).ToArray();
             Dictionary<string, string> before = new Dictionary<string, string>();
@@ -99,12 +77,12 @@ namespace WebConsole.Tests
             }));
             string page = "Control/Action/EnvironmentSettingAction.aspx?action=";
 
-            Read(page + "save&key=" + key + "&value=made", cookies);
-            Read(page + "savebmc&BmcEnableAliveMonitor=true&BmcMonitoringInterval=45&BmcMonitoringSkipInterval=15&BmcMonitoringRetry=2"
+            site.Read(page + "save&key=" + key + "&value=made", cookies);
+            site.Read(page + "savebmc&BmcEnableAliveMonitor=true&BmcMonitoringInterval=45&BmcMonitoringSkipInterval=15&BmcMonitoringRetry=2"
                 + "&BmcMonitoringRetryInterval=50&BmcMonitoringThreads=3&BmcCommandTimeout=5&BmcMonitoringPolicy=", cookies);
-            string shown = Read(page + "show", cookies);
+            string shown = site.Read(page + "show", cookies);
             HttpWebResponse refused = site.Get(page + "testmail&SMTPServer=mail.example.test&SMTP_port=25&MailFrom=admin@example.test&MailTo=ops@", cookies);
-            string accepted = Read(page + "testmail&SMTPServer=mail.example.test&SMTP_port=25&MailFrom=admin@example.test&MailTo=ops@example.test", cookies);
+            string accepted = site.Read(page + "testmail&SMTPServer=mail.example.test&SMTP_port=25&MailFrom=admin@example.test&MailTo=ops@example.test", cookies);
 
             Assert.Contains("\"text\":\"" + key + "\"", shown);
             Assert.Contains("\"BmcMonitoringInterval\":45", shown);

@@ -30,11 +30,10 @@ namespace WebConsole.Tests
                 File.Delete(file);
             }
             Guid id = data.EnumerateCustomObject().Single(c => c.Name == name).Identifier;
-            CookieContainer cookies = new CookieContainer();
-            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies));
+            CookieContainer cookies = site.LogIn();
 
-            Assert.Contains(name, Read("Resource/CustomObject/Action/CustomObjectListAction.aspx?action=show&id=" + new Guid(6, 0, 0, new byte[8]).ToString("N"), cookies));
-            string detail = Read("Resource/CustomObject/Action/CustomObjectDetailAction.aspx?action=show&id=" + id.ToString("N"), cookies);
+            Assert.Contains(name, site.Read("Resource/CustomObject/Action/CustomObjectListAction.aspx?action=show&id=" + new Guid(6, 0, 0, new byte[8]).ToString("N"), cookies));
+            string detail = site.Read("Resource/CustomObject/Action/CustomObjectDetailAction.aspx?action=show&id=" + id.ToString("N"), cookies);
             Assert.Contains(name, detail);
             Assert.Contains("10.20.30.41", detail);
             data.DeleteCustomObject(new ZenvoNor.UniversalConnector.DeleteCustomObjectSpec { Name = name });
@@ -54,10 +53,9 @@ namespace WebConsole.Tests
             }
             var data = new ManagementServer.UniversalConnectorServer();
             data.ConnectTargetResource(ups.Identifier, machine.Identifier, ZenvoNor.ElementType.Machine, ZenvoNor.ObjectDirection.forward);
-            CookieContainer cookies = new CookieContainer();
-            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies));
+            CookieContainer cookies = site.LogIn();
 
-            string topology = Read("Resource/CustomObject/Action/CustomObjectDetailAction.aspx?action=integratedtopology&id=" + ups.Identifier.ToString("N"), cookies);
+            string topology = site.Read("Resource/CustomObject/Action/CustomObjectDetailAction.aspx?action=integratedtopology&id=" + ups.Identifier.ToString("N"), cookies);
 
             Assert.Contains("\"Name\":\"" + ups.Name + "\"", topology);
             Assert.Contains("\"Name\":\"" + machine.Name + "\"", topology);

@@ -13,8 +13,7 @@ namespace WebConsole.Tests
     {
         private CookieContainer SignIn()
         {
-            CookieContainer cookies = new CookieContainer();
-            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies));
+            CookieContainer cookies = site.LogIn();
             return cookies;
         }
 
@@ -23,8 +22,8 @@ namespace WebConsole.Tests
         public void OperatingRoot_OffersTheDependencyList_WhereItsActionAnswersIsshowrelation()
         {
             CookieContainer cookies = SignIn();
-            string answer = Read("Operating/Action/OperationAction.aspx?action=show", cookies);
-            string link = Regex.Match(Read("Operating.aspx", cookies), "<[^>]*data-key=\"isshowrelation\"[^>]*>.*?</p>").Value;
+            string answer = site.Read("Operating/Action/OperationAction.aspx?action=show", cookies);
+            string link = Regex.Match(site.Read("Operating.aspx", cookies), "<[^>]*data-key=\"isshowrelation\"[^>]*>.*?</p>").Value;
 
             Assert.Contains("\"isshowrelation\":true", answer);
             Assert.Contains("data-flag", link);
@@ -49,11 +48,11 @@ namespace WebConsole.Tests
                 string page = "Operating/Action/DependencyAction.aspx?id=" + setting.Identifier.ToString("N") + "&action=";
                 string add = page + "adddependency&sourcehost=" + hosts[1].Identifier.ToString("N") + "&destinationhost=" + hosts[0].Identifier.ToString("N");
 
-                string shown = Read(page + "show", cookies);
-                string saved = Read(page + "save&dependname=" + group.Name + "-renamed&enabled=startup,shutdown&auto=reboot&weak=", cookies);
-                string added = Read(add, cookies);
+                string shown = site.Read(page + "show", cookies);
+                string saved = site.Read(page + "save&dependname=" + group.Name + "-renamed&enabled=startup,shutdown&auto=reboot&weak=", cookies);
+                string added = site.Read(add, cookies);
                 HttpWebResponse again = site.Get(add, cookies);
-                string deleted = Read(page + "deletedependency&deleteids=" + data.EnumerateServerDependency(setting.Identifier).Single().Identifier.ToString("N"), cookies);
+                string deleted = site.Read(page + "deletedependency&deleteids=" + data.EnumerateServerDependency(setting.Identifier).Single().Identifier.ToString("N"), cookies);
 
                 Assert.Contains("\"enabled\":{", shown);
                 Assert.Contains("\"startup\":true", shown);

@@ -12,15 +12,14 @@ namespace WebConsole.Tests
         [Fact]
         public void DependencyList_AddsASettingListsItAndDeletesIt()
         {
-            CookieContainer cookies = new CookieContainer();
-            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies));
+            CookieContainer cookies = site.LogIn();
             string name = "order-" + Guid.NewGuid().ToString("N").Substring(0, 8);
 
-            Assert.Contains(name, Read("Operating/Action/DependencyListAction.aspx?action=add&dependname=" + name, cookies));
-            Assert.Contains(name, Read("Operating/Action/DependencyListAction.aspx?action=show", cookies));
+            Assert.Contains(name, site.Read("Operating/Action/DependencyListAction.aspx?action=add&dependname=" + name, cookies));
+            Assert.Contains(name, site.Read("Operating/Action/DependencyListAction.aspx?action=show", cookies));
 
             Guid id = new ManagementServer.UniversalConnectorServer().EnumerateDependencySetting().Single(s => s.Name == name).Identifier;
-            Assert.DoesNotContain(name, Read("Operating/Action/DependencyListAction.aspx?action=delete&deleteids=" + id.ToString("N"), cookies));
+            Assert.DoesNotContain(name, site.Read("Operating/Action/DependencyListAction.aspx?action=delete&deleteids=" + id.ToString("N"), cookies));
         }
     }
 }

@@ -10,36 +10,13 @@ using ZenvoNor.Model;
 namespace WebConsole.Tests
 {
     /// <summary>The pages that the first commit's links name and no file held (issue 52: a switch with its ports and VLANs, a template's image, the host and monitoring profiles' forms, a machine's status detail), through the site in front of the management server's stand-in.</summary>
-    public class DetailPagesSiteTests : IClassFixture<ServedSiteFixture>, IDisposable
+    public class DetailPagesSiteTests : MadeSiteTests, IClassFixture<ServedSiteFixture>
     {
         private readonly ServedSiteFixture site;
-        /// <summary>The deletes of what the test made.</summary>
-        private readonly List<Action> made = new List<Action>();
 
         public DetailPagesSiteTests(ServedSiteFixture site)
         {
             this.site = site;
-        }
-
-        public void Dispose()
-        {
-            made.Reverse();
-            made.ForEach(delete => delete());
-        }
-
-        private string Read(string path, CookieContainer cookies)
-        {
-            using (StreamReader reader = new StreamReader(site.Get(path, cookies).GetResponseStream()))
-            {
-                return reader.ReadToEnd();
-            }
-        }
-
-        private CookieContainer LogIn()
-        {
-            CookieContainer cookies = new CookieContainer();
-            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies).Trim());
-            return cookies;
         }
 
         /// <summary>editHostProfile's form: Add writes a named host profile, Save changes it, each read back by the list and the form; a second profile of its name is refused.</summary>
@@ -48,20 +25,20 @@ namespace WebConsole.Tests
         {
             var data = new ManagementServer.UniversalConnectorServer();
             string name = "hpf-" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             string page = "Resource/Profile/Action/AddHostProfileAction.aspx?profilename=" + name + "&publicType=Shared&defaultaccount=root&organization=Org&action=";
 
-            Read(page + "addcommit&ostype=WindowsServer&hostname=web01", cookies);
+            site.Read(page + "addcommit&ostype=WindowsServer&hostname=web01", cookies);
             CustomProfile added = data.EnumerateHostProfile().Single(p => p.ProfileName == name);
             made.Add(() => data.DeleteHostProfile(new[] { added.Identifier }));
             HttpWebResponse again = site.Get(page + "addcommit&ostype=Linux&hostname=web03", cookies);
-            Read(page + "editcommit&ostype=Linux&hostname=web02&profileId=" + added.Identifier.ToString("N"), cookies);
-            string shown = Read(page + "showforedit&profileId=" + added.Identifier.ToString("N"), cookies);
+            site.Read(page + "editcommit&ostype=Linux&hostname=web02&profileId=" + added.Identifier.ToString("N"), cookies);
+            string shown = site.Read(page + "showforedit&profileId=" + added.Identifier.ToString("N"), cookies);
 
             Assert.Equal(HttpStatusCode.BadRequest, again.StatusCode);
             Assert.Contains("\"hostname\":\"web02\"", shown);
             Assert.Contains("\"organization\":\"Org\"", shown);
-            string list = Read("Resource/Profile/Action/HostProfileListAction.aspx?action=show", cookies);
+            string list = site.Read("Resource/Profile/Action/HostProfileListAction.aspx?action=show", cookies);
             Assert.Contains("\"text\":\"" + name + "\"", list);
             CustomProfile saved = data.GetHostProfile(ElementType.CustomProfile, added.Identifier);
             Assert.Equal(OperatingSystemType.Linux, saved.OsCustomSetting.OperatingSystemType);
@@ -79,19 +56,19 @@ namespace WebConsole.Tests
             made.Add(() => data.DeleteMonitoringProfile(new[] { profile.Identifier }));
             MonitoringProfile other = data.CreateMonitoringProfile(new MonitoringProfile { Name = "mpo-" + tag, Enabled = true, MonitoringSettings = new[] { new MonitoringSetting { Name = "mem-" + tag, Interval = 60, Enabled = true } } });
             made.Add(() => data.DeleteMonitoringProfile(new[] { other.Identifier }));
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             string page = "Resource/Profile/Action/AddMonitorProfileAction.aspx?profileId=" + profile.Identifier.ToString("N") + "&profilename=mpf-" + tag + "&publicType=Shared&action=";
 
-            string shown = Read(page + "showforedit", cookies);
+            string shown = site.Read(page + "showforedit", cookies);
             HttpWebResponse unknown = site.Get(page + "editcommit&settings=" + Uri.EscapeDataString("disk-" + tag + ",bogus-" + tag), cookies);
-            Read(page + "editcommit&description=edited&settings=" + Uri.EscapeDataString("disk-" + tag + "=3600,mem-" + tag), cookies);
+            site.Read(page + "editcommit&description=edited&settings=" + Uri.EscapeDataString("disk-" + tag + "=3600,mem-" + tag), cookies);
 
             Assert.Contains("\"settings\":\"cpu-" + tag + "=300,disk-" + tag + "=1800\"", shown);
             Assert.Equal(HttpStatusCode.BadRequest, unknown.StatusCode);
             MonitoringProfile saved = data.QueryMonitoringProfile(profile.Identifier);
             Assert.Equal("edited", saved.Description);
             Assert.Equal(new[] { "disk-" + tag + " 3600", "mem-" + tag + " 60" }, saved.MonitoringSettings.Select(s => s.Name + " " + s.Interval));
-            Assert.Contains("\"text\":\"edited\"", Read("Resource/Profile/Action/MonitorProfileListAction.aspx?action=show", cookies));
+            Assert.Contains("\"text\":\"edited\"", site.Read("Resource/Profile/Action/MonitorProfileListAction.aspx?action=show", cookies));
         }
 
         /// <summary>A machine's "(Status detail)": its hardware status and the state of each part the management server keeps for it; a machine it does not hold answers its fault.</summary>
@@ -104,9 +81,9 @@ namespace WebConsole.Tests
             machine.ExtendedParameters["HardwarePartsStatus.DiskStatus"] = "Disabled";
             VirtualSiteTests.Change(t => t.GetDao<ZenvoNor.ConfigurationManagement.Dao.Machine>().Create(machine));
             made.Add(() => VirtualSiteTests.Change(t => t.GetDao<ZenvoNor.ConfigurationManagement.Dao.Machine>().Delete(machine)));
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
 
-            string shown = Read("Operating/Action/StatusDetailAction.aspx?action=show&id=" + machine.Identifier.ToString("N"), cookies);
+            string shown = site.Read("Operating/Action/StatusDetailAction.aspx?action=show&id=" + machine.Identifier.ToString("N"), cookies);
             HttpWebResponse unknown = site.Get("Operating/Action/StatusDetailAction.aspx?action=show&id=" + Guid.NewGuid().ToString("N"), cookies);
 
             Assert.Contains("\"machinename\":\"" + machine.Name + "\"", shown);
@@ -140,13 +117,13 @@ namespace WebConsole.Tests
             ScenarioImage image = data.EnumerateScenarioImageOfTemplate(template.Identifier).Keys.Single();
             data.CloneVirtualMachine("clone-" + name, template.Identifier, vmServer, Guid.Empty);
             made.Add(() => AreaSiteTests.DeleteJobs(Guid.Empty, "clone-" + name));
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             string page = "Virtual/Action/ImageDetailAction.aspx?action=show&templateId=" + template.Identifier.ToString("N") + "&parentid=" + vmServer.ToString("N") + "&id=";
 
-            Read("Common/MainPage/Action/TopAction.aspx?PerspectiveName=Virtual", cookies);
-            Read("Common/MainPage/Action/BodyAction.aspx?action=RefreshTree", cookies);
-            string templatePage = Read("Resource/Software/Action/TemplateDetailAction.aspx?action=show&id=" + template.Identifier.ToString("N") + "&parentid=" + vmServer.ToString("N"), cookies);
-            string shown = Read(page + image.Identifier.ToString("N"), cookies);
+            site.Read("Common/MainPage/Action/TopAction.aspx?PerspectiveName=Virtual", cookies);
+            site.Read("Common/MainPage/Action/BodyAction.aspx?action=RefreshTree", cookies);
+            string templatePage = site.Read("Resource/Software/Action/TemplateDetailAction.aspx?action=show&id=" + template.Identifier.ToString("N") + "&parentid=" + vmServer.ToString("N"), cookies);
+            string shown = site.Read(page + image.Identifier.ToString("N"), cookies);
             HttpWebResponse unknown = site.Get(page + Guid.NewGuid().ToString("N"), cookies);
 
             string templatePath = templatePage.Substring(templatePage.IndexOf("\"nodepath\"", StringComparison.Ordinal));
@@ -232,13 +209,13 @@ namespace WebConsole.Tests
             DevicePort port;
             DeviceVlan vlan;
             NetworkDevice device = CreateSwitch(name, out machine, out port, out vlan);
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             string page = "Resource/Network/Action/SwitchDetailAction.aspx?id=" + device.Identifier.ToString("N") + "&action=";
 
-            string shown = Read(page + "show", cookies);
-            string edit = Read(page + "vlanedit&vlanid=" + vlan.Identifier.ToString("N"), cookies);
+            string shown = site.Read(page + "show", cookies);
+            string edit = site.Read(page + "vlanedit&vlanid=" + vlan.Identifier.ToString("N"), cookies);
             HttpWebResponse unknown = site.Get(page + "vlanedit&vlanid=" + Guid.NewGuid().ToString("N"), cookies);
-            string setting = Read("Resource/Network/Action/NetworkSettingAction.aspx?action=showeditvlandialog&switchtype=GeneralSwitch&switchname=sw-" + name
+            string setting = site.Read("Resource/Network/Action/NetworkSettingAction.aspx?action=showeditvlandialog&switchtype=GeneralSwitch&switchname=sw-" + name
                 + "&vlanname=v100-" + name + "&vlanid=100&vlantype=Vlan", cookies);
 
             Assert.Matches("Gi0/1-" + name + "[^]]*pm-" + name + "[^]]*NIC 1", shown);
@@ -260,10 +237,10 @@ namespace WebConsole.Tests
             DevicePort port;
             DeviceVlan vlan;
             NetworkDevice device = CreateSwitch(name, out machine, out port, out vlan);
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             string page = "Resource/Network/Action/PortDetailAction.aspx?action=show&parentId=" + device.Identifier.ToString("N") + "&id=";
 
-            string shown = Read(page + port.Identifier.ToString("N"), cookies);
+            string shown = site.Read(page + port.Identifier.ToString("N"), cookies);
             HttpWebResponse unknown = site.Get(page + Guid.NewGuid().ToString("N"), cookies);
 
             Assert.Contains("\"portname\":\"Gi0/1-" + name + "\"", shown);

@@ -30,9 +30,9 @@ namespace WebConsole.Tests
                 CookieContainer cookies = SignIn();
                 string page = "Operating/Action/GeneralModelSettingAction.aspx?id=" + model.Identifier.ToString("N") + "&groupid=" + group.Identifier.ToString("N") + "&action=";
 
-                string models = Read("Operating/Action/GroupTabAction/GeneralInfoAction.aspx?action=show&id=" + group.Identifier.ToString("N"), cookies);
-                string shown = Read(page + "edit", cookies);
-                string saved = Read(page + "savehostprofile&hostprofilelistcombox=" + named.Identifier.ToString("N"), cookies);
+                string models = site.Read("Operating/Action/GroupTabAction/GeneralInfoAction.aspx?action=show&id=" + group.Identifier.ToString("N"), cookies);
+                string shown = site.Read(page + "edit", cookies);
+                string saved = site.Read(page + "savehostprofile&hostprofilelistcombox=" + named.Identifier.ToString("N"), cookies);
 
                 Assert.Contains("\"modellisttable\"", models);
                 Assert.Contains("'action':'edit','id':'" + model.Identifier.ToString("N") + "','groupid':'" + group.Identifier.ToString("N") + "'", models);

@@ -24,17 +24,16 @@ namespace WebConsole.Tests
                     new MonitoringSetting { Name = "Current Power (W)", MetricId = 101, Enabled = true, Interval = 5 },
                 },
             });
-            CookieContainer cookies = new CookieContainer();
-            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies));
+            CookieContainer cookies = site.LogIn();
             string page = "Operating/Action/ResourcePerfmanceGraphAction/ResourcePoolPerfGraphAction.aspx?resourcepoolName=" + pool.Name + "&resourcepoolId=" + pool.Identifier.ToString("N");
 
-            string subPool = Read(page + "&isSubPool=true", cookies);
+            string subPool = site.Read(page + "&isSubPool=true", cookies);
             Assert.Contains("Resource Pool CPU Usage (%)", subPool);
             Assert.DoesNotContain("Current Power (W)", subPool);
 
-            Read(page + "&action=saveGraphSetting&statInfo=1&graphMode=1&startDateTime=1700000000000&isSpecifiedEndTime=0&period=6&periodUnit=2"
+            site.Read(page + "&action=saveGraphSetting&statInfo=1&graphMode=1&startDateTime=1700000000000&isSpecifiedEndTime=0&period=6&periodUnit=2"
                 + "&autoPlotInterval=true&pageSize=20&machinePerfIndicatorList=" + WebUtility.UrlEncode("Current Power (W)"), cookies);
-            string saved = Read(page + "&isSubPool=false", cookies);
+            string saved = site.Read(page + "&isSubPool=false", cookies);
             data.DeleteResourcePool(new[] { pool.Identifier });
             Assert.Contains("\"period\":6", saved);
             Assert.Contains("\"statInfo\":1", saved);

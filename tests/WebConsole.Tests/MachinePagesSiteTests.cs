@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text.RegularExpressions;
@@ -11,36 +10,13 @@ using ZenvoNor.Model;
 namespace WebConsole.Tests
 {
     /// <summary>The resource view's machine pages through the site: the machine list with its tag cloud, a rack's detail, a smart group, a machine's account page, a machine's detail, the portal's main page and a category's resource pools.</summary>
-    public class MachinePagesSiteTests : IClassFixture<ServedSiteFixture>, IDisposable
+    public class MachinePagesSiteTests : MadeSiteTests, IClassFixture<ServedSiteFixture>
     {
         private readonly ServedSiteFixture site;
-        /// <summary>The deletes of what the test made.</summary>
-        private readonly System.Collections.Generic.List<Action> made = new System.Collections.Generic.List<Action>();
 
         public MachinePagesSiteTests(ServedSiteFixture site)
         {
             this.site = site;
-        }
-
-        public void Dispose()
-        {
-            made.Reverse();
-            made.ForEach(delete => delete());
-        }
-
-        private string Read(string path, CookieContainer cookies)
-        {
-            using (StreamReader reader = new StreamReader(site.Get(path, cookies).GetResponseStream()))
-            {
-                return reader.ReadToEnd();
-            }
-        }
-
-        private CookieContainer LogIn()
-        {
-            CookieContainer cookies = new CookieContainer();
-            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies).Trim());
-            return cookies;
         }
 
         /// <summary>A managed machine of the name, made in pvminf, with the tags given.</summary>
@@ -66,12 +42,12 @@ namespace WebConsole.Tests
             string tag = "t" + Guid.NewGuid().ToString("N").Substring(0, 12);
             Machine machine = CreateMachine("ml-" + Guid.NewGuid().ToString("N"), tag);
             made.Add(() => new ManagementServer.UniversalConnectorServer().DeleteMachine(new[] { machine.Identifier }));
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             string page = "Resource/Machine/Action/MachineListAction.aspx?id=" + new Guid(1, 0, 0, new byte[8]).ToString("N") + "&action=";
 
-            string shown = Read(page + "show", cookies);
-            string tagged = Read(page + "searchbytag&tagcloud.selectedtags=" + tag, cookies);
-            Read(page + "maintenance&selected=" + machine.Identifier.ToString("N"), cookies);
+            string shown = site.Read(page + "show", cookies);
+            string tagged = site.Read(page + "searchbytag&tagcloud.selectedtags=" + tag, cookies);
+            site.Read(page + "maintenance&selected=" + machine.Identifier.ToString("N"), cookies);
 
             Assert.Contains("\"" + tag + "\":1", shown);
             Assert.Contains("\"text\":\"" + machine.Name + "\"", tagged);
@@ -89,11 +65,11 @@ namespace WebConsole.Tests
             PhysicalGroup rack = new PhysicalGroup { Identifier = Guid.NewGuid(), Name = "rack-" + Guid.NewGuid().ToString("N"), Description = "the test's rack", Type = PhysicalGroupType.Rack, ManagedStatus = ManagedStatus.Managed };
             data.CreateResource(rack, Guid.Empty, Guid.Empty);
             data.MoveTreeNode(ZenvoNor.DataAccess.ViewType.ResourceView, machine.Identifier, rack.Identifier);
-            CookieContainer cookies = LogIn();
-            Read("Common/MainPage/Action/TopAction.aspx?PerspectiveName=Resource", cookies);
-            Read("Common/MainPage/Action/BodyAction.aspx?action=RefreshTree", cookies);
+            CookieContainer cookies = site.LogIn();
+            site.Read("Common/MainPage/Action/TopAction.aspx?PerspectiveName=Resource", cookies);
+            site.Read("Common/MainPage/Action/BodyAction.aspx?action=RefreshTree", cookies);
 
-            string answer = Read("Common/MainPage/Action/DetailAction.aspx?action=show&requestActionUrl=true&id=" + rack.Identifier.ToString("N"), cookies);
+            string answer = site.Read("Common/MainPage/Action/DetailAction.aspx?action=show&requestActionUrl=true&id=" + rack.Identifier.ToString("N"), cookies);
 
             Assert.Contains("\"text\":\"" + machine.Name + "\"", answer);
             Assert.Contains("\"" + tag + "\":1", answer);
@@ -107,16 +83,16 @@ namespace WebConsole.Tests
             string prefix = "sg" + Guid.NewGuid().ToString("N").Substring(0, 12);
             Machine machine = CreateMachine(prefix + "-web", null);
             made.Add(() => new ManagementServer.UniversalConnectorServer().DeleteMachine(new[] { machine.Identifier }));
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             // Added under the resource tree's machines node, as the tree names it.
             string top = WebConsole.Perspective.Resource.TreeNodeIdUtility.GetNodeIdByType(WebConsole.Perspective.Resource.ResourceTreeNodeType.Machine);
             string conditions = Uri.EscapeDataString("[{\"target\":\"MachineName\",\"formula\":\"BeginWith\",\"value\":\"" + prefix + "\"}]");
             string page = "Physical/Action/AddSmartGroupAction.aspx?jointype=And&conditions=" + conditions + "&action=";
 
-            string found = Read(page + "search&id=" + top, cookies);
-            Read(page + "addcomplete&groupname=" + prefix + "&id=" + top, cookies);
+            string found = site.Read(page + "search&id=" + top, cookies);
+            site.Read(page + "addcomplete&groupname=" + prefix + "&id=" + top, cookies);
             Guid id = new ManagementServer.UniversalConnectorServer().EnumerateSmartGroup("resource:\\" + prefix)[0].Group.Identifier;
-            string edited = Read("Physical/Action/AddSmartGroupAction.aspx?action=edit&id=" + id.ToString("N"), cookies);
+            string edited = site.Read("Physical/Action/AddSmartGroupAction.aspx?action=edit&id=" + id.ToString("N"), cookies);
 
             Assert.Contains("\"text\":\"" + machine.Name + "\"", found);
             Assert.Contains("\"name\":\"" + prefix + "\"", edited);
@@ -129,14 +105,14 @@ namespace WebConsole.Tests
         {
             Machine machine = CreateMachine("acc-" + Guid.NewGuid().ToString("N"), null);
             string id = machine.Identifier.ToString("N");
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             // The action with the values the page gives it, as the console's script calls it for the machine's node.
-            Match view = Regex.Match(Read("Resource/Machine/MachineAccountSetting.aspx", cookies), "data-action=\"([^\"]+)\" data-params=\"([^\"]+)\"");
+            Match view = Regex.Match(site.Read("Resource/Machine/MachineAccountSetting.aspx", cookies), "data-action=\"([^\"]+)\" data-params=\"([^\"]+)\"");
             string page = view.Groups[1].Value + "?id=" + id + "&" + view.Groups[2].Value.Replace("&amp;", "&").Replace("{id}", id);
             try
             {
-                Read(page.Replace("action=show", "action=add") + "&accountTypeComboBox=OOB&username=bmc-user&password=pw&hostname=bmc1", cookies);
-                string shown = Read(page + "&type=edit&accountTypeComboBox=OOB", cookies);
+                site.Read(page.Replace("action=show", "action=add") + "&accountTypeComboBox=OOB&username=bmc-user&password=pw&hostname=bmc1", cookies);
+                string shown = site.Read(page + "&type=edit&accountTypeComboBox=OOB", cookies);
 
                 Assert.Contains("\"username\":\"bmc-user\"", shown);
                 Assert.Contains("\"hostname\":\"bmc1\"", shown);
@@ -161,11 +137,11 @@ namespace WebConsole.Tests
             }
             made.Add(() => new ManagementServer.UniversalConnectorServer().DeleteMachine(new[] { machine.Identifier }));
             made.Add(() => VirtualSiteTests.Change(t => t.GetDao<ZenvoNor.ConfigurationManagement.Dao.OsServiceSetting>().Delete(t.GetDao<ZenvoNor.ConfigurationManagement.Dao.OsServiceSetting>().Enumerate(machine))));
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             string page = "Resource/Machine/Action/MachineDetailAction.aspx?id=" + machine.Identifier.ToString("N") + "&action=";
 
-            string shown = Read(page + "show", cookies);
-            Read(page + "maintenance", cookies);
+            string shown = site.Read(page + "show", cookies);
+            site.Read(page + "maintenance", cookies);
 
             Assert.Contains("\"machinename\":\"" + machine.Name + "\"", shown);
             Assert.Contains(machine.Uuid.ToString().ToUpper(), shown);
@@ -175,7 +151,7 @@ namespace WebConsole.Tests
             Assert.Contains("the test's service", shown);
             Assert.Contains("\"isMaintenanceOn\":false", shown);
             Assert.Contains("\"text\":\"(Status Detail)\"", shown);
-            Assert.Contains("\"isMaintenanceOn\":true", Read(page + "show", cookies));
+            Assert.Contains("\"isMaintenanceOn\":true", site.Read(page + "show", cookies));
         }
         [Fact]
         public void MachineDetail_SavesAServiceByItsStartupText_PowersOffByItsController_AndNamesItAsTheServersOwn_ThenStopsManagingIt()
@@ -190,20 +166,20 @@ namespace WebConsole.Tests
                 transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.OsServiceSetting>().Create(service);
                 transaction.Commit();
             }
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             string page = "Resource/Machine/Action/MachineDetailAction.aspx?id=" + machine.Identifier.ToString("N") + "&action=";
             string save = page + "saveservice&serviceid=" + service.Identifier.ToString("N") + "&servicetruename=" + service.Name + "&servicename=renamed&startuptype=";
             try
             {
                 // The startup type as the page's text gives it; a start waits only for "true".
-                string saved = Read(save + Uri.EscapeDataString("Automatic (Delayed Start)") + "&waitforstartup=true", cookies);
+                string saved = site.Read(save + Uri.EscapeDataString("Automatic (Delayed Start)") + "&waitforstartup=true", cookies);
                 OsServiceSetting delayed = data.EnumerateOsServiceSettingByMachineId(machine.Identifier)[0];
                 // A text the page does not offer is Disabled.
-                Read(save + "Off&waitforstartup=True", cookies);
+                site.Read(save + "Off&waitforstartup=True", cookies);
                 OsServiceSetting disabled = data.EnumerateOsServiceSettingByMachineId(machine.Identifier)[0];
-                Read(page + "dcoff", cookies);
-                string named = Read(page + "getSscAppMachineName&actionType=delete", cookies);
-                Read(page + "delete", cookies);
+                site.Read(page + "dcoff", cookies);
+                string named = site.Read(page + "getSscAppMachineName&actionType=delete", cookies);
+                site.Read(page + "delete", cookies);
 
                 Assert.Contains("\"text\":\"renamed\"", saved);
                 Assert.Equal(ServiceStartupType.DelayedAuto, delayed.StartupType);
@@ -230,7 +206,7 @@ namespace WebConsole.Tests
         public void MachineConsole_OfAPhysicalMachine_IsItsControllersSerialConsoleThroughItsOutOfBandAccount_NoneWithoutOne()
         {
             Machine machine = CreateMachine("mc-" + Guid.NewGuid().ToString("N"), null);
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             // As the machine page's Console button sends it: the time it was clicked and the site's address.
             string page = "Common/ConsolePageAction/MachineConsoleAction.aspx?action=getconsoleinfo&nodePathFlag=true&t=1797342883654&r=" + Uri.EscapeDataString(site.BaseUrl) + "&id=" + machine.Identifier.ToString("N");
             try
@@ -242,7 +218,7 @@ namespace WebConsole.Tests
                     transaction.GetDao<ZenvoNor.ConfigurationManagement.Dao.MachineAccount>().Create(new MachineAccount { ParentId = machine.Identifier, Type = ConnectType.OOB, Hostname = "bmc1", UserName = "bmc-user", Password = ZenvoNor.Encoding.Encode("pw") });
                     transaction.Commit();
                 }
-                string shown = Read(page, cookies);
+                string shown = site.Read(page, cookies);
 
                 Assert.Equal(HttpStatusCode.InternalServerError, none);
                 Assert.Contains("\"MachineName\":\"" + machine.Name + "\"", shown);
@@ -266,15 +242,15 @@ namespace WebConsole.Tests
             data.CreateHost(group.Identifier, new ServerDefinition { HostName = "ph-" + Guid.NewGuid().ToString("N").Substring(0, 8) }, 1, null, null);
             made.Add(() => { AreaSiteTests.DeleteHosted(group); AreaSiteTests.DeleteJobs(machine.Identifier, null); data.DeleteMachine(new[] { machine.Identifier }); });
             data.ResourceToGroupPool(group.Identifier, new[] { machine.Identifier });
-            CookieContainer cookies = LogIn();
-            Read("Common/MainPage/Action/TopAction.aspx?PerspectiveName=Portal", cookies);
-            Read("Common/MainPage/Action/BodyAction.aspx?action=RefreshTree", cookies);
+            CookieContainer cookies = site.LogIn();
+            site.Read("Common/MainPage/Action/TopAction.aspx?PerspectiveName=Portal", cookies);
+            site.Read("Common/MainPage/Action/BodyAction.aspx?action=RefreshTree", cookies);
             string id = group.Identifier.ToString("N");
 
-            string shown = Read("Common/MainPage/Action/DetailAction.aspx?action=show&requestActionUrl=true&id=" + id, cookies);
-            Read("Portal/Action/PortalMainPageAction.aspx?action=scaleout&id=" + id, cookies);
+            string shown = site.Read("Common/MainPage/Action/DetailAction.aspx?action=show&requestActionUrl=true&id=" + id, cookies);
+            site.Read("Portal/Action/PortalMainPageAction.aspx?action=scaleout&id=" + id, cookies);
             Guid running = data.EnumerateServerDefinitionOfGroup(group.Identifier)[0].MachineId;
-            Read("Portal/Action/PortalMainPageAction.aspx?action=scalein&id=" + id, cookies);
+            site.Read("Portal/Action/PortalMainPageAction.aspx?action=scalein&id=" + id, cookies);
 
             Assert.Contains("\"isservergroup\":true", shown);
             Assert.Contains("\"scaleOutCount\":1", shown);
@@ -291,19 +267,19 @@ namespace WebConsole.Tests
             data.CreateHost(group.Identifier, new ServerDefinition { HostName = hostName }, 1, null, null);
             string hostId = data.EnumerateServerDefinitionOfGroup(group.Identifier)[0].Identifier.ToString("N");
             made.Add(() => AreaSiteTests.DeleteHosted(group));
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             // The portal's edit link opens the page and its action for the host as the action reads it (hostId).
-            Match open = Regex.Match(Read("console.js", cookies), "function editServiceProfile\\(hostId\\) \\{ openSettingView\\(\"([^\"]+)\", \"([^\"]+)\", \\{ parameters: \\{ action: \"showServiceProfile\", hostId: hostId");
+            Match open = Regex.Match(site.Read("console.js", cookies), "function editServiceProfile\\(hostId\\) \\{ openSettingView\\(\"([^\"]+)\", \"([^\"]+)\", \\{ parameters: \\{ action: \"showServiceProfile\", hostId: hostId");
             Assert.True(open.Success);
-            string form = Read(open.Groups[1].Value, cookies);
+            string form = site.Read(open.Groups[1].Value, cookies);
             string page = open.Groups[2].Value + "?hostId=" + hostId + "&action=";
 
             foreach (string field in new[] { "hostname", "tag", "startTime", "endTime", "owner", "actor" })
             {
                 Assert.Contains("name=\"" + field + "\"", form);
             }
-            Read(page + Regex.Match(form, "data-act=\"([^\"]+)\"").Groups[1].Value + "&hostname=" + hostName + "&tag=web&startTime=1767225600000&endTime=&owner=alice&actor=bob", cookies);
-            string shown = Read(page + "showServiceProfile", cookies);
+            site.Read(page + Regex.Match(form, "data-act=\"([^\"]+)\"").Groups[1].Value + "&hostname=" + hostName + "&tag=web&startTime=1767225600000&endTime=&owner=alice&actor=bob", cookies);
+            string shown = site.Read(page + "showServiceProfile", cookies);
 
             Assert.Contains("\"hostName\":\"" + hostName + "\"", shown);
             Assert.Contains("\"owner\":\"alice\"", shown);
@@ -320,7 +296,7 @@ namespace WebConsole.Tests
             Guid[] pools = data.CreateResourcePool(vmServers.Identifier, new ResourcePoolCompound { Name = name, Description = "the test's pool", ResourcePoolType = ResourcePoolType.Shared }, site.CategoryId).Keys.Select(p => p.Identifier).ToArray();
             made.Add(() => { data.DeleteResourcePool(pools); data.DeleteGroup(vmServers.Identifier); });
 
-            string answer = Read("Operating/Action/CategoryTabAction/CategoryResourcePoolAction.aspx?action=show&id=" + site.CategoryId.ToString("N"), LogIn());
+            string answer = site.Read("Operating/Action/CategoryTabAction/CategoryResourcePoolAction.aspx?action=show&id=" + site.CategoryId.ToString("N"), site.LogIn());
 
             Assert.Contains("\"text\":\"" + name + "\"", answer);
             Assert.Contains("the test's pool", answer);
@@ -337,7 +313,7 @@ namespace WebConsole.Tests
             data.ConnectTargetResource(ups.Identifier, vm.Identifier, ElementType.Machine, ObjectDirection.backward);
             try
             {
-                string topology = Read("Resource/Machine/Action/MachineDetailAction.aspx?action=integratedtopology&id=" + vm.Identifier.ToString("N"), LogIn());
+                string topology = site.Read("Resource/Machine/Action/MachineDetailAction.aspx?action=integratedtopology&id=" + vm.Identifier.ToString("N"), site.LogIn());
 
                 Assert.Contains("\"machineType\":\"VM\"", topology);
                 Assert.Contains("\"SourceName\":\"esx-" + vm.Name.Substring(3) + "\",\"TargetId\":\"" + vm.Identifier + "\"", topology);

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Net;
 using Xunit;
 
@@ -27,29 +26,14 @@ namespace WebConsole.Tests
             AreaSiteTests.DeleteJobs(Guid.Empty, Environment.MachineName);
         }
 
-        private string Read(string path, CookieContainer cookies)
-        {
-            using (StreamReader reader = new StreamReader(site.Get(path, cookies).GetResponseStream()))
-            {
-                return reader.ReadToEnd();
-            }
-        }
-
-        private CookieContainer LogIn()
-        {
-            CookieContainer cookies = new CookieContainer();
-            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies));
-            return cookies;
-        }
-
         /// <summary>Collect records the management server (its name, the address the console reaches it at) in the list (which listed none), until Delete.</summary>
         [Fact]
         public void Collect_ListsTheManagementServer_UntilDeleted()
         {
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
 
-            string collected = Read(List + "collectmanagementserver", cookies);
-            string deleted = Read(List + "deletemanagementserver&selected=" + Environment.MachineName, cookies);
+            string collected = site.Read(List + "collectmanagementserver", cookies);
+            string deleted = site.Read(List + "deletemanagementserver&selected=" + Environment.MachineName, cookies);
 
             Assert.Contains("\"alt\":\"" + Environment.MachineName + "\"", collected);
             Assert.Contains("window.open('http://127.0.0.1:", collected);
@@ -61,19 +45,19 @@ namespace WebConsole.Tests
         [Fact]
         public void ServerManagement_SavesTheAddress_ThatTheListLinks_AndRefusesAMalformedOne()
         {
-            CookieContainer cookies = LogIn();
-            Read(List + "collectmanagementserver", cookies);
+            CookieContainer cookies = site.LogIn();
+            site.Read(List + "collectmanagementserver", cookies);
             string page = "Monitor/Action/ServerManagementAction.aspx?DisplayName=" + Environment.MachineName + "&treenodeid=4f5c8a9ed0b14cfd99d741e07cd52261&action=";
 
-            string shown = Read(page + "edit", cookies);
-            string saved = Read(page + "save&url=" + Uri.EscapeDataString("https://ssc-2.example.test:8443/console"), cookies);
-            string refused = Read(page + "save&url=not+an+address", cookies);
+            string shown = site.Read(page + "edit", cookies);
+            string saved = site.Read(page + "save&url=" + Uri.EscapeDataString("https://ssc-2.example.test:8443/console"), cookies);
+            string refused = site.Read(page + "save&url=not+an+address", cookies);
 
             Assert.Contains("\"displayname\":\"" + Environment.MachineName + "\"", shown);
             Assert.Contains("/UniversalConnectorServer\"", shown);
             Assert.Contains("\"url\":\"https://ssc-2.example.test:8443/console\"", saved);
             Assert.Contains("Invalid URI", refused);
-            Assert.Contains("window.open('https://ssc-2.example.test:8443/console')", Read(List + "show", cookies));
+            Assert.Contains("window.open('https://ssc-2.example.test:8443/console')", site.Read(List + "show", cookies));
         }
     }
 }

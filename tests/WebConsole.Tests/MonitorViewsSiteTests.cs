@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Net;
 using System.Web.Script.Serialization;
@@ -23,21 +22,6 @@ namespace WebConsole.Tests
             this.site = site;
         }
 
-        private CookieContainer LogIn()
-        {
-            CookieContainer cookies = new CookieContainer();
-            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies));
-            return cookies;
-        }
-
-        private string Read(string path, CookieContainer cookies)
-        {
-            using (StreamReader reader = new StreamReader(site.Get(path, cookies).GetResponseStream()))
-            {
-                return reader.ReadToEnd();
-            }
-        }
-
         private static Machine CreateMachine(string prefix)
         {
             var machine = new Machine { Identifier = Guid.NewGuid(), Name = prefix + Guid.NewGuid().ToString("N"), ManagedStatus = ManagedStatus.Managed, PowerStatus = PowerStatus.Off };
@@ -48,7 +32,7 @@ namespace WebConsole.Tests
         [Fact]
         public void JobHistory_ListsAMachinesPowerJobs_WithTheirSteps_OfTheLastDaysAndOfTheMachine_WithTheirLog()
         {
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             var data = new ManagementServer.UniversalConnectorServer();
             Machine machine = CreateMachine("jh-");
             try
@@ -56,16 +40,16 @@ namespace WebConsole.Tests
                 string startup = data.StartupMachine(new[] { machine.Identifier });
                 string shutdown = data.ShutdownMachine(new[] { machine.Identifier });
 
-                string shown = Read("Monitor/Action/JobListAction.aspx?action=show", cookies);
+                string shown = site.Read("Monitor/Action/JobListAction.aspx?action=show", cookies);
                 Assert.Contains(startup, shown);
                 Assert.Contains("openSettingPageForErrorDialog('Monitor/EventDetail.aspx'", shown);
-                string ofMachine = Read("Monitor/Action/JobListAction.aspx?action=search&target=" + machine.Name, cookies);
+                string ofMachine = site.Read("Monitor/Action/JobListAction.aspx?action=search&target=" + machine.Name, cookies);
                 Assert.Contains(startup, ofMachine);
                 Assert.Contains(shutdown, ofMachine);
                 // Each job's step below it, succeeded.
                 Assert.Contains("\"text\":\"" + Resources.Messages.Text_ActionStatus_Success + "\"", ofMachine);
                 // The log of the one job checked.
-                string log = Read("Monitor/Action/JobListAction.aspx?action=log&selected=" + shutdown, cookies);
+                string log = site.Read("Monitor/Action/JobListAction.aspx?action=log&selected=" + shutdown, cookies);
                 Assert.Contains("ShutdownMachine: Completed", log);
                 Assert.DoesNotContain("StartupMachine: Completed", log);
                 Assert.Equal(HttpStatusCode.InternalServerError, site.Get("Monitor/Action/JobListAction.aspx?action=search&target=" + machine.Name + "-none", cookies).StatusCode);
@@ -95,7 +79,7 @@ namespace WebConsole.Tests
         [Fact]
         public void Events_ListARaisedEvent_WhichIsMarkedConfirmedAndNotAgain()
         {
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             string host = "ev-" + Guid.NewGuid().ToString("N");
             try
             {
@@ -103,16 +87,16 @@ namespace WebConsole.Tests
                 EventHistory raised = new ManagementServer.UniversalConnectorServer().EnumerateEventHistory(DateTime.Now, 0, null, null).Single(e => e.TargetInformation == host);
                 string id = raised.Identifier.ToString("N");
 
-                Assert.Equal("", Row(Read("Monitor/Action/EventListAction.aspx?action=show", cookies), "eventlist", id)[3]);
-                Assert.Equal("confirmed", Row(Read("Monitor/Action/EventListAction.aspx?action=confirm&confirmed=true&selected=" + id, cookies), "eventlist", id)[3]);
-                Assert.Equal("confirmed", Row(Read("Monitor/Action/EventListAction.aspx?action=search&index=0", cookies), "eventlist", id)[3]);
-                Assert.Equal("", Row(Read("Monitor/Action/EventListAction.aspx?action=confirm&confirmed=false&selected=" + id, cookies), "eventlist", id)[3]);
+                Assert.Equal("", Row(site.Read("Monitor/Action/EventListAction.aspx?action=show", cookies), "eventlist", id)[3]);
+                Assert.Equal("confirmed", Row(site.Read("Monitor/Action/EventListAction.aspx?action=confirm&confirmed=true&selected=" + id, cookies), "eventlist", id)[3]);
+                Assert.Equal("confirmed", Row(site.Read("Monitor/Action/EventListAction.aspx?action=search&index=0", cookies), "eventlist", id)[3]);
+                Assert.Equal("", Row(site.Read("Monitor/Action/EventListAction.aspx?action=confirm&confirmed=false&selected=" + id, cookies), "eventlist", id)[3]);
                 // Filtered by its message's text it is listed, by another not.
-                Assert.NotNull(Row(Read("Monitor/Action/EventListAction.aspx?action=search&summary=" + host.ToUpperInvariant(), cookies), "eventlist", id));
-                Assert.Null(Row(Read("Monitor/Action/EventListAction.aspx?action=search&summary=" + host + "-none", cookies), "eventlist", id));
+                Assert.NotNull(Row(site.Read("Monitor/Action/EventListAction.aspx?action=search&summary=" + host.ToUpperInvariant(), cookies), "eventlist", id));
+                Assert.Null(Row(site.Read("Monitor/Action/EventListAction.aspx?action=search&summary=" + host + "-none", cookies), "eventlist", id));
                 // Up to a date before it, the event is not listed; a date that is no number of milliseconds is refused.
                 long before = (long)(raised.AcceptDate.ToUniversalTime().AddMinutes(-1) - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds;
-                Assert.Null(Row(Read("Monitor/Action/EventListAction.aspx?action=search&basedate=" + before, cookies), "eventlist", id));
+                Assert.Null(Row(site.Read("Monitor/Action/EventListAction.aspx?action=search&basedate=" + before, cookies), "eventlist", id));
                 Assert.Equal(HttpStatusCode.InternalServerError, site.Get("Monitor/Action/EventListAction.aspx?action=search&basedate=yesterday", cookies).StatusCode);
             }
             finally
@@ -124,7 +108,7 @@ namespace WebConsole.Tests
         [Fact]
         public void DisabledEvents_ListAnEventDisabledFromTheOperatingLog_WhichIsEnabledAgain()
         {
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             string host = "dis-" + Guid.NewGuid().ToString("N"), eventId = "fan-" + Guid.NewGuid().ToString("N");
             var info = new EventInfo { ProviderId = "SystemMonitorPerformance", EventSource = ManagerType.Unknown.ToString(), EventId = eventId };
             string rowId = string.Join("|", new[] { info.ProviderId, info.EventSource, info.EventId }.Select(Uri.EscapeDataString));
@@ -133,11 +117,11 @@ namespace WebConsole.Tests
                 SendEvent(host, eventId, "Fan of " + host + " stopped");
                 // The operating log's Disable, with the event's log entry checked.
                 ManagementLogHistory log = new ManagementServer.UniversalConnectorServer().EnumerateLogHistory(Guid.Empty, DateTime.MaxValue, -1, EventHistoryLevel.Information, null).Single(l => l.TargetInformation == host);
-                Read("Monitor/Action/OperatingLogAction.aspx?action=disable&disableeventtype=None&toBeDisabledLogList=" + log.Identifier.ToString("N"), cookies);
+                site.Read("Monitor/Action/OperatingLogAction.aspx?action=disable&disableeventtype=None&toBeDisabledLogList=" + log.Identifier.ToString("N"), cookies);
 
-                Assert.Equal(new object[] { info.ProviderId, info.EventSource, eventId, "None" }, Row(Read("Monitor/Action/DisabledEventManagementAction.aspx?action=show", cookies), "disabledeventlist", rowId));
-                Assert.Equal("None", Row(Read("Monitor/Action/DisabledEventManagementAction.aspx?action=update&disableeventtype=None&selected=" + Uri.EscapeDataString(rowId), cookies), "disabledeventlist", rowId)[3]);
-                Assert.Null(Row(Read("Monitor/Action/DisabledEventManagementAction.aspx?action=delete&selected=" + Uri.EscapeDataString(rowId), cookies), "disabledeventlist", rowId));
+                Assert.Equal(new object[] { info.ProviderId, info.EventSource, eventId, "None" }, Row(site.Read("Monitor/Action/DisabledEventManagementAction.aspx?action=show", cookies), "disabledeventlist", rowId));
+                Assert.Equal("None", Row(site.Read("Monitor/Action/DisabledEventManagementAction.aspx?action=update&disableeventtype=None&selected=" + Uri.EscapeDataString(rowId), cookies), "disabledeventlist", rowId)[3]);
+                Assert.Null(Row(site.Read("Monitor/Action/DisabledEventManagementAction.aspx?action=delete&selected=" + Uri.EscapeDataString(rowId), cookies), "disabledeventlist", rowId));
             }
             finally
             {

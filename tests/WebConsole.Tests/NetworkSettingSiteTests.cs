@@ -18,25 +18,24 @@ namespace WebConsole.Tests
         {
             var data = new ManagementServer.UniversalConnectorServer();
             string name = "net-" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            CookieContainer cookies = new CookieContainer();
-            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies));
+            CookieContainer cookies = site.LogIn();
             string page = "Resource/Network/Action/NetworkSettingAction.aspx?";
-            Assert.Contains("Add Network", Read(page + "action=add", cookies));
+            Assert.Contains("Add Network", site.Read(page + "action=add", cookies));
 
             string form = "&description=front&ipaddresspoolname=pool-" + name + "&ipsubnetmask=255.255.255.0&ipgateway=10.1.0.1"
                 + "&iprangedefs=" + Uri.EscapeDataString("r1|10.1.0.10|10.1.0.20|include|true||")
                 + "&vlandefs=" + Uri.EscapeDataString("-|AllPhysicalSwitch|" + Guid.Empty.ToString("N") + "|v100|100|Vlan");
-            Read(page + "action=save&actiontype=add&networkname=" + name + form, cookies);
+            site.Read(page + "action=save&actiontype=add&networkname=" + name + form, cookies);
             NetworkSetting added = data.EnumerateNetworkSetting().Single(s => s.Network.Name == name);
             try
             {
-                string shown = Read(page + "action=edit&id=" + added.Network.Identifier.ToString("N"), cookies);
+                string shown = site.Read(page + "action=edit&id=" + added.Network.Identifier.ToString("N"), cookies);
                 Assert.Contains("pool-" + name, shown);
                 Assert.Contains("10.1.0.20", shown);
                 Assert.Contains("v100", shown);
 
-                Read(page + "action=save&actiontype=edit&networkId=" + added.Network.Identifier.ToString("N") + "&networkname=" + name + "-2" + form, cookies);
-                Assert.Contains(name + "-2", Read(page + "action=edit&id=" + added.Network.Identifier.ToString("N"), cookies));
+                site.Read(page + "action=save&actiontype=edit&networkId=" + added.Network.Identifier.ToString("N") + "&networkname=" + name + "-2" + form, cookies);
+                Assert.Contains(name + "-2", site.Read(page + "action=edit&id=" + added.Network.Identifier.ToString("N"), cookies));
                 Assert.Equal("front", data.QueryNetworkSetting(added.Network.Identifier).Network.Description);
             }
             finally
@@ -50,16 +49,16 @@ namespace WebConsole.Tests
             var data = new ManagementServer.UniversalConnectorServer();
             string name = "net-" + Guid.NewGuid().ToString("N").Substring(0, 8);
             CookieContainer cookies = new CookieContainer();
-            Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies);
+            site.Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies);
             string page = "Resource/Network/Action/NetworkSettingAction.aspx?action=save&networkname=" + name + "&ipsubnetmask=255.255.255.0&ipaddresspoolname=p1&networkvirtual_select=selectpfc&routerName=r1";
-            Read(page + "&actiontype=add&vlandefs=" + Uri.EscapeDataString("-|AllPhysicalSwitch||v100|100|Vlan,vs1|VirtualSwitch||v200|200|Vlan")
+            site.Read(page + "&actiontype=add&vlandefs=" + Uri.EscapeDataString("-|AllPhysicalSwitch||v100|100|Vlan,vs1|VirtualSwitch||v200|200|Vlan")
                 + "&intDefs=" + Uri.EscapeDataString("if1|10.0.0.1/24|255.255.255.0|sw1,if2|10.0.1.1/24|255.255.255.0|sw2")
                 + "&iprangedefs=" + Uri.EscapeDataString("r1|10.0.0.10|10.0.0.20|include|true|192.0.2.10|192.0.2.20,r2|10.0.0.30|10.0.0.40|exlude|false||"), cookies);
             Guid id = data.EnumerateNetworkSetting().Single(s => s.Network.Name == name).Network.Identifier;
             try
             {
                 // The VLAN rows as the page sends them back (switch name, kind, id, VLAN name, id, type), their kind and type from the cells' displayValue.
-                var shown = new JavaScriptSerializer().Deserialize<Dictionary<string, object>>(Read("Resource/Network/Action/NetworkSettingAction.aspx?action=edit&id=" + id.ToString("N"), cookies));
+                var shown = new JavaScriptSerializer().Deserialize<Dictionary<string, object>>(site.Read("Resource/Network/Action/NetworkSettingAction.aspx?action=edit&id=" + id.ToString("N"), cookies));
                 Func<string, IEnumerable<IList>> cells = key => ((IList)((Dictionary<string, object>)((Dictionary<string, object>)shown[key])["tableModel"])["rows"])
                     .Cast<Dictionary<string, object>>().Select(r => (IList)r["cells"]);
                 Func<object, string, string> cell = (c, field) => (string)((Dictionary<string, object>)c)[field] ?? "";
@@ -70,7 +69,7 @@ namespace WebConsole.Tests
                     cell(c[3], "displayValue") }.Concat(cell(c[4], "displayValue").Split('|')).Select(Uri.EscapeDataString))));
                 Assert.Equal(2, cells("intlisttable").Select(c => cell(c[3], "onclick")).Distinct().Count());
 
-                Read(page + "&actiontype=edit&networkId=" + id.ToString("N") + "&vlandefs=" + Uri.EscapeDataString(vlans) + "&iprangedefs=" + Uri.EscapeDataString(ranges)
+                site.Read(page + "&actiontype=edit&networkId=" + id.ToString("N") + "&vlandefs=" + Uri.EscapeDataString(vlans) + "&iprangedefs=" + Uri.EscapeDataString(ranges)
                     + "&intDefs=" + Uri.EscapeDataString("if1|10.0.0.5/24|255.255.255.0|sw9,if2|10.0.1.1/24|255.255.255.0|sw2"), cookies);
                 NetworkSetting saved = data.QueryNetworkSetting(id);
                 Assert.Equal(new[] { "v100 Port", "v200 Vlan vs1 VirtualSwitch" },

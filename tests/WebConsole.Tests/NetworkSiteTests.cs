@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Net;
 using Xunit;
 using ZenvoNor;
@@ -18,14 +17,6 @@ namespace WebConsole.Tests
         public StandInPagesTests(ServedSiteFixture site)
         {
             this.site = site;
-        }
-
-        private string Read(string path, CookieContainer cookies)
-        {
-            using (StreamReader reader = new StreamReader(site.Get(path, cookies).GetResponseStream()))
-            {
-                return reader.ReadToEnd();
-            }
         }
 
         [Fact]
@@ -50,15 +41,14 @@ namespace WebConsole.Tests
             data.UpdateServerGroupLoadBalancerGroupSetting(group.Identifier, new[] { lbGroup.Identifier });
             Guid hostId = data.EnumerateServerDefinitionOfGroup(group.Identifier)[0].Identifier;
 
-            CookieContainer cookies = new CookieContainer();
-            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies));
+            CookieContainer cookies = site.LogIn();
             string page = "Resource/Network/Action/LoadBalancerGroupDetailAction.aspx?id=" + lbGroup.Identifier.ToString("N");
-            string shown = Read(page + "&action=show&lbid=" + loadBalancer.Identifier.ToString("N"), cookies);
+            string shown = site.Read(page + "&action=show&lbid=" + loadBalancer.Identifier.ToString("N"), cookies);
             Assert.Contains("10.9.0.100", shown);
             Assert.Contains(hostName, shown);
             Assert.Contains("10.9.0.11", shown);
 
-            string released = Read(page + "&action=deleterealserver&selectedIds=" + hostId.ToString("N"), cookies);
+            string released = site.Read(page + "&action=deleterealserver&selectedIds=" + hostId.ToString("N"), cookies);
             Assert.DoesNotContain(hostName, released);
             AreaSiteTests.DeleteJobs(lbGroup.Identifier, null);
             data.DeleteLoadBalancerGroup(new[] { lbGroup.Identifier }, loadBalancer.Identifier);

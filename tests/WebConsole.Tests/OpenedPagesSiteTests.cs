@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Net;
 using Xunit;
@@ -14,36 +13,20 @@ namespace WebConsole.Tests
     /// Pages that nothing opened before (issue 53): one's own password (the top bar), an array's discovered volumes
     /// to register, the disk array page's operations, a machine's accounts; on the served site, through their actions.
     /// </summary>
-    public class OpenedPagesSiteTests : IClassFixture<ServedSiteFixture>, IDisposable
+    public class OpenedPagesSiteTests : MadeSiteTests, IClassFixture<ServedSiteFixture>
     {
         private readonly ServedSiteFixture site;
         private readonly ManagementServer.UniversalConnectorServer data = new ManagementServer.UniversalConnectorServer();
         private readonly string name = Guid.NewGuid().ToString("N").Substring(0, 8);
-        /// <summary>The deletes of what the test made.</summary>
-        private readonly List<Action> made = new List<Action>();
 
         public OpenedPagesSiteTests(ServedSiteFixture site)
         {
             this.site = site;
         }
 
-        public void Dispose()
-        {
-            made.Reverse();
-            made.ForEach(delete => delete());
-        }
-
-        private string Read(string path, CookieContainer cookies)
-        {
-            using (StreamReader reader = new StreamReader(site.Get(path, cookies).GetResponseStream()))
-            {
-                return reader.ReadToEnd();
-            }
-        }
-
         private string LogIn(string user, string password, CookieContainer cookies)
         {
-            return Read("Login.aspx?action=login&userName=" + user + "&password=" + password, cookies);
+            return site.Read("Login.aspx?action=login&userName=" + user + "&password=" + password, cookies);
         }
 
         [Fact]
@@ -54,12 +37,12 @@ namespace WebConsole.Tests
             made.Add(() => data.DeleteUserAccount(data.QueryUserAccountByName(user).Identifier));
             CookieContainer cookies = new CookieContainer();
             Assert.Equal("{\"access\":true}", LogIn(user, "old-1", cookies));
-            Assert.Contains("Control/User/ChangePassword.aspx", Read("Common/MainPage/Top.aspx", cookies));
+            Assert.Contains("Control/User/ChangePassword.aspx", site.Read("Common/MainPage/Top.aspx", cookies));
             string page = "Control/User/Action/ChangePasswordAction.aspx?action=setting&newpassword=new-2&oldpassword=";
 
-            Assert.StartsWith("[{\"Message\"", Read(page + "wrong", cookies));
+            Assert.StartsWith("[{\"Message\"", site.Read(page + "wrong", cookies));
             Assert.NotEqual("{\"access\":true}", LogIn(user, "new-2", new CookieContainer()));
-            Assert.Equal(" ", Read(page + "old-1", cookies));
+            Assert.Equal(" ", site.Read(page + "old-1", cookies));
 
             Assert.Equal("{\"access\":true}", LogIn(user, "new-2", new CookieContainer()));
             Assert.NotEqual("{\"access\":true}", LogIn(user, "old-1", new CookieContainer()));
@@ -83,28 +66,21 @@ namespace WebConsole.Tests
             return array;
         }
 
-        private CookieContainer LogIn()
-        {
-            CookieContainer cookies = new CookieContainer();
-            Assert.Equal("{\"access\":true}", LogIn(ServedSiteFixture.UserName, ServedSiteFixture.Password, cookies));
-            return cookies;
-        }
-
         [Fact]
         public void RegisterDiskVolume_FromTheDiskArrayPage_ListsItsDiscoveredVolumes_AndRegistersTheChecked()
         {
             DiskArray array = ArrayWithVolumes("a-" + name, "b-" + name);
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             string page = "Resource/Storage/Action/RegisterDiskVolumeAction.aspx?id=" + array.Identifier.ToString("N");
             Guid first = data.EnumerateDiskVolumeByDiskArray(array).Single(v => v.Name == "a-" + name).Identifier;
 
-            Assert.Contains("Resource/Storage/RegisterDiskVolume.aspx", Read("Resource/Storage/DiskArrayDetail.aspx", cookies));
-            string listed = Read(page, cookies);
-            Read(page + "&action=register&diskvolumelist-checkbox=" + first.ToString("N"), cookies);
+            Assert.Contains("Resource/Storage/RegisterDiskVolume.aspx", site.Read("Resource/Storage/DiskArrayDetail.aspx", cookies));
+            string listed = site.Read(page, cookies);
+            site.Read(page + "&action=register&diskvolumelist-checkbox=" + first.ToString("N"), cookies);
 
             Assert.Contains("a-" + name, listed);
             Assert.Contains("b-" + name, listed);
-            Assert.DoesNotContain("a-" + name, Read(page, cookies));
+            Assert.DoesNotContain("a-" + name, site.Read(page, cookies));
             Assert.Equal(new[] { "a-" + name }, data.EnumerateDiskVolumeDetailByDiskArrayId(array.Identifier, ManagedStatus.Managed).Select(v => v.Name));
         }
 
@@ -120,21 +96,21 @@ namespace WebConsole.Tests
                 stored.HardwareStatus = HardwareStatus.Faulted;
                 t.GetDao<Dao.DiskArray>().Update(stored, false);
             });
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             string page = "Resource/Storage/Action/DiskArrayDetailAction.aspx?id=" + array.Identifier.ToString("N") + "&action=";
 
-            string deleted = Read(page + "deleteDiskVolume&diskVolumeIds=" + volumes.Single(v => v.Name == "gone-" + name).Identifier.ToString("N"), cookies);
-            Assert.Contains("editdiskvolumetag", Read("Resource/Storage/DiskArrayDetail.aspx", cookies));
-            Read(page + "editdiskvolumetag&targetId=" + volumes.Single(v => v.Name == "kept-" + name).Identifier.ToString("N") + "&tag=gold-" + name + "&volumename=kept-" + name, cookies);
-            Read(page + "errorreset", cookies);
-            string topology = Read(page + "integratedtopology", cookies);
+            string deleted = site.Read(page + "deleteDiskVolume&diskVolumeIds=" + volumes.Single(v => v.Name == "gone-" + name).Identifier.ToString("N"), cookies);
+            Assert.Contains("editdiskvolumetag", site.Read("Resource/Storage/DiskArrayDetail.aspx", cookies));
+            site.Read(page + "editdiskvolumetag&targetId=" + volumes.Single(v => v.Name == "kept-" + name).Identifier.ToString("N") + "&tag=gold-" + name + "&volumename=kept-" + name, cookies);
+            site.Read(page + "errorreset", cookies);
+            string topology = site.Read(page + "integratedtopology", cookies);
 
             Assert.Contains("kept-" + name, deleted);
             Assert.DoesNotContain("gone-" + name, deleted);
             Assert.Equal(new[] { "kept-" + name + " gold-" + name }, data.EnumerateDiskVolumeByDiskArray(array).Select(v => v.Name + " " + v.Tag));
             Assert.Equal(HardwareStatus.Ready, data.QueryDiskArray(array.Identifier).HardwareStatus);
             Assert.Contains("\"Name\":\"kept-" + name + "\"", topology);
-            Assert.StartsWith("[{\"Message\"", Read("Resource/Storage/Action/DiskArrayDetailAction.aspx?action=errorreset&id=" + Guid.NewGuid().ToString("N"), cookies));
+            Assert.StartsWith("[{\"Message\"", site.Read("Resource/Storage/Action/DiskArrayDetailAction.aspx?action=errorreset&id=" + Guid.NewGuid().ToString("N"), cookies));
         }
         [Fact]
         public void MachineAccount_FromTheMachinePage_IsAddedWithItsProtocol_EditedKeepingItsPassword_AndRefusedTwiceOfAType()
@@ -143,15 +119,15 @@ namespace WebConsole.Tests
             VirtualSiteTests.Change(t => t.GetDao<Dao.Machine>().Create(machine));
             made.Add(() => AreaSiteTests.DeleteJobs(machine.Identifier, null));
             made.Add(() => data.DeleteMachine(new[] { machine.Identifier }));
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             string page = "Resource/MachineAccountSetting/Action.aspx?machineid=" + machine.Identifier.ToString("N") + "&accountTypeComboBox=OOB&action=";
 
-            Assert.Contains("openMachineAccount", Read("Resource/Machine/MachineDetail.aspx", cookies));
-            Assert.Contains("\"IPMI\"", Read(page + "getAddProtocol", cookies));
-            Read(page + "add&username=admin&password=pw-1&hostname=10.0.0.5&rowids=IPMI&protocolports=--&protocolMonSettings=Enable", cookies);
-            string again = Read(page + "add&username=other&password=pw&hostname=10.0.0.6&rowids=IPMI&protocolports=--&protocolMonSettings=--", cookies);
-            Read(page + "edit&username=admin2&password=&hostname=10.0.0.7&rowids=IPMI&protocolports=--&protocolMonSettings=Enable", cookies);
-            string edited = Read(page + "show&type=edit", cookies);
+            Assert.Contains("openMachineAccount", site.Read("Resource/Machine/MachineDetail.aspx", cookies));
+            Assert.Contains("\"IPMI\"", site.Read(page + "getAddProtocol", cookies));
+            site.Read(page + "add&username=admin&password=pw-1&hostname=10.0.0.5&rowids=IPMI&protocolports=--&protocolMonSettings=Enable", cookies);
+            string again = site.Read(page + "add&username=other&password=pw&hostname=10.0.0.6&rowids=IPMI&protocolports=--&protocolMonSettings=--", cookies);
+            site.Read(page + "edit&username=admin2&password=&hostname=10.0.0.7&rowids=IPMI&protocolports=--&protocolMonSettings=Enable", cookies);
+            string edited = site.Read(page + "show&type=edit", cookies);
 
             Assert.StartsWith("[{\"Message\"", again);
             Assert.Contains("\"username\":\"admin2\"", edited);

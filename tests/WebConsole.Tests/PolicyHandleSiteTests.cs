@@ -23,22 +23,21 @@ namespace WebConsole.Tests
             var policy = new ZenvoNor.Model.Policy { Name = "handled-" + tag };
             data.CreatePolicy(policy, null);
             Guid policyId = data.EnumeratePolicy().Single(p => p.Name == policy.Name).Identifier;
-            CookieContainer cookies = new CookieContainer();
-            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies));
+            CookieContainer cookies = site.LogIn();
             string page = "Control/Action/PolicyHandleAction.aspx?policyid=" + policyId.ToString("N");
             try
             {
-                string offered = Read(page + "&action=add", cookies);
+                string offered = site.Read(page + "&action=add", cookies);
                 Assert.Contains("provider-" + tag, offered);
                 Assert.Contains("notify-" + tag, offered);
-                Assert.Contains("event-" + tag, Read(page + "&action=providerChangedAction&category=Unknown&provider=provider-" + tag, cookies));
+                Assert.Contains("event-" + tag, site.Read(page + "&action=providerChangedAction&category=Unknown&provider=provider-" + tag, cookies));
 
-                Read(page + "&action=addPolicyAction&RadioFlag=oneCate&providerCombBox=provider-" + tag + "&eventIdCombBox=event-" + tag
+                site.Read(page + "&action=addPolicyAction&RadioFlag=oneCate&providerCombBox=provider-" + tag + "&eventIdCombBox=event-" + tag
                     + "&eventName=source-" + tag + "&handlerName=tell-" + tag + "&policyactionorder=" + template.PolicyAction.Identifier.ToString("N") + "&inputlabels=1", cookies);
                 var handled = data.GetPolicyActionOrder(policyId).Single();
                 Assert.Equal("event-" + tag, handled.Key.EventId);
                 Assert.Equal("notify-" + tag, handled.Value.Single().PolicyAction.Description);
-                string shown = Read(page + "&action=edit&id=" + handled.Key.Identifier.ToString("N"), cookies);
+                string shown = site.Read(page + "&action=edit&id=" + handled.Key.Identifier.ToString("N"), cookies);
                 Assert.Contains("tell-" + tag, shown);
                 Assert.Contains("\"selected\":true,\"id\":null,\"name\":\"notify-" + tag + "\"", shown);
             }

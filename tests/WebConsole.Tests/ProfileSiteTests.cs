@@ -23,18 +23,17 @@ namespace WebConsole.Tests
             }, new Dictionary<string, bool>());
             var group = new ServerGroup { Name = "hpg-" + Guid.NewGuid().ToString("N"), Type = ServerGroupType.General, ParentGroupId = site.CategoryId };
             data.CreateGroup(group);
-            CookieContainer cookies = new CookieContainer();
-            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies));
+            CookieContainer cookies = site.LogIn();
             string page = "Operating/Action/GroupPropertyTabForm/HostProfileSettingAction.aspx?id=" + group.Identifier.ToString("N") + "&ostype=Linux";
             try
             {
-                Assert.DoesNotContain("web-host", Read(page + "&action=gethostprofile", cookies));
+                Assert.DoesNotContain("web-host", site.Read(page + "&action=gethostprofile", cookies));
 
-                string saved = Read(page + "&action=savehostprofile&hostprofilelistcombox=" + named.Identifier.ToString("N"), cookies);
+                string saved = site.Read(page + "&action=savehostprofile&hostprofilelistcombox=" + named.Identifier.ToString("N"), cookies);
                 Assert.Contains("\"ostypeinhostprofile\":\"OS Type Linux\"", saved);
                 Assert.Contains("\"isHideLicense\":true", saved);
 
-                string shown = Read(page + "&action=gethostprofile", cookies);
+                string shown = site.Read(page + "&action=gethostprofile", cookies);
                 Assert.Contains("\"profilename\":\"" + name + "\"", shown);
                 Assert.Contains("web-host", shown);
                 Assert.Equal(name, data.GetHostProfile(ElementType.ServerGroup, group.Identifier).OsCustomSetting.ProfileName);
@@ -57,15 +56,14 @@ namespace WebConsole.Tests
             }, new Dictionary<string, bool>());
             var host = new ServerDefinition { HostName = "hp-host", OwnerGroupId = site.CategoryId };
             VirtualSiteTests.Change(t => t.GetDao<ZenvoNor.ConfigurationManagement.Dao.ServerDefinition>().Create(host));
-            CookieContainer cookies = new CookieContainer();
-            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies));
+            CookieContainer cookies = site.LogIn();
             // The tab as the host's page opens it: the host's node for the id.
             string page = "Operating/Action/GroupPropertyTabForm/HostProfileSettingAction.aspx?id=" + host.Identifier.ToString("N") + "&ostype=Linux";
             try
             {
-                Read(page + "&action=savehostprofile&hostprofilelistcombox=" + named.Identifier.ToString("N"), cookies);
+                site.Read(page + "&action=savehostprofile&hostprofilelistcombox=" + named.Identifier.ToString("N"), cookies);
 
-                Assert.Contains("\"profilename\":\"" + name + "\"", Read(page + "&action=gethostprofile", cookies));
+                Assert.Contains("\"profilename\":\"" + name + "\"", site.Read(page + "&action=gethostprofile", cookies));
                 Assert.Equal(name, data.GetHostProfile(ElementType.ServerDefinition, host.Identifier).OsCustomSetting.ProfileName);
             }
             finally
@@ -80,19 +78,18 @@ namespace WebConsole.Tests
         {
             var data = new ManagementServer.UniversalConnectorServer();
             string name = "mpd-" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            CookieContainer cookies = new CookieContainer();
-            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies));
-            Read("Resource/Profile/Action/AddMachineProfileAction.aspx?action=addcommit&cpu=1&memory=512&disksize=1024&networks=front&profilename=" + name, cookies);
+            CookieContainer cookies = site.LogIn();
+            site.Read("Resource/Profile/Action/AddMachineProfileAction.aspx?action=addcommit&cpu=1&memory=512&disksize=1024&networks=front&profilename=" + name, cookies);
             string page = "Resource/Profile/Action/MachineProfileListAction.aspx?action=";
-            string listed = Read(page + "show", cookies);
+            string listed = site.Read(page + "show", cookies);
             int row = listed.LastIndexOf("\"rowId\":\"", listed.IndexOf(name)) + "\"rowId\":\"".Length;
 
-            Read(page + "deleteMachineProfile&profileIds=" + listed.Substring(row, 32), cookies);
+            site.Read(page + "deleteMachineProfile&profileIds=" + listed.Substring(row, 32), cookies);
 
             Guid[] left = data.EnumerateNamedMachineProfile().Where(p => p.ProfileName == name).Select(p => p.Identifier).ToArray();
             data.DeleteNamedMachineProfile(left);
             Assert.Empty(left);
-            Assert.DoesNotContain(name, Read(page + "show", cookies));
+            Assert.DoesNotContain(name, site.Read(page + "show", cookies));
         }
 
         /// <summary>A private profile is given the tenant of the group chosen among the tenants' and listed with that group's name (beside a group of no tenant the list answered 500: null reference).</summary>
@@ -105,14 +102,13 @@ namespace WebConsole.Tests
             var general = new ServerGroup { Name = "general-" + name, Type = ServerGroupType.General, ParentGroupId = site.CategoryId };
             data.CreateGroup(tenant);
             data.CreateGroup(general);
-            CookieContainer cookies = new CookieContainer();
-            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies));
+            CookieContainer cookies = site.LogIn();
             try
             {
-                Read("Resource/Profile/Action/AddMachineProfileAction.aspx?action=addcommit&cpu=1&publicType=Dedicated&profilename=" + name + "&selectedgroupCombox=" + tenant.Identifier.ToString("N"), cookies);
+                site.Read("Resource/Profile/Action/AddMachineProfileAction.aspx?action=addcommit&cpu=1&publicType=Dedicated&profilename=" + name + "&selectedgroupCombox=" + tenant.Identifier.ToString("N"), cookies);
 
                 Assert.Equal("tid-" + name, data.EnumerateNamedMachineProfile().Single(p => p.ProfileName == name).ComputerSystemProfile.TenantId);
-                Assert.Contains("\"tenant-" + name + "\"", Read("Resource/Profile/Action/MachineProfileListAction.aspx?action=show", cookies));
+                Assert.Contains("\"tenant-" + name + "\"", site.Read("Resource/Profile/Action/MachineProfileListAction.aspx?action=show", cookies));
             }
             finally
             {
@@ -127,24 +123,23 @@ namespace WebConsole.Tests
         {
             var data = new ManagementServer.UniversalConnectorServer();
             string name = "mp-" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            CookieContainer cookies = new CookieContainer();
-            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies));
+            CookieContainer cookies = site.LogIn();
             string page = "Resource/Profile/Action/AddMachineProfileAction.aspx?profilename=" + name;
-            Assert.Contains("selectedProfileCombox", Read(page + "&action=showforadd", cookies));
+            Assert.Contains("selectedProfileCombox", site.Read(page + "&action=showforadd", cookies));
 
-            Read(page + "&action=addcommit&description=web&cpu=2&memory=4096&disksize=40960&networks=front,back", cookies);
+            site.Read(page + "&action=addcommit&description=web&cpu=2&memory=4096&disksize=40960&networks=front,back", cookies);
             MachineProfile added = data.EnumerateNamedMachineProfile().Single(p => p.ProfileName == name);
             try
             {
                 Assert.Equal(2, added.CpuProfile.VirtualQuantity);
                 Assert.Equal(new[] { "front", "back" }, added.NetworkProfiles.Select(n => n.ConnectedDevice));
-                string listed = Read("Resource/Profile/Action/MachineProfileListAction.aspx?action=show", cookies);
+                string listed = site.Read("Resource/Profile/Action/MachineProfileListAction.aspx?action=show", cookies);
                 Assert.Contains(name, listed);
                 Assert.Contains("4096", listed);
                 Assert.Equal(400, (int)((HttpWebResponse)site.Get(page + "&action=addcommit", cookies)).StatusCode);
 
-                Read(page + "&action=editcommit&cpu=4&memory=4096&profileId=" + added.Identifier.ToString("N"), cookies);
-                string edited = Read(page + "&action=showforedit&profileId=" + added.Identifier.ToString("N"), cookies);
+                site.Read(page + "&action=editcommit&cpu=4&memory=4096&profileId=" + added.Identifier.ToString("N"), cookies);
+                string edited = site.Read(page + "&action=showforedit&profileId=" + added.Identifier.ToString("N"), cookies);
                 Assert.Contains("\"cpu\":\"4\"", edited);
                 Assert.Contains("\"memory\":\"4096\"", edited);
             }

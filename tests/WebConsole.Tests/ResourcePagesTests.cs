@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Net;
 using System.Web.Script.Serialization;
@@ -25,27 +24,12 @@ namespace WebConsole.Tests
             this.site = site;
         }
 
-        private CookieContainer LogIn()
-        {
-            CookieContainer cookies = new CookieContainer();
-            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies));
-            return cookies;
-        }
-
-        private string Read(string path, CookieContainer cookies)
-        {
-            using (StreamReader reader = new StreamReader(site.Get(path, cookies).GetResponseStream()))
-            {
-                return reader.ReadToEnd();
-            }
-        }
-
         /// <summary>The texts of the perspective's tree nodes, at every depth.</summary>
         private List<string> Tree(string perspective, CookieContainer cookies)
         {
-            string top = Read("Common/MainPage/Action/TopAction.aspx?PerspectiveName=" + perspective, cookies);
+            string top = site.Read("Common/MainPage/Action/TopAction.aspx?PerspectiveName=" + perspective, cookies);
             Assert.True(top == " ", top);
-            var answer = (Dictionary<string, object>)new JavaScriptSerializer().DeserializeObject(Read("Common/MainPage/Action/BodyAction.aspx?action=RefreshTree", cookies));
+            var answer = (Dictionary<string, object>)new JavaScriptSerializer().DeserializeObject(site.Read("Common/MainPage/Action/BodyAction.aspx?action=RefreshTree", cookies));
             var texts = new List<string>();
             var nodes = new Stack<Dictionary<string, object>>();
             nodes.Push((Dictionary<string, object>)((Dictionary<string, object>)answer["tree"])["rootnode"]);
@@ -65,13 +49,13 @@ namespace WebConsole.Tests
         [Fact]
         public void VirtualAndPortalTrees_ShowTheirViewsNodes_AndAnAddedRackIsReadBack()
         {
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             var data = new ManagementServer.UniversalConnectorServer();
             Manager manager = data.EnumerateManager().Single(m => m.HostName == site.HyperVManagerName);
             string datacenter = "dc-" + Guid.NewGuid().ToString("N");
             data.CreateDataCenter(new PhysicalGroup { Name = datacenter }, manager.Identifier);
             string rack = "rack-" + Guid.NewGuid().ToString("N");
-            Read("Resource/Machine/Action/ResourceGroupSettingAction.aspx?submit=true&action=addrack&name=" + rack + "&description=r&id=" + new Guid(1, 0, 0, new byte[8]).ToString("N"), cookies);
+            site.Read("Resource/Machine/Action/ResourceGroupSettingAction.aspx?submit=true&action=addrack&name=" + rack + "&description=r&id=" + new Guid(1, 0, 0, new byte[8]).ToString("N"), cookies);
 
             List<string> virtualTree = Tree("Virtual", cookies);
             Assert.Contains(site.HyperVManagerName, virtualTree);
@@ -80,7 +64,7 @@ namespace WebConsole.Tests
 
             // The rack is read back through its page.
             Guid rackId = data.EnumerateTreeNodeItemTop(ZenvoNor.DataAccess.ViewType.ResourceView).Single(i => i.Name == rack && i.PhysicalGroupType == PhysicalGroupType.Rack).Guid;
-            Assert.Contains("\"name\":\"" + rack + "\"", Read("Resource/Machine/Action/ResourceGroupSettingAction.aspx?action=editrack&id=" + rackId.ToString("N"), cookies));
+            Assert.Contains("\"name\":\"" + rack + "\"", site.Read("Resource/Machine/Action/ResourceGroupSettingAction.aspx?action=editrack&id=" + rackId.ToString("N"), cookies));
             data.DeleteResource(rackId);
             data.DeleteResource(data.EnumerateDataCenterByManagerId(manager.Identifier).Single(d => d.Name == datacenter).Identifier);
         }
@@ -88,15 +72,15 @@ namespace WebConsole.Tests
         [Fact]
         public void TopGroupEditedByItsPage_TakesTheNewName_AndStaysAtTheTop()
         {
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             var data = new ManagementServer.UniversalConnectorServer();
             string name = "top-" + Guid.NewGuid().ToString("N");
             string page = "Resource/Machine/Action/ResourceGroupSettingAction.aspx?submit=true&description=d&name=" + name;
-            Read(page + "&action=addgroup&id=" + new Guid(1, 0, 0, new byte[8]).ToString("N"), cookies);
+            site.Read(page + "&action=addgroup&id=" + new Guid(1, 0, 0, new byte[8]).ToString("N"), cookies);
             Guid id = data.EnumerateTreeNodeItemTop(ZenvoNor.DataAccess.ViewType.ResourceView).Single(i => i.Name == name).Guid;
             try
             {
-                Read(page + "-renamed&action=editgroup&id=" + id.ToString("N"), cookies);
+                site.Read(page + "-renamed&action=editgroup&id=" + id.ToString("N"), cookies);
 
                 Assert.Equal(name + "-renamed", data.QueryResource(id).Name);
                 Assert.Contains(data.EnumerateTreeNodeItemTop(ZenvoNor.DataAccess.ViewType.ResourceView), i => i.Guid == id);
@@ -110,7 +94,7 @@ namespace WebConsole.Tests
         [Fact]
         public void DeletePage_ListsTheMachinesNoHostUses_AndDeletesTheSelectedOne()
         {
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             var machine = new Machine { Identifier = Guid.NewGuid(), Name = "spare-" + Guid.NewGuid().ToString("N"), ManagedStatus = ManagedStatus.Managed };
             using (new System.Transactions.TransactionScope(System.Transactions.TransactionScopeOption.Suppress))
             using (ZenvoNor.ConfigurationManagement.Transaction transaction = ZenvoNor.ConfigurationManagement.Cmdb.Default.GetTransaction())
@@ -120,16 +104,16 @@ namespace WebConsole.Tests
             }
             string machinesNode = new Guid(1, 0, 0, new byte[8]).ToString("N");
 
-            Assert.Contains(machine.Name, Read("Resource/Machine/Action/MachineDeleteAction.aspx?id=" + machinesNode, cookies));
-            Read("Resource/Machine/Action/MachineDeleteAction.aspx?action=delete&id=" + machinesNode + "&selected=" + machine.Identifier.ToString("N"), cookies);
-            Assert.DoesNotContain(machine.Name, Read("Resource/Machine/Action/MachineDeleteAction.aspx?id=" + machinesNode, cookies));
+            Assert.Contains(machine.Name, site.Read("Resource/Machine/Action/MachineDeleteAction.aspx?id=" + machinesNode, cookies));
+            site.Read("Resource/Machine/Action/MachineDeleteAction.aspx?action=delete&id=" + machinesNode + "&selected=" + machine.Identifier.ToString("N"), cookies);
+            Assert.DoesNotContain(machine.Name, site.Read("Resource/Machine/Action/MachineDeleteAction.aspx?id=" + machinesNode, cookies));
             Assert.DoesNotContain(new ManagementServer.UniversalConnectorServer().EnumerateMachine(), m => m.Identifier == machine.Identifier);
         }
 
         [Fact]
         public void AFinishedPowerJob_IsInTheDashboardsMessages_AndInTheOperatingLog_WithItsDetail()
         {
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             var data = new ManagementServer.UniversalConnectorServer();
             var machine = new Machine { Identifier = Guid.NewGuid(), Name = "power-" + Guid.NewGuid().ToString("N"), ManagedStatus = ManagedStatus.Managed, PowerStatus = PowerStatus.Off };
             using (new System.Transactions.TransactionScope(System.Transactions.TransactionScopeOption.Suppress))
@@ -139,15 +123,15 @@ namespace WebConsole.Tests
                 transaction.Commit();
             }
             // The first poll of the messages marks the time from which the next one lists jobs.
-            Read("Operating/Action/DashboardAction.aspx?action=message", cookies);
+            site.Read("Operating/Action/DashboardAction.aspx?action=message", cookies);
             string job = data.StartupMachine(new[] { machine.Identifier });
 
-            string messages = Read("Operating/Action/DashboardAction.aspx?action=message", cookies);
+            string messages = site.Read("Operating/Action/DashboardAction.aspx?action=message", cookies);
             Assert.Contains(job, messages);
             Assert.Contains("Completed", messages);
-            Assert.Contains(job, Read("Monitor/Action/OperatingLogAction.aspx?action=show", cookies));
+            Assert.Contains(job, site.Read("Monitor/Action/OperatingLogAction.aspx?action=show", cookies));
             // The job's link in the log opens its detail: its target and its log; a number the history does not hold is an error.
-            string detail = Read("Monitor/Action/EventDetailAction.aspx?action=show&from=operatinglog&id=" + job, cookies);
+            string detail = site.Read("Monitor/Action/EventDetailAction.aspx?action=show&from=operatinglog&id=" + job, cookies);
             Assert.Contains("\"" + machine.Name + "\"", detail);
             Assert.Contains("StartupMachine: Completed", detail);
             Assert.Equal(HttpStatusCode.InternalServerError, site.Get("Monitor/Action/EventDetailAction.aspx?action=show&from=operatinglog&id=JOB-none", cookies).StatusCode);
@@ -158,7 +142,7 @@ namespace WebConsole.Tests
         [Fact]
         public void GroupTopology_ShowsTheMachineItsHostRuns_LinkedToTheObjectRelatedToIt()
         {
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             var data = new ManagementServer.UniversalConnectorServer();
             var group = new ServerGroup { Identifier = Guid.NewGuid(), Name = "topo-" + Guid.NewGuid().ToString("N"), Type = ServerGroupType.General };
             data.CreateGroup(group);
@@ -174,7 +158,7 @@ namespace WebConsole.Tests
             }
             data.ConnectTargetResource(ups.Identifier, machine.Identifier, ElementType.Machine, ObjectDirection.forward);
 
-            string topology = Read("Operating/Action/GroupTabAction/IntegratedTopologyAction.aspx?action=show&id=" + group.Identifier.ToString("N"), cookies);
+            string topology = site.Read("Operating/Action/GroupTabAction/IntegratedTopologyAction.aspx?action=show&id=" + group.Identifier.ToString("N"), cookies);
             Assert.Contains("web1", topology);
             Assert.Contains(machine.Name, topology);
             Assert.Contains(ups.Name, topology);

@@ -110,6 +110,14 @@ namespace WebConsole.Tests
             groupId = group.Identifier;
         }
 
+        /// <summary>A session signed in as UserName.</summary>
+        public CookieContainer LogIn()
+        {
+            CookieContainer cookies = new CookieContainer();
+            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + UserName + "&password=" + Password, cookies));
+            return cookies;
+        }
+
         public override void Dispose()
         {
             // The rows it made go with it (its groups only when no test left a host or group in them).
@@ -132,6 +140,19 @@ namespace WebConsole.Tests
         }
     }
 
+    /// <summary>A test class whose tests delete what they made (made, the last first) when they end.</summary>
+    public abstract class MadeSiteTests : IDisposable
+    {
+        /// <summary>The deletes of what the test made.</summary>
+        protected readonly List<Action> made = new List<Action>();
+
+        public void Dispose()
+        {
+            made.Reverse();
+            made.ForEach(delete => delete());
+        }
+    }
+
     public class ServedSiteTests : IClassFixture<ServedSiteFixture>
     {
         private readonly ServedSiteFixture site;
@@ -141,25 +162,10 @@ namespace WebConsole.Tests
             this.site = site;
         }
 
-        private string Read(string path, CookieContainer cookies)
-        {
-            using (StreamReader reader = new StreamReader(site.Get(path, cookies).GetResponseStream()))
-            {
-                return reader.ReadToEnd();
-            }
-        }
-
-        private CookieContainer LogIn()
-        {
-            CookieContainer cookies = new CookieContainer();
-            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies));
-            return cookies;
-        }
-
         [Fact]
         public void CategoryDetail_ListsTheGroupsOfTheCategory()
         {
-            string answer = Read("Operating/Action/CategoryTabAction/CategoryGeneralInfoAction.aspx?action=show&id=" + site.CategoryId.ToString("N"), LogIn());
+            string answer = site.Read("Operating/Action/CategoryTabAction/CategoryGeneralInfoAction.aspx?action=show&id=" + site.CategoryId.ToString("N"), site.LogIn());
 
             Assert.Contains(site.GroupName, answer);
             Assert.Contains("a group of the category", answer);
@@ -168,10 +174,10 @@ namespace WebConsole.Tests
         [Fact]
         public void OpeningATreeNode_RunsTheActionOfItsKind_ForThatNode()
         {
-            CookieContainer cookies = LogIn();
-            Read("Common/MainPage/Action/BodyAction.aspx?action=RefreshTree", cookies);
+            CookieContainer cookies = site.LogIn();
+            site.Read("Common/MainPage/Action/BodyAction.aspx?action=RefreshTree", cookies);
 
-            string answer = Read("Common/MainPage/Action/DetailAction.aspx?action=show&requestActionUrl=true&id=" + site.CategoryId.ToString("N"), cookies);
+            string answer = site.Read("Common/MainPage/Action/DetailAction.aspx?action=show&requestActionUrl=true&id=" + site.CategoryId.ToString("N"), cookies);
 
             Assert.Contains("categorygrouplist", answer);
             Assert.Contains(site.GroupName, answer);
@@ -180,13 +186,13 @@ namespace WebConsole.Tests
         [Fact]
         public void PortalRoot_OpensThePortalPage_WhoseGeneralTabListsTheHostsVMs()
         {
-            CookieContainer cookies = LogIn();
-            Read("Common/MainPage/Action/TopAction.aspx?PerspectiveName=Portal", cookies);
-            Read("Common/MainPage/Action/BodyAction.aspx?action=RefreshTree", cookies);
+            CookieContainer cookies = site.LogIn();
+            site.Read("Common/MainPage/Action/TopAction.aspx?PerspectiveName=Portal", cookies);
+            site.Read("Common/MainPage/Action/BodyAction.aspx?action=RefreshTree", cookies);
             string root = WebConsole.Perspective.Portal.PortalTreeNodeProvider.RootNode_Id;
 
-            string answer = Read("Common/MainPage/Action/DetailAction.aspx?action=show&requestActionUrl=true&id=" + root, cookies);
-            string general = Read("Portal/Action/PortalMainPageTabAction/PortalGeneralInfoAction.aspx?action=show&id=" + root + "&nodeId=" + root, cookies);
+            string answer = site.Read("Common/MainPage/Action/DetailAction.aspx?action=show&requestActionUrl=true&id=" + root, cookies);
+            string general = site.Read("Portal/Action/PortalMainPageTabAction/PortalGeneralInfoAction.aspx?action=show&id=" + root + "&nodeId=" + root, cookies);
 
             Assert.Contains("\"isservergroup\":false", answer);
             Assert.Contains("machinelisttable", general);
@@ -195,8 +201,8 @@ namespace WebConsole.Tests
         /// <summary>The page the node of the id opens in the perspective's tree (its action), the tree built anew.</summary>
         private string NodePage(string perspective, Guid id, CookieContainer cookies)
         {
-            Read("Common/MainPage/Action/TopAction.aspx?PerspectiveName=" + perspective, cookies);
-            var answer = (Dictionary<string, object>)new JavaScriptSerializer().DeserializeObject(Read("Common/MainPage/Action/BodyAction.aspx?action=RefreshTree", cookies));
+            site.Read("Common/MainPage/Action/TopAction.aspx?PerspectiveName=" + perspective, cookies);
+            var answer = (Dictionary<string, object>)new JavaScriptSerializer().DeserializeObject(site.Read("Common/MainPage/Action/BodyAction.aspx?action=RefreshTree", cookies));
             var nodes = new Stack<Dictionary<string, object>>();
             nodes.Push((Dictionary<string, object>)((Dictionary<string, object>)answer["tree"])["rootnode"]);
             while (nodes.Count > 0)
@@ -237,10 +243,10 @@ namespace WebConsole.Tests
             });
             try
             {
-                CookieContainer cookies = LogIn();
+                CookieContainer cookies = site.LogIn();
 
                 Assert.Equal("Virtual/VMServerDetail.aspx", NodePage("Virtual", vmServer.Identifier, cookies));
-                Assert.Contains(vmServer.Name, Read("Common/MainPage/Action/DetailAction.aspx?action=show&requestActionUrl=true&id=" + vmServer.Identifier.ToString("N"), cookies));
+                Assert.Contains(vmServer.Name, site.Read("Common/MainPage/Action/DetailAction.aspx?action=show&requestActionUrl=true&id=" + vmServer.Identifier.ToString("N"), cookies));
                 Assert.Equal("Resource/Storage/DiskArrayDetail.aspx", NodePage("Resource", array.Identifier, cookies));
                 Assert.Equal("Resource/Network/LoadBalancerDetail.aspx", NodePage("Resource", balancer.Identifier, cookies));
                 Assert.Equal("Resource/Network/SwitchDetail.aspx", NodePage("Resource", networkSwitch.Identifier, cookies));
@@ -272,16 +278,16 @@ namespace WebConsole.Tests
             });
             try
             {
-                CookieContainer cookies = LogIn();
+                CookieContainer cookies = site.LogIn();
                 string templates = new Guid((int)NodeType.TemplateGroup, (short)NodeType.SoftwareGroupTop, 0, new byte[8]).ToString("N");
                 Assert.Equal("Resource/Software/PartOfSoftList.aspx", NodePage("Resource", new Guid(templates), cookies));
                 string detail = "Common/MainPage/Action/DetailAction.aspx?action=show&requestUrl=true&id=";
 
                 // The template group's list, then a template of it; the device node's list, then an object of it.
-                Read(detail + templates + "&openUrl=Resource/Software/PartOfSoftList.aspx", cookies);
-                Assert.Contains("Resource/Software/Action/TemplateDetailAction.aspx", Read(detail + template.Identifier.ToString("N"), cookies));
-                Read(detail + new Guid(21, 0, 0, new byte[8]).ToString("N") + "&openUrl=Resource/CustomObject/CustomObjectList.aspx", cookies);
-                Assert.Contains("Resource/CustomObject/Action/CustomObjectDetailAction.aspx", Read(detail + device.Identifier.ToString("N"), cookies));
+                site.Read(detail + templates + "&openUrl=Resource/Software/PartOfSoftList.aspx", cookies);
+                Assert.Contains("Resource/Software/Action/TemplateDetailAction.aspx", site.Read(detail + template.Identifier.ToString("N"), cookies));
+                site.Read(detail + new Guid(21, 0, 0, new byte[8]).ToString("N") + "&openUrl=Resource/CustomObject/CustomObjectList.aspx", cookies);
+                Assert.Contains("Resource/CustomObject/Action/CustomObjectDetailAction.aspx", site.Read(detail + device.Identifier.ToString("N"), cookies));
             }
             finally
             {
@@ -293,7 +299,7 @@ namespace WebConsole.Tests
         [Fact]
         public void OperatingSummary_ListsTheTopGroups()
         {
-            string answer = Read("Operating/Action/OperationAction.aspx?action=show", LogIn());
+            string answer = site.Read("Operating/Action/OperationAction.aspx?action=show", site.LogIn());
 
             Assert.Contains("categorygrouplist", answer);
             Assert.Contains(site.CategoryName, answer);
@@ -303,7 +309,7 @@ namespace WebConsole.Tests
         [Fact]
         public void MachineSearch_ListsTheMachinesNamed_WithTheirStatusAndPower()
         {
-            string answer = Read("Search/Action/MachineSearchAction.aspx?isAllMachine=true&keywordinput=" + site.MachineName, LogIn());
+            string answer = site.Read("Search/Action/MachineSearchAction.aspx?isAllMachine=true&keywordinput=" + site.MachineName, site.LogIn());
 
             Assert.Contains(site.MachineName, answer);
             Assert.Contains("Images/Img_MachineStatus_Warning.png", answer);
@@ -313,7 +319,7 @@ namespace WebConsole.Tests
         [Fact]
         public void RegisterMachine_ListsTheDiscoveredMachines()
         {
-            string answer = Read("Resource/Machine/Action/RegisterMachineAction.aspx?from=group", LogIn());
+            string answer = site.Read("Resource/Machine/Action/RegisterMachineAction.aspx?from=group", site.LogIn());
 
             Assert.Contains("unmanagedmachinelisttable", answer);
             Assert.Contains(site.MachineName, answer);
@@ -322,7 +328,7 @@ namespace WebConsole.Tests
         [Fact]
         public void VirtualSummary_ListsTheVirtualManagers_EachWithTheImageOfItsKind()
         {
-            string answer = Read("Virtual/Action/VirtualSummaryAction.aspx?action=show", LogIn());
+            string answer = site.Read("Virtual/Action/VirtualSummaryAction.aspx?action=show", site.LogIn());
 
             int at = answer.IndexOf(site.HyperVManagerName);
             Assert.True(at > 0, answer);
@@ -332,7 +338,7 @@ namespace WebConsole.Tests
         [Fact]
         public void AfterLogin_TheOperatingTreeListsTheServersGroups_UnderItsRoot_OpeningTheirPages()
         {
-            string tree = Read("Common/MainPage/Action/BodyAction.aspx?action=RefreshTree", LogIn());
+            string tree = site.Read("Common/MainPage/Action/BodyAction.aspx?action=RefreshTree", site.LogIn());
 
             var answer = (Dictionary<string, object>)new JavaScriptSerializer().DeserializeObject(tree);
             var root = (Dictionary<string, object>)((Dictionary<string, object>)answer["tree"])["rootnode"];
@@ -352,10 +358,10 @@ namespace WebConsole.Tests
         [Fact]
         public void Labels_ComeFromTheGlobalResources_AndThePagesOwn()
         {
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
 
-            Assert.Contains("Registers and shows the licenses.", Read("Control/Action/ControlInfoAction.aspx?action=show", cookies));
-            Assert.Contains("Error Request Url NULL", Read("Common/MainPage/Action/DetailAction.aspx?action=show&id=" + site.CategoryId.ToString("N"), cookies));
+            Assert.Contains("Registers and shows the licenses.", site.Read("Control/Action/ControlInfoAction.aspx?action=show", cookies));
+            Assert.Contains("Error Request Url NULL", site.Read("Common/MainPage/Action/DetailAction.aspx?action=show&id=" + site.CategoryId.ToString("N"), cookies));
         }
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Net;
 using Xunit;
 using ZenvoNor;
@@ -10,36 +9,13 @@ using Dao = ZenvoNor.ConfigurationManagement.Dao;
 namespace WebConsole.Tests
 {
     /// <summary>Jobs whose pages another page now opens (a software's settings, a policy action's detail, a firewall's edit, the machine list's operations ...), through their actions on the served site.</summary>
-    public class SettingPagesSiteTests : IClassFixture<ServedSiteFixture>, IDisposable
+    public class SettingPagesSiteTests : MadeSiteTests, IClassFixture<ServedSiteFixture>
     {
         private readonly ServedSiteFixture site;
-        /// <summary>The deletes of what the test made.</summary>
-        private readonly List<Action> made = new List<Action>();
 
         public SettingPagesSiteTests(ServedSiteFixture site)
         {
             this.site = site;
-        }
-
-        public void Dispose()
-        {
-            made.Reverse();
-            made.ForEach(delete => delete());
-        }
-
-        private string Read(string path, CookieContainer cookies)
-        {
-            using (StreamReader reader = new StreamReader(site.Get(path, cookies).GetResponseStream()))
-            {
-                return reader.ReadToEnd();
-            }
-        }
-
-        private CookieContainer LogIn()
-        {
-            CookieContainer cookies = new CookieContainer();
-            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies).Trim());
-            return cookies;
         }
 
         /// <summary>A software's Settings save its name, description and deploy folder, which its page reads back (the folder was lost: the stand-in kept no software's own file permission).</summary>
@@ -49,11 +25,11 @@ namespace WebConsole.Tests
             Scenario software = new Scenario { Identifier = Guid.NewGuid(), Name = "file-" + Guid.NewGuid().ToString("N"), Type = ScenarioType.DeployFile };
             VirtualSiteTests.Change(t => t.GetDao<Dao.Scenario>().Create(software));
             made.Add(() => VirtualSiteTests.Change(t => t.GetDao<Dao.Scenario>().Delete(software.Identifier)));
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             string page = "Resource/Software/Action/ScenarioSettingAction.aspx?id=" + software.Identifier.ToString("N") + "&action=";
 
-            string saved = Read(page + "edit&name=" + software.Name + "-ed&description=edited&deployfolder=/opt/files&username=deployer&filepermission=7&directorypermission=5", cookies);
-            string detail = Read("Resource/Action/ScenarioDetailAction.aspx?action=show&id=" + software.Identifier.ToString("N"), cookies);
+            string saved = site.Read(page + "edit&name=" + software.Name + "-ed&description=edited&deployfolder=/opt/files&username=deployer&filepermission=7&directorypermission=5", cookies);
+            string detail = site.Read("Resource/Action/ScenarioDetailAction.aspx?action=show&id=" + software.Identifier.ToString("N"), cookies);
 
             Assert.Contains("\"name\":\"" + software.Name + "-ed\"", saved);
             Assert.Contains("\"deployfolder\":\"/opt/files\"", saved);
@@ -69,11 +45,11 @@ namespace WebConsole.Tests
             Machine machine = new Machine { Identifier = Guid.NewGuid(), Name = "ml8-" + Guid.NewGuid().ToString("N"), ManagedStatus = ManagedStatus.Managed, PowerStatus = PowerStatus.On };
             VirtualSiteTests.Change(t => t.GetDao<Dao.Machine>().Create(machine));
             made.Add(() => { AreaSiteTests.DeleteJobs(machine.Identifier, null); new ManagementServer.UniversalConnectorServer().DeleteMachine(new[] { machine.Identifier }); });
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             string page = "Resource/Machine/Action/MachineListAction.aspx?id=00000001000000000000000000000000&selected=" + machine.Identifier.ToString("N") + "&action=";
 
-            string list = Read(page + "poweroff", cookies);
-            Read(page + "maintenance", cookies);
+            string list = site.Read(page + "poweroff", cookies);
+            site.Read(page + "maintenance", cookies);
             HttpStatusCode refused;
             using (HttpWebResponse response = site.Get(page + "maintenance", cookies)) refused = response.StatusCode;
 
@@ -116,12 +92,12 @@ namespace WebConsole.Tests
                 });
                 new ManagementServer.UniversalConnectorServer().DeleteMachine(new[] { machine.Identifier });
             });
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             string page = "Operating/Action/DistributeSoftwareAction.aspx?from=diskvolume&isMachine=true&id=" + volume.Identifier.ToString("N") + "&parentId=" + array.Identifier.ToString("N") + "&action=";
 
-            string shown = Read(page + "showpage&selected=" + machine.Identifier.ToString("N"), cookies);
-            Read(page + "saveselectedoption&selected=" + software.Identifier.ToString("N"), cookies);
-            Read(page + "submit&selected=" + machine.Identifier.ToString("N"), cookies);
+            string shown = site.Read(page + "showpage&selected=" + machine.Identifier.ToString("N"), cookies);
+            site.Read(page + "saveselectedoption&selected=" + software.Identifier.ToString("N"), cookies);
+            site.Read(page + "submit&selected=" + machine.Identifier.ToString("N"), cookies);
 
             Assert.Contains("vol-" + name, shown);
             Assert.Contains(software.Name, shown);
@@ -137,12 +113,12 @@ namespace WebConsole.Tests
             NetworkDevice firewall = new NetworkDevice { Identifier = Guid.NewGuid(), Name = "fw-" + Guid.NewGuid().ToString("N"), Type = NetworkDeviceType.Firewall, ManagedStatus = ManagedStatus.Managed };
             VirtualSiteTests.Change(t => t.GetDao<Dao.NetworkDevice>().Create(firewall));
             made.Add(() => VirtualSiteTests.Change(t => t.GetDao<Dao.NetworkDevice>().Delete(firewall.Identifier)));
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             string page = "Resource/Network/Action/NetworkDeviceEditAction.aspx?nwdeviceId=" + firewall.Identifier.ToString("N") + "&action=";
 
-            string shown = Read(page + "editfirewall", cookies);
-            Read(page + "savefirewall&pname=FW-8000&description=edge", cookies);
-            string saved = Read(page + "editfirewall", cookies);
+            string shown = site.Read(page + "editfirewall", cookies);
+            site.Read(page + "savefirewall&pname=FW-8000&description=edge", cookies);
+            string saved = site.Read(page + "editfirewall", cookies);
 
             Assert.Contains("\"name\":\"" + firewall.Name + "\"", shown);
             Assert.Contains("\"pname\":\"FW-8000\"", saved);
@@ -156,11 +132,11 @@ namespace WebConsole.Tests
             NetworkDevice device = new NetworkDevice { Identifier = Guid.NewGuid(), Name = "sw-" + Guid.NewGuid().ToString("N"), Type = NetworkDeviceType.GeneralSwitch, ManagedStatus = ManagedStatus.Managed };
             VirtualSiteTests.Change(t => t.GetDao<Dao.NetworkDevice>().Create(device));
             made.Add(() => VirtualSiteTests.Change(t => t.GetDao<Dao.NetworkDevice>().Delete(device.Identifier)));
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             string page = "Resource/Network/Action/NetworkDeviceEditAction.aspx?id=" + device.Identifier.ToString("N") + "&action=";
 
-            Read(page + "editswitch&pname=SW-48&description=core", cookies);
-            string saved = Read(page + "edit", cookies);
+            site.Read(page + "editswitch&pname=SW-48&description=core", cookies);
+            string saved = site.Read(page + "edit", cookies);
 
             Assert.Contains("\"pname\":\"SW-48\"", saved);
             Assert.Contains("\"description\":\"core\"", saved);
@@ -183,12 +159,12 @@ namespace WebConsole.Tests
             KeyValuePair<PolicySetting, ZenvoNor.DataAccess.PolicyActionOrder[]> handling = System.Linq.Enumerable.Single(data.GetPolicyActionOrder(policy.Identifier));
             ZenvoNor.DataAccess.PolicyActionOrder second = handling.Value[1];
             string parameter = second.Parameters[0].Identifier.ToString("N");
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             string page = "Control/Action/PolicyActionDetailAction.aspx?policyid=" + policy.Identifier.ToString("N") + "&eventid=" + handling.Key.Identifier.ToString("N")
                 + "&policyactionid=" + second.PolicyAction.Identifier.ToString("N") + "&action=";
 
-            Read(page + "edit&condition=SERIAL_PRE_REGISTRATION_ENDS_ABNORMALLY&rowIds=" + parameter + "&" + parameter + "_name=edited+subject", cookies);
-            string shown = Read(page + "show", cookies);
+            site.Read(page + "edit&condition=SERIAL_PRE_REGISTRATION_ENDS_ABNORMALLY&rowIds=" + parameter + "&" + parameter + "_name=edited+subject", cookies);
+            string shown = site.Read(page + "show", cookies);
 
             Assert.Contains("\"condition\":\"SERIAL_PRE_REGISTRATION_ENDS_ABNORMALLY\"", shown);
             Assert.Contains("edited subject", shown);
@@ -202,15 +178,15 @@ namespace WebConsole.Tests
             var data = new ManagementServer.UniversalConnectorServer();
             string name = "xd-" + Guid.NewGuid().ToString("N");
             made.Add(() => data.DeleteNamedMachineProfile(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(System.Linq.Enumerable.Where(data.EnumerateNamedMachineProfile(), p => p.ProfileName == name), p => p.Identifier))));
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             string page = "Resource/Profile/Action/AddMachineProfileAction.aspx?action=";
 
-            string row = Read(page + "getextenddiskInfo&extendDiskNum=2", cookies);
-            Read(page + "addcommit&cpu=1&memory=512&disksize=4096&profilename=" + name + "&tabIndexs=extdisk-1_a,extdisk-3_b"
+            string row = site.Read(page + "getextenddiskInfo&extendDiskNum=2", cookies);
+            site.Read(page + "addcommit&cpu=1&memory=512&disksize=4096&profilename=" + name + "&tabIndexs=extdisk-1_a,extdisk-3_b"
                 + "&extenddisksize1=1024&extenddiskbusnumber1=0&extenddiskposition1=1"
                 + "&extenddisksize3=2048&checkbox-isextenddiskindependent3=true&extenddisktype3=Independent_RO&extenddiskbusnumber3=1&extenddiskposition3=5", cookies);
             MachineProfile added = System.Linq.Enumerable.Single(data.EnumerateNamedMachineProfile(), p => p.ProfileName == name);
-            string shown = Read(page + "showforedit&profileId=" + added.Identifier.ToString("N"), cookies);
+            string shown = site.Read(page + "showforedit&profileId=" + added.Identifier.ToString("N"), cookies);
 
             Assert.Contains("\"selected\":true,\"id\":null,\"name\":\"2\"", row);
             Assert.Equal(new[] { 4096, 1024, 2048 }, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(added.StorageProfiles, d => d.Size)));
@@ -231,11 +207,11 @@ namespace WebConsole.Tests
             data.SetMachineProfile(ElementType.ServerGroup, group.Identifier, new MachineProfile { StorageProfiles = new[] {
                 new StorageProfile { Type = StorageType.SystemDisk, Size = 4096 }, new StorageProfile { Type = StorageType.ExtendedDisk, Size = 1024, BusNumber = 0, Position = 1 } } });
             made.Add(() => VirtualSiteTests.Change(t => t.GetDao<Dao.MachineProfile>().Delete(new List<MachineProfile> { t.GetDao<Dao.MachineProfile>().ReadByTargetId(group.Identifier) })));
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             string page = "Resource/Profile/Action/AddMachineProfileAction.aspx?groupId=" + group.Identifier.ToString("N") + "&action=";
 
-            string slots = Read(page + "getbusnumberandpostioninfo", cookies);
-            string row = Read(page + "getextenddiskInfo&extendDiskNum=1", cookies);
+            string slots = site.Read(page + "getbusnumberandpostioninfo", cookies);
+            string row = site.Read(page + "getextenddiskInfo&extendDiskNum=1", cookies);
 
             Assert.Contains("\"ExtendDiskSize\":\"1024\"", slots);
             Assert.Contains("\"selected\":true,\"id\":null,\"name\":\"1\"", slots.Substring(slots.IndexOf("extenddiskposition1")));

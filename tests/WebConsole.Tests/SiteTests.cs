@@ -147,6 +147,15 @@ namespace WebConsole.Tests
             }
         }
 
+        /// <summary>The text the site answers to the path.</summary>
+        public string Read(string path, CookieContainer cookies)
+        {
+            using (StreamReader reader = new StreamReader(Get(path, cookies).GetResponseStream()))
+            {
+                return reader.ReadToEnd();
+            }
+        }
+
         public virtual void Dispose()
         {
             foreach (Process process in new[] { nginx, fastCgi })

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Net;
 using Xunit;
 using ZenvoNor;
@@ -18,19 +17,10 @@ namespace WebConsole.Tests
             this.site = site;
         }
 
-        private string Read(string path, CookieContainer cookies)
-        {
-            using (StreamReader reader = new StreamReader(site.Get(path, cookies).GetResponseStream()))
-            {
-                return reader.ReadToEnd();
-            }
-        }
-
         private CookieContainer LogIn(string perspective)
         {
-            CookieContainer cookies = new CookieContainer();
-            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies));
-            string top = Read("Common/MainPage/Action/TopAction.aspx?PerspectiveName=" + perspective, cookies);
+            CookieContainer cookies = site.LogIn();
+            string top = site.Read("Common/MainPage/Action/TopAction.aspx?PerspectiveName=" + perspective, cookies);
             Assert.True(top == " ", top);
             return cookies;
         }
@@ -53,12 +43,12 @@ namespace WebConsole.Tests
             try
             {
                 CookieContainer cookies = LogIn("Resource");
-                string tree = Read("Common/MainPage/Action/BodyAction.aspx?action=RefreshTree", cookies);
+                string tree = site.Read("Common/MainPage/Action/BodyAction.aspx?action=RefreshTree", cookies);
                 string groupId = new Guid((int)NodeType.TemplateGroup, (short)NodeType.SoftwareGroupTop, 0, new byte[8]).ToString("N");
                 Assert.Contains("\"id\":\"" + groupId + "\"", tree);
 
-                string list = Read("Common/MainPage/Action/DetailAction.aspx?action=show&requestActionUrl=true&id=" + groupId, cookies);
-                string summary = Read("Resource/Software/Action/SoftwareListAction.aspx?action=show&id=" + new Guid(5, 0, 0, new byte[8]).ToString("N"), cookies);
+                string list = site.Read("Common/MainPage/Action/DetailAction.aspx?action=show&requestActionUrl=true&id=" + groupId, cookies);
+                string summary = site.Read("Resource/Software/Action/SoftwareListAction.aspx?action=show&id=" + new Guid(5, 0, 0, new byte[8]).ToString("N"), cookies);
 
                 Assert.Contains("\"scenarioType\":\"Template\"", list);
                 Assert.Contains(template.Name, list);
@@ -84,8 +74,8 @@ namespace WebConsole.Tests
                 CookieContainer cookies = LogIn("Resource");
                 string page = "Resource/Software/Action/TemplateDetailAction.aspx?id=" + template.Identifier.ToString("N");
 
-                string shown = Read(page + "&action=show", cookies);
-                string released = Read(page + "&action=releasesoftware&valuesReleased=" + group.Identifier.ToString("N") + "_" + (int)ScenarioPoint.PostOnlineHost + "_1", cookies);
+                string shown = site.Read(page + "&action=show", cookies);
+                string released = site.Read(page + "&action=releasesoftware&valuesReleased=" + group.Identifier.ToString("N") + "_" + (int)ScenarioPoint.PostOnlineHost + "_1", cookies);
 
                 Assert.Contains(template.Name, shown);
                 Assert.Contains(group.Name, shown);
@@ -110,8 +100,8 @@ namespace WebConsole.Tests
                 // As the template lists' property cell opens it.
                 string page = "Virtual/Action/TemplateSettingAction.aspx?id=" + template.Identifier.ToString("N") + "&parentid=&from=vmsdetail";
 
-                string shown = Read(page + "&action=showforedit", cookies);
-                Read(page + "&action=edit&name=" + template.Name + "-2&cost=12&description=web+servers", cookies);
+                string shown = site.Read(page + "&action=showforedit", cookies);
+                site.Read(page + "&action=edit&name=" + template.Name + "-2&cost=12&description=web+servers", cookies);
 
                 Assert.Contains("\"cost\":3", shown);
                 Scenario changed = new ManagementServer.UniversalConnectorServer().GetSoftwareDetailBySoftwareId(template.Identifier);
@@ -142,13 +132,13 @@ namespace WebConsole.Tests
                 CookieContainer cookies = LogIn("Operating");
                 string page = "Operating/Action/DistributeSoftwareAction.aspx?groupid=" + site.CategoryId.ToString("N") + "&action=";
 
-                string scripts = Read(page + "softwarefilter&type=" + (int)WebConsole.Web.Util.SoftwareGroupType.Script, cookies);
-                string applications = Read(page + "showpage&type=" + (int)WebConsole.Web.Util.SoftwareGroupType.AppUpdate, cookies);
-                Read(page + "saveselectedoption&selected=" + software.Identifier.ToString("N"), cookies);
+                string scripts = site.Read(page + "softwarefilter&type=" + (int)WebConsole.Web.Util.SoftwareGroupType.Script, cookies);
+                string applications = site.Read(page + "showpage&type=" + (int)WebConsole.Web.Util.SoftwareGroupType.AppUpdate, cookies);
+                site.Read(page + "saveselectedoption&selected=" + software.Identifier.ToString("N"), cookies);
                 string imageId = image.Identifier.ToString("N");
-                Read(page + "editcommandoption&softwareId=" + software.Identifier.ToString("N") + "&commandoption_" + imageId + "=-silent&enabledcommandoption_" + imageId + "=true&isreflectresult=true", cookies);
-                string options = Read(page + "getcommandoption&softwareId=" + software.Identifier.ToString("N"), cookies);
-                Read(page + "submit&isMachine=true&selected=" + machine.Identifier.ToString("N"), cookies);
+                site.Read(page + "editcommandoption&softwareId=" + software.Identifier.ToString("N") + "&commandoption_" + imageId + "=-silent&enabledcommandoption_" + imageId + "=true&isreflectresult=true", cookies);
+                string options = site.Read(page + "getcommandoption&softwareId=" + software.Identifier.ToString("N"), cookies);
+                site.Read(page + "submit&isMachine=true&selected=" + machine.Identifier.ToString("N"), cookies);
 
                 Assert.DoesNotContain(software.Name, scripts);
                 Assert.Contains(software.Name, applications);

@@ -1,6 +1,5 @@
 using System;
 using System.Data.SqlClient;
-using System.IO;
 using System.Net;
 using Xunit;
 using ZenvoNor.Model;
@@ -21,25 +20,10 @@ namespace WebConsole.Tests
             this.site = site;
         }
 
-        private string Read(string path, CookieContainer cookies)
-        {
-            using (StreamReader reader = new StreamReader(site.Get(path, cookies).GetResponseStream()))
-            {
-                return reader.ReadToEnd();
-            }
-        }
-
-        private CookieContainer LogIn()
-        {
-            CookieContainer cookies = new CookieContainer();
-            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies));
-            return cookies;
-        }
-
         [Fact]
         public void UserForm_OpensForAdding_WithTheRolesToChooseFrom()
         {
-            string add = Read("Control/User/Action/AddUserAction.aspx?action=add", LogIn());
+            string add = site.Read("Control/User/Action/AddUserAction.aspx?action=add", site.LogIn());
 
             Assert.Contains("\"text\":\"Observer\"", add);
         }
@@ -47,21 +31,21 @@ namespace WebConsole.Tests
         [Fact]
         public void UserGroupSavedWithAUserAndARole_IsReadBackWithThem_AndAsTheUsersGroup()
         {
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             string name = Guid.NewGuid().ToString("N").Substring(0, 8);
-            Read("Control/User/Action/AddUserAction.aspx?action=save&actiontype=addaction&username=member-" + name + "&userpassword=pw&certificationtypecombox=LocalUser&roleidsforadd=" + Observer, cookies);
+            site.Read("Control/User/Action/AddUserAction.aspx?action=save&actiontype=addaction&username=member-" + name + "&userpassword=pw&certificationtypecombox=LocalUser&roleidsforadd=" + Observer, cookies);
             UserAccount user = data.QueryUserAccountByName("member-" + name);
             Guid groupId = Guid.Empty;
             try
             {
-                Read("Control/User/Action/UserGroupSettingAction.aspx?action=save&actiontype=add&usergroupname=team-" + name + "&description=made+by+the+test&userids=" + user.Identifier.ToString("N") + "&roleids=" + Operator, cookies);
+                site.Read("Control/User/Action/UserGroupSettingAction.aspx?action=save&actiontype=add&usergroupname=team-" + name + "&description=made+by+the+test&userids=" + user.Identifier.ToString("N") + "&roleids=" + Operator, cookies);
                 groupId = Array.Find(data.EnumerateUserGroup(), g => g.Name == "team-" + name).Identifier;
 
                 string page = "Control/User/Action/UserGroupSettingAction.aspx?id=" + groupId.ToString("N") + "&action=";
-                string group = Read(page + "edit", cookies);
-                string account = Read("Control/User/Action/AddUserAction.aspx?action=edit&userid=" + user.Identifier.ToString("N"), cookies);
-                string offered = Read(page + "addrole&isAddorEdit=edit", cookies);
-                Read(page + "save&actiontype=edit&description=edited&userids=" + user.Identifier.ToString("N") + "&roleids=" + Observer + site.CategoryId.ToString("N") + "True", cookies);
+                string group = site.Read(page + "edit", cookies);
+                string account = site.Read("Control/User/Action/AddUserAction.aspx?action=edit&userid=" + user.Identifier.ToString("N"), cookies);
+                string offered = site.Read(page + "addrole&isAddorEdit=edit", cookies);
+                site.Read(page + "save&actiontype=edit&description=edited&userids=" + user.Identifier.ToString("N") + "&roleids=" + Observer + site.CategoryId.ToString("N") + "True", cookies);
 
                 Assert.Contains("\"usergroupname\":\"team-" + name + "\"", group);
                 Assert.Contains("\"text\":\"member-" + name + "\"", group);
@@ -98,11 +82,11 @@ namespace WebConsole.Tests
             Guid userId = data.QueryUserAccountByName(name).Identifier;
             string page = "Control/User/Action/AddUserAction.aspx?userid=" + userId.ToString("N") + "&action=";
             string category = site.CategoryId.ToString("N");
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             try
             {
-                Read(page + "save&actiontype=editaction&roleids=" + Observer + "," + Observer + category + "&locationIds=" + Guid.Empty.ToString("N") + "," + category + "&istakeovers=1,0", cookies);
-                string changed = Read(page + "editprivilegeAction&locationid=" + category + "&selectedroleinfo=" + Observer + "&rolelistcombox=" + Operator + ",ForSystem,&childrencheckbox=on", cookies);
+                site.Read(page + "save&actiontype=editaction&roleids=" + Observer + "," + Observer + category + "&locationIds=" + Guid.Empty.ToString("N") + "," + category + "&istakeovers=1,0", cookies);
+                string changed = site.Read(page + "editprivilegeAction&locationid=" + category + "&selectedroleinfo=" + Observer + "&rolelistcombox=" + Operator + ",ForSystem,&childrencheckbox=on", cookies);
 
                 Assert.Contains("\"text\":\"Operator\"", changed);
                 Assert.Contains("\"text\":\"Observer\"", changed);

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Net;
 using System.Web.Script.Serialization;
 using Xunit;
@@ -11,43 +10,20 @@ using Dao = ZenvoNor.ConfigurationManagement.Dao;
 namespace WebConsole.Tests
 {
     /// <summary>A VM's own nodes on the served site: under its VM server in the Resource perspective, and as a machine node of the Portal.</summary>
-    public class VMNodeSiteTests : IClassFixture<ServedSiteFixture>, IDisposable
+    public class VMNodeSiteTests : MadeSiteTests, IClassFixture<ServedSiteFixture>
     {
         private readonly ServedSiteFixture site;
-        /// <summary>The deletes of what the test made.</summary>
-        private readonly List<Action> made = new List<Action>();
 
         public VMNodeSiteTests(ServedSiteFixture site)
         {
             this.site = site;
         }
 
-        public void Dispose()
-        {
-            made.Reverse();
-            made.ForEach(delete => delete());
-        }
-
-        private string Read(string path, CookieContainer cookies)
-        {
-            using (StreamReader reader = new StreamReader(site.Get(path, cookies).GetResponseStream()))
-            {
-                return reader.ReadToEnd();
-            }
-        }
-
-        private CookieContainer LogIn()
-        {
-            CookieContainer cookies = new CookieContainer();
-            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies));
-            return cookies;
-        }
-
         /// <summary>The perspective's tree built anew, as its nodes' ids with their parents'.</summary>
         private Dictionary<string, string> Tree(string perspective, CookieContainer cookies)
         {
-            Read("Common/MainPage/Action/TopAction.aspx?PerspectiveName=" + perspective, cookies);
-            var answer = (Dictionary<string, object>)new JavaScriptSerializer().DeserializeObject(Read("Common/MainPage/Action/BodyAction.aspx?action=RefreshTree", cookies));
+            site.Read("Common/MainPage/Action/TopAction.aspx?PerspectiveName=" + perspective, cookies);
+            var answer = (Dictionary<string, object>)new JavaScriptSerializer().DeserializeObject(site.Read("Common/MainPage/Action/BodyAction.aspx?action=RefreshTree", cookies));
             var parents = new Dictionary<string, string>();
             var nodes = new Stack<Dictionary<string, object>>();
             nodes.Push((Dictionary<string, object>)((Dictionary<string, object>)answer["tree"])["rootnode"]);
@@ -74,11 +50,11 @@ namespace WebConsole.Tests
             Machine vm = VirtualSiteTests.CreateVM(name);
             made.Add(() => VirtualSiteTests.DeleteVM(vm));
             Guid vmServer = new ManagementServer.UniversalConnectorServer().GetVMServerMachineByVMMachineId(vm.Identifier).Machine.Identifier;
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
 
-            string detail = Read("Virtual/Action/VMDetailAction.ashx?action=show&id=" + vm.Identifier.ToString("N"), cookies);
+            string detail = site.Read("Virtual/Action/VMDetailAction.ashx?action=show&id=" + vm.Identifier.ToString("N"), cookies);
             Dictionary<string, string> tree = Tree("Resource", cookies);
-            string opened = Read("Common/MainPage/Action/DetailAction.aspx?action=show&requestActionUrl=true&id=" + vm.Identifier.ToString("N"), cookies);
+            string opened = site.Read("Common/MainPage/Action/DetailAction.aspx?action=show&requestActionUrl=true&id=" + vm.Identifier.ToString("N"), cookies);
 
             Assert.Contains("\"text\":\"esx-" + name + "\\\\vm-" + name + "\"", detail);
             Assert.Equal(vmServer.ToString("N"), tree[vm.Identifier.ToString("N")]);
@@ -106,13 +82,13 @@ namespace WebConsole.Tests
                 VirtualSiteTests.Change(t => t.GetDao<Dao.ServerDefinition>().Delete(host));
                 new ManagementServer.UniversalConnectorServer().DeleteGroup(group.Identifier);
             });
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             Assert.Equal(group.Identifier.ToString("N"), Tree("Portal", cookies)[vm.Identifier.ToString("N")]);
             string node = "&id=" + vm.Identifier.ToString("N") + "&nodeId=" + vm.Identifier.ToString("N");
 
-            string general = Read("Portal/Action/PortalMainPageTabAction/PortalGeneralInfoAction.aspx?action=show" + node, cookies);
-            string performance = Read("Portal/Action/PortalMainPageTabAction/PortalPerformanceInfoAction.aspx?action=show" + node, cookies);
-            string resource = Read("Portal/Action/PortalMainPageTabAction/PortalResourceInfoAction.aspx?action=show" + node, cookies);
+            string general = site.Read("Portal/Action/PortalMainPageTabAction/PortalGeneralInfoAction.aspx?action=show" + node, cookies);
+            string performance = site.Read("Portal/Action/PortalMainPageTabAction/PortalPerformanceInfoAction.aspx?action=show" + node, cookies);
+            string resource = site.Read("Portal/Action/PortalMainPageTabAction/PortalResourceInfoAction.aspx?action=show" + node, cookies);
 
             foreach (string tab in new[] { general, performance, resource })
             {

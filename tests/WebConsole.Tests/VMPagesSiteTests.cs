@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
@@ -16,21 +15,13 @@ namespace WebConsole.Tests
     /// The VM pages on the served site (a VM server's detail, a VM's detail, edit, creation, import,
     /// allocation and VM-server groups), on VMs made as VirtualSiteTests makes them, read back through another page.
     /// </summary>
-    public class VMPagesSiteTests : IClassFixture<ServedSiteFixture>, IDisposable
+    public class VMPagesSiteTests : MadeSiteTests, IClassFixture<ServedSiteFixture>
     {
         private readonly ServedSiteFixture site;
-        /// <summary>The deletes of what the test made.</summary>
-        private readonly List<Action> made = new List<Action>();
 
         public VMPagesSiteTests(ServedSiteFixture site)
         {
             this.site = site;
-        }
-
-        public void Dispose()
-        {
-            made.Reverse();
-            made.ForEach(delete => delete());
         }
 
         /// <summary>Deletes the hosts, then their groups.</summary>
@@ -38,21 +29,6 @@ namespace WebConsole.Tests
         {
             VirtualSiteTests.Change(t => Array.ForEach(hosts, h => t.GetDao<Dao.ServerDefinition>().Delete(h)));
             new ManagementServer.UniversalConnectorServer().DeleteGroup(group.Identifier);
-        }
-
-        private string Read(string path, CookieContainer cookies)
-        {
-            using (StreamReader reader = new StreamReader(site.Get(path, cookies).GetResponseStream()))
-            {
-                return reader.ReadToEnd();
-            }
-        }
-
-        private CookieContainer LogIn()
-        {
-            CookieContainer cookies = new CookieContainer();
-            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies));
-            return cookies;
         }
 
         /// <summary>The part of the page's JSON answer under the key, as JSON.</summary>
@@ -97,15 +73,15 @@ namespace WebConsole.Tests
                 t.GetDao<Dao.Machine>().Create(stopped);
                 VirtualSiteTests.Relate(t, "Machine", vmServer, stopped.Identifier);
             });
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
 
-            string answer = Read("Virtual/Action/VMServerDetailAction.aspx?action=show&id=" + vmServer.ToString("N"), cookies);
+            string answer = site.Read("Virtual/Action/VMServerDetailAction.aspx?action=show&id=" + vmServer.ToString("N"), cookies);
 
             Assert.Contains("vm-" + name, Part(answer, "RunningVMList"));
             Assert.DoesNotContain("vm-" + name, Part(answer, "StoppedVMList"));
             Assert.Contains("Machine Status Normal", Part(answer, "OperationInfoTable"));
             Assert.Matches("\"text\":\"Used\"[^{}]*},{[^{}]*\"text\":\"7\"", Part(answer, "BasicInfoTable"));
-            Assert.Contains("\"vmsTotalCost\":7", Read("Virtual/Action/VMServerEditAction.aspx?action=show&id=" + vmServer.ToString("N"), cookies));
+            Assert.Contains("\"vmsTotalCost\":7", site.Read("Virtual/Action/VMServerEditAction.aspx?action=show&id=" + vmServer.ToString("N"), cookies));
         }
 
         [Fact]
@@ -114,14 +90,14 @@ namespace WebConsole.Tests
             Machine vm;
             Guid vmServer = CreateRunningVM(Guid.NewGuid().ToString("N").Substring(0, 8), out vm);
             made.Add(() => VirtualSiteTests.Change(t => t.GetDao<Dao.EventHistory>().Delete(t.GetDao<Dao.EventHistory>().Enumerate().Where(e => e.TargetId == vmServer).ToList())));
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             string page = "Virtual/Action/VMServerDetailAction.aspx?id=" + vmServer.ToString("N") + "&action=";
 
-            Read(page + "refreshMachine", cookies);
-            string events = Read(page + "eventinfo&statustype=HardwareStatus&machineid=" + vmServer.ToString("N"), cookies);
+            site.Read(page + "refreshMachine", cookies);
+            string events = site.Read(page + "eventinfo&statustype=HardwareStatus&machineid=" + vmServer.ToString("N"), cookies);
 
             Assert.Contains("RefreshMachine", Part(events, "eventinfotable"));
-            Assert.Contains("\"canimportvm\":\"true\"", Read(page + "checkfiletype", cookies));
+            Assert.Contains("\"canimportvm\":\"true\"", site.Read(page + "checkfiletype", cookies));
         }
 
         [Fact]
@@ -139,29 +115,29 @@ namespace WebConsole.Tests
                 t.GetDao<Dao.ServerDefinition>().Create(free);
             });
             made.Add(() => VirtualSiteTests.Change(t => t.GetDao<Dao.ServerDefinition>().Delete(free)));
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             string hostId = host.Identifier.ToString("N"), page = "Portal/Action/PortalMainPageAction.aspx?action=";
             Func<StorageProfile[]> drives = () => data.GetMachineProfile(ElementType.Machine, vm.Identifier, Guid.Empty).StorageProfiles.Where(d => d.Type == StorageType.OpticalDrive).ToArray();
 
             // A new drive: its path URL-encoded (a comma in it is no separator), then "-".
-            Read(page + "submitopticaldriver&selected=" + hostId + "&driverPathArray=" + Uri.EscapeDataString(Uri.EscapeDataString("[ds 1] a,b.iso") + "|-"), cookies);
-            string opened = Read(page + "openOpticalDriverManage&selected=" + hostId, cookies);
+            site.Read(page + "submitopticaldriver&selected=" + hostId + "&driverPathArray=" + Uri.EscapeDataString(Uri.EscapeDataString("[ds 1] a,b.iso") + "|-"), cookies);
+            string opened = site.Read(page + "openOpticalDriverManage&selected=" + hostId, cookies);
             string added = drives()[0].DevicePath;
             // A drive kept with an empty path has none; one not kept is removed.
             string id = (string)((System.Collections.IList)new JavaScriptSerializer().Deserialize<Dictionary<string, object>>(opened)["driverids"])[0];
-            Read(page + "submitopticaldriver&selected=" + hostId + "&driverIds=" + Uri.EscapeDataString(id + "|"), cookies);
+            site.Read(page + "submitopticaldriver&selected=" + hostId + "&driverIds=" + Uri.EscapeDataString(id + "|"), cookies);
             string cleared = drives()[0].DevicePath;
-            Read(page + "submitopticaldriver&selected=" + hostId + "&driverIds=", cookies);
+            site.Read(page + "submitopticaldriver&selected=" + hostId + "&driverIds=", cookies);
 
             Assert.Equal("[ds 1] a,b.iso", added);
             Assert.Contains("\"action\":\"[ds 1] a,b.iso\"", opened);
             Assert.Null(cleared);
             Assert.Empty(drives());
             // A snapshot is of a host's machine; a VM is made for a host that has none.
-            Assert.Contains("\"machineId\":\"" + vm.Identifier, Read(page + "openSnapshotManage&selected=" + hostId, cookies));
-            Assert.DoesNotContain("result", Read(page + "openSnapshotManage&selected=" + hostId + "," + free.Identifier.ToString("N"), cookies));
-            Assert.DoesNotContain("result", Read(page + "checkhosttocreatevm&selected=" + hostId, cookies));
-            Assert.Contains("\"hostid\":\"" + free.Identifier.ToString("N") + "\"", Read(page + "checkhosttocreatevm&selected=" + free.Identifier.ToString("N"), cookies));
+            Assert.Contains("\"machineId\":\"" + vm.Identifier, site.Read(page + "openSnapshotManage&selected=" + hostId, cookies));
+            Assert.DoesNotContain("result", site.Read(page + "openSnapshotManage&selected=" + hostId + "," + free.Identifier.ToString("N"), cookies));
+            Assert.DoesNotContain("result", site.Read(page + "checkhosttocreatevm&selected=" + hostId, cookies));
+            Assert.Contains("\"hostid\":\"" + free.Identifier.ToString("N") + "\"", site.Read(page + "checkhosttocreatevm&selected=" + free.Identifier.ToString("N"), cookies));
         }
 
         [Fact]
@@ -171,7 +147,7 @@ namespace WebConsole.Tests
             Machine vm;
             CreateRunningVM(name, out vm);
 
-            string answer = Read("Virtual/Action/VMDetailAction.ashx?action=show&id=" + vm.Identifier.ToString("N"), LogIn());
+            string answer = site.Read("Virtual/Action/VMDetailAction.ashx?action=show&id=" + vm.Identifier.ToString("N"), site.LogIn());
 
             Assert.Contains("\"text\":\"vm-" + name + "\"", Part(answer, "vmbasicinfotable"));
             Assert.Contains("\"text\":\"host-" + name + "\"", Part(answer, "vmoperatinginfotable"));
@@ -199,14 +175,14 @@ namespace WebConsole.Tests
         {
             string name = Guid.NewGuid().ToString("N").Substring(0, 8);
             Machine vm = ProfiledVM(name);
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             string page = "Virtual/Action/VMEditAction.aspx?id=" + vm.Identifier.ToString("N");
             string none = ",,,,,,,,,";
 
-            Read(page + "&action=submit&vmname=vm-" + name + "&costvalue=2&cpunumber=4&cpulimit=0&cpureservation=0&memorysize=4096&machinetype=VMware"
+            site.Read(page + "&action=submit&vmname=vm-" + name + "&costvalue=2&cpunumber=4&cpulimit=0&cpureservation=0&memorysize=4096&machinetype=VMware"
                 + "&memorysharevaluecheck=1000&memoryreservation=0&memorylimit=0&systemdisksize=40&networkconnectstatus=" + none + "&networkdeletedinfo=" + none + "&networkstatuschanged=" + none, cookies);
-            string edit = Read(page + "&action=show", cookies);
-            string detail = Part(Read("Virtual/Action/VMDetailAction.ashx?action=show&id=" + vm.Identifier.ToString("N"), cookies), "vmbasicinfotable");
+            string edit = site.Read(page + "&action=show", cookies);
+            string detail = Part(site.Read("Virtual/Action/VMDetailAction.ashx?action=show&id=" + vm.Identifier.ToString("N"), cookies), "vmbasicinfotable");
 
             Assert.Contains("\"cpunumber\":4", edit);
             Assert.Contains("\"sysdisksize\":40", edit);
@@ -221,25 +197,25 @@ namespace WebConsole.Tests
         {
             string name = Guid.NewGuid().ToString("N").Substring(0, 8);
             Machine vm = ProfiledVM(name);
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             string page = "Virtual/Action/VMEditAction.aspx?id=" + vm.Identifier.ToString("N");
             string none = ",,,,,,,,,";
             string form = page + "&action=submit&vmname=vm-" + name + "&costvalue=1&cpunumber=1&cpulimit=0&cpureservation=0&memorysize=1024&machinetype=VMware"
                 + "&memorysharevaluecheck=1000&memoryreservation=0&memorylimit=0&networkconnectstatus=" + none + "&networkdeletedinfo=" + none + "&networkstatuschanged=" + none;
 
-            Read(form + "&tabIndexs=extdisk-1_" + Guid.NewGuid() + "&extdiskaction=add&extdisktypecombobox1=Thick&extenddisksize1=15"
+            site.Read(form + "&tabIndexs=extdisk-1_" + Guid.NewGuid() + "&extdiskaction=add&extdisktypecombobox1=Thick&extenddisksize1=15"
                 + "&extdatastore-select1=" + Guid.NewGuid().ToString("N") + "ds-" + name + "&extenddiskbusnumbercombobox1=SCSI1&extenddiskpositioncombobox1=2", cookies);
-            string added = Part(Read(page + "&action=show", cookies), "extenddisklistinfo");
-            Read(form + "&tabIndexs=extdisk-1_x&extdiskaction=modify&extdisktypecombobox1=Thick&extenddisksize1=25", cookies);
-            string resized = Part(Read(page + "&action=show", cookies), "extenddisklistinfo");
-            Read(form + "&tabIndexs=extdisk-1_x&extdiskaction=delete", cookies);
+            string added = Part(site.Read(page + "&action=show", cookies), "extenddisklistinfo");
+            site.Read(form + "&tabIndexs=extdisk-1_x&extdiskaction=modify&extdisktypecombobox1=Thick&extenddisksize1=25", cookies);
+            string resized = Part(site.Read(page + "&action=show", cookies), "extenddisklistinfo");
+            site.Read(form + "&tabIndexs=extdisk-1_x&extdiskaction=delete", cookies);
 
             Assert.Contains("\"ExtendDiskSize\":\"15\"", added);
             Assert.Contains("\"ExtDiskDatastore\":\"ds-" + name + "\"", added);
             Assert.Matches("\"selected\":true,[^}]*\"name\":\"SCSI1\"", added);
             Assert.Contains("\"ExtendDiskSize\":\"25\"", resized);
             Assert.Matches("\"selected\":true,[^}]*\"action\":\"Thick\"", resized);
-            Assert.Contains("\"hasextdisk\":false", Read(page + "&action=show", cookies));
+            Assert.Contains("\"hasextdisk\":false", site.Read(page + "&action=show", cookies));
         }
 
         [Fact]
@@ -251,21 +227,21 @@ namespace WebConsole.Tests
             var template = new Scenario { Identifier = Guid.NewGuid(), Name = "tpl-" + name, Type = ScenarioType.Template, MachineId = master.Identifier };
             VirtualSiteTests.Change(t => t.GetDao<Dao.Scenario>().Create(template));
             made.Add(() => VirtualSiteTests.Change(t => t.GetDao<Dao.Scenario>().Delete(template.Identifier)));
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             string page = "Virtual/Action/CreateVMbyTemplateAction.ashx?vmsid=" + vmServer.ToString("N");
-            Read("Operating/Action/DashboardAction.aspx?action=message", cookies);
+            site.Read("Operating/Action/DashboardAction.aspx?action=message", cookies);
 
-            string shown = Read(page + "&action=show", cookies);
-            Read(page + "&action=clone&vmname=new-" + name + "&templatelist=" + template.Identifier.ToString("N") + "&vmfslist=" + Guid.Empty.ToString("N"), cookies);
+            string shown = site.Read(page + "&action=show", cookies);
+            site.Read(page + "&action=clone&vmname=new-" + name + "&templatelist=" + template.Identifier.ToString("N") + "&vmfslist=" + Guid.Empty.ToString("N"), cookies);
 
             Assert.Contains("tpl-" + name, Part(shown, "templatelist"));
-            Assert.Contains("new-" + name, Read("Operating/Action/DashboardAction.aspx?action=message", cookies));
-            Assert.Contains("new-" + name, Part(Read("Virtual/Action/VMServerDetailAction.aspx?action=show&id=" + vmServer.ToString("N"), cookies), "StoppedVMList"));
+            Assert.Contains("new-" + name, site.Read("Operating/Action/DashboardAction.aspx?action=message", cookies));
+            Assert.Contains("new-" + name, Part(site.Read("Virtual/Action/VMServerDetailAction.aspx?action=show&id=" + vmServer.ToString("N"), cookies), "StoppedVMList"));
             // Made with no template, the VM keeps the form's profile: its edit page shows its cost, CPUs and memory.
-            Read(page + "&action=clone&vmname=empty-" + name + "&templatelist=&costvalue=7&cpucount=2&cpusharevaluecheck=1000&cpulimit=0&cpureservation=0&memorysize=1024"
+            site.Read(page + "&action=clone&vmname=empty-" + name + "&templatelist=&costvalue=7&cpucount=2&cpusharevaluecheck=1000&cpulimit=0&cpureservation=0&memorysize=1024"
                 + "&memorysharevaluecheck=1000&memoryreservation=0&memorylimit=0&systemdisktypeliscombobox=Thin&systemdisksize=4096", cookies);
             Guid empty = new ManagementServer.UniversalConnectorServer().EnumerateMachineByVMServerMachineId(vmServer).Single(m => m.Name == "empty-" + name).Identifier;
-            string edit = Read("Virtual/Action/VMEditAction.aspx?action=show&id=" + empty.ToString("N"), cookies);
+            string edit = site.Read("Virtual/Action/VMEditAction.aspx?action=show&id=" + empty.ToString("N"), cookies);
             Assert.Contains("\"costvalue\":7", edit);
             Assert.Contains("\"cpunumber\":2", edit);
             Assert.Contains("\"memorysize\":1024", edit);
@@ -277,15 +253,15 @@ namespace WebConsole.Tests
             string name = Guid.NewGuid().ToString("N").Substring(0, 8);
             Machine vm;
             Guid vmServer = CreateRunningVM(name, out vm);
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             string page = "Virtual/Action/VMImportAction.aspx?id=" + vmServer.ToString("N");
             string ovf = "<Envelope xmlns=\"http://schemas.dmtf.org/ovf/envelope/1\"><VirtualSystem id=\"ovf-" + name + "\"><VirtualHardwareSection>"
                 + "<Item><ResourceType>3</ResourceType><VirtualQuantity>2</VirtualQuantity></Item>"
                 + "<Item><ResourceType>4</ResourceType><VirtualQuantity>3072</VirtualQuantity><AllocationUnits>byte * 2^20</AllocationUnits></Item>"
                 + "</VirtualHardwareSection></VirtualSystem></Envelope>";
-            Read("Operating/Action/DashboardAction.aspx?action=message", cookies);
+            site.Read("Operating/Action/DashboardAction.aspx?action=message", cookies);
 
-            Assert.Contains("\"action\":\"Ovf\"", Read(page + "&action=show", cookies));
+            Assert.Contains("\"action\":\"Ovf\"", site.Read(page + "&action=show", cookies));
             string next;
             using (var client = new HttpClient(new HttpClientHandler { CookieContainer = cookies }))
             using (var form = new MultipartFormDataContent())
@@ -294,16 +270,16 @@ namespace WebConsole.Tests
                 next = client.PostAsync(site.BaseUrl + page + "&action=nextstep&importfile=Ovf", form).Result.Content.ReadAsStringAsync().Result;
             }
             // With an extended disk added on the form (a new one: its number past the descriptor's disks).
-            Read(page + "&action=vmimport&vmname=imported-" + name + "&costvalue=1&systemdisktypeliscombobox=Thin&systemdisksize=10"
+            site.Read(page + "&action=vmimport&vmname=imported-" + name + "&costvalue=1&systemdisktypeliscombobox=Thin&systemdisksize=10"
                 + "&checkbox-extenddisk=true&tabIndexs=extdisk-1_" + Guid.NewGuid() + "&extdisktypecombobox1=Thin&extenddisksize1=8&extdatastore-select1=ds-" + name, cookies);
 
             Assert.Contains("\"cpunumber\":2", next);
             Assert.Contains("\"memorysize\":3072", next);
-            Assert.Contains("imported-" + name, Read("Operating/Action/DashboardAction.aspx?action=message", cookies));
-            Assert.Contains("imported-" + name, Part(Read("Virtual/Action/VMServerDetailAction.aspx?action=show&id=" + vmServer.ToString("N"), cookies), "StoppedVMList"));
+            Assert.Contains("imported-" + name, site.Read("Operating/Action/DashboardAction.aspx?action=message", cookies));
+            Assert.Contains("imported-" + name, Part(site.Read("Virtual/Action/VMServerDetailAction.aspx?action=show&id=" + vmServer.ToString("N"), cookies), "StoppedVMList"));
             // Its edit page names it as it was imported, not as its descriptor did, with the cost it was imported with.
             Guid imported = new ManagementServer.UniversalConnectorServer().EnumerateMachineByVMServerMachineId(vmServer).Single(m => m.Name == "imported-" + name).Identifier;
-            string edit = Read("Virtual/Action/VMEditAction.aspx?action=show&id=" + imported.ToString("N"), cookies);
+            string edit = site.Read("Virtual/Action/VMEditAction.aspx?action=show&id=" + imported.ToString("N"), cookies);
             Assert.Contains("\"vmname\":\"imported-" + name + "\"", edit);
             Assert.Contains("\"costvalue\":1", edit);
             Assert.Contains("\"ExtendDiskSize\":\"8\"", Part(edit, "extenddisklistinfo"));
@@ -358,15 +334,15 @@ namespace WebConsole.Tests
             Guid[] pools = data.CreateResourcePool(vmServers.Identifier, new ResourcePoolCompound { Name = "pool-" + name }, model.Identifier).Keys.Select(p => p.Identifier).ToArray();
             made.Add(() => data.DeleteResourcePool(pools));
             made.Add(() => DeleteHosts(group, host));
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             string page = "Operating/Action/AllocateResourceAction.aspx?id=" + group.Identifier.ToString("N") + "&hostid=" + host.Identifier.ToString("N");
 
-            string shown = Read(page + "&action=showpage", cookies);
+            string shown = site.Read(page + "&action=showpage", cookies);
             // VM server and datastore auto-selected, as the form sends them.
-            Read(page + "&action=submit&vmname=alloc-vm-" + name + "&vmmodellist=" + model.Identifier.ToString("N") + "&vmserverlist=vmserverlist_blank&vmfslist=vmfslist_blank", cookies);
+            site.Read(page + "&action=submit&vmname=alloc-vm-" + name + "&vmmodellist=" + model.Identifier.ToString("N") + "&vmserverlist=vmserverlist_blank&vmfslist=vmfslist_blank", cookies);
 
             Assert.Contains("esx-" + name, Part(shown, "vmservercombobox"));
-            Assert.Contains("alloc-vm-" + name, Part(Read("Virtual/Action/VMServerDetailAction.aspx?action=show&id=" + vmServer.ToString("N"), cookies), "RunningVMList"));
+            Assert.Contains("alloc-vm-" + name, Part(site.Read("Virtual/Action/VMServerDetailAction.aspx?action=show&id=" + vmServer.ToString("N"), cookies), "RunningVMList"));
         }
 
         [Fact]
@@ -383,7 +359,7 @@ namespace WebConsole.Tests
             });
             made.Add(() => DeleteHosts(group, host));
 
-            string shown = Read("Operating/Action/AllocateResourceAction.aspx?action=showpage&id=" + group.Identifier.ToString("N") + "&hostid=" + host.Identifier.ToString("N"), LogIn());
+            string shown = site.Read("Operating/Action/AllocateResourceAction.aspx?action=showpage&id=" + group.Identifier.ToString("N") + "&hostid=" + host.Identifier.ToString("N"), site.LogIn());
 
             var models = (Dictionary<string, object>)new JavaScriptSerializer().DeserializeObject(Part(shown, "vmmodelcombobox"));
             Assert.Equal("", ((Dictionary<string, object>)((object[])models["menuitems"]).Single())["id"]);
@@ -396,19 +372,19 @@ namespace WebConsole.Tests
             ServerGroup vmServers;
             ServerDefinition esxHost;
             CreateVMServerGroup(name, out vmServers, out esxHost);
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             string page = "Operating/Action/AddVMSGroupAction.aspx?id=" + vmServers.Identifier.ToString("N") + "&modelid=" + vmServers.Identifier.ToString("N") + "&type=group";
 
-            string shown = Read(page + "&action=show", cookies);
+            string shown = site.Read(page + "&action=show", cookies);
             string host = esxHost.Identifier.ToString("N"), both = vmServers.Identifier.ToString("N") + "," + host;
-            string chosen = Read(page + "&action=updatetree&checkedItemid=" + both + "&checkedItemtext=" + vmServers.Name + ",esxhost-" + name, cookies);
-            string groupOnly = Read(page + "&action=updatetree&checkedItemid=" + vmServers.Identifier.ToString("N") + "&checkedItemtext=" + vmServers.Name, cookies);
-            string checkedAgain = Read(page + "&action=selectinit&checkeditemidtemporally=" + both, cookies);
-            Read(page + "&action=addVMSGroup&groupname=rg-" + name + "&treeItemid=" + vmServers.Identifier.ToString("N") + "," + esxHost.Identifier.ToString("N"), cookies);
+            string chosen = site.Read(page + "&action=updatetree&checkedItemid=" + both + "&checkedItemtext=" + vmServers.Name + ",esxhost-" + name, cookies);
+            string groupOnly = site.Read(page + "&action=updatetree&checkedItemid=" + vmServers.Identifier.ToString("N") + "&checkedItemtext=" + vmServers.Name, cookies);
+            string checkedAgain = site.Read(page + "&action=selectinit&checkeditemidtemporally=" + both, cookies);
+            site.Read(page + "&action=addVMSGroup&groupname=rg-" + name + "&treeItemid=" + vmServers.Identifier.ToString("N") + "," + esxHost.Identifier.ToString("N"), cookies);
             RestrictionGroup added = Array.Find(new ManagementServer.UniversalConnectorServer().EnumerateRestrictionGroup(vmServers.Identifier, RestrictionGroupType.None), g => g.Name == "rg-" + name);
             Assert.NotNull(added);
             made.Add(() => new ManagementServer.UniversalConnectorServer().DeleteRestrictionGroup(added.Identifier));
-            string edited = Read(page + "&action=edit&groupname=rg-" + name + "&restrictiongroupid=" + added.Identifier.ToString("N"), cookies);
+            string edited = site.Read(page + "&action=edit&groupname=rg-" + name + "&restrictiongroupid=" + added.Identifier.ToString("N"), cookies);
 
             Assert.Contains("esxhost-" + name, Part(shown, "tree"));
             Assert.Contains("\"id\":\"" + host + "\",\"text\":\"esxhost-" + name + "\"", Part(chosen, "vmsgrouptree"));
@@ -429,13 +405,13 @@ namespace WebConsole.Tests
             made.Add(() => AreaSiteTests.DeleteJobs(vm.Identifier, "host-" + name));
             var data = new ManagementServer.UniversalConnectorServer();
             ServerDefinition host = data.GetServerDefinitionByMachineId(vm.Identifier);
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             string page = "Operating/Action/GroupTabAction/GeneralInfoAction.aspx?id=" + host.OwnerGroupId.ToString("N") + "&action=";
 
-            string check = Read(page + "deletemachine&selected=" + host.Identifier.ToString("N"), cookies);
-            Read(page + "deleteVM&vmids=" + host.Identifier.ToString("N"), cookies);
+            string check = site.Read(page + "deletemachine&selected=" + host.Identifier.ToString("N"), cookies);
+            site.Read(page + "deleteVM&vmids=" + host.Identifier.ToString("N"), cookies);
             bool kept = data.EnumerateMachineByVMServerMachineId(vmServer).Any(m => m.Identifier == vm.Identifier);
-            Read(page + "deleteVM&deletedisk=false&vmids=" + host.Identifier.ToString("N"), cookies);
+            site.Read(page + "deleteVM&deletedisk=false&vmids=" + host.Identifier.ToString("N"), cookies);
 
             Assert.Equal("{\"result\":\"true\"}", check);
             Assert.True(kept);
@@ -459,13 +435,13 @@ namespace WebConsole.Tests
                 StorageProfiles = new[] { new StorageProfile { Type = StorageType.OpticalDrive, ResourceType = ResourceType.DvdDrive, ControllerType = ControllerType.IDE, DevicePath = "[ds] a.iso", Request = ProfileRequest.Add } },
             });
             ServerDefinition host = data.GetServerDefinitionByMachineId(vm.Identifier);
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             string page = "Operating/Action/GroupTabAction/GeneralInfoAction.aspx?id=" + host.OwnerGroupId.ToString("N") + "&selected=" + host.Identifier.ToString("N") + "&action=";
 
-            string opened = Read(page + "openOpticalDriverManage", cookies);
-            Read(page + "submitopticaldriver&driverIds=" + Uri.EscapeDataString("00IDE|" + Uri.EscapeDataString("[ds] b.iso"))
+            string opened = site.Read(page + "openOpticalDriverManage", cookies);
+            site.Read(page + "submitopticaldriver&driverIds=" + Uri.EscapeDataString("00IDE|" + Uri.EscapeDataString("[ds] b.iso"))
                 + "&driverPathArray=" + Uri.EscapeDataString(Uri.EscapeDataString("[ds] c.iso") + "|-"), cookies);
-            string again = Read(page + "openOpticalDriverManage", cookies);
+            string again = site.Read(page + "openOpticalDriverManage", cookies);
 
             Assert.Equal("[\"00IDE\"]", Part(opened, "driverids"));
             Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(Part(again, "driverids"), "IDE").Count);

@@ -17,36 +17,13 @@ namespace WebConsole.Tests
     /// server group whose host runs a VM server with the datastore "ds 1"; a datastore's and an image's
     /// settings; a disk array added.
     /// </summary>
-    public class VirtualSiteTests : IClassFixture<ServedSiteFixture>, IDisposable
+    public class VirtualSiteTests : MadeSiteTests, IClassFixture<ServedSiteFixture>
     {
         private readonly ServedSiteFixture site;
-        /// <summary>The deletes of what the test made.</summary>
-        private readonly List<Action> made = new List<Action>();
 
         public VirtualSiteTests(ServedSiteFixture site)
         {
             this.site = site;
-        }
-
-        public void Dispose()
-        {
-            made.Reverse();
-            made.ForEach(delete => delete());
-        }
-
-        private string Read(string path, CookieContainer cookies)
-        {
-            using (StreamReader reader = new StreamReader(site.Get(path, cookies).GetResponseStream()))
-            {
-                return reader.ReadToEnd();
-            }
-        }
-
-        private CookieContainer LogIn()
-        {
-            CookieContainer cookies = new CookieContainer();
-            Assert.Equal("{\"access\":true}", Read("Login.aspx?action=login&userName=" + ServedSiteFixture.UserName + "&password=" + ServedSiteFixture.Password, cookies));
-            return cookies;
         }
 
         /// <summary>Runs the change in a unit of work of its own (outside the site's ambient transaction).</summary>
@@ -181,12 +158,12 @@ namespace WebConsole.Tests
         {
             Machine vm = CreateVM(Guid.NewGuid().ToString("N").Substring(0, 8));
             made.Add(() => DeleteVM(vm));
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             string manager = "Virtual/Action/SnapshotManagerAction.aspx?id=" + vm.Identifier.ToString("N");
 
-            Read("Virtual/Action/SnapshotSettingAction.aspx?action=take&vmidlist=" + vm.Identifier.ToString("N") + "&snapshotname=before-patch&description=made+by+the+test", cookies);
-            string listed = Read(manager + "&action=list", cookies);
-            string deleted = Read(manager + "&action=delete&snapshotname=before-patch", cookies);
+            site.Read("Virtual/Action/SnapshotSettingAction.aspx?action=take&vmidlist=" + vm.Identifier.ToString("N") + "&snapshotname=before-patch&description=made+by+the+test", cookies);
+            string listed = site.Read(manager + "&action=list", cookies);
+            string deleted = site.Read(manager + "&action=delete&snapshotname=before-patch", cookies);
 
             Assert.Contains("before-patch", listed);
             Assert.DoesNotContain("before-patch", deleted);
@@ -200,7 +177,7 @@ namespace WebConsole.Tests
             Machine vm = CreateVM(name);
             made.Add(() => DeleteVM(vm));
 
-            string answer = Read("Common/ConsolePageAction/MachineConsoleAction.aspx?action=getconsoleinfo&id=" + vm.Identifier.ToString("N"), LogIn());
+            string answer = site.Read("Common/ConsolePageAction/MachineConsoleAction.aspx?action=getconsoleinfo&id=" + vm.Identifier.ToString("N"), site.LogIn());
 
             Assert.Contains("\"Type\":\"VMwareMks\"", answer);
             Assert.Contains("\"HostName\":\"esx-" + name + "\"", answer);
@@ -226,13 +203,13 @@ namespace WebConsole.Tests
                 t.GetDao<Dao.StoragePool>().Delete(pool.Identifier);
                 t.GetDao<Dao.DiskArray>().Delete(array.Identifier);
             }));
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             string id = array.Identifier.ToString("N");
 
-            Read("Resource/Storage/Action/CreateDiskVolumeAction.aspx?action=show&parentId=" + id, cookies);
-            Read("Resource/Storage/Action/CreateDiskVolumeAction.aspx?action=createvolume&id=" + id + "&diskarraytype=iStorage&volumename=web-" + name
+            site.Read("Resource/Storage/Action/CreateDiskVolumeAction.aspx?action=show&parentId=" + id, cookies);
+            site.Read("Resource/Storage/Action/CreateDiskVolumeAction.aspx?action=createvolume&id=" + id + "&diskarraytype=iStorage&volumename=web-" + name
                 + "&volumesize=2&ostypelistcombobox=lx&storagepoolortagcombobox=poolname_" + pool.Identifier.ToString("N") + "_0001", cookies);
-            string tree = Read("Resource/Storage/Action/DiskArrayDetailAction.aspx?action=treetopology&id=" + id, cookies);
+            string tree = site.Read("Resource/Storage/Action/DiskArrayDetailAction.aspx?action=treetopology&id=" + id, cookies);
 
             Assert.Contains("web-" + name, tree);
             Assert.Contains("pool1", tree);
@@ -242,16 +219,16 @@ namespace WebConsole.Tests
         public void HostDatastoreSetting_StoredByThePage_IsReadBackByIt_OpenedFromItsRow()
         {
             ServerDefinition host = CreateHostBesideVMServer();
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             string page = "Operating/Action/GroupTabAction/HostDatastoreSettingAction.aspx?id=" + host.Identifier.ToString("N");
 
-            string listed = Read(page + "&action=submitSetting&datastoreName=ds+1&priority=3&destinationvmset=true", cookies);
+            string listed = site.Read(page + "&action=submitSetting&datastoreName=ds+1&priority=3&destinationvmset=true", cookies);
             // The host's datastore tab, opened for the host's node: a row's setting link names the row, whose name cell
             // (URL-encoded) the script sends as diskname.
-            string tab = Read(page + "&action=showForDatastore&machineId=" + host.Identifier.ToString("N"), cookies);
+            string tab = site.Read(page + "&action=showForDatastore&machineId=" + host.Identifier.ToString("N"), cookies);
             Assert.Contains("openDatastoreSetting( 'datastoretable_row_0')", tab);
             string name = System.Text.RegularExpressions.Regex.Match(tab, "\"rowId\":\"datastoretable_row_0\".*?\"displayValue\":\"([^\"]*)\"").Groups[1].Value;
-            string opened = Read(page + "&action=openSettingPage&diskname=" + Uri.EscapeDataString(name), cookies);
+            string opened = site.Read(page + "&action=openSettingPage&diskname=" + Uri.EscapeDataString(name), cookies);
 
             Assert.Contains("ds 1", listed);
             Assert.Contains("\"hostId\":\"" + host.Identifier.ToString("N") + "\"", tab);
@@ -265,12 +242,12 @@ namespace WebConsole.Tests
         public void HostDatastoreSetting_DeletedByTheRowsName_LeavesTheDefault()
         {
             ServerDefinition host = CreateHostBesideVMServer();
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             string page = "Operating/Action/GroupTabAction/HostDatastoreSettingAction.aspx?id=" + host.Identifier.ToString("N");
 
-            string set = Read(page + "&action=submitSetting&datastoreName=ds+1&priority=3&destinationvmset=true", cookies);
+            string set = site.Read(page + "&action=submitSetting&datastoreName=ds+1&priority=3&destinationvmset=true", cookies);
             string name = System.Text.RegularExpressions.Regex.Match(set, "\"rowId\":\"datastoretable_row_0\".*?\"displayValue\":\"([^\"]*)\"").Groups[1].Value;
-            string deleted = Read(page + "&action=destorySetting&disknames=" + Uri.EscapeDataString(name), cookies);
+            string deleted = site.Read(page + "&action=destorySetting&disknames=" + Uri.EscapeDataString(name), cookies);
 
             Assert.Contains("\"text\":\"Host\"", set);
             Assert.DoesNotContain("\"text\":\"Host\"", deleted);
@@ -288,13 +265,13 @@ namespace WebConsole.Tests
                 t.GetDao<Dao.DiskPartition>().Create(datastore);
                 Hold(t, datastore, vms);
             });
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
             // As the VM server's datastore table links it.
             string page = "Virtual/Action/DatastoreSettingAction.aspx?id=" + vms.Identifier.ToString("N") + "&datastoreId=" + datastore.Identifier.ToString("N") + "&action=";
             try
             {
-                Read(page + "save&capacityvalue=512&maxunilization=80&tag=gold&defaultDirectoryValue=vms", cookies);
-                string shown = Read(page + "show", cookies);
+                site.Read(page + "save&capacityvalue=512&maxunilization=80&tag=gold&defaultDirectoryValue=vms", cookies);
+                string shown = site.Read(page + "show", cookies);
 
                 Assert.Contains("\"name\":\"" + datastore.Name + "\"", shown);
                 Assert.Contains("\"maxutilization\":80", shown);
@@ -329,7 +306,7 @@ namespace WebConsole.Tests
                 t.GetDao<Dao.ScenarioImage>().Create(image);
             });
             // As the template's image table opens it: the image, and the template whose detail is shown.
-            string shown = Read("Virtual/Action/ImageSettingAction.aspx?action=show&id=" + image.Identifier.ToString("N") + "&templateId=" + template.Identifier.ToString("N"), LogIn());
+            string shown = site.Read("Virtual/Action/ImageSettingAction.aspx?action=show&id=" + image.Identifier.ToString("N") + "&templateId=" + template.Identifier.ToString("N"), site.LogIn());
             Change(t =>
             {
                 t.GetDao<Dao.ScenarioImage>().Delete(image.Identifier);
@@ -347,11 +324,11 @@ namespace WebConsole.Tests
             Guid managerId = Guid.NewGuid();
             data.CreateManager(new Manager { Type = ManagerType.Clarix, HostName = "clarix-" + managerId.ToString("N") }, managerId);
             string address = "10.26." + new Random().Next(1, 255) + "." + new Random().Next(1, 255);
-            CookieContainer cookies = LogIn();
-            Read("Common/MainPage/Action/TopAction.aspx?PerspectiveName=Resource", cookies);
-            Read("Common/MainPage/Action/BodyAction.aspx?action=RefreshTree", cookies);
+            CookieContainer cookies = site.LogIn();
+            site.Read("Common/MainPage/Action/TopAction.aspx?PerspectiveName=Resource", cookies);
+            site.Read("Common/MainPage/Action/BodyAction.aspx?action=RefreshTree", cookies);
 
-            string answer = Read("Resource/Storage/Action/DiskArrayEditAction.aspx?action=add&managerType=CLARiX&username=admin&password=pw&scope=0&ipaddress=" + address, cookies);
+            string answer = site.Read("Resource/Storage/Action/DiskArrayEditAction.aspx?action=add&managerType=CLARiX&username=admin&password=pw&scope=0&ipaddress=" + address, cookies);
             Guid[] added = data.EnumerateDiskArray().Where(a => address.Equals(Convert.ToString(a.IpAddress))).Select(a => a.Identifier).ToArray();
             data.DeleteDiskArray(added);
             data.DeleteManager(managerId);
@@ -383,10 +360,10 @@ namespace WebConsole.Tests
                 Change(t => t.GetDao<Dao.Scenario>().Delete(template.Identifier));
                 DeleteVMServer(vms.Identifier, name);
             });
-            CookieContainer cookies = LogIn();
+            CookieContainer cookies = site.LogIn();
 
-            string datacenterPage = Read("Virtual/Action/DataCenterDetailAction.aspx?action=show&id=" + datacenter.Identifier.ToString("N"), cookies);
-            string managerPage = Read("Virtual/Action/VirtualCenterDetailAction.aspx?action=show&id=" + vcenter.Identifier.ToString("N"), cookies);
+            string datacenterPage = site.Read("Virtual/Action/DataCenterDetailAction.aspx?action=show&id=" + datacenter.Identifier.ToString("N"), cookies);
+            string managerPage = site.Read("Virtual/Action/VirtualCenterDetailAction.aspx?action=show&id=" + vcenter.Identifier.ToString("N"), cookies);
 
             Assert.Contains(template.Name, datacenterPage);
             Assert.Contains(template.Name, managerPage);
