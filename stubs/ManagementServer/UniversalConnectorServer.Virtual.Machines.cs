@@ -150,7 +150,7 @@ namespace ManagementServer
             return job;
         }
 
-        /// <summary>Makes a VM with the machine profile given (its configuration recorded as the VM's machine profile).</summary>
+        /// <summary>Makes a VM with the machine profile given (its configuration recorded as the VM's machine profile and its processor and memory parts).</summary>
         public string CreateEmptyVirtualMachine(Machine vm, Guid vmsId, MachineProfile profile, int osCode)
         {
             string job = null;
@@ -164,6 +164,7 @@ namespace ManagementServer
                 if (profile != null)
                 {
                     SetProfile<MachineProfile, Dao.MachineProfile>(t, created.Identifier, KeepParts(profile));
+                    SetConfigurationParts(t, created, profile);
                 }
                 job = RecordJob(t, "CreateEmptyVirtualMachine", created.Identifier, created.Name);
             });
@@ -185,6 +186,7 @@ namespace ManagementServer
                 {
                     profile.Identifier = Guid.Empty;
                     SetProfile<MachineProfile, Dao.MachineProfile>(t, vm.Identifier, KeepParts(profile));
+                    SetConfigurationParts(t, vm, profile);
                 }
                 if (template.ScenarioImageId != Guid.Empty)
                 {

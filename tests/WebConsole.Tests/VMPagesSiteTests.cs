@@ -245,6 +245,10 @@ namespace WebConsole.Tests
             Assert.Contains("\"costvalue\":7", edit);
             Assert.Contains("\"cpunumber\":2", edit);
             Assert.Contains("\"memorysize\":1024", edit);
+            // Its page shows them too (from its processor and memory parts).
+            string detail = site.Read("Virtual/Action/VMDetailAction.ashx?action=show&id=" + empty.ToString("N"), cookies);
+            Assert.Matches("\"text\":\"Number of CPUs\"[^}]*\\},\\{[^}]*\"text\":\"2\"", detail);
+            Assert.Matches("\"text\":\"Memory Size\"[^}]*\\},\\{[^}]*\"text\":\"[^\"]*1024\"", detail);
         }
 
         [Fact]
