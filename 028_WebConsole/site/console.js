@@ -917,16 +917,17 @@ function showEditRouDiv(id) { editListRow("roulisttable", function (row) { retur
 function showEditVbDiv(name) { editListRow("virtualbridgetable", function (row) { return row.cells[0].text == name; }); }
 // The network form's VLAN menus (its action's showdialog; switcchange for the switch chosen, whose item is "kind_id_type") fill its VLAN
 // fields: the switch's name, type and id, the VLAN's name and id (its item "id|VLAN id|name|type", URL-encoded) or a private VLAN's ids.
+// The VLAN setting dialog (VlanSetting.aspx, no network and no fields of its own) refills only its menus.
 function showVlanMenus(button) {
     runAction(viewOf(button), { action: "showdialog" }, function () { chooseVlan(button.form.querySelector("select[name='switchcombobox']")); });
 }
 function chooseVlan(select) {
-    var form = select.form, fields = form.querySelector("fieldset[name='vlandefs']").elements, parts;
+    var form = select.form, fields = (form.querySelector("fieldset[name='vlandefs']") || { elements: [{}, {}, {}, {}, {}] }).elements, parts;
     if (select.name == "switchcombobox") {
         parts = select.value.split("_");
         fields[1].value = parts[2];
         fields[2].value = parts[1];
-        runAction(viewOf(select), { action: "switcchange", switchtype: parts[0], switchid: parts[1], networkId: form.networkId.value }, function () {
+        runAction(viewOf(select), { action: "switcchange", switchtype: parts[0], switchid: parts[1], networkId: (form.networkId || {}).value }, function () {
             chooseVlan(form.querySelector("select[name='vlancombobox']"));
         });
     } else if (select.name == "vlancombobox") {

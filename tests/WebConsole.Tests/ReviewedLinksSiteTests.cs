@@ -1,0 +1,79 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using Xunit;
+using ZenvoNor;
+using ZenvoNor.Model;
+using Dao = ZenvoNor.ConfigurationManagement.Dao;
+
+namespace WebConsole.Tests
+{
+    /// <summary>Links of the switch and template pages as a user follows them (issue 52.3, 52.4): a VLAN's setting whose switch menu is changed, a template's image in the Resource view.</summary>
+    public class ReviewedLinksSiteTests : IClassFixture<ServedSiteFixture>, IDisposable
+    {
+        private readonly ServedSiteFixture site;
+        /// <summary>The deletes of what the test made.</summary>
+        private readonly List<Action> made = new List<Action>();
+
+        public ReviewedLinksSiteTests(ServedSiteFixture site)
+        {
+            this.site = site;
+        }
+
+        public void Dispose()
+        {
+            made.Reverse();
+            made.ForEach(delete => delete());
+        }
+
+        /// <summary>A managed switch with a port and a VLAN on it; its delete takes the VLAN (and the jobs it records), the port and the switch.</summary>
+        private NetworkDevice CreateSwitch(string name, int vlanId)
+        {
+            var data = new ManagementServer.UniversalConnectorServer();
+            var device = new NetworkDevice { Identifier = Guid.NewGuid(), Name = "sw-" + name, Type = NetworkDeviceType.GeneralSwitch, ManagedStatus = ManagedStatus.Managed };
+            var port = new DevicePort { Name = "Gi0/1-" + name, ParentId = device.Identifier, TagType = true };
+            VirtualSiteTests.Change(t =>
+            {
+                t.GetDao<Dao.NetworkDevice>().Create(device);
+                t.GetDao<Dao.DevicePort>().Create(port);
+            });
+            made.Add(() =>
+            {
+                data.DeleteVLAN(data.EnumerateVLANBySwitchId(device.Identifier).Select(v => v.Identifier).ToArray(), device.Identifier);
+                AreaSiteTests.DeleteJobs(device.Identifier, null);
+                VirtualSiteTests.Change(t =>
+                {
+                    t.GetDao<Dao.DevicePort>().Delete(port.Identifier);
+                    t.GetDao<Dao.NetworkDevice>().Delete(device.Identifier);
+                });
+            });
+            data.CreateVLAN(new DeviceVlan { Name = "v" + vlanId + "-" + name, Type = VlanType.Vlan, VlanId = vlanId }, new[] { port }, device.Identifier);
+            return device;
+        }
+
+        /// <summary>
+        /// A VLAN's setting, as a switch page's VLAN edit opens it: its switch menu's change sends switcchange (the page's menus
+        /// sent nothing), which answers the VLANs of the switch chosen by its item ("kind_id_type").
+        /// </summary>
+        [Fact]
+        public void VlanSetting_ASwitchChosenInItsMenu_ListsThatSwitchsVlans()
+        {
+            string name = Guid.NewGuid().ToString("N").Substring(0, 8);
+            NetworkDevice first = CreateSwitch(name + "a", 100);
+            NetworkDevice other = CreateSwitch(name + "b", 200);
+            CookieContainer cookies = site.LogIn();
+            string action = "Resource/Network/Action/NetworkSettingAction.aspx?action=";
+
+            string page = site.Read("Resource/Network/VlanSetting.aspx", cookies);
+            string dialog = site.Read(action + "showeditvlandialog&switchtype=GeneralSwitch&switchname=sw-" + name + "a&vlanname=v100-" + name + "a&vlanid=100&vlantype=Vlan", cookies);
+            string item = "GeneralSwitch_" + other.Identifier.ToString("N") + "_GeneralSwitch";
+            string changed = site.Read(action + "switcchange&switchtype=GeneralSwitch&switchid=" + other.Identifier.ToString("N"), cookies);
+
+            Assert.Contains("onchange=\"chooseVlan(event.target)\"", page);
+            Assert.Contains("\"action\":\"" + item + "\"", dialog);
+            Assert.Contains("\"name\":\"v200-" + name + "b\"", changed);
+            Assert.DoesNotContain("v100-" + name + "a", changed);
+        }
+    }
+}
