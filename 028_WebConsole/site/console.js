@@ -767,7 +767,7 @@ function openSettingPageForErrorDialog(url, actionUrl, options) {
             if (xhr.readyState != 4) { return; }
             if (xhr.status == 200) { bindView(view); render(view, JSON.parse(xhr.responseText)); }
             else {
-                try { alert(JSON.parse(xhr.responseText).map(function (e) { return e.Message; }).join("\n")); } catch (e) { alert(xhr.status + " " + xhr.statusText); }
+                try { alert(JSON.parse(xhr.responseText).map(function (e) { return e.Message; }).filter(String).join("\n")); } catch (e) { alert(xhr.status + " " + xhr.statusText); }
                 if (options && options.onDataFailure) { options.onDataFailure(); }
             }
         };

@@ -70,6 +70,11 @@ namespace ASP
 
             try
             {
+                // Its cause's message after it, as a page's error list gives it (SSCPage.ExitSscExceptionByJson).
+                if (clientEx.InnerException != null)
+                {
+                    WebConsole.Web.Util.SSCExceptionHandler.GetInstance().Push(new SSCException(clientEx.InnerException.Message));
+                }
                 WebConsole.Web.Util.SSCExceptionHandler.GetInstance().Push(clientEx);
                 Server.ClearError();
                 ExitSscExceptionByJson();

@@ -23,9 +23,12 @@ namespace WebConsole.Web.Util
         {
         }
 
-        /// <summary>A fault of the management server, with its message.</summary>
+        /// <summary>
+        /// A fault of the management server: the fault is its cause, whose message the error list
+        /// gives after it (SSCPage.ExitSscExceptionByJson), so it has none of its own.
+        /// </summary>
         public SSCException(System.Exception innerException)
-            : base(innerException.Message, innerException)
+            : base(string.Empty, innerException)
         {
         }
 
