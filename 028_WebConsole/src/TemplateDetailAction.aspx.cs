@@ -115,6 +115,8 @@ public partial class Resource_Software_TemplateDetailAction : SSCPage, IRequires
         {
             //从Resource视图进入的情况
             serializerData.Add("nodepath", InitNodepath(Request["id"]));
+            // The tree's node whose list opened the template, under which its images' pages are opened.
+            parentid = Session["selectedTreeNodeId"] as string;
         }
         else
         {
@@ -698,18 +700,12 @@ public partial class Resource_Software_TemplateDetailAction : SSCPage, IRequires
                     }
                     else
                     {
+                        // In every view the image's page (the Resource tree holds no node of an image to select).
                         string actionUrl;
-                        if(viewName == "Resource")
-                        {
-                            actionUrl = SSCUtility.GetActionSelectedUrlByGuid(templateImage.TemplateImage.Identifier);
-                        }
-                        else
-                        {
-                            string encodedParentId = EncodeScriptArgument(parentid);
-                            // Only parentid comes from the request, so it is the only value that
-                            // is encoded. The template and image ids are GUIDs in "N" format.
-                            actionUrl = "javascript:openSettingView('Virtual/ImageDetail.aspx','Virtual/Action/ImageDetailAction.aspx',{parameters:{'action' : 'show','templateId':'" + templateId + "','parentid':'" + encodedParentId + "','id': '" + templateImage.TemplateImage.Identifier.ToString("N") + "'},actionParameters:{'action' : 'show','templateId':'" + templateId + "','parentid':'" + encodedParentId + "','id': '" + templateImage.TemplateImage.Identifier.ToString("N") + "'}})";
-                        }
+                        string encodedParentId = EncodeScriptArgument(parentid);
+                        // Only parentid comes from the request, so it is the only value that
+                        // is encoded. The template and image ids are GUIDs in "N" format.
+                        actionUrl = "javascript:openSettingView('Virtual/ImageDetail.aspx','Virtual/Action/ImageDetailAction.aspx',{parameters:{'action' : 'show','templateId':'" + templateId + "','parentid':'" + encodedParentId + "','id': '" + templateImage.TemplateImage.Identifier.ToString("N") + "'},actionParameters:{'action' : 'show','templateId':'" + templateId + "','parentid':'" + encodedParentId + "','id': '" + templateImage.TemplateImage.Identifier.ToString("N") + "'}})";
                         cell = SSCTableCell.CreateLinkCell(templateImage.TemplateImage.Name, actionUrl);
                         cell.title = templateImage.TemplateImage.Name;
                     }
@@ -831,16 +827,10 @@ public partial class Resource_Software_TemplateDetailAction : SSCPage, IRequires
                     }
                     else
                     {
+                        // In every view the image's page (the Resource tree holds no node of an image to select).
                         string actionUrl;
-                        if (viewName == "Resource")
-                        {
-                            actionUrl = SSCUtility.GetActionSelectedUrlByGuid(templateImage.TemplateImage.Identifier);
-                        }
-                        else
-                        {
-                            string encodedParentId = EncodeScriptArgument(parentid);
-                            actionUrl = "javascript:openSettingView('Virtual/ImageDetail.aspx','Virtual/Action/ImageDetailAction.aspx',{parameters:{'action' : 'show','templateId':'" + templateId + "','parentid':'" + encodedParentId + "','id': '" + templateImage.TemplateImage.Identifier.ToString("N") + "'},actionParameters:{'action' : 'show','templateId':'" + templateId + "','parentid':'" + encodedParentId + "','id': '" + templateImage.TemplateImage.Identifier.ToString("N") + "'}})";
-                        }
+                        string encodedParentId = EncodeScriptArgument(parentid);
+                        actionUrl = "javascript:openSettingView('Virtual/ImageDetail.aspx','Virtual/Action/ImageDetailAction.aspx',{parameters:{'action' : 'show','templateId':'" + templateId + "','parentid':'" + encodedParentId + "','id': '" + templateImage.TemplateImage.Identifier.ToString("N") + "'},actionParameters:{'action' : 'show','templateId':'" + templateId + "','parentid':'" + encodedParentId + "','id': '" + templateImage.TemplateImage.Identifier.ToString("N") + "'}})";
                         cell = SSCTableCell.CreateLinkCell(templateImage.TemplateImage.Name, actionUrl);
                         cell.title = templateImage.TemplateImage.Name;
                     }

@@ -75,5 +75,46 @@ namespace WebConsole.Tests
             Assert.Contains("\"name\":\"v200-" + name + "b\"", changed);
             Assert.DoesNotContain("v100-" + name + "a", changed);
         }
+
+        /// <summary>
+        /// A template's page in the Resource view, opened from the template group's list: its image's name opens the image's page
+        /// under the group's node (it selected the image in the Resource tree, which holds no node of it: 500 "Software was not found").
+        /// </summary>
+        [Fact]
+        public void TemplateDetail_InTheResourceView_ItsImageOpensTheImagesPage()
+        {
+            var data = new ManagementServer.UniversalConnectorServer();
+            string name = Guid.NewGuid().ToString("N").Substring(0, 8);
+            Machine master = VirtualSiteTests.CreateVM(name);
+            made.Add(() => VirtualSiteTests.DeleteVM(master));
+            Guid vmServer = data.GetVMServerMachineByVMMachineId(master.Identifier).Machine.Identifier;
+            var template = new Scenario { Name = "tpl-" + name, Type = ScenarioType.Template | ScenarioType.LinkedClone, MachineId = master.Identifier };
+            VirtualSiteTests.Change(t => t.GetDao<Dao.Scenario>().Create(template));
+            made.Add(() => VirtualSiteTests.Change(t =>
+            {
+                foreach (ScenarioImage added in data.EnumerateScenarioImageOfTemplate(template.Identifier).Keys)
+                {
+                    t.GetDao<Dao.ScenarioImage>().Delete(added.Identifier);
+                }
+                t.GetDao<Dao.Scenario>().Delete(template.Identifier);
+            }));
+            made.Add(() => AreaSiteTests.DeleteJobs(template.Identifier, null));
+            data.AddImage(template.Identifier, new ScenarioImage { Name = "img-" + name, SnapshotName = "snap-" + name, Location = "ds-" + name }, Guid.Empty, vmServer, master.Identifier, true);
+            string image = data.EnumerateScenarioImageOfTemplate(template.Identifier).Keys.Single().Identifier.ToString("N");
+            string groupId = new Guid((int)NodeType.TemplateGroup, (short)NodeType.SoftwareGroupTop, 0, new byte[8]).ToString("N");
+            CookieContainer cookies = site.LogIn();
+
+            site.Read("Common/MainPage/Action/TopAction.aspx?PerspectiveName=Resource", cookies);
+            site.Read("Common/MainPage/Action/BodyAction.aspx?action=RefreshTree", cookies);
+            site.Read("Common/MainPage/Action/DetailAction.aspx?action=show&requestActionUrl=true&id=" + groupId, cookies);
+            string templatePage = site.Read("Resource/Software/Action/TemplateDetailAction.aspx?action=show&id=" + template.Identifier.ToString("N"), cookies);
+            string shown = site.Read("Virtual/Action/ImageDetailAction.aspx?action=show&templateId=" + template.Identifier.ToString("N") + "&parentid=" + groupId + "&id=" + image, cookies);
+
+            Assert.Contains("openSettingView('Virtual/ImageDetail.aspx','Virtual/Action/ImageDetailAction.aspx',{parameters:{'action' : 'show','templateId':'"
+                + template.Identifier.ToString("N") + "','parentid':'" + groupId + "','id': '" + image + "'}", templatePage);
+            Assert.Contains("\"imagename\":\"img-" + name + "\"", shown);
+            string path = shown.Substring(shown.IndexOf("\"nodepath\"", StringComparison.Ordinal));
+            Assert.Matches("\"id\":\"" + groupId + "\".*\"name\":\"tpl-" + name + "\".*\"name\":\"img-" + name + "\"", path.Substring(0, path.IndexOf(']')));
+        }
     }
 }
