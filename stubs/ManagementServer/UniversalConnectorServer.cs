@@ -61,6 +61,8 @@ namespace ManagementServer
             {
                 EventNumber = number, JobNumber = number, JobIndexNumber = index, TargetId = targetId, TargetInformation = targetInformation, Message = job,
                 Situation = ZenvoNor.EventHistorySituation.Completed.ToString(), AcceptDate = now, JobUpdateDate = now, OccurredDate = now,
+                // Finished: its severity Success, as the event tables read it (0 Unknown ... 8 Success, 9 Error).
+                Severity = 8,
             });
             t.GetDao<ZenvoNor.ConfigurationManagement.Dao.EventAction>().Create(new ZenvoNor.Model.EventAction
             {

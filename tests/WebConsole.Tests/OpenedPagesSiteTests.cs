@@ -110,6 +110,8 @@ namespace WebConsole.Tests
             Assert.Equal(new[] { "kept-" + name + " gold-" + name }, data.EnumerateDiskVolumeByDiskArray(array).Select(v => v.Name + " " + v.Tag));
             Assert.Equal(HardwareStatus.Ready, data.QueryDiskArray(array.Identifier).HardwareStatus);
             Assert.Contains("\"Name\":\"kept-" + name + "\"", topology);
+            // The reset, a finished job, is listed in the array's events with its severity Success.
+            Assert.Matches("\"text\":\"Success\"[^}]*\\},\\{[^}]*\"text\":\"ResetObjectHardwareStatus\"", site.Read(page + "show", cookies));
             Assert.StartsWith("[{\"Message\"", site.Read("Resource/Storage/Action/DiskArrayDetailAction.aspx?action=errorreset&id=" + Guid.NewGuid().ToString("N"), cookies));
         }
         [Fact]
