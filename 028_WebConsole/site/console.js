@@ -285,7 +285,9 @@ function bindView(view) {
 // drawn at the view's width, times in the browser's zone) show in the view's charts area.
 function drawCharts(form) {
     var view = viewOf(form);
-    var params = merge(formValues(form), { action: "show", graphWidth: view.clientWidth || 640, timezoneOffset: new Date().getTimezoneOffset() });
+    var values = formValues(form);
+    if (!values) { return; }
+    var params = merge(values, { action: "show", graphWidth: view.clientWidth || 640, timezoneOffset: new Date().getTimezoneOffset() });
     clearError();
     request(form.getAttribute("data-chart"), params, function (html) { view.querySelector(".charts").innerHTML = html; });
 }
@@ -308,7 +310,7 @@ function act(element) {
         extra[element.getAttribute("data-ids") || "selected"] = ids.join(",");
     }
     var form = element.tagName == "FORM" ? element : element.form;
-    if (form) { extra = merge(formValues(form), extra); }
+    if (form) { var values = formValues(form); if (!values) { return; } extra = merge(values, extra); }
     if (form && form.querySelector("input[type=file]")) { extra.$files = form; }
     if (element.getAttribute("data-confirm") && !confirm(element.getAttribute("data-confirm"))) { return; }
     // The answer is shown (the actions answer their lists as they are after the change); data-show
@@ -365,6 +367,12 @@ function formValues(form) {
         }
         if (!field.name || field.disabled || field.type == "file" || field.parentNode.closest("fieldset[data-join], fieldset[data-rows]")) { continue; }
         if ((field.type == "checkbox" || field.type == "radio") && !field.checked) { continue; }
+        // data-time: a date typed as the console shows dates, sent as the milliseconds since 1970 that the actions read;
+        // one that cannot be read is told, and the form is not sent (null).
+        if (field.hasAttribute("data-time") && value) {
+            value = parseTime(value);
+            if (isNaN(value)) { alert("\"" + field.value + "\" is not a date: type it as yyyy/MM/dd HH:mm:ss, e.g. " + formatTime(Date.now()) + "."); field.focus(); return null; }
+        }
         // The checked rows of a table with data-decode (a graph's indicators, whose row ids are their URL-encoded titles) send the titles.
         if (field.closest("table[data-decode]")) { value = decodeURIComponent(value.replace(/\+/g, " ")); }
         if (field.hasAttribute("data-join")) {
@@ -451,6 +459,14 @@ function formatTime(ms) {
     return new Date(ms - new Date(ms).getTimezoneOffset() * 60000).toISOString().slice(0, 19).replace("T", " ").replace(/-/g, "/");
 }
 
+// A date typed as formatTime gives it (yyyy/MM/dd HH:mm:ss, local time; the time may be left out) as milliseconds since 1970, else NaN.
+function parseTime(text) {
+    var parts = (/^\s*(\d{4})\/(\d{1,2})\/(\d{1,2})(?:\s+(\d{1,2}):(\d{1,2})(?::(\d{1,2}))?)?\s*$/.exec(text) || [NaN]).slice(1).map(function (p) { return Number(p || 0); });
+    var date = new Date(parts[0], parts[1] - 1, parts[2], parts[3], parts[4], parts[5]);
+    // A day or time past its end (2026/02/30, 24:00) would roll over to another date.
+    return [date.getFullYear(), date.getMonth() + 1, date.getDate(), date.getHours(), date.getMinutes(), date.getSeconds()].join() == parts.join() ? date.getTime() : NaN;
+}
+
 function renderValue(target, key, value) {
     // data-flag: an element shown only where the action answers its key true (the Operating root's dependency list, isshowrelation).
     if (target.hasAttribute("data-flag")) {
@@ -512,8 +528,9 @@ function renderValue(target, key, value) {
             return "<label><input type=\"checkbox\"" + attr("name", name) + attr("value", item.action) + (item.checked ? " checked" : "") + " />" + escapeHtml(item.name) + "</label><br />";
         }).join("");
     } else if (target.hasAttribute("data-time") && typeof value == "number") {
-        // A time the action answers (the VM performance tabs' update time).
-        target.innerHTML = formatTime(value);
+        // A time the action answers (the VM performance tabs' update time); a date field's, to type over (data-time="date": its day).
+        if (target.tagName == "INPUT") { target.value = formatTime(value).slice(0, target.getAttribute("data-time") == "date" ? 10 : 19); }
+        else { target.innerHTML = formatTime(value); }
     } else if (target.tagName == "SELECT") {
         // A list of names is the menu's options; a name selects its option.
         // A list of menu items (a VM's optical drive paths): their names, sending their actions.

@@ -3,7 +3,7 @@
 <h2>Event List</h2>
 <p data-key="nodepath"></p>
 <form data-act="search">
-<p><label>Accepted up to <input type="text" name="basedate" data-key="basedate" /></label>
+<p><label>Accepted up to <input type="text" name="basedate" data-key="basedate" data-time /></label>
 <label>from the <input type="text" name="index" value="0" size="4" />th newest on</label>
 <label>whose message holds <input type="text" name="summary" /></label>
 <button type="submit">Search</button></p>

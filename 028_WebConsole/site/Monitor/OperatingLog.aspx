@@ -5,7 +5,7 @@
 <form data-act="search">
 <p>Level: <span data-key="loglevelcombobox" data-name="loglevelcombobox"></span>
 <label>Key <input type="text" name="searchkey" data-key="SearchKey" /></label>
-<label>From <input type="text" name="startdatetime" data-key="initSearchDateTime" /></label>
+<label>From <input type="text" name="startdatetime" data-key="initSearchDateTime" data-time /></label>
 <label><input type="text" name="beforedate" value="3" size="3" /> days</label>
 <select name="period"><option value="0">back from it</option><option value="-1">older than those shown</option><option value="1">newer than those shown</option></select>
 <label><input type="checkbox" name="systemevent" value="true" checked /> System</label>

@@ -7,9 +7,9 @@
 <input type="hidden" name="resourcepoolName" data-key="resourcepoolName" />
 <input type="hidden" name="encodeperfnames" data-key="encodePerfTitleList" />
 <p><select name="graphMode" data-key="type"><option value="0">Up to now</option><option value="1">From</option></select>
-<input type="text" name="startDateTime" data-key="initSearchStartDateTime" size="14" />
+<input type="text" name="startDateTime" data-key="initSearchStartDateTime" data-time size="19" />
 <select name="isSpecifiedEndTime" data-key="isSpecifiedEndTime"><option value="0">for a period</option><option value="1">until</option></select>
-<input type="text" name="endDateTime" data-key="initSearchEndDateTime" size="14" /> (ms since 1970, from only)
+<input type="text" name="endDateTime" data-key="initSearchEndDateTime" data-time size="19" /> (from only)
 <label>period <input type="text" name="period" data-key="period" size="3" /></label>
 <select name="periodUnit" data-key="periodUnit"><option value="1">minutes</option><option value="2">hours</option><option value="3">days</option><option value="4">weeks</option><option value="5">months</option></select>
 <label>update every <input type="text" name="updateInterval" data-key="updateInterval" size="3" /> (up to now)</label></p>
