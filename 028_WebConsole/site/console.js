@@ -663,12 +663,13 @@ function attr(name, value) {
 }
 
 // One cell by its type (SSCTableCellType).
-function renderCell(cell) {
+function renderCell(cell, named) {
     if (!cell) { return ""; }
     var text = cell.text !== null && cell.text !== undefined ? cell.text : (cell.displayValue || "");
     var common = attr("title", cell.title) + attr("id", cell.id);
-    // The site's images are blank placeholders: one with no text beside it shows its alt text (a list's Edit icon, an operation's state).
-    var image = cell.src ? "<img src=\"" + escapeHtml(cell.src) + "\"" + attr("alt", cell.alt || "") + attr("title", cell.title) + " />" + (text === "" ? escapeHtml(cell.alt || "") : "") : "";
+    // The site's images are blank placeholders: one with no text beside it shows its alt text (a list's Edit icon, an operation's state),
+    // but not beside the name it labels (named: a container's icon and name).
+    var image = cell.src ? "<img src=\"" + escapeHtml(cell.src) + "\"" + attr("alt", cell.alt || "") + attr("title", cell.title) + " />" + (text === "" && !named ? escapeHtml(cell.alt || "") : "") : "";
     switch (cell.type) {
         case "link":
             return "<a" + attr("href", cell.href || "javascript:void(0)") + attr("onclick", cell.onclick) + attr("target", cell.target) + common + ">"
@@ -698,7 +699,9 @@ function renderCell(cell) {
         case "progressBar":
             return "<span class=\"progress\"><span style=\"width:" + escapeHtml(cell.progressBarWidth || "0") + "\"></span></span> " + escapeHtml(text);
         case "container":
-            return (cell.cells || []).map(renderCell).join(" ");
+            var parts = cell.cells || [];
+            var label = parts.some(function (part) { return part.type != "image" && (part.text || part.displayValue); });
+            return parts.map(function (part) { return renderCell(part, label); }).join(" ");
         case "input":
         case "validInput":
             return "<input" + attr("name", cell.name || cell.id) + attr("value", cell.value !== null ? cell.value : text)
