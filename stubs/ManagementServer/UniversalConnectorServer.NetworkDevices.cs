@@ -85,13 +85,20 @@ namespace ManagementServer
             });
         }
 
-        /// <summary>Registers the firewall (a network device of the type Firewall, managed).</summary>
+        /// <summary>
+        /// Registers the firewall (a network device of the type Firewall, managed); one sent with no name
+        /// (the web console's add, by its address) is named by its address, as ssc register hardware names it.
+        /// </summary>
         public void CreateFirewall(NetworkDevice networkDevice)
         {
             Change(t =>
             {
                 networkDevice.Type = NetworkDeviceType.Firewall;
                 networkDevice.ManagedStatus = ManagedStatus.Managed;
+                if (string.IsNullOrEmpty(networkDevice.Name) && networkDevice.IpAddress != null)
+                {
+                    networkDevice.Name = networkDevice.IpAddress.ToString();
+                }
                 if (networkDevice.Identifier == Guid.Empty)
                 {
                     networkDevice.Identifier = Guid.NewGuid();

@@ -125,6 +125,29 @@ namespace WebConsole.Tests
             Assert.Contains("\"description\":\"edge\"", saved);
         }
 
+        /// <summary>The firewall list's Add opens the firewall form, whose add (FirewallAddAction, by address, account and password) creates a firewall that the list shows.</summary>
+        [Fact]
+        public void FirewallList_AddOpensTheFirewallForm_WhoseAddIsListed()
+        {
+            Random random = new Random();
+            string address = "127.57." + random.Next(256) + "." + random.Next(1, 255);
+            made.Add(() => VirtualSiteTests.Change(t =>
+            {
+                foreach (NetworkDevice device in System.Linq.Enumerable.ToList(t.GetDao<Dao.NetworkDevice>().Enumerate()))
+                    if (device.IpAddress != null && device.IpAddress.ToString() == address) t.GetDao<Dao.NetworkDevice>().Delete(device.Identifier);
+            }));
+            CookieContainer cookies = site.LogIn();
+
+            string list = site.Read("Resource/Network/FirewallList.aspx", cookies);
+            string form = site.Read("Resource/Network/FirewallAdd.aspx", cookies);
+            site.Read("Resource/Network/Action/FirewallAddAction.aspx?action=add&ipaddress=" + address + "&account=fwadmin&password=secret", cookies);
+
+            Assert.Contains("openSettingView('Resource/Network/FirewallAdd.aspx'", list);
+            Assert.Contains("data-act=\"add\"", form);
+            Assert.Contains("name=\"ipaddress\"", form);
+            Assert.Contains(address, site.Read("Resource/Network/Action/FirewallListAction.aspx?action=show", cookies));
+        }
+
         /// <summary>A switch's Edit (from its page, the network device form with edit) saves its model name and description by editswitch.</summary>
         [Fact]
         public void SwitchEdit_SavesTheModelNameAndDescription()

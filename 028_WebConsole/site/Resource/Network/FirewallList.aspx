@@ -7,6 +7,7 @@
 <button type="button" data-act="collectfirewall">Collect</button>
 <button type="button" data-act="releasefirewall" data-table="firewalltable" data-ids="nwdeviceIds" data-confirm="Release the selected firewalls?" data-tree>Release</button>
 <button type="button" onclick="openSettingView('Resource/Network/RegisterNWDevice.aspx', null, { parameters: { action: 'Firewall' } })">Register</button>
+<button type="button" onclick="openSettingView('Resource/Network/FirewallAdd.aspx', null, { parameters: { action: 'show' } })">Add</button>
 <h3>Firewall profiles</h3>
 <table data-key="fwprofiletable" data-check data-columns="Name|Protocol|Source|Port|Destination|Port|Handling|Edit"></table>
 <button type="button" onclick="openSettingView('Resource/Network/FirewallProfileAdd.aspx', null, { parameters: { action: 'add' } })">Add</button>
