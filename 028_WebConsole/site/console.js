@@ -579,11 +579,11 @@ function renderTopology(target, value) {
         + links.map(function (link) { return "<tr><td>" + name(link.SourceId, link.SourceName) + "</td><td>" + name(link.TargetId, link.TargetName) + "</td></tr>"; }).join("") + "</table>");
 }
 
-// An item of type OptGroup is a group of the items it holds.
+// An item of type OptGroup is a group of the items it holds; each option names its item's id (data-id: the network form's VTN, openVTNDetail).
 function renderMenu(menu, name, byId) {
     var option = function (item) {
         if (item.menuItemType == "OptGroup") { return "<optgroup label=\"" + escapeHtml(item.name) + "\">" + (item.menuitems || []).map(option).join("") + "</optgroup>"; }
-        return "<option value=\"" + escapeHtml(item.action !== null && !(byId && item.id) ? item.action : item.id) + "\"" + (item.selected ? " selected" : "")
+        return "<option value=\"" + escapeHtml(item.action !== null && !(byId && item.id) ? item.action : item.id) + "\"" + attr("data-id", item.id) + (item.selected ? " selected" : "")
             + (item.enable === false ? " disabled" : "") + ">" + escapeHtml(item.name) + "</option>";
     };
     return "<select name=\"" + escapeHtml(name) + "\">" + (menu.menuitems || []).map(option).join("") + "</select>";
@@ -957,6 +957,15 @@ function chooseVlan(select) {
     } else if (select.name == "vlanidcombobox") {
         fields[4].value = select.value;
     }
+}
+// The network form's VTN (its menu's item, whose id is the VTN's; all zeros for a VTN the controller does not list): the VTN's page
+// (VTNDetailAction) under the node the form stands under.
+function openVTNDetail(button) {
+    var view = viewOf(button), option = view.querySelector("select[name='vtn_select']"), id;
+    option = option && option.options[option.selectedIndex];
+    id = option ? option.getAttribute("data-id") || "" : "";
+    if (!/[1-9a-f]/i.test(id)) { alert("Choose a VTN of the controller."); return; }
+    openSettingView("Resource/Network/VTNDetail.aspx", null, { parameters: { id: id, parentId: view.params.parentId || currentNodeId } });
 }
 function openFirewallProfileEdit(id) { openSettingView("Resource/Network/FirewallProfileAdd.aspx", null, { parameters: { action: "edit", fwProfileId: id } }); }
 // A firewall's Edit: its model name and description, in the network device form (editfirewall, saved by savefirewall), under the list's node.

@@ -3,7 +3,8 @@
 // by TBL_PhysicalGroupRelation, under managers by TBL_ManagerRelation), their ports (TBL_DevicePort, a
 // machine's NIC connected by TBL_PortRelation), the private VLANs of a
 // distributed switch (its VLANs of the type Private), the VLANs and networks seen from a VM server or
-// a group, the virtual tenant networks that the networks' settings define, and the collect and
+// a group, the virtual tenant networks that the networks' settings define (with their bridges, routers
+// and the switches that hold the bridges' VLANs), and the collect and
 // firewall jobs (recorded as finished; the stand-in commands no device).
 using System;
 using System.Collections.Generic;
@@ -274,42 +275,75 @@ namespace ManagementServer
             }).ToArray());
         }
 
-        /// <summary>The virtual tenant networks that the networks' settings define on the controller (each named by its network).</summary>
+        /// <summary>The network's virtual tenant network: its setting's, where it names one (a network of the controller with no VTN chosen names none).</summary>
+        private static VirtualTenantNetworkSetting VtnOf(NetworkSetting setting)
+        {
+            VirtualTenantNetworkSetting vtn = setting.VirtualTenantNetworkSetting;
+            return vtn != null && !string.IsNullOrEmpty(vtn.VirtualTenantNetworkName) ? vtn : null;
+        }
+
+        /// <summary>The virtual tenant networks that the networks' settings define on the controller (each identified by its network).</summary>
         public VirtualTenantNetwork[] EnumerateVirtualTenantNetworkByControllerId(Guid controllerId)
         {
             return Read(t =>
             {
                 Manager controller = t.GetDao<Dao.Manager>().Read(controllerId);
                 return t.GetDao<Dao.Network>().Enumerate().Select(ToSetting)
-                    .Where(s => s.VirtualTenantNetworkSetting != null && s.VirtualTenantNetworkSetting.ControllerId == controllerId)
+                    .Where(s => VtnOf(s) != null && s.VirtualTenantNetworkSetting.ControllerId == controllerId)
                     .Select(s => new VirtualTenantNetwork { Identifier = s.Identifier, Name = s.VirtualTenantNetworkSetting.VirtualTenantNetworkName, DestinationManager = controller })
                     .ToArray();
             });
         }
 
-        /// <summary>The virtual tenant network of the network: its bridges with their VLANs and its routers.</summary>
+        /// <summary>
+        /// The virtual tenant network of the network: its bridges with the VLAN each maps (none where its VLAN id is none) and the
+        /// router interfaces connected to each, its routers with their interfaces, and its external nodes: the switches that hold
+        /// the bridges' VLANs, each with its ports on them (port and VLAN).
+        /// </summary>
         public VirtualTenantNetworkInfo GetVirtualTenantNetworkInfo(Guid vtnId)
         {
             return Read(t =>
             {
                 NetworkSetting setting = ReadNetworkSetting(t, vtnId);
-                VirtualTenantNetworkSetting vtn = setting.VirtualTenantNetworkSetting;
+                VirtualTenantNetworkSetting vtn = VtnOf(setting);
                 if (vtn == null)
                 {
                     throw NotFound("Virtual tenant network", vtnId);
                 }
                 List<DeviceVlan> vlans = t.GetDao<Dao.Vlan>().Enumerate().ToList();
+                VirtualBridgeDefinition[] bridges = vtn.VirtualBridgeDefinitions ?? new VirtualBridgeDefinition[0];
+                // A router interface's MAC address is its Address (as ssc network add-router-if -mac gives it).
+                Func<NetworkProfile, DevicePort> port = nic => new DevicePort { Identifier = nic.Identifier, Name = nic.Name, IpAddress = nic.IpAddress, Netmask = nic.Netmask, MacAddress = nic.Address };
+                List<NetworkProfile> interfaces = setting.RouterDefinitions.SelectMany(r => r.InterfaceList).ToList();
+                Dictionary<Guid, VirtualExternalInfo> nodes = new Dictionary<Guid, VirtualExternalInfo>();
+                foreach (DeviceVlan vlan in vlans.Where(v => bridges.Any(b => b.VlanId == v.VlanId)))
+                {
+                    List<Guid> targets = t.GetDao<Dao.Vlan>().EnumerateTargetIds(vlan.Identifier);
+                    List<DevicePort> ports = t.GetDao<Dao.DevicePort>().Enumerate(targets).ToList();
+                    foreach (NetworkDevice device in t.GetDao<Dao.NetworkDevice>().Enumerate(targets))
+                    {
+                        VirtualExternalInfo node;
+                        if (!nodes.TryGetValue(device.Identifier, out node))
+                        {
+                            nodes[device.Identifier] = node = new VirtualExternalInfo { VirtualNode = device, OfsmapList = new Dictionary<DevicePort, DeviceVlan>() };
+                        }
+                        foreach (DevicePort on in ports.Where(p => p.NetworkDeviceId == device.Identifier || p.ParentId == device.Identifier))
+                        {
+                            node.OfsmapList[on] = vlan;
+                        }
+                    }
+                }
                 return new VirtualTenantNetworkInfo
                 {
                     VirtualTenantNetwork = new VirtualTenantNetwork { Identifier = setting.Identifier, Name = vtn.VirtualTenantNetworkName, DestinationManager = t.GetDao<Dao.Manager>().Read(vtn.ControllerId) },
-                    VirtualBridgeList = (vtn.VirtualBridgeDefinitions ?? new VirtualBridgeDefinition[0]).Select(b => new VirtualBridgeInfo
+                    VirtualBridgeList = bridges.Select(b => new VirtualBridgeInfo
                     {
                         Bridge = b,
-                        InterfaceList = new DevicePort[0],
-                        VlanList = vlans.Where(v => v.VlanId == b.VlanId).ToArray(),
+                        InterfaceList = interfaces.Where(i => i.ConnectedDevice == b.Name).Select(port).ToArray(),
+                        VlanList = b.VlanId > 0 ? new[] { new DeviceVlan { Name = b.Name, VlanId = b.VlanId } } : new DeviceVlan[0],
                     }).ToArray(),
-                    VirtualRouterList = (setting.RouterDefinitions ?? new RouterDefinition[0]).Select(r => new VirtualRouterInfo { Router = r, InterfaceList = new DevicePort[0] }).ToArray(),
-                    VirtualNodeList = new VirtualExternalInfo[0],
+                    VirtualRouterList = setting.RouterDefinitions.Select(r => new VirtualRouterInfo { Router = r, InterfaceList = r.InterfaceList.Select(port).ToArray() }).ToArray(),
+                    VirtualNodeList = nodes.Values.ToArray(),
                 };
             });
         }

@@ -3,13 +3,15 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Text.RegularExpressions;
+using System.Web.Script.Serialization;
 using Xunit;
 using ZenvoNor;
 using ZenvoNor.Model;
 
 namespace WebConsole.Tests
 {
-    /// <summary>The pages that the first commit's links name and no file held (issue 52: a switch with its ports and VLANs, a template's image, the host and monitoring profiles' forms, a machine's status detail), through the site in front of the management server's stand-in.</summary>
+    /// <summary>The pages that the first commit's links name and no file held (issue 52: a switch with its ports and VLANs, a template's image, the host and monitoring profiles' forms, a machine's status detail; issue 57: a virtual tenant network's), through the site in front of the management server's stand-in.</summary>
     public class DetailPagesSiteTests : MadeSiteTests, IClassFixture<ServedSiteFixture>
     {
         private readonly ServedSiteFixture site;
@@ -226,6 +228,55 @@ namespace WebConsole.Tests
             Assert.Contains("\"vlantype\":\"Vlan\"", edit);
             Assert.Equal(HttpStatusCode.InternalServerError, unknown.StatusCode);
             Assert.Contains("\"isSelectVlanFlag\":true", setting);
+        }
+
+        /// <summary>
+        /// The network form's VTN menu (a ProgrammableFlowController's VTNs, each item's id the VTN's) opens VTNDetail, whose action shows the VTN
+        /// with its controller, its bridge with its VLAN and the router interface connected to it, its router's interfaces, and the switch that holds
+        /// the bridge's VLAN with its port on it; a VTN that is none answers a fault.
+        /// </summary>
+        [Fact]
+        public void VTNDetail_OpenedFromTheNetworkFormsVTNMenu_ShowsItsBridgeRouterAndExternalNode()
+        {
+            var data = new ManagementServer.UniversalConnectorServer();
+            string name = Guid.NewGuid().ToString("N").Substring(0, 8);
+            Machine machine;
+            DevicePort port;
+            DeviceVlan vlan;
+            NetworkDevice device = CreateSwitch(name, out machine, out port, out vlan);
+            var pfc = new Manager { Type = ManagerType.ProgrammableFlowController, HostName = "pfc-" + name };
+            VirtualSiteTests.Change(t => t.GetDao<ZenvoNor.ConfigurationManagement.Dao.Manager>().Create(pfc));
+            made.Add(() => VirtualSiteTests.Change(t => t.GetDao<ZenvoNor.ConfigurationManagement.Dao.Manager>().Delete(pfc)));
+            CookieContainer cookies = site.LogIn();
+            string form = "Resource/Network/Action/NetworkSettingAction.aspx?action=";
+            string controller = pfc.Identifier.ToString("N") + "pfc-" + name;
+            site.Read(form + "save&actiontype=add&networkname=net-" + name + "&ipsubnetmask=255.255.255.0&networkvirtual_select=selectpfc&controller_select=" + controller
+                + "&vtncheckbox=true&vtn_select=vtn-" + name + "&vtnDefs=" + Uri.EscapeDataString("vb-" + name + "|2|100") + "&routerName=r-" + name
+                + "&intDefs=" + Uri.EscapeDataString("if-" + name + "|10.9.0.1/24|255.255.255.0|vb-" + name), cookies);
+            Guid network = data.EnumerateNetworkSetting().Single(s => s.Network.Name == "net-" + name).Network.Identifier;
+            made.Add(() => data.DeleteNetwork(new[] { network }));
+
+            string menu = site.Read(form + "changecontroller&controllerid=" + controller, cookies);
+            Match opens = Regex.Match(site.Read("console.js", cookies), "function openVTNDetail\\(button\\) \\{[^}]*select\\[name='vtn_select'\\][^}]*\\}[^}]*openSettingView\\(\"([^\"]+)\", null, \\{ parameters: \\{ id: id, parentId");
+            string page = site.Read(opens.Groups[1].Value, cookies);
+            var shown = new JavaScriptSerializer().Deserialize<Dictionary<string, object>>(site.Read(Regex.Match(page, "data-action=\"([^\"]+)\"").Groups[1].Value + "?action=show&id=" + network.ToString("N"), cookies));
+            HttpWebResponse none = site.Get("Resource/Network/Action/VTNDetailAction.aspx?action=show&id=" + Guid.NewGuid().ToString("N"), cookies);
+            // A table's rows, each its cells' texts joined by "|", a row's child rows (a bridge's or router's interfaces, a node's ports) after it.
+            Func<object, IEnumerable<string>> rows = null;
+            rows = list => ((System.Collections.IEnumerable)list ?? new object[0]).Cast<Dictionary<string, object>>().SelectMany(r => new[] { string.Join("|",
+                ((System.Collections.IEnumerable)r["cells"]).Cast<Dictionary<string, object>>().Select(c => (string)c["text"])) }.Concat(rows(r["childNodes"])));
+            Func<string, string[]> table = key => rows(((Dictionary<string, object>)((Dictionary<string, object>)shown[key])["tableModel"])["rows"]).ToArray();
+
+            Assert.Contains("\"id\":\"" + network.ToString("N") + "\",\"name\":\"vtn-" + name + "\"", menu);
+            Assert.Contains("openVTNDetail(this)", site.Read("Resource/Network/NetworkSetting.aspx", cookies));
+            Assert.Equal("Resource/Network/VTNDetail.aspx", opens.Groups[1].Value);
+            Assert.Contains("data-key=\"routertable\"", page);
+            Assert.Equal(new[] { "Name|vtn-" + name, "Destination Assignment|pfc-" + name }, table("TenantNetworktable"));
+            Assert.Equal(new[] { "vb-" + name + "|100|", "||if-" + name }, table("bridgetable"));
+            Assert.Equal(new[] { "r-" + name + "|||", "|if-" + name + "|10.9.0.1/24|" }, table("routertable"));
+            Assert.Contains("sw-" + name + "||", table("externaltable"));
+            Assert.Equal("|Gi0/1-" + name + "|100", table("externaltable")[Array.IndexOf(table("externaltable"), "sw-" + name + "||") + 1]);
+            Assert.Equal(HttpStatusCode.InternalServerError, none.StatusCode);
         }
 
         /// <summary>A port of a switch, as its page's port list opens it: its name and tagging and the machine connected with its NIC; an unknown port answers a fault.</summary>

@@ -57,7 +57,8 @@
 <h3>Network virtualization</h3>
 <p><span data-key="networkvirtualcombox" data-name="networkvirtual_select" data-change=""></span>
  Controller: <span data-key="controllercomobox" data-name="controller_select" data-change="action=changecontroller&amp;controllerid={controller_select}"></span>
- <label><input type="checkbox" name="vtncheckbox" value="true" data-key="showvtncheckbox" /> VTN</label> <span data-key="vtncomobox" data-name="vtn_select" data-change=""></span></p>
+ <label><input type="checkbox" name="vtncheckbox" value="true" data-key="showvtncheckbox" /> VTN</label> <span data-key="vtncomobox" data-name="vtn_select" data-change=""></span>
+ <button type="button" onclick="openVTNDetail(this)">Open the VTN's page</button></p>
 <table data-key="virtualbridgetable"></table>
 <fieldset name="vtnDefs" data-join="|" data-rows="virtualbridgetable"><legend>Virtual bridge</legend>
 <label>Name <input type="text" /></label> <select><option value="2">VLAN map</option><option value="1">Port map</option></select> <label>VLAN id <input type="text" /></label>
