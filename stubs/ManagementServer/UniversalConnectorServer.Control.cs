@@ -167,13 +167,14 @@ namespace ManagementServer
                     // The request changes what it marks in the VM's kept profile; the parts it does not send or mark stay as they were
                     // (ssc sends only what changes).
                     MachineProfile profile = WithParts(t.GetDao<Dao.MachineProfile>().ReadByTargetId(id)) ?? new MachineProfile();
-                    // A disk modified is one of its own disk partitions, resized.
+                    // A disk modified is one of its own disk partitions, resized and retyped.
                     foreach (DiskPartition partition in PartitionsOf(t, id).Where(p => (p.Type & DiskType.DataStore) != DiskType.DataStore))
                     {
                         StorageProfile modified = sent.FirstOrDefault(d => d.Request == ProfileRequest.Modify && d.DiskPartitionId == partition.Identifier);
                         if (modified != null)
                         {
                             partition.Size = modified.Size;
+                            partition.Type = PartitionType(modified);
                             t.GetDao<Dao.DiskPartition>().Update(partition);
                         }
                     }

@@ -129,13 +129,32 @@ namespace ManagementServer
             }
         }
 
-        /// <summary>Makes the disk one of the VM's own: a disk partition related to it, which the disk then names.</summary>
+        /// <summary>
+        /// Makes the disk one of the VM's own: a disk partition related to it (of its size and type, its name, else its number among
+        /// the VM's disks; no usage measured), which the disk then names.
+        /// </summary>
         private static void OwnDisk(Transaction t, Guid vmId, StorageProfile disk)
         {
-            DiskPartition partition = new DiskPartition { Name = disk.Name, Type = disk.DiskType, Size = disk.Size };
+            string name = string.IsNullOrEmpty(disk.Name) ? "Hard disk " + (PartitionsOf(t, vmId).Count(p => (p.Type & DiskType.DataStore) != DiskType.DataStore) + 1) : disk.Name;
+            DiskPartition partition = new DiskPartition { Name = name, Type = PartitionType(disk), Size = disk.Size, Usage = -1 };
             t.GetDao<Dao.DiskPartition>().Create(partition);
             SetRelation(t, "DiskPartition", partition.Identifier, vmId, true);
             disk.DiskPartitionId = partition.Identifier;
+        }
+
+        /// <summary>The partition's type of the disk: its own, a system or extended disk as the disk is one.</summary>
+        private static DiskType PartitionType(StorageProfile disk)
+        {
+            return disk.DiskType | (disk.Type == StorageType.SystemDisk ? DiskType.SystemDisk : disk.Type == StorageType.ExtendedDisk ? DiskType.ExtendedDisk : DiskType.None);
+        }
+
+        /// <summary>Makes the profile's disks (not its drives) the VM's own.</summary>
+        private static void OwnDisks(Transaction t, Guid vmId, MachineProfile profile)
+        {
+            foreach (StorageProfile disk in (profile.StorageProfiles ?? new StorageProfile[0]).Where(d => d.Type != StorageType.OpticalDrive))
+            {
+                OwnDisk(t, vmId, disk);
+            }
         }
 
         public string CreateVirtualMachine(Machine machineVM, Guid serverGroupIdentifier, Guid machineVmsIdentifier, Guid vmfsIdentifier, Guid[] hostIds, Guid resourcePoolId)
@@ -150,7 +169,7 @@ namespace ManagementServer
             return job;
         }
 
-        /// <summary>Makes a VM with the machine profile given (its configuration recorded as the VM's machine profile and its processor and memory parts).</summary>
+        /// <summary>Makes a VM with the machine profile given (its configuration recorded as the VM's machine profile, its disks its own in their slots, and its processor and memory parts).</summary>
         public string CreateEmptyVirtualMachine(Machine vm, Guid vmsId, MachineProfile profile, int osCode)
         {
             string job = null;
@@ -163,6 +182,8 @@ namespace ManagementServer
                 Machine created = CreateVM(t, vm, ReadVMServer(t, vmsId), Guid.Empty);
                 if (profile != null)
                 {
+                    OwnDisks(t, created.Identifier, profile);
+                    SetDeviceSlots(created, profile);
                     SetProfile<MachineProfile, Dao.MachineProfile>(t, created.Identifier, KeepParts(profile));
                     SetConfigurationParts(t, created, profile);
                 }
@@ -185,6 +206,7 @@ namespace ManagementServer
                 if (profile != null)
                 {
                     profile.Identifier = Guid.Empty;
+                    OwnDisks(t, vm.Identifier, profile);
                     SetProfile<MachineProfile, Dao.MachineProfile>(t, vm.Identifier, KeepParts(profile));
                     SetConfigurationParts(t, vm, profile);
                 }

@@ -251,6 +251,26 @@ namespace WebConsole.Tests
             Assert.Matches("\"text\":\"Memory Size\"[^}]*\\},\\{[^}]*\"text\":\"[^\"]*1024\"", detail);
         }
 
+        /// <summary>A VM made by the Create a VM form with a system and an extended disk lists both on its page, system disk first, with their sizes (GB) and types and no usage.</summary>
+        [Fact]
+        public void VMCreatedWithTwoDisks_ListsBothOnItsPage()
+        {
+            string name = Guid.NewGuid().ToString("N").Substring(0, 8);
+            Machine master = VirtualSiteTests.CreateVM(name);
+            made.Add(() => VirtualSiteTests.DeleteVM(master));
+            Guid vmServer = new ManagementServer.UniversalConnectorServer().GetVMServerMachineByVMMachineId(master.Identifier).Machine.Identifier;
+            CookieContainer cookies = site.LogIn();
+
+            site.Read("Virtual/Action/CreateVMbyTemplateAction.ashx?vmsid=" + vmServer.ToString("N") + "&action=clone&vmname=disks-" + name + "&templatelist=&costvalue=1&cpucount=1"
+                + "&cpusharevaluecheck=1000&cpulimit=0&cpureservation=0&memorysize=1024&memorysharevaluecheck=1000&memoryreservation=0&memorylimit=0&systemdisktypeliscombobox=Thin&systemdisksize=4096"
+                + "&checkbox-extenddisk=true&tabIndexs=extdisk-1_&extenddisktypeliscombobox1=Thick&extenddisksize1=2048&extenddiskdatastoreliscombobox1=" + Guid.NewGuid().ToString("N") + "ds-" + name
+                + "&extenddiskbusnumbercombobox1=SCSI0&extenddiskpositioncombobox1=1", cookies);
+            Guid vm = new ManagementServer.UniversalConnectorServer().EnumerateMachineByVMServerMachineId(vmServer).Single(m => m.Name == "disks-" + name).Identifier;
+            string disks = Part(site.Read("Virtual/Action/VMDetailAction.ashx?action=show&id=" + vm.ToString("N"), cookies), "virtualdisklisttable");
+
+            Assert.Matches("\"text\":\"-\".*\"text\":\"4.00\".*System Disk, Disk Type Thin.*\"text\":\"-\".*\"text\":\"2.00\".*Extended Disk, Disk Type Thick", disks);
+        }
+
         [Fact]
         public void VMImportedFromAnOvfUploaded_IsShownWithItsCpusAndMemory_ThenAFinishedJob_AndAnUnusedVMOfTheVMServer()
         {
