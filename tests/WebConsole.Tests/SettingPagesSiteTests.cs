@@ -145,7 +145,8 @@ namespace WebConsole.Tests
             Assert.Contains("openSettingView('Resource/Network/FirewallAdd.aspx'", list);
             Assert.Contains("data-act=\"add\"", form);
             Assert.Contains("name=\"ipaddress\"", form);
-            Assert.Contains(address, site.Read("Resource/Network/Action/FirewallListAction.aspx?action=show", cookies));
+            // Listed by its name, its address (the name cell's icon reads it).
+            Assert.Contains("\"alt\":\"" + address + "\"", site.Read("Resource/Network/Action/FirewallListAction.aspx?action=show", cookies));
         }
 
         /// <summary>A switch's Edit (from its page, the network device form with edit) saves its model name and description by editswitch.</summary>
