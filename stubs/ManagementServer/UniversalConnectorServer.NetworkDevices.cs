@@ -4,7 +4,7 @@
 // machine's NIC connected by TBL_PortRelation), the private VLANs of a
 // distributed switch (its VLANs of the type Private), the VLANs and networks seen from a VM server or
 // a group, the virtual tenant networks that the networks' settings define (with their bridges, routers
-// and the switches that hold the bridges' VLANs), and the collect and
+// and their controller's switches that hold the bridges' VLANs), and the collect and
 // firewall jobs (recorded as finished; the stand-in commands no device).
 using System;
 using System.Collections.Generic;
@@ -282,23 +282,29 @@ namespace ManagementServer
             return vtn != null && !string.IsNullOrEmpty(vtn.VirtualTenantNetworkName) ? vtn : null;
         }
 
-        /// <summary>The virtual tenant networks that the networks' settings define on the controller (each identified by its network).</summary>
+        /// <summary>The settings of the networks that name a virtual tenant network of the controller.</summary>
+        private static List<NetworkSetting> VtnNetworks(Transaction t, Guid controllerId)
+        {
+            return t.GetDao<Dao.Network>().Enumerate().Select(ToSetting).Where(s => VtnOf(s) != null && s.VirtualTenantNetworkSetting.ControllerId == controllerId).ToList();
+        }
+
+        /// <summary>The virtual tenant networks that the networks' settings define on the controller (each once by its name, identified by the first network that names it).</summary>
         public VirtualTenantNetwork[] EnumerateVirtualTenantNetworkByControllerId(Guid controllerId)
         {
             return Read(t =>
             {
                 Manager controller = t.GetDao<Dao.Manager>().Read(controllerId);
-                return t.GetDao<Dao.Network>().Enumerate().Select(ToSetting)
-                    .Where(s => VtnOf(s) != null && s.VirtualTenantNetworkSetting.ControllerId == controllerId)
+                return VtnNetworks(t, controllerId).GroupBy(s => s.VirtualTenantNetworkSetting.VirtualTenantNetworkName).Select(g => g.First())
                     .Select(s => new VirtualTenantNetwork { Identifier = s.Identifier, Name = s.VirtualTenantNetworkSetting.VirtualTenantNetworkName, DestinationManager = controller })
                     .ToArray();
             });
         }
 
         /// <summary>
-        /// The virtual tenant network of the network: its bridges with the VLAN each maps (none where its VLAN id is none) and the
-        /// router interfaces connected to each, its routers with their interfaces, and its external nodes: the switches that hold
-        /// the bridges' VLANs, each with its ports on them (port and VLAN).
+        /// The virtual tenant network of the network, with what every network that names it defines: its bridges with the VLAN
+        /// each maps (none where its VLAN id is none) and the router interfaces connected to each, its routers with their
+        /// interfaces, and its external nodes: the switches of its controller (those the controller manages, whose VLANs ssc vlan
+        /// delete -type pfc -manager reads) that hold the bridges' VLANs, each with its ports on them (port and VLAN).
         /// </summary>
         public VirtualTenantNetworkInfo GetVirtualTenantNetworkInfo(Guid vtnId)
         {
@@ -311,16 +317,20 @@ namespace ManagementServer
                     throw NotFound("Virtual tenant network", vtnId);
                 }
                 List<DeviceVlan> vlans = t.GetDao<Dao.Vlan>().Enumerate().ToList();
-                VirtualBridgeDefinition[] bridges = vtn.VirtualBridgeDefinitions ?? new VirtualBridgeDefinition[0];
+                List<NetworkSetting> settings = VtnNetworks(t, vtn.ControllerId).Where(s => s.VirtualTenantNetworkSetting.VirtualTenantNetworkName == vtn.VirtualTenantNetworkName).ToList();
+                VirtualBridgeDefinition[] bridges = settings.SelectMany(s => s.VirtualTenantNetworkSetting.VirtualBridgeDefinitions ?? new VirtualBridgeDefinition[0]).ToArray();
+                // A router of no name (the network form's save with its Router field empty) is none.
+                List<RouterDefinition> routers = settings.SelectMany(s => s.RouterDefinitions).Where(r => !string.IsNullOrEmpty(r.Name)).ToList();
                 // A router interface's MAC address is its Address (as ssc network add-router-if -mac gives it).
                 Func<NetworkProfile, DevicePort> port = nic => new DevicePort { Identifier = nic.Identifier, Name = nic.Name, IpAddress = nic.IpAddress, Netmask = nic.Netmask, MacAddress = nic.Address };
-                List<NetworkProfile> interfaces = setting.RouterDefinitions.SelectMany(r => r.InterfaceList).ToList();
+                List<NetworkProfile> interfaces = routers.SelectMany(r => r.InterfaceList).ToList();
                 Dictionary<Guid, VirtualExternalInfo> nodes = new Dictionary<Guid, VirtualExternalInfo>();
+                HashSet<Guid> switches = new HashSet<Guid>(DevicesOf(t, vtn.ControllerId).Select(d => d.Identifier));
                 foreach (DeviceVlan vlan in vlans.Where(v => bridges.Any(b => b.VlanId == v.VlanId)))
                 {
                     List<Guid> targets = t.GetDao<Dao.Vlan>().EnumerateTargetIds(vlan.Identifier);
                     List<DevicePort> ports = t.GetDao<Dao.DevicePort>().Enumerate(targets).ToList();
-                    foreach (NetworkDevice device in t.GetDao<Dao.NetworkDevice>().Enumerate(targets))
+                    foreach (NetworkDevice device in t.GetDao<Dao.NetworkDevice>().Enumerate(targets.Where(switches.Contains)))
                     {
                         VirtualExternalInfo node;
                         if (!nodes.TryGetValue(device.Identifier, out node))
@@ -342,7 +352,7 @@ namespace ManagementServer
                         InterfaceList = interfaces.Where(i => i.ConnectedDevice == b.Name).Select(port).ToArray(),
                         VlanList = b.VlanId > 0 ? new[] { new DeviceVlan { Name = b.Name, VlanId = b.VlanId } } : new DeviceVlan[0],
                     }).ToArray(),
-                    VirtualRouterList = setting.RouterDefinitions.Select(r => new VirtualRouterInfo { Router = r, InterfaceList = r.InterfaceList.Select(port).ToArray() }).ToArray(),
+                    VirtualRouterList = routers.Select(r => new VirtualRouterInfo { Router = r, InterfaceList = r.InterfaceList.Select(port).ToArray() }).ToArray(),
                     VirtualNodeList = nodes.Values.ToArray(),
                 };
             });

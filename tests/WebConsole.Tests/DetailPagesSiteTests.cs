@@ -232,8 +232,9 @@ namespace WebConsole.Tests
 
         /// <summary>
         /// The network form's VTN menu (a ProgrammableFlowController's VTNs, each item's id the VTN's) opens VTNDetail, whose action shows the VTN
-        /// with its controller, its bridge with its VLAN and the router interface connected to it, its router's interfaces, and the switch that holds
-        /// the bridge's VLAN with its port on it; a VTN that is none answers a fault.
+        /// with its controller, its bridge with its VLAN and the router interface connected to it, its router's interfaces, and the controller's switch
+        /// that holds the bridge's VLAN with its port on it (not a switch of no controller); a VTN that two networks name is one, with the bridges of
+        /// both; a VTN that is none answers a fault.
         /// </summary>
         [Fact]
         public void VTNDetail_OpenedFromTheNetworkFormsVTNMenu_ShowsItsBridgeRouterAndExternalNode()
@@ -245,21 +246,39 @@ namespace WebConsole.Tests
             DeviceVlan vlan;
             NetworkDevice device = CreateSwitch(name, out machine, out port, out vlan);
             var pfc = new Manager { Type = ManagerType.ProgrammableFlowController, HostName = "pfc-" + name };
-            VirtualSiteTests.Change(t => t.GetDao<ZenvoNor.ConfigurationManagement.Dao.Manager>().Create(pfc));
-            made.Add(() => VirtualSiteTests.Change(t => t.GetDao<ZenvoNor.ConfigurationManagement.Dao.Manager>().Delete(pfc)));
+            // The switch is one the controller manages (its external node); a switch of no controller holds VLAN 100 too.
+            Machine otherMachine;
+            DevicePort otherPort;
+            DeviceVlan otherVlan;
+            CreateSwitch(name + "-other", out otherMachine, out otherPort, out otherVlan);
+            VirtualSiteTests.Change(t => { t.GetDao<ZenvoNor.ConfigurationManagement.Dao.Manager>().Create(pfc); VirtualSiteTests.Relate(t, "Manager", pfc.Identifier, device.Identifier); });
+            made.Add(() => VirtualSiteTests.Change(t =>
+            {
+                using (var command = new System.Data.SqlClient.SqlCommand("DELETE FROM TBL_ManagerRelation WHERE ManagerId = @Id", t.Connection, t.DbTransaction))
+                {
+                    command.Parameters.AddWithValue("@Id", pfc.Identifier);
+                    command.ExecuteNonQuery();
+                }
+                t.GetDao<ZenvoNor.ConfigurationManagement.Dao.Manager>().Delete(pfc);
+            }));
             CookieContainer cookies = site.LogIn();
             string form = "Resource/Network/Action/NetworkSettingAction.aspx?action=";
             string controller = pfc.Identifier.ToString("N") + "pfc-" + name;
             site.Read(form + "save&actiontype=add&networkname=net-" + name + "&ipsubnetmask=255.255.255.0&networkvirtual_select=selectpfc&controller_select=" + controller
                 + "&vtncheckbox=true&vtn_select=vtn-" + name + "&vtnDefs=" + Uri.EscapeDataString("vb-" + name + "|2|100") + "&routerName=r-" + name
                 + "&intDefs=" + Uri.EscapeDataString("if-" + name + "|10.9.0.1/24|255.255.255.0|vb-" + name), cookies);
-            Guid network = data.EnumerateNetworkSetting().Single(s => s.Network.Name == "net-" + name).Network.Identifier;
-            made.Add(() => data.DeleteNetwork(new[] { network }));
+            // A second network of the same VTN, with one more bridge and no router.
+            site.Read(form + "save&actiontype=add&networkname=net2-" + name + "&ipsubnetmask=255.255.255.0&networkvirtual_select=selectpfc&controller_select=" + controller
+                + "&vtncheckbox=true&vtn_select=vtn-" + name + "&vtnDefs=" + Uri.EscapeDataString("vb2-" + name + "|2|200"), cookies);
+            Guid[] networks = data.EnumerateNetworkSetting().Where(s => s.Network.Name.EndsWith("-" + name)).Select(s => s.Network.Identifier).ToArray();
+            made.Add(() => data.DeleteNetwork(networks));
 
             string menu = site.Read(form + "changecontroller&controllerid=" + controller, cookies);
+            MatchCollection items = Regex.Matches(menu, "\\{[^{}]*\"name\":\"vtn-" + name + "\"[^{}]*\\}");
+            string network = Regex.Match(items[0].Value, "\"id\":\"([0-9a-f]{32})\"").Groups[1].Value;
             Match opens = Regex.Match(site.Read("console.js", cookies), "function openVTNDetail\\(button\\) \\{[^}]*select\\[name='vtn_select'\\][^}]*\\}[^}]*openSettingView\\(\"([^\"]+)\", null, \\{ parameters: \\{ id: id, parentId");
             string page = site.Read(opens.Groups[1].Value, cookies);
-            var shown = new JavaScriptSerializer().Deserialize<Dictionary<string, object>>(site.Read(Regex.Match(page, "data-action=\"([^\"]+)\"").Groups[1].Value + "?action=show&id=" + network.ToString("N"), cookies));
+            var shown = new JavaScriptSerializer().Deserialize<Dictionary<string, object>>(site.Read(Regex.Match(page, "data-action=\"([^\"]+)\"").Groups[1].Value + "?action=show&id=" + network, cookies));
             HttpWebResponse none = site.Get("Resource/Network/Action/VTNDetailAction.aspx?action=show&id=" + Guid.NewGuid().ToString("N"), cookies);
             // A table's rows, each its cells' texts joined by "|", a row's child rows (a bridge's or router's interfaces, a node's ports) after it.
             Func<object, IEnumerable<string>> rows = null;
@@ -267,14 +286,17 @@ namespace WebConsole.Tests
                 ((System.Collections.IEnumerable)r["cells"]).Cast<Dictionary<string, object>>().Select(c => (string)c["text"])) }.Concat(rows(r["childNodes"])));
             Func<string, string[]> table = key => rows(((Dictionary<string, object>)((Dictionary<string, object>)shown[key])["tableModel"])["rows"]).ToArray();
 
-            Assert.Contains("\"id\":\"" + network.ToString("N") + "\",\"name\":\"vtn-" + name + "\"", menu);
+            Assert.Equal(1, items.Count);
+            Assert.Contains(networks, n => n.ToString("N") == network);
             Assert.Contains("openVTNDetail(this)", site.Read("Resource/Network/NetworkSetting.aspx", cookies));
             Assert.Equal("Resource/Network/VTNDetail.aspx", opens.Groups[1].Value);
             Assert.Contains("data-key=\"routertable\"", page);
             Assert.Equal(new[] { "Name|vtn-" + name, "Destination Assignment|pfc-" + name }, table("TenantNetworktable"));
-            Assert.Equal(new[] { "vb-" + name + "|100|", "||if-" + name }, table("bridgetable"));
+            Assert.Equal(3, table("bridgetable").Length);
+            Assert.Contains("vb-" + name + "|100|;||if-" + name, string.Join(";", table("bridgetable")));
+            Assert.Contains("vb2-" + name + "|200|", table("bridgetable"));
             Assert.Equal(new[] { "r-" + name + "|||", "|if-" + name + "|10.9.0.1/24|" }, table("routertable"));
-            Assert.Contains("sw-" + name + "||", table("externaltable"));
+            Assert.Equal(new[] { "sw-" + name + "||" }, table("externaltable").Where(r => r.StartsWith("sw-" + name)));
             Assert.Equal("|Gi0/1-" + name + "|100", table("externaltable")[Array.IndexOf(table("externaltable"), "sw-" + name + "||") + 1]);
             Assert.Equal(HttpStatusCode.InternalServerError, none.StatusCode);
         }
