@@ -267,6 +267,26 @@ namespace WebConsole.Tests
         }
 
         [Fact]
+        public void ResourceRoot_TheFirewallRowsNode_OpensTheFirewallList_WhereTheFirewallIsListed()
+        {
+            var firewall = new NetworkDevice { Identifier = Guid.NewGuid(), Name = "fw-" + Guid.NewGuid().ToString("N"), Type = NetworkDeviceType.Firewall, ManagedStatus = ManagedStatus.Managed };
+            VirtualSiteTests.Change(t => t.GetDao<Dao.NetworkDevice>().Create(firewall));
+            try
+            {
+                CookieContainer cookies = site.LogIn();
+                string node = WebConsole.Perspective.Resource.TreeNodeIdUtility.GetNodeIdByType(WebConsole.Perspective.Resource.ResourceTreeNodeType.Firewall);
+
+                Assert.Equal("Resource/Network/FirewallList.aspx", NodePage("Resource", new Guid(node), cookies));
+                Assert.Contains("openDetailView('" + node, site.Read("Resource/Machine/Action/SystemResourceRootAction.aspx?action=show&id=" + new Guid().ToString("N"), cookies));
+                Assert.Contains(firewall.Name, site.Read("Resource/Network/Action/FirewallListAction.aspx?action=show&id=" + node, cookies));
+            }
+            finally
+            {
+                VirtualSiteTests.Change(t => t.GetDao<Dao.NetworkDevice>().Delete(firewall.Identifier));
+            }
+        }
+
+        [Fact]
         public void ARowOfAListThatIsNoTreeNode_OpensThePageOfTheListsRows()
         {
             var template = new Scenario { Identifier = Guid.NewGuid(), Name = "tpl-" + Guid.NewGuid().ToString("N"), Type = ScenarioType.Template };

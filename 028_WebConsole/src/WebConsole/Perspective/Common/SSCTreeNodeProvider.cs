@@ -83,7 +83,11 @@ namespace WebConsole.Perspective.Common
             }
             if (nodeType == NodeType.NetworkGroupTop)
             {
-                // A network device opens the page of its kind, its value the device.
+                // The switches, firewalls and load balancers nodes (the resource root's rows name them), each listing its devices;
+                // a network device stands under the node of its type and opens the page of its kind, its value the device.
+                SSCTreeNode switches = CreateFixedNode(viewType, "Switches", ResourceTreeNodeType.Switch, Resources.Messages.TreeNode_Resource_Switch, node);
+                SSCTreeNode firewalls = CreateFixedNode(viewType, "Firewalls", ResourceTreeNodeType.Firewall, Resources.Messages.TreeNode_Resource_Firewall, node);
+                SSCTreeNode loadBalancers = CreateFixedNode(viewType, "LoadBalancers", ResourceTreeNodeType.LB, Resources.Messages.TreeNode_Resource_LoadBalancer, node);
                 INetworkDeviceManager devices = SSCUtility.GetManagerByType(typeof(INetworkDeviceManager).Name) as INetworkDeviceManager;
                 foreach (NetworkDevice device in devices.EnumerateNetworkDevice() ?? new NetworkDeviceCollection())
                 {
@@ -92,11 +96,21 @@ namespace WebConsole.Perspective.Common
                     child.text = device.Name;
                     child.title = device.Description;
                     child.Value = device;
-                    node.Add(child);
+                    (device.Type == NetworkDeviceType.Firewall ? firewalls : device.Type == NetworkDeviceType.LoadBalancer ? loadBalancers : switches).Add(child);
                 }
                 return;
             }
             AddItems(manager, viewType, manager.EnumerateChildTreeNodeItem(viewType, new Guid(TreeNodeIdUtility.GetNodeIdByType(nodeType))), node);
+        }
+
+        /// <summary>A fixed node of the kind (its page from NodeUrls) under parent, its id that of its type (TreeNodeIdUtility).</summary>
+        private SSCTreeNode CreateFixedNode(ViewType viewType, string kind, ResourceTreeNodeType type, string text, SSCTreeNode parent)
+        {
+            SSCTreeNode node = NodeMaker.CreateTreeNode(viewType, kind);
+            node.id = TreeNodeIdUtility.GetNodeIdByType(type);
+            node.text = text;
+            parent.Add(node);
+            return node;
         }
 
         /// <summary>

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="Resource_Network_Action_SwitchGroupListAction" %>
