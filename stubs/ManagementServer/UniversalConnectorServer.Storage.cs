@@ -589,7 +589,7 @@ namespace ManagementServer
         }
 
         /// <summary>
-        /// The VM's disks (not the datastore that holds it), in the order of its profile (its system disk first) where it holds them;
+        /// The VM's disks (not the datastore that holds it), in the order of its profile (that of their slots) where it holds them;
         /// with rdmToLun, a raw device mapping is answered as the partition of the LUN it maps (on the VM server).
         /// </summary>
         public DiskPartitionCollection EnumerateDiskPartitionByVirtualMachineId(Guid machineIdentifier, bool rdmToLun)

@@ -130,12 +130,13 @@ namespace ManagementServer
         }
 
         /// <summary>
-        /// Makes the disk one of the VM's own: a disk partition related to it (of its size and type, its name, else its number among
-        /// the VM's disks; no usage measured), which the disk then names.
+        /// Makes the disk one of the VM's own: a disk partition related to it (of its size and type, its name, else the first number
+        /// among the VM's disks that none of them goes by; no usage measured), which the disk then names.
         /// </summary>
         private static void OwnDisk(Transaction t, Guid vmId, StorageProfile disk)
         {
-            string name = string.IsNullOrEmpty(disk.Name) ? "Hard disk " + (PartitionsOf(t, vmId).Count(p => (p.Type & DiskType.DataStore) != DiskType.DataStore) + 1) : disk.Name;
+            List<DiskPartition> own = PartitionsOf(t, vmId);
+            string name = string.IsNullOrEmpty(disk.Name) ? "Hard disk " + Enumerable.Range(1, own.Count + 1).First(n => !own.Any(p => p.Name == "Hard disk " + n)) : disk.Name;
             DiskPartition partition = new DiskPartition { Name = name, Type = PartitionType(disk), Size = disk.Size, Usage = -1 };
             t.GetDao<Dao.DiskPartition>().Create(partition);
             SetRelation(t, "DiskPartition", partition.Identifier, vmId, true);
@@ -202,14 +203,7 @@ namespace ManagementServer
                 // The VM is a copy of the template's VM: its cost and machine profile (CPUs, memory, disks, NICs).
                 Machine source = template.MachineId == Guid.Empty ? null : t.GetDao<Dao.Machine>().Read(template.MachineId);
                 Machine vm = CreateVM(t, new Machine { Name = machineName, Capacity = source == null ? 0 : source.Capacity }, ReadVMServer(t, vmsMachineIdentifier), vmfsIdentifier);
-                MachineProfile profile = source == null ? null : WithParts(t.GetDao<Dao.MachineProfile>().ReadByTargetId(source.Identifier));
-                if (profile != null)
-                {
-                    profile.Identifier = Guid.Empty;
-                    OwnDisks(t, vm.Identifier, profile);
-                    SetProfile<MachineProfile, Dao.MachineProfile>(t, vm.Identifier, KeepParts(profile));
-                    SetConfigurationParts(t, vm, profile);
-                }
+                CopyProfile(t, source, vm);
                 if (template.ScenarioImageId != Guid.Empty)
                 {
                     using (var command = new System.Data.SqlClient.SqlCommand("INSERT INTO TBL_ScenarioImageRelation (Identifier, MachineId, ScenarioImageId, LastUpdateDate) VALUES (@Identifier, @MachineId, @ImageId, @Now)", t.Connection, t.DbTransaction))
@@ -226,7 +220,20 @@ namespace ManagementServer
             return job;
         }
 
-        /// <summary>Copies the source VM (its description and kind) as a new VM on the VM server and datastore.</summary>
+        /// <summary>The VM is a copy of the source VM's machine profile (CPUs, memory, disks, NICs), its disks its own.</summary>
+        private static void CopyProfile(Transaction t, Machine source, Machine vm)
+        {
+            MachineProfile profile = source == null ? null : WithParts(t.GetDao<Dao.MachineProfile>().ReadByTargetId(source.Identifier));
+            if (profile != null)
+            {
+                profile.Identifier = Guid.Empty;
+                OwnDisks(t, vm.Identifier, profile);
+                SetProfile<MachineProfile, Dao.MachineProfile>(t, vm.Identifier, KeepParts(profile));
+                SetConfigurationParts(t, vm, profile);
+            }
+        }
+
+        /// <summary>Copies the source VM (its description, kind, cost and machine profile) as a new VM on the VM server and datastore.</summary>
         public string CopyVirtualMachine(Machine copyMahine, Guid sourceMachineId, Guid vmsMachineId, Guid datastoreId)
         {
             string job = null;
@@ -234,7 +241,9 @@ namespace ManagementServer
             {
                 Machine source = ReadVM(t, sourceMachineId);
                 copyMahine.Description = copyMahine.Description ?? source.Description;
+                copyMahine.Capacity = source.Capacity;
                 Machine vm = CreateVM(t, copyMahine, ReadVMServer(t, vmsMachineId), datastoreId);
+                CopyProfile(t, source, vm);
                 job = RecordJob(t, "CopyVirtualMachine", vm.Identifier, vm.Name);
             });
             return job;
@@ -366,7 +375,7 @@ namespace ManagementServer
         {
             XNamespace ovf = "http://schemas.dmtf.org/ovf/envelope/1", rasd = "http://schemas.dmtf.org/wbem/wscim/1/cim-schema/2/CIM_ResourceAllocationSettingData";
             int cpus = t.GetDao<Dao.Parts>().Enumerate(vm, PartsType.Processor).Sum(p => p.Quantity), memory = t.GetDao<Dao.Parts>().Enumerate(vm, PartsType.Memory).Sum(p => p.Spec);
-            // In the order of the VM's profile (its system disk first), where it holds them.
+            // In the order of the VM's profile (that of their slots), where it holds them.
             MachineProfile profile = t.GetDao<Dao.MachineProfile>().GetMachineProfile(vm);
             List<Guid> order = (profile == null || profile.StorageProfiles == null ? new StorageProfile[0] : profile.StorageProfiles).Select(d => d.DiskPartitionId).ToList();
             List<DiskPartition> disks = PartitionsOf(t, vm.Identifier).Where(p => (p.Type & DiskType.DataStore) != DiskType.DataStore).OrderBy(p => order.IndexOf(p.Identifier)).ToList();
