@@ -245,10 +245,11 @@ namespace WebConsole.Tests
             Assert.Contains("\"costvalue\":7", edit);
             Assert.Contains("\"cpunumber\":2", edit);
             Assert.Contains("\"memorysize\":1024", edit);
-            // Its page shows them too (from its processor and memory parts).
+            // Its page shows them too (from its processor and memory parts), in their units.
             string detail = site.Read("Virtual/Action/VMDetailAction.ashx?action=show&id=" + empty.ToString("N"), cookies);
             Assert.Matches("\"text\":\"Number of CPUs\"[^}]*\\},\\{[^}]*\"text\":\"2\"", detail);
-            Assert.Matches("\"text\":\"Memory Size\"[^}]*\\},\\{[^}]*\"text\":\"[^\"]*1024\"", detail);
+            Assert.Matches("\"text\":\"CPU Reservation\"[^}]*\\},\\{[^}]*\"text\":\"0 MHz\"", detail);
+            Assert.Matches("\"text\":\"Memory Size\"[^}]*\\},\\{[^}]*\"text\":\"1024 MB\"", detail);
         }
 
         /// <summary>A VM made by the Create a VM form with a system and an extended disk lists both on its page, system disk first, with their sizes (GB) and types and no usage.</summary>
