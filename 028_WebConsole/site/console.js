@@ -232,7 +232,8 @@ function viewOf(element) {
 function runAction(view, extra, after) {
     var params = merge(view.params, extra);
     request(view.getAttribute("data-action"), params, function (answer) {
-        if (answer && typeof answer == "object") { render(view, answer); }
+        // returnid: the tree node to go back to after the view's change (a released device's parent, the node a register page was opened from).
+        if (answer && typeof answer == "object") { render(view, answer); view.returnid = answer.returnid || view.returnid; }
         if (after) { after(answer); }
     });
 }
@@ -318,6 +319,8 @@ function act(element) {
     var send = function () {
         clearError();
         runAction(view, extra, function () {
+            // A view whose action names a node to go back to opens that node, as a click on it would, once the tree shows the change.
+            if (view.returnid) { loadTree(false, function () { openDetailView(view.returnid); }); return; }
             if (element.hasAttribute("data-show")) { runAction(view, {}); }
             if (element.hasAttribute("data-tree")) { loadTree(false); }
             // data-done: what to tell when the action answers nothing to show (a password changed).

@@ -85,7 +85,7 @@ namespace WebConsole.Tests
         }
 
         [Fact]
-        public void DiskArrayPage_DeletesTheCheckedVolumes_SavesAVolumesTag_ResetsTheArraysFault_AndShowsItsTopology()
+        public void DiskArrayPage_DeletesTheCheckedVolumes_SavesAVolumesTag_ResetsTheArraysFault_ShowsItsTopology_AndReleasesIt()
         {
             DiskArray array = ArrayWithVolumes("kept-" + name, "gone-" + name);
             DiskVolume[] volumes = data.EnumerateDiskVolumeByDiskArray(array);
@@ -113,6 +113,10 @@ namespace WebConsole.Tests
             // The reset, a finished job, is listed in the array's events with its severity Success.
             Assert.Matches("\"text\":\"Success\"[^}]*\\},\\{[^}]*\"text\":\"ResetObjectHardwareStatus\"", site.Read(page + "show", cookies));
             Assert.StartsWith("[{\"Message\"", site.Read("Resource/Storage/Action/DiskArrayDetailAction.aspx?action=errorreset&id=" + Guid.NewGuid().ToString("N"), cookies));
+            // The page's Release: the array is discovered again, and the answer names the storage node for the page to go back to.
+            Assert.Contains("releasediskarray", site.Read("Resource/Storage/DiskArrayDetail.aspx", cookies));
+            Assert.Contains("\"returnid\":\"" + WebConsole.Perspective.Resource.TreeNodeIdUtility.GetNodeIdByType(2) + "\"", site.Read(page + "releasediskarray", cookies));
+            Assert.Equal(ManagedStatus.Discovered, data.QueryDiskArray(array.Identifier).ManagedStatus);
         }
         [Fact]
         public void MachineAccount_FromTheMachinePage_IsAddedWithItsProtocol_EditedKeepingItsPassword_AndRefusedTwiceOfAType()

@@ -5,6 +5,7 @@
 <table data-key="baseinformationtable"></table>
 <table data-key="usageinformationtable"></table>
 <button type="button" data-act="errorreset" data-show>Reset the hardware status</button>
+<button type="button" data-act="releasediskarray" data-confirm="Release the disk array?" data-tree>Release</button>
 <h3>Disk volumes</h3>
 <p>Rows a page: <span data-key="displayCountCombBox" data-name="maxRow"></span></p>
 <table data-key="diskvolumelisttable" data-check data-columns="Name|Unique id|Storage pool|Number|Shared|Use|Size|Tag|Property"></table>
