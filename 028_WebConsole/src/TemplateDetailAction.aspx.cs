@@ -109,14 +109,14 @@ public partial class Resource_Software_TemplateDetailAction : SSCPage, IRequires
         string viewName = currentPerspective.Name;
         serializerData.Add("viewname", viewName);
 
-        // In the Resource view the path is resolved from the template id alone. Other views need
-        // the parent id and the template name.
+        // The path is the parent's node and the template: in the Resource view, whose tree holds no
+        // node of a template, the parent is the node whose list opened it; other views send it.
         if ("Resource".Equals(viewName))
         {
             //从Resource视图进入的情况
-            serializerData.Add("nodepath", InitNodepath(Request["id"]));
             // The tree's node whose list opened the template, under which its images' pages are opened.
             parentid = Session["selectedTreeNodeId"] as string;
+            serializerData.Add("nodepath", InitNodepath(viewName, parentid, softwareDetail.Name, ""));
         }
         else
         {

@@ -77,11 +77,12 @@ namespace WebConsole.Tests
         }
 
         /// <summary>
-        /// A template's page in the Resource view, opened from the template group's list: its image's name opens the image's page
-        /// under the group's node (it selected the image in the Resource tree, which holds no node of it: 500 "Software was not found").
+        /// A template's page in the Resource view, opened from the template group's list, stands under the group's node (its path was
+        /// empty, as the Resource tree holds no node of a template); its image's name opens the image's page under the group's node
+        /// (it selected the image in the Resource tree, which holds no node of it: 500 "Software was not found").
         /// </summary>
         [Fact]
-        public void TemplateDetail_InTheResourceView_ItsImageOpensTheImagesPage()
+        public void TemplateDetail_InTheResourceView_StandsUnderTheGroupsNode_ItsImageOpensTheImagesPage()
         {
             var data = new ManagementServer.UniversalConnectorServer();
             string name = Guid.NewGuid().ToString("N").Substring(0, 8);
@@ -113,8 +114,9 @@ namespace WebConsole.Tests
             Assert.Contains("openSettingView('Virtual/ImageDetail.aspx','Virtual/Action/ImageDetailAction.aspx',{parameters:{'action' : 'show','templateId':'"
                 + template.Identifier.ToString("N") + "','parentid':'" + groupId + "','id': '" + image + "'}", templatePage);
             Assert.Contains("\"imagename\":\"img-" + name + "\"", shown);
-            string path = shown.Substring(shown.IndexOf("\"nodepath\"", StringComparison.Ordinal));
-            Assert.Matches("\"id\":\"" + groupId + "\".*\"name\":\"tpl-" + name + "\".*\"name\":\"img-" + name + "\"", path.Substring(0, path.IndexOf(']')));
+            Func<string, string> path = answer => answer.Substring(answer.IndexOf("\"nodepath\"", StringComparison.Ordinal)).Split(']')[0];
+            Assert.Matches("\"id\":\"" + groupId + "\".*\"name\":\"tpl-" + name + "\"", path(templatePage));
+            Assert.Matches("\"id\":\"" + groupId + "\".*\"name\":\"tpl-" + name + "\".*\"name\":\"img-" + name + "\"", path(shown));
         }
     }
 }
