@@ -100,6 +100,24 @@ namespace WebConsole.Tests
             Assert.Contains("\"canimportvm\":\"true\"", site.Read(page + "checkfiletype", cookies));
         }
 
+        /// <summary>The VM server's template list names each template's clone kind as ssc's create template types it (full: Template; disk: with FullClone).</summary>
+        [Fact]
+        public void VMServerDetail_ListsItsTemplates_ByTheCloneKindSscTypesThem()
+        {
+            string name = Guid.NewGuid().ToString("N").Substring(0, 8);
+            Machine master;
+            Guid vmServer = CreateRunningVM(name, out master);
+            var full = new Scenario { Identifier = Guid.NewGuid(), Name = "full-" + name, Type = ScenarioType.Template, MachineId = master.Identifier };
+            var disk = new Scenario { Identifier = Guid.NewGuid(), Name = "disk-" + name, Type = ScenarioType.Template | ScenarioType.VMScenario | ScenarioType.FullClone, MachineId = master.Identifier };
+            VirtualSiteTests.Change(t => { t.GetDao<Dao.Scenario>().Create(full); t.GetDao<Dao.Scenario>().Create(disk); });
+            made.Add(() => VirtualSiteTests.Change(t => { t.GetDao<Dao.Scenario>().Delete(full.Identifier); t.GetDao<Dao.Scenario>().Delete(disk.Identifier); }));
+
+            string templates = Part(site.Read("Virtual/Action/VMServerDetailAction.aspx?action=show&id=" + vmServer.ToString("N"), site.LogIn()), "templatelist");
+
+            Assert.Matches("\"full-" + name + "\"[^\\]]*Full Clone", templates);
+            Assert.Matches("\"disk-" + name + "\"[^\\]]*Disk Clone", templates);
+        }
+
         [Fact]
         public void PortalHostsVM_GetsAnOpticalDriveAdded_ItsPathCleared_ThenRemoved_AndTheChecksTellAHostWithoutAMachine()
         {

@@ -18,14 +18,16 @@ namespace WebConsole.Web.Util
         /// <summary>
         /// A template's clone kind (in its short form when shortening), else the software's kind:
         /// OS image, application and update, backup, restore, script, deployed file, other.
+        /// As ssc's create template types them, a disk clone template has the FullClone flag and
+        /// a full clone template none of the clone flags.
         /// </summary>
         public static string GetSoftwareType(ScenarioType type, bool shortening)
         {
             if ((type & ScenarioType.Template) != 0)
             {
-                string kind = (type & ScenarioType.FullClone) != 0 ? "FullClone"
+                string kind = (type & ScenarioType.FullClone) != 0 ? "DiskClone"
                     : (type & ScenarioType.LinkedClone) != 0 ? "LinkedClone"
-                    : (type & ScenarioType.HardwareProfileClone) != 0 ? "HWProfileClone" : "DiskClone";
+                    : (type & ScenarioType.HardwareProfileClone) != 0 ? "HWProfileClone" : "FullClone";
                 return Messages.ResourceManager.GetString("Text_TemplateType_" + kind + (shortening ? "_Shortening" : ""));
             }
             if ((type & ScenarioType.IncludeOSImage) != 0)
