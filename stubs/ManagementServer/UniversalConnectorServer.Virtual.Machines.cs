@@ -203,7 +203,7 @@ namespace ManagementServer
                 // The VM is a copy of the template's VM: its cost and machine profile (CPUs, memory, disks, NICs).
                 Machine source = template.MachineId == Guid.Empty ? null : t.GetDao<Dao.Machine>().Read(template.MachineId);
                 Machine vm = CreateVM(t, new Machine { Name = machineName, Capacity = source == null ? 0 : source.Capacity }, ReadVMServer(t, vmsMachineIdentifier), vmfsIdentifier);
-                CopyProfile(t, source, vm);
+                CopyProfile(t, source, vm, vmfsIdentifier);
                 if (template.ScenarioImageId != Guid.Empty)
                 {
                     using (var command = new System.Data.SqlClient.SqlCommand("INSERT INTO TBL_ScenarioImageRelation (Identifier, MachineId, ScenarioImageId, LastUpdateDate) VALUES (@Identifier, @MachineId, @ImageId, @Now)", t.Connection, t.DbTransaction))
@@ -220,13 +220,18 @@ namespace ManagementServer
             return job;
         }
 
-        /// <summary>The VM is a copy of the source VM's machine profile (CPUs, memory, disks, NICs), its disks its own.</summary>
-        private static void CopyProfile(Transaction t, Machine source, Machine vm)
+        /// <summary>The VM is a copy of the source VM's machine profile (CPUs, memory, disks, NICs), its disks its own, on the datastore given (when one is; a raw disk stays on its LUN).</summary>
+        private static void CopyProfile(Transaction t, Machine source, Machine vm, Guid datastoreId)
         {
             MachineProfile profile = source == null ? null : WithParts(t.GetDao<Dao.MachineProfile>().ReadByTargetId(source.Identifier));
             if (profile != null)
             {
                 profile.Identifier = Guid.Empty;
+                DiskPartition datastore = datastoreId == Guid.Empty ? null : t.GetDao<Dao.DiskPartition>().Read(datastoreId);
+                foreach (StorageProfile disk in (profile.StorageProfiles ?? new StorageProfile[0]).Where(d => datastore != null && d.Type != StorageType.OpticalDrive && (d.DiskType & DiskType.Raw) != DiskType.Raw))
+                {
+                    disk.Location = datastore.Name;
+                }
                 OwnDisks(t, vm.Identifier, profile);
                 SetProfile<MachineProfile, Dao.MachineProfile>(t, vm.Identifier, KeepParts(profile));
                 SetConfigurationParts(t, vm, profile);
@@ -243,7 +248,7 @@ namespace ManagementServer
                 copyMahine.Description = copyMahine.Description ?? source.Description;
                 copyMahine.Capacity = source.Capacity;
                 Machine vm = CreateVM(t, copyMahine, ReadVMServer(t, vmsMachineId), datastoreId);
-                CopyProfile(t, source, vm);
+                CopyProfile(t, source, vm, datastoreId);
                 job = RecordJob(t, "CopyVirtualMachine", vm.Identifier, vm.Name);
             });
             return job;

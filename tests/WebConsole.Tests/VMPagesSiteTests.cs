@@ -270,6 +270,40 @@ namespace WebConsole.Tests
             Assert.Matches("\"text\":\"Memory Size\"[^}]*\\},\\{[^}]*\"text\":\"1024 MB\"", detail);
         }
 
+        /// <summary>A VM made by the Create a VM form from a template onto a datastore of its VM server has its system disk on that datastore (its edit page), not where its template's VM has it.</summary>
+        [Fact]
+        public void VMCreatedFromATemplateOntoADatastore_HasItsSystemDiskThere()
+        {
+            string name = Guid.NewGuid().ToString("N").Substring(0, 8);
+            Machine master = ProfiledVM(name);
+            Guid vmServer = new ManagementServer.UniversalConnectorServer().GetVMServerMachineByVMMachineId(master.Identifier).Machine.Identifier;
+            var datastore = new DiskPartition { Name = "ds-" + name, Type = DiskType.DataStore, Size = 1 << 20 };
+            var template = new Scenario { Identifier = Guid.NewGuid(), Name = "tpl-" + name, Type = ScenarioType.Template, MachineId = master.Identifier };
+            VirtualSiteTests.Change(t =>
+            {
+                t.GetDao<Dao.DiskPartition>().Create(datastore);
+                VirtualSiteTests.Relate(t, "DiskPartition", datastore.Identifier, vmServer);
+                t.GetDao<Dao.Scenario>().Create(template);
+            });
+            made.Add(() => VirtualSiteTests.Change(t =>
+            {
+                t.GetDao<Dao.Scenario>().Delete(template.Identifier);
+                using (var command = new System.Data.SqlClient.SqlCommand("DELETE FROM TBL_DiskPartitionRelation WHERE DiskPartitionId = @Id", t.Connection, t.DbTransaction))
+                {
+                    command.Parameters.AddWithValue("@Id", datastore.Identifier);
+                    command.ExecuteNonQuery();
+                }
+                t.GetDao<Dao.DiskPartition>().Delete(datastore.Identifier);
+            }));
+            CookieContainer cookies = site.LogIn();
+
+            site.Read("Virtual/Action/CreateVMbyTemplateAction.ashx?vmsid=" + vmServer.ToString("N") + "&action=clone&vmname=copy-" + name + "&templatelist=" + template.Identifier.ToString("N")
+                + "&vmfslist=" + datastore.Identifier.ToString("N"), cookies);
+            Guid copy = new ManagementServer.UniversalConnectorServer().EnumerateMachineByVMServerMachineId(vmServer).Single(m => m.Name == "copy-" + name).Identifier;
+
+            Assert.Contains("\"sysdiskdatastore\":\"ds-" + name + "\"", site.Read("Virtual/Action/VMEditAction.aspx?action=show&id=" + copy.ToString("N"), cookies));
+        }
+
         /// <summary>A VM made by the Create a VM form with a system and an extended disk lists both on its page, system disk first, with their sizes (GB) and types and no usage.</summary>
         [Fact]
         public void VMCreatedWithTwoDisks_ListsBothOnItsPage()
