@@ -209,6 +209,18 @@ namespace WebConsole.Tests
             Assert.Matches("\"text\":\"Cost\"[^}]*\\},\\{[^}]*\"text\":\"2\"", detail);
         }
 
+        /// <summary>The VM edit offers a thin system disk only its own type, as its submit replaces only the disk's format flags (Thick chosen made it "Thin, Thick").</summary>
+        [Fact]
+        public void VMEdit_OffersAThinSystemDiskOnlyItsOwnType()
+        {
+            Machine vm = ProfiledVM(Guid.NewGuid().ToString("N").Substring(0, 8));
+
+            string menu = Part(site.Read("Virtual/Action/VMEditAction.aspx?action=show&id=" + vm.Identifier.ToString("N"), site.LogIn()), "sysdisktype");
+
+            Assert.Contains("\"action\":\"Thin\"", menu);
+            Assert.DoesNotContain("\"action\":\"Thick\"", menu);
+        }
+
         /// <summary>The edit form's extended disks: one added (its datastore option is its id and name), then resized, then deleted, each read back by the edit page.</summary>
         [Fact]
         public void VMEdited_ExtendedDiskAddedResizedAndDeleted_IsReadBackByItsEditPage()

@@ -29,10 +29,15 @@ namespace WebConsole.Web.Util
             return (subType & MachineSubType.DiffClone) == MachineSubType.DiffClone;
         }
 
-        /// <summary>The system disk's type: differencing for a differential clone, else thin or thick, the disk's own selected.</summary>
+        /// <summary>
+        /// The system disk's type: differencing for a differential clone, else the disk's own thin or thick (the VM edit replaces
+        /// only a disk's format flags with the type chosen, so it turns neither into the other), thin or thick for a disk of neither.
+        /// </summary>
         public static SSCMenu InitSystemDiskTypeListComboBox(string id, DiskType current, MachineType vmType, bool isDiffClone)
         {
-            return DiskTypeMenu(id, current, isDiffClone ? new DiskType[] { DiskType.Differencing } : new DiskType[] { DiskType.Thin, DiskType.Thick });
+            DiskType own = current & (DiskType.Thin | DiskType.Thick);
+            return DiskTypeMenu(id, current, isDiffClone ? new DiskType[] { DiskType.Differencing }
+                : own == DiskType.Thin || own == DiskType.Thick ? new DiskType[] { own } : new DiskType[] { DiskType.Thin, DiskType.Thick });
         }
 
         /// <summary>A new extended disk's type: thin or thick, or a raw disk (a LUN) on VMware.</summary>
