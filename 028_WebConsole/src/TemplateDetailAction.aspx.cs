@@ -53,8 +53,9 @@ public partial class Resource_Software_TemplateDetailAction : SSCPage, IRequires
                 {
                     DeleteImage();
                     // parentid is read here because InitNodePathInfo is not called on this path.
-                    // The rebuilt image links still need it.
-                    parentid = Request["parentid"];
+                    // The rebuilt image links still need it: the node the view sends, or in the Resource
+                    // view, which sends none, the tree's node whose list opened the template.
+                    parentid = Request["parentid"] ?? Session["selectedTreeNodeId"] as string;
                     // The template is reloaded after the delete, so the returned image list no
                     // longer contains the deleted images.
                     softwareDetail = GetTemplateInformation(Request["id"]);
@@ -64,7 +65,7 @@ public partial class Resource_Software_TemplateDetailAction : SSCPage, IRequires
             case "setdefault":
                 {
                     ChangeDefaultImage();
-                    parentid = Request["parentid"];
+                    parentid = Request["parentid"] ?? Session["selectedTreeNodeId"] as string;
                     // The template is reloaded after the change, so the default image marker in
                     // column 0 follows the new default.
                     softwareDetail = GetTemplateInformation(Request["id"]);

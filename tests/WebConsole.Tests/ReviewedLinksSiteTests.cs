@@ -79,7 +79,8 @@ namespace WebConsole.Tests
         /// <summary>
         /// A template's page in the Resource view, opened from the template group's list, stands under the group's node (its path was
         /// empty, as the Resource tree holds no node of a template); its image's name opens the image's page under the group's node
-        /// (it selected the image in the Resource tree, which holds no node of it: 500 "Software was not found").
+        /// (it selected the image in the Resource tree, which holds no node of it: 500 "Software was not found"), also after a make
+        /// default (which rebuilt the links with no node, as the Resource view sends none).
         /// </summary>
         [Fact]
         public void TemplateDetail_InTheResourceView_StandsUnderTheGroupsNode_ItsImageOpensTheImagesPage()
@@ -109,10 +110,12 @@ namespace WebConsole.Tests
             site.Read("Common/MainPage/Action/BodyAction.aspx?action=RefreshTree", cookies);
             site.Read("Common/MainPage/Action/DetailAction.aspx?action=show&requestActionUrl=true&id=" + groupId, cookies);
             string templatePage = site.Read("Resource/Software/Action/TemplateDetailAction.aspx?action=show&id=" + template.Identifier.ToString("N"), cookies);
+            string changed = site.Read("Resource/Software/Action/TemplateDetailAction.aspx?action=setdefault&id=" + template.Identifier.ToString("N") + "&imageId=" + image, cookies);
             string shown = site.Read("Virtual/Action/ImageDetailAction.aspx?action=show&templateId=" + template.Identifier.ToString("N") + "&parentid=" + groupId + "&id=" + image, cookies);
 
             Assert.Contains("openSettingView('Virtual/ImageDetail.aspx','Virtual/Action/ImageDetailAction.aspx',{parameters:{'action' : 'show','templateId':'"
                 + template.Identifier.ToString("N") + "','parentid':'" + groupId + "','id': '" + image + "'}", templatePage);
+            Assert.Contains("'parentid':'" + groupId + "','id': '" + image + "'", changed);
             Assert.Contains("\"imagename\":\"img-" + name + "\"", shown);
             Func<string, string> path = answer => answer.Substring(answer.IndexOf("\"nodepath\"", StringComparison.Ordinal)).Split(']')[0];
             Assert.Matches("\"id\":\"" + groupId + "\".*\"name\":\"tpl-" + name + "\"", path(templatePage));
