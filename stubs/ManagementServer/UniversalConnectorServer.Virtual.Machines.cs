@@ -170,7 +170,10 @@ namespace ManagementServer
             return job;
         }
 
-        /// <summary>Makes a VM with the machine profile given (its configuration recorded as the VM's machine profile, its disks its own in their slots, and its processor and memory parts).</summary>
+        /// <summary>
+        /// Makes a VM with the machine profile given (its configuration recorded as the VM's machine profile, its disks its own in their slots, and its
+        /// processor and memory parts), on the datastore of the VM server that its system disk names (the form's datastore, the disk's Location).
+        /// </summary>
         public string CreateEmptyVirtualMachine(Machine vm, Guid vmsId, MachineProfile profile, int osCode)
         {
             string job = null;
@@ -180,7 +183,10 @@ namespace ManagementServer
             }
             Change(t =>
             {
-                Machine created = CreateVM(t, vm, ReadVMServer(t, vmsId), Guid.Empty);
+                Machine vms = ReadVMServer(t, vmsId);
+                StorageProfile systemDisk = profile == null ? null : (profile.StorageProfiles ?? new StorageProfile[0]).FirstOrDefault(d => d.Type == StorageType.SystemDisk);
+                Guid datastoreId = systemDisk == null ? Guid.Empty : DatastoresOf(t, vms.Identifier).Where(d => d.Name == systemDisk.Location).Select(d => d.Identifier).FirstOrDefault();
+                Machine created = CreateVM(t, vm, vms, datastoreId);
                 if (profile != null)
                 {
                     OwnDisks(t, created.Identifier, profile);

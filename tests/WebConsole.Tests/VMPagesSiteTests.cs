@@ -289,24 +289,10 @@ namespace WebConsole.Tests
             string name = Guid.NewGuid().ToString("N").Substring(0, 8);
             Machine master = ProfiledVM(name);
             Guid vmServer = new ManagementServer.UniversalConnectorServer().GetVMServerMachineByVMMachineId(master.Identifier).Machine.Identifier;
-            var datastore = new DiskPartition { Name = "ds-" + name, Type = DiskType.DataStore, Size = 1 << 20 };
+            DiskPartition datastore = MadeDatastore(name, vmServer);
             var template = new Scenario { Identifier = Guid.NewGuid(), Name = "tpl-" + name, Type = ScenarioType.Template, MachineId = master.Identifier };
-            VirtualSiteTests.Change(t =>
-            {
-                t.GetDao<Dao.DiskPartition>().Create(datastore);
-                VirtualSiteTests.Relate(t, "DiskPartition", datastore.Identifier, vmServer);
-                t.GetDao<Dao.Scenario>().Create(template);
-            });
-            made.Add(() => VirtualSiteTests.Change(t =>
-            {
-                t.GetDao<Dao.Scenario>().Delete(template.Identifier);
-                using (var command = new System.Data.SqlClient.SqlCommand("DELETE FROM TBL_DiskPartitionRelation WHERE DiskPartitionId = @Id", t.Connection, t.DbTransaction))
-                {
-                    command.Parameters.AddWithValue("@Id", datastore.Identifier);
-                    command.ExecuteNonQuery();
-                }
-                t.GetDao<Dao.DiskPartition>().Delete(datastore.Identifier);
-            }));
+            VirtualSiteTests.Change(t => t.GetDao<Dao.Scenario>().Create(template));
+            made.Add(() => VirtualSiteTests.Change(t => t.GetDao<Dao.Scenario>().Delete(template.Identifier)));
             CookieContainer cookies = site.LogIn();
 
             site.Read("Virtual/Action/CreateVMbyTemplateAction.ashx?vmsid=" + vmServer.ToString("N") + "&action=clone&vmname=copy-" + name + "&templatelist=" + template.Identifier.ToString("N")
@@ -314,6 +300,45 @@ namespace WebConsole.Tests
             Guid copy = new ManagementServer.UniversalConnectorServer().EnumerateMachineByVMServerMachineId(vmServer).Single(m => m.Name == "copy-" + name).Identifier;
 
             Assert.Contains("\"sysdiskdatastore\":\"ds-" + name + "\"", site.Read("Virtual/Action/VMEditAction.aspx?action=show&id=" + copy.ToString("N"), cookies));
+        }
+
+        /// <summary>A datastore ds-name of the VM server, deleted with its relations when the test ends.</summary>
+        private DiskPartition MadeDatastore(string name, Guid vmServer)
+        {
+            var datastore = new DiskPartition { Name = "ds-" + name, Type = DiskType.DataStore, Size = 1 << 20 };
+            VirtualSiteTests.Change(t =>
+            {
+                t.GetDao<Dao.DiskPartition>().Create(datastore);
+                VirtualSiteTests.Relate(t, "DiskPartition", datastore.Identifier, vmServer);
+            });
+            made.Add(() => VirtualSiteTests.Change(t =>
+            {
+                using (var command = new System.Data.SqlClient.SqlCommand("DELETE FROM TBL_DiskPartitionRelation WHERE DiskPartitionId = @Id", t.Connection, t.DbTransaction))
+                {
+                    command.Parameters.AddWithValue("@Id", datastore.Identifier);
+                    command.ExecuteNonQuery();
+                }
+                t.GetDao<Dao.DiskPartition>().Delete(datastore.Identifier);
+            }));
+            return datastore;
+        }
+
+        /// <summary>A VM made empty by the Create a VM form with its system disk on a datastore of its VM server is counted on that datastore (the VM server page's datastores: VMs/capacity).</summary>
+        [Fact]
+        public void VMCreatedEmptyWithItsSystemDiskOnADatastore_IsCountedOnIt()
+        {
+            string name = Guid.NewGuid().ToString("N").Substring(0, 8);
+            Machine master = VirtualSiteTests.CreateVM(name);
+            made.Add(() => VirtualSiteTests.DeleteVM(master));
+            Guid vmServer = new ManagementServer.UniversalConnectorServer().GetVMServerMachineByVMMachineId(master.Identifier).Machine.Identifier;
+            DiskPartition datastore = MadeDatastore(name, vmServer);
+            CookieContainer cookies = site.LogIn();
+
+            site.Read("Virtual/Action/CreateVMbyTemplateAction.ashx?vmsid=" + vmServer.ToString("N") + "&action=clone&vmname=empty-" + name + "&templatelist=&costvalue=1&cpucount=1"
+                + "&cpusharevaluecheck=1000&cpulimit=0&cpureservation=0&memorysize=1024&memorysharevaluecheck=1000&memoryreservation=0&memorylimit=0&systemdisktypeliscombobox=Thin&systemdisksize=4096"
+                + "&systemdiskdatastoreliscombobox=" + datastore.Identifier.ToString("N") + datastore.Name, cookies);
+
+            Assert.Matches("\"ds-" + name + "\".*?\"text\":\"1/", Part(site.Read("Virtual/Action/VMServerDetailAction.aspx?action=show&id=" + vmServer.ToString("N"), cookies), "VMFSInfoTable"));
         }
 
         /// <summary>A VM made by the Create a VM form with a system and an extended disk lists both on its page, system disk first, with their sizes (GB) and types and no usage.</summary>
