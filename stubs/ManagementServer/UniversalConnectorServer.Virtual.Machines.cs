@@ -233,14 +233,21 @@ namespace ManagementServer
             if (profile != null)
             {
                 profile.Identifier = Guid.Empty;
-                DiskPartition datastore = datastoreId == Guid.Empty ? null : t.GetDao<Dao.DiskPartition>().Read(datastoreId);
-                foreach (StorageProfile disk in (profile.StorageProfiles ?? new StorageProfile[0]).Where(d => datastore != null && d.Type != StorageType.OpticalDrive && (d.DiskType & DiskType.Raw) != DiskType.Raw))
-                {
-                    disk.Location = datastore.Name;
-                }
+                PutDisksOn(t, profile, datastoreId, false);
                 OwnDisks(t, vm.Identifier, profile);
                 SetProfile<MachineProfile, Dao.MachineProfile>(t, vm.Identifier, KeepParts(profile));
                 SetConfigurationParts(t, vm, profile);
+            }
+        }
+
+        /// <summary>Puts the profile's disks (its system disk alone when asked; not a raw disk, which stays on its LUN, nor a drive) on the datastore, when one is given.</summary>
+        private static void PutDisksOn(Transaction t, MachineProfile profile, Guid datastoreId, bool systemDiskOnly)
+        {
+            DiskPartition datastore = datastoreId == Guid.Empty ? null : t.GetDao<Dao.DiskPartition>().Read(datastoreId);
+            foreach (StorageProfile disk in (profile.StorageProfiles ?? new StorageProfile[0]).Where(d => datastore != null && d.Type != StorageType.OpticalDrive
+                && (d.DiskType & DiskType.Raw) != DiskType.Raw && (!systemDiskOnly || d.Type == StorageType.SystemDisk)))
+            {
+                disk.Location = datastore.Name;
             }
         }
 
@@ -299,7 +306,7 @@ namespace ManagementServer
             return job;
         }
 
-        /// <summary>Moves (migrates, fails over) the VMs from the source VM server to the destination, onto the datastore given.</summary>
+        /// <summary>Moves (migrates, fails over) the VMs from the source VM server to the destination, onto the datastore given with their disks.</summary>
         public string MoveVirtualMachine(Guid sourceVMServerIdentifier, Guid destinationVMServerIdentifier, Guid[] machineIdentifierList, Guid vmfsIdentifier,
             bool isMigrate, bool isMove, bool isFailover, bool autoPowerOn, bool isMigrateWithSuspend, bool isMoveWithShutdown, bool isMoveOnlySystemDisk, bool ignorePlacementRule)
         {
@@ -320,6 +327,12 @@ namespace ManagementServer
                         throw NotFound("VM of the source VM server", id);
                     }
                     PlaceVM(t, vm, destination, vmfsIdentifier);
+                    MachineProfile profile = vmfsIdentifier == Guid.Empty ? null : WithParts(t.GetDao<Dao.MachineProfile>().ReadByTargetId(vm.Identifier));
+                    if (profile != null)
+                    {
+                        PutDisksOn(t, profile, vmfsIdentifier, isMoveOnlySystemDisk);
+                        SetProfile<MachineProfile, Dao.MachineProfile>(t, vm.Identifier, KeepParts(profile));
+                    }
                     if (autoPowerOn)
                     {
                         vm.PowerStatus = PowerStatus.On;

@@ -142,6 +142,37 @@ namespace ZenvoNor.Tools.Tests
             }
         }
 
+        /// <summary>move machine -datastore puts the VM onto the datastore of its VM server with its disks (profile show -type storage).</summary>
+        [Fact]
+        public void AVMMovedOntoADatastore_HasItsDiskThere()
+        {
+            using (var server = new ManagementServer())
+            {
+                string vm = CreateVM();
+                string name = vm.Substring(3, 8);
+                Change(t =>
+                {
+                    Model.Machine vms = t.GetDao<Dao.Machine>().Enumerate().Single(m => m.Name == "esx-" + name);
+                    foreach (string datastore in new[] { "ds1-", "ds2-" })
+                    {
+                        var partition = new DiskPartition { Name = datastore + name, Type = DiskType.DataStore, Size = 1 << 20 };
+                        t.GetDao<Dao.DiskPartition>().Create(partition);
+                        Relate(t, "DiskPartition", partition.Identifier, vms.Identifier);
+                    }
+                });
+                server.Client.SetMachineProfile(ElementType.Machine, server.Client.EnumerateMachine().Single(m => m.Name == "vm-" + name).Identifier, new MachineProfile
+                {
+                    StorageProfiles = new[] { new StorageProfile { Type = StorageType.SystemDisk, Size = 3072, DiskType = DiskType.Thin, Location = "ds1-" + name } },
+                });
+                string output, error;
+
+                Assert.True(Program.Success == Ssc.Run(ssc, out output, out error, "move", "machine", "virtual:" + vm, "virtual:" + vm.Substring(0, vm.LastIndexOf('\\')), "-datastore", "ds2-" + name), error);
+
+                Assert.Equal(Program.Success, Ssc.Run(ssc, out output, out error, "profile", "show", "virtual:" + vm, "-type", "storage"));
+                Assert.Contains(",3072,ds2-" + name + ",", output);
+            }
+        }
+
         [Fact]
         public void ASnapshotTakenIsRenamedThroughTheListAndDeleted()
         {
