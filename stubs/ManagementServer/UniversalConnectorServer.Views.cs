@@ -214,9 +214,10 @@ namespace ManagementServer
             HashSet<Guid> placed = new HashSet<Guid>();
             items.AddRange(Hosted(t, t.GetDao<Dao.Manager>().Enumerate().ToList()).Where(r => servers.Contains(r.Key) && vms.ContainsKey(r.Value) && placed.Add(r.Value))
                 .Select(r => MachineNode(r.Key, vms[r.Value])));
-            items.AddRange(t.GetDao<Dao.DiskArray>().Enumerate().ToList()
+            // The managed disk arrays and network devices; a discovered one (released, or not registered) is on the register pages.
+            items.AddRange(t.GetDao<Dao.DiskArray>().Enumerate().Where(a => a.ManagedStatus == ManagedStatus.Managed).ToList()
                 .Select(a => new TreeNodeItem(FixedNode(NodeType.StorageGroupTop), a.Name, a.Identifier, null, MachineType.None, MachineSubType.None, SummaryStatus.Normal)));
-            items.AddRange(t.GetDao<Dao.NetworkDevice>().Enumerate().ToList()
+            items.AddRange(t.GetDao<Dao.NetworkDevice>().Enumerate().Where(d => d.ManagedStatus == ManagedStatus.Managed).ToList()
                 .Select(d => new TreeNodeItem(FixedNode(NodeType.NetworkGroupTop), d.Name, d.Identifier, null, MachineType.None, MachineSubType.None, SummaryStatus.Normal)));
         }
 

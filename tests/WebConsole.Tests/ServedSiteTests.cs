@@ -229,8 +229,8 @@ namespace WebConsole.Tests
             data.CreateDataCenter(datacenter, data.EnumerateManager().Single(m => m.HostName == site.HyperVManagerName).Identifier);
             var vmServer = new Machine { Identifier = Guid.NewGuid(), Name = "hv-" + tag, Type = MachineType.VMServer | MachineType.HyperV, ManagedStatus = ManagedStatus.Managed };
             var array = new DiskArray { Identifier = Guid.NewGuid(), Name = "array-" + tag, ManagedStatus = ManagedStatus.Managed };
-            var balancer = new NetworkDevice { Identifier = Guid.NewGuid(), Name = "lb-" + tag, Type = NetworkDeviceType.LoadBalancer };
-            var networkSwitch = new NetworkDevice { Identifier = Guid.NewGuid(), Name = "sw-" + tag, Type = NetworkDeviceType.GeneralSwitch };
+            var balancer = new NetworkDevice { Identifier = Guid.NewGuid(), Name = "lb-" + tag, Type = NetworkDeviceType.LoadBalancer, ManagedStatus = ManagedStatus.Managed };
+            var networkSwitch = new NetworkDevice { Identifier = Guid.NewGuid(), Name = "sw-" + tag, Type = NetworkDeviceType.GeneralSwitch, ManagedStatus = ManagedStatus.Managed };
             var device = new CustomObject { Identifier = Guid.NewGuid(), Name = "ups-" + tag, Type = "UPS", IPAddress = IPAddress.Parse("10.20.30.42") };
             VirtualSiteTests.Change(t =>
             {
@@ -263,6 +263,41 @@ namespace WebConsole.Tests
                     t.GetDao<Dao.NetworkDevice>().Delete(networkSwitch.Identifier);
                 });
                 data.DeleteCustomObject(new ZenvoNor.UniversalConnector.DeleteCustomObjectSpec { Name = device.Name });
+            }
+        }
+
+        [Fact]
+        public void ALoadBalancerAndADiskArrayReleasedFromTheirPages_LeaveTheTree_WhoseNodeTheyAnswerStays()
+        {
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 8);
+            var array = new DiskArray { Identifier = Guid.NewGuid(), Name = "array-" + tag, ManagedStatus = ManagedStatus.Managed };
+            var balancer = new NetworkDevice { Identifier = Guid.NewGuid(), Name = "lb-" + tag, Type = NetworkDeviceType.LoadBalancer, ManagedStatus = ManagedStatus.Managed };
+            VirtualSiteTests.Change(t =>
+            {
+                t.GetDao<Dao.DiskArray>().Create(array);
+                t.GetDao<Dao.NetworkDevice>().Create(balancer);
+            });
+            try
+            {
+                CookieContainer cookies = site.LogIn();
+                Assert.Equal("Resource/Network/LoadBalancerDetail.aspx", NodePage("Resource", balancer.Identifier, cookies));
+                Assert.Equal("Resource/Storage/DiskArrayDetail.aspx", NodePage("Resource", array.Identifier, cookies));
+
+                string lbNode = WebConsole.Perspective.Resource.TreeNodeIdUtility.GetNodeIdByType(WebConsole.Perspective.Resource.ResourceTreeNodeType.LB);
+                Assert.Contains("\"returnid\":\"" + lbNode + "\"", site.Read("Resource/Network/Action/LoadBalancerDetailAction.aspx?action=releaseloadbalancer&id=" + balancer.Identifier.ToString("N"), cookies));
+                site.Read("Resource/Storage/Action/DiskArrayDetailAction.aspx?action=releasediskarray&id=" + array.Identifier.ToString("N"), cookies);
+
+                Assert.Equal("no node " + balancer.Identifier, NodePage("Resource", balancer.Identifier, cookies));
+                Assert.Equal("no node " + array.Identifier, NodePage("Resource", array.Identifier, cookies));
+                Assert.Equal("Resource/Network/LoadBalancerList.aspx", NodePage("Resource", new Guid(lbNode), cookies));
+            }
+            finally
+            {
+                VirtualSiteTests.Change(t =>
+                {
+                    t.GetDao<Dao.DiskArray>().Delete(array.Identifier);
+                    t.GetDao<Dao.NetworkDevice>().Delete(balancer.Identifier);
+                });
             }
         }
 

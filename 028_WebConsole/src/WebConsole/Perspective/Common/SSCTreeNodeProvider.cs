@@ -84,12 +84,13 @@ namespace WebConsole.Perspective.Common
             if (nodeType == NodeType.NetworkGroupTop)
             {
                 // The switches, firewalls and load balancers nodes (the resource root's rows name them), each listing its devices;
-                // a network device stands under the node of its type and opens the page of its kind, its value the device.
+                // a managed network device stands under the node of its type and opens the page of its kind, its value the device;
+                // a discovered one (never registered, or released) is left out, as the lists leave it and the Register page lists it.
                 SSCTreeNode switches = CreateFixedNode(viewType, "Switches", ResourceTreeNodeType.Switch, Resources.Messages.TreeNode_Resource_Switch, node);
                 SSCTreeNode firewalls = CreateFixedNode(viewType, "Firewalls", ResourceTreeNodeType.Firewall, Resources.Messages.TreeNode_Resource_Firewall, node);
                 SSCTreeNode loadBalancers = CreateFixedNode(viewType, "LoadBalancers", ResourceTreeNodeType.LB, Resources.Messages.TreeNode_Resource_LoadBalancer, node);
                 INetworkDeviceManager devices = SSCUtility.GetManagerByType(typeof(INetworkDeviceManager).Name) as INetworkDeviceManager;
-                foreach (NetworkDevice device in devices.EnumerateNetworkDevice() ?? new NetworkDeviceCollection())
+                foreach (NetworkDevice device in (devices.EnumerateNetworkDevice() ?? new NetworkDeviceCollection()).FindAll(d => d.ManagedStatus == ManagedStatus.Managed))
                 {
                     SSCTreeNode child = NodeMaker.CreateTreeNode(viewType, GetNodeKind(device));
                     child.id = device.Identifier.ToString("N");
