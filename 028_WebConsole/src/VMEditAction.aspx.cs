@@ -1029,7 +1029,7 @@ public partial class Virtual_Action_VMEditAction : SSCPage, IRequiresSessionStat
             for (int i = 0; i < extDiskArry.Length; i++)
             { 
                 ExtendDiskInfomation disk = new ExtendDiskInfomation();
-                disk = MachineUtility.InitExtendDiskInfo(extDiskArry, i, deviceSlots, allLuns, machineType);
+                disk = MachineUtility.InitExtendDiskInfo(extDiskArry, i, deviceSlots, allLuns, machineType, true);
                 diskArry.Add(disk);
                 diskIds.Add(extDiskArry[i].Identifier);
             }

@@ -172,8 +172,8 @@ namespace WebConsole.Tests
             Assert.Contains("Number of CPUs", answer);
         }
 
-        /// <summary>A running VM with a profile of 1 CPU, 1024 MB and a 20 MB system disk, cost 1.</summary>
-        private Machine ProfiledVM(string name)
+        /// <summary>A running VM with a profile of 1 CPU, 1024 MB and a 20 MB system disk (and the extended disks given), cost 1.</summary>
+        private Machine ProfiledVM(string name, params StorageProfile[] extendedDisks)
         {
             Machine vm;
             CreateRunningVM(name, out vm);
@@ -182,7 +182,7 @@ namespace WebConsole.Tests
                 ComputerSystemProfile = new ComputerSystemProfile { Name = "vm-" + name, Cost = 1 },
                 CpuProfile = new ResourceAllocationBase { VirtualQuantity = 1 },
                 MemoryProfile = new ResourceAllocationBase { VirtualQuantity = 1024 },
-                StorageProfiles = new[] { new StorageProfile { Type = StorageType.SystemDisk, DiskType = DiskType.Thin, Size = 20, ControllerType = ControllerType.SCSI } },
+                StorageProfiles = new[] { new StorageProfile { Type = StorageType.SystemDisk, DiskType = DiskType.Thin, Size = 20, ControllerType = ControllerType.SCSI } }.Concat(extendedDisks).ToArray(),
                 NetworkProfiles = new NetworkProfile[0],
             });
             return vm;
@@ -219,6 +219,18 @@ namespace WebConsole.Tests
 
             Assert.Contains("\"action\":\"Thin\"", menu);
             Assert.DoesNotContain("\"action\":\"Thick\"", menu);
+        }
+
+        /// <summary>The VM edit offers an existing thin extended disk only its own type, as its submit replaces only the disk's format flags (Thick chosen made it "Thin, Thick").</summary>
+        [Fact]
+        public void VMEdit_OffersAThinExtendedDiskOnlyItsOwnType()
+        {
+            Machine vm = ProfiledVM(Guid.NewGuid().ToString("N").Substring(0, 8), new StorageProfile { Type = StorageType.ExtendedDisk, DiskType = DiskType.Thin, Size = 10, ControllerType = ControllerType.SCSI, Position = 1 });
+
+            string disks = Part(site.Read("Virtual/Action/VMEditAction.aspx?action=show&id=" + vm.Identifier.ToString("N"), site.LogIn()), "extenddisklistinfo");
+
+            Assert.Contains("\"action\":\"Thin\"", disks);
+            Assert.DoesNotContain("\"action\":\"Thick\"", disks);
         }
 
         /// <summary>The edit form's extended disks: one added (its datastore option is its id and name), then resized, then deleted, each read back by the edit page.</summary>

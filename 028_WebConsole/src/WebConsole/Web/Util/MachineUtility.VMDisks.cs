@@ -43,13 +43,19 @@ namespace WebConsole.Web.Util
         /// <summary>A new extended disk's type: thin or thick, or a raw disk (a LUN) on VMware.</summary>
         public static SSCMenu InitNewExtendDiskTypeListComboBox(string id, MachineType vmType)
         {
-            return ExtendDiskTypeMenu(id, vmType, DiskType.None);
+            return ExtendDiskTypeMenu(id, vmType, DiskType.None, false);
         }
 
-        private static SSCMenu ExtendDiskTypeMenu(string id, MachineType vmType, DiskType current)
+        /// <summary>
+        /// An extended disk's type: thin or thick, or a raw disk on VMware; only the disk's own one when asked (an existing disk in
+        /// the VM edit, which replaces only a disk's format flags with the type chosen), thin or thick for a disk of none.
+        /// </summary>
+        private static SSCMenu ExtendDiskTypeMenu(string id, MachineType vmType, DiskType current, bool ownTypeOnly)
         {
-            return DiskTypeMenu(id, current, (vmType & MachineType.VMware) == MachineType.VMware
-                ? new DiskType[] { DiskType.Thin, DiskType.Thick, DiskType.Raw_Physical, DiskType.Raw_Virtual } : new DiskType[] { DiskType.Thin, DiskType.Thick });
+            DiskType[] types = (vmType & MachineType.VMware) == MachineType.VMware
+                ? new DiskType[] { DiskType.Thin, DiskType.Thick, DiskType.Raw_Physical, DiskType.Raw_Virtual } : new DiskType[] { DiskType.Thin, DiskType.Thick };
+            DiskType own = current & (DiskType.Thin | DiskType.Thick | DiskType.Raw_Physical | DiskType.Raw_Virtual);
+            return DiskTypeMenu(id, current, !ownTypeOnly ? types : Array.IndexOf(types, own) >= 0 ? new DiskType[] { own } : new DiskType[] { DiskType.Thin, DiskType.Thick });
         }
 
         /// <summary>A disk type box of the types given (each value a DiskType name), those the current type has selected.</summary>
@@ -65,15 +71,15 @@ namespace WebConsole.Web.Util
             return menu;
         }
 
-        /// <summary>The i-th extended disk of the VM with its type, independence, size, datastore, file, LUN and slot (its own kept free for it).</summary>
-        public static ExtendDiskInfomation InitExtendDiskInfo(StorageProfile[] disks, int i, DeviceSlotInformation[] slots, LunSetting[] luns, MachineType vmType)
+        /// <summary>The i-th extended disk of the VM with its type (only its own for a disk the VM has, ownTypeOnly), independence, size, datastore, file, LUN and slot (its own kept free for it).</summary>
+        public static ExtendDiskInfomation InitExtendDiskInfo(StorageProfile[] disks, int i, DeviceSlotInformation[] slots, LunSetting[] luns, MachineType vmType, bool ownTypeOnly = false)
         {
             StorageProfile disk = disks[i];
             string tag = (i + 1).ToString();
             ExtendDiskInfomation info = new ExtendDiskInfomation();
             info.Identifier = disk.Identifier;
             info.ExtendDiskTagFlag = disk.Identifier.ToString();
-            info.ExtendDiskType = ExtendDiskTypeMenu("extdisktypecombobox" + tag, vmType, disk.DiskType);
+            info.ExtendDiskType = ExtendDiskTypeMenu("extdisktypecombobox" + tag, vmType, disk.DiskType, ownTypeOnly);
             info.IsExtendDiskIndependent = StorageUtility.IsIndependentDisk(disk.DiskType);
             info.ExtendDiskModelType = StorageUtility.InitDiskIndependentTypeListComboBox("extdiskindependenttypecombobox" + tag, disk.DiskType);
             info.ExtendDiskSize = disk.Size.ToString();
