@@ -162,14 +162,23 @@ namespace ZenvoNor.Tools.Tests
                 });
                 server.Client.SetMachineProfile(ElementType.Machine, server.Client.EnumerateMachine().Single(m => m.Name == "vm-" + name).Identifier, new MachineProfile
                 {
-                    StorageProfiles = new[] { new StorageProfile { Type = StorageType.SystemDisk, Size = 3072, DiskType = DiskType.Thin, Location = "ds1-" + name } },
+                    StorageProfiles = new[]
+                    {
+                        new StorageProfile { Type = StorageType.SystemDisk, Size = 3072, DiskType = DiskType.Thin, Location = "ds1-" + name },
+                        new StorageProfile { Type = StorageType.ExtendedDisk, Size = 1024, DiskType = DiskType.Thin, Location = "ds1-" + name },
+                    },
                 });
                 string output, error;
 
-                Assert.True(Program.Success == Ssc.Run(ssc, out output, out error, "move", "machine", "virtual:" + vm, "virtual:" + vm.Substring(0, vm.LastIndexOf('\\')), "-datastore", "ds2-" + name), error);
-
+                // Within its own manager, only the system disk may be moved (the check compared the manager with a machine, so it was always refused).
+                Assert.True(Program.Success == Ssc.Run(ssc, out output, out error, "move", "machine", "virtual:" + vm, "virtual:" + vm.Substring(0, vm.LastIndexOf('\\')), "-datastore", "ds2-" + name, "-onlysystemdisk"), error);
                 Assert.Equal(Program.Success, Ssc.Run(ssc, out output, out error, "profile", "show", "virtual:" + vm, "-type", "storage"));
                 Assert.Contains(",3072,ds2-" + name + ",", output);
+                Assert.Contains(",1024,ds1-" + name + ",", output);
+
+                Assert.True(Program.Success == Ssc.Run(ssc, out output, out error, "move", "machine", "virtual:" + vm, "virtual:" + vm.Substring(0, vm.LastIndexOf('\\')), "-datastore", "ds2-" + name), error);
+                Assert.Equal(Program.Success, Ssc.Run(ssc, out output, out error, "profile", "show", "virtual:" + vm, "-type", "storage"));
+                Assert.Contains(",1024,ds2-" + name + ",", output);
             }
         }
 

@@ -254,7 +254,7 @@ namespace ZenvoNor.Tools.VM
             Logger.DebugLogging(string.Format("Destination  Manager:{0}, ID: {1}", destManager.HostName, destManager.Identifier.ToString("B")));
             // Inside this block the destination manager must be a VirtualCenter, the source must
             // have the same manager type, and -onlysystemdisk is refused.
-            if (sourceManager.Identifier != destMachine.Identifier)
+            if (sourceManager.Identifier != destManager.Identifier)
             {
                 // 移動先の判定
                 if (destManager.Type != ManagerType.VirtualCenter || destManager.Type == ManagerType.HyperVCluster)
