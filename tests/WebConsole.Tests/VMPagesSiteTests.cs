@@ -335,6 +335,10 @@ namespace WebConsole.Tests
             return datastore;
         }
 
+        /// <summary>The Create a VM form of no template: 1 CPU, 1024 MB, a 4096 MB thin system disk, cost 1.</summary>
+        private const string EmptyVMForm = "&templatelist=&costvalue=1&cpucount=1&cpusharevaluecheck=1000&cpulimit=0&cpureservation=0&memorysize=1024"
+            + "&memorysharevaluecheck=1000&memoryreservation=0&memorylimit=0&systemdisktypeliscombobox=Thin&systemdisksize=4096";
+
         /// <summary>A VM made empty by the Create a VM form with its system disk on a datastore of its VM server is counted on that datastore (the VM server page's datastores: VMs/capacity).</summary>
         [Fact]
         public void VMCreatedEmptyWithItsSystemDiskOnADatastore_IsCountedOnIt()
@@ -346,8 +350,7 @@ namespace WebConsole.Tests
             DiskPartition datastore = MadeDatastore(name, vmServer);
             CookieContainer cookies = site.LogIn();
 
-            site.Read("Virtual/Action/CreateVMbyTemplateAction.ashx?vmsid=" + vmServer.ToString("N") + "&action=clone&vmname=empty-" + name + "&templatelist=&costvalue=1&cpucount=1"
-                + "&cpusharevaluecheck=1000&cpulimit=0&cpureservation=0&memorysize=1024&memorysharevaluecheck=1000&memoryreservation=0&memorylimit=0&systemdisktypeliscombobox=Thin&systemdisksize=4096"
+            site.Read("Virtual/Action/CreateVMbyTemplateAction.ashx?vmsid=" + vmServer.ToString("N") + "&action=clone&vmname=empty-" + name + EmptyVMForm
                 + "&systemdiskdatastoreliscombobox=" + datastore.Identifier.ToString("N") + datastore.Name, cookies);
 
             Assert.Matches("\"ds-" + name + "\".*?\"text\":\"1/", Part(site.Read("Virtual/Action/VMServerDetailAction.aspx?action=show&id=" + vmServer.ToString("N"), cookies), "VMFSInfoTable"));
@@ -363,14 +366,13 @@ namespace WebConsole.Tests
             Guid vmServer = new ManagementServer.UniversalConnectorServer().GetVMServerMachineByVMMachineId(master.Identifier).Machine.Identifier;
             CookieContainer cookies = site.LogIn();
 
-            site.Read("Virtual/Action/CreateVMbyTemplateAction.ashx?vmsid=" + vmServer.ToString("N") + "&action=clone&vmname=disks-" + name + "&templatelist=&costvalue=1&cpucount=1"
-                + "&cpusharevaluecheck=1000&cpulimit=0&cpureservation=0&memorysize=1024&memorysharevaluecheck=1000&memoryreservation=0&memorylimit=0&systemdisktypeliscombobox=Thin&systemdisksize=4096"
+            site.Read("Virtual/Action/CreateVMbyTemplateAction.ashx?vmsid=" + vmServer.ToString("N") + "&action=clone&vmname=disks-" + name + EmptyVMForm
                 + "&checkbox-extenddisk=true&tabIndexs=extdisk-1_&extenddisktypeliscombobox1=Thick&extenddisksize1=2048&extenddiskdatastoreliscombobox1=" + Guid.NewGuid().ToString("N") + "ds-" + name
                 + "&extenddiskbusnumbercombobox1=SCSI0&extenddiskpositioncombobox1=1", cookies);
             Guid vm = new ManagementServer.UniversalConnectorServer().EnumerateMachineByVMServerMachineId(vmServer).Single(m => m.Name == "disks-" + name).Identifier;
             string disks = Part(site.Read("Virtual/Action/VMDetailAction.ashx?action=show&id=" + vm.ToString("N"), cookies), "virtualdisklisttable");
 
-            Assert.Matches("\"text\":\"-\".*\"text\":\"4.00\".*System Disk, Disk Type Thin.*\"text\":\"-\".*\"text\":\"2.00\".*Extended Disk, Disk Type Thick", disks);
+            Assert.Matches("\"text\":\"-\".*\"text\":\"4.00\".*\"System Disk, Thin\".*\"text\":\"-\".*\"text\":\"2.00\".*\"Extended Disk, Thick\"", disks);
         }
 
         [Fact]
