@@ -588,10 +588,7 @@ namespace ManagementServer
             return partitions;
         }
 
-        /// <summary>
-        /// The VM's disks (not the datastore that holds it), in the order of its profile (that of their slots) where it holds them;
-        /// with rdmToLun, a raw device mapping is answered as the partition of the LUN it maps (on the VM server).
-        /// </summary>
+        /// <summary>The VM's disks (DisksOf); with rdmToLun, a raw device mapping is answered as the partition of the LUN it maps (on the VM server).</summary>
         public DiskPartitionCollection EnumerateDiskPartitionByVirtualMachineId(Guid machineIdentifier, bool rdmToLun)
         {
             DiskPartitionCollection partitions = new DiskPartitionCollection();
@@ -599,9 +596,7 @@ namespace ManagementServer
             {
                 Machine vm = ReadVM(t, machineIdentifier);
                 Machine vms = VMServerOfVM(t, vm.Identifier);
-                MachineProfile profile = WithParts(t.GetDao<Dao.MachineProfile>().ReadByTargetId(vm.Identifier));
-                List<Guid> order = (profile == null || profile.StorageProfiles == null ? new StorageProfile[0] : profile.StorageProfiles).Select(d => d.DiskPartitionId).ToList();
-                return PartitionsOf(t, vm.Identifier).Where(p => (p.Type & DiskType.DataStore) != DiskType.DataStore).OrderBy(p => order.IndexOf(p.Identifier)).Select(p => rdmToLun && (p.Type & DiskType.Rdm) == DiskType.Rdm && vms != null
+                return DisksOf(t, vm.Identifier).Select(p => rdmToLun && (p.Type & DiskType.Rdm) == DiskType.Rdm && vms != null
                     ? PartitionsOf(t, vms.Identifier).FirstOrDefault(l => l.DiskVolumeId == p.DiskVolumeId && (l.Type & DiskType.Rdm) != DiskType.Rdm) ?? p : p).ToList();
             }).ForEach(partitions.Add);
             return partitions;

@@ -149,6 +149,14 @@ namespace ManagementServer
             return disk.DiskType | (disk.Type == StorageType.SystemDisk ? DiskType.SystemDisk : disk.Type == StorageType.ExtendedDisk ? DiskType.ExtendedDisk : DiskType.None);
         }
 
+        /// <summary>The VM's disks (not the datastore that holds it), in the order of its profile (that of their slots) where it holds them.</summary>
+        private static List<DiskPartition> DisksOf(Transaction t, Guid vmId)
+        {
+            MachineProfile profile = WithParts(t.GetDao<Dao.MachineProfile>().ReadByTargetId(vmId));
+            List<Guid> order = (profile == null || profile.StorageProfiles == null ? new StorageProfile[0] : profile.StorageProfiles).Select(d => d.DiskPartitionId).ToList();
+            return PartitionsOf(t, vmId).Where(p => (p.Type & DiskType.DataStore) != DiskType.DataStore).OrderBy(p => order.IndexOf(p.Identifier)).ToList();
+        }
+
         /// <summary>Makes the profile's disks (not its drives) the VM's own.</summary>
         private static void OwnDisks(Transaction t, Guid vmId, MachineProfile profile)
         {
@@ -399,10 +407,7 @@ namespace ManagementServer
         {
             XNamespace ovf = "http://schemas.dmtf.org/ovf/envelope/1", rasd = "http://schemas.dmtf.org/wbem/wscim/1/cim-schema/2/CIM_ResourceAllocationSettingData";
             int cpus = t.GetDao<Dao.Parts>().Enumerate(vm, PartsType.Processor).Sum(p => p.Quantity), memory = t.GetDao<Dao.Parts>().Enumerate(vm, PartsType.Memory).Sum(p => p.Spec);
-            // In the order of the VM's profile (that of their slots), where it holds them.
-            MachineProfile profile = t.GetDao<Dao.MachineProfile>().GetMachineProfile(vm);
-            List<Guid> order = (profile == null || profile.StorageProfiles == null ? new StorageProfile[0] : profile.StorageProfiles).Select(d => d.DiskPartitionId).ToList();
-            List<DiskPartition> disks = PartitionsOf(t, vm.Identifier).Where(p => (p.Type & DiskType.DataStore) != DiskType.DataStore).OrderBy(p => order.IndexOf(p.Identifier)).ToList();
+            List<DiskPartition> disks = DisksOf(t, vm.Identifier);
             Func<string, string, object, XElement> item = (type, name, more) => new XElement(ovf + "Item", new XElement(rasd + "ElementName", name), more, new XElement(rasd + "ResourceType", type));
             XElement hardware = new XElement(ovf + "VirtualHardwareSection",
                 cpus > 0 ? item("3", "CPU", new XElement(rasd + "VirtualQuantity", cpus)) : null,
