@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
+using System.Globalization;
 using System.Text;
 using System.Xml.Serialization;
 using ZenvoNor.ConfigurationManagement.Dao;
@@ -65,7 +66,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.EventHistoryTableAdapters
             queryBuilder.AppendFormat("FROM TBL_EventHistory ");
             // Both bounds are exclusive, so rows stamped exactly at pastDateTime or nowDateTime
             // are left out.
-            queryBuilder.AppendFormat("WHERE (AcceptDate > '{0}') AND (AcceptDate < '{1}') ", pastDateTime, nowDateTime);
+            queryBuilder.AppendFormat(CultureInfo.InvariantCulture, "WHERE (AcceptDate > '{0:yyyy-MM-ddTHH:mm:ss.fff}') AND (AcceptDate < '{1:yyyy-MM-ddTHH:mm:ss.fff}') ", pastDateTime, nowDateTime);
 
             if (whereInStringBuilder != null)
             {
@@ -155,7 +156,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.EventHistoryTableAdapters
             queryBuilder.AppendFormat("FROM TBL_EventHistory ");
             // Unlike the stored command above, the range here is written into the query text. The
             // job filter is combined with it before TOP picks the newest rows.
-            queryBuilder.AppendFormat("WHERE (AcceptDate > '{0}') AND (AcceptDate < '{1}') ", pastDateTime, nowDateTime);
+            queryBuilder.AppendFormat(CultureInfo.InvariantCulture, "WHERE (AcceptDate > '{0:yyyy-MM-ddTHH:mm:ss.fff}') AND (AcceptDate < '{1:yyyy-MM-ddTHH:mm:ss.fff}') ", pastDateTime, nowDateTime);
             queryBuilder.AppendFormat("AND JobNumber IS NOT NULL ");
             if (whereInStringBuilder != null)
             {
