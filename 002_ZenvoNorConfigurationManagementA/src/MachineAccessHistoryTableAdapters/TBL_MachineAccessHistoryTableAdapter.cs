@@ -199,7 +199,7 @@ WHERE           (DeleteMachine IS NOT NULL)";
                 "ePoolName, Revision, RevisionEnd, RevisionPowerOnMinutes, RevisionRunningMinutes" +
                 ", RevisionStart, Running, ServiceEnd, ServiceStart, Suspend, ThreadId, TotalPowe" +
                 "rOnMinutes, TotalRunningMinutes FROM TBL_MachineAccessHistory WHERE (Uuid = @Mach" +
-                "ineUuid) AND (Identifier NOT IN (SELECT Identifier FROM TBL_Machine))";
+                "ineUuid) AND (MachineId NOT IN (SELECT Identifier FROM TBL_Machine))";
             this._commandCollection[this.QueryIndex_GetNoMachineByUuid].CommandType = global::System.Data.CommandType.Text;
             // The UUID is bound as a Variant with no source column, so the caller sets the value
             // directly before execution.
