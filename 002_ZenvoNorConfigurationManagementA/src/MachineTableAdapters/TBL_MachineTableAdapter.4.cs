@@ -447,10 +447,9 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.MachineTableAdapters
             return Utility.EnumerateModel<Machine>(
                 delegate(SqlDataReader reader, ExtendedParameter epDao)
                 {
-                    // Unlike every other query here, the row is returned without ReadAll, so
-                    // machines found by name come back with only the columns ModelReader.Machine
-                    // itself fills.
-                    return ModelReader.Machine(reader, epDao);
+                    // As with every other query here, ReadAll runs after ModelReader.Machine, so
+                    // machines found by name carry the related data as well.
+                    return this.ReadAll(ModelReader.Machine(reader, epDao));
                 }
                 , c, ExtendedParameterDao);
         }
