@@ -2078,7 +2078,7 @@ namespace ZenvoNor.Provider.VM.HyperV {
     }
 
     internal uint ModifyResourceSettings(HyperVScope scope, string[] data, out HyperVJob job) {
-      return HyperVWMIV2.ModifyResourceSettings(Scope, data, out job);
+      return HyperVWMIV2.ModifyResourceSettings(scope, data, out job);
     }
 
     internal ManagementObject GetDefaultFeatureSetting(string featureId) {
