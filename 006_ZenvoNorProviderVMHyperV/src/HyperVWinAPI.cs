@@ -22,7 +22,7 @@ namespace ZenvoNor.Provider.VM.HyperV
         /// 空き容量取得用インポート関数.
         /// </summary>
         [DllImport("Kernel32.dll", SetLastError = true)]
-        private static extern bool GetDiskFreeSpaceEx(string DirectoryPath, out ulong freeBytes, out ulong totalBytes, ulong free);
+        private static extern bool GetDiskFreeSpaceEx(string DirectoryPath, out ulong freeBytes, out ulong totalBytes, IntPtr free);
 
         //認証用
         [DllImport("advapi32.dll", SetLastError = true)]
@@ -41,7 +41,7 @@ namespace ZenvoNor.Provider.VM.HyperV
             // each part must already carry its own.
             string RemoteMountPath = vinfo.RemoteHostName + vinfo.MountPoint;
             Logger.Debug.Log("Remote host's mount path is {0}.", RemoteMountPath);
-            bool success = GetDiskFreeSpaceEx(RemoteMountPath, out freeBytes, out totalBytes, 0);
+            bool success = GetDiskFreeSpaceEx(RemoteMountPath, out freeBytes, out totalBytes, IntPtr.Zero);
             if (!success)
             {
                 // The error code is read right after the failing call, before other calls can
