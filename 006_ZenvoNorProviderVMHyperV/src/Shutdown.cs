@@ -156,7 +156,7 @@ namespace ZenvoNor.Provider.VM.HyperV
             #region Update DB
             List<PublicModel::Machine> oldmachines = DaoUtility.GetMachines(host);
             
-            UpdateCmdbMachineStatus(PowerStatus.Running, OperatingSystemStatus.NA);
+            UpdateCmdbMachineStatus(PowerStatus.Halted, OperatingSystemStatus.NA);
 
             // Safe and cluster shutdowns already ensured no VM was running, so there are no VM
             // statuses to change.

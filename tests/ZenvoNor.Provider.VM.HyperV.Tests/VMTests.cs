@@ -147,6 +147,13 @@ namespace ZenvoNor.Provider.VM.HyperV.Tests
         }
 
         [Fact]
+        public void AShutDownHostIsRecordedOff()
+        {
+            Assert.Null(Run(provider.Shutdown(manager, added.VMServerMachine, false)).Exception);
+            Assert.Equal(PowerStatus.Off, Read(t => t.GetDao<Dao.Machine>().Read(added.VMServerMachine.Identifier)).PowerStatus);
+        }
+
+        [Fact]
         public void ARebootedHostIsWaitedForUntilItAnswersAgain()
         {
             Assert.Null(Run(provider.Reboot(manager, added.VMServerMachine)).Exception);
