@@ -236,9 +236,8 @@ namespace ZenvoNor.Provider
 		/// <returns>adjusted consumption</returns>
 		public ResourceSet GetAdjustedConsumed(ResourceSet consumed)
 		{
-			// This uses the raw Capacity, so a tag that only AdjustedCapacity would know about
-			// still counts as not found here.
-			return GetAdjustedConsumed(consumed, Capacity);
+			// This uses AdjustedCapacity, which also holds the entries of tagged-only resources.
+			return GetAdjustedConsumed(consumed, AdjustedCapacity);
 		}
 
 		/// <summary>
@@ -442,7 +441,7 @@ namespace ZenvoNor.Provider
 			}
 
 			Dictionary<string, long> resources = AdjustedRemaining.GetNameAndValues();
-			// The load goes through the same tag adjustment against Capacity, so tags unknown to
+			// The load goes through the same tag adjustment against AdjustedCapacity, so tags unknown to
 			// the pool add nothing to it.
 			Dictionary<string, long> load = GetAdjustedConsumed(rs).GetNameAndValues();
 
