@@ -496,6 +496,7 @@ namespace ZenvoNor.Tools
             catch (Exception ex)
             {
                 LogWriter.Exception(GetMethodName(), ex);
+                ShowMessage(ex.Message, MessageBoxIcon.Stop);
             }
             finally
             {
