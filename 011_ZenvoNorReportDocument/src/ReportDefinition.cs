@@ -662,6 +662,10 @@ namespace ZenvoNor.ReportDocument
         /// <returns>ラベル。</returns>
         private string MakeLabel()
         {
+            if (Width > 0 && To <= From)
+            {
+                To = From + Width;
+            }
             // 周辺値指定なし
             if (Width <= 0 && To < From)
             {
