@@ -172,6 +172,12 @@ namespace ZenvoNor.ReportDocument
         private void RetrieveMachineData(Machine machine, ServerDefinition sdef,
             ServerGroup group, Transaction session)
         {
+            MachineData existing;
+            if (Machines.TryGetValue(machine.Identifier, out existing) && existing.VMServer != null)
+            {
+                // Already registered as a guest through its host's guest list.
+                return;
+            }
             MachineData mdata = MachineData.New(machine, sdef);
             Machines[machine.Identifier] = mdata;
             SetGroupProperties(mdata, group, session);
@@ -213,7 +219,15 @@ namespace ZenvoNor.ReportDocument
             // registered here and not through the IsVM branch.
             foreach (Machine machine in daoMachine.Enumerate(manager))
             {
-                MachineData data = MachineData.New(
+                MachineData data;
+                if (Machines.TryGetValue(machine.Identifier, out data) && VMs.Contains(data))
+                {
+                    // Already registered through the VM branch: linked to this host, not added twice.
+                    data.VMServer = vmsdata;
+                    vmsdata.VMs.Add(data);
+                    continue;
+                }
+                data = MachineData.New(
                     machine, daoSd.Read(machine));
                 Machines[machine.Identifier] = data;
                 // Guests get their owner group from their own server definition, because the
