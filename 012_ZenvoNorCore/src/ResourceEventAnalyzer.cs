@@ -297,10 +297,10 @@ namespace ZenvoNor.Core
 							ResourceEventListener.Logger(DLevel.INFO,
 								String.Format(CultureInfo.CurrentCulture, "[{0}] ResourceEvent's Manager Type is {1}",
 								resourceEvents[0].EventNumber,
-									manager.Type.ToString())
+									manager == null ? "(none)" : manager.Type.ToString())
 								);
 
-							curPolicy = getPolicyFromManager(manager);
+							curPolicy = manager == null ? null : getPolicyFromManager(manager);
 							if (curPolicy != null)
 							{
 								ResourceEventListener.Logger(DLevel.INFO,
