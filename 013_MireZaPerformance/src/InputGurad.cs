@@ -63,6 +63,7 @@ namespace MireZa.Performance
     case (char)0x0016: // Ctrl+V
     case (char)0x0018: // Ctrl+X
     case (char)0x001a: // Ctrl+Z
+    case (char)0x0008: // Backspace
     case (char)0x0020: // Space
     case '+':
     case ',':
@@ -100,6 +101,7 @@ namespace MireZa.Performance
        switch (ch)
        {
            // 半角数字のみ入力可能にする
+           case (char)0x0008: // Backspace
            case (char)0x0003: // Ctrl+C
            case (char)0x0016: // Ctrl+V
            case (char)0x0018: // Ctrl+X
