@@ -189,6 +189,7 @@ namespace MireZa.Performance
                 //全てのReSummaryデータを順に読み込む
                 foreach (ReSummaryInfo info in _SummaryInfoList)
                 {
+                    readerEnd = end;
                     //サマリ対象範囲開始と読み込み対象範囲終了を、サマリ対象範囲終了と読み込み対象範囲開始を比較。
                     //読み込み対象範囲に開始時刻が範囲終了時刻を過ぎている場合と、読み込み対象範囲終了時刻が範囲終了時刻を過ぎている場合は読み込まない
                     if (readerEnd < info.StartTime || info.EndTime < readerStart)
@@ -203,7 +204,7 @@ namespace MireZa.Performance
                         readerStart = info.StartTime;
                     }
                     //読み込み終了時刻が範囲終了時刻に入っていない場合
-                    else if (info.EndTime < readerEnd)
+                    if (info.EndTime < readerEnd)
                     {
                         //読み込み終了時刻を範囲終了時刻に書き換える
                         readerEnd = info.EndTime;
