@@ -58,6 +58,7 @@ namespace MireZa.Performance
             {
                 sql.Append(" where ").Append(whereString);
             }
+            sql.Append(" order by Datetime asc");
             
             DBConnection.Open();
 
