@@ -539,7 +539,7 @@ namespace MireZa.Performance
 
             try
             {
-                if (NewServerGroupName == null)
+                if (NewServerGroupName.Length == 0)
                 {
                     throw new UserInputException(RmConsole.MsgNullServerGroupName);
                 }
