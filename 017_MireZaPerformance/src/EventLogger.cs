@@ -138,15 +138,16 @@ namespace MireZa.Performance
                 // Example: "perf.log" gives the pattern "perf.log.*", which finds "perf.log.1",
                 // "perf.log.2" and so on.
                 String searchName = fileNameArray[fileNameArray.Length - 1] + ".*";
+                int partCount = fileNameArray[fileNameArray.Length - 1].Split('.').Length + 1;
                 foreach (var tfi in di.GetFiles(searchName))
                 {
                     String[] splitFileName = tfi.Name.Split('.');
-                    // A file counts as a generation only when its name splits into three
-                    // dot-separated parts; "perf.log.3" qualifies, while a name with more dots is
-                    // skipped. uint.Parse throws on a non-numeric suffix, and that exception ends
-                    // up swallowed in WriteLine.
-                    if (splitFileName.Length == 3
-                        && uint.Parse(splitFileName[2]) >= _maxLogFileCount - 1)
+                    // A file counts as a generation only when its name has one more dot-separated
+                    // part than the log file name; "perf.log.3" qualifies, while a name with more
+                    // dots is skipped. uint.Parse throws on a non-numeric suffix, and that exception
+                    // ends up swallowed in WriteLine.
+                    if (splitFileName.Length == partCount
+                        && uint.Parse(splitFileName[partCount - 1]) >= _maxLogFileCount - 1)
                         DeleteLogFile(tfi);
                 }
 
@@ -156,8 +157,8 @@ namespace MireZa.Performance
                     foreach (var tfi in di.GetFiles(searchName))
                     {
                         String[] splitFileName = tfi.Name.Split('.');
-                        if (splitFileName.Length == 3
-                            && i.ToString().Equals(splitFileName[2]))
+                        if (splitFileName.Length == partCount
+                            && i.ToString().Equals(splitFileName[partCount - 1]))
                             MoveLogFile(tfi, _logFileName + "." + (i + 1).ToString());
                     }
                 }
@@ -194,8 +195,8 @@ namespace MireZa.Performance
         //ファイルが他プロセスに使用されていた場合、0.5秒後に移動を再試行
         private static void MoveLogFile(System.IO.FileInfo sourceFile, string destFileName)
         {
-            // Same unbounded 0.5 s retry as the delete; a destination that already exists makes
-            // MoveTo fail every time, so the loop never ends.
+            // On failure waits 0.5 s once and gives up; the rotation is tried again on a later
+            // write, so the writer lock is not held forever.
             while (true)
             {
                 try
@@ -205,7 +206,7 @@ namespace MireZa.Performance
                 catch
                 {
                     System.Threading.Thread.Sleep(500);
-                    continue;
+                    break;
                 }
                 break;
             }
