@@ -18,8 +18,8 @@ namespace MireZa.Performance
 
         public void Add(ExecuteCommandInformantion commanddata)
         {
-            // The lock is static, so every instance shares it; Remove and Get do not take it
-            // themselves.
+            // The lock is static, so every instance shares it; Remove does not take it
+            // itself.
             lock ( _thisLock )
             {
                 // Expired entries are removed on every add, which keeps the list from growing
@@ -64,6 +64,7 @@ namespace MireZa.Performance
         /// <returns>指定条件の実行コマンド情報（条件に合致しない場合はnullを返す）</returns>
         public ExecuteCommandInformantion Get(string command, DateTime baseTime, TimeSpan gatheringSpan)
         {
+            lock ( _thisLock )
             foreach(ExecuteCommandInformantion info in this.CommandList)
             {
                 // Only entries with the same command and the same span can match.
