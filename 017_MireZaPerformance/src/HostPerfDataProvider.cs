@@ -372,9 +372,9 @@ namespace MireZa.Performance
                     return ret * 1024;
                 //DISK遅延時間
                 case PerfMetricCounter.IDX_DISK_READ_LATENCY:
-                    return ret * 1024;
+                    return ret;
                 case PerfMetricCounter.IDX_DISK_WRITE_LATENCY:
-                    return ret * 1024;
+                    return ret;
                 //メモリサイズ
                 case PerfMetricCounter.IDX_USED_MB:
                     return ret / 1024;
