@@ -52,7 +52,7 @@ namespace MireZa.Performance
 				{
 					try
 					{
-						if ( update )
+						if ( update && ((ServerData)en.Value).Server != null )
 						{
 							switch(((ServerData)en.Value).Server.GatheringStatus)
 							{

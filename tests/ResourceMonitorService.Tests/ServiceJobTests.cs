@@ -322,6 +322,17 @@ namespace ResourceMonitorService.Tests
         }
 
         [Fact]
+        public void ALiveGraphTakesANewSampleOfAServerNoLongerKnown()
+        {
+            RealTimeGraphData graph = new RealTimeGraphData(new ServerGroupNode(), StatisticalMethod.Average);
+            foreach (bool update in new[] { false, true })
+            {
+                graph.AddData(new ServerData { ServerID = -5, Data = new Data { Time = DateTime.UtcNow, Value = 1f } }, update);
+                graph.AddStatisticalData(update);
+            }
+        }
+
+        [Fact]
         public void AConsolesServiceConfigurationIsStored()
         {
             RemoteServerServiceInterface remote = Db.Remote();
