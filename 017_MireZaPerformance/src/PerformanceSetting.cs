@@ -328,11 +328,12 @@ namespace MireZa.Performance
 
                             }
                         }
-                        // When no local script instance remains, length stays 0 and the readjust
-                        // scope is switched off instead of storing 0 minutes.
+                        // When no local script instance remains, length stays 0, the readjust
+                        // scope is switched off and the stored time is reset to 0 minutes.
                         if (length == 0)
                         {
                             ServiceRegistry.SummaryManager.ReadjustSummaryDataScope = false;
+                            ServiceRegistry.SummaryManager.ReadjustTime = 0;
                         }
                         else
                         {
