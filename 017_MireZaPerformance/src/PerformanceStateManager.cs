@@ -69,6 +69,8 @@ namespace MireZa.Performance
 			lock(this)
 			{
 
+				foreach(PerformanceState oldPer in PerformanceStates)
+					oldPer.End();
 				PerformanceStates.Clear();
 
 				//表を応答した時のカウント補完用
