@@ -258,9 +258,9 @@ namespace MireZa.Performance
             try
             {
                 ServiceRegistry.Service.WriteTrace("SvPerformanceCollectSetting.GetSetting", true);
-                // This locks the list itself, not this object, so it does not exclude writers that
-                // lock this; copies are handed out so callers cannot change stored targets.
-                lock (this._Targets)
+                // This locks this object, as the writers do, so they are excluded while reading;
+                // copies are handed out so callers cannot change stored targets.
+                lock (this)
                 {
                     ClientPerformanceCollectSetting newSetting = new ClientPerformanceCollectSetting();
                     foreach (PerformanceCollectTarget target in this._Targets)
