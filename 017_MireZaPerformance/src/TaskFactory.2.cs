@@ -698,11 +698,11 @@ namespace MireZa.Performance
                 // サーバーの閾値監視をすべて削除
                 foreach (ThresholdMonitoringInstance inf in ServiceRegistry.ThresholdManager.ThresholdMonitoringInstances)
                 {
-                    if (inf.Target.NodeID == Server.ID &&
+                    if (inf.TargetNodeID == Server.ID &&
                         inf.TargetNodeLevel == RmTargetNodeLevel.ServerNode)
                     {
                         tasks.Add(new TIThresholdMonitoringInstanceDeleting(
-                            ServiceRegistry.ThresholdManager, inf.Target, inf.Target.NodeID, inf.TargetNodeLevel));
+                            ServiceRegistry.ThresholdManager, inf.Target, inf.TargetNodeID, inf.TargetNodeLevel));
                     }
                 }
 
