@@ -309,8 +309,9 @@ namespace MireZa.Performance
 				}
 				foreach(ThresholdTarget trg in _ThresholdTargets)
 				{
-					clone._ThresholdTargets.Add(trg.Copy());
-					trg.Method = clone.GetMethod(trg.Method.ID);
+					ThresholdTarget copyTrg = trg.Copy();
+					copyTrg.Method = clone.GetMethod(trg.Method.ID);
+					clone._ThresholdTargets.Add(copyTrg);
 				}
 			}
 			return clone;
