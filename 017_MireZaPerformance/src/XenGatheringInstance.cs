@@ -31,7 +31,7 @@ namespace MireZa.Performance
 			:
 			base(groupNode, serverNode, pfmInf, pfmInfEntity, gatheringSpan)
 		{
-			if (pfmInf.Type == PerformanceInformationSettingType.Builtin
+			if (pfmInf.Type != PerformanceInformationSettingType.Builtin
 				|| PfmEntity.GetType() == typeof(LinuxPerformanceInformation))
 			{
 				PfmEntity = pfmInfEntity;
