@@ -114,7 +114,7 @@ namespace MireZa.Performance
             // These values fill the NetResource that describes the remote share; only lpRemoteName
             // varies between calls.
             Int32 RESOURCE_GLOBALNET = 2;
-            Int32 RESOURCETYPE_ANY = 0x1;
+            Int32 RESOURCETYPE_ANY = 0x0;
             Int32 RESOURCEDISPLAYTYPE_GENERIC = 0x3;
             Int32 RESOURCEUSAGE_CONNECTABLE = 0x1;
 
