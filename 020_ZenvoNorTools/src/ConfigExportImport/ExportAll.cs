@@ -845,7 +845,7 @@ namespace ZenvoNor.Tools.ConfigExportImport
                             }
                             catch (ArgumentException)
                             {
-                                Console.WriteLine(string.Format(culture, string.Format(Resource.AllreadyAdded, subFolder)));
+                                Console.WriteLine(string.Format(culture, Resource.AllreadyAdded, subFolder));
                                 Logger.DebugLogging(subFolder + " has already been added.");
                             }
                         }
@@ -864,7 +864,7 @@ namespace ZenvoNor.Tools.ConfigExportImport
                         }
                         catch (ArgumentException)
                         {
-                            Console.WriteLine(string.Format(culture, string.Format(Resource.AllreadyAdded, folderName)));
+                            Console.WriteLine(string.Format(culture, Resource.AllreadyAdded, folderName));
                             Logger.DebugLogging(folderName + " has already been added(folder).");
                         }
                     }
