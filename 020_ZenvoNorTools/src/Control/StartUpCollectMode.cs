@@ -12,7 +12,7 @@ namespace ZenvoNor.Tools.Control
     /// </summary>
     [CommandAttribute("startup-collect-mode", Help = "COMMANDStartUpCollectMode",
          Description = "TargetStartUpCollectMode")]
-    [CommandAttribute("startup collect mode", Alias = "change-collect-mode")]
+    [CommandAttribute("startup collect mode", Alias = "startup-collect-mode")]
     [CommandConstantsAttribute(MinParamNumber = 1, MaxParamNumber = 2, PollingInterval = 3000)]
     [UcConnection(Inhibit = true)]
     class StartUpCollectMode : CommandBase
