@@ -597,8 +597,8 @@ namespace ZenvoNor.Tools.Image
           }
         }
 
-        // The package name is found by a case-insensitive substring search starting after the
-        // first character, so the first package name in the list that appears anywhere wins.
+        // The package name is found by a case-insensitive substring search, so the first package
+        // name in the list that appears anywhere wins.
         imagename = CheckPackage(target, (null != targetScenario) ? targetScenario : scenarioList[0]);
         if (null == imagename)
         {
@@ -624,8 +624,8 @@ namespace ZenvoNor.Tools.Image
         }
         else if ((null != softwarename) && (null == imagename))
         {
-          // Here the 3 skips "/" plus two further characters, so "App/=-x" gives "-x".
-          commandOption = target.Substring(softwarename.Length + 3);
+          // Here the 1 skips "/", so "App/-x" gives "-x".
+          commandOption = target.Substring(softwarename.Length + 1);
         }
         else
         {
@@ -679,7 +679,7 @@ namespace ZenvoNor.Tools.Image
       SoftwareCommandOptionDetail sod = packageOptions[scenario.Identifier];
       foreach (SoftwareImageDetail sid in sod.SoftwareImageDetailList)
       {
-        if (target.IndexOf(sid.Name, StringComparison.InvariantCultureIgnoreCase) > 0)
+        if (target.IndexOf(sid.Name, StringComparison.InvariantCultureIgnoreCase) >= 0)
         {
           result = sid.Name;
           break;
