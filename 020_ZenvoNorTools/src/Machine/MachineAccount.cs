@@ -43,6 +43,7 @@ namespace ZenvoNor.Tools.Machine
             // When -p is omitted, the account is sent with an empty password and not with a null
             // one.
             password = "";
+            ipAddress = null;
             connectType = ConnectType.OOB;
             targetRange = TargetRange.DefaultRange;
             monitoringEnable = null;
