@@ -263,7 +263,7 @@ namespace ZenvoNor.Tools.Machine
                 else
                 {
                     // Path
-                    machineIdList = this.GetMachineIdListByPath(ViewType.GroupView, this.groupName.Split(null));
+                    machineIdList = this.GetMachineIdListByPath(ViewType.GroupView, new string[] { this.groupName });
                 }
             }
             else
