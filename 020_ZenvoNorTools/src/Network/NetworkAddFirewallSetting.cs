@@ -269,7 +269,7 @@ namespace ZenvoNor.Tools.Network
             Logger.DebugLogging(string.Format(" firewall name = {0}", networkSetting.FirewallSettings[0].FirewallName));
             Logger.DebugLogging(string.Format(" nat flag = {0}", networkSetting.FirewallSettings[0].AddressTranslationFlag));
             Logger.DebugLogging(string.Format(" profile count = {0}", networkSetting.FirewallSettings[0].FirewallProfiles == null ? 0 : networkSetting.FirewallSettings[0].FirewallProfiles.Length));
-            foreach (FirewallProfile profile in networkSetting.FirewallSettings[0].FirewallProfiles)
+            foreach (FirewallProfile profile in networkSetting.FirewallSettings[0].FirewallProfiles ?? new FirewallProfile[0])
             {
             // Profiles that have not been saved yet have no positive Number and are logged as
             // "new".
