@@ -114,6 +114,10 @@ namespace ZenvoNor.Tools.Network
         /// </summary>
         private void SetRouterRouting()
         {
+            if (this.NetworkSetting.RouterDefinitions[0].RoutingList == null)
+            {
+                return;
+            }
             List<RoutingDefinition> routeList = new List<RoutingDefinition>(this.NetworkSetting.RouterDefinitions[0].RoutingList);
             routeList.RemoveAll(routing =>
                 {
