@@ -118,17 +118,18 @@ namespace ZenvoNor.Tools.VM
             if (poolCompound == null) {
                 return Guid.Empty;
             }
-            // Sub-pools are searched only under the last top-level pool enumerated, not under
-            // every pool of the group.
-            var subResourcePoolCompondList = Context.Instance.Proxy.EnumerateSubResourcePool(poolCompound.Identifier);
+            // Sub-pools are searched under every top-level pool of the group.
+            foreach (var topPool in resourcePoolCompondList.Keys) {
+                var subResourcePoolCompondList = Context.Instance.Proxy.EnumerateSubResourcePool(topPool.Identifier);
 
-            foreach (var item in subResourcePoolCompondList.Keys) {
-                if (string.Equals(item.Name, resourcePoolName, System.StringComparison.CurrentCultureIgnoreCase)) {
-                    return item.Identifier;
+                foreach (var item in subResourcePoolCompondList.Keys) {
+                    if (string.Equals(item.Name, resourcePoolName, System.StringComparison.CurrentCultureIgnoreCase)) {
+                        return item.Identifier;
+                    }
                 }
             }
 
-            // Reaching here means neither a top-level pool nor a sub-pool of that last pool
+            // Reaching here means neither a top-level pool nor a sub-pool of any of them
             // matched the name.
             throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.NotFound2, "ResourcePoolName", resourcePoolName, groupPath));
         }
