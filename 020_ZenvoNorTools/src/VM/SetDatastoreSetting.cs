@@ -220,9 +220,9 @@ namespace ZenvoNor.Tools.VM
             Guid targetId = Guid.Empty;
             ElementType elementType = ElementType.ServerGroup;
             ProfileSource source = ProfileSource.Unknown;
-            // General nodes are handled as host-level server definitions; the later General branch
-            // that sets the group source is never reached.
-            if(groupItem.GroupType == ServerGroupType.General)
+            // A node chosen with -host is handled as a host-level server definition; groups use the
+            // model or group source.
+            if(OptionParamTable.ContainsKey("-host"))
             {
                 elementType = ElementType.ServerDefinition;
                 source = ProfileSource.Host;
