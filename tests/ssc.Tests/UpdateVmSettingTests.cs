@@ -62,6 +62,9 @@ namespace ZenvoNor.Tools.Tests
                 Assert.Equal(new[] { "9", "3", "2048" }, new[] { shown[2], shown[5], shown[9] });
                 Assert.Equal(Program.Success, Ssc.Run(ssc, out output, out error, "profile", "show", path, "-type", "storage"));
                 Assert.Contains(",3072,", output);
+
+                Assert.True(Program.Success == Ssc.Run(ssc, out output, out error, "update", "vmproperty", path, "-cpu", "share=h", "count=3"), error);
+                Assert.Equal(2000, server.Client.GetMachineProfile(ElementType.Machine, vm, Guid.Empty).CpuProfile.Weight);
             }
         }
     }

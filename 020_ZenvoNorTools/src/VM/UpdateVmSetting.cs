@@ -333,6 +333,11 @@ namespace ZenvoNor.Tools.VM
             }
             if (OptionParamTable.ContainsKey(keyOpticaldrive))
             {
+                if (virtualMachineId == Guid.Empty)
+                {
+                    ParameterCheckErrorString = string.Format(CultureInfo.CurrentCulture, Resource.InvalidValueError, "Parameter", keyOpticaldrive);
+                    return false;
+                }
                 // -opticaldrive with no values means remove every optical drive the machine has.
                 if (OptionParamTable[keyOpticaldrive].Length == 0)
                 {
@@ -653,6 +658,13 @@ namespace ZenvoNor.Tools.VM
                 return false;
             }
 
+            if (property != null)
+            {
+                property.Limit = 0;
+                property.Reservation = 0;
+                property.Weight = defaultShare;
+            }
+
             foreach (var item in param)
             {
                 string[] paramValue = item.Split('=');
@@ -690,12 +702,6 @@ namespace ZenvoNor.Tools.VM
             const int maxShare = 10000;
             const int maxCpuShare = 99999;
 
-            if (property != null)
-            {
-                property.Limit = 0;
-                property.Reservation = 0;
-                property.Weight = defaultShare;
-            }
             int paramNum = 0;
 
             if (paramArray == null || paramArray.Length != 2 || String.IsNullOrEmpty(paramArray[0]) || String.IsNullOrEmpty(paramArray[1]))
