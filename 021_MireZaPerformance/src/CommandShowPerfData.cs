@@ -203,6 +203,8 @@ namespace MireZa.Performance
                 List<string> pvmNodeList = new List<string>();
                 // Changes from -path to -node specification
                 this.GetTargetNode(ref pvmNodeList, ref sysmonNodeList);
+                if (sysmonNodeList.Count == 0)
+                    return;
 
                 // Too many parameter specification errors
                 // Only three combinations are allowed.
@@ -1329,6 +1331,7 @@ namespace MireZa.Performance
             catch (Exception ex)
             {
                 Logger.TraceWriteLine(null, null, ex.Message);
+                showMessage.Show(ex.Message);
                 // Any failure while building the mapping leaves it empty, and GetTargetNode then
                 // returns with both node lists empty.
                 this.querySpec.PvmToPfmPathMapping = new Dictionary<string, string>();
