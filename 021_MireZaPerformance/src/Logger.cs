@@ -232,9 +232,9 @@ namespace MireZa.Performance
                 {
                     if (retry >= 2)
                     {
-                        // If the move fails three times, the method returns while logging is
-                        // stopped, so LogStatus stays true over a closed stream.
-                        return;
+                        // If the move fails three times, logging is reopened on the unrotated
+                        // file.
+                        break;
                     }
                     Thread.Sleep(500);
                 }
