@@ -154,8 +154,8 @@ namespace ZenvoNor.Provider.Clarix
         ClarixProviderLog.DebugLog(MethodBase.GetCurrentMethod().ReflectedType.Name, DLevel.TRACE, string.Format(Resources.TraceExecuteCmd, name, argumentmessage));
         ProcessStartInfo psi = new ProcessStartInfo();
         psi.FileName = name;
-        // Standard error is redirected but never read. Only standard output is returned or passed
-        // to CliErrorException.
+        // Standard error is redirected and drained in the background, then discarded. Only standard
+        // output is returned or passed to CliErrorException.
         psi.RedirectStandardInput = false; // 重定向が不要な場合は、設定しない。
         psi.RedirectStandardError = true; // Errorの出力をストリームで取得する。
         psi.RedirectStandardOutput = true; // WriteLine()の出力をストリームで取得する。
@@ -163,6 +163,7 @@ namespace ZenvoNor.Provider.Clarix
         psi.CreateNoWindow = true; // コンソール・アプリケーションのとき、新しいウィンドウを開かない。
         psi.Arguments = arguments;
         Process cmd = Process.Start(psi);
+        cmd.BeginErrorReadLine();
         // Reading all output before WaitForExit keeps a full output pipe from blocking the child
         // process forever.
         output = cmd.StandardOutput.ReadToEnd();
