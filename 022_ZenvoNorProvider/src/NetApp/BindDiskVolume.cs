@@ -275,9 +275,6 @@ namespace ZenvoNor.Provider.NetApp
                         tran.Commit();
                     }
                 }
-                // The pool reservation is released only after a successful commit. Any path that
-                // throws skips this call.
-                ZenvoNor.ReserveStoragePool.Release(storageProfile);
                 NetAppProviderLog.DebugLog(this.Name, DLevel.INFO, string.Format(Resources.TraceBindDiskVolume, Resources.End));
             }
             catch (System.Threading.ThreadAbortException)
@@ -288,6 +285,11 @@ namespace ZenvoNor.Provider.NetApp
             catch (System.Exception e)
             {
                 throw this.ParseException(this.Name, e);
+            }
+            finally
+            {
+                // The pool reservation is released on every path, whether the bind succeeds or not.
+                ZenvoNor.ReserveStoragePool.Release(storageProfile);
             }
         }
 
