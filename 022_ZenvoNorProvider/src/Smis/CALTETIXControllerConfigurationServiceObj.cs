@@ -63,8 +63,8 @@ namespace ZenvoNor.Provider.Smis
                 return cim;
             }
 
-            // Only the first hardware ID that needs a setting is processed; every path through the
-            // loop body ends in a break.
+            // Only the first hardware ID that needs a setting is processed; IDs that already carry
+            // the requested client type are skipped.
             foreach (var stgHwid in exposedController.EnumerateStorageHardwareID())
             {
                 var StorageClientSettingList = new List<StorageClientSettingDataObj>(stgHwid.EnumerateStorageClientSettingData(Array));
@@ -94,7 +94,7 @@ namespace ZenvoNor.Provider.Smis
 
                 if (!bCreateStgHwid)
                 {
-                    break;
+                    continue;
                 }
 
                 SmisProviderLog.DebugLog(SmisUtility.GetClassName(), DLevel.Info, string.Format("Configure StorageHardwareID. [{0}]", stgHwid.StorageID));
