@@ -103,6 +103,7 @@ namespace ZenvoNor.Provider.Smis
                 throw ParseException(Name, ex);
             }
 
+            try
             {
                 // Additions run before removals, and the first failing step throws, so a failed
                 // AddStorage means no removal is attempted.
@@ -116,8 +117,8 @@ namespace ZenvoNor.Provider.Smis
                     add.Invoke();
                     if (null != add.Exception)
                     {
-                        // The child's exception is rethrown unchanged, not passed through
-                        // ParseException, because this block lies outside the try.
+                        // The child's exception is rethrown and passed through ParseException
+                        // by the catch below.
                         throw add.Exception;
                     }
                 }
@@ -139,6 +140,21 @@ namespace ZenvoNor.Provider.Smis
                     , DLevel.Trace
                     , string.Format(Resources.TraceConfigureStorage, Resources.End)
                 );
+            }
+            catch (System.Threading.ThreadAbortException)
+            {
+                SmisProviderLog.DebugLog(
+                      Name
+                    , DLevel.Trace
+                    , string.Format(Resources.TraceOperationCanceled, Name)
+                );
+
+                OperationCompleted(true);
+            }
+            catch (System.Exception ex)
+            {
+                // Throw parsed exception.
+                throw ParseException(Name, ex);
             }
         }
     }
