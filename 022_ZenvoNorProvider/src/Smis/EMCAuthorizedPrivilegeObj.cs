@@ -95,6 +95,7 @@ namespace ZenvoNor.Provider.Smis
 			catch (Exception e)
 			{
 				SmisProviderLog.DebugLog(SmisUtility.GetClassName(), DLevel.ERROR, e);
+				throw;
 			}
 		}
 	}
