@@ -101,7 +101,7 @@ namespace ZenvoNor.Provider.Smis {
                     try {
                         // The reader ignores DTDs and has no resolver, so no outside entities are
                         // fetched while parsing.
-                        using (FileStream f = new FileStream(fenture, FileMode.Open))
+                        using (FileStream f = new FileStream(fenture, FileMode.Open, FileAccess.Read))
                         using (XmlReader reader = XmlReader.Create(f, new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore, XmlResolver = null })) {
 
                             SMISDefineParameter smis = (SMISDefineParameter)serializer.Deserialize(reader);
