@@ -88,8 +88,8 @@ namespace ZenvoNor.Provider.Symmetrix
                             foreach (Manager symmetrix in ((Dao.TableDaoBase<Manager>)managerDao).Enumerate())
                             {
                                 // Only the first Symmetrix manager found is used; if none exists,
-                                // symmetrixMng stays null and a later SYMCLI error is swallowed by
-                                // the catch below.
+                                // symmetrixMng stays null and a later SYMCLI error is reported by
+                                // the catch below without a status update.
                                 if (symmetrix.Type == ManagerType.Symmetrix)
                                 {
                                     // Kept outside the transaction scope so the catch blocks can
@@ -172,9 +172,8 @@ namespace ZenvoNor.Provider.Symmetrix
                 // SymcliException Catch.
                 catch (SymcliErrorException ex)
                 {
-                    // With no Symmetrix manager the SYMCLI error is dropped here and the method
-                    // carries on as if it had succeeded.
-                    if (symmetrixMng != null)
+                    // The SYMCLI error is always reported; the manager status is updated only
+                    // when a Symmetrix manager was found.
                     {
                         // Error id 0 keeps the tool's own message; ids 1 and 19 and all others
                         // show only the id. Only 0, 1 and 19 set the manager to Error.
@@ -183,7 +182,8 @@ namespace ZenvoNor.Provider.Symmetrix
                         if (ex.ErrId == 0)
                         {
                             // Update connection status of the Manager it to Error.
-                            ManagerStateUpdate(symmetrixMng, ConnectionStatus.Error);
+                            if (symmetrixMng != null)
+                                ManagerStateUpdate(symmetrixMng, ConnectionStatus.Error);
                             // For id 0 the exception text is passed on unchanged, because it
                             // carries the communication detail.
                             message = ex.Message;
@@ -192,7 +192,8 @@ namespace ZenvoNor.Provider.Symmetrix
                         else if (ex.ErrId == 19 || ex.ErrId == 1)
                         {
                             // Update connection status of the Manager it to Error.
-                            ManagerStateUpdate(symmetrixMng, ConnectionStatus.Error);
+                            if (symmetrixMng != null)
+                                ManagerStateUpdate(symmetrixMng, ConnectionStatus.Error);
                             message = string.Format(Resources.ErrorID, ex.ErrId);
                         }
                         // Other Errors
