@@ -135,6 +135,7 @@ namespace ZenvoNor.Provider.Symmetrix
           psi.CreateNoWindow = true;
           psi.Arguments = arguments;
           Process p = Process.Start(psi);
+          p.BeginErrorReadLine();
 
           // Standard output is read to the end before WaitForExit, so a child that fills the pipe
           // buffer cannot block on a parent that is waiting for it to exit.
