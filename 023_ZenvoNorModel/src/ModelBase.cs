@@ -168,8 +168,8 @@ namespace ZenvoNor.Model
             // TimeFormat　誤差対応
             System.DateTime convertingTime = Utility.ConvertDate(System.DateTime.Now);
             // The date is built from its parts without zero padding, so 5 March 2014 09:07:03.040
-            // becomes '2014/3/5 9:7:3.40'. The Millisecond part is printed as a bare number.
-            updateSql.AppendFormat(",LastUpdateDate='{0}/{1}/{2} {3}:{4}:{5}.{6}'", convertingTime.Year, convertingTime.Month, convertingTime.Day, convertingTime.Hour, convertingTime.Minute, convertingTime.Second, convertingTime.Millisecond);
+            // becomes '2014/3/5 9:7:3.040'. The Millisecond part is always printed with three digits.
+            updateSql.AppendFormat(",LastUpdateDate='{0}/{1}/{2} {3}:{4}:{5}.{6:000}'", convertingTime.Year, convertingTime.Month, convertingTime.Day, convertingTime.Hour, convertingTime.Minute, convertingTime.Second, convertingTime.Millisecond);
 
             // The result is a comma-separated SET list with no "UPDATE" or "WHERE". ThreadId and
             // LastUpdateDate are added only when at least one column survives the password filter.
@@ -259,14 +259,14 @@ namespace ZenvoNor.Model
                 case "System.DateTime":
                     // TimeFormat　誤差対応
                     System.DateTime convertingTime = ZenvoNor.Utility.ConvertDate((DateTime)value);
-                    ret = String.Format("'{0}/{1}/{2} {3}:{4}:{5}.{6}'", convertingTime.Year, convertingTime.Month, convertingTime.Day, convertingTime.Hour, convertingTime.Minute, convertingTime.Second, convertingTime.Millisecond);
+                    ret = String.Format("'{0}/{1}/{2} {3}:{4}:{5}.{6:000}'", convertingTime.Year, convertingTime.Month, convertingTime.Day, convertingTime.Hour, convertingTime.Minute, convertingTime.Second, convertingTime.Millisecond);
                     break;
                 // Only a non-null DateTime? gets here, because null returned earlier, so reading
                 // .Value does not throw.
                 case "System.DateTime?":
                     System.Nullable<System.DateTime> convertingTime_n = (System.Nullable<System.DateTime>)value;
                     System.DateTime convertingTime_n2 = ZenvoNor.Utility.ConvertDate(convertingTime_n.Value);
-                    ret = String.Format("'{0}/{1}/{2} {3}:{4}:{5}.{6}'", convertingTime_n2.Year, convertingTime_n2.Month, convertingTime_n2.Day, convertingTime_n2.Hour, convertingTime_n2.Minute, convertingTime_n2.Second, convertingTime_n2.Millisecond);
+                    ret = String.Format("'{0}/{1}/{2} {3}:{4}:{5}.{6:000}'", convertingTime_n2.Year, convertingTime_n2.Month, convertingTime_n2.Day, convertingTime_n2.Hour, convertingTime_n2.Minute, convertingTime_n2.Second, convertingTime_n2.Millisecond);
                     break;
                 case "System.Uri":
                     ret = String.Format("'{0}'", value.ToString().Replace("'", "''"));

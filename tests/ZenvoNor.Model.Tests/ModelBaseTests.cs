@@ -43,7 +43,7 @@ namespace ZenvoNor.Model.Tests
             history.RevisionStart = new DateTime(2014, 3, 5, 9, 7, 3, 41);
             history.RevisionEnd = new DateTime(2014, 3, 5, 9, 7, 3, 999);
 
-            Assert.StartsWith("RevisionStart='2014/3/5 9:7:3.40',RevisionEnd='2014/3/5 9:7:4.0',", history.GetUpdateString(false));
+            Assert.StartsWith("RevisionStart='2014/3/5 9:7:3.040',RevisionEnd='2014/3/5 9:7:4.000',", history.GetUpdateString(false));
         }
 
         [Fact]
