@@ -202,7 +202,7 @@ namespace ZenvoNor.Provider.VM.VMware
             }
 
             // This stays null when the destination has no auto-start manager, and
-            // SetAutoStartPowerInfo is then given null.
+            // SetAutoStartPowerInfo is then skipped.
             HostAutoStartManager toHostAutoStartManager = null;
             HostConfigManager toHostConfigManager = toHost.RefreshConfigManager();
             if (toHostConfigManager.autoStartManager.IsNotNull())
@@ -361,7 +361,7 @@ namespace ZenvoNor.Provider.VM.VMware
                 var mapping = CreateTrafficShapingMapping(vm, model);
                 UpdateDvPortTrafficShaping(conn, mapping);
             }
-            if (info.IsNotNull())
+            if (info.IsNotNull() && toHostAutoStartManager.IsNotNull())
             {
                 // The whole host auto-start config is read, changed and written back as one unit,
                 // so parallel failovers are serialized here to stop one write from overwriting

@@ -70,6 +70,16 @@ namespace ZenvoNor.Provider.VM.Tests
         }
 
         [Fact]
+        public void FailoverVMToAHostWithoutAnAutoStartManagerStillRecordsTheMove()
+        {
+            VCenter vc = HostDown();
+            vc.Host.Objects["host-2"].Properties["configManager"] = new HostConfigManager();
+
+            Assert.Null(Failover(vc, "esx2-" + vc.Name).Exception);
+            Assert.Equal("esx2-" + vc.Name, HostOf(vc, "vm-1"));
+        }
+
+        [Fact]
         public void FailoverVMRefusesASourceHostThatAnswersADestinationInMaintenanceAndOneWithoutTheVMsDatastore()
         {
             VCenter vc = HostDown();
