@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Globalization;
 
 using VimApi;
 
@@ -68,8 +69,8 @@ namespace ZenvoNor.Provider.VM.VMware
             //メモリ制限値をレジストリから取得
             string memOCRatio = (string)VMwareOperation.registry.GetRegistryValue(RegMemoryOverCommitRatio, "1.0");
             // A value that cannot be parsed, such as "abc", falls back to 1. Parsing uses the
-            // current culture, so "1.5" may fail under a comma decimal separator.
-            if (!Double.TryParse(memOCRatio, out memoryOverCommitRatio))
+            // invariant culture, so "1.5" is read with a dot decimal separator.
+            if (!Double.TryParse(memOCRatio, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out memoryOverCommitRatio))
                 memoryOverCommitRatio = 1; //取得失敗時は、1とする。
 
             // One machine failing does not stop the loop. A failed machine simply has no entry in
