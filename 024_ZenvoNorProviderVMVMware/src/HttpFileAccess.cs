@@ -71,12 +71,16 @@ namespace ZenvoNor.Provider.VM.VMware
                 SetHttpHeaderForPost(conn, stream.Size, false, timeoutSecond);
                 Logger.Out.Trace1("Uploading {0} bytes", conn.ContentLength);
 
+                long copiedSize;
                 using (var dump = conn.GetRequestStream())
                 {
-                    var copiedSize = stream.CopyByteTo(dump, RegistryUtility.TryGetDword("PerWriteForHttp", SIZE));
+                    copiedSize = stream.CopyByteTo(dump, RegistryUtility.TryGetDword("PerWriteForHttp", SIZE));
                     Logger.Out.Trace1("Uploaded {0} bytes", copiedSize);
-                    return copiedSize;
                 }
+                using (conn.GetResponse())
+                {
+                }
+                return copiedSize;
             }
             finally
             {
