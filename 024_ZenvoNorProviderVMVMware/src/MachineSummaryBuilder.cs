@@ -206,9 +206,9 @@ namespace ZenvoNor.Provider.VM.VMware
 
             try
             {
-                // The cast is unchecked, so it never throws here: a value above int.MaxValue
-                // wraps, and a wrapped or non-positive result becomes -1. For example 0 gives -1.
-                int v = (int) value;
+                // The cast is checked: a value outside the int range throws and is logged, and
+                // that or a non-positive result becomes -1. For example 0 gives -1.
+                int v = checked((int) value);
                 return (v > 0) ? v : -1;
             }
             catch (Exception e)
