@@ -68,16 +68,22 @@ namespace ZenvoNor.Provider.VM.VMware
             this.ProgressLimit = 80;
             // Renameタスク実行中にMarkAsTemplateを実行すると、ManagedObjectNotFoundの例外が発生する為、
             // タスク完了後にテンプレートマークを行う
-            Task task = vm.Rename(this.customized.ManagedName);
-            this.WaitFor(task);
-
-            vm.MarkAsTemplate();
+            try
+            {
+                Task task = vm.Rename(this.customized.ManagedName);
+                this.WaitFor(task);
+            }
+            finally
+            {
+                vm.MarkAsTemplate();
+            }
 
             // 90%：構成情報取得完了
             this.ProgressPercentage = 90;
 
             // DBにテンプレートを反映
             template.Name = this.customized.Name;
+            template.ManagedName = this.customized.ManagedName;
             CmdbUtility.UpdateTemplate(template, this.NotifyMessage);
             this.applied = template;
 
