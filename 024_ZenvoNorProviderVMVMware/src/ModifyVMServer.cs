@@ -68,15 +68,14 @@ namespace ZenvoNor.Provider.VM.VMware
         {
             VMwareOperation.Trace.Log("called : " + this.VMServerManager.HostName);
 
-            // The URL is built from the stored manager record, while the user and password come
-            // from the new values.
+            // The URL, the user and the password all come from the new values.
             Manager currentManager = GetManager(targetManager.Identifier);
 
             // The result is unused; the call only has an effect if the lookup itself fails for an
             // unknown machine.
             DbUtil.FindById<Machine, MachineDao>(targetMachine.Identifier);
 
-            string newUrl = VMwareOperation.BuildUrl(currentManager).ToString();
+            string newUrl = VMwareOperation.BuildUrl(targetManager).ToString();
             string newUser = targetManager.UserId;
             string newPwd = ZenvoNor.Encoding.Decode(targetManager.Password);
 
