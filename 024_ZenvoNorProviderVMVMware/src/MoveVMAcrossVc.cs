@@ -141,7 +141,7 @@ namespace ZenvoNor.Provider.VM.VMware
         WaitFor(target, VirtualMachinePowerState.poweredOff);
 
         target.RefreshPowerState();
-        DbUtil.UpdateMachineStatus(this.VM, PowerStatus.On_OperatingSystem_StartingUp, OperatingSystemStatus.Normal);
+        DbUtil.UpdateMachineStatus(this.VM, PowerStatus.Off, OperatingSystemStatus.Normal);
 
         this.ProgressPercentage = 40;
       }
