@@ -231,7 +231,7 @@ namespace ZenvoNor.Provider.VM.VMware
             var acl = rwx.Where(a => (a.Key & TransferFile.FilePermission) != 0)
                          .Select(a => a.Value)
                          .Aggregate((a, b) => a + b);
-            return string.Format("icacls {0} /grant:r {1}:{2}", TransferFile.DestinationFileFullPath, ((WindowsTransferFile)TransferFile).Owner ?? username, acl);
+            return string.Format("icacls \"{0}\" /grant:r \"{1}:{2}\"", TransferFile.DestinationFileFullPath, ((WindowsTransferFile)TransferFile).Owner ?? username, acl);
         }
     }
 
