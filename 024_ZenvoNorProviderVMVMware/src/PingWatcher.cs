@@ -49,7 +49,7 @@ namespace ZenvoNor.Provider.VM.VMware
             VMwareLogger.Trace5.Log(message);
             // Returns true once the reply matches the wanted state, connected when waitCondition
             // is true and disconnected when it is false.
-            return (this.waitCondition != isConnecting);
+            return (this.waitCondition == isConnecting);
         }
     }
 }
