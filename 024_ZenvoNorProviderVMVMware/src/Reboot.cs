@@ -521,7 +521,7 @@ namespace ZenvoNor.Provider.VM.VMware
                 System.Threading.Thread.CurrentThread.Abort();
             }
 
-            if (watcher.Exception is TimeoutException)
+            if (watcher != null && watcher.Exception is TimeoutException)
             {
                 throw watcher.Exception;
             }
