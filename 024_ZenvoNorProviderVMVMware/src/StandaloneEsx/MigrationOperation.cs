@@ -384,8 +384,19 @@ namespace ZenvoNor.Provider.VM.VMware.StandaloneEsx
 
 
         var vmSrc = this.FindVirtualMachine(this.fromConn, this.VM);
-        var vmDst = this.FindVirtualMachine(this.toConn, this.VM);
-        vmDst.Unregister();
+        VirtualMachine vmDst = null;
+        try
+        {
+          vmDst = this.FindVirtualMachine(this.toConn, this.VM);
+        }
+        catch (OperationException)
+        {
+          // 移行先に未登録ならUnregister不要
+        }
+        if (vmDst != null)
+        {
+          vmDst.Unregister();
+        }
         CleanUpPowerControll(vmSrc);
 
       }
