@@ -126,6 +126,16 @@ namespace ZenvoNor.Provider.VM.VMware.StandaloneEsx
                 throw;
             }
 
+            string errorMessage = string.Format(Resource.DuplicateVMName, VM.Name);
+            List<Manager> duplicateVmManagers = DbUtil.GetManagers(this.DuplicateNameMachine, ManagerType.Vm);
+            if ((duplicateVmManagers == null) || (duplicateVmManagers.Count == 0))
+            {
+                throw new DuplicateNameException(errorMessage);
+            }
+            if (Manager.Identifier != duplicateVmManagers[0].Identifier)
+            {
+                throw new DuplicateNameException(errorMessage);
+            }
             // Outside VC the connection already opened to the destination is reused.
             Connection dstConn =
                 Manager.Type.Equals(ManagerType.Vc) ?
