@@ -80,9 +80,8 @@ namespace ZenvoNor.Net.Rfb {
         // A server newer than 3.8 (e.g. 4.1) is answered with 3.8.
         return SupportedVersion;
       }
-      // Otherwise this client's own version is used, not the server's; callers are expected to
-      // call it on an instance they intend to use.
-      return this;
+      // Otherwise the lower of this client's own version and the server's version is used.
+      return serverVersion.version < this.version ? serverVersion : this;
     }
 
     /// <summary>
