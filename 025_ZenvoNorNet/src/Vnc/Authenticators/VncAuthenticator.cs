@@ -72,9 +72,11 @@ namespace ZenvoNor.Net.Vnc.Authenticators {
       var hash = new byte[8];
       // Only the first 8 characters count, and shorter passwords are zero-padded.
       if (password.Length >= 8) {
-        System.Text.Encoding.UTF8.GetBytes(password, 0, 8, hash, 0);
+        var bytes = System.Text.Encoding.UTF8.GetBytes(password.Substring(0, 8));
+        Array.Copy(bytes, hash, Math.Min(8, bytes.Length));
       } else {
-        System.Text.Encoding.UTF8.GetBytes(password, 0, password.Length, hash, 0);
+        var bytes = System.Text.Encoding.UTF8.GetBytes(password);
+        Array.Copy(bytes, hash, Math.Min(8, bytes.Length));
       }
       for (int i = 0; i < 8; i++) {
         var c = hash[i];
