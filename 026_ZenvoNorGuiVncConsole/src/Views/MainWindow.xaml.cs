@@ -597,7 +597,7 @@ namespace ZenvoNor.Gui.VncConsole.Views
             logger.Info("Server cut text received.");
 
             // Clone text to client.
-            PostVncRequest(new VncClientCutText(e.Text));
+            Dispatcher.BeginInvoke(new Action(() => Clipboard.SetText(e.Text)));
         }
 
         private void OnVncColorMapEntriesReceived(object sender, ColorMapEntriesReceivedEventArgs e)
@@ -844,7 +844,7 @@ namespace ZenvoNor.Gui.VncConsole.Views
             // Each wheel delta is caused by a button press => release event.
             // To avoiding missing wheel events, we have to send wheel event 
             // with button release each time.
-            var ticks = Math.Abs(e.Delta) / 120;
+            var ticks = (Math.Abs(e.Delta) + 119) / 120;
             for(var i = 0; i < ticks; i++)
             {
                 SendMouseEvent(point, e, e.Delta);
