@@ -38,9 +38,9 @@ namespace ZenvoNor.WebConnector.Api.Jobs
             Logger.Info("Host = {0}", host);
             Logger.Info("DeleteAll = {0}", Request.DeleteAll);
 
-            // Snapshots are keyed by name, so two snapshots on one machine with the same name make
-            // ToDictionary throw before anything is deleted.
-            var snaphots = snapshotLogic.GetSnapshots(host.Machine).ToDictionary(e => e.Name);
+            // Snapshots are keyed by name; snapshots on one machine that share a name are grouped
+            // under one key.
+            var snaphots = snapshotLogic.GetSnapshots(host.Machine).GroupBy(e => e.Name).ToDictionary(g => g.Key);
             // When the machine has no snapshots at all, nothing is sent and the caller gets 204
             // with no job id, whatever the request asked for.
             if (snaphots.IsEmpty())
