@@ -106,14 +106,15 @@ namespace ZenvoNor.WebConnector.Logics.Impl.v20131013
         }
 
         /// <summary>
-        /// Both properties are reset on every call, because VMServer is always reassigned and null
-        /// leaves the designator unset here.
+        /// Both properties are reset on every call; the designator is cleared when no VM server
+        /// is found.
         /// </summary>
         internal override void FetchData(Models.HostModels details)
         {
             VMServer = GetVMServer(details);
             if (VMServer == null)
             {
+                VMServerDesignator = null;
                 return;
             }
 
