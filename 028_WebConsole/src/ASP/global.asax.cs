@@ -196,7 +196,7 @@ namespace ASP
                 // An undecryptable cookie leaves the request anonymous instead of failing it.
                 return;
             }
-            if (authTicket == null)
+            if (authTicket == null || authTicket.Expired)
             {
                 return;
             }
