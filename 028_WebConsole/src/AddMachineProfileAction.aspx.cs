@@ -101,9 +101,8 @@ public partial class Resource_Profile_Action_AddMachineProfileAction : SSCPage
     {
         MachineProfile machineProfile = this.GetMachineProfile(SSCUtility.StringToGuid(Request["profileId"]));
         Guid groupId = Guid.Empty;
-        // Reads ComputerSystemProfile before the null checks further down, so a missing profile or
-        // missing ComputerSystemProfile throws here.
-        if (machineProfile.ComputerSystemProfile.ResourcePoolType.Equals(ResourcePoolType.Dedicated))
+        // A missing profile or missing ComputerSystemProfile keeps Guid.Empty as the group.
+        if (machineProfile != null && machineProfile.ComputerSystemProfile != null && machineProfile.ComputerSystemProfile.ResourcePoolType.Equals(ResourcePoolType.Dedicated))
         {
             ServerGroup[] privateGroups = MachineProfileUtility.GetAvailableGroup();
             // Only a dedicated profile maps its tenant id to a server group; shared profiles keep
@@ -129,7 +128,7 @@ public partial class Resource_Profile_Action_AddMachineProfileAction : SSCPage
         }
         serializerData.Add("machineProfileInfo", machineProfileInfo);
         string manageId = "";
-        if (machineProfile.ComputerSystemProfile != null)
+        if (machineProfile != null && machineProfile.ComputerSystemProfile != null)
         {
             manageId = machineProfile.ComputerSystemProfile.TenantId;
             serializerData.Add("resourcemanagedid",machineProfile.ComputerSystemProfile.TenantId);
