@@ -369,25 +369,28 @@ public partial class Operating_Action_AllocateResourceAction : SSCPage
         menu.Add(item);
         DiskPartitionCollection filesystems= new DiskPartitionCollection();
         // For a missing or auto-select server, the datastores of all candidate servers are merged,
-        // and a datastore shared by several servers is listed once, by its identifier. serverList
-        // must not be null on this path.
+        // and a datastore shared by several servers is listed once, by its identifier. A null
+        // serverList contributes no datastores.
         if (Request["vmsId"] == null || "vmserverlist_blank".Equals(Request["vmsId"]))
         {
             List<Guid> PartitionGuids = new List<Guid>();
-            foreach (Machine vs in serverList)
+            if (serverList != null)
             {
-                DiskPartitionCollection pars = vmManager.EnumerateDataStoreByMachineId(vs.Identifier);
-                if (pars != null && pars.Count > 0)
+                foreach (Machine vs in serverList)
                 {
-                    foreach (DiskPartition par in pars)
+                    DiskPartitionCollection pars = vmManager.EnumerateDataStoreByMachineId(vs.Identifier);
+                    if (pars != null && pars.Count > 0)
                     {
-                        if (!PartitionGuids.Contains(par.Identifier))
+                        foreach (DiskPartition par in pars)
                         {
-                            PartitionGuids.Add(par.Identifier);
-                            filesystems.Add(par);
+                            if (!PartitionGuids.Contains(par.Identifier))
+                            {
+                                PartitionGuids.Add(par.Identifier);
+                                filesystems.Add(par);
+                            }
                         }
-                    }
-                }                
+                    }                
+                }
             }
         }
         else {
