@@ -73,6 +73,7 @@ public partial class Common_MainPage_Action_BodyAction : SSCPage
         string selectedNodeId = Session["selectedTreeNodeId"] as string;
         if (string.IsNullOrEmpty(selectedNodeId)) return;
         SSCTreeNode selectedNode = oldTree.GetTreeNodeById(selectedNodeId);
+        if (selectedNode == null) return;
 
         List<String> selectedParentsIdChain = new List<string>();
         selectedNode.getParentsChain(selectedParentsIdChain);

@@ -184,6 +184,15 @@ namespace WebConsole.Tests
         }
 
         [Fact]
+        public void AutoRefresh_AfterANodeTheTreeDoesNotHoldWasSelected_AnswersTheTreesChanges()
+        {
+            CookieContainer cookies = site.LogIn();
+            site.Read("Common/MainPage/Action/BodyAction.aspx?action=RefreshTree&treeNodeId=" + Guid.NewGuid().ToString("N"), cookies);
+
+            Assert.Contains("\"treediff\"", site.Read("Common/MainPage/Action/BodyAction.aspx?action=AutoRefreshTree", cookies));
+        }
+
+        [Fact]
         public void PortalRoot_OpensThePortalPage_WhoseGeneralTabListsTheHostsVMs()
         {
             CookieContainer cookies = site.LogIn();
