@@ -18,7 +18,11 @@ public partial class Resource_Storage_Action_CreateDiskVolumeAction : SSCPage
     /// Set by the "show" action and read by the later createvolume, changetagname and
     /// changepoolname requests.
     /// </summary>
-    public static DiskArray diskArray;
+    public static DiskArray diskArray
+    {
+        get { return HttpContext.Current.Session["CreateDiskVolumeAction_DiskArray"] as DiskArray; }
+        set { HttpContext.Current.Session["CreateDiskVolumeAction_DiskArray"] = value; }
+    }
 
     /// <summary>
     /// Show builds the create form; createvolume builds a StorageProfile from the form and creates
@@ -100,7 +104,7 @@ public partial class Resource_Storage_Action_CreateDiskVolumeAction : SSCPage
 
                             ManufacturerId manufacturerId = ManufacturerId.Unknown;
 
-                            if (!Enum.TryParse<ManufacturerId>(diskArray.Manufacturer, out manufacturerId))
+                            if (!Enum.TryParse<ManufacturerId>(diskArray == null ? null : diskArray.Manufacturer, out manufacturerId))
                             {
                                 manufacturerId = ManufacturerId.Unknown;
                             }
@@ -297,7 +301,7 @@ public partial class Resource_Storage_Action_CreateDiskVolumeAction : SSCPage
         bool iopsFlag = false;
         ManufacturerId manufacturerId = ManufacturerId.Unknown;
 
-        if (!Enum.TryParse<ManufacturerId>(diskArray.Manufacturer, out manufacturerId))
+        if (!Enum.TryParse<ManufacturerId>(diskArray == null ? null : diskArray.Manufacturer, out manufacturerId))
         {
             manufacturerId = ManufacturerId.Unknown;
         }
