@@ -251,6 +251,7 @@ public partial class Virtual_Action_CreateVMbyTemplateAction : SSCPage, System.W
     {
         Hashtable nicInfo = new Hashtable();
         Hashtable ConnectedDeviceList = new Hashtable();
+        int nicCount = 0;
         IVMManager vmManager = SSCUtility.GetManagerByType(typeof(IVMManager).Name) as IVMManager;
         DeviceVlanCollection deviceVlans = vmManager.EnumerateDeviceVlanByVMServerId(vmsId);
         foreach (NetworkProfile p in networkProfiles)
@@ -261,12 +262,13 @@ public partial class Virtual_Action_CreateVMbyTemplateAction : SSCPage, System.W
                 // ConnectedDevice is keyed by IndexId-1 so the loop below can read it by
                 // zero-based position. Duplicate IndexIds make Hashtable.Add throw.
                 ConnectedDeviceList.Add(p.IndexId - 1, p.ConnectedDevice);
+                nicCount = Math.Max(nicCount, p.IndexId);
             }
         }
         // One extra entry beyond the configured NICs holds an empty combobox for adding another
         // adapter.
-        SSCMenu[] nicCombobox = new SSCMenu[ConnectedDeviceList.Count + 1];
-        for (int i = 0; i < ConnectedDeviceList.Count; i++)
+        SSCMenu[] nicCombobox = new SSCMenu[nicCount + 1];
+        for (int i = 0; i < nicCount; i++)
         {
             //ネットワークのコンボボックスを作成する
             nicCombobox[i] = CreateNicCombox(deviceVlans, i + 1, (string)ConnectedDeviceList[i]);
