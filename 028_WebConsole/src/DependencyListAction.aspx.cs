@@ -19,12 +19,11 @@ using WebConsole.Web.Util;
 public partial class Operating_Action_DependencyListAction : SSCPage
 {
     /// <summary>
-    /// Both fields are static and are set once per AppDomain, when the class is first used.
-    /// operationRootId therefore keeps the "id" of the first request, and that id is used in every
-    /// later edit link.
+    /// environmentManager is static and is set once per AppDomain, when the class is first used.
+    /// operationRootId reads the "id" of the current request each time an edit link is built.
     /// </summary>
     private static IEnvironmentSettingManager environmentManager = SSCUtility.GetManagerByType(typeof(IEnvironmentSettingManager).Name) as IEnvironmentSettingManager;
-    private static string operationRootId = HttpContext.Current.Request["id"];
+    private static string operationRootId { get { return HttpContext.Current.Request["id"]; } }
 
     protected void Page_Load(Object sender, EventArgs e)
     {
