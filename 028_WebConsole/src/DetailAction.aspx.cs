@@ -5,6 +5,7 @@ using WebConsole.Serialize;
 using WebConsole.Web;
 using WebConsole.Web.Util;
 using System.Web;
+using System.Web.Security;
 
 public partial class Common_MainPage_Action_DetailAction : SSCPage
 {
@@ -72,6 +73,10 @@ public partial class Common_MainPage_Action_DetailAction : SSCPage
         if (!string.IsNullOrEmpty(Request["openUrl"]))
         {
             detailUrl = Request["openUrl"];
+            if (!CanOpenUrl(detailUrl))
+            {
+                detailUrl = null;
+            }
         }
         else
         {   
@@ -90,6 +95,10 @@ public partial class Common_MainPage_Action_DetailAction : SSCPage
         if (!string.IsNullOrEmpty(Request["openActionUrl"]))
         {
             detailActionUrl = Request["openActionUrl"];
+            if (!CanOpenUrl(detailActionUrl))
+            {
+                detailActionUrl = null;
+            }
         }
         else
         {
@@ -100,5 +109,12 @@ public partial class Common_MainPage_Action_DetailAction : SSCPage
             detailActionUrl = resource.DetailActionUrl;
         }
         return detailActionUrl;
+    }
+
+    private bool CanOpenUrl(string url)
+    {
+        string path = url.Split('?')[0];
+        string virtualPath = path.StartsWith("/") ? "~" + path : "~/" + path;
+        return UrlAuthorizationModule.CheckUrlAccessForPrincipal(virtualPath, User, Request.HttpMethod);
     }
 }
