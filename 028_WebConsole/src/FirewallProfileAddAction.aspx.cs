@@ -117,7 +117,7 @@ public partial class Resource_Network_Action_FirewallProfileAddAction : SSCPage
                 pfp.SourcePort = SSCUtility.ParseStringToInt( sourports[count]);
                 pfp.DestinationIpAddress = destips[count];
                 pfp.DestinationPort = SSCUtility.ParseStringToInt( destports[count]);
-                pfp.Handling = (TrafficHandlingType)Enum.ToObject(typeof(ProtocolType), int.Parse(traffichandlevalues[count]));
+                pfp.Handling = (TrafficHandlingType)Enum.ToObject(typeof(TrafficHandlingType), int.Parse(traffichandlevalues[count]));
                 packetFilteringProfiless.Add(pfp);
             }
             firewallProfile.PacketFilteringProfiles = packetFilteringProfiless.ToArray();
