@@ -805,7 +805,7 @@ public partial class Operating_GraphView : SSCPage
                     modelName = group.Name;
                 }
             }
-			if (monitorType == MonitorType.Performance)
+			if (monitorType != MonitorType.Performance)
 			{
 				string performanceName = perfSeries.Indicator;
 				bool isLunPerformance = SysmonPfmUtility.isLunMonitoringPerformance(performanceName, lunMonitoringProfile);
@@ -1046,7 +1046,7 @@ public partial class Operating_GraphView : SSCPage
 		chart.Legends["Default"].CellColumns.Add(legendColumnStatistic);
 
 		// Normal Host Name and Performance Information, If not, the host IP
-		if (monitorType == MonitorType.Performance)
+		if (monitorType != MonitorType.Performance)
 		{
 			legendColumnName.ToolTip = legendColumnName.Text = hostName;
 			legendColumnPerfInfo.ToolTip = legendColumnPerfInfo.Text = "#LEGENDTEXT";
