@@ -114,22 +114,21 @@ public partial class Resource_Profile_Action_HostProfileListAction : SSCPage
                     break;
                 case 1:
                     {
-                        cell = SSCTableCell.CreateTextCell(SSCUtility.GetStringOperatingSystemType(profile.OsCustomSetting.OperatingSystemType));
+                        cell = SSCTableCell.CreateTextCell(profile.OsCustomSetting == null ? "" : SSCUtility.GetStringOperatingSystemType(profile.OsCustomSetting.OperatingSystemType));
                         cell.SetSortValue(cell.text);
                     }
                     break;
                 case 2:
                     {
-                        cell = SSCTableCell.CreateTextCell(SSCUtility.ResourcePoolTypeToString(profile.OsCustomSetting.ResourcePoolType));
+                        cell = SSCTableCell.CreateTextCell(profile.OsCustomSetting == null ? "" : SSCUtility.ResourcePoolTypeToString(profile.OsCustomSetting.ResourcePoolType));
                         cell.SetSortValue(cell.text);
                     }
                     break;
                 case 3:
                     {
                         cell = SSCTableCell.CreateTextCell("");
-                        // Reads OsCustomSetting without a null check, so a host profile without
-                        // one throws here.
-                        string tenantId = profile.OsCustomSetting.TenantId;
+                        // A host profile without OsCustomSetting has no tenant id.
+                        string tenantId = profile.OsCustomSetting == null ? null : profile.OsCustomSetting.TenantId;
                         string tenantGroupName = GetTenantGroupName(profile.OsCustomSetting);
 
                         //ServerGroup
