@@ -44,15 +44,15 @@ public partial class Operating_Action_GroupTabAction_MachineHistoryDetailAction 
         switch (action)
         {
             case "show":
-                InitBaseInfoTable(serializerData, data.MachineAccessHistory);
-                InitOperationInfoTable(serializerData, data.MachineAccessHistory);
+                InitBaseInfoTable(serializerData, data == null ? null : data.MachineAccessHistory);
+                InitOperationInfoTable(serializerData, data == null ? null : data.MachineAccessHistory);
 
                 break;
         }
 
-        // A null detail here throws, because GetMachineHistory returns null when "revision" is
+        // A null detail is treated as having no profile; GetMachineHistory returns null when "revision" is
         // missing, empty or matches no entry.
-        if (data.MachineProfile != null)
+        if (data != null && data.MachineProfile != null)
         {
             InitCpuInfoTable(serializerData, data.MachineProfile.CpuProfile);
             InitMemoryInfoTable(serializerData, data.MachineProfile.MemoryProfile);

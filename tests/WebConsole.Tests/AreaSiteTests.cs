@@ -57,6 +57,20 @@ namespace WebConsole.Tests
             Assert.Contains("\"text\":\"7\"", answer);
         }
 
+        /// <summary>The history detail opens before a revision is chosen (no "revision"): its menu of revisions, no profile.</summary>
+        [Fact]
+        public void MachineHistoryDetail_WithNoRevisionChosen_ListsTheRevisions()
+        {
+            var history = new MachineAccessHistory { MachineId = Guid.NewGuid(), MachineName = "hd-" + Guid.NewGuid().ToString("N"), Revision = 3, Entry = DateTime.UtcNow, RevisionStart = DateTime.UtcNow };
+            VirtualSiteTests.Change(t => t.GetDao<ZenvoNor.ConfigurationManagement.Dao.MachineAccessHistory>().Create(history));
+            made.Add(() => VirtualSiteTests.Change(t => t.GetDao<ZenvoNor.ConfigurationManagement.Dao.MachineAccessHistory>().Delete(history)));
+
+            string answer = site.Read("Operating/Action/GroupTabAction/MachineHistoryDetailAction.aspx?action=show&id=" + history.MachineId.ToString("N"), site.LogIn());
+
+            Assert.Contains("\"MachineProfile\":\"false\"", answer);
+            Assert.Contains("\"history\"", answer);
+        }
+
         [Fact]
         public void PolicyAdded_IsListedAsAGroupsPolicy_AndDeletedFromTheList()
         {
