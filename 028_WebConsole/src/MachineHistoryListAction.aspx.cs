@@ -104,7 +104,7 @@ public partial class Operating_Action_GroupTabAction_MachineHistoryListAction : 
         MachineAccessHistory[] machines = GetMachineHistory(historys);
 
         //machine稼动历史表
-        HistoryListTableModel tableModel = new HistoryListTableModel(6, Request["viewpage"]);
+        HistoryListTableModel tableModel = new HistoryListTableModel(5, Request["viewpage"]);
         tableModel.SetObjects(machines);
         tableModel.Sort(0, true);
 
