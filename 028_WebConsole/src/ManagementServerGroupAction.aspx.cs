@@ -219,7 +219,7 @@ public partial class Monitor_Action_ManagementServerGroupAction : SSCPage, Syste
 
 						Guid managementServerGroupNodeId = MonitorTreeNodeProvider.SSCManagerNode_Id;
 						string parentid = managementServerGroupNodeId.ToString("N");
-						string rowid = mngserverInfo.DisplayName;
+						string rowid = System.Web.HttpUtility.JavaScriptStringEncode(mngserverInfo.DisplayName);
 
 						cell.type = "image";
 						cell.onclick = "javascript:openSettingView('Monitor/ServerManagement.aspx', "+
