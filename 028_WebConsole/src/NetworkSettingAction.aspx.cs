@@ -101,7 +101,7 @@ public partial class Resource_Network_Action_NetworkSettingAction : SSCPage, Sys
 
         //Create VirtualTenantNetworkSetting
         FirewallSetting firewalls = GetFirewallSetting();
-        networksetting.FirewallSettings = new FirewallSetting[] { firewalls };
+        networksetting.FirewallSettings = firewalls != null ? new FirewallSetting[] { firewalls } : null;
 
         if (string.IsNullOrEmpty(Request["networkvirtual_select"]))
         {
