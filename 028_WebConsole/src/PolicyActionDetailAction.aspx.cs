@@ -104,6 +104,10 @@ public partial class Control_Action_PolicyActionDetailAction : SSCPage
         // is omitted when the policy no longer exists.
         InitNodePath();
         PolicyActionOrder currentPolicyActionOrder = GetCurrentAction();
+        if (currentPolicyActionOrder == null)
+        {
+            return;
+        }
 
         SSCTableView actionParaListTableView = new SSCTableView();
         actionParaListTableView = InitActionParaListTable(currentPolicyActionOrder.Parameters, 2, currentPolicyActionOrder.PolicyAction.Action);
