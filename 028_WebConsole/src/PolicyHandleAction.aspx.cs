@@ -322,6 +322,10 @@ public partial class Control_Action_PolicyHandleAction : SSCPage
         object[] editPolicySetting = GetEditPolicySetting();
         PolicySetting curPolicySetting = (PolicySetting)editPolicySetting[0];
         PolicyActionOrder[] curPolicyActionOrders = (PolicyActionOrder[])editPolicySetting[1];
+        if (curPolicySetting == null)
+        {
+            return;
+        }
 
         List<string> allCategory = PolicyUtility.GetAllStrEventCategory();
         List<string> resourceEventIdList = new List<string>();
