@@ -556,8 +556,9 @@ public partial class Operating_Action_ResourcePerfmanceGraphAction_ResourcePoolP
         SSCTableView tableview = (SSCTableView)view["perftitlelisttable"];
 
         // The table cached in the detail view is reused unless its row count differs from the
-        // requested titles. Only the count is compared, not the titles themselves.
-        if (tableview == null || tableview != null && tableview.tableModel.GetObjects().Length != perfTitleList.Count)
+        // requested titles. The count and the set of titles are both compared.
+        if (tableview == null || tableview != null && (tableview.tableModel.GetObjects().Length != perfTitleList.Count
+            || !new HashSet<object>(tableview.tableModel.GetObjects().Cast<object>()).SetEquals(perfTitleList)))
         {
             GraphTableModel tableModel = new GraphTableModel(this, 1);
             tableModel.SetObjects(perfTitleList.ToArray(), perfTitleList.ToArray());
