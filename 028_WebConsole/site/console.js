@@ -1078,7 +1078,7 @@ function addDisk(button) {
     }
     var action = view.getAttribute("data-action"), type = view.querySelector("[data-key='machinetype']");
     // The create-VM form (its node the VM server) asks its action's getextenddiskInfo and getbusnumberandpostioninfo.
-    request(action, create ? { action: "getextenddiskInfo", vmsId: id, extendDiskNum: tag } : { action: "getaddingdiskinfo", vmsId: list.vmsId, machinetype: type && type.value, tabNum: tag }, function (answer) {
+    request(action, create ? { action: "getextenddiskInfo", vmsId: id, extendDiskNum: tag } : { action: "getaddingdiskinfo", id: id, vmsId: list.vmsId, machinetype: type && type.value, tabNum: tag }, function (answer) {
         diskRow(list, create ? answer.extendDiskInfo : answer.extenddisklistinfo[0], tag, true);
         var row = list.lastChild;
         if (list.slots) { diskPositions(list, row); return; }

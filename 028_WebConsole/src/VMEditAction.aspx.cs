@@ -1055,7 +1055,7 @@ public partial class Virtual_Action_VMEditAction : SSCPage, IRequiresSessionStat
         string extendDiskTagFlag = extendDiskTagFlagGuid.ToString();
 
         IVMManager vmManger = ((IVMManager)SSCUtility.GetManagerByType(typeof(IVMManager).Name));
-        DeviceSlotInformation[] deviceSlotInformations = vmManger.EnumerateDeviceSlots(vmsId);
+        DeviceSlotInformation[] deviceSlotInformations = vmManger.EnumerateDeviceSlots(vmId);
         List<ExtendDiskInfomation> diskArry = new List<ExtendDiskInfomation>();
 
         ExtendDiskInfomation disk = new ExtendDiskInfomation();
