@@ -780,7 +780,15 @@ public partial class Virtual_Action_VMImportAction : SSCPage
         DiskType diskType = DiskType.None;
         if (string.IsNullOrEmpty(HttpContext.Current.Request["extdisktypecombobox" + index]))
         {
-            diskType = storageProfileList[index].DiskType;
+            int extIndex = index;
+            foreach (StorageProfile profile in storageProfileList)
+            {
+                if (profile.Type == StorageType.ExtendedDisk && --extIndex == 0)
+                {
+                    diskType = profile.DiskType;
+                    break;
+                }
+            }
         }
         else
         {
@@ -836,6 +844,7 @@ public partial class Virtual_Action_VMImportAction : SSCPage
                     {
                         storageProfileList[i].DiskType = MachineProfileUtility.SetDiskType(storageProfileList[i].DiskType, diskType, new DiskType[] { DiskType.Thin, DiskType.Thick, DiskType.Raw_Physical, DiskType.Raw_Virtual, DiskType.Raw, DiskType.Independent_RW, DiskType.Independent_RO });
                         storageProfileList[i].Size = size;
+                        storageProfileList[i].Location = location;
                         // Condition applies only to non-raw disks. Raw physical or raw virtual
                         // disks take their target from the selected LUN instead.
                         if (!DiskType.Raw_Virtual.Equals(diskType & DiskType.Raw_Virtual) && !DiskType.Raw_Physical.Equals(diskType & DiskType.Raw_Physical))
