@@ -155,7 +155,7 @@ public partial class Resource_Network_Action_VTNDetailAction : SSCPage
     {
         
         SSCTableCell portCell = SSCTableCell.CreateTextCell( prot != null ?prot.Name : "");
-        string ipadd = prot.IpAddress.ToString() + "/";
+        string ipadd = (prot != null && prot.IpAddress != null ? prot.IpAddress.ToString() : "") + "/";
         if (prot != null && prot.Netmask != null)
         ipadd += SSCUtility.ChangeSubnetmaskToInt(prot.Netmask.ToString());
         SSCTableCell ipCell = SSCTableCell.CreateTextCell(ipadd);
