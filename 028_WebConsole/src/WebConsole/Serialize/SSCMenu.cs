@@ -251,9 +251,12 @@ namespace WebConsole.Serialize
             }
             else if ( null != menuitems )
             {
-                  // Compares items by position using this menu's length. A longer other menu can
-                  // still compare equal, a shorter one throws IndexOutOfRangeException, and a null
-                  // item here throws.
+                  // Menus with different item counts are unequal; otherwise items are compared by
+                  // position, and a null item here throws.
+                  if (menuitems.Length != menu.menuitems.Length)
+                  {
+                      return false;
+                  }
                   foreach (SSCMenuItem item in menuitems)
                   {
                       if( !item.Equals(menu.menuitems[count]))
@@ -271,12 +274,12 @@ namespace WebConsole.Serialize
         /// <returns></returns>
         public override int GetHashCode()
         {
-            // Throws when any of these is null; menuitems contributes its reference hash, so two
-            // equal menus with separate arrays hash differently.
-            return (id.GetHashCode()
-                ^ name.GetHashCode()
-                ^ icon.GetHashCode()
-                ^ menuitems.GetHashCode());
+            // Null fields hash as 0; menuitems contributes only its item count, so equal menus
+            // with separate arrays hash alike.
+            return ((null == id ? 0 : id.GetHashCode())
+                ^ (null == name ? 0 : name.GetHashCode())
+                ^ (null == icon ? 0 : icon.GetHashCode())
+                ^ GetItemCount());
         }
         /// <summary>
         /// Object.Equals( X, Y)用
