@@ -378,14 +378,14 @@ namespace WebConsole.Serialize
         /// <returns></returns>
         public override int GetHashCode()
         {
-            // Throws NullReferenceException when id, name, icon, action or condition is null,
-            // though Equals accepts nulls for those fields.
+            // A null id, name, icon, action or condition contributes 0, as Equals accepts nulls
+            // for those fields.
             return (selected.GetHashCode()
-                ^ this.id.GetHashCode()
-                ^ this.name.GetHashCode()
-                ^ this.icon.GetHashCode()
-                ^ this.action.GetHashCode()
-                ^ this.condition.GetHashCode()
+                ^ (this.id == null ? 0 : this.id.GetHashCode())
+                ^ (this.name == null ? 0 : this.name.GetHashCode())
+                ^ (this.icon == null ? 0 : this.icon.GetHashCode())
+                ^ (this.action == null ? 0 : this.action.GetHashCode())
+                ^ (this.condition == null ? 0 : this.condition.GetHashCode())
                 ^ this.enable.GetHashCode()
                 ^ this.isSeperator.GetHashCode());
         }
