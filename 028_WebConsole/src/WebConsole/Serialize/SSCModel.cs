@@ -752,9 +752,13 @@ namespace WebConsole.Serialize
 			if (this.cells != null)
 			{
 				SSCTableCell[] array = this.cells;
+				if (array.Length != cell.cells.Length)
+				{
+					return false;
+				}
 				foreach (SSCTableCell sSCTableCell in array)
 				{
-					if (!sSCTableCell.Equals(cell.cells[num]))
+					if (!object.Equals(sSCTableCell, cell.cells[num]))
 					{
 						return false;
 					}
@@ -766,7 +770,12 @@ namespace WebConsole.Serialize
 
 		public override int GetHashCode()
 		{
-			return this.width.GetHashCode() ^ this.text.GetHashCode() ^ this.id.GetHashCode() ^ this.title.GetHashCode() ^ this.css.GetHashCode() ^ this.sortValue.GetHashCode() ^ this.src.GetHashCode() ^ this.alt.GetHashCode() ^ this.value.GetHashCode() ^ this.name.GetHashCode() ^ this.isTextOnRight.GetHashCode() ^ this.selected.GetHashCode() ^ this.onclick.GetHashCode() ^ this.onmouseover.GetHashCode() ^ this.onmouseout.GetHashCode() ^ this.imgCss.GetHashCode() ^ this.target.GetHashCode() ^ this.href.GetHashCode() ^ this.disabled.GetHashCode() ^ this.type.GetHashCode() ^ this.cells.GetHashCode() ^ this.menu.GetHashCode();
+			return HashOf(this.width) ^ HashOf(this.text) ^ HashOf(this.id) ^ HashOf(this.title) ^ HashOf(this.css) ^ HashOf(this.sortValue) ^ HashOf(this.src) ^ HashOf(this.alt) ^ HashOf(this.value) ^ HashOf(this.name) ^ HashOf(this.isTextOnRight) ^ this.selected.GetHashCode() ^ HashOf(this.onclick) ^ HashOf(this.onmouseover) ^ HashOf(this.onmouseout) ^ HashOf(this.imgCss) ^ HashOf(this.target) ^ HashOf(this.href) ^ this.disabled.GetHashCode() ^ HashOf(this.type) ^ HashOf(this.cells) ^ HashOf(this.menu);
+		}
+
+		private static int HashOf(object o)
+		{
+			return o == null ? 0 : o.GetHashCode();
 		}
 
 		/// <summary>
@@ -800,6 +809,13 @@ namespace WebConsole.Serialize
 			sSCTableCell.href = this.href;
 			sSCTableCell.type = this.type;
 			sSCTableCell.disabled = this.disabled;
+			sSCTableCell.color = this.color;
+			sSCTableCell.progressBarWidth = this.progressBarWidth;
+			sSCTableCell.displayValue = this.displayValue;
+			sSCTableCell.colSpan = this.colSpan;
+			sSCTableCell.rowsSpan = this.rowsSpan;
+			sSCTableCell.label = this.label;
+			sSCTableCell.onChange = this.onChange;
 			if (this.menu != null)
 			{
 				sSCTableCell.menu = this.menu.DeepClone();
@@ -1119,9 +1135,13 @@ namespace WebConsole.Serialize
 			if (this.cells != null)
 			{
 				SSCTableCell[] array = this.cells;
+				if (array.Length != row.cells.Length)
+				{
+					return false;
+				}
 				foreach (SSCTableCell sSCTableCell in array)
 				{
-					if (!sSCTableCell.Equals(row.cells[num]))
+					if (!object.Equals(sSCTableCell, row.cells[num]))
 					{
 						return false;
 					}
@@ -1132,9 +1152,13 @@ namespace WebConsole.Serialize
 			{
 				num = 0;
 				SSCTableRow[] array2 = this.childNodes;
+				if (array2.Length != row.childNodes.Length)
+				{
+					return false;
+				}
 				foreach (SSCTableRow sSCTableRow in array2)
 				{
-					if (!sSCTableRow.Equals(row.childNodes[num]))
+					if (!object.Equals(sSCTableRow, row.childNodes[num]))
 					{
 						return false;
 					}
@@ -1146,7 +1170,7 @@ namespace WebConsole.Serialize
 
 		public override int GetHashCode()
 		{
-			return this.rowId.GetHashCode() ^ this.selected.GetHashCode() ^ this.showCheckbox.GetHashCode() ^ this.cells.GetHashCode() ^ this.childNodes.GetHashCode() ^ this.isDisable.GetHashCode();
+			return (this.rowId == null ? 0 : this.rowId.GetHashCode()) ^ this.selected.GetHashCode() ^ this.showCheckbox.GetHashCode() ^ (this.cells == null ? 0 : this.cells.GetHashCode()) ^ (this.childNodes == null ? 0 : this.childNodes.GetHashCode()) ^ this.isDisable.GetHashCode();
 		}
 
 		/// <summary>
