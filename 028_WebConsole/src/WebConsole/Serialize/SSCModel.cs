@@ -770,7 +770,7 @@ namespace WebConsole.Serialize
 
 		public override int GetHashCode()
 		{
-			return HashOf(this.width) ^ HashOf(this.text) ^ HashOf(this.id) ^ HashOf(this.title) ^ HashOf(this.css) ^ HashOf(this.sortValue) ^ HashOf(this.src) ^ HashOf(this.alt) ^ HashOf(this.value) ^ HashOf(this.name) ^ HashOf(this.isTextOnRight) ^ this.selected.GetHashCode() ^ HashOf(this.onclick) ^ HashOf(this.onmouseover) ^ HashOf(this.onmouseout) ^ HashOf(this.imgCss) ^ HashOf(this.target) ^ HashOf(this.href) ^ this.disabled.GetHashCode() ^ HashOf(this.type) ^ HashOf(this.cells) ^ HashOf(this.menu);
+			return HashOf(this.width) ^ HashOf(this.text) ^ HashOf(this.id) ^ HashOf(this.title) ^ HashOf(this.css) ^ HashOf(this.sortValue) ^ HashOf(this.src) ^ HashOf(this.alt) ^ HashOf(this.value) ^ HashOf(this.name) ^ HashOf(this.isTextOnRight) ^ this.selected.GetHashCode() ^ HashOf(this.onclick) ^ HashOf(this.onmouseover) ^ HashOf(this.onmouseout) ^ HashOf(this.imgCss) ^ HashOf(this.target) ^ HashOf(this.href) ^ this.disabled.GetHashCode() ^ HashOf(this.type) ^ (this.cells == null ? 0 : this.cells.Length) ^ HashOf(this.menu);
 		}
 
 		private static int HashOf(object o)
@@ -1170,7 +1170,7 @@ namespace WebConsole.Serialize
 
 		public override int GetHashCode()
 		{
-			return (this.rowId == null ? 0 : this.rowId.GetHashCode()) ^ this.selected.GetHashCode() ^ this.showCheckbox.GetHashCode() ^ (this.cells == null ? 0 : this.cells.GetHashCode()) ^ (this.childNodes == null ? 0 : this.childNodes.GetHashCode()) ^ this.isDisable.GetHashCode();
+			return (this.rowId == null ? 0 : this.rowId.GetHashCode()) ^ this.selected.GetHashCode() ^ this.showCheckbox.GetHashCode() ^ (this.cells == null ? 0 : this.cells.Length) ^ (this.childNodes == null ? 0 : this.childNodes.Length) ^ this.isDisable.GetHashCode();
 		}
 
 		/// <summary>
