@@ -175,8 +175,8 @@ namespace MireZa.Performance
         //ファイルが他プロセスに使用されていた場合、0.5秒後に削除を再試行
         private static void DeleteLogFile(System.IO.FileInfo file)
         {
-            // Retries every 0.5 s with no limit, holding the writer lock the whole time, so a file
-            // that stays locked stalls all logging threads.
+            // On failure waits 0.5 s once and gives up, as the move does, so the writer lock is
+            // not held forever.
             while (true)
             {
                 try
@@ -186,7 +186,7 @@ namespace MireZa.Performance
                 catch
                 {
                     System.Threading.Thread.Sleep(500);
-                    continue;
+                    break;
                 }
                 break;
             }
