@@ -444,9 +444,6 @@ namespace ZenvoNor.Provider.CaltetixStorage
                             transaction.Commit();
                         }
 
-                        //*********取得予約してある場合
-                        ReserveStoragePool.Release(storageProfile);
-
                         //*********ボリューム名を設定する場合
                         if (storageProfile.Name != null)
                         {
@@ -493,6 +490,11 @@ namespace ZenvoNor.Provider.CaltetixStorage
                 // Every exception, including OperationException, is passed through ParseException
                 // before it leaves the operation.
                 throw ParseException(Name, e);
+            }
+            finally
+            {
+                //*********取得予約してある場合
+                ReserveStoragePool.Release(storageProfile);
             }
 
         }

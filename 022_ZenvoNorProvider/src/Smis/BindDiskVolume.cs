@@ -477,9 +477,6 @@ namespace ZenvoNor.Provider.Smis
                     }
                 }
 
-                // 記憶装置プロファイルを解放する
-                ReserveStoragePool.Release(storageProfile);
-
                 SmisProviderLog.DebugLog(this.Name, DLevel.TRACE,
                     string.Format(Resources.TraceBindDiskVolume, Resources.End));
             }
@@ -495,6 +492,11 @@ namespace ZenvoNor.Provider.Smis
             {
                 // CmdbExceptionはそのまま、それ以外はOperationExceptionにパースして返却する。
                 throw ParseException(this.Name, e);
+            }
+            finally
+            {
+                // 記憶装置プロファイルを解放する
+                ReserveStoragePool.Release(storageProfile);
             }
         }
         #endregion
