@@ -247,14 +247,14 @@ namespace ZenvoNor.ReportDocument
 
         /// <summary>
         /// The ranges of a definition: a range with a width stands for the ranges of that width
-        /// from its start to its end.
+        /// from its start to its end; with no end, it is one range of that width.
         /// </summary>
         private static List<RangeDefinition> Ranges(RangeDefinition range, RangeDefinition[] ranges)
         {
             List<RangeDefinition> list = new List<RangeDefinition>();
             foreach (RangeDefinition rd in (range == null ? new RangeDefinition[0] : new[] { range }).Concat(ranges ?? new RangeDefinition[0]))
             {
-                if (rd.Width > 0)
+                if (rd.Width > 0 && rd.To > rd.From)
                 {
                     for (double from = rd.From; from < rd.To; from += rd.Width)
                     {
