@@ -130,7 +130,7 @@ namespace ZenvoNor.Tools.Network
             }
             // The existing routes are copied and the new one is appended, so the same route can be
             // added twice.
-            List<RoutingDefinition> routeList = new List<RoutingDefinition>(this.NetworkSetting.RouterDefinitions[0].RoutingList);
+            List<RoutingDefinition> routeList = new List<RoutingDefinition>(this.NetworkSetting.RouterDefinitions[0].RoutingList ?? new RoutingDefinition[0]);
             routeList.Add(this.RoutingDef);
             this.NetworkSetting.RouterDefinitions[0].RoutingList = routeList.ToArray();
         }
