@@ -93,9 +93,7 @@ namespace ZenvoNor.Tools.Network
 
         private void SetDeletedFirewallProfileList(NetworkSetting networkSetting)
         {
-            // Assumes the first setting's FirewallProfiles is not null; the list constructor
-            // throws on null.
-            List<FirewallProfile> profileList = new List<FirewallProfile>(networkSetting.FirewallSettings[0].FirewallProfiles);
+            List<FirewallProfile> profileList = new List<FirewallProfile>(networkSetting.FirewallSettings[0].FirewallProfiles ?? new FirewallProfile[0]);
 
             if (string.IsNullOrEmpty(this.firewallProfileName))
             {
