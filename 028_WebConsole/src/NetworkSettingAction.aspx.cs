@@ -300,7 +300,7 @@ public partial class Resource_Network_Action_NetworkSettingAction : SSCPage, Sys
                         pfProfile.SourcePort = SSCUtility.ParseStringToInt(firewallLine[4]);
                         pfProfile.DestinationIpAddress = firewallLine[5];
                         pfProfile.DestinationPort = SSCUtility.ParseStringToInt(firewallLine[6]);
-                        pfProfile.Handling = (TrafficHandlingType)Enum.ToObject(typeof(ProtocolType), SSCUtility.ParseStringToInt(firewallLine[7]));
+                        pfProfile.Handling = (TrafficHandlingType)Enum.ToObject(typeof(TrafficHandlingType), SSCUtility.ParseStringToInt(firewallLine[7]));
 
                         lstpf.Add(pfProfile);
                         // Each inline rule gets its own profile with exactly one packet filter
