@@ -126,9 +126,9 @@ public partial class BaseInfoAction : SSCPage
                 SSCTableCell cell2 = SSCTableCell.CreateTextCell(summary.MachineBasic.Name);
                 cell2.width = "70%";
                 cells.Add(cell2);
-                // The same cells list is reused for every row and never cleared, so each row is
-                // built from all cells added so far; reordering these steps changes what each row
-                // contains.
+                // The same cells list is reused for every row; CreateSSCTableRow takes the cells
+                // added since the row before and empties the list, so reordering these steps
+                // changes what each row contains.
                 SSCTableRow row = WebConsole.Web.Util.SSCUtility.CreateSSCTableRow(cells);
                 rows.Add(row);
 

@@ -389,9 +389,8 @@ public partial class Resource_CustomObject_Action_CustomObjectDetailAction : SSC
         {
             CustomObjectDetail customObj = obj as CustomObjectDetail;
 
-            // cellList is never cleared between rows. Each row is built from the same growing
-            // list, so the outcome depends on whether CreateSSCTableRow copies the list or
-            // consumes it.
+            // cellList is shared by all rows. CreateSSCTableRow takes each row's cells from it and
+            // empties it, so each row holds only its own cells.
             List<SSCTableCell> cellList = new List<SSCTableCell>();
             List<SSCTableRow> rowList = new List<SSCTableRow>();
 

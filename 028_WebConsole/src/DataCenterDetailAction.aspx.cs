@@ -299,8 +299,8 @@ public partial class Virtual_Action_DataCenterDetailAction : SSCPage
                 SSCTableRow basicInforRow = SSCUtility.CreateSSCTableRow(basicInfoCells);
 
                 SSCTableCell descriptionTextCell = SSCTableCell.CreateTextCell(Messages.Text_Description);
-                // The description cells are added to the same list as the name cells, so the
-                // second row is built from all four cells.
+                // The description cells are added to the same list as the name cells, which the
+                // first row emptied, so the second row holds only these two cells.
                 basicInfoCells.Add(descriptionTextCell);
 
                 SSCTableCell descriptionTextCell1 = SSCTableCell.CreateTextCell(physicalGroup.Description);

@@ -481,8 +481,8 @@ public partial class Control_Action_LicenseAction : SSCPage
                 subcell2.width = "50%";
                 cellList.Add(subcell2);
 
-                // The same cell list keeps growing, so the second and third rows are built from a
-                // list that already holds the earlier cells; only the first two cells get a width.
+                // The same cell list serves all three rows; CreateSSCTableRow empties it after each
+                // row, so each row holds only its own cells. Only the first two cells get a width.
                 SSCTableRow row1 = SSCUtility.CreateSSCTableRow(cellList);
 
                 SSCTableCell subcell3 = SSCTableCell.CreateTextCell(Resources.Messages.Text_Option);

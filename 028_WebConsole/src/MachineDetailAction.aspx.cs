@@ -855,8 +855,7 @@ public partial class Resource_Machine_Action_MachineDetailAction : SSCPage, Syst
         SSCTableRow row2 = SSCUtility.CreateSSCTableRow( cells );
 
         // The power status row comes from a helper that is given the shared cell list, the machine
-        // and the access history detail, so the cells it appends depend on what the rows above it
-        // already added.
+        // and the access history detail, and appends the row's label and value cells to the list.
         SSCTableRow tempRow = SSCUtility.CreateSSCTableRow( MachineUtility.CreatePowerStatusCellList( cells, machine,machineHistoryDetail ) );
         //硬件状态
         SSCTableCell hardwareStatusText = SSCTableCell.CreateTextCell( Messages.Text_HardwareStatus );

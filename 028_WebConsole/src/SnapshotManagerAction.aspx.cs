@@ -137,9 +137,9 @@ public partial class Virtual_Action_SnapshotManagerAction : SSCPage
 
                 if (machine != null)
                 {
-                    // One cell list is reused for every row, so each row is cut from it right
-                    // after its cells are added; moving a CreateSSCTableRow call would put cells
-                    // into the wrong row.
+                    // One cell list is reused for every row; CreateSSCTableRow takes the cells
+                    // added since the row before and empties it, so moving a CreateSSCTableRow
+                    // call would put cells into the wrong row.
                     List<SSCTableCell> tableCell = new List<SSCTableCell>();
                     SSCTableCell cell = SSCTableCell.CreateTextCell(Resources.Messages.Text_VMName);
                     cell.width = "30%";

@@ -118,8 +118,8 @@ public partial class Resource_Storage_Action_StorageListAction : SSCPage
                 
                 cells.Add(contentPool);
 
-                // The same cells list is passed to every row; each row is built from the list as
-                // it stands at that point.
+                // The same cells list is passed to every row; CreateSSCTableRow takes the cells
+                // added since the row before and empties the list.
                 var poolRow = WebConsole.Web.Util.SSCUtility.CreateSSCTableRow(cells);
 
 

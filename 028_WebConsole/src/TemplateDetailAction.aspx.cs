@@ -562,8 +562,8 @@ public partial class Resource_Software_TemplateDetailAction : SSCPage, IRequires
             SSCTableCell manageStatusNameCell = SSCTableCell.CreateTextCell(Messages.Text_ManagementStatus);
             cells1.Add(manageStatusNameCell);
 
-            // These two cells are appended to cells1, which already holds the register date label
-            // and value.
+            // These two cells are appended to cells1, which the register date row emptied, so this
+            // row holds only them.
             SSCTableCell manageStatusCell = SSCUtility.CreateResourceManageStatusCell(scenario.ManagedSubStatus, scenario.ManagedStatus);
             cells1.Add(manageStatusCell);
 

@@ -491,8 +491,8 @@ namespace WebConsole.Web.Util
                     string usages = StorageUtility.GetOptimizedSizeAndUnits(model.Usage);
 
                     SSCTableCell cell_left = SSCTableCell.CreateTextCell(Resources.Messages.Text_AllocatedSize);
-                    // The cells list is reused from the first row, so the usage row carries the
-                    // earlier cells as well as these two.
+                    // The cells list is reused from the first row, which emptied it, so the usage
+                    // row holds these two cells only.
                     cells.Add(cell_left);
                     //to fix the "Infinity" format exception,need to use "F0" format
                     SSCTableCell cell_right = SSCTableCell.CreateProgressCell(string.Format(Resources.Messages.Text_Format_F0, rate), 50,
@@ -509,8 +509,8 @@ namespace WebConsole.Web.Util
                     usages = StorageUtility.GetOptimizedSizeAndUnits(model.ConsumedSize);
 
                     SSCTableCell cell_left2 = SSCTableCell.CreateTextCell(Resources.Messages.Text_RealUsage);
-                    // The same reused cells list continues to grow here. The consumed-size row
-                    // gets every cell added so far.
+                    // The same cells list is reused here. The consumed-size row holds these two
+                    // cells only.
                     cells.Add(cell_left2);
                     // Consumed capacity uses the shared coloured progress cell, while allocated
                     // capacity above uses a fixed colour.
