@@ -15,7 +15,7 @@ namespace MireZa.Performance
         /// </summary>
         /// <param name="conn">コネクション</param>
         /// <param name="dbName">データベース名</param>
-        /// <returns>対象DBの使用量[MB]</returns>
+        /// <returns>対象DBの使用量[GB]</returns>
         public static float GetDBSize(DataBaseConnection conn, string dbName)
         {
             // One lock for the whole type means only one size query runs at a time across all
@@ -72,7 +72,7 @@ namespace MireZa.Performance
                     conn.Close();
                 }
 
-                //戻り値[MB]
+                //戻り値[GB]
                 return (float)Math.Round((ret / 1048576.0), 1);
             }
         }

@@ -11,7 +11,7 @@ namespace MireZa.Performance
     public class RmDBSizeReaderUtil
     {
         /// <summary>
-        /// 指定したデータベースのサイズを単位＝Mbで返却します。
+        /// 指定したデータベースのサイズを単位＝GBで返却します。
         /// </summary>
         /// <param name="conn"></param>
         /// <returns></returns>
@@ -87,8 +87,8 @@ namespace MireZa.Performance
                         }
                         conn.Close();
                     }
-                    // The total is in KB, so dividing by 1048576 gives GB, not MB; for example,
-                    // 2097152 KB gives 2.0.
+                    // The total is in KB, so dividing by 1048576 gives GB; for example, 2097152 KB
+                    // gives 2.0.
                     return (float)Math.Round((dataTotal / 1048576.0), 1);
                 }
             }
