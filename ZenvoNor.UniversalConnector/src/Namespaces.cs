@@ -1,5 +1,5 @@
-// UniversalConnectorServerClient.2.cs imports MireZa.Alert; no type it uses lives there, so the
-// namespace is declared empty.
+// UniversalConnectorServerClient.MachinesAndPlacement.cs imports MireZa.Alert; no type it uses
+// lives there, so the namespace is declared empty.
 namespace MireZa.Alert
 {
 }
