@@ -11,7 +11,7 @@ using ZenvoNor.Model;
 
 namespace WebConsole.Tests
 {
-    /// <summary>The pages that the first commit's links name and no file held (issue 52: a switch with its ports and VLANs, a template's image, the host and monitoring profiles' forms, a machine's status detail; issue 57: a virtual tenant network's), through the site in front of the management server's stand-in.</summary>
+    /// <summary>The pages that the first commit's links name and no file held (a switch with its ports and VLANs, a template's image, the host and monitoring profiles' forms, a machine's status detail, a virtual tenant network's), through the site in front of the management server's stand-in.</summary>
     public class DetailPagesSiteTests : MadeSiteTests, IClassFixture<ServedSiteFixture>
     {
         private readonly ServedSiteFixture site;

@@ -10,7 +10,7 @@ using Dao = ZenvoNor.ConfigurationManagement.Dao;
 namespace WebConsole.Tests
 {
     /// <summary>
-    /// Pages that nothing opened before (issue 53): one's own password (the top bar), an array's discovered volumes
+    /// Pages that nothing opened before: one's own password (the top bar), an array's discovered volumes
     /// to register, the disk array page's operations, a machine's accounts; on the served site, through their actions.
     /// </summary>
     public class OpenedPagesSiteTests : MadeSiteTests, IClassFixture<ServedSiteFixture>

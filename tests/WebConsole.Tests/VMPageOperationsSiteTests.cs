@@ -9,7 +9,7 @@ using Dao = ZenvoNor.ConfigurationManagement.Dao;
 namespace WebConsole.Tests
 {
     /// <summary>
-    /// What the VM server's and the VM's pages open (issue 53): a VM created by the VM server's form, its export, the VM server's
+    /// What the VM server's and the VM's pages open: a VM created by the VM server's form, its export, the VM server's
     /// VM performance tabs, the VM's console and the VM page's operations, through their actions as the pages send them.
     /// </summary>
     public class VMPageOperationsSiteTests : FormViewsTests
