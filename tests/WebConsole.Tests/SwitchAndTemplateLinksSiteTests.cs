@@ -9,14 +9,14 @@ using Dao = ZenvoNor.ConfigurationManagement.Dao;
 
 namespace WebConsole.Tests
 {
-    /// <summary>Links of the switch and template pages as a user follows them (issue 52.3, 52.4): a VLAN's setting whose switch menu is changed, a template's image in the Resource view.</summary>
-    public class ReviewedLinksSiteTests : IClassFixture<ServedSiteFixture>, IDisposable
+    /// <summary>Links of the switch and template pages as a user follows them: a VLAN's setting whose switch menu is changed, a template's image in the Resource view.</summary>
+    public class SwitchAndTemplateLinksSiteTests : IClassFixture<ServedSiteFixture>, IDisposable
     {
         private readonly ServedSiteFixture site;
         /// <summary>The deletes of what the test made.</summary>
         private readonly List<Action> made = new List<Action>();
 
-        public ReviewedLinksSiteTests(ServedSiteFixture site)
+        public SwitchAndTemplateLinksSiteTests(ServedSiteFixture site)
         {
             this.site = site;
         }
