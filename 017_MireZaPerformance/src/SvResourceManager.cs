@@ -1104,7 +1104,7 @@ namespace MireZa.Performance
 				return;
 			foreach (PerformanceDataGatheringInstance instance in ServiceRegistry.GatheringInstanceManager.AllInstance())
 			{
-				SvServerNode server = instance.Server as SvServerNode;
+				SvServerNode server = instance.Server;
 				if (server != null)
 					server.AddRegatherInfo(instance.PfmInf, instance.PfmEntity, instance.GatheringTimeSpan);
 			}

@@ -33,8 +33,8 @@ namespace ZenvoNor.Provider.VM.VMware
             profile = profile ?? new MachineProfile();
             var models = new List<ConfigSpecBuilderModel>
             {
-                new CpuConfigBuilderModel(profile.CpuProfile == null ? 0 : (int)profile.CpuProfile.VirtualQuantity),
-                new MemoryConfigBuilderModel(profile.MemoryProfile == null ? 0 : (long)profile.MemoryProfile.VirtualQuantity),
+                new CpuConfigBuilderModel(profile.CpuProfile == null ? 0 : profile.CpuProfile.VirtualQuantity),
+                new MemoryConfigBuilderModel(profile.MemoryProfile == null ? 0 : profile.MemoryProfile.VirtualQuantity),
             };
             this.NetworkProfileModel = profile.NetworkProfiles == null || profile.NetworkProfiles.Length == 0
                 ? null : new NetworkDeviceConfigBuilderModel(profile.NetworkProfiles, displayMAC, this.NotifyMessage);

@@ -196,7 +196,7 @@ namespace System.Management
                 case "Msvm_ShutdownComponent.InitiateShutdown":
                     ManagementObject vm = Find("Msvm_ComputerSystem", "Name", target["SystemName"]);
                     bool answers = ((ushort[])Find("Msvm_HeartbeatComponent", "SystemName", target["SystemName"])["OperationalStatus"])[0] == 2;
-                    output["ReturnValue"] = answers ? 0u : (uint)InvalidState;
+                    output["ReturnValue"] = answers ? 0u : InvalidState;
                     if (answers)
                     {
                         vm["EnabledState"] = Off;

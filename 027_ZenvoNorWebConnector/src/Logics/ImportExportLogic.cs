@@ -64,11 +64,11 @@ namespace ZenvoNor.WebConnector.Logics
         public DirectoryContents FilterDirectoryContents(DirectoryContents files, VirtualMachineFormat format, out string[] ignoredFiles)
         {
             var all = files.RelativeFilePathList ?? new string[0];
-            ignoredFiles = all.Where(e => !IsOfFormat(e, (FileExtensionType)format.Type)).ToArray();
+            ignoredFiles = all.Where(e => !IsOfFormat(e, format.Type)).ToArray();
             return new DirectoryContents
             {
                 BaseFullPath = files.BaseFullPath,
-                RelativeFilePathList = all.Where(e => IsOfFormat(e, (FileExtensionType)format.Type)).ToArray(),
+                RelativeFilePathList = all.Where(e => IsOfFormat(e, format.Type)).ToArray(),
             };
         }
 

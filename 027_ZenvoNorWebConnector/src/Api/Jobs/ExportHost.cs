@@ -48,7 +48,7 @@ namespace ZenvoNor.WebConnector.Api.Jobs
 
             this.Logger.Info("Export Directory: {0}", dir.MapBackSlashToSlash());
 
-            string jobId = this.Client.ExportVirtualMachine(vm.Machine.Identifier, (FileExtensionType)format.Type, dir, null);
+            string jobId = this.Client.ExportVirtualMachine(vm.Machine.Identifier, format.Type, dir, null);
             // This is set only after the export job has started, so GetJobDetail sees the id for a
             // started job.
             this.FileId = fileid;

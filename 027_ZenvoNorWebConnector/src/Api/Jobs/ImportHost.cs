@@ -159,7 +159,7 @@ namespace ZenvoNor.WebConnector.Api.Jobs
                 resourcePoolId,
                 files,
                 null,
-                (FileExtensionType)format.Type,
+                format.Type,
                 null);
 
             return jobId;

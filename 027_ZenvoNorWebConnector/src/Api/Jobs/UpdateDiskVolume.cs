@@ -67,7 +67,7 @@ namespace ZenvoNor.WebConnector.Api.Jobs
             {
                 Name = Request.NewName.IsNotBlank() ? Request.NewName : volume.Name,
                 Number = volume.Number,
-                Size = Request.NewSize > 0 ? Request.NewSize * Constants.DiskSizeBase : (int)volume.Size,
+                Size = Request.NewSize > 0 ? Request.NewSize * Constants.DiskSizeBase : volume.Size,
                 DiskType = (DiskType)Request.OSType.SafeToEnum<CreateDiskVolume_OSType>("OSType"),
                 TargetGuid = array.Identifier,
                 ExtendedParameters = new Dictionary<string, string>
