@@ -73,7 +73,7 @@ namespace ResourceMonitorConsole.Tests
             Assert.Equal(ErrorLevel.Error, threshold.ErrorLevel);
             Assert.Equal(80f, threshold.Value);
             Assert.True(threshold.MessageShowFlag);
-            ThresholdTarget target = (ThresholdTarget)sent.ClientThresholdTargets.Cast<ThresholdTarget>().Single();
+            ThresholdTarget target = sent.ClientThresholdTargets.Cast<ThresholdTarget>().Single();
             Assert.Equal(11, target.NodeID);
             Assert.Equal(TargetNodeType.Server, target.NodeType);
         }

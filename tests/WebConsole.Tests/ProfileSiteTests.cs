@@ -136,7 +136,7 @@ namespace WebConsole.Tests
                 string listed = site.Read("Resource/Profile/Action/MachineProfileListAction.aspx?action=show", cookies);
                 Assert.Contains(name, listed);
                 Assert.Contains("4096", listed);
-                Assert.Equal(400, (int)((HttpWebResponse)site.Get(page + "&action=addcommit", cookies)).StatusCode);
+                Assert.Equal(400, (int)site.Get(page + "&action=addcommit", cookies).StatusCode);
 
                 site.Read(page + "&action=editcommit&cpu=4&memory=4096&profileId=" + added.Identifier.ToString("N"), cookies);
                 string edited = site.Read(page + "&action=showforedit&profileId=" + added.Identifier.ToString("N"), cookies);

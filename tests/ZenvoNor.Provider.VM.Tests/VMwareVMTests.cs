@@ -130,7 +130,7 @@ namespace ZenvoNor.Provider.VM.Tests
             lock (VimInventory.Hosts)
                 VimInventory.Hosts["esx-" + vc.Name] = esx;
 
-            var op = (IGetConsoleInfo)new VMwareProvider().GetConsoleInfo(vc.Manager, vc.Machine("vm-1"));
+            var op = new VMwareProvider().GetConsoleInfo(vc.Manager, vc.Machine("vm-1"));
             Run(op);
 
             Assert.Null(((OperationBase)op).Exception);
