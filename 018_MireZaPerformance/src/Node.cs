@@ -87,8 +87,7 @@ namespace MireZa.Performance
 		/// </summary>
 		public virtual Node Copy()
 		{
-			Node ret = (Node)this.MemberwiseClone();
-			return ret;
+			return (Node)this.MemberwiseClone();
 		}
 	}
 }

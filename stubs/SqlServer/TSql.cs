@@ -165,8 +165,7 @@ namespace SqlServerStub
                     }
                     return new TryNode { Try = tryBlock, Catch = catchBlock };
                 }
-                var b = BlockUntilEnd(t, ref i);
-                return b;
+                return BlockUntilEnd(t, ref i);
             }
             if (a.Is("BEGIN") && i + 1 < t.Count && t[i + 1].P(";")) { i += 2; return BlockUntilEnd(t, ref i); }
             return SimpleStatement(t, ref i);

@@ -13,8 +13,7 @@ namespace WebConsole.Tests
     {
         private CookieContainer SignIn()
         {
-            CookieContainer cookies = site.LogIn();
-            return cookies;
+            return site.LogIn();
         }
 
         /// <summary>The Operating root offers the dependency list where its action answers isshowrelation true (nothing opened the list).</summary>

@@ -161,8 +161,7 @@ namespace ZenvoNor.ConfigurationManagement.Adapter.MachineTableAdapters
 
         public int Update(ZenvoNor.Model.Machine model)
         {
-            int count = BindModel(CommandCollection[QueryIndex_UpdateById], model).ExecuteNonQuery();
-            return count;
+            return BindModel(CommandCollection[QueryIndex_UpdateById], model).ExecuteNonQuery();
         }
 
         public int Delete(ZenvoNor.Model.Machine model)
