@@ -50,7 +50,6 @@ namespace MireZa.Performance
 							}
 							catch {}	// 起動できなくても継続、次のループでエラーを出させる
 						}
-						SqlService.Dispose();
 						try
 						{
 							SqlService.WaitForStatus(
@@ -58,6 +57,7 @@ namespace MireZa.Performance
 								new TimeSpan(0,1,0));
 						}
 						catch {}	// status待ちが失敗しても継続、次のループでエラーを出させる
+						SqlService.Dispose();
 					}
 				}
 				// The status cannot be read when the instance is not a service of this machine (or
