@@ -270,10 +270,10 @@ namespace MireZa.Performance
 
 		private void RollbackTransaction()
 		{
-			// This path calls CommitTransaction, not a rollback, so writes already made are kept.
-			// The finally block in the callers also calls EndTransaction after it, which commits
-			// twice on a failure.
-			ServiceRegistry.DataBase.PfmInf.CommitTransaction();
+			// The four tables share one transaction, so this undoes every write already made. The
+			// finally block in the callers then calls EndTransaction, which finds no transaction
+			// left to commit.
+			ServiceRegistry.DataBase.PfmInf.RollbackTransaction();
 		}
 		#endregion
 		

@@ -415,6 +415,20 @@ namespace ResourceMonitorService.Tests
         }
 
         [Fact]
+        public void AnIndicatorWhoseScriptCannotBeStoredLeavesNoDefinitionBehind()
+        {
+            RemoteServerServiceInterface remote = Db.Remote();
+            ClientPerformanceSetting indicators = (ClientPerformanceSetting)remote.GetPerformanceSetting().GetSetting();
+            PerformanceInformation broken = new PerformanceInformation("no script", PerformanceInformationSettingType.Default);
+            broken.Add(new CustomPerformanceInformation("", null, "", ProviderType.CpiProvider));
+            indicators.Add(broken);
+
+            Assert.ThrowsAny<Exception>(() => remote.GetPerformanceSetting().SetSetting(indicators));
+
+            Assert.Empty(Db.Rows("SELECT CounterID FROM RM_PerformanceInformation WHERE Title = 'no script'"));
+        }
+
+        [Fact]
         public void TheCommandLinesLogonWithNoUserIsTheLocalAdministratorsAndAConsolesIsRefused()
         {
             RemoteServerServiceInterface remote = Db.Remote();
