@@ -637,13 +637,12 @@ namespace MireZa.Performance
                     foreach (PerformanceDataGatheringInstance inst
                         in ServiceRegistry.GatheringInstanceManager.AllInstance())
                     {
-                        // The break stops the scan at the first matching gathering instance, so at
-                        // most one gathering delete task is produced per call.
+                        // Every server of the group has its own gathering instance, so each one
+                        // that matches gets a delete task.
                         if (inst.Group.ID == Target.NodeID &&
                             Target.PerformanceInformationID == inst.PfmInf.ID)
                         {
                             delList.Add(inst);
-                            break;
                         }
                     }
 

@@ -204,6 +204,36 @@ namespace ResourceMonitorService.Tests
             Assert.True(gathering());
         }
 
+        /// <summary>
+        /// The group is gone while its servers still gather (their stop tasks held up behind the manager).
+        /// </summary>
+        [Fact]
+        public void DroppingTheCollectTargetOfARemovedGroupStopsEachOfItsServersGathering()
+        {
+            int groupID = AddGroupAndServer("dropped", "d01", "rmlinux", "rmlinux");
+            RemoteServerServiceInterface remote = Db.Remote();
+            remote.GetResources().AddServer(groupID, new ServerNode { Name = "d02", IPAddress = "127.0.0.1", OSType = OSType.Linux,
+                GetConnectionRule = AcquireConnectionSettingRule.ConnectionSetting, ConnectionSettingInformation = Accounts("rmlinux", "rmlinux"), SucceedFlag = true }, false);
+            int counterID = ((ClientPerformanceSetting)remote.GetPerformanceSetting().GetSetting()).Find("Physical Memory Space Ratio (%)").ID;
+            PerformanceCollectTarget target = new PerformanceCollectTarget { PerformanceInformationID = counterID, NodeID = groupID, NodeType = RmTargetNodeLevel.ServerGroup, GatheringTimeSpan = TimeSpan.FromMinutes(1) };
+            ClientPerformanceCollectSetting collect = (ClientPerformanceCollectSetting)remote.GetPerformanceCollectSetting().GetSetting();
+            collect.AddTarget(target);
+            remote.GetPerformanceCollectSetting().SetSetting(collect);
+            DateTime until = DateTime.UtcNow.AddSeconds(30);
+            while (ServiceRegistry.GatheringInstanceManager.AllInstance().Count(i => i.Group.ID == groupID && i.PfmInf.ID == counterID) < 2 && DateTime.UtcNow < until)
+            {
+                System.Threading.Thread.Sleep(200);
+            }
+
+            lock (ServiceRegistry.TaskManager)
+            lock (ServiceRegistry.GatheringInstanceManager)
+            {
+                ServiceRegistry.Resources.RemoveServerGroup(groupID, false);
+
+                Assert.Equal(2, new TFPerformanceCollectTargetDeleting(target).Make().OfType<TIPerformanceInformationDeleting>().Count());
+            }
+        }
+
         [Fact]
         public void AServerOverItsThresholdIsInError()
         {
