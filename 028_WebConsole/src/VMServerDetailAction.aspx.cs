@@ -372,9 +372,9 @@ public partial class Virtual_Action_VMServerDetailAction : SSCPage
     {
         string currentVlanId = Request["vlanIdentifier"];
         DeviceVlan deviceVlan = networkManager.QueryVLAN(SSCUtility.StringToGuid(currentVlanId));
-        // "vlanAndSwitchId" is a port group row id, "<vlan guid>_<switch guid>". Element [0] is
-        // therefore the VLAN guid, not the switch guid.
-        string switchId = SSCUtility.StringSplit(Request["vlanAndSwitchId"],'_')[0];
+        // "vlanAndSwitchId" is a port group row id, "<vlan guid>_<switch guid>". Element [1] is
+        // the switch guid.
+        string switchId = SSCUtility.StringSplit(Request["vlanAndSwitchId"],'_')[1];
         string vlantype = Request["vlancombobox"];
         //设置vlan 信息
         if (vlantype == "vlan")

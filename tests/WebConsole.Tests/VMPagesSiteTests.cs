@@ -118,6 +118,27 @@ namespace WebConsole.Tests
             Assert.Matches("\"disk-" + name + "\"[^\\]]*Disk Clone", templates);
         }
 
+        /// <summary>A port group's edit (its row id, the VLAN's and then the switch's, as the edit link sets it) changes the VLAN on its switch.</summary>
+        [Fact]
+        public void VMServerDetail_EditsAPortGroup_OnTheSwitchOfItsRow()
+        {
+            string name = Guid.NewGuid().ToString("N").Substring(0, 8);
+            var data = new ManagementServer.UniversalConnectorServer();
+            var vswitch = new NetworkDevice { Identifier = Guid.NewGuid(), Name = "vs-" + name, Type = NetworkDeviceType.VirtualSwitch, ManagedStatus = ManagedStatus.Managed };
+            var vlan = new DeviceVlan { Name = "pg-" + name, Type = VlanType.Vlan, VlanId = 100 };
+            VirtualSiteTests.Change(t => t.GetDao<Dao.NetworkDevice>().Create(vswitch));
+            made.Add(() => VirtualSiteTests.Change(t => t.GetDao<Dao.NetworkDevice>().Delete(vswitch.Identifier)));
+            data.CreateVLAN(vlan, null, vswitch.Identifier);
+            made.Add(() => { data.DeleteVLAN(new[] { vlan.Identifier }, vswitch.Identifier); AreaSiteTests.DeleteJobs(vswitch.Identifier, null); });
+            string vlanId = vlan.Identifier.ToString("N");
+            Machine vm;
+
+            site.Read("Virtual/Action/VMServerDetailAction.aspx?action=editportgroup&id=" + CreateRunningVM(name, out vm).ToString("N") + "&isShowPortGroup=true&vlancombobox=vlan&vlanid=200"
+                + "&vlanIdentifier=" + vlanId + "&vlanAndSwitchId=" + vlanId + "_" + vswitch.Identifier.ToString("N"), site.LogIn());
+
+            Assert.Equal(200, data.QueryVLAN(vlan.Identifier).VlanId);
+        }
+
         [Fact]
         public void PortalHostsVM_GetsAnOpticalDriveAdded_ItsPathCleared_ThenRemoved_AndTheChecksTellAHostWithoutAMachine()
         {
