@@ -28,6 +28,19 @@ namespace WebConsole.Tests
         }
 
         [Fact]
+        public void EventDateColumn_SortsByTime_NotByText()
+        {
+            EventInformationTableModel model = new EventInformationTableModel(3);
+            model.SetObjects(new object[]
+            {
+                new EventHistory { EventNumber = "2", OccurredDate = new DateTime(2021, 1, 5, 0, 0, 0, DateTimeKind.Utc) },
+                new EventHistory { EventNumber = "1", OccurredDate = new DateTime(2020, 12, 1, 0, 0, 0, DateTimeKind.Utc) },
+            });
+            model.Sort(1, true);
+            Assert.Equal(new[] { "1", "2" }, Array.ConvertAll(model.rows, r => (string)r.cells[0].text));
+        }
+
+        [Fact]
         public void PageSize_IsTheRequestedOne_ElseTheFirstOffered_AndTheComboSelectsIt()
         {
             Assert.Equal(20, SSCUtility.GetCurrentPageSize(null, "Resource", "Machine.List.PageSizes"));

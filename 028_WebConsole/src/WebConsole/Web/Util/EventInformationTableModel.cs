@@ -48,9 +48,9 @@ namespace WebConsole.Web.Util
                     // Stored time is converted to the server's local time for display and sorting.
                     DateTime viewDate = occDate.ToLocalTime();
                     cell = SSCTableCell.CreateDateTimeCell(viewDate);
-                    // Sorting uses the culture-dependent ToString text, so order is lexical, not
-                    // chronological.
-                    cell.SetSortValue(viewDate.ToString());
+                    // Ticks give a numeric sort that keeps chronological order regardless of
+                    // how the date is displayed.
+                    cell.SetSortValue((object)viewDate.Ticks);
                     break;
                 case 2:
                     cell = SSCTableCell.CreateTextCell(detail.Message);
