@@ -118,6 +118,9 @@ namespace ZenvoNor.ConfigurationManagement.Tests
                 Assert.Equal(new[] { "middle", "model", "top" }, dao.EnumerateAll(top).Select(g => g.Name).OrderBy(n => n).ToArray());
                 Assert.Equal(new[] { "model" }, dao.EnumerateSubGroupAll(top).Select(g => g.Name).ToArray());
                 Assert.Equal(new[] { "model" }, dao.EnumerateAll(model).Select(g => g.Name).ToArray());
+                // The kind of a smart group's parent: a category is 5, a group 6.
+                var adapter = new Adapter.PhysicalGroupTableAdapters.TBL_PhysicalGroupTableAdapter(tr);
+                Assert.Equal(new int?[] { 5, 6 }, new[] { top, model }.Select(g => adapter.GetGroupTypeForSmartGroup(g.Identifier)).ToArray());
             }
         }
 

@@ -434,7 +434,7 @@ AND   TBL_PhysicalGroup_1.ManagedStatus = @managed";
                 "6\r\n\tUNION ALL\r\n\tSELECT 4 AS GroupType\r\n\tFROM TBL_PhysicalGroup as phygrp \r\n\tWHERE" +
                 " phygrp.Identifier = @Identifier \r\n\tAND   ( phygrp.Type = 2 \r\n\tOR      phygrp.Type = " +
                 "5 ) \r\n\tAND   phygrp.NodeType != 6\r\n\tUNION ALL\r\n\tSELECT 5 AS GroupType\r\n\tFROM TB" +
-                "L_ServerGroup as svrgrp \r\n\tWHERE svrgrp.Identifier = @Identifier \r\n\tUNION ALL\r\n\tSE" +
+                "L_ServerGroup as svrgrp \r\n\tWHERE svrgrp.Identifier = @Identifier \r\n\tAND   svrgrp.Type = 1 \r\n\tUNION ALL\r\n\tSE" +
                 "LECT 6 AS GroupType\r\n\tFROM TBL_ServerGroup as svrgrp \r\n\tWHERE svrgrp.Identifier = @" +
                 "Identifier \r\n\tUNION ALL\r\n\tSELECT 7 AS GroupType\r\n\tFROM TBL_Manager as mgr \r\n\tWHERE " +
                 "mgr.Identifier = @Identifier \r\n\tUNION ALL\r\n\tSELECT 8 AS GroupType\r\n\tFROM TBL_Phys" +
