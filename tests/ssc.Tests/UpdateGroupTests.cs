@@ -32,6 +32,11 @@ namespace ZenvoNor.Tools.Tests
                 Assert.Equal(Program.Error, Ssc.Run(ssc, out output, out error, "upgroup", group.Name, "-pool", "everywhere"));
                 Assert.Equal(string.Format(Resource.ValueUnKnown, "-pool", "everywhere"), error.Trim());
                 Assert.Equal(3, server.Client.QueryGroupByPath(DataAccess.ViewType.GroupView, group.Name).Priority);
+
+                Assert.Equal(Program.Success, Ssc.Run(ssc, out output, out error, "upgroup", group.Name, "-dpmweb", "192.0.2.10"));
+                Assert.Equal(System.Net.IPAddress.Parse("192.0.2.10"), server.Client.QueryGroupByPath(DataAccess.ViewType.GroupView, group.Name).DpmWebIpAddress);
+                Assert.Equal(Program.Success, Ssc.Run(ssc, out output, out error, "upgroup", group.Name, "-dpmweb"));
+                Assert.Null(server.Client.QueryGroupByPath(DataAccess.ViewType.GroupView, group.Name).DpmWebIpAddress);
             }
         }
     }

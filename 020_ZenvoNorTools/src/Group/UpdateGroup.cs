@@ -1252,6 +1252,10 @@ namespace ZenvoNor.Tools.Group
             {
                 throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resource.TypeError, "GroupType", group.Type));
             }
+            if (dpmWebIP != null || dpmWebIPDelete)
+            {
+                updateGroup.DpmWebIpAddress = dpmWebIP;
+            }
 
             if (dpmManagerIP != null)
             {
