@@ -103,6 +103,19 @@ namespace ZenvoNor.Tools.Tests
         }
 
         [Fact]
+        public void AVlanOfAPfcManagerIsDeletedByTheManagersName()
+        {
+            NetworkDevice device = NewSwitch();
+            var manager = new Manager { Identifier = Guid.NewGuid(), Type = ManagerType.ProgrammableFlowController, HostName = NewName("pfc") };
+            VirtualCommandTests.Change(t => { t.GetDao<ConfigurationManagement.Dao.Manager>().Create(manager); t.GetDao<ConfigurationManagement.Dao.NetworkDevice>().Connect(manager, new[] { device }); });
+            string vlan = NewName("vlan");
+            server.Client.CreateVLAN(new DeviceVlan { Name = vlan, VlanId = 130, Type = VlanType.Port }, null, device.Identifier);
+
+            Run(Program.Success, "vlan", "delete", vlan, "-type", "pfc", "-manager", manager.HostName);
+            Assert.Empty(server.Client.EnumerateVLANBySwitchId(device.Identifier));
+        }
+
+        [Fact]
         public void ASwitchFoundByItsAddressAmongDevicesWithoutOneIsManaged()
         {
             // A virtual switch has no address, as the VMware provider records it.

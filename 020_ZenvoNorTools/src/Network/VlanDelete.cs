@@ -73,7 +73,7 @@ namespace ZenvoNor.Tools.Network
                         {
                             // "pfc" leaves the type as something other than NetvisorPro, which
                             // makes -manager mandatory in the check after this loop.
-                            this.type = ManagerType.Unknown;
+                            this.type = ManagerType.ProgrammableFlowController;
                         }
                         else
                         {
