@@ -274,7 +274,7 @@ namespace ZenvoNor.Tools.VM
                     true,                               //storageMigrationFlag
                     false,                              //stopAfterShuttingDownFlag
                     false,                              //isEvacuationMode
-                    false,                              //isConsolidation
+                    onlySystemDiskFlg,                  //isMoveOnlySystemDisk
                     ignoreRuleFlg);                     //isIgnoreRule
             }
             else
