@@ -152,8 +152,8 @@ namespace MireZa.Performance
     }
 
     /// <summary>
-    /// Free-space figures from vdf. The total counts every row, but the available space counts only
-    /// rows whose first column starts with vmhba.
+    /// Free-space figures from vdf. The total and the available space count only rows whose first
+    /// column starts with vmhba.
     /// </summary>
     public class EDAVdf : DataAnalyzer
     {
@@ -188,9 +188,9 @@ namespace MireZa.Performance
             {
                 try
                 {
-                    _Cur.Total += long.Parse(m.Groups[2].Value);
                     if (m.Groups[1].ToString().StartsWith("vmhba")) // vmhbaだけを考慮
                     {
+                        _Cur.Total += long.Parse(m.Groups[2].Value);
                         _Cur.Available += long.Parse(m.Groups[3].Value);
                     }
                 }
@@ -210,8 +210,8 @@ namespace MireZa.Performance
                     break;
 
                 case (int)PerformanceCounterId.DiskAvailableRateOfCatProc: // ディスク使用可能率(%)
-                    // The total includes non-vmhba rows, so the rate is the vmhba free space as a
-                    // share of all listed space. A zero total gives Infinity or NaN.
+                    // The vmhba free space as a share of the vmhba space. A zero total gives
+                    // Infinity or NaN.
                     result = _Cur.Available * 100F / _Cur.Total;
                     break;
             }

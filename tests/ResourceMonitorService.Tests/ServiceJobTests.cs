@@ -125,6 +125,20 @@ namespace ResourceMonitorService.Tests
         }
 
         [Fact]
+        public void AVmwareHostsFreeDiskRateCountsOnlyItsVmhbaVolumes()
+        {
+            AddGroupAndServer("vdf", "v01", "rmlinux", "rmlinux");
+            SvServerNode server = (SvServerNode)ServiceRegistry.Resources.Find(RmServer.RootName + "\\vdf\\v01");
+            EDAVdf vdf = new EDAVdf(server, new PerformanceInformation("disk", PerformanceInformationSettingType.Built_in),
+                new LinuxPerformanceInformation(4, (int)PerformanceCounterId.DiskAvailableRateOfCatProc, ""));
+            typeof(DataAnalyzer).GetField("_Command", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .SetValue(vdf, "echo 'vmhba1:0:0:1 1000 600 400 60% /vmfs'; echo 'none 3000 0 3000 0% /proc'");
+            vdf.InitTime(DateTime.UtcNow, TimeSpan.FromMinutes(1));
+
+            Assert.Equal(40f, vdf.GetData().Data);
+        }
+
+        [Fact]
         public void AGroupsOwnAccountAsItsDialogSavesItIsUsedForItsServers()
         {
             ResourceManagerInterface resources = Db.Remote().GetResources();
