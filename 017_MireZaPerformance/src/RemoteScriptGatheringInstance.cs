@@ -309,15 +309,14 @@ namespace MireZa.Performance
                         {
                             throw new DataAnalyzerException(DataAnalyzerErrorType.ParseDataError);
                         }
-                        // Gathering succeeded, so the per-task error flag is cleared. Recovery of
-                        // access errors is applied only to DatastoreVm servers.
+                        // Gathering succeeded, so the per-task error flag is cleared and the
+                        // server's access errors are recovered.
                         ret = GetDataFromOutput();
                         if (IsPerformanceInformationError == true)
                         {
                             IsPerformanceInformationError = false;
                         }
                         // Access error recovery
-                        if (Server.Type == MonitorResourceType.DatastoreVm)
                         {
                             if (Server.OSType == OSType.PvmVMWare || Server.OSType == OSType.Linux)
                             {

@@ -411,6 +411,37 @@ namespace ResourceMonitorService.Tests
         }
 
         [Fact]
+        public void AScriptGatheredOnAServerInAccessErrorRecoversIt()
+        {
+            AddGroupAndServer("scripted", "sc01", "rmlinux", "rmlinux", groupSettings: false);
+            RemoteServerServiceInterface remote = Db.Remote();
+            int serverID = (int)Db.Rows("SELECT ServerID FROM RM_Server WHERE ServerName = 'sc01'").Single()[0];
+            ClientPerformanceSetting indicators = (ClientPerformanceSetting)remote.GetPerformanceSetting().GetSetting();
+            PerformanceInformation metric = new PerformanceInformation("metric", PerformanceInformationSettingType.Default);
+            metric.Add(new CustomPerformanceInformation("", "echo @metric 5", "", ProviderType.SCRIPT));
+            indicators.Add(metric);
+            remote.GetPerformanceSetting().SetSetting(indicators);
+            int counterID = ((ClientPerformanceSetting)remote.GetPerformanceSetting().GetSetting()).Find("metric").ID;
+            ClientPerformanceCollectSetting collect = (ClientPerformanceCollectSetting)remote.GetPerformanceCollectSetting().GetSetting();
+            collect.AddTarget(new PerformanceCollectTarget { PerformanceInformationID = counterID, NodeID = serverID, NodeType = RmTargetNodeLevel.Server, GatheringTimeSpan = TimeSpan.FromMinutes(1) });
+            remote.GetPerformanceCollectSetting().SetSetting(collect);
+            Func<RemoteScriptGatheringInstance> gathering = () => ServiceRegistry.GatheringInstanceManager.AllInstance()
+                .OfType<RemoteScriptGatheringInstance>().FirstOrDefault(i => i.Server.ID == serverID);
+            DateTime until = DateTime.UtcNow.AddSeconds(30);
+            while (gathering() == null && DateTime.UtcNow < until)
+            {
+                System.Threading.Thread.Sleep(200);
+            }
+            for (int i = 0; i < ServiceRegistry.DefaultData.AllowGatheringErrorNum; i++)
+            {
+                ServiceRegistry.Resources.SvSetWindowsSSHAccessError(gathering().Server);
+            }
+
+            Assert.Equal(5f, gathering().GetDatas().Single().Data);
+            Assert.Equal(RmGathering.ON, gathering().Server.GatheringStatus);
+        }
+
+        [Fact]
         public void AConsoleSeesTheEventsTheServiceRaises()
         {
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
