@@ -85,8 +85,7 @@ namespace MireZa.Performance {
                         }
                     } catch (Exception e) {
                         // Only ManagementException with LocalCredentials triggers a retry; any
-                        // other ManagementException is neither logged nor rethrown, so execution
-                        // goes on to the cluster scope.
+                        // other error is logged and rethrown as ConnectionException.
                         if (e.GetType() == typeof(ManagementException)) {
                             if (((ManagementException)e).ErrorCode == ManagementStatus.LocalCredentials
                                 && !this.isLocalConnection) {
@@ -95,11 +94,10 @@ namespace MireZa.Performance {
                                 this.Connect(host, user, password);
                                 return;
                             }
-                        } else {
-                            ServiceRegistry.Service.WriteLine(TraceLevel.Error, "WMIAccessProvider.Connect:{0}", e.Message);
-                            this._Win32Scope = null;
-                            throw new ConnectionException(e.Message);
-                        }  
+                        }
+                        ServiceRegistry.Service.WriteLine(TraceLevel.Error, "WMIAccessProvider.Connect:{0}", e.Message);
+                        this._Win32Scope = null;
+                        throw new ConnectionException(e.Message);
                     }
                 }
                 
