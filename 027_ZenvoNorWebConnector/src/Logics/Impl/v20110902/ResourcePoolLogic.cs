@@ -23,8 +23,7 @@ namespace ZenvoNor.WebConnector.Logics.Impl.v20110902
         /// </summary>
         public virtual T CreateResourcePoolCompoundFromCmdbModel<T>(Model.ResourcePoolCompound root, IEnumerable<Model.ResourcePoolCompound> subs, bool includeResourcePool) where T : Models.Responses.ResourcePools.ResourcePoolCompound, new()
         {
-            // The includeResourcePool argument is not passed on; this overload always passes true.
-            return ConvertResourcePoolCompound<T>(root, subs, true);
+            return ConvertResourcePoolCompound<T>(root, subs, includeResourcePool);
         }
 
         /// <summary>
