@@ -733,7 +733,7 @@ namespace MireZa.Performance
 			BinaryServerFormatterSinkProvider binaryProv =
 				new BinaryServerFormatterSinkProvider();
 			binaryProv.TypeFilterLevel = 
-				System.Runtime.Serialization.Formatters.TypeFilterLevel.Full;
+				System.Runtime.Serialization.Formatters.TypeFilterLevel.Low;
 			
 			Hashtable prop = new Hashtable();
 			prop["port"] = _Config.PortNo;

@@ -58,6 +58,15 @@ namespace ResourceMonitorService.Tests
         }
 
         [Fact]
+        public void TheServiceReadsSettingsButNoRemoteObjectFromACaller()
+        {
+            // The service runs in this process: its threshold setting is called over TCP by its URL, as another host would.
+            string uri = System.Runtime.Remoting.RemotingServices.GetObjectUri((MarshalByRefObject)Db.Remote().GetThresholdSetting());
+            ThresholdSettingInterface setting = (ThresholdSettingInterface)Activator.GetObject(typeof(ThresholdSettingInterface), string.Format("tcp://127.0.0.1:{0}/{1}", Db.Port, uri.TrimStart('/')));
+            Assert.Throws<System.Security.SecurityException>(() => setting.SetSetting(new System.IO.MemoryStream()));
+        }
+
+        [Fact]
         public void GroupsAndServersAConsoleAddsAreStoredListedAndRemoved()
         {
             int groupID = AddGroupAndServer("web", "web01", "rmlinux", "rmlinux");
