@@ -147,9 +147,14 @@ namespace ResourceMonitorService.Tests
             Assert.DoesNotContain("Failed to get Parts information on machine 'h-" + taken + "'", Since(log, seen));
             Assert.Equal("127.0.0.1", server[1]);
             Assert.Equal((int)OSType.Linux, (int)server[2]);
-            Assert.Equal(new[] { "CPU Usage (%)", "Physical Memory Space Ratio (%)" }, Db.Rows(
-                "SELECT p.Title FROM RM_PerformanceCollectTarget t JOIN RM_PerformanceInformation p ON p.CounterID = t.PerformanceInformationID WHERE t.NodeID = @p0 AND t.TargetNodeType = @p1 AND t.GatheringTimeSpan = 60 ORDER BY p.Title",
-                group[0], (int)RmTargetNodeLevel.ServerGroup).Select(r => (string)r[0]));
+            // The group's collect targets are written after its group and server rows.
+            Assert.Equal(new[] { "CPU Usage (%)", "Physical Memory Space Ratio (%)" }, WaitFor(() =>
+            {
+                string[] titles = Db.Rows(
+                    "SELECT p.Title FROM RM_PerformanceCollectTarget t JOIN RM_PerformanceInformation p ON p.CounterID = t.PerformanceInformationID WHERE t.NodeID = @p0 AND t.TargetNodeType = @p1 AND t.GatheringTimeSpan = 60 ORDER BY p.Title",
+                    group[0], (int)RmTargetNodeLevel.ServerGroup).Select(r => (string)r[0]).ToArray();
+                return titles.Length < 2 ? null : titles;
+            }, 60));
 
             // Gathered over SSH with the profile's account.
             Assert.NotNull(WaitFor(() => Db.Rows("SELECT Data FROM RM_PerformanceData WHERE GroupID = @p0", group[0]).FirstOrDefault(), 150));
